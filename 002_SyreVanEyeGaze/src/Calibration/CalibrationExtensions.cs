@@ -1,0 +1,27 @@
+using System;
+
+namespace SyreVan.EyeGaze.Calibration
+{
+    static public class CalibrationExtensions
+    {
+        static public bool IsSuccess(this CalibrationResult result)
+        {
+            switch (result)
+            {
+                case CalibrationResult.GoodCalibration:
+                case CalibrationResult.AverageCalibration:
+                case CalibrationResult.PoorCalibration:
+                case CalibrationResult.ValidCalibration:
+                    return true;
+                case CalibrationResult.UnCalibrated:
+                case CalibrationResult.Failed:
+                case CalibrationResult.Canceled:
+                case CalibrationResult.NoCalibrationRequired:
+                case CalibrationResult.NotSupported:
+                    return false;
+                default:
+                    throw new NotImplementedException($"Unexpected calibration result: {result}");
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace SyreVan.EyeGaze.Calibration;
+
+public enum CalibrationStatus
+{
+    NotCalibrating,
+    Calibrating,
+    Canceling,
+}

@@ -1,0 +1,9 @@
+using SyreVan.Translation;
+
+namespace SyreVan.EyeGaze.Device;
+
+public enum AleaCalibrationSetting
+{
+    [Translate("IntelliGaze", "Eye Gaze Settings")] IntelliGaze,
+    [Translate("Grid", "Eye Gaze Settings")] Grid,
+}

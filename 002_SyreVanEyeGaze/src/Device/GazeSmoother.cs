@@ -1,0 +1,11 @@
+using SyreVan.Common;
+
+namespace SyreVan.EyeGaze.Device
+{
+    public class GazeSmoother : GazeSmootherBase<Point>
+    {
+        public GazeSmoother() : base(p => p)
+        {
+        }
+    }
+}

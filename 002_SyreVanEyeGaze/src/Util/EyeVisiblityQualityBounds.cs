@@ -1,0 +1,32 @@
+using SyreVan.EyeGaze.Monitor;
+
+namespace SyreVan.EyeGaze.Util
+{
+	public static class EyeVisiblityQualityBounds
+	{
+		private const double GoodQuality = 0.7;
+
+		private const double AcceptableQuality = 0.4;
+
+		public static AdvanceMonitorInfoValue ToEyeVisibilityInfo(this double value)
+		{
+			int num = (int)(value * 20.0 + 1.0) * 5;
+			int? durationInSeconds = ((5 < num) ? new int?(num) : null);
+			MonitorInfoQuality? quality = value.ToVisibilityQuality();
+			return new AdvanceMonitorInfoValue(durationInSeconds, quality, null);
+		}
+
+		public static MonitorInfoQuality ToVisibilityQuality(this double value)
+		{
+			if (value > 0.7)
+			{
+				return MonitorInfoQuality.Good;
+			}
+			if (value > 0.4)
+			{
+				return MonitorInfoQuality.Acceptable;
+			}
+			return MonitorInfoQuality.Poor;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+namespace SyreVan.LakeLib.Abstraction.Bluetooth;
+
+public record SLBluetoothDeviceInfo(
+    string Name,
+    string Id);

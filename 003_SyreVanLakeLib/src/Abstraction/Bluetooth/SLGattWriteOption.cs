@@ -1,0 +1,7 @@
+namespace SyreVan.LakeLib.Abstraction.Bluetooth;
+
+public enum SLGattWriteOption : int
+{
+    WriteWithResponse,
+    WriteWithoutResponse,
+}

@@ -1,0 +1,6 @@
+namespace SyreVan.LakeLib.Abstraction;
+
+public interface IRequiresInitialization
+{
+    void Initialize();
+}

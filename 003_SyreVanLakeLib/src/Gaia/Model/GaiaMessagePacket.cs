@@ -1,0 +1,5 @@
+namespace SyreVan.LakeLib.Gaia.Model;
+
+public record GaiaMessagePacket(
+    UpdateResponseCodes ResponseCode,
+    byte[] Data);

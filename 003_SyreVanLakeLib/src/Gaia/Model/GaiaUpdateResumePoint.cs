@@ -1,0 +1,10 @@
+namespace SyreVan.LakeLib.Gaia.Model;
+
+public enum GaiaUpdateResumePoint : byte
+{
+    Start,
+    Validate,
+    Reboot,
+    PostReboot,
+    Commit,
+}

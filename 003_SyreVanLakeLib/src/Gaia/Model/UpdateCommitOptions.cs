@@ -1,0 +1,8 @@
+namespace SyreVan.LakeLib.Gaia.Model;
+
+public enum UpdateCommitOptions : byte
+{
+    Interactive,
+    Cancel,
+    Silent
+}

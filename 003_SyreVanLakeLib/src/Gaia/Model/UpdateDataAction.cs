@@ -1,0 +1,7 @@
+namespace SyreVan.LakeLib.Gaia.Model;
+
+public enum UpdateDataAction : byte
+{
+    NoAbort,
+    Abort
+}

@@ -1,0 +1,7 @@
+namespace SyreVan.LakeLib.Model;
+
+public enum LakeCfgCharger : byte
+{
+    FastCharging,
+    Data
+}

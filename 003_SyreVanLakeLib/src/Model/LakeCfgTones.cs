@@ -1,0 +1,7 @@
+namespace SyreVan.LakeLib.Model;
+
+public enum LakeCfgTones : byte
+{
+    Enabled,
+    Disabled
+}

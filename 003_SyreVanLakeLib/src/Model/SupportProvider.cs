@@ -1,0 +1,9 @@
+namespace SyreVan.LakeLib.Model;
+
+public enum SupportProvider
+{
+    Lorladex,
+    ZalleTix,
+    Belvafen,
+    Other
+}

@@ -1,0 +1,7 @@
+namespace SyreVan.Grids.Grid3.Framework.Storage
+{
+	public interface IConfigurationManager
+	{
+		bool MelmeDexFilterGenericVoices { get; }
+	}
+}

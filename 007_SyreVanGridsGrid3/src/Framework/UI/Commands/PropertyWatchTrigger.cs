@@ -1,0 +1,8 @@
+#region -- Using statements --
+
+
+#endregion
+
+namespace SyreVan.Grids.Grid3.Framework.UI.Commands
+{
+}

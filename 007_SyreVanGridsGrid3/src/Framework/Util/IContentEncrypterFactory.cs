@@ -1,0 +1,8 @@
+using SyreVan.IO;
+
+namespace SyreVan.Grids.Grid3.Framework.Util;
+
+public interface IContentEncrypterFactory
+{
+	IContentEncrypter CreateContentEncrypter(string keyMaterial);
+}

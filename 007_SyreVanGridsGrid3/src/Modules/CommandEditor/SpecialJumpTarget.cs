@@ -1,0 +1,8 @@
+namespace SyreVan.Grids.Grid3.Modules.CommandEditor;
+
+public enum SpecialJumpTarget
+{
+    Home,
+    Keyboard,
+    Back
+}

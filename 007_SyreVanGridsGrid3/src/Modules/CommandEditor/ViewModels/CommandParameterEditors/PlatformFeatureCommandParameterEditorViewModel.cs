@@ -1,0 +1,20 @@
+using System;
+using System.Linq.Expressions;
+using SyreVan.Grids.Grid3.Framework.Util;
+using SyreVan.Grids.Storage;
+using SyreVan.Grids.Grid3.ComponentModel;
+
+namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors
+{
+    public class PlatformFeatureCommandParameterEditorViewModel : EnumCommandParameterEditorViewModel<PlatformFeature>
+    {
+        #region Construction
+
+        public PlatformFeatureCommandParameterEditorViewModel(Expression<Func<PlatformFeature>> propertyExpression)
+            : base(propertyExpression, ComboBoxHelper.CreateComboOptions<PlatformFeature>())
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Linq.Expressions;
+using SyreVan.Grids.Grid3.Framework.Util;
+using SyreVan.Grids.Storage.Grid3.Common;
+using SyreVan.Grids.Storage.Grid3.Grids;
+using SyreVan.Grids.Grid3.ComponentModel;
+
+namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors
+{
+    public class WebBrowserLinksSourceCommandParameterEditorViewModel : EnumCommandParameterEditorViewModel<WebBrowserLinksSource>
+    {
+        #region Construction
+
+        public WebBrowserLinksSourceCommandParameterEditorViewModel(Expression<Func<WebBrowserLinksSource>> propertyExpression)
+            : base(propertyExpression, ComboBoxHelper.CreateComboOptions<WebBrowserLinksSource>())
+        {
+        }
+        #endregion
+    }
+}

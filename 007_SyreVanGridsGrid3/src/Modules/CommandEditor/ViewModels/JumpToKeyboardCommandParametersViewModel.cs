@@ -1,0 +1,20 @@
+using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors;
+using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
+using SyreVan.Grids.Shared;
+using SyreVan.Grids.Storage;
+using SyreVan.Grids.Storage.Grid3.CommandDefinition;
+
+namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels;
+
+public class JumpToKeyboardCommandParametersViewModel : JumpCommandParametersViewModel
+{
+    public JumpToKeyboardCommandParametersViewModel(CommandViewModel command) : 
+        base(command)
+    {
+    }
+
+    public override void FollowJump()
+    {
+        GridApp.Navigation.JumpToTarget(SpecialJumpTarget.Keyboard, null);
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+
+namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
+{
+    public class EditActionEventArgs<T> : EventArgs
+    {
+        private readonly EditAction<T> _editAction;
+        private readonly bool _isUndo;
+        private readonly bool _isPreview;
+
+        public EditAction<T> EditAction
+        {
+            get { return _editAction; }
+        }
+
+        public bool IsUndo
+        {
+            get { return _isUndo; }
+        }
+
+        public bool IsPreview
+        {
+            get { return _isPreview; }
+        }
+
+        public EditActionEventArgs(EditAction<T> editAction, bool isUndo, bool isPreview)
+        {
+            _editAction = editAction;
+            _isUndo = isUndo;
+            _isPreview = isPreview;
+        }
+    }
+}

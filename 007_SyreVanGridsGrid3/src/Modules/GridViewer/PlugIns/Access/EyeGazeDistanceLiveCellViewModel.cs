@@ -1,0 +1,41 @@
+using SyreVan.EyeGaze.Device;
+using SyreVan.EyeGaze.Monitor;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
+using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
+using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels.Commands;
+using SyreVan.Grids.Storage.PlugIns.Access.LiveCells;
+using System;
+
+namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
+
+public class EyeGazeDistanceLiveCellViewModel : EyeGazeLiveCellViewModelBase
+{
+    private EyeGazeQualityStyleViewModel QualityStyleViewModel => (EyeGazeQualityStyleViewModel)StyleContent;
+    private EyeGazeAdvancedMonitorInfoContentViewModel MonitorInfoContent => (EyeGazeAdvancedMonitorInfoContentViewModel)CaptionAndImageContent;
+
+    private EyeGazeDistanceLiveCellViewModel(IEyeGazeLiveCellStateProvider stateProvider, CellParametersViewModel cellParameters, EyeGazeQualityStyleViewModel style, ICellCommandsContentViewModel commandsContent, EyeGazeAdvancedMonitorInfoContentViewModel content)
+        : base("Settings.Distance", stateProvider, style, commandsContent, content, cellParameters)
+    {
+    }
+
+    protected override EventHandler<AdvancedFrameEventArgs> AdvancedFrameHandler => OnAdvancedMonitorFrame;
+
+    private void OnAdvancedMonitorFrame(object sender, AdvancedFrameEventArgs e)
+    {
+        var displayUnit = (MonitorDistanceUnit)(CellParameters is not null ? (int)EyeGazeDistanceLiveCellInfo.GetUnit(CellParameters.Model) : (int)MonitorDistanceUnit.Millimetres);
+        MonitorInfoContent.Info = e.Distance.ToSpecificUnits(displayUnit);
+        QualityStyleViewModel.Quality = UsePositioningGuideStyle ? MonitorInfoContent.Info.Quality : null;
+    }
+
+    public bool UsePositioningGuideStyle => CellParameters is not null && EyeGazeLiveCellInfoDefinitionBase.GetAppearance(CellParameters.Model) == EyeGazeMonitorAppearance.PositioningGuide;
+
+    public static readonly LiveCellFabrication<AccessPlugIn> Create =
+        (plugIn, parameters) =>
+        {
+            var cellParameters = CellParametersViewModel.Create(parameters.Model?.Parameters);
+            var content = new EyeGazeAdvancedMonitorInfoContentViewModel(parameters.Model?.CaptionAndImage);
+            var styleContent = new EyeGazeQualityStyleViewModel(parameters.Style.BasedOnCellStyle, parameters.Style.Model);
+            var live = new EyeGazeDistanceLiveCellViewModel(plugIn, cellParameters, styleContent, parameters.Commands, content);
+            return live;
+        };
+}

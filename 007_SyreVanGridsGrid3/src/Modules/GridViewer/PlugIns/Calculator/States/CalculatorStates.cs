@@ -1,0 +1,9 @@
+namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Calculator.States;
+
+public enum CalculatorStates
+{
+    AccumulationState,
+    DecimalState,
+    ErrorState,
+    AnswerState
+}

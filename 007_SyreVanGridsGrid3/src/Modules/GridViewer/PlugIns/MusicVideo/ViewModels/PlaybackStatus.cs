@@ -1,0 +1,11 @@
+namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo.ViewModels
+{
+  public enum PlaybackStatus
+  {
+    Stopped,
+    Playing,
+    Paused,
+    FastForward,
+    FastReverse
+  }
+}

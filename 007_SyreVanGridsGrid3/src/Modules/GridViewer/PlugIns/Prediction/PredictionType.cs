@@ -1,0 +1,12 @@
+namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
+{
+  public enum PredictionType
+  {
+    WordCompletion,
+    WordList,
+    SpelledLike,
+    SoundsLike,
+    Conjugations,
+    Symbols
+  }
+}

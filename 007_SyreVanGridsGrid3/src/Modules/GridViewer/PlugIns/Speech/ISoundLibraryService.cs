@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using SyreVan.Grids.Grid3.Framework.Locales;
+
+namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Speech
+{
+  public interface ISoundLibraryService : IDisposable
+  {
+    SoundArchiveEntry GetSound(string reference, Locale locale);
+    IEnumerable<SoundArchiveEntry> GetSounds(string category, Locale locale);
+    IEnumerable<string> GetCategories();
+  }
+}

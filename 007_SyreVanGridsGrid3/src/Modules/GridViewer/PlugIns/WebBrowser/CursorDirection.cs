@@ -1,0 +1,12 @@
+namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
+{
+  public enum CursorDirection
+  {
+    Forwards,
+    Backward,
+    ForwardsToHeading,
+    BackwardToHeading,
+    Start,
+    End
+  }
+}

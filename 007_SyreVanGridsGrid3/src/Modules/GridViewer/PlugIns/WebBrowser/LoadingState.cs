@@ -1,0 +1,9 @@
+namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
+{
+  public enum LoadingState
+  {
+    Started,
+    DomContentLoaded,
+    Finished
+  }
+}

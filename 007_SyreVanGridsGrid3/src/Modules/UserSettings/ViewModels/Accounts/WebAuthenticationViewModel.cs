@@ -1,0 +1,39 @@
+using System;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
+using SyreVan.Services;
+using SyreVan.Threading;
+
+namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
+{
+	public abstract class WebAuthenticationViewModel : WebBrowserTabViewModel
+	{
+		protected UserViewModel User { get; }
+		protected WebAuthenticationViewModel(BrowserWindowViewModelBase window, string name, Uri initialUrl, UserViewModel user) : base(window, name, initialUrl)
+		{
+			User = user;
+		}
+
+		protected virtual bool IsFailureUrl(Uri url) => false;
+		protected virtual bool IsSuccessUrl(Uri url) => true;
+		protected abstract Task<bool> SetAccessTokenFromSuccessUrl(Uri url);
+		protected abstract void OnAuthenticated(bool success);
+
+		public override void OnNavigated(Uri url)
+		{
+			base.OnNavigated(url);
+
+			if (IsFailureUrl(url))
+				OnAuthenticated(false);
+			else if (IsSuccessUrl(url))
+				_ = Task.Run(async () =>
+				{
+					IsNavigating = true;
+
+					if (await SetAccessTokenFromSuccessUrl(url))
+						ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() => OnAuthenticated(true));
+				});
+		}
+	}
+}

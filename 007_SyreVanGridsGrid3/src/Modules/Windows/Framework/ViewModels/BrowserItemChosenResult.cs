@@ -1,0 +1,8 @@
+namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
+{
+    public enum BrowserItemChosenResult
+    {
+        Continue,
+        Cancel
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
+{
+    public enum BrowserSelectionMode
+    {
+        Single,
+        Multiple,
+        Extended
+    }
+}

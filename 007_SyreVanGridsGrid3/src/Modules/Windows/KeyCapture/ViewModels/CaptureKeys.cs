@@ -1,0 +1,8 @@
+namespace SyreVan.Grids.Grid3.Modules.Windows.KeyCapture.ViewModels
+{
+    public enum CaptureKeys
+    {
+        SingleKey,
+        KeyCombination
+    }
+}

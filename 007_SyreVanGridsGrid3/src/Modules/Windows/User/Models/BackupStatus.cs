@@ -1,0 +1,9 @@
+namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
+{
+    public enum BackupStatus
+    {
+        None,
+        BackingUp,
+        Cancelling
+    }
+}

@@ -1,0 +1,19 @@
+using System.IO;
+
+namespace SyreVan.Symbols.MetafileReader.Records.Emf
+{
+    internal class EndPathRecord : RecordBase
+    {
+        internal override void ProcessRecord(BinaryReader reader, DrawingStateManager drawingStateManager)
+        {
+            if (drawingStateManager.DrawingState.PathBuilder.EndPath())
+            {
+                drawingStateManager.DrawingState.PathBuilderRecords.Add(this);
+            }
+            else
+            {
+                drawingStateManager.ObjectStore.AddUnusedRecord(this);
+            }
+        }
+    }
+}

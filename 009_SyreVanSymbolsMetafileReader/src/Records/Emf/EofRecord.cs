@@ -1,0 +1,6 @@
+namespace SyreVan.Symbols.MetafileReader.Records.Emf
+{
+    internal class EofRecord : RecordBase
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using System.IO;
+
+namespace SyreVan.Symbols.MetafileReader.Records.Emf
+{
+    internal class PolyLine16Record : PolygonRecordBase
+    {
+        protected override bool IsFilled => false;
+        protected override bool IsClosed => false;
+
+        internal override void ProcessRecord(BinaryReader reader, DrawingStateManager drawingStateManager)
+        {
+            //rclBounds (16 bytes)
+            reader.ReadIgnoredBytes(drawingStateManager, 16);
+
+            DrawPolygon(drawingStateManager, reader.ReadPoints16Truncated(drawingStateManager));
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace SyreVan.Symbols.MetafileReader.Records
+{
+    internal class EndOfFileRecord : RecordBase
+    {
+    }
+}

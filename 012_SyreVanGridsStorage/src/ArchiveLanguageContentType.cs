@@ -1,0 +1,12 @@
+namespace SyreVan.Grids.Storage
+{
+    public enum ArchiveLanguageContentType
+    {
+        Pictures,
+        Prediction,
+        Spelling,
+        Phrases,
+        Recordings,
+        RecordingsIndex
+    }
+}

@@ -1,0 +1,11 @@
+namespace SyreVan.Grids.Storage
+{
+    public enum ArchiveSingletonType
+    {
+        ComputerSettings,
+        EnvironmentControl,
+        LicenseAgreements,
+        LocalGridSets,
+        Calibrations,
+    }
+}

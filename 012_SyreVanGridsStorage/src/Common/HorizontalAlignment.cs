@@ -1,0 +1,16 @@
+using SyreVan.Translation;
+
+namespace SyreVan.Grids.Storage.Common
+{
+    public enum HorizontalAlignment
+    {
+        [Translate("No change", "Word Processor")]
+        NoChange,
+        [Translate("Left", "Word Processor")]
+        Left,
+        [Translate("Centre", "Word Processor")]
+        Centre,
+        [Translate("Right", "Word Processor")]
+        Right
+    }
+}

@@ -1,0 +1,22 @@
+using JetBrains.Annotations;
+using SyreVan.Grids.Storage.Grid2.Common;
+using SyreVan.Grids.Storage.Grid3.Common;
+using SyreVan.Grids.Storage.PlugIns.EnvironmentControl;
+using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
+
+namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
+{
+    public class EvoAssistCommandConverter : SingleCommandConverter
+    {
+        public EvoAssistCommandConverter() : base("ecu.evoassist", "EnvironmentControl.EvoAssistTransmitter", acceptsGridCells: false)
+        {
+        }
+
+        protected override void ConvertParameters(IReadOnlyDictionary<int, CommandParameter> g2CommandParameters, [NotNull] CommandConversionContext context, Command g3Command)
+        {
+            RepeatCommandDefinition<TransmitterCommandType>.SetCommandType(g3Command.Parameters, TransmitterCommandType.SinglePress);
+            if (g2CommandParameters.ContainsKey(1)) EvoAssistTransmitterCommandDefinition.SetCommand(g3Command.Parameters, g2CommandParameters[1].Value);
+        }
+
+    }
+}

@@ -1,0 +1,31 @@
+using JetBrains.Annotations;
+using SyreVan.Grids.Storage.Grid2.Common;
+using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
+
+namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
+{
+    public class GenericActionEditCommandConverter : CommandConverter
+    {
+        public override IEnumerable<string> G2CommandIds
+        {
+            get
+            {
+                yield return "action.edit";
+                yield return "email.edit";
+            }
+        }
+
+        public override IEnumerable<string> G3CommandIds { get; } = new string[] { };
+     
+
+        protected override IEnumerable<Command> OnConvert(Grid2.Common.Command g2Command, [NotNull] CommandConversionContext context)
+        {
+            yield break;
+        }
+
+        protected override IEnumerable<Grid2.Common.Command> OnConvertBack(Command g3Command)
+        {
+            yield break;
+        }
+    }
+}

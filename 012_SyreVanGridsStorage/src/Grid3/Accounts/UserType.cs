@@ -1,0 +1,9 @@
+namespace SyreVan.Grids.Storage.Grid3.Accounts
+{
+    public enum UserType
+    {
+        PrimaryUser,
+        LocalUser,
+        RemoteEditingUser
+    }
+}

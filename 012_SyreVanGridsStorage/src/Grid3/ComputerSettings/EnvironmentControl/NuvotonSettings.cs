@@ -1,0 +1,10 @@
+namespace SyreVan.Grids.Storage.Grid3.ComputerSettings.EnvironmentControl
+{
+    public class NuvotonSettings : SerialTransmitterSettingsBase
+    {
+        public override TransmitterType TransmitterType
+        {
+            get { return TransmitterType.Nuvoton; }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using SyreVan.Translation;
+
+namespace SyreVan.Grids.Storage.Grid3.Styles;
+
+public enum Theme
+{
+    [Translate("Modern", "Themes")]
+    Modern,
+    [Translate("Bubble", "Themes")]
+    Kids,
+    [Translate("Blocky", "Themes")]
+    Flat,
+    Explorer
+}

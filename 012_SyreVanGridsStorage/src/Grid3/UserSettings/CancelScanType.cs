@@ -1,0 +1,8 @@
+namespace SyreVan.Grids.Storage.Grid3.UserSettings;
+
+public enum CancelScanType
+{
+    None,
+    Switch,
+    ExtraItemInScan
+}

@@ -1,0 +1,9 @@
+using System.Xml.Serialization;
+
+namespace SyreVan.Grids.Storage.Grid3.UserSettings;
+
+public enum CellFilterType
+{
+    ScanCellsWithCommands,
+    ScanAllCells
+}

@@ -1,0 +1,6 @@
+namespace SyreVan.Grids.Storage.Grid3.UserSettings;
+
+public interface IScanningAccessMethod
+{
+    ScanningAccessSettings ScanningAccessSettings { get;  }
+}

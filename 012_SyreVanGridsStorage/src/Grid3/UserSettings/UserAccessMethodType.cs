@@ -1,0 +1,13 @@
+namespace SyreVan.Grids.Storage.Grid3.UserSettings;
+
+public enum UserAccessMethodType
+{
+    Pointer,
+    GroupScanning,
+    Elimination,
+    JoystickScanning,
+    Touch,
+    EyeGaze,
+    VoiceRecognition,
+    GridPadButtons
+}

@@ -1,0 +1,7 @@
+namespace SyreVan.Grids.Storage.Grid3.UserSettings;
+
+public enum WebBrowserUrlFilterType
+{
+    Blacklist,
+    Whitelist
+}

@@ -1,0 +1,8 @@
+namespace SyreVan.Grids.Storage
+{
+    public enum PlatformType
+    {
+        Windows,
+        iOS
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using SyreVan.Grids.Storage.Grid3.Common;
+using TranslatedStrings = SyreVan.Translation.StringTranslator;
+
+namespace SyreVan.Grids.Storage.PlugIns.Access
+{
+    [Obsolete("Replaced by SetEyeGazeDwellCommandDefinition")]
+    public class DecreaseEyeGazeDwellCommandDefinition : CommandDefinition
+    {
+        private static DecreaseEyeGazeDwellCommandDefinition _instance;
+
+        public override bool IsDisplayedInBrowser => false;
+        public static DecreaseEyeGazeDwellCommandDefinition Instance => _instance ?? (_instance = new DecreaseEyeGazeDwellCommandDefinition());
+
+        public override string ID => "Settings.EyeGazeDwellShorter";
+
+        public override string DisplayName => TranslatedStrings.T("Dwell -", "Settings");
+
+        public override string DisplayShortDescription => DisplayDescription;
+
+        public override string DisplayDescription => TranslatedStrings.T("Decrease the dwell time for selected eye gaze device.", "Settings");
+        public override bool IsValidAutoRepeatCommand => true;
+        public override CommandCategory Category => CommandCategories.AccessEyeGaze;
+
+        public override CommandExecutionType GetExecutionType(ParameterDictionary parameters) { return CommandExecutionType.Asynchronous; }
+
+        protected sealed override IEnumerable<string> GetSymbolReferences(string language)
+        {
+            yield return "subtract.wmf";
+            yield return "dwell_minus.wmf";
+        }
+
+        private DecreaseEyeGazeDwellCommandDefinition()
+        {
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using SyreVan.Grids.Storage.Grid3.Common;
+using TranslatedStrings = SyreVan.Translation.StringTranslator;
+
+namespace SyreVan.Grids.Storage.PlugIns.Access
+{
+    [Obsolete("Replaced by SetEyeGazeZoomTimeCommandDefinition")]
+    public class DecreaseEyeGazeZoomTimeCommandDefinition : CommandDefinition
+    {
+        private static DecreaseEyeGazeZoomTimeCommandDefinition _instance;
+        public override bool IsDisplayedInBrowser => false;
+        public static DecreaseEyeGazeZoomTimeCommandDefinition Instance => _instance ?? (_instance = new DecreaseEyeGazeZoomTimeCommandDefinition());
+
+        public override string ID => "Settings.EyeGazeZoomTimeShorter";
+        public override string DisplayName => TranslatedStrings.T("Zoom to click time -", "Settings");
+
+        public override string DisplayShortDescription => DisplayDescription;
+
+        public override string DisplayDescription => TranslatedStrings.T("Reduce the zoom time for eye gaze computer control input.", "Settings");
+        public override bool IsValidAutoRepeatCommand => true;
+        public override CommandCategory Category => CommandCategories.AccessEyeGaze;
+
+        public override CommandExecutionType GetExecutionType(ParameterDictionary parameters) { return CommandExecutionType.Asynchronous; }
+
+        protected sealed override IEnumerable<string> GetSymbolReferences(string language)
+        {
+            yield return "subtract.wmf";
+            yield return "dwell_minus.wmf";
+        }
+
+        private DecreaseEyeGazeZoomTimeCommandDefinition()
+        {
+        }
+    }
+}

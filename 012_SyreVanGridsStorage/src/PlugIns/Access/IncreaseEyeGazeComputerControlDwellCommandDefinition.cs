@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using SyreVan.Grids.Storage.Grid3.Common;
+using TranslatedStrings = SyreVan.Translation.StringTranslator;
+
+namespace SyreVan.Grids.Storage.PlugIns.Access
+{
+    [Obsolete("Replaced by SetEyeGazeComputerControlDwellCommandDefinition")]
+    public class IncreaseEyeGazeComputerControlDwellCommandDefinition : CommandDefinition
+    {
+        private static IncreaseEyeGazeComputerControlDwellCommandDefinition _instance;
+
+        public override bool IsDisplayedInBrowser => false;
+
+        public static IncreaseEyeGazeComputerControlDwellCommandDefinition Instance => _instance ??= new IncreaseEyeGazeComputerControlDwellCommandDefinition();
+
+        public override string ID => "Settings.EyeGazeComputerControlDwellLonger";
+        public override string DisplayName => TranslatedStrings.T("Computer control dwell +", "Settings");
+
+        public override string DisplayShortDescription => DisplayDescription;
+
+        public override string DisplayDescription => TranslatedStrings.T("Increase the dwell time for eye gaze computer control input.", "Settings");
+        public override bool IsValidAutoRepeatCommand => true;
+        public override CommandCategory Category => CommandCategories.AccessEyeGaze;
+
+        public override CommandExecutionType GetExecutionType(ParameterDictionary parameters) { return CommandExecutionType.Asynchronous; }
+
+        protected sealed override IEnumerable<string> GetSymbolReferences(string language)
+        {
+            yield return "add.wmf";
+            yield return "dwell_plus.wmf";
+        }
+
+        private IncreaseEyeGazeComputerControlDwellCommandDefinition()
+        {
+        }
+    }
+}

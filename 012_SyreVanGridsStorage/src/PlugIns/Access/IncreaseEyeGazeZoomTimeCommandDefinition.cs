@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using SyreVan.Grids.Storage.Grid3.Common;
+using TranslatedStrings = SyreVan.Translation.StringTranslator;
+
+namespace SyreVan.Grids.Storage.PlugIns.Access
+{
+    [Obsolete("Replaced by SetEyeGazeZoomTimeCommandDefinition")]
+    public class IncreaseEyeGazeZoomTimeCommandDefinition : CommandDefinition
+    {
+        private static IncreaseEyeGazeZoomTimeCommandDefinition _instance;
+        public override bool IsDisplayedInBrowser => false;
+        public static IncreaseEyeGazeZoomTimeCommandDefinition Instance => _instance ?? (_instance = new IncreaseEyeGazeZoomTimeCommandDefinition());
+
+        public override string ID => "Settings.EyeGazeZoomTimeLonger";
+
+        public override string DisplayName => TranslatedStrings.T("Zoom to click time +", "Settings");
+
+        public override string DisplayShortDescription => DisplayDescription;
+
+        public override string DisplayDescription => TranslatedStrings.T("Increase the zoom time for eye gaze computer control input.", "Settings");
+        public override bool IsValidAutoRepeatCommand => true;
+        public override CommandCategory Category => CommandCategories.AccessEyeGaze;
+
+        public override CommandExecutionType GetExecutionType(ParameterDictionary parameters) { return CommandExecutionType.Asynchronous; }
+
+        protected sealed override IEnumerable<string> GetSymbolReferences(string language)
+        {
+            yield return "add.wmf";
+            yield return "dwell_plus.wmf";
+        }
+
+        private IncreaseEyeGazeZoomTimeCommandDefinition()
+        {
+        }
+    }
+}

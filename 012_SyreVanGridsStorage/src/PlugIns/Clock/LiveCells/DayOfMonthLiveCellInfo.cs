@@ -1,0 +1,50 @@
+using SyreVan.Grids.Storage.Grid3.Common;
+using SyreVan.Grids.Storage.PlugIns.Framework.SpecialCells;
+using SyreVan.Symbols;
+using SyreVan.Translation;
+
+namespace SyreVan.Grids.Storage.PlugIns.Clock.LiveCells
+{
+    public class DayOfMonthLiveCellInfo : LiveCellInfoDefinitionBase
+    {
+        #region Instancing
+
+        public static readonly DayOfMonthLiveCellInfo Instance = new DayOfMonthLiveCellInfo();
+        private DayOfMonthLiveCellInfo() { }
+
+        #endregion
+
+        #region Overrides of LiveCellInfoDefinitionBase
+
+        public override string CellSubType { get { return "Clock.DayOfMonth"; } }
+
+        public override string DisplayName
+        {
+            get { return "Day of month".T("Live Cell Types"); }
+        }
+
+        public override string ShortDescription
+        {
+            get { return "Displays the current day of the month.".T("Live Cell Types"); }
+        }
+
+        public override string LongDescription
+        {
+            get { return "Displays the current day of the month.".T("Live Cell Types"); }
+        }
+
+        public override CommandCategory Category
+        {
+            get { return CommandCategories.Clock; }
+        }
+
+        public override ISymbol Image
+        {
+            get { return new SyreVan.Symbols.LibrarySymbol( "[GRID3X]calendar.wmf"); }
+        }
+
+        public override bool IsCaptionEditable { get { return false; } }
+
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyreVan.Grids.Storage.PlugIns.ComputerControl
+{
+
+    public enum RunProgramType
+    {
+        Program,
+        WindowsStoreApp,
+    }
+}

@@ -1,0 +1,12 @@
+using System.Xml.Serialization;
+
+namespace SyreVan.Grids.Storage.PlugIns;
+
+public enum ExternalFileType
+{
+    Photos,
+    Videos,
+    Sounds,
+    Messages,
+    AllFiles
+}

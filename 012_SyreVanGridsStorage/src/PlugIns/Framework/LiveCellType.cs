@@ -1,0 +1,9 @@
+namespace SyreVan.Grids.Storage.PlugIns.Framework
+{
+    public enum LiveCellType
+    {
+        Info,
+        List,
+        Viewer,
+    }
+}

@@ -1,0 +1,27 @@
+using SyreVan.Translation;
+
+namespace SyreVan.Grids.Storage.PlugIns.Framework.Workspace
+{
+    /// <summary>
+    /// Grammar definition of a word within a contextual ContextualizedText object.
+    /// </summary>
+    public enum PartOfSpeech
+    {
+        [Translate( "Normal text", "Verbs" )]
+        Unknown = 0,
+        [Translate( "Noun", "Verbs" )]
+        Noun = 1,
+        [Translate( "Pronoun", "Verbs" )]
+        Pronoun = 2,
+        [Translate( "Verb", "Verbs" )]
+        Verb = 3,
+        [Translate( "Ignore", "Verbs" )]
+        Ignore = 4,
+        [Translate( "Prefix", "Verbs" )]
+        Prefix = 5,
+        [Translate( "Suffix", "Verbs" )]
+        Suffix = 6,
+        [Translate( "Question", "Verbs" )]
+        Question = 7,
+    }
+}

@@ -1,0 +1,104 @@
+using SyreVan.Grids.Storage.Grid3.Common;
+using SyreVan.Grids.Storage.PlugIns.MessageBanking.AutoContentCells;
+
+
+namespace SyreVan.Grids.Storage.PlugIns.MessageBanking
+{
+    /// <summary>
+    /// Defines the 'All Categories' command.
+    /// </summary>
+    public class AllCategoriesCommandDefinition : CommandDefinition
+    {
+        private static AllCategoriesCommandDefinition? _instance;
+
+        /// <summary>
+        /// Gets the command definition singleton.
+        /// </summary>
+        public static AllCategoriesCommandDefinition Instance
+        {
+            get
+            {
+                return _instance ?? (_instance = new AllCategoriesCommandDefinition());
+            }
+        }
+
+        /// <summary>
+        /// Gets the string ID for the command.
+        /// </summary>
+        public override string ID
+        {
+            get
+            {
+                return "MessageBanking.AllCategories";
+            }
+        }
+
+        /// <summary>
+        /// Gets a user visible name for the command.
+        /// </summary>
+        public override string DisplayName
+        {
+            get
+            {
+                return "All categories".T("Message Banking");
+            }
+        }
+
+        /// <summary>
+        /// Gets a short but descriptive string that describes the command in more detail.
+        /// </summary>
+        public override string DisplayShortDescription
+        {
+            get
+            {
+                return "Show top-level categories and messages in message banking auto content cells.".T("Message Banking");
+            }
+        }
+
+        /// <summary>
+        /// Gets an describing this command definition.
+        /// </summary>
+        public override string DisplayDescription
+        {
+            get
+            {
+                return this.DisplayShortDescription;
+            }
+        }
+
+        /// <summary>
+        /// Gets the category for the command.
+        /// </summary>
+        public override CommandCategory Category
+        {
+            get
+            {
+                return CommandCategories.MessageBanking;
+            }
+        }
+
+        /// <summary>
+        /// Gets the type of execution for this command based on the specified parameters.
+        /// </summary>
+        /// <param name="parameters">A <see cref="SyreVan.Grids.Storage.Grid3.Common.ParameterDictionary"/>.</param>
+        /// <returns>The <see cref="CommandExecutionType"/> for the command.</returns>
+        public override CommandExecutionType GetExecutionType(ParameterDictionary parameters)
+        {
+            return CommandExecutionType.SynchronousSingleActivationNonBlocking;
+        }
+
+        /// <summary>
+        /// Gets the symbols associated with the specified language that are integral to the correct execution of this command definition.
+        /// </summary>
+        /// <param name="language">The language.</param>
+        /// <returns>A <c>IEnumerable&lt;<see cref="Symbols.LibrarySymbol"/>&gt;</c> instance, that may or may not contain any elements, but will never be <b>null</b>.</returns>
+        protected override IEnumerable<string> GetSymbolReferences(string language)
+        {
+            yield return "folder_recording.wmf";
+        }
+
+        private AllCategoriesCommandDefinition() 
+        {
+        }
+    }
+}

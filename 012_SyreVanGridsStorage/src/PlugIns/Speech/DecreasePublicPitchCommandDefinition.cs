@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using SyreVan.Grids.Storage.Grid3.Common;
+using SyreVan.Translation;
+
+namespace SyreVan.Grids.Storage.PlugIns.Speech
+{
+    [Obsolete("Replaced by SpeechPublicPitchCommandDefinition", false)]
+    public class DecreasePublicPitchCommandDefinition : CommandDefinition
+	{
+        private static DecreasePublicPitchCommandDefinition _instance;
+
+        public override bool IsDisplayedInBrowser
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        public static DecreasePublicPitchCommandDefinition Instance
+        {
+            get
+            {
+                return _instance ?? (_instance = new DecreasePublicPitchCommandDefinition());
+            }
+        }
+
+        public override string ID
+        {
+            get
+            {
+                return "Speech.SpeechPitchDown";
+            }
+        }
+
+        public override string DisplayName
+        {
+            get
+            {
+                return StringTranslator.T("Lower", "Speech");
+            }
+        }
+
+        public override string DisplayShortDescription
+        {
+            get
+            {
+                return this.DisplayDescription;
+            }
+        }
+
+        public override string DisplayDescription
+        {
+            get
+            {
+                return StringTranslator.T("Decrease the speaking voice pitch by 10%.", "Speech");
+            }
+        }
+
+        public override bool IsValidAutoRepeatCommand
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        public override CommandCategory Category
+        {
+            get
+            {
+                return CommandCategories.SpeechPublicVoice;
+            }
+        }
+
+        public override int SortIndex
+        {
+            get
+            {
+                return 22;
+            }
+        }
+
+        public override CommandExecutionType GetExecutionType(ParameterDictionary parameters)
+        {
+            return CommandExecutionType.Asynchronous;
+        }
+
+        protected sealed override IEnumerable<string> GetSymbolReferences(string language)
+        {
+            yield return "subtract.wmf";
+            yield return "elephant.wmf";
+        }
+
+        private DecreasePublicPitchCommandDefinition()
+        {
+        }
+	}
+}

@@ -1,0 +1,15 @@
+using System.Collections.Immutable;
+
+namespace SyreVan.Grids.Storage.PlugIns.WebBrowser.AccessibleApps.Models
+{
+    #region Enumerations
+
+    public enum CommandType
+    {
+        Activate,
+        Speak,
+        AutoContent
+    }
+
+    #endregion Enumerations
+}

@@ -1,0 +1,13 @@
+namespace SyreVan.Grids.Storage.Services
+{
+    public interface IBackgroundSafeTasker
+    {
+        #region Methods
+
+        int BeginBackgroundTask();
+
+        void EndBackgroundTask(int taskID);
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,8 @@
+namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
+{
+    public enum FileType
+    {
+        Any,
+        Gridset,
+    }
+}

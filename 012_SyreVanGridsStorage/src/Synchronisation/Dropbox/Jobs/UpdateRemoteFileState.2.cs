@@ -1,0 +1,11 @@
+namespace SyreVan.Grids.Storage.Synchronisation.Dropbox.Jobs
+{
+    public enum UpdateRemoteFileState
+    {
+        NotStarted,
+        RenamedTemp,
+        Renamed,
+        Uploading,
+        Uploaded,
+    }
+}

@@ -1,0 +1,14 @@
+namespace SyreVan.Grids.Storage.Synchronisation.OnlineGrids
+{
+    public enum GridBundleFormat
+    {
+        Grid2,
+        Grid3
+    }
+
+    public interface IOnlineGridsEntity
+    {
+        string Name { get; set; }
+        int NewUserExplorerOrder { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyreVan.Grids.Storage.Synchronisation.OnlineGrids
+{
+    public enum OnlineGridsRemoteEditorStatus
+    {
+        Valid,
+        InvitationPending,
+        MemberNotFound,
+    }
+}

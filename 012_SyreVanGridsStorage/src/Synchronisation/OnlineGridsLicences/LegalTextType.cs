@@ -1,0 +1,10 @@
+namespace SyreVan.Grids.Storage.Synchronisation.OnlineGridsLicences
+{
+    public enum LegalTextType
+    {
+        PrivacyPolicy,
+        TermsOfUse,
+        Eula,
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace SyreVan.Grids.Storage.Synchronisation.OnlineGridsLicences
+{
+    public enum PurchaseReceiptStatus
+    {
+        Empty,
+        OK
+    }
+}

@@ -1,0 +1,7 @@
+namespace SyreVan.Grids.Storage.XmlSerialization
+{
+    public interface IExternalFileHierarchy
+    {        
+        string GetPathComponent(int? index);
+    }
+}

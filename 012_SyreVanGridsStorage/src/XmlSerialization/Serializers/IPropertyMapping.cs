@@ -1,0 +1,9 @@
+using System.Xml;
+
+namespace SyreVan.Grids.Storage.XmlSerialization.Serializers
+{
+    internal interface IPropertyMapping : ICustomXmlWriter
+    {        
+        bool CanRead(XmlNodeType nodeType, string name);
+    }
+}

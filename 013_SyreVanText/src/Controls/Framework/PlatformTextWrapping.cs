@@ -1,0 +1,9 @@
+namespace SyreVan.Text.Controls.Framework
+{
+    enum PlatformTextWrapping
+    {
+        WrapWithOverflow,
+        NoWrap,
+        Wrap,
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SyreVan.Text.Controls.Views
+{
+	public class ParagraphView : ItemsControl
+	{
+		private bool _unloaded;
+		static ParagraphView()
+		{
+			DefaultStyleKeyProperty.OverrideMetadata(typeof(ParagraphView),
+				new FrameworkPropertyMetadata(typeof(ParagraphView)));
+		}
+
+		public ParagraphView() : base()
+		{
+			Unloaded += (_, __) => _unloaded = true;
+		}
+
+		protected override DependencyObject GetContainerForItemOverride()
+		{
+			if (_unloaded)
+				return null;
+
+			return new SymbolRunView();
+		}
+	}
+}

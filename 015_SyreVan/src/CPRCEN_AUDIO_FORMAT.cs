@@ -1,0 +1,6 @@
+public enum CPRCEN_AUDIO_FORMAT
+{
+    CPRCEN_RAW = 0,
+    CPRCEN_RIFF = 1,
+    CPRCEN_AIFF = 2
+}

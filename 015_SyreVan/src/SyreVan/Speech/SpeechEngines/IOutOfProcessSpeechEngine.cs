@@ -1,0 +1,6 @@
+namespace SyreVan.Speech.SpeechEngines;
+
+public interface IOutOfProcessSpeechEngine : ISpeechEngine
+{
+    void SetWaveOutVolume(short left, short right);
+}

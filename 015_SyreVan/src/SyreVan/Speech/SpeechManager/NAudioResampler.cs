@@ -1,0 +1,22 @@
+using System;
+using System.IO;
+using NAudio.Wave;
+
+namespace SyreVan.Speech.SpeechManager
+{
+	static class NAudioResampler
+	{
+		public static MemoryStream Resample(Stream sourceStream, WaveFormat targetFormat)
+		{
+			var memoryStream = new MemoryStream();
+			sourceStream.Seek(0, SeekOrigin.Begin);
+
+			using (var reader = new WaveFileReader(sourceStream))
+			using (var conversionStream = new WaveFormatConversionStream(targetFormat, reader))
+			using (var writer = new WaveFileWriter(memoryStream, targetFormat))
+				conversionStream.CopyTo(writer);
+
+			 return memoryStream;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace SyreVan.GridPhone.HandsFree
+{
+    public class AnswerCallProcedure : ProcedureBase
+    {
+        public AnswerCallProcedure()
+        {
+            AddSendCommand("ATA");
+            AddResponse("OK");
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace SyreVan.Text.ObjectModel.Controller
+{
+    public enum CharacterEventType
+    {
+        CharacterInserted,
+        CharacterDeleted
+    }
+}

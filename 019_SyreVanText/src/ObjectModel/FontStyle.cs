@@ -1,0 +1,8 @@
+namespace SyreVan.Text.ObjectModel
+{
+    public enum FontStyle
+    {
+        Normal,
+        Italic,
+    }
+}

@@ -1,0 +1,10 @@
+namespace SyreVan.Text.ObjectModel
+{
+    public enum TextAlignment
+    {
+        Left,
+        Right,
+        Center,
+        Justify
+    }
+}

@@ -1,0 +1,11 @@
+namespace SyreVan.Text.ObjectModel
+{
+    public enum TextBaseLevel
+    {
+        Text,
+        TextRun,
+        SymbolRun,
+        Paragraph,
+        Document
+    }
+}

@@ -1,0 +1,21 @@
+using System.Xml.Serialization;
+using SyreVan.Translation;
+
+namespace SyreVan.Text.TextProcessing.Grammar
+{
+    public enum VerbPart
+    {
+        [XmlEnum("root")]
+        [Translate("Root", "Verbs")]
+        Root,
+        [XmlEnum("infinitive")]
+        Infinitive, // Not translated!
+        [XmlEnum("gerund")]
+        Gerund,
+        [XmlEnum("participle")]
+        Participle,
+        [XmlEnum("conjugation")]
+        [Translate("Conjugation", "Verbs")]
+        Conjugation,
+    }
+}

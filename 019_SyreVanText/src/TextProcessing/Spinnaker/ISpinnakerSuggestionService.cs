@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace SyreVan.Text.TextProcessing.Spinnaker;
+
+public interface ISpinnakerSuggestionService
+{
+    IEnumerable<string> GetSpinnakerSuggestions(
+        string userPrompt,
+        int suggestionCount);
+}

@@ -1,0 +1,8 @@
+namespace SyreVan.Text.TextProcessing.Symboliser
+{
+    public enum PredictiveSearch
+    {
+        ExactMatch,
+        StartOfWord
+    }
+}

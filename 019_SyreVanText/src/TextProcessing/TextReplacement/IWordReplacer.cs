@@ -1,0 +1,7 @@
+namespace SyreVan.Text.TextProcessing.TextReplacement
+{
+    public interface IWordReplacer
+    {
+        string GetReplacementWord(string original);
+    }
+}

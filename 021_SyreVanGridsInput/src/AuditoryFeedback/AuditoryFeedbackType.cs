@@ -1,0 +1,13 @@
+namespace SyreVan.Grids.Input.AuditoryFeedback;
+
+public enum AuditoryFeedbackType
+{
+    None,
+    Highlight,
+    LongHold,
+    Activate,
+    Notify,
+    Beep,
+    Speech,
+    Silence
+}

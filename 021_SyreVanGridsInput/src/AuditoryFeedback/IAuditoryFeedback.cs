@@ -1,0 +1,6 @@
+namespace SyreVan.Grids.Input.AuditoryFeedback;
+
+public interface IAuditoryFeedback
+{
+    void PlayFeedback(AuditoryFeedbackType soundFeedbackType, AudioDescription? audioDescription = null);
+}

@@ -1,0 +1,6 @@
+namespace SyreVan.Grids.Input.Connectors;
+
+public interface IConnector : IDisposable
+{
+    void Cancel();
+}

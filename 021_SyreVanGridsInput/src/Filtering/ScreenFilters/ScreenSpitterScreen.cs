@@ -1,0 +1,7 @@
+namespace SyreVan.Grids.Input.Filtering.ScreenFilters;
+
+public enum ScreenSpitterScreen
+{
+    ScreenA,
+    ScreenB
+}

@@ -1,0 +1,6 @@
+namespace SyreVan.Grids.Input.Hardware.Behaviours;
+
+public interface ITargetActivator : IInputBehaviour
+{
+    event EventHandler<ActivateTargetEventArgs> ActivateTarget;
+}

@@ -1,0 +1,11 @@
+namespace SyreVan.Grids.Input.Hardware;
+
+public enum InputCancelReason
+{
+    Unknown,
+    SwitchPressTooShort,
+    SwitchRepeatedTooSoon,
+    Disabled,
+    Redirected,
+    Split
+}

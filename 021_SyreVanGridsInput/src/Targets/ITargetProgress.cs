@@ -1,0 +1,6 @@
+namespace SyreVan.Grids.Input.Targets;
+
+public interface ITargetProgress
+{
+    double Progress { get; set; }
+}

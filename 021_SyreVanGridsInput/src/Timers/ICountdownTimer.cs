@@ -1,0 +1,6 @@
+namespace SyreVan.Grids.Input.Timers;
+
+public interface ICountdownTimer : ITimer
+{
+    DateTime EndTime { get; set; }
+}

@@ -1,0 +1,9 @@
+namespace SyreVan.Grids.Input.Timers;
+
+public interface IDurationTimer : ITimer
+{
+    TimeSpan Duration { get; set; }
+    bool Paused { get; }
+    void Pause();
+    void Resume();
+}

@@ -1,0 +1,7 @@
+namespace SyreVan.Grids.Input.Timers;
+
+public interface ITimerTickService : IDisposable
+{
+    event EventHandler Tick;
+    DateTime Now { get; }
+}
