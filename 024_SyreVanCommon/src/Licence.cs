@@ -1,0 +1,18 @@
+namespace SyreVan
+{
+    /// <summary>The state of one product's licence, as a licence source reports it.</summary>
+    public class Licence
+    {
+        public Licence(LicenceStates licenceState, int demoDaysRemaining)
+        {
+            LicenceState = licenceState;
+            DemoDaysRemaining = demoDaysRemaining;
+        }
+
+        public LicenceStates LicenceState { get; }
+
+        public int DemoDaysRemaining { get; }
+
+        public LicenceSource LicenceSource { get; set; }
+    }
+}

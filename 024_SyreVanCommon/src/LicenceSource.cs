@@ -1,0 +1,10 @@
+namespace SyreVan
+{
+    /// <summary>Where a licence came from.</summary>
+    public enum LicenceSource
+    {
+        None,
+        Education,
+        Subscription,
+    }
+}

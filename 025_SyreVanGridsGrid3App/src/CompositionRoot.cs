@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using SyreVan.Logging;
+using SyreVan.Services;
+using SyreVan.Threading;
+
+namespace SyreVan.Grids.Grid3.App
+{
+    /// <summary>
+    /// The program's composition root: it creates the real services, registers them in the global
+    /// service container and starts the program over its data folder. Both the headless program
+    /// and the Windows program start through it.
+    /// </summary>
+    public sealed class CompositionRoot : IDisposable
+    {
+        private readonly IDispatcher _dispatcher;
+
+        public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
+        {
+            DataFolder = dataFolder;
+            Logger = logger;
+            _dispatcher = dispatcher;
+        }
+
+        public string DataFolder { get; }
+
+        public ILogger Logger { get; }
+
+        public ServiceContainer Services => ServiceContainer.GlobalInstance;
+
+        /// <summary>
+        /// Registers the services and starts the program. A missing or empty data folder is reported
+        /// and the program does not start.
+        /// </summary>
+        public bool Start()
+        {
+            Services.AddService<ILogger>(Logger);
+            Services.AddService<IDispatcher>(_dispatcher);
+            Services.AddService<IServiceProvider>(Services);
+
+            if (string.IsNullOrWhiteSpace(DataFolder))
+            {
+                Logger.Error("No data folder given: start the program with the path of its data folder.");
+                return false;
+            }
+            if (!Directory.Exists(DataFolder))
+            {
+                Logger.Error($"The data folder '{DataFolder}' does not exist.");
+                return false;
+            }
+
+            Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
+            return true;
+        }
+
+        public void Dispose()
+        {
+            (_dispatcher as IDisposable)?.Dispose();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using SyreVan.Logging;
+
+namespace SyreVan.Grids.Grid3.App
+{
+    /// <summary>
+    /// Starts the program from the data folder named by its first argument. On Windows it shows the
+    /// main window; elsewhere it runs headless and logs to the console.
+    /// </summary>
+    public static class Program
+    {
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            string dataFolder = args.Length > 0 ? args[0] : null;
+#if WINDOWS
+            return Windows.WindowsProgram.Run(dataFolder);
+#else
+            using (var root = new CompositionRoot(dataFolder, new DesktopLogger(Console.Out), new HeadlessDispatcher()))
+            {
+                return root.Start() ? 0 : 2;
+            }
+#endif
+        }
+    }
+}
