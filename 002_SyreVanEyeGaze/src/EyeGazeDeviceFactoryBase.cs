@@ -1,11 +1,8 @@
-using SyreVan.Calibration;
 using SyreVan.Common;
-using SyreVan.Context;
 using SyreVan.EyeGaze.Calibration;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Monitor;
 using SyreVan.EyeGaze.Util;
-using SyreVan.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -12,12 +12,18 @@ namespace SyreVan.EyeGaze.Calibration
                 case CalibrationResult.AverageCalibration:
                 case CalibrationResult.PoorCalibration:
                 case CalibrationResult.ValidCalibration:
+                case CalibrationResult.RecalibrateRequested:
+                case CalibrationResult.RecalibrateAutomatically:
+                case CalibrationResult.AcceptRequested:
+                case CalibrationResult.CustomCalibrationSaved:
                     return true;
                 case CalibrationResult.UnCalibrated:
                 case CalibrationResult.Failed:
                 case CalibrationResult.Canceled:
                 case CalibrationResult.NoCalibrationRequired:
                 case CalibrationResult.NotSupported:
+                case CalibrationResult.Restarted:
+                case CalibrationResult.InvalidCalibrationPattern:
                     return false;
                 default:
                     throw new NotImplementedException($"Unexpected calibration result: {result}");

@@ -5,4 +5,8 @@ public enum CalibrationStatus
     NotCalibrating,
     Calibrating,
     Canceling,
+    Active = Calibrating,
+    InProgress = Calibrating,
+    Canceled = Canceling,
+    Cancelled = Canceling,
 }

@@ -9,4 +9,7 @@ public enum EyeGazeCalibrationSpeed
     [Translate("Normal", "Eye Gaze Settings")] Normal,
     [Translate("Fast", "Eye Gaze Settings")] Fast,
     [Translate("Fastest", "Eye Gaze Settings")] Fastest,
+    VerySlow = Slowest,
+    Medium = Normal,
+    VeryFast = Fastest,
 }

@@ -7,4 +7,5 @@ public enum EyeGazeCalibrationTargetSize
     [Translate("Small", "Eye Gaze Settings")] Small,
     [Translate("Normal", "Eye Gaze Settings")] Normal,
     [Translate("Large", "Eye Gaze Settings")] Large,
+    Medium = Normal,
 }

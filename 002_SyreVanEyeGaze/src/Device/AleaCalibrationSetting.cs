@@ -6,4 +6,6 @@ public enum AleaCalibrationSetting
 {
     [Translate("IntelliGaze", "Eye Gaze Settings")] IntelliGaze,
     [Translate("Grid", "Eye Gaze Settings")] Grid,
+    [Translate("Auto", "Eye Gaze Settings")] Auto,
+    Remote = IntelliGaze,
 }

@@ -15,4 +15,11 @@ public enum EyeGazeCameraType
     [Translate("Lumin-i", "Eye Gaze Settings")] SmartEye,
     [Translate("Auto", "Eye Gaze Settings")] Auto,
     [Translate("Mouse Emulation", "Eye Gaze Settings")] MouseEmulation,
+    Unknown = None,
+    Integrated = Alea,
+    vidaGAZEMOBILE = Alea,
+    ScreenBased = Tobii,
+    UsbCamera = MyGaze,
+    LCTech = LC,
+    SMARTEYE = SmartEye,
 }

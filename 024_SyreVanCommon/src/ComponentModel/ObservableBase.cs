@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace SyreVan.ComponentModel
 {
@@ -19,7 +20,7 @@ namespace SyreVan.ComponentModel
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public void NotifyOfPropertyChange(string propertyName)
+        public void NotifyOfPropertyChange([CallerMemberName] string propertyName = null)
         {
             NotifyOfPropertyChange(propertyName, new HashSet<string>());
         }

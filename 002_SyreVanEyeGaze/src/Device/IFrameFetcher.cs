@@ -1,0 +1,8 @@
+using System;
+
+namespace SyreVan.EyeGaze.Device;
+
+public interface IFrameFetcher
+{
+    event EventHandler<FrameEventArgs> FrameReceived;
+}
