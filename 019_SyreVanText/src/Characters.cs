@@ -40,12 +40,12 @@ namespace SyreVan.Text
             return Punctuation.Contains(c);
         }
 
-        public static bool IsSentencePunctuation(char c)
+        public static bool IsSentencePunctuation(this char c)
         {
             return SentencePunctuation.Contains(c);
         }
 
-        public static bool IsSpace(char c)
+        public static bool IsSpace(this char c)
         {
             return c == ' ';
         }

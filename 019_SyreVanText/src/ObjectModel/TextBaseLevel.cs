@@ -3,6 +3,9 @@ namespace SyreVan.Text.ObjectModel
     public enum TextBaseLevel
     {
         Text,
+        Separator = Text,
+        UnambiguousText = Text,
+        Word = Text,
         TextRun,
         SymbolRun,
         Paragraph,

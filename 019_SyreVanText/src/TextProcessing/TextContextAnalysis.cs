@@ -73,19 +73,19 @@ namespace SyreVan.Text.TextProcessing
             _wordStart = insertionPoint;
             while (_wordStart > 0)
             {
-                if (allowPunctuationInCurrentWord ? char.IsWhiteSpace(plainText[_wordStart - 1]) : !SyreVan.Text.ObjectModel.Characters.IsAlphanumeric(plainText[_wordStart - 1]))
+                if (allowPunctuationInCurrentWord ? char.IsWhiteSpace(plainText[_wordStart - 1]) : !Characters.IsAlphanumeric(plainText[_wordStart - 1]))
                     break;
                 _wordStart--;
             }
             _wordEnd = insertionPoint;
             while (_wordEnd < plainText.Length)
             {
-                if (!SyreVan.Text.ObjectModel.Characters.IsAlphanumeric(plainText[_wordEnd]))
+                if (!Characters.IsAlphanumeric(plainText[_wordEnd]))
                     break;
                 _wordEnd++;
             }
             _nextWordStart = _wordEnd;
-            while (_nextWordStart < plainText.Length && SyreVan.Text.ObjectModel.Characters.IsSpace(plainText[_nextWordStart]))
+            while (_nextWordStart < plainText.Length && Characters.IsSpace(plainText[_nextWordStart]))
             {
                 _nextWordStart++;
             }
@@ -93,21 +93,21 @@ namespace SyreVan.Text.TextProcessing
             _sentenceStart = _wordStart;
             while (_sentenceStart > 0)
             {
-                if (SyreVan.Text.ObjectModel.Characters.IsSentencePunctuation(plainText[_sentenceStart - 1]))
+                if (Characters.IsSentencePunctuation(plainText[_sentenceStart - 1]))
                     break;
                 _sentenceStart--;
             }
             _endOfTrailingPunctuation = _wordEnd;
             while (_endOfTrailingPunctuation < plainText.Length)
             {
-                if (!SyreVan.Text.ObjectModel.Characters.IsSentencePunctuation(plainText[_endOfTrailingPunctuation]))
+                if (!Characters.IsSentencePunctuation(plainText[_endOfTrailingPunctuation]))
                     break;
                 _endOfTrailingPunctuation++;
             }
             _sentenceEnd = _nextWordStart;
             while (_sentenceEnd < plainText.Length)
             {
-                if (SyreVan.Text.ObjectModel.Characters.IsSentencePunctuation(plainText[_sentenceEnd]))
+                if (Characters.IsSentencePunctuation(plainText[_sentenceEnd]))
                     break;
                 _sentenceEnd++;
             }

@@ -264,7 +264,7 @@ namespace SyreVan.Text.ObjectModel.Controller
                     {
                         string currentWord = Context.PunctuationContext.CurrentWord;
                         if (originalWord != currentWord)
-                            DocumentSymboliser.Symbolise(GetSymbolRun(), Direction.Backwards, _parent.TextProcessor, predictWords: !verbatim);
+                            DocumentSymboliser.Symbolise(GetSymbolRun(), Direction.Backwards, _parent.TextProcessor, clearMissingSymbols: !verbatim);
                         if(SeparatorText.IsSeparator(c))
                         {
                             var context = new TextProcessing.TextContext( Document, InsertionPoint - 1, null);

@@ -3,6 +3,8 @@ namespace SyreVan.Text.ObjectModel.Controller
     public enum Direction
     {
         Forwards,
-        Backwards
+        Backwards,
+        Forward = Forwards,
+        Backward = Backwards
     }
 }

@@ -42,7 +42,7 @@ namespace SyreVan.Text.ObjectModel.Controller
 
 
 
-        public static int Insert(Document document, int position, TextBase itemToInsert, TextStyle textStyle, TextAlignment alignment)
+        public static int Insert(Document document, int position, TextBase itemToInsert, TextStyle textStyle = null, TextAlignment alignment = TextAlignment.Left)
         {
             if (itemToInsert is Fragment || itemToInsert is Document)
                 return InsertRange(document, position, itemToInsert.Children.ToList(), null, TextAlignment.Left);

@@ -8,7 +8,7 @@ namespace SyreVan.Text.ObjectModel.Controller
     {
         #region Methods
 
-        internal static IEnumerable<T> GetSelectionTextBases<T>(TextBaseLevel textBaseLevel, bool splitAtEnds, Document document, int insertionPoint, int? selectionAnchor, GetInsertionPointRequest request) where T : TextBase
+        internal static IEnumerable<T> GetSelectionTextBases<T>(TextBaseLevel textBaseLevel, bool splitAtEnds, Document document, int insertionPoint, int? selectionAnchor, GetInsertionPointRequest request = GetInsertionPointRequest.ItemAfter) where T : TextBase
         {
             var start = selectionAnchor.HasValue ? Math.Min(insertionPoint, selectionAnchor.Value) : insertionPoint;
             var end = selectionAnchor.HasValue ? Math.Max(insertionPoint, selectionAnchor.Value) : insertionPoint;

@@ -64,7 +64,7 @@ namespace SyreVan.Text.ObjectModel.Controller
 
         }
 
-        public static IEnumerable<TextBase> GetSiblings(TextBase item, Direction direction)
+        public static IEnumerable<TextBase> GetSiblings(this TextBase item, Direction direction)
         {
             return direction == Direction.Forwards ?
                 item.Parent.Children.Skip(item.Parent.Children.IndexOf(item) + 1) :

@@ -83,7 +83,7 @@ public class Nouner
             Voice = state.Article
         };
         var forms =
-            _verber.GetForms(noun, form, allowRules: true, useSymbols: true);
+            _verber.GetForms(noun, form, conjugationsOnly: true);
         return !forms.Any() ? noun : forms.FirstOrDefault()?.Conjugate;
     }
 

@@ -14,7 +14,7 @@ public class VerbConjugateSymbol : IEquatable<VerbConjugateSymbol>
 
     public VerbState Form { get; private set; }
 
-    public VerbConjugateSymbol(string conjugate, VerbState form, bool useSymbol, ISymbol symbol)
+    public VerbConjugateSymbol(string conjugate, VerbState form, bool useSymbol, ISymbol symbol = null)
     {
         Form = form;
         Conjugate = conjugate;
@@ -22,7 +22,7 @@ public class VerbConjugateSymbol : IEquatable<VerbConjugateSymbol>
         Symbol = symbol;
     }
 
-    public VerbConjugateSymbol(Verb verb, VerbState form, VerbConfig config, string suggestionSymbolReference)
+    public VerbConjugateSymbol(Verb verb, VerbState form, VerbConfig config, string suggestionSymbolReference = null)
     {
         Form = form;
         string text = verb.GetForm(form, config, out string symbolReference);

@@ -19,7 +19,7 @@ public class Blacklist
     public Blacklist(string languageCode, IArchiveFolder folder, string fileName)
     {
         _folder = folder;
-        _words = new HashSet<string>(new LocaleStringComparer(new CultureInfo(languageCode), ignoreCase: true, ignoreCenterPunc: true));
+        _words = new HashSet<string>(new LocaleStringComparer(new CultureInfo(languageCode), ignoreWhiteSpace: true, ignoreCase: true));
         _fileName = fileName;
         IArchiveEntry entry = _folder.GetEntry(_fileName);
         if (entry != null)

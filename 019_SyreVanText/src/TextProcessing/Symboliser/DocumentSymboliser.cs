@@ -8,7 +8,7 @@ namespace SyreVan.Text.TextProcessing.Symboliser
 {
     public static class DocumentSymboliser
     {
-        public static bool Symbolise(Document document, TextProcessor textProcessor)
+        public static bool Symbolise(this Document document, TextProcessor textProcessor)
         {
             bool anySymbolised = false;
             // Don't use AllTextRuns, as this will include nested collections as intermediate nodes
