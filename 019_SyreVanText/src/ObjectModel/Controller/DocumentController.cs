@@ -65,7 +65,7 @@ namespace SyreVan.Text.ObjectModel.Controller
                 itemOffset = insertionPoint.Text.Length;
             var insertAt = 0;
 
-            while (!(itemToInsert.MustBeAtPosition(insertionPoint.TextBaseLevel, TextBasePosition.First) || insertionPoint.MustBeAtPosition(insertionPoint.TextBaseLevel, insertAt == 0 ? TextBasePosition.First : TextBasePosition.Last) || insertionPoint.TextBaseLevel <= itemToInsert.TextBaseLevel
+            while ((itemToInsert.MustBeAtPosition(insertionPoint.TextBaseLevel, TextBasePosition.First) || insertionPoint.MustBeAtPosition(insertionPoint.TextBaseLevel, insertAt == 0 ? TextBasePosition.First : TextBasePosition.Last) || insertionPoint.TextBaseLevel <= itemToInsert.TextBaseLevel
                 || (textStyle != null && itemToInsert.TextBaseLevel == TextBaseLevel.Separator && insertionPoint.TextBaseLevel == TextBaseLevel.TextRun && textStyle != ((TextRun)insertionPoint).TextStyle)
                 ))
             {
