@@ -78,6 +78,7 @@ public class Nouner
     {
         VerbState form = new VerbState
         {
+            VerbPart = VerbPart.Conjugation,
             Time = state.Case,
             Number = state.Number,
             Voice = state.Article
