@@ -172,12 +172,12 @@ namespace SyreVan.Text.ObjectModel
 
         public static TextBase FromString(string text)
         {
-            return DocumentController.CreateTextBase(text ?? string.Empty);
+            return DocumentController.CreateTextBase(text);
         }
 
         public static TextBase FromString(string text, ISymbol symbol)
         {
-            return DocumentController.CreateTextBase(text ?? string.Empty, symbol);
+            return DocumentController.CreateTextBase(text, symbol);
         }
 
         public static bool IsNullOrEmpty(TextBase textBase)
