@@ -12,6 +12,7 @@ namespace SyreVan.EyeGaze.Calibration
                 case CalibrationResult.AverageCalibration:
                 case CalibrationResult.PoorCalibration:
                 case CalibrationResult.ValidCalibration:
+                case CalibrationResult.UnknownCalibration:
                 case CalibrationResult.RecalibrateRequested:
                 case CalibrationResult.RecalibrateAutomatically:
                 case CalibrationResult.AcceptRequested:

@@ -28,7 +28,7 @@ internal class EyeGazeCalibrationProcess : DisposableBase, IEyeGazeCalibrationPr
 
         _camera = AddDisposable(factory.CreateEyeGazeDevice(eyeGazeSettings, isComputerControl));
 
-        if (_camera.Monitor is IAdvancedCustomMonitor advMonitor)
+        if (_camera?.Monitor is IAdvancedCustomMonitor advMonitor)
         {
             _lastCalibrationInfo = AddDisposable(new LastCalibrationInfo(advMonitor, eyeGazeSettings));
         }

@@ -92,7 +92,7 @@ namespace SyreVan.EyeGaze.Device
         public virtual void ApplySettings(IEyeGazeSettings settings) { }
         public abstract void StopService();
 
-        protected static IEnumerable<EyeGazeSmoothing> AllSmoothingValues => Enum.GetValues(typeof(EyeGazeSmoothing)).OfType<EyeGazeSmoothing>();
+        protected static IEnumerable<EyeGazeSmoothing> AllSmoothingValues => Enum.GetValues(typeof(EyeGazeSmoothing)).OfType<EyeGazeSmoothing>().Distinct();
 
         protected static IEnumerable<EyeGazeCalibrationSpeed> AllCalibrationSpeeds => EnumUtility.GetValues<EyeGazeCalibrationSpeed>();
     }

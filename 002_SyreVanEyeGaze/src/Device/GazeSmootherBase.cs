@@ -123,7 +123,7 @@ namespace SyreVan.EyeGaze.Device
 
             var p = new Point(resultX / totalWeight, resultY / totalWeight);
 
-            if (TremorReduction > 0 && GazePoint.IsFinite() && p.IsFinite())
+            if (TremorReduction > 0 && GazePoint.IsFinite() && p.IsFinite() && _previousPairs.Count > 1)
             {
                 // calculate the distance ratio, 1 means the point is far away
                 var deltaRatio = Math.Min(1, MathEx.Distance(p, GazePoint) / ScreenSize);

@@ -12,6 +12,8 @@ namespace SyreVan.ComponentModel
         private readonly object _disposablesLock = new object();
         private readonly List<IDisposable> _disposables = new List<IDisposable>();
 
+        
+        [System.Xml.Serialization.XmlIgnore]
         public bool IsDisposed { get; private set; }
 
         public T AddDisposable<T>(T disposable) where T : IDisposable

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 
 namespace SyreVan.Translation
@@ -12,8 +13,10 @@ namespace SyreVan.Translation
             {
                 return null;
             }
-            var attribute = value.GetType().GetField(value.ToString())?.GetCustomAttribute<TranslateAttribute>();
-            return attribute == null ? value.ToString() : StringTranslator.T(attribute.Text, attribute.Group, null, language);
+            // A value with aliases is shown as its first declared member.
+            var field = value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(f => Equals(f.GetValue(null), value));
+            var attribute = field?.GetCustomAttribute<TranslateAttribute>();
+            return attribute == null ? field?.Name ?? value.ToString() : StringTranslator.T(attribute.Text, attribute.Group, null, language);
         }
 
         public static string GetTranslation<T>(T value, string language) where T : Enum
