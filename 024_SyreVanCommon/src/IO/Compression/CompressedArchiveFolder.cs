@@ -76,7 +76,7 @@ namespace SyreVan.IO.Compression
         public override Stream WriteEncryptedEntry(string path)
         {
             string fullName = GetFullPath(path);
-            return new EntryWriteStream(data => WriteStored(fullName, _contentEncrypter == null ? data : Encrypt(data)));
+            return new WriteOnCloseStream(data => WriteStored(fullName, _contentEncrypter == null ? data : Encrypt(data)));
         }
 
         public override void CopyEntry(IArchiveEntry entry)
@@ -152,28 +152,6 @@ namespace SyreVan.IO.Compression
                     return ZipArchiveMode.Update;
                 default:
                     return stream.CanWrite && stream.CanSeek ? ZipArchiveMode.Update : ZipArchiveMode.Read;
-            }
-        }
-
-        /// <summary>Collects what is written and hands it on when closed.</summary>
-        private sealed class EntryWriteStream : MemoryStream
-        {
-            private Action<byte[]> _onClose;
-
-            public EntryWriteStream(Action<byte[]> onClose)
-            {
-                _onClose = onClose;
-            }
-
-            protected override void Dispose(bool disposing)
-            {
-                Action<byte[]> onClose = _onClose;
-                _onClose = null;
-                if (disposing && onClose != null)
-                {
-                    onClose(ToArray());
-                }
-                base.Dispose(disposing);
             }
         }
     }
