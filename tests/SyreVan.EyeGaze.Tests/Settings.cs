@@ -2,6 +2,7 @@ using System;
 using SyreVan.Common;
 using SyreVan.EyeGaze.Calibration;
 using SyreVan.EyeGaze.Device;
+using SyreVan.Symbols;
 
 namespace SyreVan.EyeGaze.Tests
 {
@@ -31,5 +32,7 @@ namespace SyreVan.EyeGaze.Tests
         public Color EyeGazeDotHighlightColour { get; set; }
         public Color CalibrationTargetColour { get; set; }
         public Color CalibrationBackgroundColour { get; set; }
+        public ISymbol CustomCalibrationTarget { get; set; }
+        public ISymbol GetCustomCalibrationTarget() => CustomCalibrationTarget;
     }
 }
