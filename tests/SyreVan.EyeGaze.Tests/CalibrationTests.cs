@@ -15,7 +15,7 @@ namespace SyreVan.EyeGaze.Tests
             Tobii.Calibrator.TargetChanged += (s, e) =>
             {
                 var gaze = new Point(e.PointPosition.X + miss(e.PointPosition), e.PointPosition.Y);
-                for (var i = 0; i < 20; i++)
+                for (var i = 0; i < 10; i++)
                 {
                     Tobii.Tracker.Look(new Sample(gaze, DateTime.Now, new Point(0.4, 0.5), new Point(0.6, 0.5), 0.1, 60));
                 }

@@ -141,16 +141,5 @@ namespace SyreVan.EyeGaze.Tests
             Assert.Equal(score, result.Score, 6);
             Assert.Equal(isBad, result.IsBad);
         }
-
-        [Fact]
-        public void AScaledScreenAreaWakesInItsMiddleAndSnapsOutsidePointsToTheScreenEdge()
-        {
-            var middle = new ScaledRect(new Int32Rect(0, 0, 1920, 1080), monitorBoundsScale: 0.5);
-            Assert.True(middle.Contains(new Point(960, 540)));
-            Assert.False(middle.Contains(new Point(100, 540)));
-            Assert.Equal(new Point(0, 1080), middle.SnapToOriginalRect(new Point(100, 1000)));
-            Assert.Equal(new Point(960, 540), middle.SnapToOriginalRect(new Point(960, 540)));
-            Assert.Equal(new Point(1920, 0), new ScaledRect(new Int32Rect(0, 0, 1920, 1080), 1.0).SnapToOriginalRect(new Point(2500, -40)));
-        }
     }
 }

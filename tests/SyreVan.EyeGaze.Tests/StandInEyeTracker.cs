@@ -132,9 +132,9 @@ namespace SyreVan.EyeGaze.Tests
                         lock (gaze) gaze.Add(f.GazePoint);
                     }
                 };
+                _tracker.FrameReceived += collect;
                 FireTargetChanged(new TargetChangedEventArgs(i, targets[i]));
                 WaitWhile(isAnimating);
-                _tracker.FrameReceived += collect;
                 var start = DateTime.Now;
                 WaitWhile(() => (DateTime.Now - start).TotalMilliseconds < FixationTime);
                 _tracker.FrameReceived -= collect;
