@@ -32,7 +32,7 @@ namespace SyreVan.GridPhone
 		private Thread _phoneThread;
 		private readonly ConnectionInfo _connectionInfo;
 
-		private readonly PhoneServices _phoneServices;
+		private readonly PhoneServices _phoneServices = new PhoneServices();
 		private HandsFreeConnection _handsfreeConnection;
 		private ScoServerConnection _scoServerConnection;
 		private PhonebookAccessConnection _phonebookConnection;
@@ -91,7 +91,7 @@ namespace SyreVan.GridPhone
 				beginPeriod: beginPeriod,
 				endPeriod: endPeriod,
 				maxMsgCount: maxMsgCount,
-				attributeMask: MAMask.datetime |
+				parameters: MAMask.datetime |
 							   MAMask.sender_name |
 							   MAMask.sender_addressing |
 							   MAMask.recipient_name |
@@ -129,16 +129,16 @@ namespace SyreVan.GridPhone
 		public GridPhoneController(IGridPhoneSettings settings)
 		{
 			Settings = settings;
+			_connectionInfo = new ConnectionInfo();
 
 			AddDisposeAction(() => CreateConnectionToken());
-			AddDisposableEventHandler<PowerModeChangedEventHandler>(
-				h => SystemEvents.PowerModeChanged += h,
-				h => SystemEvents.PowerModeChanged -= h,
-				OnPowerModeChanged);
+			if (OperatingSystem.IsWindows()) // power events come from Windows only
+				AddDisposableEventHandler<PowerModeChangedEventHandler>(
+					h => SystemEvents.PowerModeChanged += h,
+					h => SystemEvents.PowerModeChanged -= h,
+					OnPowerModeChanged);
 
 			CreateConnectionToken(settings.Address);
-
-			_connectionInfo = new ConnectionInfo();
 		}
 
 		public async Task Disconnect(TimeSpan timeout)

@@ -20,7 +20,7 @@ namespace SyreVan.GridPhone.HandsFree
             _enqueueProcedure = enqueueProcedure;
 
             _incomingCallNotificationTimer = AddDisposable( new Timer( _notificationDelay ) );
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<ElapsedEventHandler>(
                 h => { _incomingCallNotificationTimer.Elapsed += h; },
                 h => { _incomingCallNotificationTimer.Elapsed -= h; },
                 ( s, e ) => { raiseIncomingCallNotification.Invoke( _currentCaller ); }

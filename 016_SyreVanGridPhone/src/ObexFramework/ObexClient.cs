@@ -154,6 +154,7 @@ namespace SyreVan.GridPhone.ObexFramework
                             return ReleaseProcedure();
 
                         case ObexProcedureStatus.Timeout:
+                        case ObexProcedureStatus.OtherSideDisconnected:
                             _forceDisconnectionStatus = true;
                             return ReleaseProcedure();
 

@@ -19,6 +19,12 @@ namespace SyreVan.GridPhone.ObexFramework
         // Byte 1 of some multiple packet Get requests
         Get = 0x83,
 
+        // Put and Get above already carry the final bit (0x80), as does every later packet of a Get
+        PutFinal = Put,
+        GetFinal = Get,
+        GetFinalBit = Get,
+        GetNext = Get,
+
         // Reserved for future use
         Reserved = 0x84,
 

@@ -5,6 +5,7 @@ namespace SyreVan.GridPhone.ObexFramework
 {
     public enum ObexProcedureStatus
     {
-        Processing, Waiting, Success, Timeout, Failed
+        Processing, Waiting, Success, Timeout, Failed, OtherSideDisconnected,
+        CompleteSuccess = Success, CompleteFail = Failed
     }
 }

@@ -10,7 +10,7 @@ using SyreVan.GridPhone.Utils;
 
 namespace SyreVan.GridPhone.ObexFramework
 {
-    public class ObexServiceRequestEventArgs : EventArgs
+    public partial class ObexServiceRequestEventArgs : EventArgs
     {
         public bool Handled { get; set; }
         public ObexRequest Request { get; }

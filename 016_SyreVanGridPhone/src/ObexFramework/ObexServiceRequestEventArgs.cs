@@ -6,7 +6,7 @@ namespace SyreVan.GridPhone.ObexFramework
     /// <summary>
     /// Data for an unsolicited request event
     /// </summary>
-    public class ObexServiceRequestEventArgs
+    public partial class ObexServiceRequestEventArgs
     {
         /// <summary>
         /// Where the event originated

@@ -58,7 +58,7 @@ public sealed class PhonebookAccessConnection : DisposableBase, IGridPhoneConnec
     private async Task<IEnumerable<VCardMsg>> RequestPhonebookVCards(PhonebookRequestType requestType, CancellationToken token, PSMask propertySelectors = PSMask.NONE)
     {
         var request = PBAP.CreateGetPhonebookRequest(_obexConnection.ConnectionId, requestType, propertySelectors);
-        var response = await _obexConnection.SendRequest(request, token, _phonebookDirectory, ignoreFailOnPrimaryRequestFailure: true);
+        var response = await _obexConnection.SendRequest(request, token, _phonebookDirectory);
         return ObexProtocol.IsSuccess(response) ? VCardMsgParser.Parse(response.GetBody()) : Enumerable.Empty<VCardMsg>();
     }
 }

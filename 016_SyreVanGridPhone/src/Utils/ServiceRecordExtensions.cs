@@ -17,7 +17,7 @@ public static class ServiceRecordExtensions
             var obexServiceRecords = device.GetServiceRecords(BluetoothService.ObexProtocol).ToList();
             foreach (var serviceRecords in obexServiceRecords)
             {
-                var serviceClassIdList = serviceRecords.FirstOrDefault(r => r.Id == ServiceAttributeId.ServiceClassIDList);
+                var serviceClassIdList = serviceRecords.FirstOrDefault(r => r.Id == UniversalAttributeId.ServiceClassIdList);
                 var serviceGuid = serviceClassIdList?.Value?.GetValueAsGuid();
                 if (serviceGuid == _iosMessageAccessServiceGuid)
                 {
