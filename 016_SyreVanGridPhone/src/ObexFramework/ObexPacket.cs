@@ -65,7 +65,7 @@ namespace SyreVan.GridPhone.ObexFramework
                 try
                 {
                     var headerId = (ObexHeaderIdentifiers)reader.ReadByte();
-                    var length = headerId == ObexHeaderIdentifiers.Connection ? default : reader.ReadUInt16() - 3;
+                    var length = ((byte)headerId >> 6) switch { 3 => 4, 2 => 1, _ => reader.ReadUInt16() - 3 }; // 4-byte, 1-byte or length-prefixed
                     switch (headerId)
                     {
                         case ObexHeaderIdentifiers.EndBody:

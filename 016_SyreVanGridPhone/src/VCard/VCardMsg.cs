@@ -51,21 +51,21 @@ namespace SyreVan.GridPhone.VCard
 
         /// <summary>
         /// Renders depth-first: the node's BEGIN line, its properties in order, each child's full
-        /// text, then the matching END line, with every line ended by AppendLine.
+        /// text, then the matching END line, with every line ended by CRLF.
         /// </summary>
         public override string ToString()
         {
             var sb = new StringBuilder();
-            sb.AppendLine($"{BEGIN}{Id}");
+            sb.Append($"{BEGIN}{Id}\r\n");
             foreach (var prop in Properties)
             {
-                sb.AppendLine(prop);
+                sb.Append(prop).Append("\r\n");
             }
             foreach (var child in Children)
             {
                 sb.Append(child.ToString());
             }
-            sb.AppendLine($"{END}{Id}");
+            sb.Append($"{END}{Id}\r\n");
             return sb.ToString();
         }
 
