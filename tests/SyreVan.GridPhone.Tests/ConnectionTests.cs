@@ -28,6 +28,7 @@ namespace SyreVan.GridPhone.Tests
             await controller.Disconnect(TimeSpan.FromSeconds(5));
             Assert.True(SpinWait.SpinUntil(() => controller.ConnectionStatus == GridPhoneStatus.Disconnected && controller.Address == null, TimeSpan.FromSeconds(5)));
             Assert.Contains(log.Lines, l => l.Level == "WARN" && l.Message == "GridPhone connection timed out");
+            Assert.True(SpinWait.SpinUntil(() => ThreadHasExited(log), TimeSpan.FromSeconds(5)));
         }
 
         [Fact]
@@ -41,10 +42,13 @@ namespace SyreVan.GridPhone.Tests
             {
                 Assert.True(SpinWait.SpinUntil(() => Attempts(log).Length >= 8, TimeSpan.FromSeconds(20)));
             }
+            Assert.True(SpinWait.SpinUntil(() => ThreadHasExited(log), TimeSpan.FromSeconds(5)));
 
             var attempts = Attempts(log).Take(8).Select(t => (t - start).TotalSeconds).ToArray();
             Assert.Equal(new double[] { 0, 10, 40, 100, 220, 520, 1120, 1720 }, attempts);
         }
+
+        private static bool ThreadHasExited(CapturingLogger log) => log.Lines.Any(l => l.Message == "Exiting G3 Grid Phone thread");
 
         private static DateTime[] Attempts(CapturingLogger log) =>
             log.Lines.Where(l => l.Level == "ERROR" && l.Message.StartsWith("G3 Grid Phone exception")).Select(l => l.Time).ToArray();
