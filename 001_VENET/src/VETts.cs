@@ -9,7 +9,8 @@ namespace VENET
         VE_MRK_WORD = 0x00000002,       
         VE_MRK_PHONEME = 0x00000004,    
         VE_MRK_BOOKMARK = 0x00000008,   
-        VE_MRK_PROMPT = 0x00000010      
+        VE_MRK_PROMPT = 0x00000010,      
+        VE_MARKWORD = VE_MRK_WORD
     }
     public enum VE_MSG
     {
@@ -24,7 +25,8 @@ namespace VENET
         VE_MSG_TAIBEGIN = 0x0100,        
         VE_MSG_TAIEND = 0x0200,          
         VE_MSG_TAIBUFREQ = 0x0400,       
-        VE_MSG_TAIBUFDONE = 0x0800       
+        VE_MSG_TAIBUFDONE = 0x0800,       
+        VE_MSPEECHDONE = VE_MSG_ENDPROCESS
     }
     public unsafe delegate NUAN_ERROR VE_OUTPUTDEVICE(IntPtr hTtsInst, VE_MSG Msg, int Param, VE_OUTDATA OutData);
     public enum VE_PARAMID
@@ -50,7 +52,13 @@ namespace VENET
         VE_PARAM_MARKER_MODE = 0x0013,          
         VE_PARAM_INITMODE = 0x0014,             
         VE_PARAM_VOP_VERSION = 0x0015,          
-        VE_PARAM_DISABLE_FINAL_SILENCE = 0x0016 
+        VE_PARAM_DISABLE_FINAL_SILENCE = 0x0016,
+        VPI_VOICE_NAME = VE_PARAM_VOICE,
+        VPI_VOICE_NAME_EX2 = 0x0017,
+        VPI_VDATA_DIR = 0x0018,
+        VPI_PITCH = VE_PARAM_PITCH,
+        VPI_SPEECH_RATE = VE_PARAM_SPEECHRATE,
+        VPI_WORD_MARK = VE_PARAM_MARKER_MODE
     }
 
     public enum VE_PCMSTAT
@@ -81,7 +89,8 @@ namespace VENET
     public enum VE_TEXTFORMAT
     {
         VE_NORM_TEXT = 0,   
-        VE_SSML_TEXT = 1    
+        VE_SSML_TEXT = 1,    
+        VTF_TEXT = VE_NORM_TEXT
     }
     public enum VE_TEXTMODE
     {

@@ -1,4 +1,3 @@
-using CPRC_VOICE_LOAD_TYPE = global::CPRC_VOICE_LOAD_TYPE;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
