@@ -63,6 +63,7 @@ using System.Globalization;
             debugp("Starting speak_paragraph_to_cb...");
             int error_no = 0;
             error_no = await Task.Run(() => { return speak_paragraph_to_cb(filepath, stripped_text, speed, volume, speak_callback, ref stopNow); });
+            currently_speaking = false;
             debugp("Finished speak_paragraph_to_cb...");
              if (error_no > 0) {
                 if (error_no == 306)//Model belongs to a specific library

@@ -142,9 +142,9 @@ namespace TonicStandard
 
                    inst["isDownloaded"] = isDownloaded;
 
-                var voiceAndVersion = inst["id"].ToString().Split("_");
-                    inst["id"] = voiceAndVersion[0];
-                    inst["version"] = int.Parse(voiceAndVersion[1].Substring(1, voiceAndVersion[1].Length - 1));
+                var voiceAndVersion = inst["id"].ToString().LastIndexOf("_v");
+                    inst["version"] = int.Parse(inst["id"].ToString().Substring(voiceAndVersion + 2));
+                    inst["id"] = inst["id"].ToString().Substring(0, voiceAndVersion);
 
             }
 

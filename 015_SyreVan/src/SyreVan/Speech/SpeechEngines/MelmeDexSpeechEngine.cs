@@ -23,7 +23,7 @@ namespace SyreVan.Speech.SpeechEngines
     {
         private readonly VoiceCache _voiceCache;
         private readonly MelmeDexEngine _engine;
-        private readonly MelmeDexRenderer _renderer;
+        private readonly MelmeDexRenderer _renderer, _renderer16k;
 
         /// <summary>
         /// voicesPath, null by default, is passed straight to VoiceCache. The engine is given the
@@ -42,7 +42,8 @@ namespace SyreVan.Speech.SpeechEngines
         {
             _voiceCache = voiceCache;
             _engine = new MelmeDexEngine(_voiceCache.Path);
-            _renderer = new MelmeDexRenderer();
+            _renderer = new MelmeDexRenderer(48000);
+            _renderer16k = new MelmeDexRenderer(16000);
         }
 
         public string Id => "MELMEDEX";
@@ -81,10 +82,12 @@ namespace SyreVan.Speech.SpeechEngines
 
         public Task Speak(SpeechManager.SpeechChunk speechChunk)
         {
-            var queue = _renderer.Enqueue(speechChunk);
+            // The voice's audio comes at its own rate: 48 kHz for version 8 voices, else 16 kHz
+            var renderer = _engine.get_sample_rate(speechChunk.Voice.InternalId, speechChunk.Voice.Version) == 16000 ? _renderer16k : _renderer;
+            var queue = renderer.Enqueue(speechChunk);
             // A chunk without a WavStream is played through WaveCallback; otherwise the audio goes
             // to WavFileCallback.
-            var callback = speechChunk.WavStream == null ? _renderer.WaveCallback : _renderer.WavFileCallback;
+            var callback = speechChunk.WavStream == null ? renderer.WaveCallback : renderer.WavFileCallback;
             try
             {
                 var task = Task.Run(async () =>
@@ -108,8 +111,9 @@ namespace SyreVan.Speech.SpeechEngines
                     catch (Exception e)
                     {
                         // Exceptions are logged and swallowed, so the task never faults. When
-                        // speak throws, the flush call is skipped.
+                        // speak throws, the chunk is still flushed, so that it ends.
                         Instance.Error($"{nameof(MelmeDexSpeechEngine)}: failed to speak: {e}");
+                        callback(default, 0, 0);
                     }
                     finally
                     {
@@ -145,11 +149,13 @@ namespace SyreVan.Speech.SpeechEngines
             // returns.
             _engine.stop();
             _renderer.Clear();
+            _renderer16k.Clear();
         }
 
         public void Dispose()
         {
             _renderer.Dispose();
+            _renderer16k.Dispose();
         }
     }
 }

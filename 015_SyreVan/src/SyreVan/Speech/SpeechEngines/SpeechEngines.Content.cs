@@ -57,9 +57,9 @@ namespace SyreVan.Speech.SpeechEngines
 
                     Logger.Instance.InfoFormat("SensoryFolder set to '{0}'", value);
 
-                    if (!value.EndsWith("\\"))
+                    if (!value.EndsWith(System.IO.Path.DirectorySeparatorChar))
                     {
-                        value += "\\";
+                        value += System.IO.Path.DirectorySeparatorChar;
                     }
 
                     _sensoryFolder = value;

@@ -8,7 +8,7 @@ namespace SyreVan.Speech.SpeechEngines.Audio
 {
     class MelmeDexRenderer : SpeechChunkRenderer<SpeakCallback>
     {
-        public MelmeDexRenderer() : base(new WaveFormat(48000, 16, 1), "MelmeDex")
+        public MelmeDexRenderer(int sampleRate) : base(new WaveFormat(sampleRate, 16, 1), "MelmeDex")
         {
             WaveCallback = (samples, offset, length) => OnOutput(samples, offset, length, _waveRenderer);
             WavFileCallback = (samples, offset, length) => OnOutput(samples, offset, length, _wavStreamRenderer);
