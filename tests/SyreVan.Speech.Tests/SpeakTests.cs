@@ -47,5 +47,62 @@ namespace SyreVan.Speech.Tests
             Assert.Contains(text.IndexOf("chips"), utterance.Words);
             Assert.Contains(text.IndexOf("please"), utterance.Words);
         }
+    
+        [Fact]
+        public void CreateWav_WritesTheSpokenTextAsAWaveOfTheFormatAsked()
+        {
+            using var machine = new SpeechMachine();
+            machine.AddNuanceVoice("Serena", "ENG", "British English", "Female", "en-GB");
+            using var engine = new SpeechEngine(new TestLicences());
+            engine.Voice = VoiceOf(engine, "NUANCE");
+
+            var wav = engine.CreateWav("Hello there world", new WaveFormat(16000, 16, 1));
+            using (var reader = new WaveFileReader(new MemoryStream(wav)))
+            {
+                Assert.Equal(16000, reader.WaveFormat.SampleRate);
+                Assert.InRange(reader.TotalTime.TotalSeconds, 0.5, 5);
+            }
+
+            var file = Path.Combine(machine.Root, "hello.wav");
+            engine.CreateWavFile("Hello", file, 8000);
+            using (var reader = new WaveFileReader(file))
+                Assert.Equal(8000, reader.WaveFormat.SampleRate);
+        }
+
+        [Fact]
+        public void ForceWordEvents_SpeaksWordByWord_WithThePositionsOfTheWholeText()
+        {
+            using var machine = new SpeechMachine();
+            machine.AddNuanceVoice("Serena", "ENG", "British English", "Female", "en-GB");
+            using var engine = new SpeechEngine(new TestLicences());
+            var utterance = new Utterance(engine);
+            engine.Voice = VoiceOf(engine, "NUANCE");
+            engine.ForceWordEvents = true;
+            engine.WordPauseTime = 10;
+
+            engine.Speak("one two three");
+
+            Assert.True(utterance.WaitStopped());
+            Assert.Equal(new[] { 0, 4, 8 }, utterance.Words);
+            Assert.Equal(1, utterance.Events.Count(e => e == "stopped"));
+        }
+
+        [Fact]
+        public void StopSpeaking_EndsTheSpeechInProgress()
+        {
+            using var machine = new SpeechMachine();
+            using var engine = new SpeechEngine(new TestLicences());
+            var utterance = new Utterance(engine);
+            engine.Voice = VoiceOf(engine, "SAPI5", "English (Great Britain)");
+            var text = string.Join(" ", Enumerable.Repeat("this goes on and on", 20));
+
+            engine.Speak(text);
+            SpinWait.SpinUntil(() => utterance.Words.Count > 0, TimeSpan.FromSeconds(10));
+            engine.StopSpeaking();
+
+            Assert.True(utterance.WaitStopped(2));
+            Assert.False(engine.IsSpeaking());
+            Assert.True(utterance.Words.Count < 20);
+        }
     }
 }
