@@ -80,10 +80,10 @@ namespace SyreVan.Speech.Tests
             engine.ForceWordEvents = true;
             engine.WordPauseTime = 10;
 
-            engine.Speak("one two three");
+            engine.Speak(" one  two three");
 
             Assert.True(utterance.WaitStopped());
-            Assert.Equal(new[] { 0, 4, 8 }, utterance.Words);
+            Assert.Equal(new[] { 1, 6, 10 }, utterance.Words);
             Assert.Equal(1, utterance.Events.Count(e => e == "stopped"));
         }
 

@@ -89,7 +89,7 @@ namespace SyreVan.Speech.SpeechEngines
  
                 yield return new SpeechEngineVoice(this, voice.LicenceCode,
                     voiceName, Name + " " + voiceName + " - " + voice.Language,
-                    (voiceId++).ToString(), voiceName, voice.LanguageCode, voice.Gender, voice.Age, 0, null);
+                    i.ToString(), voiceName, voice.LanguageCode, voice.Gender, voice.Age, 0, null);
             }
         }
  

@@ -43,8 +43,8 @@ namespace SyreVan.Speech.SpeechManager.Readers
 						wordSpeechChunk.NextWord += (s, e) => OnNextWord(s, e.CharacterPosition + offset);
 						_speechChunks.Enqueue(wordSpeechChunk);
 						sb.Clear();
-						offsetWordStart = i + 1;
 					}
+					offsetWordStart = i + 1;
 				} else {
 					sb.Append(str[i]);
 				}
