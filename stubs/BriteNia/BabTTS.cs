@@ -145,6 +145,9 @@ namespace BriteNia.BabTTSNet
 
         public int DictGetNumLoaded => _dictionaries.Count;
 
+        /// <summary>The handles of the loaded dictionaries, in load order.</summary>
+        public List<IntPtr> DictHandles => _dictionaries.Select(d => d.Key).ToList();
+
         public int DictGetMax => _maxDictionaries;
 
         public BabTtsError DictLoad(out IntPtr handle, string fileName)

@@ -374,7 +374,7 @@ namespace BriteNia.BabTTS4Net
 			if (!Helpers.m_bReleased)
 			{
 				Helpers.Release();
-				Helpers.m_bExplicingLoading = false;
+				Helpers.m_bExplicitLoading = false;
 			}
 		}
 
