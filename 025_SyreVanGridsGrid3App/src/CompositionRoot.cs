@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using SyreVan.Logging;
+using SyreVan.Net;
 using SyreVan.Services;
 using SyreVan.Threading;
 
@@ -14,6 +15,7 @@ namespace SyreVan.Grids.Grid3.App
     public sealed class CompositionRoot : IDisposable
     {
         private readonly IDispatcher _dispatcher;
+        private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -37,6 +39,7 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ILogger>(Logger);
             Services.AddService<IDispatcher>(_dispatcher);
             Services.AddService<IServiceProvider>(Services);
+            Services.AddService<IConnectivityMonitor>(_connectivityMonitor);
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {
@@ -55,6 +58,7 @@ namespace SyreVan.Grids.Grid3.App
 
         public void Dispose()
         {
+            _connectivityMonitor.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
         }
     }
