@@ -37,7 +37,7 @@ namespace SyreVan.Symbols.MetafileReader
 
             ByteOptimisations?.Clear();
 
-            DrawingStateManager drawingStateManager = new DrawingStateManager(drawingContext, pictureLibrary, ByteOptimisations);
+            using DrawingStateManager drawingStateManager = new DrawingStateManager(drawingContext, pictureLibrary, ByteOptimisations);
             try
             {
                 bool eof = ProcessHeader(reader, reader.BaseStream, drawingStateManager);

@@ -20,7 +20,7 @@ namespace SyreVan.Symbols.MetafileReader.Records.Emf
                 points,
                 true, IsClosed);
 
-            if (IsFilled && drawingStateManager.IsAlveniaMarkerBrushSelected())
+            if (IsFilled && drawingStateManager.IsWidgitMarkerBrushSelected())
             {
                 //Replace brush with alvenia marker brush
                 drawingStateManager.AddBoundsMarker(this, platformGeometry.Bounds);
