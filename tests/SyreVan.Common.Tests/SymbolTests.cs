@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using SyreVan.Drawing;
 using SyreVan.IO;
 using SyreVan.IO.Memory;
 using SyreVan.Symbols;
@@ -91,6 +92,9 @@ namespace SyreVan.Common.Tests
                 Assert.Equal(new[] { "animals/cat" }, widgit.SymbolIds);
                 Assert.Equal(LicenceStates.NotRequired, service.GetLibrary("[grid3x]").Licence.LicenceState);
                 Assert.Null(service.GetLibrary("[sstix#]"));
+                Assert.Equal(SymbolRequestStatus.Available, service.GetSymbol(new SymbolReference("[widgit]animals/cat.emf"), PlatformFlowDirection.LeftToRight, true).RequestStatus);
+                Assert.Equal(SymbolRequestStatus.Missing, service.GetSymbol(new SymbolReference("[widgit]dog.emf"), PlatformFlowDirection.LeftToRight, true).RequestStatus);
+                Assert.Equal(SymbolRequestStatus.MissingParent, service.GetSymbol(new SymbolReference("[sstix#]dog.emf"), PlatformFlowDirection.LeftToRight, true).RequestStatus);
 
                 var unused = widgit.Licence;
                 widgit.InvalidateLicence();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using SyreVan.Drawing;
 using SyreVan.IO;
 
 namespace SyreVan.Symbols.SymbolLibraryService
@@ -53,6 +54,23 @@ namespace SyreVan.Symbols.SymbolLibraryService
                 _libraries.Add(libraryId, library);
                 return library;
             }
+        }
+
+        /// <summary>
+        /// Missing parent when the library is not installed, missing when it lacks the symbol, else
+        /// available; with the library's licence either way. Symbols read the same in both directions.
+        /// </summary>
+        public SymbolResult GetSymbol(SymbolReference reference, PlatformFlowDirection flowDirection, bool statusOnly)
+        {
+            SymbolLibrary library = reference.IsLibraryReference ? GetLibrary(reference.LibraryId) : null;
+            if (library == null)
+                return new SymbolResult { RequestStatus = SymbolRequestStatus.MissingParent };
+
+            return new SymbolResult
+            {
+                RequestStatus = library.GetArchiveEntry(reference.SymbolId) == null ? SymbolRequestStatus.Missing : SymbolRequestStatus.Available,
+                Licence = library.Licence,
+            };
         }
 
         public void Dispose()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SyreVan.Drawing;
 
 namespace SyreVan.Symbols.SymbolLibraryService
 {
@@ -9,5 +10,8 @@ namespace SyreVan.Symbols.SymbolLibraryService
 
         /// <summary>The library with that id, or null when none is installed.</summary>
         SymbolLibrary GetLibrary(string libraryId);
+
+        /// <summary>Whether the referenced symbol can be shown, and the licence of its library.</summary>
+        SymbolResult GetSymbol(SymbolReference reference, PlatformFlowDirection flowDirection, bool statusOnly);
     }
 }
