@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using SyreVan.Common;
 using SyreVan.Drawing;
 using SyreVan.IO;
 using SyreVan.IO.Memory;
@@ -45,6 +46,19 @@ namespace SyreVan.Common.Tests
             Assert.Equal("[widgit]man.emf", reloaded.SymbolReference.ToString());
             Assert.True(reloaded.ContentEquals(symbol));
             Assert.False(reloaded.ContentEquals(new LibrarySymbol("[WIDGIT]man.emf")));
+        }
+
+        [Fact]
+        public void SkinColoursAloneTakeTheChosenTone()
+        {
+            var skin = Color.FromRgb(0xFF, 0xD5, 0xAA);
+            var darker = SkinToneConverter.ConvertSkinColor(skin, SkinTone.Dark, KnownPictureLibraries.WidgitOnline);
+
+            Assert.Equal(SkinToneConverter.GetPrimarySkinColor(SkinTone.Dark), darker);
+            Assert.True(SkinToneConverter.ConvertSkinColor(Color.FromRgb(0xE6, 0xBB, 0x90), SkinTone.Dark, KnownPictureLibraries.WidgitOnline).R < darker.R);
+            Assert.Equal(Colors.White, SkinToneConverter.ConvertSkinColor(Colors.White, SkinTone.Dark, KnownPictureLibraries.WidgitOnline));
+            Assert.Equal(Color.FromRgb(0, 0, 0xFF), SkinToneConverter.ConvertSkinColor(Color.FromRgb(0, 0, 0xFF), SkinTone.Dark, KnownPictureLibraries.WidgitOnline));
+            Assert.Equal(skin, SkinToneConverter.ConvertSkinColor(skin, SkinTone.None, KnownPictureLibraries.WidgitOnline));
         }
 
         [Fact]
