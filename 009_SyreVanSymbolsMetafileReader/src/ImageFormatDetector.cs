@@ -8,9 +8,10 @@ namespace SyreVan.Symbols.MetafileReader
     {
         private const uint EmfHeaderType = 1;
         private const uint EmfSignature = 0x464D4520; // " EMF"
+        private const uint OptimisedEmfSignature = 0x464D4547; // "GEMF", which the optimiser writes
         private const int EmfSignatureOffset = 40;
 
-        /// <summary>The size of the header record of an optimised EMF.</summary>
+        /// <summary>The size of the header record of an optimised EMF, the smallest.</summary>
         private const uint OptimisedEmfHeaderSize = 44;
 
         private const uint PlaceableWmfKey = 0x9AC6CDD7;
@@ -34,12 +35,11 @@ namespace SyreVan.Symbols.MetafileReader
             {
                 var header = new byte[second];
                 Array.Copy(start, header, start.Length);
-                if (stream.Read(header, start.Length, header.Length - start.Length) == header.Length - start.Length
-                    && BitConverter.ToUInt32(header, EmfSignatureOffset) == EmfSignature)
-                {
-                    return new EmfReader(header, second == OptimisedEmfHeaderSize);
-                }
-                return null;
+                if (stream.Read(header, start.Length, header.Length - start.Length) < header.Length - start.Length)
+                    return null;
+
+                uint signature = BitConverter.ToUInt32(header, EmfSignatureOffset);
+                return signature == EmfSignature || signature == OptimisedEmfSignature ? new EmfReader(header, signature == OptimisedEmfSignature) : null;
             }
 
             if (first == PlaceableWmfKey)

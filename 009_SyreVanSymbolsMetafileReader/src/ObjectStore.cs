@@ -72,6 +72,9 @@ namespace SyreVan.Symbols.MetafileReader
             _store = new Dictionary<uint, ObjectInfo>();
             foreach (var kvp in StockObject.StockObjects)
                 _store.Add(kvp.Key, new ObjectInfo(kvp.Value, null, false));
+            // The white stock brush and pen are this store's own, which a monochrome symbol recolours.
+            _store[0x8000] = new ObjectInfo(_whiteBrush, null, false);
+            _store[0x8006] = new ObjectInfo(new MetafilePen(_whiteBrush, 1), null, false);
         }
 
         public IEnumerable<RecordBase> UnusedRecords

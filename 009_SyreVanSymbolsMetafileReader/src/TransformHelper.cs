@@ -16,14 +16,14 @@ namespace SyreVan.Symbols.MetafileReader
 
             var result = PlatformFactory.CreateTransformGroup();
             result.AddChild(PlatformFactory.CreateTranslateTransform(
-                -rectTo.Left,
-                -rectTo.Top));
+                -rectFrom.Left,
+                -rectFrom.Top));
             result.AddChild(PlatformFactory.CreateScaleTransform(
                 rectTo.Width / rectFrom.Width,
                 rectTo.Height / rectFrom.Height));
             result.AddChild(PlatformFactory.CreateTranslateTransform(
-                -rectFrom.Left,
-                -rectFrom.Top));
+                rectTo.Left,
+                rectTo.Top));
             return result;
         }
     }

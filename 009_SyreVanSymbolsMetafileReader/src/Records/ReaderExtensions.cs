@@ -248,9 +248,9 @@ namespace SyreVan.Symbols.MetafileReader.Records
                 if ((result & 0x80) != 0)
                     result = (result & 0x7f) + ((UInt32)reader.ReadByte() << 7);
                 if ((result & 0x4000) != 0)
-                    result = (result & 0x3f00) + ((UInt32)reader.ReadByte() << 7);
+                    result = (result & 0x3fff) + ((UInt32)reader.ReadByte() << 14);
                 if ((result & 0x200000) != 0)
-                    result = (result & 0x1f0000) + ((UInt32)reader.ReadByte() << 7);
+                    result = (result & 0x1fffff) + ((UInt32)reader.ReadByte() << 21);
 
                 return result;
             }

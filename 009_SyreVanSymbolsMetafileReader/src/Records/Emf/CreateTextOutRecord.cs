@@ -23,16 +23,10 @@ namespace SyreVan.Symbols.MetafileReader.Records.Emf
 
             reader.ReadIgnoredBytes(drawingStateManager, 28); //Text rectangle
             Point startPoint = reader.ReadPoint32TruncatedTo16(drawingStateManager);
-            reader.ReadIgnoredBytes(drawingStateManager, 32); //Background rectangle
+            uint chars = reader.ReadUInt32Truncated(drawingStateManager);
+            reader.ReadIgnoredBytes(drawingStateManager, 28); //Background rectangle
 
-            List<byte> bytes = new List<byte>();
-            byte nextChar;
-            while ((nextChar = reader.ReadByte()) != 0)
-            {
-                bytes.Add(nextChar);
-            }
-
-            string text = System.Text.Encoding.Default.GetString(bytes.ToArray());
+            string text = System.Text.Encoding.Unicode.GetString(reader.ReadBytes(2 * (int)chars));
             
             PlatformSolidColorBrush textBrush = PlatformFactory.CreateSolidColorBrush(drawingStateManager.DrawingState.GetTextColor(), false);
 

@@ -25,13 +25,14 @@ namespace SyreVan.Symbols.MetafileReader.Records.Emf
                 drawingStateManager.ByteOptimisations.Add(reader.BaseStream.Position, null);
             }
 
-            if (reader.ReadUInt32TruncatedToByte(drawingStateManager) != 2)
+            // The optimised form keeps only gradient fills of triangles (mode 2), and leaves out their mode.
+            if (drawingStateManager.ByteOptimisations != null && reader.ReadUInt32TruncatedToByte(drawingStateManager) != 2)
             {
                 drawingStateManager.ObjectStore.AddUnusedRecord(this);
                 return;
             }
 
-            if ((long)nVer * 16 > reader.BaseStream.Length - reader.BaseStream.Position)
+            if ((long)nVer * (drawingStateManager.ByteOptimisations != null ? 16 : 7) > reader.BaseStream.Length - reader.BaseStream.Position)
             {
                 throw new EndOfStreamException();
             }

@@ -37,6 +37,8 @@ namespace SyreVan.Symbols.MetafileReader.Records.Emf
                     case PointEnum.PT_BEZIERTO:
                         drawingStateManager.DrawingState.PathBuilder.AddBezierSegment(points[i], points[i + 1], points[i + 2], points[i + 2]);
                         i += 2;
+                        if (polyDrawTypes[i] == PointEnum.PT_CLOSEBEZIER)
+                            drawingStateManager.DrawingState.PathBuilder.EndPath(true);
                         break;
                     case PointEnum.PT_CLOSELINE:
                         drawingStateManager.DrawingState.PathBuilder.LineTo(points[i]);

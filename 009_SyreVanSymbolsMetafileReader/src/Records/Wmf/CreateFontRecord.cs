@@ -44,7 +44,7 @@ namespace SyreVan.Symbols.MetafileReader.Records.Wmf
             //Only get the average width (and hence charScale) if there's actually a font size, and we can
 		    //get the average width from the typeface
 		    double averageWidth;
-            if (metafileTypeface.FontSize > 0 && metafileTypeface.Typeface.TryGetAverageWidth(metafileTypeface.FontSize, out averageWidth))
+            if (metafileTypeface.FontSize > 0 && width != 0 && metafileTypeface.Typeface.TryGetAverageWidth(metafileTypeface.FontSize, out averageWidth))
 		        metafileTypeface.WidthScaling = (width / averageWidth);
 
 			drawingStateManager.ObjectStore.Add(null, metafileTypeface, this);

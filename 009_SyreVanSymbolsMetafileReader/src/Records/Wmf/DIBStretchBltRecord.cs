@@ -13,7 +13,8 @@ namespace SyreVan.Symbols.MetafileReader.Records.Wmf
         {
             uint rop = reader.ReadUInt32();
             Rect srcRect = reader.ReadRect16();
-            Rect dstRect = reader.ReadRect16();
+            short dstHeight = reader.ReadInt16(), dstWidth = reader.ReadInt16(), dstY = reader.ReadInt16(), dstX = reader.ReadInt16();
+            Rect dstRect = new Rect(dstX, dstY, dstWidth, dstHeight);
 
             uint wLogColorSpace = reader.ReadUInt32();
             byte[] dib_bytes = reader.ReadBytes(GetCheckedLength(reader, (long)wLogColorSpace - 4));

@@ -23,6 +23,8 @@ namespace SyreVan.Symbols.MetafileReader.Records.Wmf
             short noCharsInString = reader.ReadInt16();
 
             ushort fuOptions = reader.ReadUInt16();
+            if ((fuOptions & 0x0006) != 0)
+                reader.ReadBytes(8); // ETO_OPAQUE or ETO_CLIPPED: the rectangle before the text
 
             //Read the array of string chars.
             byte[] stringAsByteArray = reader.ReadBytes(noCharsInString);
