@@ -7,6 +7,10 @@ namespace SyreVan.Drawing
     /// </summary>
     public partial class PlatformBrush
     {
+        protected PlatformBrush()
+        {
+        }
+
         public bool IsFrozen { get; private set; }
 
         public void Freeze()

@@ -54,7 +54,7 @@ namespace SyreVan.Drawing
         /// The left edge of the text drawn at <paramref name="origin"/>: centred text is centred on the origin,
         /// right-aligned text ends at it.
         /// </summary>
-        public double GetLeft(Point origin)
+        internal double GetLeft(Point origin)
         {
             switch (TextAlignment)
             {
