@@ -36,7 +36,7 @@ namespace SyreVan.Drawing
 
         /// <summary>Reads the size of an encoded image.</summary>
         /// <exception cref="NotSupportedException">The data is not an image of a known format.</exception>
-        public static PlatformImage Read(Stream stream)
+        internal static PlatformImage Read(Stream stream)
         {
             var memory = new MemoryStream();
             stream.CopyTo(memory);

@@ -61,7 +61,7 @@ namespace SyreVan.Drawing
         }
 
         /// <summary>The transform that applies <paramref name="first"/>, then <paramref name="second"/>.</summary>
-        public static PlatformTransform Multiply(PlatformTransform first, PlatformTransform second)
+        internal static PlatformTransform Multiply(PlatformTransform first, PlatformTransform second)
         {
             return new PlatformTransform(
                 first.M11 * second.M11 + first.M12 * second.M21,
