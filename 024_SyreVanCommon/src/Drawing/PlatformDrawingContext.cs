@@ -5,8 +5,9 @@ using SyreVan.Common;
 namespace SyreVan.Drawing
 {
     /// <summary>
-    /// Where shapes, text and images are drawn. It records each call as a <see cref="PlatformDrawingCommand"/>, with the
-    /// transform and clip in force; a platform that draws for real plays each command as it is recorded.
+    /// Where shapes, text and images are drawn. Without a screen renderer (WPF) it stands in for the screen: it records
+    /// each call as a <see cref="PlatformDrawingCommand"/>, with the transform and clip in force. A platform that draws
+    /// for real plays each command as it is recorded (<see cref="Play"/>).
     /// </summary>
     public partial class PlatformDrawingContext : IDisposable
     {
