@@ -7,7 +7,8 @@ namespace SyreVan.Grids.Storage
         Information,
         UnexpectedErrorAsInformation,
         ExpectedError,
-        UnexpectedError
+        UnexpectedError,
+        Other
     }
 
     public enum Grid3ErrorCode

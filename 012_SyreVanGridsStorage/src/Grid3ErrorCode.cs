@@ -31,7 +31,7 @@ namespace SyreVan.Grids.Storage
             // ErrorCategoryAttribute is found.
             foreach (Grid3ErrorCode code in Enum.GetValues(typeof (Grid3ErrorCode)).Cast<Grid3ErrorCode>())
             {
-                var errorCategory = code.GetType().GetTypeInfo().GetCustomAttribute<ErrorCategoryAttribute>();
+                var errorCategory = code.GetType().GetField(code.ToString()).GetCustomAttribute<ErrorCategoryAttribute>();
 
                 var category = errorCategory == null ? Grid3ErrorCategory.Other : errorCategory.Category;
                 CachedCategories[code] = category;

@@ -32,5 +32,9 @@ namespace SyreVan.Grids.Storage
         PowerSaverWarning = 12,
         [Translate("Lorladex privacy policy has been updated", "Notifications Window")]
         PrivacyPolicyUpdated = 13,
+        [Translate("A connection timed out.", "Notifications Window")]
+        ConnectionTimeout = 14,
+        [Translate("A file is busy with another task; try again when it has finished.", "Notifications Window")]
+        SingleThreadIOConstraint = 15,
     }
 }

@@ -36,7 +36,7 @@ namespace SyreVan.Grids.Storage {
                 // On iOS, an action started on the UI thread is queued to the thread pool and the
                 // method returns without waiting; elsewhere, the action runs synchronously on the
                 // caller's thread.
-                if(Services.ServiceContainer.GlobalInstance.GetService<IDispatcher>().CurrentlyOnUIThread)
+                if(SyreVan.Services.ServiceContainer.GlobalInstance.GetService<IDispatcher>().CurrentlyOnUIThread)
                 {
                     Task.Run(action);
                     return;

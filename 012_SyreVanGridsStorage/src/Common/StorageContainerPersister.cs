@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using SyreVan.IO;
+using SyreVan.Grids.Storage.Common.Serialization;
 using SyreVan.Grids.Storage.Common;
 using System.IO;
 using System.Collections.Generic;

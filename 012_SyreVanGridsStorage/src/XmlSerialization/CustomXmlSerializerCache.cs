@@ -7,7 +7,7 @@ public static class CustomXmlSerializerCache
 {
     private static readonly Dictionary<SerializerKey, CustomXmlSerializer> _cachedSerializers = new();
 
-    public static CustomXmlSerializer GetSerializer(Type type, bool isRootElement)
+    public static CustomXmlSerializer GetSerializer(Type type, bool isRootElement = true)
     {
         CustomXmlSerializer serializer;
         var key = new SerializerKey(type, isRootElement);

@@ -29,7 +29,7 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 
         public static Command FromCommandID(string commandID)
         {
-            var container = Services.ServiceContainer.GlobalInstance;
+            var container = SyreVan.Services.ServiceContainer.GlobalInstance;
             var provider = container.GetService<ICommandDefinitionProvider>();
 
             var commandDefinition = provider.GetCommandDefinition(commandID);

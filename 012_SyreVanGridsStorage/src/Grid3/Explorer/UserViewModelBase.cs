@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using SyreVan.Common;
 using SyreVan.Grids.Grid3.Framework.Symbols;
+using SyreVan.Grids.Storage.Common;
 using SyreVan.Grids.Storage.Grid3.Accounts;
 using SyreVan.Grids.Storage.DropBox;
 using SyreVan.Grids.Storage.Grid3.Grids;

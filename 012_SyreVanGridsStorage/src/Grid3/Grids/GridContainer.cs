@@ -38,9 +38,9 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
             get
             {
                 return StringTranslator.T(
-                    translationGroup: "General",
-                    defaultText: "Start",
-                    key: "Home grid name");
+                    group: "General",
+                    text: "Start",
+                    context: "Home grid name");
             }
         }
 
@@ -77,7 +77,13 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
         {
             get { return _gridSet.GetFile<Grid>(_gridKey); }
 
-            set { _gridSet.SetFile(_gridKey, value); }
+            set
+            {
+                // A grid saves its pictures beside it, in its container's folder.
+                if (value != null)
+                    value.RootFolder = Path.GetDirectoryName(_gridKey.GetFilePath());
+                _gridSet.SetFile(_gridKey, value);
+            }
         }
 
         public GridContainer Copy(GridSet destinationGridSet, string newGridName)

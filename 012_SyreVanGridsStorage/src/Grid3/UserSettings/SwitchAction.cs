@@ -3,10 +3,12 @@ namespace SyreVan.Grids.Storage.Grid3.UserSettings;
 public enum SwitchAction
 {
     None = 0,
+    ScanningClickHighlightedCell = 1,
     ScanningPrimarySwitch = 2,
     ScanningAccept = 3,
     ScanningCancel = 4,
     ScanningReverse = 5,
+    ScanningSecondarySwitch = 6,
     JoystickUp = 7,
     JoystickDown = 8,
     JoystickLeft = 9,

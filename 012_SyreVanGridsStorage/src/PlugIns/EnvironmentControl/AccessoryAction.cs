@@ -635,6 +635,21 @@ namespace SyreVan.Grids.Storage.PlugIns.EnvironmentControl
         /// </summary>
         [Translate( "Rotate to -45°", "Environment Control Actions" )]
         Rotate315,
+
+        [Translate( "Decorative light", "Environment Control Actions" )]
+        DecorativeLight,
+
+        [Translate( "Privacy light", "Environment Control Actions" )]
+        PrivacyLight,
+
+        [Translate( "Reading light", "Environment Control Actions" )]
+        ReadingLight,
+
+        [Translate( "Working light", "Environment Control Actions" )]
+        WorkingLight,
+
+        [Translate( "Appliance mode", "Environment Control Actions" )]
+        ApplianceMode,
         #endregion
     }
 }

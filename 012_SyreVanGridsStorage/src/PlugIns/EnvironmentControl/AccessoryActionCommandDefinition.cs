@@ -161,11 +161,14 @@ namespace SyreVan.Grids.Storage.PlugIns.EnvironmentControl
 
 		public bool ShowCaption { get; private set; }
 
-		public AccessoryDefinitionAction(AccessoryAction id, string pictureReference = null, bool showCaption = true)
+		public bool DisableWhenNonSelected { get; private set; }
+
+		public AccessoryDefinitionAction(AccessoryAction id, string pictureReference = null, bool showCaption = true, bool disableWhenNonSelected = true)
 		{
 			this.Id = id;
 			this.PictureReference = pictureReference;
 			this.ShowCaption = showCaption;
+			this.DisableWhenNonSelected = disableWhenNonSelected;
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox.Jobs
 
         public override void Execute(RemoteJobExecutionContext context)
         {
-            var dataStore = Services.ServiceContainer.GlobalInstance.GetService<IDataStore>();
+            var dataStore = SyreVan.Services.ServiceContainer.GlobalInstance.GetService<IDataStore>();
             var localMetadata = dataStore.GetMetadata(System.IO.Path.Combine(context.GridSetFolder.FullName, Path), out _);
 
             var localModifiedDate = localMetadata?.UtcDateModified ?? default;

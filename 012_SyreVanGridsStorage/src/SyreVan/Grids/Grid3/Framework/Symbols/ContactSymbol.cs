@@ -139,9 +139,9 @@ namespace SyreVan.Grids.Grid3.Framework.Symbols
 
         #region ISymbol
 
-        public SymbolLibraryService.KnownPictureLibraries SourceLibrary
+        public SyreVan.Symbols.SymbolLibraryService.KnownPictureLibraries SourceLibrary
         {
-            get { return default(SymbolLibraryService.KnownPictureLibraries); }
+            get { return default(SyreVan.Symbols.SymbolLibraryService.KnownPictureLibraries); }
         }
 
         public SkinTone SkinTone

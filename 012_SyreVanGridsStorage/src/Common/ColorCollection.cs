@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using SyreVan.Common;
+
+namespace SyreVan.Grids.Storage.Common
+{
+    public class ColorCollection : List<Color>
+    {
+    }
+}
