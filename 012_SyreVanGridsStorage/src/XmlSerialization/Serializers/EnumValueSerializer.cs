@@ -14,17 +14,18 @@ namespace SyreVan.Grids.Storage.XmlSerialization.Serializers
 
 		public EnumValueSerializer(Type enumType)
 		{
-			// Enums can specify [XmlEnum] to determine their serializer representation
-			_valuesToNames = Enum.GetValues(enumType).Cast<object>().ToDictionary(x => x, x =>
+			// Enums can specify [XmlEnum] to determine their serializer representation. A value
+			// with several names (an alias) is written by its first name; every name reads back.
+			_valuesToNames = new Dictionary<object, string>();
+			_namesToValues = new Dictionary<string, object>();
+			foreach (var field in enumType.GetFields(BindingFlags.Public | BindingFlags.Static))
 			{
-				string name = Enum.GetName(enumType, x);
-				var attribute = enumType.GetRuntimeField(name).GetCustomAttributes(typeof(XmlEnumAttribute), true).Cast<XmlEnumAttribute>().FirstOrDefault();
-				if (attribute != null)
-					return attribute.Name;
-				return name;
-			});
-
-			_namesToValues = _valuesToNames.ToDictionary(kvp => kvp.Value, kvp => kvp.Key);
+				var attribute = field.GetCustomAttributes(typeof(XmlEnumAttribute), true).Cast<XmlEnumAttribute>().FirstOrDefault();
+				string name = attribute != null ? attribute.Name : field.Name;
+				object value = field.GetValue(null);
+				_valuesToNames.TryAdd(value, name);
+				_namesToValues.TryAdd(name, value);
+			}
 		}
  
 		protected override void WriteInternal(XmlWriter writer, object value)
