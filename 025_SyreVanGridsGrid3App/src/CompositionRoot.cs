@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using SyreVan.Grids.Storage.Services.Telemetry;
+using SyreVan.IO;
 using SyreVan.Logging;
 using SyreVan.Services;
 using SyreVan.Threading;
@@ -37,6 +39,10 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ILogger>(Logger);
             Services.AddService<IDispatcher>(_dispatcher);
             Services.AddService<IServiceProvider>(Services);
+            // Grid sets and libraries open through the content encrypter; it holds no key here, so protected content stays closed.
+            Services.AddService<IContentEncrypter>(new ContentEncrypter());
+            // Telemetry starts opted out, and nothing leaves this machine (TelemetryClient).
+            Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {
