@@ -135,5 +135,36 @@ namespace SyreVan.Grids.Storage.Tests
             Assert.Same(encrypter, GridSet.GetContentEncrypterFunc(encrypter)(".GRIDSETX"));
             Assert.Null(GridSet.GetContentEncrypterFunc(encrypter)(".gridset"));
         }
+    
+        [Fact]
+        public void ACopiedGridSavesItsPicturesInItsOwnFolder()
+        {
+            var stream = new MemoryStream();
+            stream.Write(CreateGridSetFile());
+            using (var archive = new CompressedArchiveFolder("Food.gridset", stream, ArchiveMode.Update, true))
+            {
+                var gridSet = new GridSet(archive);
+                gridSet.Grids.Add(gridSet.Grids["Start"].Copy(gridSet, "Start copy"));
+                StorageContainerPersister.Save(gridSet);
+            }
+
+            using var reopened = new CompressedArchiveFolder("Food.gridset", new MemoryStream(stream.ToArray()), ArchiveMode.Read);
+            var gridSet2 = new GridSet(reopened);
+            Assert.NotEqual(gridSet2.Grids["Start"].GridGuid, gridSet2.Grids["Start copy"].GridGuid);
+            Assert.Equal(Picture, reopened.GetEntry(Path.Combine("Grids", "Start copy", "1-0.png")).Read().ToBytes());
+            Assert.Equal(Picture, gridSet2.Grids["Start"].Grid.Cells.Single().Content.CaptionAndImage.Image.File.Data);
+        }
+
+        [Fact]
+        public void AGridSetOfALaterFormatOrUnreadableCountsAsNewer()
+        {
+            Assert.False(GridSet.IsNewerGridSetFileFormat(() => new CompressedArchiveFolder("Food.gridset", new MemoryStream(CreateGridSetFile()), ArchiveMode.Read)));
+
+            var later = new MemoryArchiveFolder("Later.gridset");
+            later.WriteEntry(new MemoryStream(Encoding.UTF8.GetBytes("<GridSetSettings><GridSetFileFormatVersion>2</GridSetFileFormatVersion></GridSetSettings>")), Path.Combine("Settings0", "settings.xml"));
+            Assert.True(GridSet.IsNewerGridSetFileFormat(() => later));
+
+            Assert.True(GridSet.IsNewerGridSetFileFormat(() => new CompressedArchiveFolder("Broken.gridset", new MemoryStream(new byte[] { 1, 2, 3 }), ArchiveMode.Read)));
+        }
     }
 }
