@@ -1,6 +1,7 @@
 using System;
 using SyreVan.Common;
 using SyreVan.EyeGaze.Calibration;
+using SyreVan.Symbols;
 
 namespace SyreVan.EyeGaze.Device;
 
@@ -23,4 +24,7 @@ public interface IEyeGazeSettings : IDeviceSettings
     Color EyeGazeDotHighlightColour { get; }
     Color CalibrationTargetColour { get; }
     Color CalibrationBackgroundColour { get; }
+
+    /// <summary>The picture the calibration shows as its target when the display is a custom image.</summary>
+    ISymbol GetCustomCalibrationTarget();
 }
