@@ -3,6 +3,7 @@ using System.IO;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
 using SyreVan.Logging;
+using SyreVan.Net;
 using SyreVan.Services;
 using SyreVan.Threading;
 
@@ -16,6 +17,7 @@ namespace SyreVan.Grids.Grid3.App
     public sealed class CompositionRoot : IDisposable
     {
         private readonly IDispatcher _dispatcher;
+        private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -39,6 +41,7 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ILogger>(Logger);
             Services.AddService<IDispatcher>(_dispatcher);
             Services.AddService<IServiceProvider>(Services);
+            Services.AddService<IConnectivityMonitor>(_connectivityMonitor);
             // Grid sets and libraries open through the content encrypter; it holds no key here, so protected content stays closed.
             Services.AddService<IContentEncrypter>(new ContentEncrypter());
             // Telemetry starts opted out, and nothing leaves this machine (TelemetryClient).
@@ -61,6 +64,7 @@ namespace SyreVan.Grids.Grid3.App
 
         public void Dispose()
         {
+            _connectivityMonitor.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
         }
     }
