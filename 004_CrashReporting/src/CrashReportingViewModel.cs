@@ -143,7 +143,7 @@ namespace CrashReporting
         {
             try
             {
-                Process.Start(CrashDumpPath);
+                Process.Start(new ProcessStartInfo(CrashDumpPath) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using SyreVan.CrashReporting;
+using SyreVan.FluentUI.CrashReporting;
 using SyreVan.Logging;
 using SyreVan.Services;
 using SyreVan.Threading;
@@ -49,12 +51,24 @@ namespace SyreVan.Grids.Grid3.App
                 return false;
             }
 
+            // The crash hook: unhandled exceptions go to the crash-report server's stand-in, which
+            // writes them into the data folder's CrashReports.
+            Services.AddService<ICrashReportingService>(new CrashReportingService(Path.Combine(DataFolder, "CrashReports")));
+            Services.AddService<IUnhandledExceptionHandler>(new UnhandledExceptionHandler(typeof(CompositionRoot).Assembly.GetName().Name, Services.GetService<ICrashReportingService>()));
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
             return true;
         }
 
+        private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            Services.GetService<IUnhandledExceptionHandler>().OnUnhandledException(e.ExceptionObject as Exception).GetAwaiter().GetResult();
+        }
+
         public void Dispose()
         {
+            AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             (_dispatcher as IDisposable)?.Dispose();
         }
     }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
+using SyreVan.CrashReporting;
 using SyreVan.Logging;
 using SyreVan.Threading;
 
@@ -19,6 +21,21 @@ namespace SyreVan.Grids.Grid3.App.Tests
                 var dispatcher = root.Services.GetService<IDispatcher>();
                 Assert.True(dispatcher.InvokeOnUIThread(() => dispatcher.CurrentlyOnUIThread));
                 Assert.Contains($"Started from data folder '{folder}'", log.ToString());
+            }
+        }
+
+        [Fact]
+        public async Task TheCrashHookWritesItsReportIntoTheDataFolder()
+        {
+            var folder = Directory.CreateTempSubdirectory().FullName;
+            using (var root = new CompositionRoot(folder, new DesktopLogger(new StringWriter()), new HeadlessDispatcher()))
+            {
+                Assert.True(root.Start());
+                await root.Services.GetService<IUnhandledExceptionHandler>().OnUnhandledException(new InvalidOperationException("boom"));
+
+                var report = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(folder, "CrashReports"))));
+                Assert.Contains("Application: SyreVan.Grids.Grid3.App", report);
+                Assert.Contains("System.InvalidOperationException: boom", report);
             }
         }
 

@@ -113,6 +113,7 @@ namespace SyreVan.FluentUI.Controls
                 case FormSubmissionResponseSeverity.Information:
                     return Colors.Black;
                 case FormSubmissionResponseSeverity.Error:
+                case FormSubmissionResponseSeverity.Warning:
                     return Colors.Red;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(severity), severity, "Invalid severity");

@@ -18,6 +18,13 @@ public sealed class TransitionTypeConverter : IValueConverter
                 return TransitionType.Left;
             case PageTransitionType.Fade:
                 return TransitionType.Right;
+            case PageTransitionType.Left:
+                return TransitionType.Left;
+            case PageTransitionType.Right:
+                return TransitionType.Right;
+            case PageTransitionType.Auto:
+            case PageTransitionType.Pop:
+                return TransitionType.Default;
             default:
                 throw new ArgumentOutOfRangeException();
         }

@@ -1,0 +1,11 @@
+namespace SyreVan.ComponentModel
+{
+    public enum FormSubmissionResponseSeverity
+    {
+        Success,
+        Information,
+        Error,
+        Warning,
+        Info = Information,
+    }
+}

@@ -1,0 +1,13 @@
+namespace SyreVan.ComponentModel
+{
+    public enum PageTransitionType
+    {
+        SlideVertical,
+        SlideHorizontal,
+        Fade,
+        Auto,
+        Pop,
+        Left,
+        Right,
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * Stand-in for MahApps.Metro (not served): the transition directions that 006's
+ * TransitioningContentControl animates.
+ */
+namespace MahApps.Metro.Controls
+{
+    public enum TransitionType
+    {
+        Default,
+        Up,
+        Down,
+        Right,
+        Left,
+    }
+}
