@@ -13,7 +13,7 @@ namespace SyreVan.Grids.Storage
         IArchiveFolder GetArchiveCollectionFolder(ArchiveUserContentType archiveContentType, UserViewModelBase user = null);
         IArchiveFolder GetArchiveCollectionFolder(ArchiveContentType archiveContentType);
         IArchiveFolder GetFolder(ArchiveSingletonType archiveSingletonType);
-        IArchiveFolder GetFolder(string path, bool resolvePlaceholders, ArchiveMode archiveMode = ArchiveMode.AutoDetect);
+        IArchiveFolder GetFolder(string path, bool resolvePlaceholders = false, ArchiveMode archiveMode = ArchiveMode.AutoDetect);
         string GetPath(ArchiveContentType archiveContentType);
         IFolderWatcher CreateFolderWatcher(IArchiveFolder folder);
 

@@ -3,6 +3,8 @@ namespace SyreVan.Grids.Storage
     public enum PlatformType
     {
         Windows,
-        iOS
+        iOS,
+        iOSArm64 = iOS,
+        Union = iOS
     }
 }

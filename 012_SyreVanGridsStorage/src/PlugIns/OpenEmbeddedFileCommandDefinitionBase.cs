@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using SyreVan.Grids.Common;
 using SyreVan.Grids.Storage.Common;
 using SyreVan.Grids.Storage.Grid3.Common;
-using SyreVan.Grids.Storage.Grid3.GridSet;
 using SyreVan.Grids.Storage.Grid3.UI;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Grids.Storage.GridSets;

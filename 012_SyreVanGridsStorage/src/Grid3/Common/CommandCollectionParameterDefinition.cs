@@ -25,7 +25,7 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 
 	public class CommandCollectionParameterDefinition : ParameterDefinition<CommandCollection>
 	{
-		public CommandCollectionParameterDefinition(string key, CommandCollection defaultValue)
+		public CommandCollectionParameterDefinition(string key, CommandCollection defaultValue = null)
 			: base(key, defaultValue)
 		{
 		}

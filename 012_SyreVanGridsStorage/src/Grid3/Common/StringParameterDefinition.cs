@@ -30,7 +30,7 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 
 	public class StringParameterDefinition : StringParameterDefinition<string>
 	{
-		public StringParameterDefinition(string key, string defaultValue) : base(key, defaultValue)
+		public StringParameterDefinition(string key, string defaultValue = null) : base(key, defaultValue)
 		{
 		}
 

@@ -12,7 +12,7 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 {
 	public class WordListParameterDefinition : ParameterDefinition<WordList>
 	{
-		public WordListParameterDefinition(string key, WordList defaultValue)
+		public WordListParameterDefinition(string key, WordList defaultValue = null)
 			: base(key, defaultValue)
 		{
 

@@ -16,6 +16,7 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings
         EyeGaze = 4,
         [Translate("Voice Recognition", "Access Settings")]
         VoiceRecognition = 5,
+        MousePointer = Pointer,
     }
 
     public enum ShowViewerTitleBarType

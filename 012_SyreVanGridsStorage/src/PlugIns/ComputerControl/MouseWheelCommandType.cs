@@ -29,5 +29,9 @@ namespace SyreVan.Grids.Storage.PlugIns.ComputerControl
         /// </summary>
         [Translate( "Continuous", "Computer Control" )]
         Continuous,
+
+        SingleUse = SingleClick,
+        FiniteRepeat = RepeatedClicks,
+        ContinuousRepeat = Continuous,
     }
 }

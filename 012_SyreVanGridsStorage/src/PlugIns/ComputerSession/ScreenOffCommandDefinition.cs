@@ -3,7 +3,7 @@ namespace SyreVan.Grids.Storage.PlugIns.ComputerSession
     using System.Collections.Generic;
     using Grids.Storage.Services;
     using Grid3.Common;
-    using Services;
+    using SyreVan.Services;
     using Translation;
 
     public class ScreenOffCommandDefinition : CommandDefinition

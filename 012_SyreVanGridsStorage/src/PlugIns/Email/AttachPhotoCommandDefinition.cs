@@ -30,7 +30,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Email
 		{
 			get
 			{
-				return EmailConstants.EmailAttachPhotoCommandId;
+				return EmailConstants.AttachPhotoCommandId;
 			}
 		}
 

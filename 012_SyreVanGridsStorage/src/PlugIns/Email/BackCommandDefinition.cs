@@ -32,7 +32,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Email
 		{
 			get
 			{
-				return EmailConstants.EmailBackCommandId;
+				return EmailConstants.BackCommandId;
 			}
 		}
 

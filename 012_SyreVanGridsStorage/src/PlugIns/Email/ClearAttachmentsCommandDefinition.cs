@@ -30,7 +30,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Email
 		{
 			get
 			{
-				return EmailConstants.EmailClearAttachmentsCommandId;
+				return EmailConstants.ClearAttachmentsCommandId;
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Email
 		{
 			get
 			{
-				return EmailConstants.EmailDeleteCommandId;
+				return EmailConstants.DeleteCommandId;
 			}
 		}
 

@@ -1,6 +1,5 @@
 using SyreVan.Grids.Storage.Common;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
-using SyreVan.Grids.Storage.PlugIns.Common;
 using System.Collections.Generic;
 using System.IO;
 

@@ -17,5 +17,10 @@ namespace SyreVan.Text.TextProcessing.Grammar
         [XmlEnum("conjugation")]
         [Translate("Conjugation", "Verbs")]
         Conjugation,
+
+        VerbPhrase = Participle,
+        Form = Conjugation,
+        Verb = Root,
+        InfiniteOrUnclassified = Root,
     }
 }

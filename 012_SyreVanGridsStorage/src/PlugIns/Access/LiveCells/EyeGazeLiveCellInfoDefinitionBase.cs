@@ -35,7 +35,7 @@ public abstract class EyeGazeLiveCellInfoDefinitionBase : LiveCellInfoDefinition
             yield return new EnumParameterDefinition<EyeGazeMonitorAppearance>(
                 AppearanceKey,
                 defaultValue: DefaultAppearance,
-                migrationDefaultValue: MigrationDefaultAppearance);
+                migrationDefault: MigrationDefaultAppearance);
 
             foreach (var parameterDefinition in this.AdditionalParameterDefinitions)
             {

@@ -23,5 +23,9 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework.Workspace
         Suffix = 6,
         [Translate( "Question", "Verbs" )]
         Question = 7,
+        [Translate( "Modal verb", "Verbs" )]
+        VerbModal = 8,
+        [Translate( "Auxiliary modal verb", "Verbs" )]
+        VerbAuxillaryModal = 9,
     }
 }

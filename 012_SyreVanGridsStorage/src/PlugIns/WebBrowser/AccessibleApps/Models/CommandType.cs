@@ -8,7 +8,9 @@ namespace SyreVan.Grids.Storage.PlugIns.WebBrowser.AccessibleApps.Models
     {
         Activate,
         Speak,
-        AutoContent
+        AutoContent,
+        GridAnimation,
+        GridMetadata
     }
 
     #endregion Enumerations
