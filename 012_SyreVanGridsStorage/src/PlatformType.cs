@@ -5,6 +5,8 @@ namespace SyreVan.Grids.Storage
         Windows,
         iOS,
         iOSArm64 = iOS,
-        Union = iOS
+        Union = iOS,
+        // Names the input code uses.
+        Android
     }
 }

@@ -186,7 +186,7 @@ namespace SyreVan.Grids.Input
                         ?? groupScanningAccessMethod;
 
                     AddDisposable(new SwitchDeviceToCommandsConnector(_targetProvider, _restStateService,
-                        _filteredSwitches, SwitchActions, switchCommands, disablingAccessMethod));
+                        _filteredSwitches, SwitchActions, switchCommands, disablingAccessMethod, AccessDeviceType.Switches));
                 }
             }
 

@@ -61,8 +61,8 @@ namespace SyreVan.Grids.Input.Adapters
       _keyboard = keyboard;
       _keyboard.Mapping = keyboardMappings;
       AddDisposeAction(() => _keyboard.Mapping = null);
-      AddDisposableEventHandler(h => _keyboard.KeyUp += h, h => _keyboard.KeyUp -= h, OnKeyUp);
-      AddDisposableEventHandler(h => _keyboard.KeyDown += h, h => _keyboard.KeyDown -= h, OnKeyDown);
+      AddDisposableEventHandler<EventHandler<InputDeviceKeyEventArgs>>(h => _keyboard.KeyUp += h, h => _keyboard.KeyUp -= h, OnKeyUp);
+      AddDisposableEventHandler<EventHandler<InputDeviceKeyEventArgs>>(h => _keyboard.KeyDown += h, h => _keyboard.KeyDown -= h, OnKeyDown);
     }
 
     private void RaiseButtonEvent(InputDeviceKeyEventArgs e, EventHandler<InputDeviceButtonEventArgs> handler)

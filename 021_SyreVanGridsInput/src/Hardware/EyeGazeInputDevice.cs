@@ -10,6 +10,7 @@ using SyreVan.Services;
 using SyreVan.Common;
 using SyreVan.ComponentModel;
 using SyreVan.EyeGaze.Util;
+using SyreVan.EyeGaze;
 
 namespace SyreVan.Grids.Input.Hardware
 {
@@ -63,19 +64,19 @@ namespace SyreVan.Grids.Input.Hardware
                 _camera.GetCameraProperties.ContinueWith(TrackCameraProperties, System.Threading.Tasks.TaskContinuationOptions.OnlyOnRanToCompletion);
                 AddDisposable(_camera);
 
-                AddDisposableEventHandler(
+                AddDisposableEventHandler<EventHandler<FrameEventArgs>>(
                     h => _camera.FrameReceived += h,
                     h => _camera.FrameReceived -= h,
                     (object _, FrameEventArgs args) => { _inputThrottle.Forward(args); }
                     );
 
-                AddDisposableEventHandler(
+                AddDisposableEventHandler<EventHandler<ValueEventArgs<Point>>>(
                     h => _camera.BlinkDetected += h,
                     h => _camera.BlinkDetected -= h,
                     HandleBlinkDetected
                     );
 
-                AddDisposableEventHandler(
+                AddDisposableEventHandler<EventHandler<TimerCompletedEventArgs>>(
                     h => _timer.Completed += h,
                     h => _timer.Completed -= h,
                     OnWakeMonitorTimerCompleted

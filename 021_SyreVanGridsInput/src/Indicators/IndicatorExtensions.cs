@@ -12,7 +12,7 @@ namespace SyreVan.Grids.Input.Indicators
     {
         public static List<Command> GetIndicatorCommands(this IIndicator target)
         {
-            return target.GetCommands().Where(c => c.CommandDefinition is IndicatorCommandDefinition && IndicatorCommandDefinition.GetIndicatorEnabled(c.Parameters)).ToList();
+            return target.GetCommands(null, null).Where(c => c.CommandDefinition is IndicatorCommandDefinition && IndicatorCommandDefinition.GetIndicatorEnabled(c.Parameters)).ToList();
         }
 
         public static Color ToIndicatorTargetColour(this IndicatorStatus status)

@@ -1,3 +1,3 @@
 namespace SyreVan.Grids.Input.Indicators;
 
-public enum IndicatorStatus { Off, Temporary, Locked, Transmitting, TargetAdd, TargetRemove }
+public enum IndicatorStatus { Off, Temporary, Locked, Transmitting, TargetAdd, TargetRemove, Selectable = Temporary, CurrentSelection = Transmitting }

@@ -59,7 +59,7 @@ namespace SyreVan.Grids.Input.Targets
                 _auditoryFeedback.PlayFeedback(AuditoryFeedbackType.Activate);
             }
 
-            var containsJump = target.GetCommands().Any(c => c.CommandDefinition.IsJumpCommand);
+            var containsJump = target.GetCommands(null, null).Any(c => c.CommandDefinition.IsJumpCommand);
             var highlightable = target as IHighlightable;
 
             Task.Run(() =>

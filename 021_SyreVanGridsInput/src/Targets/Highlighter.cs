@@ -85,7 +85,7 @@ namespace SyreVan.Grids.Input.Targets
             if (!_isUnhighlightingEnabled) return;
             foreach (var highlightable in highlightables)
             {
-                highlightable.SetUnHighlight(_deviceTypePriority);
+                highlightable.SetUnHighlight(_deviceTypePriority, true);
             }
         }
 

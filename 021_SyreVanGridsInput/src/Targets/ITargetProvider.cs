@@ -44,6 +44,8 @@ public enum ScanDirection
 {
     Forward,
     Backward,
+    Forwards = Forward,
+    Reverse = Backward,
 }
 
 public enum ProgressDirection

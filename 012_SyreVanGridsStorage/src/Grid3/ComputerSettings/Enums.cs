@@ -17,6 +17,16 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings
         [Translate("Voice Recognition", "Access Settings")]
         VoiceRecognition = 5,
         MousePointer = Pointer,
+        // Names the input code uses.
+        PointingDevice = Pointer,
+        TouchScreen = Touch,
+        Switch = Switches,
+        ExternalSwitches = Switches,
+        Keyboard = Switches,
+        JoystickMouse = Joystick,
+        TrackPad = Joystick,
+        EyeGazeAccessDevice = EyeGaze,
+        Desktop = EyeGaze,
     }
 
     public enum ShowViewerTitleBarType
@@ -72,7 +82,15 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings
         Touch = 9,
         [Translate("Lorladex switches", "Computer Settings")]
         LakeBLESwitches = 10,
-        
+        // Names the input code uses.
+        EyeGaze = Joystick,
+        ThreeFiftyDegrees = Keyboard,
+        TouchScreenTap = Mouse,
+        TouchPadTap = Sensory,
+        SensoryDevice = Sensory,
+        TouchScreenHold = Touch,
+        IntegratedScanTablet = LakeBLESwitches,
+        Lake = LakeBLESwitches,
     }
 
     public interface IHardwareAvailabilityService

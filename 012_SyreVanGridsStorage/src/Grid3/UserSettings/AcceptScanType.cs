@@ -4,5 +4,9 @@ public enum AcceptScanType
 {
     None,
     Switch,
-    SelectOnTimeout
+    SelectOnTimeout,
+    // Names the input code uses.
+    SelectImmediately = Switch,
+    CountdownAfterReleaseKey = SelectOnTimeout,
+    Hover = SelectOnTimeout
 }

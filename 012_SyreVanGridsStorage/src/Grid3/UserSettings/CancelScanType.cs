@@ -4,5 +4,7 @@ public enum CancelScanType
 {
     None,
     Switch,
-    ExtraItemInScan
+    ExtraItemInScan,
+    // Names the input code uses.
+    ScanTillAcceptMethodActivator = ExtraItemInScan
 }

@@ -5,5 +5,8 @@ namespace SyreVan.Grids.Storage.Grid3.UserSettings;
 public enum CellFilterType
 {
     ScanCellsWithCommands,
-    ScanAllCells
+    ScanAllCells,
+    // Names the input code uses.
+    ScannableOnly = ScanCellsWithCommands,
+    AccessOnlyPopulatedCells = ScanCellsWithCommands
 }

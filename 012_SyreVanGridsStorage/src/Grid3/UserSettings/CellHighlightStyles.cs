@@ -26,5 +26,14 @@ public enum CellHighlightStyles
     MagnifyAndColourCellBackground = Magnify | ColourCellBackground,
     [Translate("Show progress indicator and colour cell border", "Cell Highlight Styles")]
     ProgressAndBorder = AdvanceProgress | DrawBorder,
+    // Names the input code uses.
+    Border = DrawBorder,
+    Background = ColourCellBackground,
+    BackgroundColour = ColourCellBackground,
+    BackgroundImage = ColourCellBackground,
+    Individually = ColourCellBackground,
+    Group = ColourCellBackground,
+    Zoom = Magnify,
+    IndicateAdvanceProgress = AdvanceProgress,
     // ReSharper restore UnusedMember.Global
 }

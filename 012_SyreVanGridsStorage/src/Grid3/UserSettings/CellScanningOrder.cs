@@ -11,5 +11,16 @@ public enum CellScanningOrder
     [Translate("Row then Column scanning", "Cell Scanning Order")]
     RowColumnScan,
     [Translate("Column then Row scanning", "Cell Scanning Order")]
-    ColumnRowScan
+    ColumnRowScan,
+    // Names the input code uses.
+    Progression = SimpleScan,
+    LeftToRight = SimpleScan,
+    VerticalProgression = SimpleScanColumnsFirst,
+    SingleCellOnly = SimpleScanColumnsFirst,
+    RowsThenColumns = RowColumnScan,
+    RowColumn = RowColumnScan,
+    Horizontal = RowColumnScan,
+    ColumnsThenRows = ColumnRowScan,
+    ColumnRow = ColumnRowScan,
+    Vertical = ColumnRowScan
 }

@@ -21,5 +21,13 @@ public enum ComputerControlAccess
     [Translate("Move pointer, dwell to click", "Pointer Settings")]
     MouseMoveWithClicks,
     [Translate("User's default", "Pointer Settings")]
-    Default
+    Default,
+    // Names the input code uses.
+    MoveMouse = MouseMove,
+    DwellToClick = Dwell,
+    PerformDwell = Switch,
+    OffScreen = Blink,
+    ZoomToClick = DesktopZoom,
+    Tobii = Manufacturer,
+    TobiiWithDwell = MouseMoveWithClicks
 }

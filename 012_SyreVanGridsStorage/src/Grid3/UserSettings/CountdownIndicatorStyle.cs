@@ -17,5 +17,10 @@ public enum CountdownIndicatorStyle
     [Translate("Show circular progress bar during dwell", "Countdown Indicator Style")]
     DwellClicker = 5,
     [Translate("Progress bar", "Countdown Indicator Style")]
-    ProgressBar = 6
+    ProgressBar = 6,
+    // Names the input code uses.
+    NoIndicator = None,
+    Advance = 7,
+    Accept = 8,
+    DimScanIndicator = 9
 }

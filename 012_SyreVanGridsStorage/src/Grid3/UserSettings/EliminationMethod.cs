@@ -9,5 +9,9 @@ public enum EliminationMethod
     [Translate("Two way (left/right first)", "Elimination Method")]
     TwoWayVertical,
     [Translate("Four way", "Elimination Method")]
-    FourWay
+    FourWay,
+    // Names the input code uses.
+    VH = TwoWayHorizontal,
+    HV = TwoWayVertical,
+    Directed = FourWay
 }

@@ -9,5 +9,9 @@ public enum HighlightAuditoryFeedbackType
     [Translate("Play sound", "Auditory Feedback Type")]
     PlaySound,
     [Translate("Speak description", "Auditory Feedback Type")]
-    SpeakDescription
+    SpeakDescription,
+    // Names the input code uses.
+    NoAuditoryFeedback = DoNotPlaySound,
+    SameFeedbackForAllCells = PlaySound,
+    DifferentFeedbackForEachCell = SpeakDescription
 }

@@ -13,5 +13,11 @@ public enum ScanningSelectionMethod
     [Translate("Hold to advance with overscan", "Scanning Selection Method")]
     HoldToAdvanceWithOverscan,
     [Translate("Tap to advance", "Scanning Selection Method")]
-    TapToAdvance
+    TapToAdvance,
+    // Names the input code uses.
+    AutomaticSelectionByProcessorSwitches = AutoScan,
+    AutomaticSelectionByRawSwitches = AutoScanWithOverscan,
+    HoldToAdvanceByProcessorSwitches = HoldToAdvance,
+    HoldToAdvanceByRawSwitches = HoldToAdvanceWithOverscan,
+    TapRawSwitch = TapToAdvance
 }

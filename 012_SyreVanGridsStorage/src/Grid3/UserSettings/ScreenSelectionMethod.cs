@@ -19,5 +19,26 @@ public enum ScreenSelectionMethod
     [Translate("Desktop Zoom", "Access Settings")]
     DesktopZoom,
     [Translate("Move mouse", "Access Settings")]
-    MoveMouse
+    MoveMouse,
+    // Names the input code uses.
+    Click = ClickHighlightedCell,
+    TouchPadTap = ClickHighlightedCell,
+    AutomaticTapping = ClickFirstCellTouched,
+    TouchScreenTap = ClickFirstCellTouched,
+    WorkspaceTouchClick = ClickFirstCellTouched,
+    WorkspaceTouchClickWithDevice = ClickFirstCellTouched,
+    GazeTracker = Dwell,
+    HoldToSelect = Hold,
+    TouchPadHold = Hold,
+    LeftMouseClick = Switch,
+    RawSwitch = Switch,
+    MouseRightClick = Switch,
+    RightMouseClick = Blink,
+    RawMouseButtons = Blink,
+    MouseDrag = Blink,
+    Finger = DesktopZoom,
+    TouchScreenHold = DesktopZoom,
+    None = MoveMouse,
+    MouseMove = MoveMouse,
+    MouseNormalClick = MoveMouse
 }

@@ -9,5 +9,8 @@ public enum UserAccessMethodType
     Touch,
     EyeGaze,
     VoiceRecognition,
-    GridPadButtons
+    GridPadButtons,
+    // Names the input code uses.
+    None,
+    GridPad = GridPadButtons
 }

@@ -4,7 +4,7 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
 {
     public static class UtteranceCommandTypeExtensions
     {
-        public static UtteranceCommandType GetCommandTypeFromID(string commandDefinitionId)
+        public static UtteranceCommandType GetCommandTypeFromID(this string commandDefinitionId)
         {
             switch (commandDefinitionId)
             {

@@ -13,7 +13,7 @@ namespace SyreVan.Grids.Input.Filtering.EventFilters
 
         public EventFilterBase(ITargetActivator targetActivator)
         {
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<EventHandler<ActivateTargetEventArgs>>(
                 h => targetActivator.ActivateTarget += h,
                 h => targetActivator.ActivateTarget -= h,
                 OnActivateTarget

@@ -17,7 +17,7 @@ namespace SyreVan.Grids.Input.Filtering.ScreenFilters
             _screenA = new SplitScreen();
             _screenB = new SplitScreen();
 
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<EventHandler<InputDeviceMoveEventArgs>>(
                 h => screen.Move += h,
                 h => screen.Move -= h,
                 (s, args) => Split(args)

@@ -19,7 +19,7 @@ namespace SyreVan.Grids.Input.Filtering.SwitchFilters
             _delayedEvent = AddDisposable(new DelayedEvent<ICountdownTimer, InputDeviceButtonEventArgs>(timer));
             _delayedEvent.Timer.EndTime = DateTime.Now;
             
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<EventHandler<InputDeviceButtonEventArgs>>(
                 h => _delayedEvent.Completed += h,
                 h => _delayedEvent.Completed -= h,
                 (s, e) => RaiseDown(s, e));

@@ -23,13 +23,13 @@ namespace SyreVan.Grids.Input.Filtering.SwitchFilters
         {
             _switches = switches;
 
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<EventHandler<InputDeviceButtonEventArgs>>(
                 h => _switches.Down += h,
                 h => _switches.Down -= h,
                 OnDown
                 );
 
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<EventHandler<InputDeviceButtonEventArgs>>(
                 h => _switches.Up += h,
                 h => _switches.Up -= h,
                 OnUp

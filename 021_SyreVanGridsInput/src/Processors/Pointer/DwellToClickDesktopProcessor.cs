@@ -48,13 +48,13 @@ namespace SyreVan.Grids.Input.Processors.Pointer
       if (tempSettingWatcher is not null)
       {
         _modifiedComputerControlDwellTime = tempSettingWatcher.CurrentValue;
-        AddDisposableEventHandler(h => tempSettingWatcher.OnCurrentValueChanged += h,
+        AddDisposableEventHandler<EventHandler<TimeSpan>>(h => tempSettingWatcher.OnCurrentValueChanged += h,
                                   h => tempSettingWatcher.OnCurrentValueChanged -= h, 
                                   OnDwellTimeChanged);
       }
 
       _invalidPointCancellationTimer = AddDisposable(ServiceContainer.GlobalInstance.GetService<ITimerFactory>().CreateTimer(_invalidDataCancellationTime));
-      AddDisposableEventHandler(h => _invalidPointCancellationTimer.Completed += h, h => _invalidPointCancellationTimer.Completed -= h, (sender, args) =>
+      AddDisposableEventHandler<EventHandler<TimerCompletedEventArgs>>(h => _invalidPointCancellationTimer.Completed += h, h => _invalidPointCancellationTimer.Completed -= h, (sender, args) =>
                                                                                                                                       {
                                                                                                                                         Cancel(); 
                                                                                                                                       });

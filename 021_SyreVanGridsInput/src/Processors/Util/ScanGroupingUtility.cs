@@ -9,7 +9,7 @@ namespace SyreVan.Grids.Input.Processors.Util
 {
     public static class ScanGroupingUtility
     {
-        public static IEnumerable<TargetCollection> GetScanGroups(TargetCollection group, CellScanningOrder pattern)
+        public static IEnumerable<TargetCollection> GetScanGroups(this TargetCollection group, CellScanningOrder pattern)
         {
             var scanningOrderStrategy = ScanningOrderStrategyFactory.GetStrategy(pattern);
 

@@ -52,7 +52,7 @@ namespace SyreVan.Grids.Input.Processors.GroupScanning.ScanGrouping
         public void OnSelected()
         {
             _ui.IsVisible = true;
-            _highlighter.HighlightMany(Enumerable.Empty<IHighlightable>(), Description);
+            _highlighter.HighlightMany(Enumerable.Empty<IHighlightable>(), Description, 0, false);
         }
 
         public void OnDeselected()
