@@ -78,12 +78,13 @@ public class Nouner
     {
         VerbState form = new VerbState
         {
+            VerbPart = VerbPart.Conjugation,
             Time = state.Case,
             Number = state.Number,
             Voice = state.Article
         };
         var forms =
-            _verber.GetForms(noun, form, allowRules: true, useSymbols: true);
+            _verber.GetForms(noun, form, conjugationsOnly: true);
         return !forms.Any() ? noun : forms.FirstOrDefault()?.Conjugate;
     }
 
