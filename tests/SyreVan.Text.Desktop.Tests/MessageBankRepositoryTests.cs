@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using SyreVan.Text.MessageBanking;
+
+namespace SyreVan.Text.Desktop.Tests
+{
+    public class MessageBankRepositoryTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "messagebank-" + Guid.NewGuid().ToString("N"));
+        private readonly string _file;
+        private readonly string _zipped = Path.Combine("bank.zip", "good morning.mp3");
+        private readonly string _encrypted = Path.Combine("bank.zipx", "see you.mp3");
+
+        public MessageBankRepositoryTests()
+        {
+            Directory.CreateDirectory(_folder);
+            _file = Path.Combine(_folder, "messagebank.db");
+        }
+
+        public void Dispose()
+        {
+            SQLiteConnection.ClearAllPools();
+            Directory.Delete(_folder, true);
+        }
+
+        private static string[] Files(IEnumerable<RecordingItem> items) => items.Select(r => r.Mp3FileName).ToArray();
+
+        [Fact]
+        public void RecordingsAreKeptWithTheirTagsFoundAndDeleted()
+        {
+            using (var repository = new MessageBankRepository(_file, () => throw new InvalidOperationException("no recording in a zip was found")))
+            {
+                Assert.True(repository.IsNewDatabase);
+                var ids = repository.CreateOrUpdateRecordings(new[]
+                {
+                    new RecordingItem("Hello, there!", "hello there.mp3", new[] { "Greetings" }),
+                    new RecordingItem("I love you", "love.mp3", new[] { "Family", "Greetings" }, "Love"),
+                    new RecordingItem("Goodbye", "bye.mp3"),
+                    new RecordingItem("  ", "blank.mp3"),
+                }).ToList();
+
+                Assert.Equal(3, ids.Distinct().Count());
+                Assert.False(repository.IsNewDatabase);
+                // The recordings whose transcript, without punctuation, lies in the text.
+                Assert.Equal(new[] { "hello there.mp3", "love.mp3" }, Files(repository.FindRecordings("Oh, hello there. I love you so much", CancellationToken.None)));
+                Assert.Equal(new[] { "hello there.mp3", "love.mp3" }, Files(repository.FindRecordingsWithWildcard("LO", CancellationToken.None)));
+                Assert.Equal(new[] { "hello there.mp3", "love.mp3" }, Files(repository.FindRecordingsByCategory("greetings", CancellationToken.None)));
+                Assert.Equal(new[] { "Greetings", "Family" }, repository.GetAllCategoryTags(CancellationToken.None));
+                var love = repository.GetAllRecordings(CancellationToken.None).Single(r => r.Mp3FileName == "love.mp3");
+                Assert.Equal(("I love you", "Love"), (love.Transcript, love.Label));
+                Assert.Equal(new[] { "Family", "Greetings" }, love.CategoryTags.OrderBy(t => t));
+
+                // Updating a recording replaces its transcript and tags; a tag no recording has any more goes.
+                Assert.Equal(ids[1], repository.CreateOrUpdateRecording(new RecordingItem("I love you too", "love.mp3", new[] { "Greetings" })));
+                Assert.Equal(new[] { "Greetings" }, repository.GetAllCategoryTags(CancellationToken.None));
+                Assert.Empty(repository.FindRecordings("I love you", CancellationToken.None));
+
+                Assert.True(repository.DeleteRecording("hello there.mp3"));
+                Assert.False(repository.DeleteRecording("hello there.mp3"));
+                Assert.Equal(new[] { "bye.mp3", "love.mp3" }, Files(repository.GetAllRecordings(CancellationToken.None)));
+
+                repository.DeleteAllRecordings();
+                Assert.Empty(repository.GetAllRecordings(CancellationToken.None));
+            }
+
+            using (var repository = new MessageBankRepository(_file, null))
+            {
+                Assert.False(repository.IsNewDatabase);
+            }
+        }
+
+        [Fact]
+        public void DeletingAZipDeletesTheRecordingsInIt()
+        {
+            using (var repository = new MessageBankRepository(_file, () => new Licence(LicenceStates.Invalid, 0)))
+            {
+                repository.CreateOrUpdateRecordings(new[] { new RecordingItem("good morning", _zipped), new RecordingItem("morning", "morning.mp3") });
+
+                Assert.True(repository.DeleteRecording("bank.zip"));
+                Assert.Equal(new[] { "morning.mp3" }, Files(repository.GetAllRecordings(CancellationToken.None)));
+            }
+        }
+
+        // The gate as written: recordings in zips are found only under the three "time expired" states.
+        [Theory]
+        [InlineData(LicenceStates.Valid, false)]
+        [InlineData(LicenceStates.NeedsTrial, false)]
+        [InlineData(LicenceStates.Invalid, false)]
+        [InlineData(LicenceStates.Demo, false)]
+        [InlineData(LicenceStates.DemoExpired, false)]
+        [InlineData(LicenceStates.Unknown, false)]
+        [InlineData(LicenceStates.TrialTimeExpired, true)]
+        [InlineData(LicenceStates.UnlockTimeExpired, true)]
+        [InlineData(LicenceStates.EvaluationTimeExpired, true)]
+        public void RecordingsInZipsAreFoundOnlyUnderTheLicenceStatesTheGateNames(LicenceStates state, bool shown)
+        {
+            var asked = 0;
+            using (var repository = new MessageBankRepository(_file, () => { asked++; return new Licence(state, 0); }))
+            {
+                repository.CreateOrUpdateRecordings(new[]
+                {
+                    new RecordingItem("good morning", _zipped),
+                    new RecordingItem("see you", _encrypted),
+                    new RecordingItem("good", "good.mp3"),
+                });
+
+                var found = Files(repository.FindRecordings("Good morning, see you", CancellationToken.None));
+
+                Assert.Equal(shown ? new[] { "good.mp3", _zipped, _encrypted } : new[] { "good.mp3" }, found);
+                Assert.Equal(1, asked);
+                // Listing every recording is not gated.
+                Assert.Equal(3, repository.GetAllRecordings(CancellationToken.None).Count);
+            }
+        }
+    }
+}
