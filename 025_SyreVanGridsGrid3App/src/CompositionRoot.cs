@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using SyreVan.CrashReporting;
+using SyreVan.FluentUI.CrashReporting;
+using SyreVan.Grids.Storage.Services.Telemetry;
+using SyreVan.IO;
 using SyreVan.Logging;
 using SyreVan.Net;
 using SyreVan.Services;
@@ -40,6 +44,10 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IDispatcher>(_dispatcher);
             Services.AddService<IServiceProvider>(Services);
             Services.AddService<IConnectivityMonitor>(_connectivityMonitor);
+            // Grid sets and libraries open through the content encrypter; it holds no key here, so protected content stays closed.
+            Services.AddService<IContentEncrypter>(new ContentEncrypter());
+            // Telemetry starts opted out, and nothing leaves this machine (TelemetryClient).
+            Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {
@@ -52,12 +60,24 @@ namespace SyreVan.Grids.Grid3.App
                 return false;
             }
 
+            // The crash hook: unhandled exceptions go to the crash-report server's stand-in, which
+            // writes them into the data folder's CrashReports.
+            Services.AddService<ICrashReportingService>(new CrashReportingService(Path.Combine(DataFolder, "CrashReports")));
+            Services.AddService<IUnhandledExceptionHandler>(new UnhandledExceptionHandler(typeof(CompositionRoot).Assembly.GetName().Name, Services.GetService<ICrashReportingService>()));
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
             return true;
         }
 
+        private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            Services.GetService<IUnhandledExceptionHandler>().OnUnhandledException(e.ExceptionObject as Exception).GetAwaiter().GetResult();
+        }
+
         public void Dispose()
         {
+            AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             _connectivityMonitor.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
         }
