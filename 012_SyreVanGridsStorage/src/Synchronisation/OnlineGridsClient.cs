@@ -96,7 +96,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
                 string uri = ApiHost + "/pull/devices/" + deviceId;
 
                 var response = await SendAsync(HttpMethod.Delete, cancellationToken, uri, HttpCompletionOption.ResponseContentRead, DefaultRequestTimeout);
-                var doc = await ApiUtility.GetResponseContent(response, throwOnError: false);
+                var doc = await ApiUtility.GetResponseContent(response, parseXml: false);
 
                 return doc;
             });
@@ -296,7 +296,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
                 string uri = ApiHost + "/member/remoteeditors/";
 
                 var response = await SendXmlContentAsync(HttpMethod.Delete, cancellationToken, uri, content);
-                var doc = await ApiUtility.GetResponseContent(response, throwOnError: false);
+                var doc = await ApiUtility.GetResponseContent(response, parseXml: false);
 
                 return doc;
             });
@@ -331,7 +331,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
                     _header.AddRequestHeaders(request);
 
                     var response = await OnlineGridsHttpClient.SendAsync(request, cancellationToken);
-                    var doc = await ApiUtility.GetResponseContent(response, throwOnError: false);
+                    var doc = await ApiUtility.GetResponseContent(response, parseXml: false);
 
                     return doc;
                 }
@@ -504,7 +504,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
 
             if (length > 0)
             {
-                var connectivityMonitor = Services.ServiceContainer.GlobalInstance.GetService<Net.IConnectivityMonitor>();
+                var connectivityMonitor = SyreVan.Services.ServiceContainer.GlobalInstance.GetService<Net.IConnectivityMonitor>();
 
                 var connectivityLostCTS = new CancellationTokenSource();
                 if (!connectivityMonitor.Connected)
@@ -574,7 +574,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
                 string uri = ApiHost + "/push/modules/" + Uri.EscapeDataString(moduleKey) + "/";
                                 
                 var response = await SendXmlContentAsync(HttpMethod.Delete, cancellationToken, uri, content);
-                var doc = await ApiUtility.GetResponseContent(response, throwOnError: false);
+                var doc = await ApiUtility.GetResponseContent(response, parseXml: false);
 
                 return doc;
             });

@@ -33,7 +33,7 @@ namespace SyreVan.Grids.Storage.Grid2.Grids
         {
             var serializer = new PhrasesSerializer();
             var phrases = serializer.Deserialize(doc);
-            return PopulateOriginalFileData(phrases, doc.ToString(), fileName);
+            return PopulateOriginalFileData(phrases, doc.ToString(), fileName, null);
         }
 
         public override string Serialize()

@@ -7,7 +7,6 @@ using HighlightAuditoryFeedbackType = SyreVan.Grids.Storage.Grid2.UserSettings.H
 using IStorageSaveable = SyreVan.Grids.Storage.Common.IStorageSaveable;
 using IStorageSerializable = SyreVan.Grids.Storage.Common.Serialization.IStorageSerializable;
 using LocalStorageSaveableDataSerializer = SyreVan.Grids.Storage.Common.LocalStorageSaveableDataSerializer;
-using MemoryStream = System.IO.MemoryStream;
 using MouseInputSettings = SyreVan.Grids.Storage.Grid2.UserSettings.MouseInputSettings;
 using MousePointerType = SyreVan.Grids.Storage.Grid2.UserSettings.MousePointerType;
 using MouseSelectionMethod = SyreVan.Grids.Storage.Grid2.UserSettings.MouseSelectionMethod;
@@ -18,14 +17,12 @@ using SwitchActionSettingsCollection = SyreVan.Grids.Storage.Grid2.UserSettings.
 using SwitchAdapterType = SyreVan.Grids.Storage.Grid2.UserSettings.SwitchAdapterType;
 using SwitchCellScanningOrder = SyreVan.Grids.Storage.Grid2.UserSettings.SwitchCellScanningOrder;
 using SwitchInputSwitchAction = SyreVan.Grids.Storage.Grid2.UserSettings.SwitchInputSwitchAction;
-using SwitchInputSwitchEvent = SyreVan.Grids.Storage.Grid2.UserSettings.SwitchInputSwitchEvent;
 using SwitchKeyboardMappingCollection = SyreVan.Grids.Storage.Grid2.UserSettings.SwitchKeyboardMappingCollection;
 using SwitchSelectionMethod = SyreVan.Grids.Storage.Grid2.UserSettings.SwitchSelectionMethod;
 using SwitchTimingSettings = SyreVan.Grids.Storage.Grid2.UserSettings.SwitchTimingSettings;
 using UserSettings = SyreVan.Grids.Storage.Grid2.UserSettings.UserSettings;
 using TimeSpan = System.TimeSpan;
 using VoiceSettings = SyreVan.Grids.Storage.Grid2.UserSettings.VoiceSettings;
-using WindowState = SyreVan.Grids.Storage.Grid2.UserSettings.WindowState;
 using Workspace = SyreVan.Grids.Storage.Grid2.UserSettings.Workspace;
 namespace SyreVan.Grids.Storage.Grid2.UserSettings {
     public class AppearanceSettings : StorageSerializableBase {

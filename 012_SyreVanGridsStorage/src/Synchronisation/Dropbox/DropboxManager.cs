@@ -14,10 +14,11 @@ using SyreVan.Threading;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using IO = System.IO;
 
 namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
 {
+    using IO = System.IO;
+
     public class DropboxManager : DisposableBase, IDropboxManager
     {
         #region Fields

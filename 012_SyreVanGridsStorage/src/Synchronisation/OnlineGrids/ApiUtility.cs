@@ -7,7 +7,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.OnlineGrids
 {
 	public static class ApiUtility
 	{
-		public static async Task<XElement?> GetResponseContent(HttpResponseMessage response, bool parseXml)
+		public static async Task<XElement?> GetResponseContent(HttpResponseMessage response, bool parseXml = true)
 		{
 			string responseBody = await response.Content.ReadAsStringAsync();
 			if (string.IsNullOrWhiteSpace(responseBody))

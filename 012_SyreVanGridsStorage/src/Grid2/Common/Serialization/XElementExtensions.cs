@@ -7,7 +7,7 @@ namespace SyreVan.Grids.Storage.Grid2.Common.Serialization
 {
     internal static class XElementExtensions
     {
-        public static string GetElementStringValue(this XElement parentElement, XName name, string defaultValue)
+        public static string GetElementStringValue(this XElement parentElement, XName name, string defaultValue = null)
         {
             XElement element = parentElement.Element(name);
 
@@ -51,7 +51,7 @@ namespace SyreVan.Grids.Storage.Grid2.Common.Serialization
             }
         }
 
-        public static bool GetElementBoolValue(this XElement parentElement, XName name, bool defaultValue)
+        public static bool GetElementBoolValue(this XElement parentElement, XName name, bool defaultValue = false)
         {
             string text = parentElement.GetElementStringValue(name, null);
 

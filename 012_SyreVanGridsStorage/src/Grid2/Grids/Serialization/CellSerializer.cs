@@ -97,6 +97,7 @@ namespace SyreVan.Grids.Storage.Grid2.Grids.Serialization
 
         private static class XmlConstants
         {
+            public const string Cell = "cell";
             public const string X = "x";
             public const string Y = "y";
             public const string Caption = "caption";

@@ -20,6 +20,15 @@ namespace SyreVan.Grids.Storage.Grid2.Grids.Serialization
             return collection;
         }
 
+        protected override void SerializeInternal(CueCollection value, XElement element)
+        {
+            element.ReplaceNodes(string.Empty);
+            foreach (var cue in value)
+            {
+                element.Add(new CueSerializer().Serialize(cue));
+            }
+        }
+
         private static class XmlConstants
         {
             public const string Cue = "cue";

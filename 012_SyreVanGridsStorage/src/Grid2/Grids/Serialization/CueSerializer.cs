@@ -22,6 +22,12 @@ namespace SyreVan.Grids.Storage.Grid2.Grids.Serialization
             };
         }
 
+        protected override void SerializeInternal(Cue value, XElement element)
+        {
+            element.SetAttributeValue(CueSerializer.XmlConstants.Id, value.Id);
+            element.Value = value.Text ?? string.Empty;
+        }
+
         private static class XmlConstants
         {
             public const string Id = "id";
