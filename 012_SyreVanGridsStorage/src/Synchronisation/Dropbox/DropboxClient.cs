@@ -40,6 +40,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
         private readonly object _lock = new object();
         private readonly Dictionary<string, (DateTime Modified, long Size, string Rev, string ContentHash)> _revisions = new Dictionary<string, (DateTime, long, string, string)>();
         private Dictionary<string, Metadata> _cursor;
+        private readonly Dictionary<string, Metadata> _writtenSinceCursor = new Dictionary<string, Metadata>();
         private int _cursorNumber;
 
         public DropboxClient(UserViewModelBase user, Action unauthorizedNotification = null)
@@ -140,9 +141,11 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
                 var previous = _cursor ?? new Dictionary<string, Metadata>();
                 var entries = listing.Values
                     .Where(e => !previous.TryGetValue(e.PathLower, out var before) || GetRev(before) != GetRev(e))
-                    .Concat(previous.Values.Where(e => !listing.ContainsKey(e.PathLower)).Select(e => (Metadata)new DeletedMetadata(e.Name, e.PathLower, e.PathDisplay)))
+                    .Concat(previous.Values.Concat(_writtenSinceCursor.Values).Where(e => !listing.ContainsKey(e.PathLower))
+                        .GroupBy(e => e.PathLower).Select(g => (Metadata)new DeletedMetadata(g.First().Name, g.Key, g.First().PathDisplay)))
                     .ToList();
                 _cursor = listing;
+                _writtenSinceCursor.Clear();
                 return new ListFolderResult(entries, (++_cursorNumber).ToString(), false);
             }
         }, cancellationToken);
@@ -229,7 +232,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
 
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 File.Move(session, target, true);
-                return (FileMetadata)GetMetadata(target);
+                return (FileMetadata)Written(target);
             }
         }, cancellationToken);
 
@@ -237,6 +240,10 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
         {
             Authorize(Settings.OAuth2TokenForSync);
             Directory.CreateDirectory(ToLocalPath(path));
+            lock (_lock)
+            {
+                Written(ToLocalPath(path));
+            }
         }
 
         public Task<FileMetadata> RenameFile(string oldPath, string newPath, CancellationToken cancellationToken) => Task.Run(() =>
@@ -248,8 +255,11 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
 
             var destination = ToLocalPath(newPath);
             Directory.CreateDirectory(Path.GetDirectoryName(destination));
-            File.Move(source, destination);
-            return (FileMetadata)GetMetadata(destination);
+            lock (_lock)
+            {
+                File.Move(source, destination);
+                return (FileMetadata)Written(destination);
+            }
         }, cancellationToken);
 
         public Task<Metadata> DeleteFile(string path, CancellationToken cancellationToken) => Task.Run(() =>
@@ -370,6 +380,14 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
         private static bool HasChanged(Dictionary<string, Metadata> before, Dictionary<string, Metadata> now)
         {
             return before.Count != now.Count || now.Values.Any(e => !before.TryGetValue(e.PathLower, out var previous) || GetRev(previous) != GetRev(e));
+        }
+
+        /// <summary>Notes an entry this client wrote, so that the next changes report its deletion even when no listing showed it.</summary>
+        private Metadata Written(string localPath)
+        {
+            var metadata = GetMetadata(localPath);
+            _writtenSinceCursor[metadata.PathLower] = metadata;
+            return metadata;
         }
 
         private static string GetRev(Metadata metadata) => (metadata as FileMetadata)?.Rev;
