@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using SyreVan.Grids.Storage.PlugIns.ComputerControl;
+using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
 using SyreVan.Logging;
@@ -46,6 +48,9 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IContentEncrypter>(new ContentEncrypter());
             // Telemetry starts opted out, and nothing leaves this machine (TelemetryClient).
             Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
+            // The operating-system hooks the command definitions ask for: no screen power control and no program icons here.
+            Services.AddService<ISleepStateService>(new SleepStateService());
+            Services.AddService<IWindowIconResolver>(new WindowIconResolver());
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {

@@ -7,6 +7,7 @@ namespace SyreVan.Grids.Storage.Common
         [Translate("Clockwise", "General")]
         Clockwise,
         [Translate("Counter-Clockwise", "General")]
-        CounterClockwise
+        CounterClockwise,
+        AntiClockwise = CounterClockwise
     }
 }

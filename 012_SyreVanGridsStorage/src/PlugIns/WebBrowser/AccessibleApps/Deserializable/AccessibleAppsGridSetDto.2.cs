@@ -26,6 +26,7 @@ namespace SyreVan.Grids.Storage.PlugIns.WebBrowser.AccessibleApps.Deserializable
         /// <summary>
         /// Gets or sets the background color of the accessible app grid set.
         /// </summary>
+        [Newtonsoft.Json.JsonConverter(typeof(HtmlColorJsonConverter))]
         public Color BackgroundColor { get; set; }
 
         /// <summary>
