@@ -65,7 +65,7 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 			foreach (var parameter in parameters.Values)
 			{
 				//Don't write parameters if their values are the same as the defaults
-				if (parameter.ParameterDefinition.DefaultValue == parameter.Value)
+				if (Equals(parameter.ParameterDefinition.DefaultValue, parameter.Value))
 					continue;
 
 				writer.WriteStartElement("Parameter");

@@ -14,7 +14,7 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 		protected StringParameterDefinition(string key, T defaultValue, object migrationDefault = null)
 			: base(key, defaultValue)
 		{
-			MigrationDefaultValue = migrationDefault;
+			MigrationDefaultValue = migrationDefault ?? defaultValue;
 		}
 
 		public sealed override object DeserializeValue(XNode value, DeserializationContext context)
