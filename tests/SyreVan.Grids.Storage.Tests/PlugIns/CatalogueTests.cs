@@ -116,12 +116,21 @@ namespace SyreVan.Grids.Storage.Tests.PlugIns
         }
 
         [Fact]
-        public void ALiveCellsParametersStartAtTheirDefaultsOrAtTheirDefaultsForCellsOfEarlierVersions()
+        public void ALiveCellsParametersStartAtTheirDefaultsRoundTripAndMigrateFromEarlierVersions()
         {
             var id = EyeVisiblityLiveCellInfo.Instance.CellSubType;
             var parameters = CellParameters.FromLiveCellId(id);
             Assert.Equal(EyeGazeMonitorAppearance.PositioningGuide, EyeGazeLiveCellInfoDefinitionBase.GetAppearance(parameters));
             Assert.Equal(EyeVisiblityType.Left, EyeVisiblityLiveCellInfo.GetEyeType(parameters));
+            EyeVisiblityLiveCellInfo.SetEyeType(parameters, EyeVisiblityType.Right);
+            var cell = new Cell { Content = new CellContentModel(CellType.LiveCell, id) { Parameters = parameters } };
+            var serializer = CustomXmlSerializerCache.GetSerializer(typeof(Cell));
+            var text = new StringBuilder();
+            serializer.Serialize(text, cell);
+            var read = serializer.Deserialize<Cell>(new MemoryStream(Encoding.UTF8.GetBytes(text.ToString())), (ExternalFileLoader)null).Content.Parameters;
+            Assert.Equal(id, read.Id);
+            Assert.Equal(EyeVisiblityType.Right, EyeVisiblityLiveCellInfo.GetEyeType(read));
+            Assert.Equal(EyeGazeMonitorAppearance.PositioningGuide, EyeGazeLiveCellInfoDefinitionBase.GetAppearance(read));
 
             // A cell of an earlier version keeps the look it had, and its other parameters their defaults.
             var migrated = CellParameters.CreateMigratedDefaultParameters(id);
