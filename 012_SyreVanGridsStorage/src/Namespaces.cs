@@ -18,7 +18,6 @@ namespace SyreVan.Grids.Storage.Grid3.Palettes { }
 namespace SyreVan.Grids.Storage.Grid3.TranslationServices { }
 namespace SyreVan.Grids.Storage.OptiKey { }
 namespace SyreVan.Grids.Storage.PCSpeak { }
-namespace SyreVan.Grids.Storage.PlugIns.Common { }
 namespace SyreVan.Grids.Storage.PlugIns.Framework.UI { }
 namespace SyreVan.Grids.Storage.PlugIns.RuntimeExecution { }
 namespace SyreVan.Grids.Storage.Saw { }
@@ -26,3 +25,19 @@ namespace SyreVan.Grids.Storage.Serialisation { }
 namespace SyreVan.Grids.Storage.Settings { }
 namespace SyreVan.Grids.Storage.Windows.Speech { }
 namespace SyreVan.Grids.Storage.XmlSerialization.Mappings.TypeSerializers { }
+namespace SyreVan.Grids.PlugIns.Photos { }
+namespace SyreVan.Grids.Storage.Grid3.Commands { }
+namespace SyreVan.Grids.Storage.Grid3.Extensions { }
+namespace SyreVan.Grids.Storage.Grid3.UI { }
+namespace SyreVan.Grids.Storage.GridPresentationConversion { }
+namespace SyreVan.Grids.Storage.GridSets { }
+namespace SyreVan.Grids.Storage.Layout.Grid3 { }
+namespace SyreVan.Grids.Storage.PlugIns.Framework.Globalization { }
+namespace SyreVan.Grids.Storage.PlugIns.Framework.Grids { }
+namespace SyreVan.Grids.Storage.PlugIns.Framework.LiveCells { }
+namespace SyreVan.Grids.Storage.PlugIns.LiveCells { }
+namespace SyreVan.Grids.Storage.PlugIns.Writing { }
+namespace SyreVan.Grids.Storage.Services.Devices { }
+namespace SyreVan.Text.StringMatching { }
+namespace SyreVan.Text.Utilities { }
+namespace SyreVan.Time { }
