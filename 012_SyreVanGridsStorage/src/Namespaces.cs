@@ -11,8 +11,11 @@ namespace SyreVan.Grids.Grid3.Files.FileSystem { }
 namespace SyreVan.Grids.Grid3.UserSettings { }
 namespace SyreVan.Grids.Storage.DropBox { }
 namespace SyreVan.Grids.Storage.Export { }
+namespace SyreVan.Grids.Storage.Grid2.Common.Workspaces { }
+namespace SyreVan.Grids.Storage.Grid2.PredictText { }
 namespace SyreVan.Grids.Storage.Grid3.Common.Upgrade { }
 namespace SyreVan.Grids.Storage.Grid3.Common.Validation { }
+namespace SyreVan.Grids.Storage.Grid3.ComputerSettings.ComputerControl { }
 namespace SyreVan.Grids.Storage.Grid3.PageObjectModel { }
 namespace SyreVan.Grids.Storage.Grid3.Palettes { }
 namespace SyreVan.Grids.Storage.Grid3.TranslationServices { }

@@ -5,7 +5,8 @@ using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Grids.Storage.Grid3.Styles;
 using SyreVan.Grids.Storage.Grid3.UserLanguageSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
-using SyreVan.Grids.Storage.Grids;
+using SpeechSettings = SyreVan.Grids.Storage.Grid3.UserSettings.SpeechSettings;
+using VoiceSettings = SyreVan.Grids.Storage.Grid3.UserLanguageSettings.VoiceSettings;
 using SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.AutoReplacements;
 using SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common;
 using SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Grids;
@@ -46,7 +47,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3
 
             //We may need a list below so let's get it from Lazy Load now
             var workspaceDictionary = new Grid2WorkspaceDictionary(g2User);
-            var any = workspaceDictionary.Any(s => s.Value.Workspace == UserSettings.Workspace.SymbolChat);
+            var any = workspaceDictionary.Any(s => s.Value.Workspace == Grid2.UserSettings.Workspace.SymbolChat);
 
             reportProgress(8);
 

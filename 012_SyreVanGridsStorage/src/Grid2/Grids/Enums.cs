@@ -22,7 +22,9 @@ namespace SyreVan.Grids.Storage.Grid2.Grids
         SolidColor,
         VerticalGradient,
         HorizontalGradient,
-        Image
+        Image,
+        Colour = SolidColor,
+        PictureCorner = Image
     }
 
     public enum CellAutoContent

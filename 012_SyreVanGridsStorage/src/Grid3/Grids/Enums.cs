@@ -35,7 +35,9 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
         Hidden,
         Deactivated,
         DeactivatedDimmed,
-        Empty
+        Empty,
+        Obsolete,
+        Shown = Visible
     }
 
     public enum AccessMode

@@ -22,5 +22,7 @@ namespace SyreVan.Text.TextProcessing.Grammar
         Form = Conjugation,
         Verb = Root,
         InfiniteOrUnclassified = Root,
+        Finite = Conjugation,
+        Unknown = Conjugation + 1,
     }
 }

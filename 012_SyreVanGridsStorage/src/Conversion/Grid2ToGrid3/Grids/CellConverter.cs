@@ -9,6 +9,7 @@ using SyreVan.Grids.Storage.Grid2.Common;
 using SyreVan.Grids.Storage.Grid2.Common.Workspaces;
 using SyreVan.Grids.Storage.PlugIns.WebBrowser.WorkspaceCells;
 using SyreVan.Grids.Storage.Grid3.Styles;
+using GridSetStyleCollection = SyreVan.Grids.Storage.Grid3.Styles.GridSetStyleCollection;
 using SyreVan.Grids.Storage.Grid2.Styles;
 using SyreVan.Grids.Storage.Grid2.UserSettings;
 using SyreVan.Grids.Storage.PlugIns.Framework.SpecialCells;

@@ -3,6 +3,7 @@ using System.Linq;
 using SyreVan.Grids.Storage.Grid2.Grids;
 using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Grids.Storage.Grid3.Styles;
+using GridSetStyleCollection = SyreVan.Grids.Storage.Grid3.Styles.GridSetStyleCollection;
 using SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common;
 using SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Styles;
 using SyreVan.Grids.Storage.Grid2.Styles;

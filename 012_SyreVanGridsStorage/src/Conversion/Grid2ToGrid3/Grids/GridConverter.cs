@@ -37,7 +37,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Grids
                 BackgroundImage = FileDataConverter.Convert(g2Grid.BackgroundImage),
                 Cells = CellCollectionConverter.Convert(cellContext, g2Grid.Cells),
                 ColumnDefinitions = new ColumnDefinitionCollection(g2Grid.Cols),
-                Commands = CommandCollectionConverter.Convert(g2Grid.Commands, new CommandConversionContext(cellContext)),
+                Commands = CommandCollectionConverter.Convert(g2Grid.Commands, new CommandConversionContext(cellContext, string.Empty, null)),
                 ComputerControl = g2Workspace.Workspace == Workspace.ComputerControl,
                 PredictionSource = GridPredictionSourceConverter.Convert(g2Grid.PredictionSource),
                 RowDefinitions = new RowDefinitionCollection(g2Grid.Rows),

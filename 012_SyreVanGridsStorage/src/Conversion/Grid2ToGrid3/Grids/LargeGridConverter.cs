@@ -109,7 +109,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Grids
 
         private static bool IsEmpty(CellContentModel content)
         {
-            return content.ContentType == ContentType.CaptionAndImage && string.IsNullOrEmpty(content.CaptionAndImage.Caption) &&
+            return content.ContentType == CellType.Normal && string.IsNullOrEmpty(content.CaptionAndImage.Caption) &&
                 !content.CaptionAndImage.Image.HasImage && content.Commands?.Any() != true;
         }
     }

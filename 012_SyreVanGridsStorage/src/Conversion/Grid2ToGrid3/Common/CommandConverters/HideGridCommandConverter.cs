@@ -40,10 +40,10 @@ internal class HideGridCommandConverter : SimpleCommandConverter
         Grid3.Common.Command g3Command)
     {
         context.CellContext.GridContext.CreateFeatureGrid(
-            owningCommand: g3Command,
-            caption: StringTranslator.T("Hide", "Computer Control"),
-            allowDuplicate: true,
-            createTargetGridContent: () => new CellContentModel
+            jumpToGridCommand: g3Command,
+            gridName: StringTranslator.T("Hide", "Computer Control"),
+            computerControl: true,
+            createCellContent: () => new CellContentModel
             {
                 CaptionAndImage =
                 {

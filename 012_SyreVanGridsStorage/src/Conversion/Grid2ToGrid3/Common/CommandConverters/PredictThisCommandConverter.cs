@@ -4,6 +4,9 @@ using System.Linq;
 using SyreVan.Grids.Storage.Grid2.Common;
 using SyreVan.Grids.Storage.Grid2.Grids;
 using SyreVan.Grids.Storage.Grid3.Common;
+using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
+using GridImage = SyreVan.Grids.Storage.Grid3.Grids.GridImage;
+using WordListItem = SyreVan.Grids.Storage.Grid3.Grids.WordListItem;
 using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Grids.Storage.PlugIns.Prediction;
 

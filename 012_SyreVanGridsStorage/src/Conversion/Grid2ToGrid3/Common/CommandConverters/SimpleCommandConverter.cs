@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SyreVan.Grids.Storage.Grid2.Common;
 using SyreVan.Grids.Storage.Grid3.Common;
+using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
 
 namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
 {

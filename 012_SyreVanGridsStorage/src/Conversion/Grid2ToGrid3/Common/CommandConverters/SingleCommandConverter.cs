@@ -40,7 +40,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
             }
         }
 
-        public SingleCommandConverter(string g2CommandId, string g3CommandId, bool supportConvertBack = false)
+        public SingleCommandConverter(string g2CommandId, string g3CommandId, bool supportConvertBack = false, bool reportError = true, bool acceptsGridCells = true)
         {
             _g2CommandId = g2CommandId;
             _g3CommandId = g3CommandId;

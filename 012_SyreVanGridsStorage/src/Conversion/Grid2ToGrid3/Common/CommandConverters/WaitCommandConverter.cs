@@ -16,7 +16,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
 
         protected override void ConvertParameters(IReadOnlyDictionary<int, Grid2.Common.CommandParameter> g2CommandParameters, CommandConversionContext context, Command g3Command)
         {
-            var duration = g2CommandParameters.ContainsKey(1) && !string.IsNullOrEmpty(g2CommandParameters[1].Value) ? TimeSpan.FromSeconds(Convert.ToDouble(g2CommandParameters[1].Value, NumberFormatInfo.InvariantInfo)) : TimeSpan.Zero;
+            var duration = g2CommandParameters.ContainsKey(1) && !string.IsNullOrEmpty(g2CommandParameters[1].Value) ? TimeSpan.FromSeconds(System.Convert.ToDouble(g2CommandParameters[1].Value, NumberFormatInfo.InvariantInfo)) : TimeSpan.Zero;
             WaitCommandDefinition.SetWaitTime(g3Command.Parameters, duration);
         }
     }

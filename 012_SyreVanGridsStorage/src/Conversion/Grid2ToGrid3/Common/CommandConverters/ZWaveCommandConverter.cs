@@ -33,7 +33,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
         {
             var g3Command = Command.FromCommandID("EnvironmentControl.ZWave");
 
-            var deviceId = g2Command.Parameters.ContainsKey(1) ? Convert.ToByte(g2Command.Parameters[1].Value) : (byte)0;
+            var deviceId = g2Command.Parameters.ContainsKey(1) ? System.Convert.ToByte(g2Command.Parameters[1].Value) : (byte)0;
             switch (g2Command.Id)
             {
                 case "ecu.zwave.allon":
