@@ -29,7 +29,7 @@ namespace SyreVan.Grids.Storage.Common.Serialization
 
         private static char HexToChar(string data)
         {
-            var i = Convert.ToInt32(data.Substring(2, 2), 16);
+            var i = Convert.ToInt32(data, 16);
             if (i > C_256_SQUARED_OVER_TWO) i -= C_256_SQUARED;
             return (char)i;
         }

@@ -91,7 +91,7 @@ namespace SyreVan.Grids.Storage.Grid2.Grids.Serialization
             element.ReplaceElementContent(XmlConstants.Caption, !string.IsNullOrEmpty(value.Caption) ? new XCData(value.Caption) : null, true);
             element.ReplaceElementContent(XmlConstants.Tooltip, !string.IsNullOrEmpty(value.Tooltip) ? new XCData(value.Tooltip) : null, true); 
             var textToEncrypt = GridImageSerializer.Serialize(value.Image, x => Path.GetExtension(x).Replace(".", string.Empty));
-            element.ReplaceElementValue(XmlConstants.Picture, string.IsNullOrEmpty(_licenceKey) ? textToEncrypt : GridImageEncryption.EncryptString(textToEncrypt, _licenceKey), true);            
+            element.ReplaceElementValue(XmlConstants.Picture, string.IsNullOrEmpty(_licenceKey) || string.IsNullOrEmpty(textToEncrypt) ? textToEncrypt : GridImageEncryption.EncryptString(textToEncrypt, _licenceKey), true);            
             element.ReplaceElement(new CommandCollectionSerializer(), (value.Commands != null && value.Commands.Any()) ? value.Commands : null);
         }
 
