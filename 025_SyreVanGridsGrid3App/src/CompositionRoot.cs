@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.PlugIns.ComputerControl;
+using SyreVan.Grids.Storage.PlugIns.Speech;
 using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
@@ -51,6 +53,11 @@ namespace SyreVan.Grids.Grid3.App
             // The operating-system hooks the command definitions ask for: no screen power control and no program icons here.
             Services.AddService<ISleepStateService>(new SleepStateService());
             Services.AddService<IWindowIconResolver>(new WindowIconResolver());
+            // Failures of the online services are logged and handed back; Dropbox downloads are checked by their content hash.
+            Services.AddService<IErrorHandling>(new ErrorHandling());
+            Services.AddService<IDropboxHasher>(new DropboxHasher());
+            // Recordings are taken in as MP3 files with their ID3 tags (other audio needs the OS codecs, not here).
+            Services.AddService<ISoundImportService>(new SoundImportService());
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {

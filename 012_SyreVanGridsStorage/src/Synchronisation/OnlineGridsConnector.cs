@@ -19,7 +19,10 @@ public class OnlineGridsConnector
 
 	public static bool IsStaging { get; set; }
 
-	protected static string ApiHost => IsStaging ? "https://api-grids-staging.example" : "https://api-grids.example";
+	/// <summary>Where the service is reached instead of its own host (e.g. a service on this machine); set by SYREVAN_ONLINE_GRIDS_HOST.</summary>
+	public static string ApiHostOverride { get; set; } = Environment.GetEnvironmentVariable("SYREVAN_ONLINE_GRIDS_HOST");
+
+	protected static string ApiHost => ApiHostOverride ?? (IsStaging ? "https://api-grids-staging.example" : "https://api-grids.example");
 
 	static OnlineGridsConnector()
 	{
