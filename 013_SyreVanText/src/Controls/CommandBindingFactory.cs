@@ -16,13 +16,13 @@ namespace SyreVan.Text.Controls
 
 				yield return CreateCommandBinding(EditingCommands.MoveLeftByCharacter, () =>
 				{
-					controller.MoveInsertionPoint(MoveInsertionPointUnit.CellOrCharacter, getDirection(CursorDirection.Left), false);
+					controller.MoveInsertionPoint(MoveInsertionPointUnit.Character, getDirection(CursorDirection.Left), false);
 				});
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.MoveRightByCharacter,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.CellOrCharacter, getDirection(CursorDirection.Right), false));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Character, getDirection(CursorDirection.Right), false));
 			}
 
 			{
@@ -59,22 +59,22 @@ namespace SyreVan.Text.Controls
 				yield return
 					CreateCommandBinding(
 						EditingCommands.MoveToLineStart,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Line, Direction.Backward, false));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.LineEnd, Direction.Backward, false));
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.MoveToLineEnd,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Line, Direction.Forward, false));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.LineEnd, Direction.Forward, false));
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.MoveUpByLine,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.VerticalLine, Direction.Backward, false));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Line, Direction.Backward, false));
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.MoveDownByLine,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.VerticalLine, Direction.Forward, false));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Line, Direction.Forward, false));
 			}
 
 			{
@@ -97,12 +97,12 @@ namespace SyreVan.Text.Controls
 				yield return
 					CreateCommandBinding(
 						EditingCommands.MoveToDocumentStart,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Cell, Direction.Backward, false));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.DocumentEnd, Direction.Backward, false));
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.MoveToDocumentEnd,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Cell, Direction.Forward, false));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.DocumentEnd, Direction.Forward, false));
 			}
 
 			{
@@ -111,12 +111,12 @@ namespace SyreVan.Text.Controls
 				yield return
 					CreateCommandBinding(
 						EditingCommands.SelectLeftByCharacter,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.CellOrCharacter, getDirection(CursorDirection.Left), true));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Character, getDirection(CursorDirection.Left), true));
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.SelectRightByCharacter,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.CellOrCharacter, getDirection(CursorDirection.Right), true));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Character, getDirection(CursorDirection.Right), true));
 			}
 
 			{
@@ -153,22 +153,22 @@ namespace SyreVan.Text.Controls
 				yield return
 					CreateCommandBinding(
 						EditingCommands.SelectToLineStart,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Line, Direction.Backward, true));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.LineEnd, Direction.Backward, true));
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.SelectToLineEnd,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Line, Direction.Forward, true));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.LineEnd, Direction.Forward, true));
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.SelectUpByLine,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.VerticalLine, Direction.Backward, true));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Line, Direction.Backward, true));
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.SelectDownByLine,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.VerticalLine, Direction.Forward, true));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Line, Direction.Forward, true));
 			}
 
 			{
@@ -191,12 +191,12 @@ namespace SyreVan.Text.Controls
 				yield return
 					CreateCommandBinding(
 						EditingCommands.SelectToDocumentStart,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Cell, Direction.Backward, true));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.DocumentEnd, Direction.Backward, true));
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.SelectToDocumentEnd,
-						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.Cell, Direction.Forward, true));
+						() => controller.MoveInsertionPoint(MoveInsertionPointUnit.DocumentEnd, Direction.Forward, true));
 			}
 			{
 				yield return CreateCommandBinding(ApplicationCommands.SelectAll, controller.SelectAll);
@@ -206,25 +206,25 @@ namespace SyreVan.Text.Controls
 					return
 						CreateCommandBinding(
 							EditingCommands.Backspace,
-							() => controller.DeleteUnit(MoveInsertionPointUnit.CellOrCharacter, count: 1, direction: Direction.Backward));
+							() => controller.DeleteUnit(MoveInsertionPointUnit.Character, length: 1, direction: Direction.Backward));
 			}
 
 			{
 				yield return
 					CreateCommandBinding(
 						EditingCommands.Delete,
-						() => controller.DeleteUnit(MoveInsertionPointUnit.CellOrCharacter, count: 1, direction: Direction.Forward));
+						() => controller.DeleteUnit(MoveInsertionPointUnit.Character, length: 1, direction: Direction.Forward));
 
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.DeleteNextWord,
-						() => controller.DeleteUnit(MoveInsertionPointUnit.Word, count: 1, direction: Direction.Forward));
+						() => controller.DeleteUnit(MoveInsertionPointUnit.Word, length: 1, direction: Direction.Forward));
 
 				yield return
 					CreateCommandBinding(
 						EditingCommands.DeletePreviousWord,
-						() => controller.DeleteUnit(MoveInsertionPointUnit.Word, count: 1, direction: Direction.Backward));
+						() => controller.DeleteUnit(MoveInsertionPointUnit.Word, length: 1, direction: Direction.Backward));
 
 			}
 			{
@@ -251,7 +251,7 @@ namespace SyreVan.Text.Controls
 				yield return CreateParameterCommandBinding<object>(Commands.SetSkinTone, o => controller.CurrentSkinTone = (SkinTone)o);
 				yield return CreateParameterCommandBinding<object>(Commands.HighlightText, o => controller.Highlight((int?)o));
 				yield return CreateParameterCommandBinding<object>(Commands.ReplacePreviousSymbol, o => controller.ReplacePreviousSymbol((ISymbol)o));
-				yield return CreateCommandBinding(ApplicationCommands.Undo, controller.UndoLastAction, pushUndoState: false);
+				yield return CreateCommandBinding(ApplicationCommands.Undo, () => controller.UndoLastAction(), pushUndoState: false);
 			}
 
 			CommandBinding CreateCommandBinding(ICommand command, Action action, bool pushUndoState = true)

@@ -3,6 +3,7 @@ namespace SyreVan.Text.ObjectModel
     public enum TextDecoration
     {
         Baseline,
-        Underline
+        Underline,
+        None
     }
 }

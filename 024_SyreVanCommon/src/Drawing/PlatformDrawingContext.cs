@@ -39,6 +39,9 @@ namespace SyreVan.Drawing
         public void DrawGeometry(PlatformBrush brush, PlatformPen pen, PlatformGeometry geometry) =>
             Record(new PlatformDrawingCommand(PlatformDrawingCommandKind.Geometry) { Brush = brush, Pen = pen, Geometry = geometry, Rect = geometry.Bounds });
 
+        public void DrawLine(PlatformPen pen, Point point0, Point point1) =>
+            Record(new PlatformDrawingCommand(PlatformDrawingCommandKind.Line) { Pen = pen, Point = point0, Point2 = point1, Rect = new Rect(Math.Min(point0.X, point1.X), Math.Min(point0.Y, point1.Y), Math.Abs(point1.X - point0.X), Math.Abs(point1.Y - point0.Y)) });
+
         public void DrawText(PlatformFormattedText formattedText, Point origin) =>
             Record(new PlatformDrawingCommand(PlatformDrawingCommandKind.Text) { Brush = formattedText.Foreground, Text = formattedText, Point = origin, Rect = formattedText.BuildGeometry(origin).Bounds });
 
@@ -53,6 +56,13 @@ namespace SyreVan.Drawing
 
         public void PushClip(PlatformGeometry geometry) =>
             Push(new PlatformDrawingCommand(PlatformDrawingCommandKind.PushClip) { Geometry = geometry, Rect = geometry.Bounds });
+
+        public void PushOpacity(double opacity) =>
+            Push(new PlatformDrawingCommand(PlatformDrawingCommandKind.PushOpacity) { Opacity = opacity });
+
+        /// <summary>Pushes lines that drawing snaps to: x coordinates of vertical ones, y coordinates of horizontal ones.</summary>
+        public void PushGuidelineSet(double[] guidelinesX, double[] guidelinesY) =>
+            Push(new PlatformDrawingCommand(PlatformDrawingCommandKind.PushGuidelineSet) { GuidelinesX = guidelinesX, GuidelinesY = guidelinesY });
 
         /// <summary>Undoes the last push.</summary>
         public void Pop()
@@ -87,7 +97,7 @@ namespace SyreVan.Drawing
             _pushed.Push(command);
             if (command.Kind == PlatformDrawingCommandKind.PushTransform)
                 Transform = PlatformTransform.Multiply(command.Transform, Transform);
-            else
+            else if (command.Kind == PlatformDrawingCommandKind.PushClip)
                 Clip = command;
         }
 
@@ -109,10 +119,13 @@ namespace SyreVan.Drawing
         RoundedRectangle,
         Ellipse,
         Geometry,
+        Line,
         Text,
         Image,
         PushTransform,
         PushClip,
+        PushOpacity,
+        PushGuidelineSet,
         Pop,
     }
 
@@ -131,8 +144,15 @@ namespace SyreVan.Drawing
         /// <summary>The rectangle drawn, pushed as clip, or holding what was drawn, in the drawing's own coordinates.</summary>
         public Rect Rect { get; set; }
 
-        /// <summary>An ellipse's centre or a text's origin.</summary>
+        /// <summary>An ellipse's centre, a text's origin or a line's start.</summary>
         public Point Point { get; set; }
+
+        /// <summary>A line's end.</summary>
+        public Point Point2 { get; set; }
+
+        public double Opacity { get; set; }
+        public double[] GuidelinesX { get; set; }
+        public double[] GuidelinesY { get; set; }
 
         public double RadiusX { get; set; }
         public double RadiusY { get; set; }

@@ -26,6 +26,12 @@ namespace SyreVan.Drawing
         Justify,
     }
 
+    public enum PlatformTextDecoration
+    {
+        None,
+        Underline,
+    }
+
     public enum PlatformPenLineCap
     {
         Flat,

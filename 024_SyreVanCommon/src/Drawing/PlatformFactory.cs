@@ -10,6 +10,8 @@ namespace SyreVan.Drawing
     {
         public static PlatformTransform IdentityTransform { get; } = new PlatformTransform(1, 0, 0, 1, 0, 0);
 
+        public static PlatformSolidColorBrush TransparentBrush { get; } = CreateSolidColorBrush(Colors.Transparent, true);
+
         public static PlatformSolidColorBrush CreateSolidColorBrush(Color color, bool freeze = false)
         {
             var brush = new PlatformSolidColorBrush(color);

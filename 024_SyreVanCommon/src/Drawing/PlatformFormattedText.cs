@@ -40,10 +40,19 @@ namespace SyreVan.Drawing
         /// <summary>The width of the longest line, without trailing white space.</summary>
         public double Width => Lines.Max(line => line.TrimEnd().Length) * EmSize * PlatformTypeface.AverageCharacterWidth;
 
+        public double WidthIncludingTrailingWhitespace => Lines.Max(line => line.Length) * EmSize * PlatformTypeface.AverageCharacterWidth;
+
         public double Height => Lines.Length * EmSize * PlatformTypeface.LineSpacing;
 
         /// <summary>The distance from the top of the first line to its baseline.</summary>
         public double Baseline => EmSize * PlatformTypeface.Ascent;
+
+        public PlatformTextDecoration TextDecoration { get; private set; }
+
+        public void SetTextDecoration(PlatformTextDecoration textDecoration)
+        {
+            TextDecoration = textDecoration;
+        }
 
         public void SetTextAlignment(PlatformTextAlignment alignment)
         {
@@ -70,7 +79,7 @@ namespace SyreVan.Drawing
         /// <summary>The outline of the text drawn at <paramref name="origin"/>.</summary>
         public PlatformGeometry BuildGeometry(Point origin)
         {
-            return new PlatformTextGeometry(Text, new Rect(GetLeft(origin), origin.Y, Width, Height));
+            return new PlatformTextGeometry(Text, new Rect(GetLeft(origin), origin.Y, Width, Height)) { FormattedText = this, Origin = origin };
         }
 
         public override string ToString() => Text;

@@ -67,6 +67,10 @@ namespace SyreVan.Drawing
 
         public string Text { get; }
 
+        /// <summary>The laid-out text and where it was drawn, for a platform that draws the outline for real.</summary>
+        public PlatformFormattedText FormattedText { get; init; }
+        public Point Origin { get; init; }
+
         public override Rect Bounds => _bounds;
 
         public override string ToString() => $"Text({Text}; {_bounds})";

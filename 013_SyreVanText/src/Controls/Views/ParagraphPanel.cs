@@ -7,6 +7,7 @@ using SyreVan.Drawing;
 using SyreVan.Text.Controls.Framework.Converters;
 using SyreVan.Text.Controls.ViewModels;
 using SyreVan.Text.ObjectModel;
+using TextAlignment = System.Windows.TextAlignment;
 
 namespace SyreVan.Text.Controls.Views
 {
@@ -17,7 +18,7 @@ namespace SyreVan.Text.Controls.Views
 				new FrameworkPropertyMetadata(TextAlignment.Left, FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsArrange));
 
 		public static readonly DependencyProperty ShowSymbolsProperty =
-			DependencyProperty.RegisterAttached(nameof(ShowSymbols), typeof(bool), typeof(ParagraphPanel),
+			DependencyProperty.RegisterAttached("ShowSymbols", typeof(bool), typeof(ParagraphPanel),
 				new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.Inherits));
 
 		readonly List<List<ISymbolRunView>> _lines = new List<List<ISymbolRunView>>();
