@@ -31,7 +31,7 @@ public class RWCPCharacteristic : DisposableBase
         _responses = AddDisposable(new AwaitableConcurrentQueue<RWCPSegment>(
             RWCPConstants.RWCP_DATA_TIMEOUT_MS_NORMAL, logger));
 
-        AddDisposableEventHandler(
+        AddDisposableEventHandler<EventHandler<SLGattValueChangedEventArgs>>(
             h => _characteristic.ValueChanged += h,
             h => _characteristic.ValueChanged -= h,
             OnCharacteristicValueChanged);

@@ -31,7 +31,7 @@ public static class LakeConfigUtils
             Tones = (LakeCfgTones)bytes[2]
         };
 
-        config.SwitchMode = bytes.Length > 3 ? (LakeCfgSwitchMode?)bytes[3] : null;
+        config = config with { SwitchMode = bytes.Length > 3 ? (LakeCfgSwitchMode?)bytes[3] : null };
 
         return config;
     }

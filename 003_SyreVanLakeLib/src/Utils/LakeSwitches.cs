@@ -22,7 +22,7 @@ public class LakeSwitches : DisposableBase
         _onSwitchEvent = onSwitchEvent;
         _logger = logger;
 
-        AddDisposableEventHandler(
+        AddDisposableEventHandler<EventHandler<SLGattValueChangedEventArgs>>(
             h => _switchCharacteristic.ValueChanged += h,
             h => _switchCharacteristic.ValueChanged -= h,
             OnSwitchValueChanged);

@@ -110,7 +110,7 @@ internal class EriskaySwitchOutput : IEriskaySwitchOutput
         {
             _reportBufferQueue.RemoveAt(0);
         }
-        _ = _hidDevice.TryUsingDeviceStream((stream, _) => stream.Write(_reportBufferQueue[0]), methodName: nameof(Update));
+        _hidDevice.TryUsingDeviceStream((stream, _) => stream.Write(_reportBufferQueue[0]), caller: nameof(Update));
 
         if (_reportBufferQueue.Count > 1)
         {

@@ -26,7 +26,7 @@ internal static class ConfigExtensions
   }  
 }
 
-internal class EriskayConfig : IEriskayConfig
+internal class EriskayConfig : IEriskayConfig, INotifyReboot
 {
   private readonly InvalidationTask _configFirmwareSync;
   private readonly object _configLock = new();

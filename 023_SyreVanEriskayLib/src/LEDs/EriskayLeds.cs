@@ -94,7 +94,7 @@ internal class EriskayLeds : IEriskayLeds, IEriskayDeviceFeature
         _report = report;
         LedCount = (_report.Length - 1) / 3;
         _ledStates = new LedColor[LedCount];
-        _updatingTask = new("EriskayLeds", _animationsLock, Update, _preventLEDResetDelay, onTaskCompleted: OnUpdateTaskCompleted, updateDelay: _refreshDelay);
+        _updatingTask = new("EriskayLeds", _animationsLock, Update, _preventLEDResetDelay, onTaskCompleted: OnUpdateTaskCompleted, refreshDelay: _refreshDelay);
     }
 
     public async Task SetLed(int index, LedColor color, TimeSpan? time = null)

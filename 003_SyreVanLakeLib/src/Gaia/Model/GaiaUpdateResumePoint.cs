@@ -5,6 +5,7 @@ public enum GaiaUpdateResumePoint : byte
     Start,
     Validate,
     Reboot,
+    NewFirmware = Reboot,
     PostReboot,
     Commit,
 }

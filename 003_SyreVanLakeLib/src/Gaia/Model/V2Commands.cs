@@ -8,6 +8,7 @@ public enum V2Commands : ushort
     VmUpgradeConnect        = 0x0640,
     VmUpgradeDisconnect     = 0x0641,
     VmUpgradeControl        = 0x0642,
+    VmUpgradeRWCPData       = VmUpgradeControl,
 
     RegisterNotification    = 0x4001,
     GetNotification         = 0x4081,
