@@ -108,8 +108,8 @@ public class RWCPCharacteristic : DisposableBase
             // Wait for response, if any. If sent queue is full wait for space to free up
             if (!_responses.TryDequeue(out var response))
             {
-                // Wait until we can free up space to enqueue more
-                if (request.IsSentDataQueueFull && (response = await _responses.DequeueAsync()) == null)
+                // Wait until we can free up space to enqueue more, or for the last acknowledgements
+                if ((request.IsSentDataQueueFull || request.IsDataToSendQueueEmpty) && (response = await _responses.DequeueAsync()) == null)
                 {
                     // Failed to get next response in time, fail
                     return false;

@@ -22,6 +22,7 @@ public class RWCPSendDataRequest
     public bool IsComplete => _queuedDataSegments is [] && _sentDataSegments.Count == 0;
     public bool IsSentDataQueueFull => _sentDataSegments.Count >= _maxWindowSize;
     public bool IsDataToSendQueueFull => _queuedDataSegments.Count >= _maxWindowSize;
+    public bool IsDataToSendQueueEmpty => _queuedDataSegments is [];
 
     public void EnqueueDataToSend(byte[] data)
     {
