@@ -1,6 +1,11 @@
 using System;
 using System.IO;
+using SyreVan.CrashReporting;
+using SyreVan.FluentUI.CrashReporting;
+using SyreVan.Grids.Storage.Services.Telemetry;
+using SyreVan.IO;
 using SyreVan.Logging;
+using SyreVan.Net;
 using SyreVan.Services;
 using SyreVan.Threading;
 
@@ -14,6 +19,7 @@ namespace SyreVan.Grids.Grid3.App
     public sealed class CompositionRoot : IDisposable
     {
         private readonly IDispatcher _dispatcher;
+        private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -37,6 +43,11 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ILogger>(Logger);
             Services.AddService<IDispatcher>(_dispatcher);
             Services.AddService<IServiceProvider>(Services);
+            Services.AddService<IConnectivityMonitor>(_connectivityMonitor);
+            // Grid sets and libraries open through the content encrypter; it holds no key here, so protected content stays closed.
+            Services.AddService<IContentEncrypter>(new ContentEncrypter());
+            // Telemetry starts opted out, and nothing leaves this machine (TelemetryClient).
+            Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {
@@ -49,12 +60,25 @@ namespace SyreVan.Grids.Grid3.App
                 return false;
             }
 
+            // The crash hook: unhandled exceptions go to the crash-report server's stand-in, which
+            // writes them into the data folder's CrashReports.
+            Services.AddService<ICrashReportingService>(new CrashReportingService(Path.Combine(DataFolder, "CrashReports")));
+            Services.AddService<IUnhandledExceptionHandler>(new UnhandledExceptionHandler(typeof(CompositionRoot).Assembly.GetName().Name, Services.GetService<ICrashReportingService>()));
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
             return true;
         }
 
+        private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            Services.GetService<IUnhandledExceptionHandler>().OnUnhandledException(e.ExceptionObject as Exception).GetAwaiter().GetResult();
+        }
+
         public void Dispose()
         {
+            AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
+            _connectivityMonitor.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
         }
     }
