@@ -25,7 +25,7 @@ namespace TonicStandard
         public async Task<bool> CheckInternetAsync()
         {
             Ping myPing = new Ping();
-            String host = "google.com";
+            String host = new Uri(MelmeDexVoiceManager.ServerAddress).Host;
             byte[] buffer = new byte[32];
             int timeout = 3000;
             PingOptions pingOptions = new PingOptions(64, true);
@@ -55,7 +55,7 @@ namespace TonicStandard
 
             var content = new FormUrlEncodedContent(values);
 
-            var response = await client.PostAsync("https://www.voicevendor.example/helo", content);
+            var response = await client.PostAsync(MelmeDexVoiceManager.ServerAddress + "/helo", content);
 
             var responseString = await response.Content.ReadAsStringAsync();
 
@@ -75,7 +75,7 @@ namespace TonicStandard
 
             var content = new FormUrlEncodedContent(values);
 
-            var response = await client.PostAsync("https://www.voicevendor.example/api/sdkCheck", content);
+            var response = await client.PostAsync(MelmeDexVoiceManager.ServerAddress + "/api/sdkCheck", content);
 
             var responseString = await response.Content.ReadAsStringAsync();
             JObject responseObject = JObject.Parse(responseString);
@@ -86,7 +86,7 @@ namespace TonicStandard
         public async Task<string> SendDiagnostics(string melmedexid, int voicetype, float real_time_factor, string SDKKeyPrefix, string path, bool sendToServer = true)
         {
               string result;
-            string subscribe_URL = "https://www.voicevendor.example/api/deviceInfo";
+            string subscribe_URL = MelmeDexVoiceManager.ServerAddress + "/api/deviceInfo";
             string str = System.DateTime.Now.ToString(@"dd\/MM\/yyyy HH\:mm");
             string hasAVX = "true";
             string hasSSE = "true";

@@ -15,6 +15,11 @@ namespace TonicStandard
  
         public string path = "";
 
+        /// <summary>
+        /// Address of the voice server that the catalogue, downloads and checks call; its host is also the one pinged for the connection check.
+        /// </summary>
+        public static string ServerAddress = "https://www.voicevendor.example";
+
         public MelmeDexVoiceManager(String sdkkey, string pathSetUp)
         {
             sdkstring = sdkkey;
@@ -77,7 +82,7 @@ namespace TonicStandard
 
                 var content = new FormUrlEncodedContent(values);
 
-                var response = await client.PostAsync("https://www.voicevendor.example/api/pivoice", content);
+                var response = await client.PostAsync(ServerAddress + "/api/pivoice", content);
 
                 var responseString = await response.Content.ReadAsStringAsync();
 
@@ -127,7 +132,7 @@ namespace TonicStandard
 
                 var content = new FormUrlEncodedContent(values);
 
-                var response = await client.PostAsync("https://www.voicevendor.example/api/givoice", content);
+                var response = await client.PostAsync(ServerAddress + "/api/givoice", content);
 
                 var responseString = await response.Content.ReadAsStringAsync();
 
@@ -195,7 +200,7 @@ namespace TonicStandard
 
                 var content = new FormUrlEncodedContent(values);
 
-                var response = await client.PostAsync("https://www.voicevendor.example/api/dpvoice", content);
+                var response = await client.PostAsync(ServerAddress + "/api/dpvoice", content);
 
                 var responseStream = await response.Content.ReadAsStreamAsync();
 
@@ -265,7 +270,7 @@ namespace TonicStandard
                 };
 
                 var content = new FormUrlEncodedContent(values);
-                var response =  await client.PostAsync("https://www.voicevendor.example/api/dgvoice", content);
+                var response =  await client.PostAsync(ServerAddress + "/api/dgvoice", content);
 
                 string modelFile = voice_id + ".model";
 
