@@ -162,7 +162,7 @@ public class AleaCalibrator : ClientControlledCalibratorBase, IHasDetailedCalibr
         List<int>? scores = null;
         CalibrationResult? calibrationResult = null;
 
-        using var disposable = new DisposableAction(() => _cancelCallback = null);
+        using var disposable = new ComponentModel.DisposeAction(() => _cancelCallback = null);
         _cancelCallback = calibrationEvents.Cancel;
         
         ServerCalibrationStatus? lastStatus = null;

@@ -10,6 +10,7 @@ using System.Text;
 using System.Threading;
 using Alea.Api;
 using SyreVan.Common;
+using SyreVan.EyeGaze.Calibration;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Util;
 using SyreVan.Util;

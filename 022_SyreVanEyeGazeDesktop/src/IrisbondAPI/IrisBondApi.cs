@@ -72,5 +72,6 @@ namespace IrisbondAPI
         TCP_ERROR = 1,
         UDP_ERROR = 2,
         BOTH_ERROR = 3,
+        TRACKER_CONNECTED = SUCCESS,
     }
 }

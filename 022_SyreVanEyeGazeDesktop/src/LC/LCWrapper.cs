@@ -1,15 +1,21 @@
 using System;
+#if WINDOWS
 using System.Drawing;
+#endif
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
+#if WINDOWS
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
+#endif
 using SyreVan.EyeGaze.Desktop.Util;
 using SyreVan.EyeGaze.Monitor;
 using SyreVan.EyeGaze.Util;
+#if WINDOWS
 using Color = System.Drawing.Color;
+#endif
 
 namespace SyreVan.EyeGaze.Desktop.LC
 {
@@ -85,8 +91,10 @@ namespace SyreVan.EyeGaze.Desktop.LC
         static SafeUnmanagedStructHandle _safeEyeGazeControl;
         static SafeUnmanagedStructHandle _safeImageInfo;
         static StEyeImageInfo _imageInfo;
+#if WINDOWS
         static BitmapSizeOptions _bitmapSizeOptions;
         static Bitmap _monitorBitmap;
+#endif
 
         public static event EventHandler<VideoMonitorFrameArgs> MonitorUpdate;
 
@@ -112,8 +120,10 @@ namespace SyreVan.EyeGaze.Desktop.LC
             _safeImageInfo = new SafeUnmanagedStructHandle(new StEyeImageInfo());
             Unmanaged_EgEyeImageInit(_safeImageInfo, 4);
             _imageInfo = _safeImageInfo.GetValue<StEyeImageInfo>();
+#if WINDOWS
             _monitorBitmap = new Bitmap(_imageInfo.iWidth, _imageInfo.iHeight);
             _bitmapSizeOptions = BitmapSizeOptions.FromWidthAndHeight(_imageInfo.iWidth, _imageInfo.iHeight);
+#endif
             return (LCError)ecode;
         }
 
@@ -206,13 +216,17 @@ namespace SyreVan.EyeGaze.Desktop.LC
 
         static void UpdateMonitorImage()
         {
+#if WINDOWS
             MonitorUpdate?.Invoke(null, new LCVideoMonitorFrameArgs
             {
                 Width = _imageInfo.iWidth,
                 Height = _imageInfo.iHeight,
                 Image = CreateBitmapSource()
             });
+#endif
         }
+
+#if WINDOWS
 
         private static BitmapSource CreateBitmapSource()
         {
@@ -227,6 +241,7 @@ namespace SyreVan.EyeGaze.Desktop.LC
                 return bitmap;
             }
         }
+#endif
 
         private static void DisposeResources()
         {
@@ -241,11 +256,13 @@ namespace SyreVan.EyeGaze.Desktop.LC
                 _safeEyeGazeControl = null;
             }
 
+#if WINDOWS
             if (_monitorBitmap != null)
             {
                 _monitorBitmap.Dispose();
                 _monitorBitmap = null;
             }
+#endif
         }
     }
 }

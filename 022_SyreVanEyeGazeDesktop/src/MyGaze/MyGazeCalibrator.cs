@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Util;
+using SyreVan.EyeGaze.Util;
 using Common;
 using SyreVan.EyeGaze.Calibration;
 using SyreVan.EyeGaze.Device;

@@ -49,7 +49,7 @@ public class MyGazeCameraService : EyeGazeCameraServiceBase, IAutoDetectable
                 _monitor = null;
             }
 
-            _device.Stop(exitThread: true);
+            _device.Stop(waitUntilFinished: true);
         }
 
     private void SetSmoothing(EyeGazeSmoothing smoothing)

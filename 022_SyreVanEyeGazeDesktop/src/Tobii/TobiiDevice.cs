@@ -2,6 +2,7 @@ using System.Linq;
 using SyreVan.Common;
 using SyreVan.Configuration;
 using SyreVan.EyeGaze.Desktop.Util;
+using KnownDevice = SyreVan.EyeGaze.Desktop.Util.KnownDevice;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Monitor;
 using SyreVan.Translation;

@@ -1,6 +1,7 @@
 using SyreVan.Common;
 using SyreVan.EyeGaze.Desktop.API.Tobii;
 using SyreVan.EyeGaze.Desktop.Util;
+using KnownDevice = SyreVan.EyeGaze.Desktop.Util.KnownDevice;
 using SyreVan.EyeGaze.Util;
 using SyreVan.UI;
 using System;
@@ -169,7 +170,7 @@ namespace SyreVan.EyeGaze.Desktop.Tobii
         internal static Point ScaleNormalisedPoint(this Point point, Int32Rect rect)
             => new Point(point.X * rect.Width, point.Y * rect.Height);
 
-        internal static Point Convert3DPoint(TobiiVector3 point)
+        internal static Point Convert3DPoint(this TobiiVector3 point)
             => new Point(1 - point.x, point.y);
 
         internal static bool WithLogging(this tobii_error_t error, string msg)
@@ -188,7 +189,7 @@ namespace SyreVan.EyeGaze.Desktop.Tobii
             return error;
         }
 
-        internal static void ValidatePointers(IntPtr ptr, [CallerMemberName] string caller = null)
+        internal static void ValidatePointers(this IntPtr ptr, [CallerMemberName] string caller = null)
         {
             if (ptr == IntPtr.Zero)
                 throw new Exception($"{caller} call failed, uninitilized tobii pointer");

@@ -21,6 +21,8 @@ namespace SyreVan.Common
         public override int GetHashCode() => HashCode.Combine(X, Y);
         public static bool operator ==(Point a, Point b) => a.Equals(b);
         public static bool operator !=(Point a, Point b) => !a.Equals(b);
+        public static Point operator +(Point p, Vector v) => new Point(p.X + v.X, p.Y + v.Y);
+        public static Vector operator -(Point a, Point b) => new Vector(a.X - b.X, a.Y - b.Y);
         public override string ToString() => $"{X},{Y}";
     }
 }

@@ -10,7 +10,7 @@ using Color = SyreVan.Common.Color;
 
 namespace SyreVan.EyeGaze.Desktop.UI.ViewModels
 {
-    public class EyeGazeCalibrationTargetViewModel : ViewModelBase
+    public partial class EyeGazeCalibrationTargetViewModel : ViewModelBase
     {
         private static readonly TimeSpan _animationTime = TimeSpan.FromMilliseconds(250);
 
@@ -326,16 +326,6 @@ namespace SyreVan.EyeGaze.Desktop.UI.ViewModels
                 default:
                     return 30;
             }
-        }
-
-        public static TimeSpan GetTargetChangingTrasitionTime(IEyeGazeSettings settings)
-        {
-            if (settings.CalibrationDisplay == EyeGazeCalibrationDisplay.Balloon)
-            {
-                return TimeSpan.FromMilliseconds(870);
-            }
-
-            return TimeSpan.Zero;
         }
     }
 }
