@@ -19,7 +19,7 @@ namespace SyreVan.EyeGaze.Util
             {
                 using var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_PnPEntity");
                 using var collection = searcher.Get();
-                foreach (var device in collection)
+                foreach (ManagementBaseObject device in collection)
                 {
                     var pnpDeviceId = device["PNPDeviceID"] as string;
                     if (pnpDeviceId == null || !pnpDeviceId.StartsWith("USB", StringComparison.OrdinalIgnoreCase))

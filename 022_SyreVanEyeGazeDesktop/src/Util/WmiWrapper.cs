@@ -16,7 +16,7 @@ namespace SyreVan.Configuration
             {
                 using var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_ComputerSystemProduct");
                 using var collection = searcher.Get();
-                return collection.Select(p => p["Name"] as string).FirstOrDefault(n => !string.IsNullOrEmpty(n));
+                return collection.Cast<ManagementBaseObject>().Select(p => p["Name"] as string).FirstOrDefault(n => !string.IsNullOrEmpty(n));
             }
             catch (Exception e)
             {
