@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using SyreVan.EyeGaze;
+using SyreVan.EyeGaze.Desktop;
 using SyreVan.Logging;
 using SyreVan.Services;
 using SyreVan.Threading;
@@ -14,6 +16,7 @@ namespace SyreVan.Grids.Grid3.App
     public sealed class CompositionRoot : IDisposable
     {
         private readonly IDispatcher _dispatcher;
+        private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -49,12 +52,17 @@ namespace SyreVan.Grids.Grid3.App
                 return false;
             }
 
+            // The eye trackers: every brand's camera service, over the computer's power and device changes.
+            _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents());
+            Services.AddService<IEyeGazeDeviceFactory>(_eyeGazeDeviceFactory);
+
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
             return true;
         }
 
         public void Dispose()
         {
+            _eyeGazeDeviceFactory?.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
         }
     }
