@@ -107,7 +107,8 @@ namespace Alea.Api
         public ApiError DataStreaming(int startStop) => Tracker.Call(() => Tracker.Streaming = startStop == (int)StartStopParameterEnum.START);
         public ApiError ShowStatusWindow(int x, int y, int width, int height) => Tracker.Call(() => Tracker.StatusWindowShown = true);
         public ApiError HideStatusWindow() => Tracker.Call(() => Tracker.StatusWindowShown = false);
-        public ApiError SetBlinkParameter(int minimum, int maximum) => Tracker.Call(() => { Tracker.BlinkMinimum = minimum; Tracker.BlinkMaximum = maximum; });
+        // The client keeps the blink parameters, open or not, and hands them to the server.
+        public ApiError SetBlinkParameter(int minimum, int maximum) { Tracker.BlinkMinimum = minimum; Tracker.BlinkMaximum = maximum; return ApiError.OK; }
 
         public ApiError SetFixationCB64(long function, IntPtr userData) => Tracker.SetCallback(ref Tracker.FixationCallback, function);
         public ApiError SetBlinkCB64(long function, IntPtr userData) => Tracker.SetCallback(ref Tracker.BlinkCallback, function);
