@@ -61,9 +61,10 @@ static SEJsonRpcRequestResult respond(const char *format, ...)
     return r;
 }
 
+/* The request went through and the server answered with an error. */
 static SEJsonRpcRequestResult fail(int code, const char *message)
 {
-    SEJsonRpcRequestResult r = { ++request_id, FAILED, 0, 0 };
+    SEJsonRpcRequestResult r = { ++request_id, OK, 0, 0 };
     snprintf(answer, sizeof answer, "{\"jsonrpc\":\"2.0\",\"id\":%d,\"error\":{\"code\":%d,\"message\":\"%s\"}}", r.requestId, code, message);
     r.jsonResponse = (intptr_t)answer;
     return r;

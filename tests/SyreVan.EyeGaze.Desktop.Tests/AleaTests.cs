@@ -29,7 +29,7 @@ namespace SyreVan.EyeGaze.Desktop.Tests
         public void Calibrates_on_targets_it_draws_and_scores_them()
         {
             var camera = Connect(EyeGazeCameraType.Alea);
-            FollowTargets(camera, p => Tracker.Look((int)p.X, (int)p.Y));
+            FollowTargets(p => Tracker.Look((int)p.X, (int)p.Y));
 
             using var process = Service.GetCalibrationProcess(false, Settings);
             process.Calibrate();

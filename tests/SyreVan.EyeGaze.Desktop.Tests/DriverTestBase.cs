@@ -9,7 +9,9 @@ using System.Threading;
 using SyreVan.Common;
 using SyreVan.EyeGaze.Calibration;
 using SyreVan.EyeGaze.Device;
+using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3.App;
+using SyreVan.Logging;
 using SyreVan.Services;
 using SyreVan.Threading;
 
@@ -22,7 +24,8 @@ namespace SyreVan.EyeGaze.Desktop.Tests
     public abstract class DriverTestBase : IDisposable
     {
         protected static readonly Int32Rect Screen = new Int32Rect(0, 0, 1920, 1080);
-        protected readonly EyeGazeDeviceFactory Factory;
+        protected readonly ObservedFactory Factory;
+        protected readonly RecordingLogger Log = new RecordingLogger();
         protected readonly HeadlessDispatcher Dispatcher = new HeadlessDispatcher();
         protected readonly Settings Settings;
         private readonly List<Process> _processes = new List<Process>();
@@ -30,7 +33,8 @@ namespace SyreVan.EyeGaze.Desktop.Tests
         protected DriverTestBase()
         {
             Repository.Clear();
-            Factory = new EyeGazeDeviceFactory(new HardwareEvents(), Screen);
+            ServiceContainer.GlobalInstance.AddService<ILogger>(Log);
+            Factory = new ObservedFactory(new HardwareEvents(), Screen);
             ServiceContainer.GlobalInstance.AddService<IDispatcher>(Dispatcher);
             ServiceContainer.GlobalInstance.AddService<IEyeGazeDeviceFactory>(Factory);
             Settings = new Settings { CalibrationsFolder = Directory.CreateTempSubdirectory().FullName };
@@ -47,13 +51,14 @@ namespace SyreVan.EyeGaze.Desktop.Tests
             return camera;
         }
 
-        /// <summary>A camera that tries to connect and gives up.</summary>
-        protected IEyeGazeCamera FailToConnect(EyeGazeCameraType type)
+        /// <summary>A camera that tries to connect and gives up, with the status it tells the user.</summary>
+        protected IEyeGazeCamera FailToConnect(EyeGazeCameraType type, string statusText)
         {
             Settings.SelectedCamera = type;
             var camera = Factory.CreateEyeGazeDevice(Settings);
-            WaitUntil(() => camera.Status == EyeGazeDeviceStatus.Connecting || camera.Status == EyeGazeDeviceStatus.Disconnecting);
-            WaitUntil(() => camera.Status == EyeGazeDeviceStatus.Disconnected, 20);
+            WaitUntil(() => Log.Lines.Any(l => l.EndsWith("eye gaze device disconnected")), 20);
+            Assert.Equal(EyeGazeDeviceStatus.Disconnected, camera.Status);
+            Assert.Equal(statusText, camera.StatusText);
             return camera;
         }
 
@@ -80,10 +85,10 @@ namespace SyreVan.EyeGaze.Desktop.Tests
             }
         }
 
-        /// <summary>The user looks at each calibration target as the calibrator shows it.</summary>
-        protected static void FollowTargets(IEyeGazeCamera camera, Action<Point> look)
+        /// <summary>The user looks at each calibration target as the calibration window shows it.</summary>
+        protected void FollowTargets(Action<Point> look)
         {
-            ((IClientControlledCalibrator)camera.Calibrator).TargetChanged += (s, e) => look(e.PointPosition);
+            Factory.UserLooksAt = look;
         }
 
         protected static void PlugInUsb(string description, string manufacturer, string caption = null)
@@ -122,10 +127,55 @@ namespace SyreVan.EyeGaze.Desktop.Tests
 
         public virtual void Dispose()
         {
+            File.WriteAllLines(Path.Combine(Path.GetTempPath(), "eyegaze-" + GetType().Name + ".log"), Log.Lines);
             Factory.Dispose();
             Dispatcher.Dispose();
             foreach (var process in _processes.Where(p => !p.HasExited))
                 process.Kill();
         }
+    }
+}
+
+namespace SyreVan.EyeGaze.Desktop.Tests
+{
+    /// <summary>The program's factory, with the user in front of the calibration window looking at each target.</summary>
+    public sealed class ObservedFactory : EyeGazeDeviceFactory
+    {
+        public ObservedFactory(IHardwareEvents hardwareEvents, Int32Rect screen) : base(hardwareEvents, screen)
+        {
+        }
+
+        public Action<Point> UserLooksAt { get; set; }
+
+        public override CalibrationResult ShowCalibrationWindow(IEyeGazeCamera camera, IEyeGazeSettings settings, IClientControlledCalibrator calibrator,
+            IEnumerable<CalibrationPointResult> recalibrationPoints, ClosableViewModelBase parent, LastCalibrationInfo lastCalibrationInfo = null)
+        {
+            EventHandler<TargetChangedEventArgs> look = (s, e) => UserLooksAt?.Invoke(e.PointPosition);
+            calibrator.TargetChanged += look;
+            try
+            {
+                return base.ShowCalibrationWindow(camera, settings, calibrator, recalibrationPoints, parent, lastCalibrationInfo);
+            }
+            finally
+            {
+                calibrator.TargetChanged -= look;
+            }
+        }
+    }
+
+    /// <summary>The program's log, kept for the tests.</summary>
+    public sealed class RecordingLogger : ILogger
+    {
+        private readonly ConcurrentQueue<string> _lines = new ConcurrentQueue<string>();
+        public IEnumerable<string> Lines => _lines.ToArray();
+        public void Trace(string message, string feature = null) => _lines.Enqueue("TRACE " + message);
+        public void Info(string message) => _lines.Enqueue("INFO " + message);
+        public void Warn(string message) => _lines.Enqueue("WARN " + message);
+        public void Error(string message) => _lines.Enqueue("ERROR " + message);
+        public void Error(Exception exception) => _lines.Enqueue("ERROR " + exception);
+        public void DebugFormat(string format, params object[] args) => _lines.Enqueue("DEBUG " + string.Format(format, args));
+        public void InfoFormat(string format, params object[] args) => Info(string.Format(format, args));
+        public void WarnFormat(string format, params object[] args) => Warn(string.Format(format, args));
+        public void ErrorFormat(string format, params object[] args) => Error(string.Format(format, args));
     }
 }

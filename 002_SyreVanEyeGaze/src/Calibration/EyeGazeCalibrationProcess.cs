@@ -139,7 +139,7 @@ internal class EyeGazeCalibrationProcess : DisposableBase, IEyeGazeCalibrationPr
 
     public async Task CalculateCalibration()
     {
-        if (Result == CalibrationResult.ValidCalibration)
+        if (Result == CalibrationResult.ValidCalibration || Result == CalibrationResult.Completed)
         {
             if (_camera.Calibrator is IRequiresCalibrationCalculation requiresCorrection)
             {

@@ -17,14 +17,34 @@ namespace SyreVan.EyeGaze.Desktop.Util
         private bool _loadAttempted;
 
         /// <param name="dllName">The library's file name.</param>
-        /// <param name="isEnabled">Whether functions are handed out before <see cref="IsEnabled"/> is set.</param>
-        public CustomPInvokeManager(string dllName, bool isEnabled)
+        /// <param name="loadNow">Whether to load the library now rather than on first use.</param>
+        public CustomPInvokeManager(string dllName, bool loadNow)
         {
             _dllName = dllName;
-            IsEnabled = isEnabled;
+            if (loadNow)
+            {
+                EnsureLibraryLoadedOnce();
+            }
         }
 
-        public bool IsEnabled { get; set; }
+        /// <summary>While false no function is handed out; a disabled library can be loaded again once enabled.</summary>
+        public bool IsEnabled
+        {
+            get => _isEnabled;
+            set
+            {
+                lock (_loadLock)
+                {
+                    _isEnabled = value;
+                    if (value && _library == IntPtr.Zero)
+                    {
+                        _loadAttempted = false;
+                    }
+                }
+            }
+        }
+
+        private bool _isEnabled = true;
 
         /// <summary>Loads the library unless a load was tried before; true when it is loaded.</summary>
         public bool EnsureLibraryLoadedOnce()

@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using SyreVan.EyeGaze.Calibration;
+using SyreVan.EyeGaze.Device;
+using SyreVan.EyeGaze.Monitor;
+using static SyreVan.EyeGaze.Desktop.Tests.StandIns;
+using Point = SyreVan.Common.Point;
+
+namespace SyreVan.EyeGaze.Desktop.Tests
+{
+    public class EyeTechTests : DriverTestBase
+    {
+        public EyeTechTests()
+        {
+            eyetech_standin_plug(1);
+        }
+
+        private static void LookAt(Point pixels) => eyetech_standin_look(1, (float)(pixels.X / Screen.Width * 100), (float)(pixels.Y / Screen.Height * 100), 55);
+
+        [Fact]
+        public void Connects_reports_its_firmware_and_switches_its_lights()
+        {
+            FirmwareEventArgs firmware = null;
+            Factory.FirmwareDetected += (s, e) => firmware = e;
+
+            var camera = Connect(EyeGazeCameraType.EyeTech);
+            WaitUntil(() => firmware != null);
+            camera.LightsStatus = false;
+
+            Assert.Equal(new Version(1, 4, 2, 7), firmware.Version);
+            Assert.Equal(0, eyetech_standin_indicator(0));
+            Assert.False(camera.LightsStatus);
+        }
+
+        [Fact]
+        public void Calibrates_on_app_drawn_targets_then_streams_the_gaze()
+        {
+            var camera = Connect(EyeGazeCameraType.EyeTech);
+            FollowTargets(LookAt);
+
+            using (var process = Service.GetCalibrationProcess(false, Settings))
+            {
+                process.Calibrate();
+                Assert.Equal(CalibrationResult.Good, process.Result);
+                Assert.Equal(5, process.GetDetailedResults().Count());
+            }
+
+            var frame = NextFrame(camera, f => f.GazeFound, () => eyetech_standin_look(1, 25, 50, 55));
+            Assert.Equal(480, frame.GazePoint.X, 1);
+            Assert.Equal(540, frame.GazePoint.Y, 1);
+            Assert.True(frame.LeftEyeFound && frame.RightEyeFound);
+        }
+
+        [Fact]
+        public void Monitor_shows_the_cameras_video_and_the_users_distance()
+        {
+            var camera = Connect(EyeGazeCameraType.EyeTech);
+            var monitor = (IVideoEyeGazeMonitor)camera.Monitor;
+            VideoMonitorFrameArgs video = null;
+            monitor.VideoMonitorFrameReceived += (s, e) => video = e;
+
+            var frame = NextFrame(camera, f => f.NormalizedDistance.HasValue, () => eyetech_standin_look(1, 50, 50, 61));
+            WaitUntil(() => video != null);
+
+            Assert.Equal(0.5, frame.NormalizedDistance.Value, 2);
+            Assert.Equal(160, video.Width);
+            Assert.Equal(120, video.Height);
+        }
+    }
+}

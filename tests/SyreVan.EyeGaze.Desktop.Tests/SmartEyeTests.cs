@@ -1,0 +1,57 @@
+using System.IO;
+using System.Linq;
+using SyreVan.EyeGaze.Calibration;
+using SyreVan.EyeGaze.Device;
+using SyreVan.EyeGaze.Monitor;
+using static SyreVan.EyeGaze.Desktop.Tests.StandIns;
+
+namespace SyreVan.EyeGaze.Desktop.Tests
+{
+    /// <summary>The Smart Eye tracker program stands as a process named SmartEyeTracker.</summary>
+    public class SmartEyeTests : DriverTestBase
+    {
+        public SmartEyeTests()
+        {
+            StartProcessNamed("SmartEyeTracker");
+        }
+
+        [Fact]
+        public void Streams_the_gaze_over_udp_and_measures_the_user_for_the_advanced_monitor()
+        {
+            Settings.IlluminationMode = IlluminationMode.HighIr;
+            var camera = Connect(EyeGazeCameraType.SmartEye);
+            var monitor = (IAdvancedCustomMonitor)camera.Monitor;
+            AdvancedFrameEventArgs advanced = null;
+            monitor.AdvancedMonitorFrame += (s, e) => advanced = e;
+
+            var frame = NextFrame(camera, f => f.GazeFound, () => se_standin_look(1, 600, 300, 0.65, 1));
+
+            Assert.Equal(600, frame.GazePoint.X, 3);
+            Assert.Equal(300, frame.GazePoint.Y, 3);
+            Assert.Equal(0.5, frame.NormalizedDistance.Value, 3);
+            WaitUntil(() => advanced != null);
+            Assert.Equal(65, advanced.Distance.Value);
+            Assert.Equal((int)IlluminationMode.HighIr, se_standin_illumination_mode());
+            Assert.True(Factory.SupportsSettingIlluminationMode(EyeGazeCameraType.SmartEye));
+        }
+
+        [Fact]
+        public void Calibrates_on_app_drawn_targets_and_scores_them()
+        {
+            Settings.SelectedEyeType = EyeGazeEyeType.Both;
+            Settings.CalibrationPattern = EyeGazeCalibrationPattern.FourCorner;
+            var camera = Connect(EyeGazeCameraType.SmartEye);
+            FollowTargets(p => se_standin_look(1, p.X, p.Y, 0.65, 1));
+
+            using var process = Service.GetCalibrationProcess(false, Settings);
+            process.Calibrate();
+            process.CalculateCalibration().Wait();
+            var results = process.GetDetailedResults().ToList();
+
+            Assert.Equal(CalibrationResult.Completed, process.Result);
+            Assert.Equal(4, results.Count);
+            Assert.All(results, r => Assert.False(r.IsBad));
+            Assert.True(File.Exists(Path.Combine(Settings.CalibrationsFolder, "SmartEye Calibration")));
+        }
+    }
+}
