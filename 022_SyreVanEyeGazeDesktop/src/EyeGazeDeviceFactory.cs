@@ -14,6 +14,12 @@ using SyreVan.EyeGaze.Desktop.SmartEye;
 using SyreVan.EyeGaze.Desktop.Tobii;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Monitor;
+#if WINDOWS
+using SyreVan.EyeGaze.Desktop.UI.ViewModels;
+using SyreVan.EyeGaze.Desktop.UI.Views;
+using SyreVan.Services;
+using SyreVan.Threading;
+#endif
 
 namespace SyreVan.EyeGaze.Desktop
 {
@@ -43,9 +49,35 @@ namespace SyreVan.EyeGaze.Desktop
         /// <summary>The primary screen in pixels (empty where there is no screen).</summary>
         public override Int32Rect PrimaryMonitorBounds => _screenBounds ?? ReadPrimaryScreen();
 
+#if WINDOWS
+        /// <summary>Shows the calibration window over the screen until the calibration ends, and gives its result.</summary>
+        public override CalibrationResult ShowCalibrationWindow(IEyeGazeCamera camera, IEyeGazeSettings settings, IClientControlledCalibrator calibrator,
+            IEnumerable<CalibrationPointResult> recalibrationPoints, ClosableViewModelBase parent, LastCalibrationInfo lastCalibrationInfo = null)
+        {
+            return ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() =>
+            {
+                using var viewModel = new EyeGazeCalibrationWindowViewModel(camera, calibrator, settings, recalibrationPoints, lastCalibrationInfo);
+                var window = new EyeGazeCalibrationWindowView();
+                viewModel.RequestClose += (s, e) =>
+                {
+                    window.Close();
+                    return Task.CompletedTask;
+                };
+                window.DataContext = viewModel;
+                window.ShowDialog();
+                return viewModel.Result;
+            });
+        }
+
+        protected override MonitorViewModelBase CreateVideoMonitorViewModel(IVideoEyeGazeMonitor videoMonitor, bool usePositioningGuideStyle)
+        {
+            return new EyeGazeVideoMonitorViewModel(videoMonitor, usePositioningGuideStyle);
+        }
+#else
         /// <summary>
-        /// Runs the app-drawn calibration as the calibration window does, until the calibrator gives its result:
-        /// the data of the last calibration is collected meanwhile, and losing the camera cancels it.
+        /// Without a screen, runs the app-drawn calibration as the calibration window does, until the calibrator
+        /// gives its result: the targets are logged, the data of the last calibration is collected meanwhile, and
+        /// losing the camera cancels it.
         /// </summary>
         public override CalibrationResult ShowCalibrationWindow(IEyeGazeCamera camera, IEyeGazeSettings settings, IClientControlledCalibrator calibrator,
             IEnumerable<CalibrationPointResult> recalibrationPoints, ClosableViewModelBase parent, LastCalibrationInfo lastCalibrationInfo = null)
@@ -93,6 +125,7 @@ namespace SyreVan.EyeGaze.Desktop
                 ? new EyeGazeCustomMonitorViewModel(custom, usePositioningGuideStyle, EyeGazeMonitorType.FaceMonitor)
                 : CreateMonitorViewModel(usePositioningGuideStyle);
         }
+#endif
 
         private static Int32Rect ReadPrimaryScreen()
         {

@@ -14,6 +14,7 @@ namespace SyreVan.EyeGaze.Desktop
         {
 #if WINDOWS
             Microsoft.Win32.SystemEvents.PowerModeChanged += OnPowerModeChanged;
+            SyreVan.UI.WindowsMessageSink.SystemEvent += OnSystemEvent;
 #endif
         }
 
@@ -31,6 +32,8 @@ namespace SyreVan.EyeGaze.Desktop
         }
 
 #if WINDOWS
+        private void OnSystemEvent(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled) => OnWindowMessage(msg);
+
         private void OnPowerModeChanged(object sender, Microsoft.Win32.PowerModeChangedEventArgs e)
         {
             if (e.Mode == Microsoft.Win32.PowerModes.Suspend || e.Mode == Microsoft.Win32.PowerModes.Resume)
@@ -44,6 +47,7 @@ namespace SyreVan.EyeGaze.Desktop
         {
 #if WINDOWS
             Microsoft.Win32.SystemEvents.PowerModeChanged -= OnPowerModeChanged;
+            SyreVan.UI.WindowsMessageSink.SystemEvent -= OnSystemEvent;
 #endif
         }
     }

@@ -26,6 +26,12 @@ namespace SyreVan.UI
         /// <summary>The screen's height in millimetres, 0 when unknown.</summary>
         public static int PhysicalScreenHeight => _screen.Value.HeightMm;
 
+        /// <summary>A point in WPF units to device pixels.</summary>
+        public static SyreVan.Common.Point AdjustPoint(SyreVan.Common.Point point) => new SyreVan.Common.Point(point.X * XRatio, point.Y * YRatio);
+
+        /// <summary>A point in device pixels to WPF units.</summary>
+        public static SyreVan.Common.Point AdjustPointInverse(SyreVan.Common.Point point) => new SyreVan.Common.Point(point.X * InverseXRatio, point.Y * InverseYRatio);
+
 #if WINDOWS
         /// <summary>A point in WPF units to device pixels.</summary>
         public static System.Windows.Point AdjustPoint(System.Windows.Point point) => new System.Windows.Point(point.X * XRatio, point.Y * YRatio);

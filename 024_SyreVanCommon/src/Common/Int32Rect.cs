@@ -21,6 +21,10 @@ namespace SyreVan.Common
         public int Height { get; set; }
 
         public bool IsEmpty => Width == 0 && Height == 0;
+        public Point TopLeft => new Point(X, Y);
+        public Point TopRight => new Point(X + Width, Y);
+        public Point BottomLeft => new Point(X, Y + Height);
+        public Point BottomRight => new Point(X + Width, Y + Height);
 
         public bool Contains(int x, int y) => x >= X && x < X + Width && y >= Y && y < Y + Height;
 

@@ -204,19 +204,19 @@ namespace SyreVan.EyeGaze.Desktop.UI.ViewModels
                     }
                     break;
             }
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<EventHandler<TargetChangedEventArgs>>(
                 handler => _calibrator.TargetChanged += handler,
                 handler => _calibrator.TargetChanged -= handler,
                 HandleTargetChanged);
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<EventHandler<TargetStateChangedEventArgs>>(
                 handler => _calibrator.TargetStateChanged += handler,
                 handler => _calibrator.TargetStateChanged -= handler,
                 HandleTargetStateChanged);
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<EventHandler<CalibrationResult>>(
                 handler => _calibrator.CalibrationResultReceived += handler,
                 handler => _calibrator.CalibrationResultReceived -= handler,
                 OnCalibrationResultReceived);
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<EventHandler<ValueEventArgs<EyeGazeDeviceStatus>>>(
                 handler => camera.ConnectionStatusChanged += handler,
                 handler => camera.ConnectionStatusChanged -= handler,
                 OnConnectionStatusChanged);
@@ -275,7 +275,7 @@ namespace SyreVan.EyeGaze.Desktop.UI.ViewModels
                     //Stop collecting calibration data
                     _lastCalibrationInfo?.StopColletingData();
                     
-                    ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(RequestCloseWindow, false);
+                    ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() => RequestCloseWindow(), false);
                 }
             }
         }

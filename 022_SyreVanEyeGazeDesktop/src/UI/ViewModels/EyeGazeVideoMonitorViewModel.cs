@@ -74,7 +74,7 @@ namespace SyreVan.EyeGaze.Desktop.UI.ViewModels
 
             //Stream the video images so we get continual eye updates
 
-            AddDisposableEventHandler(
+            AddDisposableEventHandler<EventHandler<VideoMonitorFrameArgs>>(
                 h => videoMonitor.VideoMonitorFrameReceived += h,
                 h => videoMonitor.VideoMonitorFrameReceived -= h,
                 OnVideoMonitorFrameReceived);
@@ -82,7 +82,7 @@ namespace SyreVan.EyeGaze.Desktop.UI.ViewModels
             if (videoMonitor is ISupportsVideoMonitorIndicators indicatorMonitor)
             {
                 var indicators = new EyeGazeMonitorIndicatorPair(indicatorMonitor.LeftColor, indicatorMonitor.RightColor);
-                AddDisposableEventHandler(
+                AddDisposableEventHandler<EventHandler<FrameEventArgs>>(
                     h => indicatorMonitor.IndicatorsUpdated += h,
                     h => indicatorMonitor.IndicatorsUpdated -= h,
                     (s, e) => indicators.Update(e));
@@ -123,11 +123,12 @@ namespace SyreVan.EyeGaze.Desktop.UI.ViewModels
 
         private BitmapSource GetBmpSourceForArgs(VideoMonitorFrameArgs args)
         {
+            var byteArgs = args as VideoMonitorFrameByteArgs;
             void write(int bpp, Int32Rect bmpRect)
             {
                 _bitmap?.WritePixels(bmpRect, byteArgs.Data, byteArgs.Width * bpp, 0);
             }
-            if (args is VideoMonitorFrameByteArgs byteArgs)
+            if (byteArgs != null)
                 return NativeBitmapUpdate(write, byteArgs.Width, byteArgs.Height, PixelFormats.Gray8);
             if (args is VideoMonitorFramePtrArgs ptrArgs)
             {
