@@ -52,6 +52,19 @@ namespace SyreVan.EyeGaze.Desktop.Tests
         }
 
         [Fact]
+        public void A_calibration_looking_beside_the_targets_is_graded_fair_or_poor_by_its_error()
+        {
+            Connect(EyeGazeCameraType.EyeTech);
+            FollowTargets(p => eyetech_standin_look(1, (float)(p.X / Screen.Width * 100) + 20, (float)(p.Y / Screen.Height * 100), 55));
+
+            using var process = Service.GetCalibrationProcess(false, Settings);
+            process.Calibrate();
+
+            Assert.Equal(CalibrationResult.Fair, process.Result);
+            Assert.All(process.GetDetailedResults(), r => Assert.True(r.IsBad));
+        }
+
+        [Fact]
         public void Monitor_shows_the_cameras_video_and_the_users_distance()
         {
             var camera = Connect(EyeGazeCameraType.EyeTech);

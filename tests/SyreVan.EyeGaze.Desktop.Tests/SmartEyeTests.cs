@@ -53,5 +53,20 @@ namespace SyreVan.EyeGaze.Desktop.Tests
             Assert.All(results, r => Assert.False(r.IsBad));
             Assert.True(File.Exists(Path.Combine(Settings.CalibrationsFolder, "SmartEye Calibration")));
         }
+
+        [Fact]
+        public void A_calibration_with_the_eyes_closed_cannot_be_calculated_and_fails()
+        {
+            Settings.CalibrationPattern = EyeGazeCalibrationPattern.ThreeCorner;
+            Connect(EyeGazeCameraType.SmartEye);
+            FollowTargets(p => se_standin_look(1, p.X, p.Y, 0.65, 0));
+
+            using var process = Service.GetCalibrationProcess(false, Settings);
+            process.Calibrate();
+            process.CalculateCalibration().Wait();
+
+            Assert.Equal(CalibrationResult.Failed, process.Result);
+            Assert.Empty(process.GetDetailedResults());
+        }
     }
 }
