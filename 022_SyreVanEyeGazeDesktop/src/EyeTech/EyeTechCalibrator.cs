@@ -251,7 +251,7 @@ namespace SyreVan.EyeGaze.Desktop.EyeTech
 
             if (preserveOldResults)
             {
-                targets = targets.Where(t => points.Any(p => p.CustomPoint.X == t.X && p.CustomPoint.X == t.Y)).ToArray();
+                targets = targets.Where(t => points.Any(p => p.CustomPoint.X == t.X && p.CustomPoint.Y == t.Y)).ToArray();
             }
             else
             {
