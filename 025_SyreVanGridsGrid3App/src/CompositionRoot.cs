@@ -1,8 +1,13 @@
 using System;
 using System.IO;
+using SyreVan.CrashReporting;
+using SyreVan.FluentUI.CrashReporting;
+using SyreVan.Grids.Storage.Services.Telemetry;
+using SyreVan.IO;
 using SyreVan.EyeGaze;
 using SyreVan.EyeGaze.Desktop;
 using SyreVan.Logging;
+using SyreVan.Net;
 using SyreVan.Services;
 using SyreVan.Threading;
 
@@ -17,6 +22,7 @@ namespace SyreVan.Grids.Grid3.App
     {
         private readonly IDispatcher _dispatcher;
         private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
+        private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -40,6 +46,11 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ILogger>(Logger);
             Services.AddService<IDispatcher>(_dispatcher);
             Services.AddService<IServiceProvider>(Services);
+            Services.AddService<IConnectivityMonitor>(_connectivityMonitor);
+            // Grid sets and libraries open through the content encrypter; it holds no key here, so protected content stays closed.
+            Services.AddService<IContentEncrypter>(new ContentEncrypter());
+            // Telemetry starts opted out, and nothing leaves this machine (TelemetryClient).
+            Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {
@@ -52,6 +63,12 @@ namespace SyreVan.Grids.Grid3.App
                 return false;
             }
 
+            // The crash hook: unhandled exceptions go to the crash-report server's stand-in, which
+            // writes them into the data folder's CrashReports.
+            Services.AddService<ICrashReportingService>(new CrashReportingService(Path.Combine(DataFolder, "CrashReports")));
+            Services.AddService<IUnhandledExceptionHandler>(new UnhandledExceptionHandler(typeof(CompositionRoot).Assembly.GetName().Name, Services.GetService<ICrashReportingService>()));
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+
             // The eye trackers: every brand's camera service, over the computer's power and device changes.
             _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents());
             Services.AddService<IEyeGazeDeviceFactory>(_eyeGazeDeviceFactory);
@@ -60,9 +77,16 @@ namespace SyreVan.Grids.Grid3.App
             return true;
         }
 
+        private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            Services.GetService<IUnhandledExceptionHandler>().OnUnhandledException(e.ExceptionObject as Exception).GetAwaiter().GetResult();
+        }
+
         public void Dispose()
         {
             _eyeGazeDeviceFactory?.Dispose();
+            AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
+            _connectivityMonitor.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Media;
 using SyreVan.EyeGaze.Monitor;
 
 namespace SyreVan.EyeGaze.Desktop.UI
@@ -19,18 +18,5 @@ namespace SyreVan.EyeGaze.UI
     public interface IScreenBoundsChanged : IScreenBounds
     {
         event EventHandler ScreenBoundsChanged;
-    }
-}
-
-namespace SyreVan.UI.Converters
-{
-    public static class ColorToBrushConverter
-    {
-        public static SolidColorBrush Convert(SyreVan.Common.Color color)
-        {
-            var brush = new SolidColorBrush(Color.FromArgb(color.A, color.R, color.G, color.B));
-            brush.Freeze();
-            return brush;
-        }
     }
 }
