@@ -65,6 +65,20 @@ namespace SyreVan.EyeGaze.Desktop.Tests
         }
 
         [Fact]
+        public void Without_a_screen_for_video_the_positioning_guide_shows_the_users_eyes()
+        {
+            var camera = Connect(EyeGazeCameraType.EyeTech);
+            var options = new EyeGazeMonitorDisplayOptions { RequestedType = EyeGazeMonitorType.VideoMonitor };
+
+            using var guide = (EyeGazeCustomMonitorViewModel)Service.CreateMonitorViewModel(camera.Monitor, options);
+            NextFrame(camera, f => f.LeftEyeFound, () => eyetech_standin_look(1, 50, 50, 55));
+            WaitUntil(() => guide.EyesFound && guide.MonitorFrame != null);
+
+            Assert.Equal(EyeGazeMonitorType.FaceMonitor, guide.MonitorType);
+            Assert.Null(guide.WarningMessage);
+        }
+
+        [Fact]
         public void Monitor_shows_the_cameras_video_and_the_users_distance()
         {
             var camera = Connect(EyeGazeCameraType.EyeTech);
