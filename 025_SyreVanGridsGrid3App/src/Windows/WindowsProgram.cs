@@ -11,6 +11,8 @@ namespace SyreVan.Grids.Grid3.App.Windows
         public static int Run(string dataFolder)
         {
             var application = new Application();
+            // The eye gaze screens' colours (positioning guide, monitor).
+            application.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new System.Uri("pack://application:,,,/SyreVan.EyeGaze.Desktop;component/UI/Resources/EyeGazeBrushes.xaml") });
             using (var root = new CompositionRoot(dataFolder, new DesktopLogger(), new WpfDispatcher(application.Dispatcher)))
             {
                 var started = root.Start();
