@@ -8,6 +8,8 @@ using SyreVan.Grids.Storage.PlugIns.Speech;
 using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
+using SyreVan.EyeGaze;
+using SyreVan.EyeGaze.Desktop;
 using SyreVan.Logging;
 using SyreVan.Net;
 using SyreVan.Services;
@@ -23,6 +25,7 @@ namespace SyreVan.Grids.Grid3.App
     public sealed class CompositionRoot : IDisposable
     {
         private readonly IDispatcher _dispatcher;
+        private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
         private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
@@ -78,6 +81,10 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IUnhandledExceptionHandler>(new UnhandledExceptionHandler(typeof(CompositionRoot).Assembly.GetName().Name, Services.GetService<ICrashReportingService>()));
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
 
+            // The eye trackers: every brand's camera service, over the computer's power and device changes.
+            _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents());
+            Services.AddService<IEyeGazeDeviceFactory>(_eyeGazeDeviceFactory);
+
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
             return true;
         }
@@ -89,6 +96,7 @@ namespace SyreVan.Grids.Grid3.App
 
         public void Dispose()
         {
+            _eyeGazeDeviceFactory?.Dispose();
             AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             _connectivityMonitor.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
