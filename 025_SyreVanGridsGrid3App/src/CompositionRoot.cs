@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using SyreVan.Grids.Input.Timers;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
 using SyreVan.Logging;
@@ -18,6 +19,7 @@ namespace SyreVan.Grids.Grid3.App
     {
         private readonly IDispatcher _dispatcher;
         private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
+        private TimerFactory _timerFactory;
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -46,6 +48,8 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IContentEncrypter>(new ContentEncrypter());
             // Telemetry starts opted out, and nothing leaves this machine (TelemetryClient).
             Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
+            // Scanning, dwell and the other input timers advance on the program's frame tick.
+            Services.AddService<ITimerFactory>(_timerFactory = new TimerFactory(_dispatcher, () => new FrameTickService()));
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {
@@ -65,6 +69,7 @@ namespace SyreVan.Grids.Grid3.App
         public void Dispose()
         {
             _connectivityMonitor.Dispose();
+            _timerFactory?.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
         }
     }
