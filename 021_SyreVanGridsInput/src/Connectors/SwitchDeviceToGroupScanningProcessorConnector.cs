@@ -78,6 +78,10 @@ namespace SyreVan.Grids.Input.Connectors
         {
             var action = _switchActions.GetSwitchAction(e.ButtonIndex, e.IsLongHold);
 
+            // The accept switch of automatic scanning (the scan switch itself, by default) starts and selects as the scan switch does.
+            if (action == SwitchAction.ScanningClickHighlightedCell)
+                action = SwitchAction.AcceptScan;
+
             if (_swapScanHelper != null)
             {
                 action = _swapScanHelper.GetAction(action);
