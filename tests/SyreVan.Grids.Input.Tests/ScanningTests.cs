@@ -30,7 +30,8 @@ namespace SyreVan.Grids.Input.Tests
 
             Press(1);
             Assert.Equal("b2", Grid.NextActivation());
-            Assert.Empty(Lit());
+            WaitUntil(() => Lit().Length == 0); // after the activated cell's flash
+
         }
     }
 }

@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using System.Threading;
+using SyreVan.Common;
+using SyreVan.Grids.Storage.Grid3.UserSettings;
+
+namespace SyreVan.Grids.Input.Tests
+{
+    public class PointerTests : InputTestBase
+    {
+        private void MoveMouse(double x, double y) => Devices.Mouse.OnMove(new Point(x, y), Tick.Now, CancellationToken.None);
+
+        [Fact]
+        public void DwellingOnACellShowsProgressThenActivatesItAfterTheDwellTime()
+        {
+            Enable(new PointerAccessMethod { SelectionMethod = ScreenSelectionMethod.Dwell });
+            Start();
+
+            MoveMouse(150, 150);
+            Wait(1);
+            Assert.Equal(new[] { "b2" }, Lit());
+            Assert.InRange(Grid["b2"].Progress, 0.4, 0.6);
+            Assert.Equal(CountdownIndicatorStyle.DwellClicker, Grid["b2"].ProgressStyle);
+            Assert.True(Grid.NothingActivated());
+
+            Wait(1.1);
+            Assert.Equal("b2", Grid.NextActivation());
+        }
+
+        [Fact]
+        public void MovingOffACellBeforeTheDwellTimeActivatesNothing()
+        {
+            Enable(new PointerAccessMethod { SelectionMethod = ScreenSelectionMethod.Dwell });
+            Start();
+
+            MoveMouse(150, 150);
+            Wait(1.5);
+            MoveMouse(50, 50);
+            Wait(1.5);
+            Assert.Equal(new[] { "a1" }, Lit());
+            Assert.True(Grid.NothingActivated());
+        }
+
+        [Fact]
+        public void ATouchActivatesTheTouchedCellWhenReleased()
+        {
+            Enable(new TouchAccessMethod());
+            Start();
+
+            Devices.TouchScreen.OnMove(new Point(250, 50), Tick.Now, CancellationToken.None);
+            Devices.Touches.OnDown(0, Tick.Now);
+            Assert.Equal(new[] { "a3" }, Lit());
+            Assert.True(Grid.NothingActivated());
+
+            Devices.Touches.OnUp(0, Tick.Now);
+            Assert.Equal("a3", Grid.NextActivation());
+        }
+
+        [Fact]
+        public void OffTheGridThePointerMovesTheComputersMouse()
+        {
+            Enable(new PointerAccessMethod { SelectionMethod = ScreenSelectionMethod.Dwell, ComputerControlAccess = ComputerControlAccess.MouseMove });
+            Start();
+
+            MoveMouse(800, 600);
+            Assert.Equal(new Point(800, 600), Assert.Single(Grid.Desktop.MouseMoves));
+            Assert.Empty(Lit());
+
+            MoveMouse(150, 150);
+            Assert.Single(Grid.Desktop.MouseMoves);
+            Assert.Equal(new[] { "b2" }, Lit());
+        }
+    }
+}
