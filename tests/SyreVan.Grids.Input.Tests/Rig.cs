@@ -9,6 +9,8 @@ using System.Linq;
 using System.Threading;
 using SyreVan.Common;
 using SyreVan.EyeGaze.Device;
+using SyreVan.EyeGaze.UI;
+using SyreVan.EyeGaze.Util;
 using SyreVan.Grids.Grid3.App;
 using SyreVan.Grids.Input.AuditoryFeedback;
 using SyreVan.Grids.Input.Connectors;
@@ -26,6 +28,7 @@ using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Grid3.UserLanguageSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Grids.Storage.PlugIns.Framework.Workspace;
+using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.Services;
 using SyreVan.Threading;
@@ -56,10 +59,10 @@ namespace SyreVan.Grids.Input.Tests
     }
 
     /// <summary>A cell of the grid, highlighted through the library's own highlight view model.</summary>
-    public sealed class Cell : HighlightViewModel, ITarget, IProgressProperties
+    public class Cell : HighlightViewModel, ITarget, IProgressProperties
     {
         private readonly Command[] _commands;
-        private bool _isExecutingProlongedCommand;
+        private readonly ProlongedCommandObserver _prolongedCommandObserver;
 
         public Cell(string name, int column, int row, params Command[] commands)
         {
@@ -68,6 +71,7 @@ namespace SyreVan.Grids.Input.Tests
             ScreenBounds = new Rect(column * 100, row * 100, 100, 100);
             _commands = commands;
             AudioDescription = new AudioDescription(new UserLanguage(), name);
+            _prolongedCommandObserver = new ProlongedCommandObserver(this);
         }
 
         public string Name { get; }
@@ -90,15 +94,15 @@ namespace SyreVan.Grids.Input.Tests
 
         public bool IsExecutingProlongedCommand
         {
-            get => _isExecutingProlongedCommand;
-            set
-            {
-                _isExecutingProlongedCommand = value;
-                ExecutingProlongedCommandChanged?.Invoke(this, EventArgs.Empty);
-            }
+            get => _prolongedCommandObserver.IsExecutingProlongedCommand;
+            set => _prolongedCommandObserver.IsExecutingProlongedCommand = value;
         }
 
-        public event EventHandler ExecutingProlongedCommandChanged;
+        public event EventHandler ExecutingProlongedCommandChanged
+        {
+            add => _prolongedCommandObserver.ExecutingProlongedCommandChanged += value;
+            remove => _prolongedCommandObserver.ExecutingProlongedCommandChanged -= value;
+        }
 
         public bool IsLit => HighlightBorderColor != Colors.Transparent || HighlightBackgroundColor != null;
 
@@ -108,6 +112,47 @@ namespace SyreVan.Grids.Input.Tests
         public Color ProgressColour { get; set; }
 
         public override string ToString() => Name;
+    }
+
+    /// <summary>A cell that indicates the state of its commands (as a caps-lock cell does).</summary>
+    public sealed class IndicatorCell : Cell, IIndicator
+    {
+        public IndicatorCell(string name, int column, int row, params Command[] commands) : base(name, column, row, commands)
+        {
+        }
+
+        public Color GetIndicatorColour(bool isLocked, bool isRestIndicator) => isLocked ? Colors.Red : Colors.LightGreen;
+    }
+
+    /// <summary>
+    /// Stands in for the speech recogniser device of the hardware layer: it hears the cells' labels that input gives
+    /// it, and <see cref="Hear"/> reports the cell whose label was spoken.
+    /// </summary>
+    public sealed class Voice : IVoiceRecognitionDevice, ITargetActivator
+    {
+        public List<ITarget> Targets { get; } = new List<ITarget>();
+        public IEnumerable<IInputBehaviour> Behaviours => new IInputBehaviour[] { this };
+        public event EventHandler<ActivateTargetEventArgs> ActivateTarget;
+
+        public void UpdateTargets(IEnumerable<ITarget> targets)
+        {
+            Targets.Clear();
+            Targets.AddRange(targets ?? Enumerable.Empty<ITarget>());
+        }
+
+        public void Hear(string phrase) => ActivateTarget?.Invoke(this, new ActivateTargetEventArgs(Targets.Single(t => t.VoiceLabel == phrase), DateTime.Now));
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>Stands in for the catalogue of known hardware: it knows no device by name.</summary>
+    public sealed class NoKnownHardware : IKnownHardware
+    {
+        public List<AccessibleHardwareButtonDefinition> AccessibleHardwareButtonDefinitions { get; } = new List<AccessibleHardwareButtonDefinition>();
+        public string Get(string id, KnownHardwareType type, string fallback) => fallback;
+        public void ApplyKnownDeviceNewUserSettingDefaults(UserSettings userSettings) { }
     }
 
     /// <summary>One activation the grid was asked for.</summary>
@@ -272,7 +317,7 @@ namespace SyreVan.Grids.Input.Tests
         public Screen TouchScreen { get; } = new Screen();
         public Switches Touches { get; } = new Switches(1);
         public Func<IEyeGazeSettings, ITargetProvider, ITimerFactory, IInputDevice> EyeGaze { get; set; }
-        public IVoiceRecognitionDevice Voice { get; set; }
+        public Voice Voice { get; } = new Voice();
 
         public IInputDevice CreateJoystickDevice() => new Device(JoystickButtons, JoystickAxes);
         public IInputDevice CreateKeyboardDevice(Storage.Common.DisablingTokenSource disablingTokenSource) => new Device(Keyboard);
@@ -308,6 +353,7 @@ namespace SyreVan.Grids.Input.Tests
         protected readonly UserAccessSettings Access = new UserAccessSettings();
         protected readonly AccessDevicesSettings DeviceSettings = new AccessDevicesSettings();
         protected readonly TemporarySettings TemporarySettings = new TemporarySettings();
+        protected readonly ScreenPointRenderer Renderer = new ScreenPointRenderer();
         protected InputManager Input;
 
         protected InputTestBase()
@@ -317,6 +363,7 @@ namespace SyreVan.Grids.Input.Tests
             ServiceContainer.GlobalInstance.AddService<ITimerFactory>(Timers);
             ServiceContainer.GlobalInstance.AddService<IAuditoryFeedback>(Grid);
             ServiceContainer.GlobalInstance.AddService<ILakeHardwareService>(new NoLakeHardware());
+            ServiceContainer.GlobalInstance.AddService<IKnownHardware>(new NoKnownHardware());
             ServiceContainer.GlobalInstance.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
             DeviceSettings.Switches.AdapterType = SwitchAdapterType.Sensory;
             Access.SwitchSettings.AcceptOnSwitchPress = false;
@@ -339,7 +386,7 @@ namespace SyreVan.Grids.Input.Tests
         protected InputManager Start()
         {
             Input = InputManager.CreateInputManager(Grid, DeviceSettings,
-                () => new InputProfile(Devices, Grid, Grid, Grid, DeviceSettings, Access, Grid, null, TemporarySettings), false);
+                () => new InputProfile(Devices, Grid, Grid, Grid, DeviceSettings, Access, Grid, Renderer, TemporarySettings), false);
             return Input;
         }
 
