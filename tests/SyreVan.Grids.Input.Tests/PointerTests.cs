@@ -70,5 +70,24 @@ namespace SyreVan.Grids.Input.Tests
             Assert.Single(Grid.Desktop.MouseMoves);
             Assert.Equal(new[] { "b2" }, Lit());
         }
+    
+        [Fact]
+        public void HoldingTheButtonOnACellForTheHoldTimeActivatesItAndAnEarlyReleaseDoesNot()
+        {
+            Enable(new PointerAccessMethod { SelectionMethod = ScreenSelectionMethod.Hold });
+            Start();
+
+            MoveMouse(50, 250);
+            Devices.MouseButtons.OnDown(0, Tick.Now);
+            Wait(1);
+            Devices.MouseButtons.OnUp(0, Tick.Now);
+            Wait(2);
+            Assert.True(Grid.NothingActivated());
+
+            Devices.MouseButtons.OnDown(0, Tick.Now);
+            Wait(2.1);
+            Assert.Equal("c1", Grid.NextActivation());
+            Devices.MouseButtons.OnUp(0, Tick.Now);
+        }
     }
 }

@@ -130,5 +130,39 @@ namespace SyreVan.Grids.Input.Tests
             Devices.JoystickButtons.OnUp(0, Tick.Now);
             Assert.Equal("b1", Grid.NextActivation());
         }
+    
+        [Fact]
+        public void AutomaticScanningStopsAfterTheMaximumNumberOfPasses()
+        {
+            Scanning();
+            Start();
+
+            Press(1);
+            Wait(0.5 + 8 * 1.5 + 0.1);
+            Assert.Equal(new[] { "c1", "c2", "c3" }, Lit());
+            Wait(1.5);
+            Assert.Empty(Lit());
+            Wait(3);
+            Assert.Empty(Lit());
+        }
+
+        [Fact]
+        public void WithAcceptOnTimeoutReleasingTheScanSwitchSelectsAfterTheDwellTime()
+        {
+            var scanning = Scanning(ScanningSelectionMethod.HoldToAdvance);
+            scanning.ScanningAccessSettings.AcceptScanMethodType = AcceptScanType.SelectOnTimeout;
+            Start();
+
+            Press(1, 0.5 + 1.5 + 0.1);
+            Assert.Equal(new[] { "b1", "b2", "b3" }, Lit());
+            Wait(1.9);
+            Assert.Equal(new[] { "b1", "b2", "b3" }, Lit());
+            Wait(0.2);
+            Assert.Equal(new[] { "b1" }, Lit());
+
+            Press(1, 0.1);
+            Wait(2.1);
+            Assert.Equal("b1", Grid.NextActivation());
+        }
     }
 }

@@ -154,5 +154,26 @@ namespace SyreVan.Grids.Input.Tests
             Press(1);
             Assert.Equal(new[] { "a1", "a2", "a3" }, Lit());
         }
+    
+        [Fact]
+        public void WithAcceptOnPressEachOfTwoOverlappingPressesRunsItsCommandsOnce()
+        {
+            Scanning();
+            Access.SwitchSettings.AcceptOnSwitchPress = true;
+            SwitchRuns(3, SpeakCommandDefinition.Instance);
+            SwitchRuns(4, RestSwitchCommandDefinition.Instance);
+            Start();
+
+            Devices.SwitchBox.OnDown(2, Tick.Now);
+            Assert.True(Grid.Activations.TryTake(out var first, TimeSpan.FromSeconds(1)));
+            Devices.SwitchBox.OnDown(3, Tick.Now);
+            Assert.True(Grid.Activations.TryTake(out var second, TimeSpan.FromSeconds(1)));
+            Devices.SwitchBox.OnUp(2, Tick.Now);
+            Devices.SwitchBox.OnUp(3, Tick.Now);
+
+            Assert.Equal(new[] { SpeakCommandDefinition.Instance.ID }, Run(first));
+            Assert.Equal(new[] { RestSwitchCommandDefinition.Instance.ID }, Run(second));
+            Assert.True(Grid.NothingActivated());
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using SyreVan.Grids.Input.Hardware;
 using SyreVan.Grids.Input.Hardware.Behaviours;
@@ -14,7 +15,7 @@ namespace SyreVan.Grids.Input.Filtering.SwitchFilters
     {
         private readonly int[] _holdSwitchesToIgnore;
         private readonly SwapScanHelper _swapScanHelper;
-        private bool _upSent = true;
+        private readonly HashSet<int> _upSent = new HashSet<int>();
 
         public AcceptOnPressFilter(ISwitches switches, int[] holdSwitchesToIgnore, SwapScanHelper swapScanHelper)
             : base(switches)
@@ -30,16 +31,14 @@ namespace SyreVan.Grids.Input.Filtering.SwitchFilters
                 || (_swapScanHelper != null && _swapScanHelper.IsSwapped && _holdSwitchesToIgnore.Contains(e.ButtonIndex)))
             {
                 base.OnUp(sender, e);
-                _upSent = true;
+                _upSent.Add(e.ButtonIndex);
             }
         }
 
         protected override void OnUp(object sender, InputDeviceButtonEventArgs e)
         {
-            if (_holdSwitchesToIgnore.Contains(e.ButtonIndex) || !_upSent)
+            if (!_upSent.Remove(e.ButtonIndex) || _holdSwitchesToIgnore.Contains(e.ButtonIndex))
                 base.OnUp(sender, e);
-
-            _upSent = false;
         }
     }
 }
