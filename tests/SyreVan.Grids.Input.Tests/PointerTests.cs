@@ -89,5 +89,26 @@ namespace SyreVan.Grids.Input.Tests
             Assert.Equal("c1", Grid.NextActivation());
             Devices.MouseButtons.OnUp(0, Tick.Now);
         }
+    
+        [Fact]
+        public void DwellToClickStartsADwellOffTheGridThatMovingAwayCancelsAndCompletingClicks()
+        {
+            Enable(new PointerAccessMethod { SelectionMethod = ScreenSelectionMethod.Dwell, ComputerControlAccess = ComputerControlAccess.Dwell });
+            Start();
+            Grid.PendingComputerControlAction = true;
+
+            MoveMouse(800, 600);
+            Assert.Equal(new Point(800, 600), Grid.DwellDisplayer.StartedAt);
+            Assert.Equal(TimeSpan.FromSeconds(2), Grid.DwellDisplayer.Duration);
+            MoveMouse(830, 600);
+            Assert.True(Grid.DwellDisplayer.IsDwelling);
+            MoveMouse(900, 600);
+            Assert.False(Grid.DwellDisplayer.IsDwelling);
+
+            MoveMouse(1000, 500);
+            Grid.DwellDisplayer.Complete();
+            Assert.Equal(new Int32Point(1000, 500), Assert.Single(Grid.ComputerControlClicks));
+            Assert.False(Grid.DwellDisplayer.IsDwelling);
+        }
     }
 }

@@ -185,9 +185,10 @@ namespace SyreVan.Grids.Input.Tests
         public Rect ScreenBounds { get; set; } = new Rect(0, 0, 300, 300);
         public CancelScanViewModel CancelScanViewModel { get; } = new CancelScanViewModel();
         public IDesktopTarget DesktopTarget => Desktop;
-        public IDesktopDwellDisplayer DesktopDwellDisplayer => null;
+        public DwellDisplayer DwellDisplayer { get; } = new DwellDisplayer();
+        public IDesktopDwellDisplayer DesktopDwellDisplayer => DwellDisplayer;
         public bool HasCreatedDesktopTarget => true;
-        public bool HasCreatedDesktopDwellDisplayer => false;
+        public bool HasCreatedDesktopDwellDisplayer => true;
         public bool IsComputerControl => false;
         public bool HasPendingComputerControlAction(AccessDeviceType deviceType) => PendingComputerControlAction;
 
@@ -287,6 +288,38 @@ namespace SyreVan.Grids.Input.Tests
         public void MoveMouse(Point point, AccessDeviceType deviceType) => MouseMoves.Enqueue(point);
         public Int32Point LastMouseMovePoint => default;
         public void Dispose() { }
+    }
+
+    /// <summary>Stands in for the grid viewer's dwell ring on the desktop: it records the dwell it is asked to show.</summary>
+    public sealed class DwellDisplayer : IDesktopDwellDisplayer
+    {
+        private Action<Point> _onCompleted;
+
+        public Point? StartedAt { get; private set; }
+        public TimeSpan Duration { get; private set; }
+        public bool IsDwelling => StartedAt != null;
+
+        public void Start(Point point, TimeSpan duration, Action<Point> onCompleted)
+        {
+            StartedAt = point;
+            Duration = duration;
+            _onCompleted = onCompleted;
+        }
+
+        public void Move(Point point)
+        {
+        }
+
+        public void Cancel() => StartedAt = null;
+
+        /// <summary>The ring has run its time.</summary>
+        public void Complete() => _onCompleted(StartedAt.Value);
+
+        public double Progress { get; set; }
+        public CountdownIndicatorStyle ProgressStyle { get; set; }
+        public ProgressDirection ProgressDirection { get; set; }
+        public Color ProgressColour { get; set; }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged { add { } remove { } }
     }
 
     /// <summary>A device: the behaviours it offers.</summary>

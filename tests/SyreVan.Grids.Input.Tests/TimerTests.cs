@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using SyreVan.Grids.Grid3.App;
 using SyreVan.Grids.Input.Timers;
@@ -50,6 +51,24 @@ namespace SyreVan.Grids.Input.Tests
             timer.ScanDirection = Targets.ScanDirection.Reverse;
             tick.Advance(TimeSpan.FromSeconds(1.1));
             Assert.Equal(4, completions);
+        }
+    
+        [Fact]
+        public void MessagesArrivingCloseTogetherReachTheUIThreadAsOneBatch()
+        {
+            using var dispatcher = new HeadlessDispatcher();
+            ServiceContainer.GlobalInstance.AddService<Threading.IDispatcher>(dispatcher);
+            var batches = new System.Collections.Concurrent.BlockingCollection<(string[] Messages, bool OnUIThread)>();
+            var aggregator = new EventAggregator<string>(m => batches.Add((m.ToArray(), dispatcher.CurrentlyOnUIThread)), 100);
+
+            aggregator.QueueMessageReceived("a");
+            Thread.Sleep(50);
+            aggregator.QueueMessagesReceived(new[] { "b", "c" });
+
+            Assert.True(batches.TryTake(out var batch, TimeSpan.FromSeconds(2)));
+            Assert.Equal(new[] { "a", "b", "c" }, batch.Messages);
+            Assert.True(batch.OnUIThread);
+            Assert.False(batches.TryTake(out _, TimeSpan.FromMilliseconds(300)));
         }
     }
 }
