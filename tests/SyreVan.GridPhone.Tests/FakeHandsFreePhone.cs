@@ -26,6 +26,9 @@ namespace SyreVan.GridPhone.Tests
 
         public string Dialled { get; private set; }
 
+        /// <summary>A command this phone does not know: it answers a plain ERROR, as 27.007 has it even with +CME ERROR codes on.</summary>
+        public string Unknown { get; set; }
+
         /// <summary>A call comes in: the call setup indicator goes to 1, then the phone rings with the caller's number.</summary>
         public void Ring(string number)
         {
@@ -53,7 +56,9 @@ namespace SyreVan.GridPhone.Tests
         private void Execute(string command)
         {
             Commands.Add(command);
-            if (command.StartsWith("AT+BRSF="))
+            if (command == Unknown)
+                Reply("ERROR");
+            else if (command.StartsWith("AT+BRSF="))
                 Reply($"+BRSF: {Features}", "OK");
             else if (command == "AT+CIND=?")
                 Reply("+CIND: " + string.Join(",", Indicators.Select(i => $"(\"{i}\",({(i == "callsetup" ? "0-3" : i == "callheld" ? "0-2" : i == "signal" || i == "battchg" ? "0-5" : "0,1")}))")), "OK");

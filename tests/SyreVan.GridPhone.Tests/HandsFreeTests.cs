@@ -45,6 +45,20 @@ namespace SyreVan.GridPhone.Tests
         }
 
         [Fact]
+        public void AHangUpThePhoneAnswersWithAPlainErrorKeepsTheLinkUp()
+        {
+            _phone.Unknown = "ATH";
+            _phone.Ring("+447700900456");
+            Pump.Until(_handsFree, () => _handsFree.PhoneState == PhoneState.IncomingCall);
+
+            _handsFree.EndCall();
+            Pump.Until(_handsFree, () => _handsFree.PhoneState == PhoneState.OnHook);
+            Pump.For(_handsFree, 10);
+
+            Assert.Equal(GridPhoneStatus.Connected, _handsFree.ConnectionStatus);
+        }
+
+        [Fact]
         public void AnIncomingCallIsAnnouncedWithItsNumberAndAnswered()
         {
             var callers = new List<string>();
@@ -114,6 +128,17 @@ namespace SyreVan.GridPhone.Tests
             while (map.Process(_phone, commands)) { }
 
             Assert.Equal(new[] { PhoneState.OnHook, PhoneState.IncomingCall, PhoneState.OffHook, PhoneState.OffHook, PhoneState.OnHook }, states);
+        }
+
+        [Fact]
+        public void AnIndicatorWeDoNotKnowKeepsThePlacesOfThoseAfterIt()
+        {
+            var states = new List<PhoneState>();
+            // "message" is one of 27.007's general indicators, which some phones list
+            var map = new IndicatorStatusMap(new[] { "service", "message", "call", "callsetup" }, new[] { 1, 0, 0, 0 }, states.Add);
+            map.Process(_phone, new List<ATCommand> { new ATCommand("+CIEV: 3,1") });
+
+            Assert.Equal(PhoneState.OffHook, states.Last());
         }
     }
 }

@@ -112,6 +112,16 @@ namespace SyreVan.GridPhone.Tests
         }
 
         [Fact]
+        public void ANotificationServerThatCannotListenIsDisconnected()
+        {
+            // No Bluetooth radio here: the server's listener cannot start, so its accept task faults.
+            using var listener = new MessageNotificationListener(_map, InTheHand.Net.BluetoothAddress.Parse("00:1A:7D:DA:71:13"), CancellationToken.None);
+            Pump.Until(_map, () => listener.ConnectionStatus != GridPhoneStatus.Connecting);
+
+            Assert.Equal(GridPhoneStatus.Disconnected, listener.ConnectionStatus);
+        }
+
+        [Fact]
         public void ABMessageIsBuiltWithCrLfLinesAndTheLengthOfItsContent()
         {
             var text = VCardMsg.CreateBMSG("+447700900123", "hi").ToString();

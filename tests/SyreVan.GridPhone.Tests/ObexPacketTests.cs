@@ -64,7 +64,7 @@ namespace SyreVan.GridPhone.Tests
         [Fact]
         public void APacketArrivingInPiecesIsReadWholeOnceItsLastPieceIsThere()
         {
-            var link = new PiecesLink { ReadChunk = 4 };
+            var link = new PiecesLink { ReadChunk = 2 }; // the 3-byte header comes in pieces too
             var body = FakeObexPhone.ByteHeader(0x48, Encoding.UTF8.GetBytes("BEGIN:VCARD"));
             link.Push(new byte[] { 0x90, 0, (byte)(body.Length + 3) }.Concat(body).ToArray());
             var buffer = new ObexBuffer();

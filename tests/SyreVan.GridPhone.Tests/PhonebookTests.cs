@@ -40,6 +40,16 @@ namespace SyreVan.GridPhone.Tests
         }
 
         [Fact]
+        public void ContactsWithABlankLineBetweenThemAreAllRead()
+        {
+            var phone = new FakeObexPhone(FakeObexPhone.PhonebookTarget);
+            phone.Objects["telecom/pb.vcf"] = Contacts.Replace("END:VCARD\r\n", "END:VCARD\r\n\r\n");
+            using var pbap = Connect(phone);
+
+            Assert.Equal(3, Pump.Run(pbap, pbap.GetContacts(CancellationToken.None)).Count());
+        }
+
+        [Fact]
         public void CallHistoryIsReadWithTypeAndTime()
         {
             var phone = new FakeObexPhone(FakeObexPhone.PhonebookTarget);

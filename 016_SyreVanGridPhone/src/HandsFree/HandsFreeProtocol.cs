@@ -72,7 +72,7 @@ namespace SyreVan.GridPhone.HandsFree
         public const string IndicatorStatusChangedResponse = "+CIEV";
         public const string CurrentCallsResponse = "+CLCC";
 		public const string CallIncomingResponse = "+CLIP";
-        public const string ErrorResponse = "+CME ERROR";
+        public const string ErrorResponse = "ERROR"; // a plain ERROR, and the one in "+CME ERROR: n"
 		#endregion
 
 		#region Regular expression patterns

@@ -90,6 +90,7 @@ namespace SyreVan.GridPhone.HandsFree
                 IndicatorType? indicatorType = HandsFreeProtocol.ToIndicatorType( indicatorMap[ i ] );
                 if( indicatorType == null )
                 {
+                    dictionary.Add( indicatorMap[ i ], indicatorValues[ i ] ); // kept by name, so +CIEV positions after it stay right
                     continue;
                 }
 

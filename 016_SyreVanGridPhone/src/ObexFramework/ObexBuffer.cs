@@ -54,7 +54,7 @@ namespace SyreVan.GridPhone.ObexFramework
                     }
                 }
 
-                if ((_buffer != null && _buffer.Length == 0) || (_read += stream.Read(_buffer, _read, _size - _read)) == _size)
+                if (_buffer != null && (_buffer.Length == 0 || (_read += stream.Read(_buffer, _read, _size - _read)) == _size))
                 {
                     id = _header[0];
                     data = _buffer;

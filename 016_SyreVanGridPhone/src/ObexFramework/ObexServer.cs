@@ -61,7 +61,7 @@ namespace SyreVan.GridPhone.ObexFramework
             {
                 if (!_acceptClientTask.IsCompleted)
                     return GridPhoneStatus.Connecting;
-                if (_acceptClientTask.IsCanceled || _acceptClientTask.Result?.Connected != true)
+                if (!_acceptClientTask.IsCompletedSuccessfully || _acceptClientTask.Result?.Connected != true)
                     return GridPhoneStatus.Disconnected;
                 return _connectionId != null ? 
                     GridPhoneStatus.Connected : 

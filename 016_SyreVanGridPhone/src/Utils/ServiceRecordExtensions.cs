@@ -18,7 +18,7 @@ public static class ServiceRecordExtensions
             foreach (var serviceRecords in obexServiceRecords)
             {
                 var serviceClassIdList = serviceRecords.FirstOrDefault(r => r.Id == UniversalAttributeId.ServiceClassIdList);
-                var serviceGuid = serviceClassIdList?.Value?.GetValueAsGuid();
+                var serviceGuid = serviceClassIdList?.Value?.GetValueAsElementArray().FirstOrDefault()?.GetValueAsGuid();
                 if (serviceGuid == _iosMessageAccessServiceGuid)
                 {
                     return true;

@@ -28,8 +28,10 @@ namespace SyreVan.GridPhone.VCard
                 StringReader reader = new StringReader(text);
                 while ((line = reader.ReadLine()) != null)
                 {
+                    if (line.Length == 0)
+                        continue;
                     string? id = _beginRegEx.RegexMatchOrNull(line)?.GetGroupValue("id");
-                    // Every top-level line must open a block; a blank or stray line between blocks
+                    // Every other top-level line must open a block; a stray line between blocks
                     // throws and so empties the whole result.
                     if (id == null)
                         throw new FormatException($"No BEGIN found at start of vCard text to parse - {line}");
