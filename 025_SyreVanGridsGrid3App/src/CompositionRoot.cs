@@ -1,8 +1,16 @@
 using System;
 using System.IO;
 using SyreVan.Grids.Input.Timers;
+using SyreVan.CrashReporting;
+using SyreVan.FluentUI.CrashReporting;
+using SyreVan.Grids.Storage;
+using SyreVan.Grids.Storage.PlugIns.ComputerControl;
+using SyreVan.Grids.Storage.PlugIns.Speech;
+using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
+using SyreVan.EyeGaze;
+using SyreVan.EyeGaze.Desktop;
 using SyreVan.Logging;
 using SyreVan.Net;
 using SyreVan.Services;
@@ -18,6 +26,7 @@ namespace SyreVan.Grids.Grid3.App
     public sealed class CompositionRoot : IDisposable
     {
         private readonly IDispatcher _dispatcher;
+        private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
         private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
         private TimerFactory _timerFactory;
 
@@ -50,6 +59,14 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
             // Scanning, dwell and the other input timers advance on the program's frame tick.
             Services.AddService<ITimerFactory>(_timerFactory = new TimerFactory(_dispatcher, () => new FrameTickService()));
+            // The operating-system hooks the command definitions ask for: no screen power control and no program icons here.
+            Services.AddService<ISleepStateService>(new SleepStateService());
+            Services.AddService<IWindowIconResolver>(new WindowIconResolver());
+            // Failures of the online services are logged and handed back; Dropbox downloads are checked by their content hash.
+            Services.AddService<IErrorHandling>(new ErrorHandling());
+            Services.AddService<IDropboxHasher>(new DropboxHasher());
+            // Recordings are taken in as MP3 files with their ID3 tags (other audio needs the OS codecs, not here).
+            Services.AddService<ISoundImportService>(new SoundImportService());
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {
@@ -62,12 +79,29 @@ namespace SyreVan.Grids.Grid3.App
                 return false;
             }
 
+            // The crash hook: unhandled exceptions go to the crash-report server's stand-in, which
+            // writes them into the data folder's CrashReports.
+            Services.AddService<ICrashReportingService>(new CrashReportingService(Path.Combine(DataFolder, "CrashReports")));
+            Services.AddService<IUnhandledExceptionHandler>(new UnhandledExceptionHandler(typeof(CompositionRoot).Assembly.GetName().Name, Services.GetService<ICrashReportingService>()));
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+
+            // The eye trackers: every brand's camera service, over the computer's power and device changes.
+            _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents());
+            Services.AddService<IEyeGazeDeviceFactory>(_eyeGazeDeviceFactory);
+
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
             return true;
         }
 
+        private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            Services.GetService<IUnhandledExceptionHandler>().OnUnhandledException(e.ExceptionObject as Exception).GetAwaiter().GetResult();
+        }
+
         public void Dispose()
         {
+            _eyeGazeDeviceFactory?.Dispose();
+            AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             _connectivityMonitor.Dispose();
             _timerFactory?.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
