@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using SyreVan.Grids.Input.Timers;
 using SyreVan.CrashReporting;
 using SyreVan.FluentUI.CrashReporting;
 using SyreVan.Grids.Storage;
@@ -27,6 +28,7 @@ namespace SyreVan.Grids.Grid3.App
         private readonly IDispatcher _dispatcher;
         private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
         private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
+        private TimerFactory _timerFactory;
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -55,6 +57,8 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IContentEncrypter>(new ContentEncrypter());
             // Telemetry starts opted out, and nothing leaves this machine (TelemetryClient).
             Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
+            // Scanning, dwell and the other input timers advance on the program's frame tick.
+            Services.AddService<ITimerFactory>(_timerFactory = new TimerFactory(_dispatcher, () => new FrameTickService()));
             // The operating-system hooks the command definitions ask for: no screen power control and no program icons here.
             Services.AddService<ISleepStateService>(new SleepStateService());
             Services.AddService<IWindowIconResolver>(new WindowIconResolver());
@@ -99,6 +103,7 @@ namespace SyreVan.Grids.Grid3.App
             _eyeGazeDeviceFactory?.Dispose();
             AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             _connectivityMonitor.Dispose();
+            _timerFactory?.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
         }
     }
