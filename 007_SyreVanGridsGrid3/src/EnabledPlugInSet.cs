@@ -14,6 +14,7 @@ namespace SyreVan.Grids.Grid3
 		Medicare = 4,
 		MedicareBionics = 8,
 		Print = 16,
+		LorreRa = 32,
 		All = ~0,
 	}
 }

@@ -22,14 +22,13 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Navigation;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
-using SyreVan.Grids.Grid3.Services;
 using SyreVan.Grids.Input;
 using SyreVan.Grids.Storage;
+using SyreVan.Grids.Storage.Common;
 using SyreVan.Grids.Storage.Common.Serialization;
 using SyreVan.Grids.Storage.Grid3;
 using SyreVan.Grids.Storage.Grid3.Accounts;
 using SyreVan.Grids.Storage.Grid3.ComputerSettings;
-using SyreVan.Grids.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Grid3.ComputerSettings.EnvironmentControl;
 using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Grids.Storage.Grid3.CommandProcessing;
@@ -56,6 +55,7 @@ using SyreVan.Text.TextProcessing.Speller;
 using SyreVan.Translation;
 using Zip;
 using SyreVan.Annotations;
+using SyreVan.IO;
 
 namespace SyreVan.Grids.Grid3
 {
@@ -432,7 +432,7 @@ namespace SyreVan.Grids.Grid3
 						.SelectMany(p => p.AutoContentCellTypes)
 						.Select(a => a.Info)
 						.Where(i => i.PageCommandDefinition != null)
-						.ToDictionary(i => i.PageCommandDefinition, i => i));
+						.ToDictionary(i => (CommandDefinition)i.PageCommandDefinition, i => i));
 			}
 		}
 

@@ -134,7 +134,7 @@ namespace SyreVan.Grids.Grid3
                                         messageBank.CreateOrUpdateRecordings(messages);
                                     }
                                 }
-                                catch (Ionic.Zip.ZipException ex)
+                                catch (InvalidDataException ex)
                                 {
                                     Logger.Instance.Warn($"Error opening zip file: {entry.FullName} : {ex}");
                                 }

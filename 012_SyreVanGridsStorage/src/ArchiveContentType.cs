@@ -23,5 +23,8 @@ namespace SyreVan.Grids.Storage
         WebView2BrowserCacheRoot,
         OAuthTokenCache,
         OfflineWebBrowserApp,
+        GridSets, Modules, OnDemand, Accounts, RemoteFiles, Periodicals, Logs, Editee, EnvControlAccessoryRemoteSettings, MessageBank, MessageVocalizationTemp,
+        Locales = Locale, TemporaryGridSets = TempGridSets, EnvControlAccessorySettings = EnvironmentControlAccessories, User = Users, UserSettings = Users, GridSet = GridSets,
+        Images = MyPictures, OfflineWebBrowserCache = OfflineWebBrowserApp, RecordingSound = Recordings, Symbol = Symbols, Video = MyVideos, FileSystem = 32, Grid3 = 33, UserBackup = 34
     }
 }

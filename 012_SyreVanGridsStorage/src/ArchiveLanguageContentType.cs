@@ -7,6 +7,9 @@ namespace SyreVan.Grids.Storage
         Spelling,
         Phrases,
         Recordings,
-        RecordingsIndex
+        RecordingsIndex,
+        RecordedMessages = Recordings, MessageBank = Recordings, MessageBankingRecordings = Recordings, LanguageCollection = Recordings, AccessMessages = Recordings,
+        Language = 6,
+        Resource = Recordings
     }
 }

@@ -7,5 +7,7 @@ namespace SyreVan.Grids.Storage
         LicenseAgreements,
         LocalGridSets,
         Calibrations,
+        InstallFolder,
+        EnvironmentControlSettings = EnvironmentControl,
     }
 }

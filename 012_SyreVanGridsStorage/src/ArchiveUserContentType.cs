@@ -8,5 +8,9 @@ namespace SyreVan.Grids.Storage
         CEFUserBrowserCache,
         WebView2UserBrowserCache,
         Calibrations,
+        GridSets, Phrases,
+        GridSet = GridSets, ContactCacheSettings = UserContacts, MessagesCache = UserMessages,
+        GridSetArchive = GridSets,
+        Instance = 8, ReportLog = 9, User = 10
     }
 }

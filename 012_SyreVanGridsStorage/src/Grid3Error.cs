@@ -8,7 +8,8 @@ namespace SyreVan.Grids.Storage
         UnexpectedErrorAsInformation,
         ExpectedError,
         UnexpectedError,
-        Other
+        Other,
+        Info = Information, UserMistake = ExpectedError, SystemIssue = UnexpectedError, None = Other
     }
 
     public enum Grid3ErrorCode
@@ -86,5 +87,8 @@ namespace SyreVan.Grids.Storage
 
         [Translate("The directory '{0}' could not be deleted. Please delete this directory using Windows Explorer, and then restart the program.", "User Window")]
         DeleteUserCouldNotDeleteDirectory = 10024,
+        UserBackUpRestoreNameInUse = 10025, ConnectionUnavailable = NetworkError,
+        UnableToDeleteUser = DeleteUserCouldNotDeleteDirectory, EmailAlreadyInUse = 10026, File_tooLargeToUploadToOnlineCms = 10027,
+        OnlineGridsBundleSynchronizationError = OnlineGridsKnownError, Grid3OnlineGridsSignInUnsuccessful = OnlineGridsKnownError
     }
 }

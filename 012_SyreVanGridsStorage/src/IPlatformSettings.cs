@@ -13,7 +13,7 @@ namespace SyreVan.Grids.Storage
         IEnumerable<string> ResourceFontFamilies { get; }
         bool IsMainThread();
 
-        Encoding GetLocalEncoding(bool ansi);
+        Encoding GetLocalEncoding(bool ansi = false);
         void OpenAudioDeviceSettings();
         void Shutdown();
         string FormattedUiVersion { get; }

@@ -36,5 +36,7 @@ namespace SyreVan.Grids.Storage
         ConnectionTimeout = 14,
         [Translate("A file is busy with another task; try again when it has finished.", "Notifications Window")]
         SingleThreadIOConstraint = 15,
+        DropboxDisconnected, LocalFileTooLarge = LargeGridSet, SyreVanAccountError = InvalidLorladexAccount,
+        DropboxConflict = SyncResolveRequired, FailedSync = SyncFailed, FirmwareUpdateAvailable = EyeGazeFirmwareUpdateAvailable, UpdateAvailable = UpdateReady, RemoteSessionInProgress = TeamViewer, FirmwareUpdateFailed = 17, IncorrectUserEmailAddress = 18, LaunchWarning = 19, Maintenance = 20, MeterVaultIsNotActive = 21, ReceivedAnalysis = 22, ReceivedReport = 23, SyncExclusion = 24, UpdateMissing = 25
     }
 }

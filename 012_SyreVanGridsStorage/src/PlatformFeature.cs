@@ -32,5 +32,7 @@ namespace SyreVan.Grids.Storage
         SecondScreen = 12,
         [Translate("Share command", "Command Categories")]
         ShareCommand = 13,
+        TouchScreenMulti, MouseEmulation, InTouch, AcceptOrCancel, FileExchange, IrReadyEnvironmentControl, PhotoViewAccess, GridPad, Eaze, AccessibilityCommands, Broadband,
+        EyeGaze = EyeGazeAccess, ScanningAccess = SwitchAccess, TouchScreen = TouchAccess,
     }
 }

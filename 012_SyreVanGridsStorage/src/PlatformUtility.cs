@@ -14,6 +14,9 @@ namespace SyreVan.Grids.Storage {
 
         public static PlatformType PlatformType { get { return _platformSettings.PlatformType; } }
 
+        /// <summary>The encoding of names in archives shared between platforms.</summary>
+        public static System.Text.Encoding CrossPlatformEncoding => System.Text.Encoding.UTF8;
+
         public static void OneTimeInitializePlatformSettings(IPlatformSettings platformSettings)
         {
             // The first settings passed win.

@@ -65,7 +65,7 @@ namespace SyreVan.Text
             return c == '\u007f';
         }
 
-        public static bool IsAlphanumeric(char c)
+        public static bool IsAlphanumeric(this char c)
         {
             return !(IsPunctuation(c) || IsSpace(c) || IsNewline(c) || IsBackspace(c) || IsDelete(c));
         }

@@ -13,7 +13,7 @@ namespace SyreVan
         /// The name itself when no item has it (and it names no copy), else the name with the
         /// lowest number " (2)", " (3)"... that no item has. Names compare ignoring case.
         /// </summary>
-        public static string GetUniqueItemName(string name, bool isCopy, IEnumerable<string> existingNames)
+        public static string GetUniqueItemName(this string name, bool isCopy, IEnumerable<string> existingNames)
         {
             var names = new HashSet<string>(existingNames.Where(n => n != null), StringComparer.OrdinalIgnoreCase);
             string baseName = isCopy ? string.Format(StringTranslator.T("{0} - Copy", "Names"), name) : name;
@@ -28,7 +28,7 @@ namespace SyreVan
             }
         }
 
-        public static string GetUniqueItemName<T>(string name, bool isCopy, IEnumerable<T> existingItems, Func<T, string> getName)
+        public static string GetUniqueItemName<T>(this string name, bool isCopy, IEnumerable<T> existingItems, Func<T, string> getName)
         {
             return GetUniqueItemName(name, isCopy, existingItems.Select(getName));
         }

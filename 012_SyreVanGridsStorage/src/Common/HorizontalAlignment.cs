@@ -11,6 +11,9 @@ namespace SyreVan.Grids.Storage.Common
         [Translate("Centre", "Word Processor")]
         Centre,
         [Translate("Right", "Word Processor")]
-        Right
+        Right,
+        Stretch,
+        Center = Centre, None = NoChange,
+        Unknown = NoChange
     }
 }

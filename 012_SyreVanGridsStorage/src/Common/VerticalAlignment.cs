@@ -11,6 +11,9 @@ namespace SyreVan.Grids.Storage.Common
         [Translate("Centre", "Computer Control")]
         Centre,
         [Translate("Bottom", "Computer Control")]
-        Bottom
+        Bottom,
+        Center = Centre,
+        Middle = Centre, None = NoChange,
+        Unknown = NoChange
     }
 }

@@ -20,6 +20,9 @@ namespace SyreVan.Grids.Storage.Grid3
 {
     public class GridSet : StorageContainerBase
     {
+        /// <summary>Writes the grid set's changed files to its archive.</summary>
+        public void Save() => StorageContainerPersister.Save(this);
+
         public const int CurrentGridSetFileFormatVersion = 1;
         public const string UnencryptedFileExtension = ".gridset";
         public const string EncryptedFileExtension = ".gridsetx";

@@ -8,5 +8,7 @@ public enum ExternalFileType
     Videos,
     Sounds,
     Messages,
-    AllFiles
+    AllFiles,
+    MessageBankExternalSound,
+    Image = Photos, Sound = Sounds, Video = Videos
 }

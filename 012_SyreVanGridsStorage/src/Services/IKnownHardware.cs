@@ -29,6 +29,8 @@ namespace SyreVan.Grids.Storage.Services
         TransmitterLearningMessage,
         CameraAspectRatio,
         DefaultSpeakers,
-        DefaultAccess
+        DefaultAccess,
+        Audio = Speaker, AudioDevice = Speaker,
+        WebCamera = Camera
     }
 }

@@ -50,7 +50,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
         Task DeleteRemoteEditorAsync(
             string email,
             bool emailIsEditee,
-            CancellationToken cancellationToken
+            CancellationToken cancellationToken = default
         );
 
         Task<OnlineGridsAccountInfo> GetAccountInfoAsync(
@@ -70,7 +70,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
         Task<byte[]> GetGridBundleAsync(
             OnlineGridsGridBundle gridBundle,
             Action<long> progressCallback,
-            CancellationToken cancellationToken
+            CancellationToken cancellationToken = default
         );
 
         Task<OnlineGridsGridBundleCategory[]> GetGridBundleCategoriesAsync(
@@ -175,7 +175,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
             UserViewModelBase user,
             string locale,
             string apiLocale,
-            CancellationToken cancellationToken
+            CancellationToken cancellationToken = default
         );
 
         Task<OnlineGridsGridBundle> UploadGridBundleAsync(

@@ -8,7 +8,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
 {
     public static class OnlineGridsCategoryCache
     {
-        public static IEnumerable<OnlineGridsGridBundleCategory> GetCategories(OnlineGridsClient client, string languageCode, CancellationToken cancellationToken)
+        public static IEnumerable<OnlineGridsGridBundleCategory> GetCategories(OnlineGridsClient client, string languageCode, CancellationToken cancellationToken = default)
         {
             if (!_categoryCache.ContainsKey(languageCode))
             {

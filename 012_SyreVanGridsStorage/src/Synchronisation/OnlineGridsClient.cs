@@ -26,7 +26,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
         
         public OnlineGridsClient(
             OnlineGridsDevice device, string username, string password,
-            string remoteEditeeUsername /* The remote editee user on whose behalf the current user will masquerade as. */)
+            string remoteEditeeUsername = null /* The remote editee user on whose behalf the current user will masquerade as. */)
         {
             _device = device;
             _header = new ApiHeader(device, username, password, remoteEditeeUsername);
@@ -45,7 +45,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
             });
         }
 
-        public Task<OnlineGridsMember> UpdateMemberAsync(Grid3.Explorer.UserViewModelBase user, string locale, string apiLocale, CancellationToken cancellationToken)
+        public Task<OnlineGridsMember> UpdateMemberAsync(Grid3.Explorer.UserViewModelBase user, string locale, string apiLocale, CancellationToken cancellationToken = default)
         {
             return DoErrorHandling(async delegate
             {
@@ -74,7 +74,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
             });
         }
 
-        public Task<OnlineGridsDevice> RegisterDeviceAsync(CancellationToken cancellationToken)
+        public Task<OnlineGridsDevice> RegisterDeviceAsync(CancellationToken cancellationToken = default)
         {
             return DoErrorHandling(async delegate
             {
@@ -251,7 +251,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
             });
         }
 
-        public Task<OnlineGridsRemoteEditor[]> GetRemoteEditorsAsync(CancellationToken cancellationToken)
+        public Task<OnlineGridsRemoteEditor[]> GetRemoteEditorsAsync(CancellationToken cancellationToken = default)
         {
             return DoErrorHandling(async delegate
             {
@@ -264,7 +264,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
             });
         }
 
-        public Task<OnlineGridsRemoteEditor> CreateRemoteEditorAsync(string email, bool allowNonExistent, CancellationToken cancellationToken)
+        public Task<OnlineGridsRemoteEditor> CreateRemoteEditorAsync(string email, bool allowNonExistent, CancellationToken cancellationToken = default)
         {
             return DoErrorHandling(async delegate
             {
@@ -283,7 +283,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
             });
         }
 
-        public Task DeleteRemoteEditorAsync(string email, bool emailIsEditee, CancellationToken cancellationToken)
+        public Task DeleteRemoteEditorAsync(string email, bool emailIsEditee, CancellationToken cancellationToken = default)
         {
             return DoErrorHandling(async delegate
             {
@@ -384,7 +384,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
 
         public Task<OnlineGridsGridBundle[]> GetGridBundlesAsync(
             string categorySlug, string searchTerms, string language, string categoryLanguage,
-            string memberEmailOrSlug, string searchKey, string alternativeVersionGroup, CancellationToken cancellationToken)
+            string memberEmailOrSlug, string searchKey, string alternativeVersionGroup = null, CancellationToken cancellationToken = default)
         {
             return DoErrorHandling(async delegate
             {
@@ -416,7 +416,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
             }, true);
         }
 
-        public Task<byte[]> GetGridBundleAsync(OnlineGridsGridBundle gridBundle, Action<long> progressCallback, CancellationToken cancellationToken)
+        public Task<byte[]> GetGridBundleAsync(OnlineGridsGridBundle gridBundle, Action<long> progressCallback, CancellationToken cancellationToken = default)
         {
             return DoErrorHandling(
                 () => GetFile(gridBundle.File.Url, gridBundle.File.Size, progressCallback, cancellationToken), true);

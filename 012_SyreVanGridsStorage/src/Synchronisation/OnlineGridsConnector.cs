@@ -75,7 +75,7 @@ public class OnlineGridsConnector
 			return OnlineGridsMember.FromXml(response);
 		});
 
-	public static Task DeleteMemberAsync(OnlineGridsDevice device, string username, string password, CancellationToken cancellationToken)
+	public static Task DeleteMemberAsync(OnlineGridsDevice device, string username, string password, CancellationToken cancellationToken = default)
 		=> DoErrorHandling(async () =>
 		{
 			ApiHeader header = new(device, username, password, null);
@@ -88,7 +88,7 @@ public class OnlineGridsConnector
 			}
 		});
 
-	public static Task ResetPasswordAsync(OnlineGridsDevice device, string email, CancellationToken cancellationToken)
+	public static Task ResetPasswordAsync(OnlineGridsDevice device, string email, CancellationToken cancellationToken = default)
 		=> DoErrorHandling(async () =>
 		{
 			ApiHeader header = new(device, null, null, null);

@@ -13,10 +13,10 @@ namespace SyreVan.Grids.Storage.Synchronisation
 		private static Dictionary<string, Task<byte[]>> _thumbnailCache = new();
 		private static Dictionary<string, Task<byte[]>> _authorImageCache = new();
 
-		public static Task<byte[]> GetCategoryLogo(OnlineGridsClient client, OnlineGridsGridBundleCategory category, CancellationToken cancellationToken)
+		public static Task<byte[]> GetCategoryLogo(OnlineGridsClient client, OnlineGridsGridBundleCategory category, CancellationToken cancellationToken = default)
 			=> GetImageFunc(_logoCache, category.Slug, () => client.GetGridBundleCategoryLogoAsync(category, cancellationToken), cancellationToken);
 
-		public static Task<byte[]> GetWhiteCategoryLogo(OnlineGridsClient client, OnlineGridsGridBundleCategory category, CancellationToken cancellationToken)
+		public static Task<byte[]> GetWhiteCategoryLogo(OnlineGridsClient client, OnlineGridsGridBundleCategory category, CancellationToken cancellationToken = default)
 			=> GetImageFunc(_whiteLogoCache, category.Slug, () => client.GetGridBundleCategoryWhiteLogoAsync(category, cancellationToken), cancellationToken);
 
 		public static Task<byte[]> GetGridBundleThumbnail(OnlineGridsClient client, OnlineGridsFile file, CancellationToken cancellationToken) 

@@ -40,7 +40,7 @@ namespace SyreVan.Text.MessageBanking
             return new List<RecordingItem>();
         }
 
-        public List<RecordingItem> FindRecordingsByCategory(string category, CancellationToken token)
+        public List<RecordingItem> FindRecordingsByCategory(string category, CancellationToken token = default)
         {
             return new List<RecordingItem>();
         }

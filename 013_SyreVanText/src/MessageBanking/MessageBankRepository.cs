@@ -330,7 +330,7 @@ namespace SyreVan.Text.MessageBanking
             }
         }
 
-        public List<RecordingItem> FindRecordingsByCategory(string category, CancellationToken token)
+        public List<RecordingItem> FindRecordingsByCategory(string category, CancellationToken token = default)
         {
             lock (_lockObject)
             {

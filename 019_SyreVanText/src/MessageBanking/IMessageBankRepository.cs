@@ -45,7 +45,7 @@ namespace SyreVan.Text.MessageBanking
         /// </summary>
         /// <param name="category">The category of the recording to look for.</param>
         /// <returns>List of recordings, which are accessed lazily</returns>
-        List<RecordingItem> FindRecordingsByCategory(string category, CancellationToken token);
+        List<RecordingItem> FindRecordingsByCategory(string category, CancellationToken token = default);
 
         /// <summary>
         /// Finds recordings based on the transcript text using a partial wildcard search.
@@ -62,7 +62,7 @@ namespace SyreVan.Text.MessageBanking
         /// <summary>
         /// Retrieves all category tags in the database.
         /// </summary>
-        List<string> GetAllCategoryTags(CancellationToken token);
+        List<string> GetAllCategoryTags(CancellationToken token = default);
 
         /// <summary>
         /// Deletes all recordings from the database.

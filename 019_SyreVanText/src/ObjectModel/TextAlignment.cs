@@ -5,6 +5,7 @@ namespace SyreVan.Text.ObjectModel
         Left,
         Right,
         Center,
-        Justify
+        Justify,
+        Centre = Center
     }
 }

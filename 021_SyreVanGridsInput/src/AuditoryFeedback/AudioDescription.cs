@@ -18,7 +18,7 @@ namespace SyreVan.Grids.Input.AuditoryFeedback
       get { return _description; }
     }
 
-    public AudioDescription(UserLanguage language, string description)
+    public AudioDescription(UserLanguage language = null, string description = null)
     {
       _language = language;
       _description = description;

@@ -9,5 +9,6 @@ public enum AuditoryFeedbackType
     Notify,
     Beep,
     Speech,
-    Silence
+    Silence,
+    KeyboardClick, StartedSpeechRecognition, WordRevised, AnnounceHighlight = Highlight, Spoken = Speech
 }

@@ -26,6 +26,16 @@ namespace SyreVan.Common
         public Point BottomLeft => new Point(X, Y + Height);
         public Point BottomRight => new Point(X + Width, Y + Height);
 
+        public int Left => X;
+        public int Top => Y;
+        public int Right => X + Width;
+        public int Bottom => Y + Height;
+        public int Area => Width * Height;
+        public Int32Point GetCenter() => new Int32Point(X + Width / 2, Y + Height / 2);
+        public bool IntersectsWith(Int32Rect other) => other.X < Right && X < other.Right && other.Y < Bottom && Y < other.Bottom;
+
+        public bool Contains(Int32Point point) => Contains(point.X, point.Y);
+
         public bool Contains(int x, int y) => x >= X && x < X + Width && y >= Y && y < Y + Height;
 
         public bool Equals(Int32Rect other) => X == other.X && Y == other.Y && Width == other.Width && Height == other.Height;

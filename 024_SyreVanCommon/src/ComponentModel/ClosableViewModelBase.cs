@@ -13,6 +13,12 @@ namespace SyreVan.ComponentModel
         /// <summary>Raised, handler by handler, when the view model asks to close; a handler may cancel.</summary>
         public event AsyncCancelEventHandler RequestClose;
 
+        /// <summary>Whether going back from this page leaves it (a page with its own back steps keeps it).</summary>
+        public virtual bool ShouldPopHistory => true;
+
+        /// <summary>Whether the window disposes this view model when it closes.</summary>
+        public bool DisposeOnClose { get; set; } = true;
+
         /// <summary>Asks to close the window: true unless a <see cref="RequestClose"/> handler cancelled.</summary>
         public virtual async Task<bool> RequestCloseWindow()
         {

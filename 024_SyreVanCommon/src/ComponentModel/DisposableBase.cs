@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq.Expressions;
 
 namespace SyreVan.ComponentModel
 {
@@ -28,6 +30,25 @@ namespace SyreVan.ComponentModel
             return disposable;
         }
 
+        /// <summary>Creates and keeps a disposable unless this object is already disposed.</summary>
+        public bool TryAddDisposable<T>(Func<T> create, out T disposable) where T : IDisposable
+        {
+            lock (_disposablesLock)
+            {
+                if (IsDisposed)
+                {
+                    disposable = default;
+                    return false;
+                }
+                disposable = create();
+                if (disposable != null)
+                {
+                    _disposables.Add(disposable);
+                }
+                return true;
+            }
+        }
+
         public void AddDisposeAction(Action action)
         {
             AddDisposable(new DisposeAction(action));
@@ -42,6 +63,39 @@ namespace SyreVan.ComponentModel
         public void AddDisposableEventHandler(Action<EventHandler> addHandler, Action<EventHandler> removeHandler, EventHandler handler)
         {
             AddDisposableEventHandler<EventHandler>(addHandler, removeHandler, handler);
+        }
+
+        public void AddDisposableEventHandler(Action<System.ComponentModel.PropertyChangedEventHandler> addHandler, Action<System.ComponentModel.PropertyChangedEventHandler> removeHandler, System.ComponentModel.PropertyChangedEventHandler handler)
+        {
+            AddDisposableEventHandler<System.ComponentModel.PropertyChangedEventHandler>(addHandler, removeHandler, handler);
+        }
+
+        public void AddDisposableEventHandler(Action<System.Collections.Specialized.NotifyCollectionChangedEventHandler> addHandler, Action<System.Collections.Specialized.NotifyCollectionChangedEventHandler> removeHandler, System.Collections.Specialized.NotifyCollectionChangedEventHandler handler)
+        {
+            AddDisposableEventHandler<System.Collections.Specialized.NotifyCollectionChangedEventHandler>(addHandler, removeHandler, handler);
+        }
+
+        /// <summary>
+        /// Calls <paramref name="handler"/> with the new value whenever the property named by
+        /// <paramref name="property"/> (e.g. <c>() => owner.Name</c>) changes on its owner, until this object is disposed.
+        /// </summary>
+        public void AddPropertyChangedEventHandler<T>(Expression<Func<T>> property, Action<object, T> handler)
+        {
+            var member = (MemberExpression)(property.Body is UnaryExpression unary ? unary.Operand : property.Body);
+            var owner = member.Expression == null ? null
+                : Expression.Lambda<Func<object>>(Expression.Convert(member.Expression, typeof(object))).Compile()() as INotifyPropertyChanged;
+            if (owner == null)
+            {
+                return;
+            }
+            var getValue = property.Compile();
+            AddDisposableEventHandler<PropertyChangedEventHandler>(h => owner.PropertyChanged += h, h => owner.PropertyChanged -= h, (sender, e) =>
+            {
+                if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == member.Member.Name)
+                {
+                    handler(sender, getValue());
+                }
+            });
         }
 
         protected virtual void OnDispose()

@@ -30,6 +30,11 @@ namespace SyreVan.ComponentModel
             NotifyOfPropertyChange(GetPropertyName(property));
         }
 
+        public void NotifyOfAllPropertiesChanged()
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
+        }
+
         private void NotifyOfPropertyChange(string propertyName, HashSet<string> raised)
         {
             if (!raised.Add(propertyName ?? string.Empty))

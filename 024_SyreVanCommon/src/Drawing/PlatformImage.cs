@@ -7,7 +7,7 @@ namespace SyreVan.Drawing
     /// A bitmap image read from BMP, PNG, GIF or JPEG data. Its size is read from the data's header, at 96 dots per inch;
     /// its pixels are not decoded.
     /// </summary>
-    public partial class PlatformImage : IDisposable
+    public partial class PlatformImage : IDisposable, IPlatformImage
     {
         public PlatformImage(byte[] data, int pixelWidth, int pixelHeight)
         {

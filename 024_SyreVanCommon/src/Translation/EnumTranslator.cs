@@ -19,6 +19,12 @@ namespace SyreVan.Translation
             return attribute == null ? field?.Name ?? value.ToString() : StringTranslator.T(attribute.Text, attribute.Group, null, language);
         }
 
+        /// <summary>For a value known only as a struct type parameter.</summary>
+        public static string GetTranslation<T>(T value) where T : struct
+        {
+            return GetTranslation((Enum)(object)value);
+        }
+
         public static string GetTranslation<T>(T value, string language) where T : Enum
         {
             return GetTranslation((Enum)value, language);

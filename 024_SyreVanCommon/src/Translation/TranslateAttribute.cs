@@ -6,10 +6,10 @@ namespace SyreVan.Translation
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class | AttributeTargets.Enum)]
     public sealed class TranslateAttribute : Attribute
     {
-        public TranslateAttribute(string text, string group = null)
+        public TranslateAttribute(string text, string context = null)
         {
             Text = text;
-            Group = group;
+            Group = context;
         }
 
         public string Text { get; }

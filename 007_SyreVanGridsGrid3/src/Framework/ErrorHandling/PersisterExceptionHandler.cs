@@ -1,4 +1,3 @@
-using Ionic.Zip;
 using SyreVan.CrashReporting;
 using SyreVan.Grids.Grid3.Framework.UI;
 using SyreVan.Services;
@@ -70,7 +69,7 @@ namespace SyreVan.Grids.Grid3.Framework.ErrorHandling
 
         public static bool IsFileException(Exception ex)
         {
-            return ex is IOException || ex is UnauthorizedAccessException || ex is InvalidDataException || ex is ZipException;
+            return ex is IOException || ex is UnauthorizedAccessException || ex is InvalidDataException;
         }
 
 	    public static string GetUserReadableErrorMessage(Exception ex, string failMessage)
@@ -78,7 +77,7 @@ namespace SyreVan.Grids.Grid3.Framework.ErrorHandling
 		    if (!IsFileException(ex))
 			    return null;
 
-		    return ex.Message + Environment.NewLine + Environment.NewLine + failMessage;
+		    return ex.Message + System.Environment.NewLine + System.Environment.NewLine + failMessage;
 	    }
     }
 }

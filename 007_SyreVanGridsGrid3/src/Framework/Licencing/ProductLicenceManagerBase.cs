@@ -36,7 +36,7 @@ namespace SyreVan.Grids.Grid3.Framework.Licencing
 			if (string.IsNullOrEmpty(licenceKey))
 				return;
 
-			var symbolLibraryService = Services.ServiceContainer.GlobalInstance.GetService<ISymbolLibraryService>();
+			var symbolLibraryService = SyreVan.Services.ServiceContainer.GlobalInstance.GetService<ISymbolLibraryService>();
 
 			foreach (var library in symbolLibraryService.GetLibraryIds().Select(x => symbolLibraryService.GetLibrary(x)).Where(x => x.LicenceKey == licenceKey))
 			{
@@ -61,7 +61,7 @@ namespace SyreVan.Grids.Grid3.Framework.Licencing
 			foreach (LicenceItem licence in GetGrid3Licences())
 				yield return licence;
 
-			var symbolLibraryService = Services.ServiceContainer.GlobalInstance.GetService<ISymbolLibraryService>();
+			var symbolLibraryService = SyreVan.Services.ServiceContainer.GlobalInstance.GetService<ISymbolLibraryService>();
 
 			foreach (var library in symbolLibraryService.GetLibraryIds().Select(l => symbolLibraryService.GetLibrary(l)).Where(l => l.Licence.LicenceState != LicenceStates.NotRequired).OrderBy(l => GetLibraryName(l.LibraryID)))
 			{
@@ -71,7 +71,7 @@ namespace SyreVan.Grids.Grid3.Framework.Licencing
 
 			if (includeVoices)
 			{
-				var speechService = Services.ServiceContainer.GlobalInstance.GetService<ISpeechService>();
+				var speechService = SyreVan.Services.ServiceContainer.GlobalInstance.GetService<ISpeechService>();
 
 				foreach (var voice in speechService.Voices.Where(v => v.Licence.LicenceState != LicenceStates.NotRequired).OrderBy(v => v.Name))
 				{

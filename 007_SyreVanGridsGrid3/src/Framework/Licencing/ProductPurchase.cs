@@ -26,5 +26,14 @@ namespace SyreVan.Grids.Grid3.Framework.Licencing
 		public string Name { get; }
 		public string LicenceKey { get; }
 		public string LocalizedPrice { get; }
+
+		/// <summary>
+		/// Asks the store to sell the product. No store serves this program, so nothing is bought: the product stays
+		/// unlicensed and its licence checks refuse it as before.
+		/// </summary>
+		public void StartPurchase()
+		{
+			Logger.Instance.InfoFormat("No store is available to buy '{0}'; it stays unlicensed.", ProductIdentifier);
+		}
 	}
 }

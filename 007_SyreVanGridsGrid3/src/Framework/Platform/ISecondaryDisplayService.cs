@@ -4,8 +4,8 @@ namespace SyreVan.Grids.Grid3.Framework.Platform
 	using System.Collections.Generic;
 	using System.IO;
 	using SyreVan.Grids.Grid3.Framework.Speech;
-	using Text.ObjectModel;
-	using Text.ObjectModel.Controller;
+	using SyreVan.Text.ObjectModel;
+	using SyreVan.Text.ObjectModel.Controller;
 
 	public interface ISecondaryDisplayService : IDisposable
 	{

@@ -37,7 +37,7 @@ namespace SyreVan.Grids.Grid3.Framework.Services
             }
         }
 
-        public static async Task<bool> TrySaveGridSetWithRetry(GridSetViewModel gridSetViewModel, GridEditorViewModelBase gridEditorViewModel)
+        public static async Task<bool> TrySaveGridSetWithRetry(GridSetViewModel gridSetViewModel, GridEditorViewModelBase gridEditorViewModel = null)
         {
             return await PersisterExceptionHandler.TryActionWithRetry(
             () => SaveGridSet(gridSetViewModel, gridEditorViewModel),

@@ -87,7 +87,7 @@ namespace SyreVan.Grids.Grid3.Framework.Services
 
         public IndicatorStatusService WithInitalizedIndicatorStatus(UserSettings settings)
         {
-            IIndicatorStateKey stateKey = CommandDefinitions.SmartButtonGlowCommandDefinition.Instance.ToIndicatorStateKey();
+            IIndicatorStateKey stateKey = SyreVan.Grids.Storage.PlugIns.Access.CommandDefinitions.SmartButtonGlowCommandDefinition.Instance.ToIndicatorStateKey();
             bool isSmartButtonBacklightEnabled = settings.AccessSettings.SwitchSettings.AccessibleButtonConfig.IsButtonBacklightEnabled;
             _indicators[stateKey] = isSmartButtonBacklightEnabled ? IndicatorStatus.Flashing : IndicatorStatus.None;
             return this;

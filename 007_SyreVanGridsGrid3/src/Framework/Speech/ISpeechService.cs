@@ -73,7 +73,7 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
 		void Speak(
 			string text,
 			IUserLanguage language,
-			Action<int?, int?> wordStartIndexChangedCallback,
+			Action<int?, int?> wordStartIndexChangedCallback = null,
 			bool usePrivateVoice = false,
 			bool usePronunciationDictionary = true,
 			bool blockUntilSpeechStopped = false,

@@ -9,7 +9,7 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
 
 		private static List<string> _numberStrings;
 
-		public static string GetFormattedNumberString(int value, string str)
+		public static string GetFormattedNumberString(this int value, string str)
 		{
 			if (_numberStrings == null)
 			{

@@ -1,4 +1,3 @@
-using JetBrains.Annotations;
 using SyreVan.Annotations;
 using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3.Framework.Util;
@@ -133,8 +132,8 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
             public ManualResetEventSlim WaitEvent;
         }
 
-        public void Speak(string text, IUserLanguage language, Action<int?, int?> wordStartIndexChangedCallback,
-            bool usePrivateVoice, bool usePronunciationDictionary = true, bool blockUntilSpeechStopped = false, CancellationToken cancellationToken = default, bool isSpeakAsYouType = false, bool isPreview = false)
+        public void Speak(string text, IUserLanguage language, Action<int?, int?> wordStartIndexChangedCallback = null,
+            bool usePrivateVoice = false, bool usePronunciationDictionary = true, bool blockUntilSpeechStopped = false, CancellationToken cancellationToken = default, bool isSpeakAsYouType = false, bool isPreview = false)
         {
             if (blockUntilSpeechStopped && _platformSettings.IsMainThread())
             {
@@ -462,7 +461,7 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
                         }
                         zipFiles.Add(folderName, new CompressedArchiveFolder(zipEntry.FullName, zipEntry.Read(), ArchiveMode.Read, false, contentEncrypter, encoding));
                     }
-                    catch (Ionic.Zip.ZipException ex)
+                    catch (InvalidDataException ex)
                     {
                         Logger.Instance.Warn($"Error opening zip file: {zipEntry.FullName} : {ex}");
                     }

@@ -3,6 +3,7 @@ using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.Common;
 using SyreVan.Grids.Storage.Grid3.Explorer;
 using SyreVan.IO;
+using System.IO;
 
 namespace SyreVan.Grids.Grid3.Framework.Storage
 {

@@ -39,6 +39,12 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
             return GetManager("Contacts").Resolve(address, addressType);
         }
 
+        /// <summary>Writes the changed contact caches to the user's folder.</summary>
+        public void Save()
+        {
+            StorageContainerPersister.Save(this);
+        }
+
         public ContactCacheManager(UserViewModel user) : base(user)
         {
             CreateCacheManagers();

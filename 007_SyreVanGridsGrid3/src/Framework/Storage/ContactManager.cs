@@ -59,7 +59,7 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
             return _cache.GetFiles();
         }
 
-        public Contact[] GetContacts(string id)
+        public Contact[] GetContacts(string id = null)
         {
             lock (_manager)
             {

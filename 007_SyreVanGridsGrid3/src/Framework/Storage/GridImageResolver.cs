@@ -18,7 +18,7 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
                 return forceLoadData ? new DataSymbol(file.Data, file.FileName) : new DataSymbol(() => file.GetStream(), file.FileName);
             }
 
-            SymbolLibraryService.SymbolReference reference = new SymbolLibraryService.SymbolReference(image.SymbolReference);
+            SyreVan.Symbols.SymbolLibraryService.SymbolReference reference = new SyreVan.Symbols.SymbolLibraryService.SymbolReference(image.SymbolReference);
 
             if (!reference.IsDefined)
                 return null;

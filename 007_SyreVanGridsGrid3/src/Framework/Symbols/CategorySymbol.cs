@@ -45,5 +45,7 @@ namespace SyreVan.Grids.Grid3.Framework.Symbols
         }
 
         public ISymbol Clone() => new CategorySymbol(InnerSymbol, BorderColor);
+
+        public bool ContentEquals(ISymbol symbol) => symbol is CategorySymbol other && other.BorderColor == BorderColor && (other.InnerSymbol?.ContentEquals(InnerSymbol) ?? InnerSymbol == null);
     }
 }

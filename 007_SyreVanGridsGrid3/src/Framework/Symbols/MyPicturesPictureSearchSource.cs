@@ -7,6 +7,7 @@ using SyreVan.Symbols;
 using SyreVan.Symbols.SymbolLibraryService;
 using SyreVan.Text.TextProcessing.Symboliser;
 using System.Collections.ObjectModel;
+using System.IO;
 
 namespace SyreVan.Grids.Grid3.Framework.Symbols
 {
@@ -150,5 +151,8 @@ namespace SyreVan.Grids.Grid3.Framework.Symbols
 
         /// <inheritdoc />
         public PictureSearchSourceType SourceType => PictureSearchSourceType.BuiltIn;
+
+        /// <summary>My Pictures has no categories.</summary>
+        public IEnumerable<string> GetCategories() => Enumerable.Empty<string>();
     }
 }

@@ -1,18 +1,18 @@
+using SyreVan.Services;
 namespace SyreVan.Grids.Grid3.Framework.Synchronisation
 {
     using Modules.GridExplorer.ViewModels;
-    using ComponentModel;
+    using SyreVan.ComponentModel;
     using IO;
     using SyreVan.Grids.Grid3.Framework.Licencing;
     using SyreVan.Grids.Grid3.Framework.Util;
     using Services;
     using SyreVan.Grids.Storage;
-    using Storage.Synchronisation.OnlineGrids;
+    using SyreVan.Grids.Storage.Synchronisation.OnlineGrids;
     using System;
     using System.IO;
     using System.Threading;
     using System.Threading.Tasks;
-    using Aspects.Logging;
 
     public class LockingToken : DisposableBase
     {

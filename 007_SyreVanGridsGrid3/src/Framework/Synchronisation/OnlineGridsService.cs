@@ -13,7 +13,6 @@ using SyreVan.Grids.Storage.Synchronisation;
 using SyreVan.Grids.Storage.Synchronisation.Dropbox;
 using SyreVan.Grids.Storage.Synchronisation.OnlineGrids;
 using SyreVan.Grids.Grid3.Framework.Util;
-using SyreVan.Grids.Grid3.Framework.Aspects.Logging;
 
 namespace SyreVan.Grids.Grid3.Framework.Synchronisation
 {
@@ -21,7 +20,7 @@ namespace SyreVan.Grids.Grid3.Framework.Synchronisation
     {
         public static OnlineGridsDevice CreateOnlineGridsDevice(Modules.GridExplorer.ViewModels.UserViewModel user) => CreateOnlineGridsDevice(user?.IsPrimaryUser == true);
 
-        public static OnlineGridsDevice CreateOnlineGridsDevice(bool isPrimaryUser)
+        public static OnlineGridsDevice CreateOnlineGridsDevice(bool isPrimaryUser = false)
         {
             var device = ServiceContainer.GlobalInstance.GetService<IPlatformInformationService>().CreateOnlineGridsDevice();
 
@@ -69,7 +68,7 @@ namespace SyreVan.Grids.Grid3.Framework.Synchronisation
 
         private static string GetDeauthorizeMessage(UserViewModel user, bool dropbox, bool syreVanAccount)
         {
-            var message = user == GridApp.User ? string.Empty : string.Format(StringTranslator.T("{0} is currently the primary user.", "User Window"), user.Name) + Environment.NewLine + Environment.NewLine;
+            var message = user == GridApp.User ? string.Empty : string.Format(StringTranslator.T("{0} is currently the primary user.", "User Window"), user.Name) + System.Environment.NewLine + System.Environment.NewLine;
 
             if (dropbox)
             {
@@ -84,7 +83,7 @@ namespace SyreVan.Grids.Grid3.Framework.Synchronisation
                 message += string.Format(StringTranslator.T("Changing this will stop {0} being automatically opened when {1} starts.", "User Window"), user.Name, PlatformUtility.AppName);
             }
 
-            message += Environment.NewLine + Environment.NewLine + StringTranslator.T("Are you sure you want to continue?", "User Window");
+            message += System.Environment.NewLine + System.Environment.NewLine + StringTranslator.T("Are you sure you want to continue?", "User Window");
 
             return message;
         }
@@ -178,7 +177,7 @@ namespace SyreVan.Grids.Grid3.Framework.Synchronisation
             }
         }
 
-        public static async Task<OnlineGridsMember> UpdateMemberAsync(UserViewModel user, CancellationToken cancellationToken)
+        public static async Task<OnlineGridsMember> UpdateMemberAsync(UserViewModel user, CancellationToken cancellationToken = default)
         {
             var translationService = ServiceContainer.GlobalInstance.GetService<ITranslationService>();
             var locale = translationService.GetUiLocale(false);

@@ -5,7 +5,7 @@ namespace SyreVan.Grids.Grid3.Framework.Threading
 
 	public interface INamedThreadFactory
 	{
-		INamedThread<T> Create<T>(string name, BlockingExecutionQueue<T> queue, bool sta = false);
+		INamedThread<T> Create<T>(string name, BlockingExecutionQueue<T> queue, bool sta = false, bool autoStart = true);
 
 		INamedThread Create(string name, Action action, bool sta = false);
 	}

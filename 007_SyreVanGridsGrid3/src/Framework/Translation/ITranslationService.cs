@@ -12,7 +12,7 @@ namespace SyreVan.Grids.Grid3.Framework.Translation
 		/// </summary>
 		/// <returns>The configured UI <see cref="Locale"/>.</returns>
 		Locale GetUiLocale(
-			bool singleGridSetLanguageIfPresent);
+			bool singleGridSetLanguageIfPresent = false);
 
 		string DesiredUICultureName { get; }
 	}

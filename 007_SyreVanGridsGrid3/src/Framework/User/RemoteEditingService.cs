@@ -62,8 +62,8 @@ namespace SyreVan.Grids.Grid3.Framework.User
         {
             return MessageBoxUtility.ShowAsync(
                 string.Format(
-                StringTranslator.T("We recommend removing the local copy of {0}'s grid sets in order to minimise data risk.", "User Settings Accounts") + Environment.NewLine + Environment.NewLine +
-                StringTranslator.T("{0}'s grid sets will be downloaded again when you next start remote editing.", "User Settings Accounts") + Environment.NewLine + Environment.NewLine + 
+                StringTranslator.T("We recommend removing the local copy of {0}'s grid sets in order to minimise data risk.", "User Settings Accounts") + System.Environment.NewLine + System.Environment.NewLine +
+                StringTranslator.T("{0}'s grid sets will be downloaded again when you next start remote editing.", "User Settings Accounts") + System.Environment.NewLine + System.Environment.NewLine + 
                 StringTranslator.T("Would you like to remove your local copy of the grid sets for {0}?", "User Settings Accounts"),
                 editeeName),
                 StringTranslator.T("Ending Remote Editing", "User Settings Accounts"),
@@ -88,8 +88,8 @@ namespace SyreVan.Grids.Grid3.Framework.User
 
             return MessageBoxUtility.ShowAsync(
                 string.Format(
-                StringTranslator.T("By clicking '{0}' I give permission for {1} to have access to and edit my grid sets.", "User Settings Accounts") + Environment.NewLine + Environment.NewLine +
-                StringTranslator.T("Your grid sets may contain personal information if they have been edited to do so, but no other data associated with your user account will be shared with the remote editor.", "User Settings Accounts") + Environment.NewLine + Environment.NewLine +
+                StringTranslator.T("By clicking '{0}' I give permission for {1} to have access to and edit my grid sets.", "User Settings Accounts") + System.Environment.NewLine + System.Environment.NewLine +
+                StringTranslator.T("Your grid sets may contain personal information if they have been edited to do so, but no other data associated with your user account will be shared with the remote editor.", "User Settings Accounts") + System.Environment.NewLine + System.Environment.NewLine +
                 StringTranslator.T("You can remove remote editing permissions in the Remote editing dialog at a later stage.", "User Settings Accounts"),
                 consentButtonText,
                 email),

@@ -19,14 +19,14 @@ namespace SyreVan.Grids.Grid3.Framework.Util
             model.CaptionAndImage = new CaptionAndImageCellContent(caption, caption, image);
             model.Commands = new CommandCollection(command != null ? new[] { command } : Enumerable.Empty<Command>());
 
-            var viewModel = CellContentViewModelFactory.Create(userLanguageProvider.UserLanguage.Language, model, null, new CellStyleContentViewModel(new GridSetStyleViewModel(style), new StyleCellContent()), null, null, true, Storage.Grid3.GridSetSettings.WritingAreaActivation.Always);
+            var viewModel = CellContentViewModelFactory.Create(userLanguageProvider.UserLanguage.Language, model, null, new CellStyleContentViewModel(new GridSetStyleViewModel(style), new StyleCellContent()), null, null, true, SyreVan.Grids.Storage.Grid3.GridSetSettings.WritingAreaActivation.Always);
 
             return CreateCell(pos, rowCount, columnCount, viewModel, userLanguageProvider);
         }
 
         public static CellViewModel CreateCell(Int32Rect pos, int rowCount, int columnCount, CellContentViewModel contentViewModel, IUserLanguageProvider userLanguageProvider)
         {
-            return new CellViewModel(new Storage.Grid3.Grids.Cell { X = pos.X, Y = pos.Y, RowSpan = pos.Height, ColumnSpan = pos.Width },
+            return new CellViewModel(new SyreVan.Grids.Storage.Grid3.Grids.Cell { X = pos.X, Y = pos.Y, RowSpan = pos.Height, ColumnSpan = pos.Width },
                 contentViewModel, userLanguageProvider, null, rowCount, columnCount);
         }
     }

@@ -29,7 +29,7 @@ namespace SyreVan.Grids.Grid3.Framework.Util
         }
 
         public static SymbolTextBoxViewModel CreateBoxViewModel( Document document, TextProcessor textProcessor,
-                                                                 bool showSymbols, bool spellCheck )
+                                                                 bool showSymbols = true, bool spellCheck = false )
         {
             return new SymbolTextBoxViewModel( document, textProcessor )
             {
@@ -55,7 +55,7 @@ namespace SyreVan.Grids.Grid3.Framework.Util
             return processor;
         }
 
-        public static TextProcessor ConfigureTextProcessor(TextProcessor processor, GridSet gridSet, IReadOnlyDictionary<string, Locale> locales, bool enableLearning)
+        public static TextProcessor ConfigureTextProcessor(TextProcessor processor, GridSet gridSet, IReadOnlyDictionary<string, Locale> locales, bool enableLearning = false)
         {
             locales.TryGetValue(gridSet.Settings.Language, out Locale locale);
             return ConfigureTextProcessor(processor, gridSet.AutoReplacements, gridSet.Settings.PictureSearch, locale, gridSet.Settings.Language, gridSet.Settings.ShowSymbols, enableLearning);
@@ -98,7 +98,7 @@ namespace SyreVan.Grids.Grid3.Framework.Util
             return processor;
         }
 
-        public static TextBase AddTrailingSpace(TextBase text)
+        public static TextBase AddTrailingSpace(this TextBase text)
         {
             if( text.Text.Length < 1 || char.IsWhiteSpace( text.Text.ToCharArray().Last() ) )
                 return text;

@@ -123,7 +123,7 @@ namespace SyreVan.Grids.Grid3.Framework.Util
             }
         }
 
-        public static void ToggleRestState( this RestStateService restStates, Storage.Grid3.Common.Command command )
+        public static void ToggleRestState( this RestStateService restStates, Grids.Storage.Grid3.Common.Command command )
         {
             if( command.CommandDefinition is RestCommandDefinition restDefinition )
             {

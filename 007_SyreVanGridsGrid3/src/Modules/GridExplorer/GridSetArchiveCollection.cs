@@ -42,8 +42,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer
     {
       LocalFileStateManager = ServiceContainer.GlobalInstance.GetService<ILocalFileStateManager>();
       IFolderWatcher folderWatcher = userServices.SynchronisedFolderWatcher; 
-      AddDisposableEventHandler(x => folderWatcher.FolderDeleted += x, x => folderWatcher.FolderDeleted -= x, OnSynchronisedFolderDeleted);
-      AddDisposableEventHandler(x => folderWatcher.Changed += x, x => folderWatcher.Changed -= x, OnFileChanged);
+      AddDisposableEventHandler<EventHandler<FileEventArgs>>(x => folderWatcher.FolderDeleted += x, x => folderWatcher.FolderDeleted -= x, OnSynchronisedFolderDeleted);
+      AddDisposableEventHandler<EventHandler<FileEventArgs>>(x => folderWatcher.Changed += x, x => folderWatcher.Changed -= x, OnFileChanged);
     }
 
     public event EventHandler<FileEventArgs> GridSetChangedEvent;
@@ -95,9 +95,9 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer
     /// <param name="name">The name.</param>
     /// <param name="archiveMode">The archive mode.</param>
     /// <returns><see cref="IArchiveFolder" />.</returns>
-    public IArchiveFolder OpenGridSetArchive(string name, ArchiveMode archiveMode) => _archives.OpenArchive(name, archiveMode);
+    public IArchiveFolder OpenGridSetArchive(string name, ArchiveMode archiveMode = ArchiveMode.ReadOnly) => _archives.OpenArchive(name, archiveMode);
 
-    public GridSet OpenGridSet(GridSetItem gridSet, ArchiveMode archiveMode, bool bypassGridSetLicenceCheck = false)
+    public GridSet OpenGridSet(GridSetItem gridSet, ArchiveMode archiveMode = ArchiveMode.ReadOnly, bool bypassGridSetLicenceCheck = false)
     {
       GridSet output = new GridSet(OpenGridSetArchive(gridSet.Name, archiveMode));
 

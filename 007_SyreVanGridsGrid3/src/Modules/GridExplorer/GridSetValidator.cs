@@ -12,7 +12,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer
 {
     public static class GridSetValidator
     {
-        public static void Validate(GridSet gridSet, bool notifyBeforeExceptions)
+        public static void Validate(GridSet gridSet, bool notifyBeforeExceptions = false)
         {
             var key = gridSet.Settings.LicenceKey;
             if (string.IsNullOrEmpty(key))

@@ -44,5 +44,6 @@ public enum IncompatibilityType
 	AutoContentCommandNotSupported,
 	
 	[Translate("Grammar commands are not supported", context: "Grid Set Report")]
-	GrammarCommandsNotSupported
+	GrammarCommandsNotSupported,
+	AutoContentNotSupportedBecauseWorkplacePageNotSupported, AutoContentWorkspaceNotSupported, CellContentNotSupported, WorkspacePageNotSupported
 }

@@ -12,13 +12,11 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Inkling.Keyboard;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.InteractiveLearning;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
-using SyreVan.Grids.Grid3.Translation;
 using SyreVan.Grids.Input;
 using SyreVan.Grids.Input.Indicators;
 using SyreVan.Grids.Input.Modes;
@@ -50,6 +48,8 @@ using SyreVan.Services;
 using SyreVan.Translation;
 using System.Collections.Concurrent;
 using System.ComponentModel;
+using System.Threading;
+using System.IO;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer
 {
@@ -308,22 +308,22 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer
         IsRecordingAllowed = true;
 
         // mark the current gridset read-only when it changes remotely
-        AddDisposableEventHandler(
+        AddDisposableEventHandler<EventHandler<FileEventArgs>>(
           handler => GridApp.DropboxManager.RemoteFileEvent += handler,
           handler => GridApp.DropboxManager.RemoteFileEvent -= handler,
           OnRemoteGridSetChanged);
 
-        AddDisposableEventHandler(
+        AddDisposableEventHandler<EventHandler<bool>>(
           x => GridApp.Navigation.BookMarkChanged += x,
           x => GridApp.Navigation.BookMarkChanged -= x,
           (s, isBookmarked) => SetIndicatorStatus(BookmarkToggleCommandDefinition.Instance, isBookmarked));
 
-        AddDisposableEventHandler(
+        AddDisposableEventHandler<EventHandler<bool>>(
           x => GridApp.Navigation.IsSelfClosingChanged += x,
           x => GridApp.Navigation.IsSelfClosingChanged -= x,
           (s, isSelfClosing) => SetIndicatorStatus(ToggleSelfClosingCommandDefinition.Instance, isSelfClosing));
 
-        AddDisposableEventHandler(
+        AddDisposableEventHandler<EventHandler<AccessTypeEventArgs>>(
           x => GridApp.RestStates.RestStateChanged += x,
           x => GridApp.RestStates.RestStateChanged -= x,
           (s, args) => RaiseTargetsAvailable(args));
@@ -346,7 +346,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer
       }
     }
 
-    public void ActivateCommands(IEnumerable<Command> commands, ITarget trigger, Action activatedCallback, UserAccessMethod accessMethod)
+    public void ActivateCommands(IEnumerable<Command> commands, ITarget trigger = null, Action activatedCallback = null, UserAccessMethod accessMethod = null)
     {
       var list = commands.ToList();
 
@@ -451,7 +451,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer
 
     public virtual bool IsWindowMinimised => false;
 
-    public void Print(bool? workspace)
+    public void Print(bool? workspace = null)
     {
       ServiceProvider.CreateService<IPrintService>().BeginPrint(CurrentWorkspacePlugIn, GridSet, Grid, workspace);
     }

@@ -64,7 +64,7 @@ public interface IGridViewer :
 
     void RaiseTargetsAvailable(Input.Targets.AccessTypeEventArgs args = null);
 
-    void Print(bool? workspace);
+    void Print(bool? workspace = null);
 
     event PropertyChangedEventHandler PropertyChanged;
 }

@@ -19,7 +19,7 @@ namespace SyreVan.Grids.Storage.Grid3.Accounts
             SetCredentials(null, null, null);
         }
 
-        public void SetCredentials(string email, string password, string remoteEditeeEmail)
+        public void SetCredentials(string email, string password, string remoteEditeeEmail = null)
         {
             if (Email != email || Password != password || RemoteEditeeEmail != remoteEditeeEmail)
             {

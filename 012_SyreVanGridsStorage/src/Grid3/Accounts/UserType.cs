@@ -4,6 +4,8 @@ namespace SyreVan.Grids.Storage.Grid3.Accounts
     {
         PrimaryUser,
         LocalUser,
-        RemoteEditingUser
+        RemoteEditingUser,
+        Management, DemoUser, DropboxUser, EditOnlyUser = RemoteEditingUser,
+        Primary = PrimaryUser, Standard = LocalUser
     }
 }

@@ -12,6 +12,9 @@ namespace SyreVan.Grids.Storage.Grid3.Common
         Decrease = 1,
         [Translate("Set to value", "Settings")]
         SetToValue = 2,
+        Set = SetToValue, Specific = SetToValue,
+        Up = Increase, Disable = Decrease, True = Increase, False = Decrease, AddOne = Increase, DecrementByOne = Decrease, SetValue = SetToValue, SpecificValue = SetToValue, Specify = SetToValue,
+        SetSpecific = SetToValue
     }
 
     public enum CommandExecutionType
@@ -23,6 +26,8 @@ namespace SyreVan.Grids.Storage.Grid3.Common
         [Translate("Allow interruption", "Speech")]
         SynchronousProlongedActivation,
         Asynchronous,
+        Synchronous = SynchronousSingleActivationNonBlocking, SerialNoFocus = SynchronousSingleActivationBlocking, WaitForPreviousToComplete = SynchronousSingleActivationBlocking, Prolonged = SynchronousProlongedActivation, ParallelNoFocus = Asynchronous,
+        Normal = SynchronousSingleActivationNonBlocking, Command = Normal, DefaultCommand = Normal, Fast = Normal, SingleAction = Normal, Utility = Normal, InPlace = Normal, None = Normal, UserInterface = SynchronousSingleActivationBlocking, Wait = SynchronousSingleActivationBlocking, Debounce = SynchronousSingleActivationBlocking, DebounceTrailEdge = SynchronousSingleActivationBlocking, Input = SynchronousProlongedActivation, RunPassively = Asynchronous
     }
 
     public enum ToggleAction
@@ -30,7 +35,10 @@ namespace SyreVan.Grids.Storage.Grid3.Common
         Toggle,
         On,
         Off,
-        Temporary
+        Temporary,
+        Disable = Off, Enable = On, TurnOff = Off, TurnOn = On, UnToggle = Off, Nudge = Temporary,
+        SwitchOn = On,
+        Unspecified = Toggle, LeaveTemporarilyOn = Temporary, DoNothing = 4
     }
 
     public enum CommandRequirement
@@ -46,5 +54,13 @@ namespace SyreVan.Grids.Storage.Grid3.Common
         ComputerControlWithTabletModeDisabled,
         NonComputerControlGrid,
         SleepState,
+        IsDesktop, IsEyeGaze, RequiresWindowsLineMode, RequiresWindowsFullMode,
+        MultipleGrids = JumpTarget, GridDoesNotExist = JumpTarget, GridExists = KeyboardJumpTarget, LocalGridDoesNotExist = KeyboardJumpTarget,
+        GridSetExists = GridSetTarget, GridSetDoesNotExist = GridSetTarget, UserExists = ChangeUserTarget, PreExistingUserProfileDoesNotExist = ChangeUserTarget,
+        IsWritingAreaGrid = WritingGrid, NotWritingAreaCell = WritingGrid, IsComputerControlGrid = ComputerControlGrid, IsNotComputerControl = ComputerControlGrid,
+        NotInComputerControl = NonComputerControlGrid, IsComputerControl = NonComputerControlGrid,
+        IsComputerControlOrWebBrowser = ComputerControlOrWebBrowserGrid, IsNotComputerControlAndIsNotWebBrowser = ComputerControlOrWebBrowserGrid,
+        NotInTabletMode = ComputerControlWithTabletModeDisabled, NotAvailableInTabletMode = ComputerControlWithTabletModeDisabled,
+        IsSleepScreenSupported = SleepState, NotAvailableOnUnsupportedDevice = SleepState,
     }
 }

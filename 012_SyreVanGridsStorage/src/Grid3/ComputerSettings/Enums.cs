@@ -27,6 +27,8 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings
         TrackPad = Joystick,
         EyeGazeAccessDevice = EyeGaze,
         Desktop = EyeGaze,
+        Dwell = 6, Eyes = EyeGaze, Scanning = 7,
+        ComputerControlSwitch = Switches
     }
 
     public enum ShowViewerTitleBarType
@@ -46,6 +48,7 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings
         /// </summary>
         [Translate("Hide menu bar (press F12 to show)", "Computer Settings")]
         HideMenuBarNoTouchToShow,
+        Never = HideMenuBarNoTouchToShow, Yes = ShowMenuBar
     }
 
     public enum SwitchAdapterType

@@ -19,6 +19,8 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings
 
         public string RearFacingCameraName { get; set; }
 
+        public string GetCameraName(bool isFrontCamera) => isFrontCamera ? FrontFacingCameraName : RearFacingCameraName;
+
         public string PrinterName { get; set; }
 
         [XmlExternalFile("Printer")]

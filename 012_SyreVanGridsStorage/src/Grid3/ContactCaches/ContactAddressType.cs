@@ -4,6 +4,9 @@ namespace SyreVan.Grids.Storage.Grid3.ContactCaches
     {
         None,
         Email,
-        Phone
+        Phone,
+        Guid, Telephone = Phone,
+        EmailAddress = Email,
+        PhoneNumber = Phone, TelephoneNumber = Phone
     }
 }

@@ -49,7 +49,7 @@ namespace SyreVan.Grids.Storage.Grid3.GridSetSettings
             }
         }
 
-        public static double GetMetric(CellSpacing cellSpacing)
+        public static double GetMetric(this CellSpacing cellSpacing)
         {
             if (!_cellSpacings.ContainsKey(cellSpacing))
                 cellSpacing = CellSpacing.Medium;

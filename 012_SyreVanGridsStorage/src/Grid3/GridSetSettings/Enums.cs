@@ -7,7 +7,9 @@ namespace SyreVan.Grids.Storage.Grid3.GridSetSettings
         [Translate("Click in writing area to speak", "Grid Set Settings")]
         SpeakContents,
         [Translate("Click in writing area to move cursor", "Grid Set Settings")]
-        MoveCursor
+        MoveCursor,
+        AlwaysActive,
+        WhenTapped = SpeakContents, Speak = SpeakContents, Always = AlwaysActive
     }
 
     public enum CellSpacing
@@ -23,7 +25,8 @@ namespace SyreVan.Grids.Storage.Grid3.GridSetSettings
         [Translate("Extra Large", "Cell Spacing")]
         ExtraLarge = 2,
         [Translate("Jumbo", "Cell Spacing")]
-        Jumbo = 3
+        Jumbo = 3,
+        Large2 = ExtraLarge
     }
 
     public enum Workspace

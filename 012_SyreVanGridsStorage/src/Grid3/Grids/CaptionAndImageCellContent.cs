@@ -67,7 +67,7 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
 			_image = new GridImage();
 		}
 
-		public CaptionAndImageCellContent(string caption, string audioDescription, GridImage image)
+		public CaptionAndImageCellContent(string caption, string audioDescription, GridImage image = null)
 		{
 			_caption = caption;
 			_audioDescription = audioDescription;

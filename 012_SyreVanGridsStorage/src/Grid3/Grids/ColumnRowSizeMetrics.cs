@@ -4,7 +4,7 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
 {
 	public static class ColumnRowSizeMetrics
 	{
-		public static double GetMetric(ColumnRowSize size)
+		public static double GetMetric(this ColumnRowSize size)
 		{
 			switch (size)
 			{

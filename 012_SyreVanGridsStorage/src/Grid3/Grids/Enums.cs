@@ -37,13 +37,18 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
         DeactivatedDimmed,
         Empty,
         Obsolete,
-        Shown = Visible
+        Shown = Visible,
+        ContentOnly, InvisibleTouchAndSwitchNotEnabled, VisibleOnMobileOnProfile,
+        Auto = Visible, Dimmed = DeactivatedDimmed, WordList = ContentOnly,
+        Occupied = Disabled, OccupiedHidden = Hidden, Always = Visible, ScanningActive = 8, DwellActive = 9, AccessOnly = 10, AllUsers = 11,
+        VisibleTouchOnlyNotSwitchEnabled = 12
     }
 
     public enum AccessMode
     {
         ReadOnly,
-        ReadWrite
+        ReadWrite,
+        Read = ReadOnly, Run = ReadOnly, None = ReadOnly, Write = ReadWrite, Edit = ReadWrite, Save = ReadWrite, Activate = ReadWrite
     }
 
     public enum GridPredictionSource
@@ -74,6 +79,8 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
         /// </summary>
         [Translate("Do not predict", "Prediction Sources")]
         None,
+        SpellingAndWordList, PersonalDictionarySpellingAndWordList, PersonalDictionaryAndWordList = WordListAndPredictor, WordForm = Predictor,
+        EveryWord = Predictor, UserWords = WordList, Grid_with_Text_Completions = WordListAndPredictor, Text_Completions_only = Predictor, WordListThenPredictionText = WordListAndPredictor, SelectedText = 7
     }
 
     public enum ColumnRowSize
@@ -88,6 +95,7 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
         Large,
         [Translate("Extra large", "Column Row Sizes")]
         ExtraLarge,
+        Size1 = Small, Size2 = Medium, Size3 = Large
     }
 
     public enum CellType
@@ -96,5 +104,8 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
         Normal = 0,
         AutoContent = 1,
         LiveCell = 2,
+        None, Unknown, Scan, Special, Arbitrary, Word, Jump, Map, ComputerControl, Auto = AutoContent, Live = LiveCell, MultiIconWorkspace = Workspace, Button = Normal,
+        Autonumber = AutoContent, Command = Normal, Communicate = Normal, Empty = None, Scanning = Scan, SpecialCell = Special, Undefined = Unknown, WordList = AutoContent,
+        Captional = Normal, EditableCaptional = LiveCell, Unspecified = Workspace
     }
 }

@@ -7,5 +7,7 @@ public enum WebBrowserLinksSource
     [Translate("All links", "Web Browser")]
     WebPage = 0,
     [Translate("Preset links", "Web Browser")]
-    JavaScriptQuery = 1
+    JavaScriptQuery = 1,
+    Automatic = WebPage, Selector = JavaScriptQuery,
+    JavaScript = JavaScriptQuery, FocusedElement = 2
 }

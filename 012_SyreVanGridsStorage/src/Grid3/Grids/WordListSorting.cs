@@ -4,5 +4,7 @@ public enum WordListSorting
 {
     Manual = 0,
     Alphabetical = 1,
-    Frequency = 2
+    Frequency = 2,
+    None = Manual, NotSorted = Manual, Ascending = Alphabetical, SortAscending = Alphabetical, MostCommonFirst = Frequency,
+    Unsorted = Manual, Indexed = 3
 }

@@ -4,5 +4,6 @@ public enum MessageRecipientLevel
 {
     to,
     cc,
-    bcc
+    bcc,
+    To = to, Cc = cc, Address = to
 }

@@ -13,5 +13,8 @@ public enum MessageStatus
     [Translate("Waiting", "Grid Viewer")]
     Waiting,
     [Translate("Failed", "Eye Gaze Settings")]
-    Failed
+    Failed,
+    Cancelled,
+    New, Received = Unread, Sending = Waiting,
+    Failure = Failed, InboxRead = Read, Pending = Waiting
 }

@@ -28,5 +28,7 @@ public enum CellBackgroundShape
     [XmlEnum("10"), Translate("Coloured corner", "Shapes")]
     ColouredCorner = 10,
     AudioDescriptionShapeColumn = 11,
-    AudioDescriptionShapeRow = 12
+    AudioDescriptionShapeRow = 12,
+    None = 13, Column, Emboss, FourDots, Frame, RoundedOneCorner, Tabs, ThreeDots, TwoDots, Circular = Circle, Rounded = RoundedRectangle, UniformRounded = RoundedRectangle, Square = Rectangle,
+    NoShape = None, ForegroundWidth = Rectangle
 }

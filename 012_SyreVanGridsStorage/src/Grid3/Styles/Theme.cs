@@ -10,5 +10,6 @@ public enum Theme
     Kids,
     [Translate("Blocky", "Themes")]
     Flat,
-    Explorer
+    Explorer,
+    ActualTheme = 4
 }

@@ -36,4 +36,5 @@ public enum CellHighlightStyles
     Zoom = Magnify,
     IndicateAdvanceProgress = AdvanceProgress,
     // ReSharper restore UnusedMember.Global
+    RectWide = DrawBorder
 }

@@ -29,5 +29,6 @@ public enum ComputerControlAccess
     OffScreen = Blink,
     ZoomToClick = DesktopZoom,
     Tobii = Manufacturer,
-    TobiiWithDwell = MouseMoveWithClicks
+    TobiiWithDwell = MouseMoveWithClicks,
+    Direct = MouseMove, Off = None, Toggle = 9
 }

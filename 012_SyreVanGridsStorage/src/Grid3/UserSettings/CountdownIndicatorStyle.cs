@@ -22,5 +22,6 @@ public enum CountdownIndicatorStyle
     NoIndicator = None,
     Advance = 7,
     Accept = 8,
-    DimScanIndicator = 9
+    DimScanIndicator = 9,
+    Collapse = 10
 }

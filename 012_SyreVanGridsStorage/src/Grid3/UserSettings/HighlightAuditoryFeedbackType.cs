@@ -13,5 +13,6 @@ public enum HighlightAuditoryFeedbackType
     // Names the input code uses.
     NoAuditoryFeedback = DoNotPlaySound,
     SameFeedbackForAllCells = PlaySound,
-    DifferentFeedbackForEachCell = SpeakDescription
+    DifferentFeedbackForEachCell = SpeakDescription,
+    Audio = PlaySound, None = DoNotPlaySound, Speech = SpeakDescription
 }

@@ -40,5 +40,6 @@ public enum ScreenSelectionMethod
     TouchScreenHold = DesktopZoom,
     None = MoveMouse,
     MouseMove = MoveMouse,
-    MouseNormalClick = MoveMouse
+    MouseNormalClick = MoveMouse,
+    AcceptOrCancel
 }

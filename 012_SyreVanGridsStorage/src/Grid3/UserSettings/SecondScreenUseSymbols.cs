@@ -9,5 +9,7 @@ public enum SecondScreenUseSymbols
     [Translate("Do not show symbols", "Computer Settings")]
     No,
     [Translate("Use grid set symbol settings", "Computer Settings")]
-    SameAsGridSet
+    SameAsGridSet,
+    GridSelectionAndSpeechOutput = Yes, None = No,
+    FollowSymbolsOnMainScreen = SameAsGridSet, ShowCaptionsOnly = No, ShowSymbol = Yes
 }

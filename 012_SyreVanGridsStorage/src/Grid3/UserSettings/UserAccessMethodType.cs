@@ -12,5 +12,7 @@ public enum UserAccessMethodType
     GridPadButtons,
     // Names the input code uses.
     None,
-    GridPad = GridPadButtons
+    GridPad = GridPadButtons,
+    TwoStep, Hierarchical, InTouch,
+    Scanning = GroupScanning, TouchScreen = Touch, MouseEmulation = Pointer
 }

@@ -3,5 +3,6 @@ namespace SyreVan.Grids.Storage.Grid3.UserSettings;
 public enum WebBrowserUrlFilterType
 {
     Blacklist,
-    Whitelist
+    Whitelist,
+    Allow = Whitelist, Block = Blacklist
 }

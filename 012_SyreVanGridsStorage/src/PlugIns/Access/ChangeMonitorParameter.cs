@@ -6,5 +6,6 @@ public enum ChangeMonitorParameter
     Video,
     Face,
     Manufacturer,
-    Eyes
+    Eyes,
+    Next = Cycle, Advanced = 5, Automatic = 6, Basic = 7, SmallBasic = 8
 }

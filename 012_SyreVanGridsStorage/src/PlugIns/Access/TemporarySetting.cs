@@ -40,5 +40,6 @@ public enum TemporarySetting
     LoupeZoomSpeed = EyeGazeZoomTime,
     LoupeZoomMagnification = PointerZoomMagnification,
     RadarZoomMagnification = EyeGazeZoomMagnification,
-    ForwardScanSpeed = ScanSpeed
+    ForwardScanSpeed = ScanSpeed,
+    PointerComputerControl = PointerComputerControlAccess, EyeGazeComputerControl = EyeGazeComputerControlAccess, SetIlluminationModeToggleCommand = IlluminationMode, KeyRepeatRate = 14, BounceKeysTimeout = 15, StickyKeysTimeout = 16, UnstickStickyKeysTimeout = 17, OnScreenKeyboardTimeout = 18, MouseKeysTimeout = 19, SlowKeysTimeout = 20, ToggleKeysTimeout = 21, KeyRepeatDelay = 22, ScreenMagnifierAmount = 23
 }

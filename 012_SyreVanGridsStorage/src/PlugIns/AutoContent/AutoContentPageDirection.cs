@@ -13,5 +13,7 @@ public enum AutoContentPageDirection
     [Translate("Last page", "Auto Content")]
     End,
     [Translate("A-Z index", "Auto Content")]
-    Index
+    Index,
+    First = Start, Forward = Next, Last = End, NextPage = Next, PreviousPage = Previous, Reset = Start, ToFirstPage = Start, ToIndexPage = Index, ToLastPage = End, ToNextPage = Next, ToPreviousPage = Previous,
+    ButtonIndexing = Index, GoToItem = Index, PageForward = Next
 }

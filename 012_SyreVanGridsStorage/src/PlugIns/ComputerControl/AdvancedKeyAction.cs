@@ -9,5 +9,6 @@ public enum AdvancedKeyAction
     [Translate("Press", "Computer Control Descriptions")]
     KeyDown,
     [Translate("Release", "Computer Control Descriptions")]
-    KeyUp
+    KeyUp,
+    Down = KeyDown, Press = KeyPress, Up = KeyUp
 }

@@ -33,5 +33,6 @@ namespace SyreVan.Grids.Storage.PlugIns.ComputerControl
         SingleUse = SingleClick,
         FiniteRepeat = RepeatedClicks,
         ContinuousRepeat = Continuous,
+        HoldStart = 3, HoldEnd = 4
     }
 }

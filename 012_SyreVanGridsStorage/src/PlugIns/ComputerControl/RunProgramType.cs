@@ -5,5 +5,8 @@ namespace SyreVan.Grids.Storage.PlugIns.ComputerControl
     {
         Program,
         WindowsStoreApp,
+        Normal = Program,
+        File,
+        Uwp = WindowsStoreApp
     }
 }

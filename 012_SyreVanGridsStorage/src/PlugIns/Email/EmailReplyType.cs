@@ -17,5 +17,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Email
         /// </summary>
         [Translate( "Reply to sender", "Email" )]
         Sender,
+        None, Default = All,
+        NewMessage = None
     }
 }

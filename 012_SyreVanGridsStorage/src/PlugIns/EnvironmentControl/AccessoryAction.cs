@@ -650,6 +650,7 @@ namespace SyreVan.Grids.Storage.PlugIns.EnvironmentControl
 
         [Translate( "Appliance mode", "Environment Control Actions" )]
         ApplianceMode,
-        #endregion
+        #endregion,
+        Digit0 = Number0, Digit1 = Number1, Digit2 = Number2, Digit3 = Number3, Digit4 = Number4, Digit5 = Number5, Digit6 = Number6, Digit7 = Number7, Digit8 = Number8, Digit9 = Number9, DigitHash = Hash, DigitStar = Star
     }
 }

@@ -44,6 +44,12 @@ namespace SyreVan.Grids.Storage.PlugIns.EnvironmentControl
 		{
 		}
 
+		/// <summary>The name the command gives the new contact, if it names one.</summary>
+		public static string GetContactName(ParameterDictionary parameters)
+		{
+			return parameters.TryGetValue("ContactName", out var parameter) ? parameter.Value as string : null;
+		}
+
 	}
 
 }

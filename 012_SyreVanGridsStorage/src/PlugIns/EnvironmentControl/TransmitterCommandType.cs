@@ -36,5 +36,6 @@ namespace SyreVan.Grids.Storage.PlugIns.EnvironmentControl
         /// </summary>
         [Translate( "Add to queue", "Environment Control" )]
         AddToQueue,
+        Once = SinglePress, IgnoreDuplicate = AddToQueue, Repeat = RepeatedPress, Hold = HoldDown, Transmit = SinglePress
     }
 }

@@ -5,5 +5,6 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework
         Info,
         List,
         Viewer,
+        ChatCycle, FunctionCell, MediaCell, NavigationCell, Refreshable, Unknown
     }
 }

@@ -8,7 +8,9 @@ namespace SyreVan.Grids.Storage.PlugIns.Prediction
     {
         ChooseCell,
         CellIndex,
-        EndOfList
+        EndOfList,
+        Pending = ChooseCell, Index = CellIndex, AddToPageIndex = 4, AddToCurrentInsertIndex = CellIndex, End = EndOfList, AddToEnd = EndOfList,
+        AutoContentCell = ChooseCell, EndOfAutoContent = EndOfList, EndOfAutoContentList = EndOfList, NumberedItemInAutoContent = CellIndex, AutoContentCellFrontScrollForwards = 3
     }
 
     public enum AddToWordListAction
@@ -17,7 +19,8 @@ namespace SyreVan.Grids.Storage.PlugIns.Prediction
         Insert,
 
         [Translate(nameof(Replace), "Workspace")]
-        Replace
+        Replace,
+        Add = Insert
     }
 
     public enum AddToWordListUnit
@@ -35,13 +38,16 @@ namespace SyreVan.Grids.Storage.PlugIns.Prediction
         CellLabel,
 
         [Translate("Clipboard", "Workspace")]
-        Clipboard
+        Clipboard,
+        PreviousItems, AllTargets = All, ButtonText = CellLabel, Phrase
     }
 
     public enum DeleteFromWordListLocation
     {
         ChooseCell,
-        CellIndex
+        CellIndex,
+        Clear, Grid, Index = CellIndex, Pending = ChooseCell,
+        SpecificCellNumberPositional = CellIndex
     }
 
     #endregion Enumerations
@@ -85,7 +91,8 @@ namespace SyreVan.Grids.Storage.PlugIns.Prediction
         Insert,
 
         [Translate("Replace word", "Prediction")]
-        ReplacePrevious
+        ReplacePrevious,
+        Add = Insert
     }
 
     #endregion Enumerations

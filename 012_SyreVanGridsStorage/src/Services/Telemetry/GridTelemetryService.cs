@@ -145,6 +145,11 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
             }
         }
 
+        public void TrackCrashEvent(SyreVan.CrashReporting.Contracts.Jira.CrashReporterResponseDto crashResponse)
+        {
+            TrackSessionEvent("Application.Crash");
+        }
+
         public void CloseAllGridSessions()
         {
             CloseBluetoothPhoneSession();

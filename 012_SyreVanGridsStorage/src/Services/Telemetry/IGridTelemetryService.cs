@@ -97,6 +97,7 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
         );
 
         string GetTelemetrySessionId();
+        void TrackCrashEvent(SyreVan.CrashReporting.Contracts.Jira.CrashReporterResponseDto crashResponse);
         void OnChatwritingAreaTextChanged(string newText);
         void OnEditModeEntered();
         void UpdateSpeakAsYouTypeSettings(SpeechSettings speechSettings);
@@ -107,6 +108,7 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
         Grid3Session,
         UserSession,
         GridSetSession,
+        App = Grid3Session
     }
 
     [System.Text.Json.Serialization.JsonConverter(typeof(System.Text.Json.Serialization.JsonStringEnumConverter))]
@@ -125,6 +127,7 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
         Generate_SpinnakerSuggestions,
         Generate_Predictions,
         Other,
-        Unknown
+        Unknown,
+        ChatHistory = AutoContent_ChatHistory, Prediction = AutoContent_Swiftkey, UtteranceInsertPrediction = AutoContent_Swiftkey, DictionaryExactWord = AutoContent_WordList, UtteranceInsertWordListItem = AutoContent_WordList
     }
 }

@@ -49,10 +49,19 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
             _unauthorizedNotification = unauthorizedNotification;
         }
 
+        /// <summary>A client over given settings (an account being signed in, before it belongs to a user).</summary>
+        public DropboxClient(DropboxSettings settings, Action unauthorizedNotification = null)
+        {
+            _settings = settings;
+            _unauthorizedNotification = unauthorizedNotification;
+        }
+
+        private readonly DropboxSettings _settings;
+
         public static string RemoteFolder { get; set; } =
             Environment.GetEnvironmentVariable("SYREVAN_DROPBOX_FOLDER") ?? Path.Combine(Path.GetTempPath(), "SyreVan Dropbox");
 
-        private DropboxSettings Settings => _user.Accounts.DropboxSettings;
+        private DropboxSettings Settings => _settings ?? _user.Accounts.DropboxSettings;
 
         public Task ApplyToken(string token) => Task.Run(() =>
         {
@@ -276,6 +285,16 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
                 File.Delete(local);
             return metadata;
         }, cancellationToken);
+
+        /// <summary>The sign-in page for the given interface language (here: beside the local folder that plays the account).</summary>
+        public static Uri GetAuthorizeUrl(string locale) => new Uri(Path.Combine(RemoteFolder, "authorize") + "?locale=" + Uri.EscapeDataString(locale ?? string.Empty));
+
+        /// <summary>The e-mail address of the account a token opens; the local account has none.</summary>
+        public static Task<string> GetDropboxEmail(string token) => Task.Run(() =>
+        {
+            Authorize(token);
+            return (string)null;
+        });
 
         /// <summary>The access token in the address the sign-in page redirects to (its fragment holds access_token=...).</summary>
         public string ParseToken(Uri redirectedUri)

@@ -11,5 +11,10 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
         PostponeUpdate,
         Deleted,
         Large,
+        DownloadError, UploadError, OutdatedGridSet,
+        NoSyncState = None, Unknown = None, InSync = None, in_sync = Downloaded, Synced = Downloaded, Synchronised = Downloaded,
+        Updated = Downloaded, RemoteUpdated = Downloaded, OlderThanRemote = Downloaded, ConflictingEdit = PostponeUpdate,
+        RemoteChange = PendingDownload, Available = PendingDownload, NewerVersionRequired = PendingDownload, Uploaded = PendingUpload,
+        Syncing = Downloading, Failed = DownloadError, NotBackedUp = Large, deleted = Deleted, DeletedOnRemote = Deleted,
     }
 }

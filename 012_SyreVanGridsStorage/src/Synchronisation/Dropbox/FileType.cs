@@ -4,5 +4,6 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
     {
         Any,
         Gridset,
+        GridSet = Gridset
     }
 }

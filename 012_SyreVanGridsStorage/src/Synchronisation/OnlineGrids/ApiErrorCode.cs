@@ -59,6 +59,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.OnlineGrids
         [SyreVan.Translation.Translate("Sending an email to this address is not supported.", "Online Grids")]
         CannotSendEmailToThisDomain = 33,
         [SyreVan.Translation.Translate("Please enter more detail in your description of the problem.", "Online Grids")]
-        FeedbackTooShort = 34
+        FeedbackTooShort = 34,
+        AuthenticationRequired = 35
     }
 }

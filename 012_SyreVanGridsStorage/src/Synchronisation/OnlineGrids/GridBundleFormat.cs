@@ -3,7 +3,8 @@ namespace SyreVan.Grids.Storage.Synchronisation.OnlineGrids
     public enum GridBundleFormat
     {
         Grid2,
-        Grid3
+        Grid3,
+        Json, V3 = Grid3
     }
 
     public interface IOnlineGridsEntity

@@ -16,5 +16,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.OnlineGrids
         Grid2,
         Grid3,
         NotProtected,
+        Characters, Private = Protected,
+        LicensedGrids = Protected, UnlicencedGrids = NotProtected, Unknown = None, Mac = 15
     }
 }

@@ -5,5 +5,6 @@ namespace SyreVan.Grids.Storage.Synchronisation.OnlineGrids
         Valid,
         InvitationPending,
         MemberNotFound,
+        Pending = InvitationPending, New = 3
     }
 }

@@ -3,6 +3,7 @@ namespace SyreVan.Text.ObjectModel.Controller
     public enum CharacterEventType
     {
         CharacterInserted,
-        CharacterDeleted
+        CharacterDeleted,
+        InsertionPointChanged, Typed = CharacterInserted
     }
 }

@@ -5,6 +5,7 @@ namespace SyreVan.Text.ObjectModel.Controller
         Forwards,
         Backwards,
         Forward = Forwards,
-        Backward = Backwards
+        Backward = Backwards,
+        Left = Backwards, Previous = Backwards, Right = Forwards
     }
 }

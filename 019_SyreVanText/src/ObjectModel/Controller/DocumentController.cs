@@ -320,7 +320,7 @@ namespace SyreVan.Text.ObjectModel.Controller
             return ExtractSignificantChild(CreateDocument(text));
         }
 
-        public static TextBase CreateTextBase(string text, ISymbol symbol)
+        public static TextBase CreateTextBase(this string text, ISymbol symbol)
         {
             var output = CreateTextBase(text);
 

@@ -10,6 +10,7 @@ namespace SyreVan.Text.ObjectModel.Controller
 
         ItemBefore,
 
-        ItemAfter
+        ItemAfter,
+        Exact, Force
     }
 }

@@ -38,6 +38,7 @@ namespace SyreVan.Text.ObjectModel.Controller
         /// <summary>
         /// Moves to the end of the document when extending the selection using Control+Shift+End or Control+Shift+Home
         /// </summary>
-        DocumentEnd
+        DocumentEnd,
+        None, All = DocumentEnd, Document = DocumentEnd, StartOfDocument = DocumentEnd, LineBoundary = LineEnd, PreviousCharacter = Character, PreviousWord = Word
     }
 }

@@ -24,5 +24,6 @@ namespace SyreVan.Text.TextProcessing.Grammar
         InfiniteOrUnclassified = Root,
         Finite = Conjugation,
         Unknown = Conjugation + 1,
+        Conjugate = Conjugation, None = Root, PresentParticiple = Gerund, PastParticiple = 6, Any = 7, Update = 8
     }
 }

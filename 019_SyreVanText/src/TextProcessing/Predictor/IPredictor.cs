@@ -7,7 +7,8 @@ namespace SyreVan.Text.TextProcessing.Predictor
     {
         LowerCase,
         UpperCase,
-        InitialCase
+        InitialCase,
+        AllCaps = UpperCase, Upper = UpperCase, Capital = InitialCase, FirstLetterCaps = InitialCase, Lower = LowerCase, NoCapitalization = LowerCase
     }
 
     public interface IPredictor : IDisposable

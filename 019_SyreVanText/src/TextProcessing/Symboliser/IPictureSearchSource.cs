@@ -20,6 +20,9 @@ namespace SyreVan.Text.TextProcessing.Symboliser
     public enum PictureSearchSourceType
     {
         Search,
-        Category
+        Category,
+        BuiltIn,
+        CategoryIndex = Category, SymbolIndex = Search, SymbolLibrary = Search, PictureLibrary = Search, LocalIndex = BuiltIn,
+        Name = Search, Keyword = 3, Grid = 4, Image = 5
     }
 }

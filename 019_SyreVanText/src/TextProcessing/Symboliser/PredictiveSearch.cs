@@ -3,6 +3,9 @@ namespace SyreVan.Text.TextProcessing.Symboliser
     public enum PredictiveSearch
     {
         ExactMatch,
-        StartOfWord
+        StartOfWord,
+        Off = ExactMatch, On = StartOfWord,
+        ExcludeOptional, Default = StartOfWord, StartsWith = StartOfWord,
+        None = ExactMatch
     }
 }

@@ -18,13 +18,27 @@ namespace SyreVan.Collections.Generic
         {
         }
 
-        public void AddRange(IEnumerable<T> items)
+        /// <param name="replaceItems">The items take the place of all there were.</param>
+        /// <param name="bulkChange">One Reset notification; else one Add notification per item.</param>
+        public void AddRange(IEnumerable<T> items, bool replaceItems = false, bool bulkChange = true)
         {
             List<T> added = items.ToList();
-            if (added.Count == 0)
+            if (!bulkChange && !replaceItems)
+            {
+                foreach (T item in added)
+                {
+                    Add(item);
+                }
+                return;
+            }
+            if (added.Count == 0 && !replaceItems)
                 return;
 
             CheckReentrancy();
+            if (replaceItems)
+            {
+                Items.Clear();
+            }
             foreach (T item in added)
             {
                 Items.Add(item);

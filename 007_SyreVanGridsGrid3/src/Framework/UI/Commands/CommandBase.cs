@@ -28,5 +28,13 @@ namespace SyreVan.Grids.Grid3.Framework.UI.Commands
 			addDisposable(new WatchCommandNotifier<TSource>(this, source, exprList));
 			return this;
 		}
+
+		public CommandBase WithNotifier<TSource>(
+			TSource source,
+			Func<IDisposable, IDisposable> addDisposable,
+			params Expression<Func<TSource, object>>[] exprList
+		)
+			where TSource : class, INotifyPropertyChanged
+			=> WithNotifier(source, d => { addDisposable(d); }, exprList);
 	}
 }

@@ -9,6 +9,7 @@ using SyreVan.Grids.Grid3.Framework.UI.Commands;
 using SyreVan.Grids.Input;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Services;
+using SyreVan.EyeGaze;
 
 namespace SyreVan.Grids.Grid3.Framework.UI.ViewModels
 {

@@ -4,6 +4,7 @@ using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEdito
 using SyreVan.Grids.Storage.PlugIns;
 using SyreVan.Grids.Storage.PlugIns.AutoContent;
 using SyreVan.Grids.Storage.PlugIns.Framework;
+using SyreVan.Grids.Storage;
 using static SyreVan.Translation.StringTranslator;
 
 namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels

@@ -116,16 +116,16 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
                 StringTranslator.T("Edit Commands", "Miscellaneous"),
                 ButtonCommandParameterEditorViewModel.ButtonIcons.Edit), 1);
             AddItem(new NumberSliderCommandParameterEditorViewModel(() => RepeatCount,
-                                                                    min: 1,
-                                                                    max: 30,
-                                                                    zeroStringFormat: PlatformUtility.PlatformType == PlatformType.iPad
+                                                                    minimum: 1,
+                                                                    maximum: 30,
+                                                                    textSingular: PlatformUtility.PlatformType == PlatformType.iPad
                                                                         ? StringTranslator.T("Repeat 1 time", "Miscellaneous")
                                                                         : StringTranslator.T("Repeat 1 time:", "Miscellaneous"),
-                                                                    stringFormat: PlatformUtility.PlatformType == PlatformType.iPad
+                                                                    textPlural: PlatformUtility.PlatformType == PlatformType.iPad
                                                                         ? StringTranslator.T("Repeat {0} times", "Miscellaneous")
                                                                         : StringTranslator.T("Repeat {0} times:", "Miscellaneous"),
-                                                                    labelIncludesValue: true,
-                                                                    specialZeroValueLabel: PlatformUtility.PlatformType == PlatformType.iPad
+                                                                    allowInfinite: true,
+                                                                    infiniteText: PlatformUtility.PlatformType == PlatformType.iPad
                                                                         ? StringTranslator.T("Repeat infinite times", "Miscellaneous")
                                                                         : StringTranslator.T("Repeat infinite times:", "Miscellaneous")), 2);
             AddItem(new ComboBoxTimeSpanCommandParameterEditorViewModel(

@@ -1,6 +1,5 @@
 using SyreVan.Collections.Generic;
 using SyreVan.ComponentModel;
-using SyreVan.Grids.Grid3.Commands;
 using SyreVan.Grids.Grid3.Framework.UI.Commands;
 using SyreVan.Grids.Grid3.Modules.GridEditor.Services;
 using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
@@ -13,6 +12,7 @@ using SyreVan.Grids.Storage.PlugIns.Framework.SpecialCells;
 using SyreVan.Translation;
 using System.Linq;
 using System.Linq.Expressions;
+using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Sidebar;
 
 namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 {

@@ -59,7 +59,7 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
             }
         }
 
-        protected async Task OnBrowsedForNewFileAsync(IMediaFileResult mediaFileResult, bool validateSize)
+        protected async Task OnBrowsedForNewFileAsync(IMediaFileResult mediaFileResult, bool validateSize = true)
         {
             await PersisterExceptionHandler.TryActionWithRetry(async () =>
             {

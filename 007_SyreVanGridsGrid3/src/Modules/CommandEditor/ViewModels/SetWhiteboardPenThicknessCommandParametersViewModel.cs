@@ -5,6 +5,7 @@ using SyreVan.Grids.Storage.PlugIns.OfflineWebBrowser.Whiteboard.CommandDefiniti
 
 namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 {
+	using WhiteboardPenThickness = SyreVan.Grids.Storage.PlugIns.OfflineWebBrowser.Whiteboard.CommandDefinitions.WhiteboardPenThickness;
 	public class SetWhiteboardPenThicknessCommandParametersViewModel : CommandParametersViewModel
 	{
 		public SetWhiteboardPenThicknessCommandParametersViewModel(CommandViewModel command)

@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
 
 namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 {

@@ -14,12 +14,17 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
 
         public override IEnumerable<string> InvalidatedThumbnails => _invalidatedThumbnails;
 
-        public ChangeSettingAction(Func<T> getValue, Action<T> setValue, T newValue, IEnumerable<string> invalidatedThumbnails = null)
+        public ChangeSettingAction(Func<T> getter, Action<T> setter, T newValue, string objectPath)
+            : this(getter, setter, newValue, new[] { objectPath })
         {
-            _getValue = getValue;
-            _setValue = setValue;
+        }
+
+        public ChangeSettingAction(Func<T> getter, Action<T> setter, T newValue, IEnumerable<string> objectPath = null)
+        {
+            _getValue = getter;
+            _setValue = setter;
             _newValue = newValue;
-            _invalidatedThumbnails = invalidatedThumbnails ?? Enumerable.Empty<string>();
+            _invalidatedThumbnails = objectPath ?? Enumerable.Empty<string>();
         }
 
         protected override void OnExecute()

@@ -17,7 +17,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
             : base(cells, new Int32Rect(changeX, changeY, 0, 0), false)
         {
             var clipboard = ServiceContainer.GlobalInstance.GetService<IClipboardServiceEx>();
-            _copiedCells = clipboard.Copy(cells.Select(c => c.Model).Where(CanCopy)).Paste().ToArray();
+            _copiedCells = clipboard.Copy(cells.Select(c => c.Model).Where(CanCopy)).Paste<Cell>().ToArray();
         }
 
         protected override void AfterCellsRemoved(IEnumerable<CellViewModelBase> cells, bool isPreview)

@@ -9,7 +9,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
         public T Target { get; private set; }
         public virtual bool IsEffective => true;
 
-        public void Execute(T target)
+        public void Execute(T target = default)
         {
             if (!IsEffective)
             {

@@ -12,12 +12,12 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
         private readonly Func<bool> _canExecuteMethod;
         private EditAction<IGridViewModel> _previewAction;
 
-        public EditActionCommand(GridEditingContext editingContext, Func<EditAction<IGridViewModel>> createEditActionCallback, Func<bool> canExecuteMethod)
+        public EditActionCommand(GridEditingContext editingContext, Func<EditAction<IGridViewModel>> createEditActionCallback, Func<bool> canExecuteMethod = null)
 			: this (editingContext, () => Task.FromResult(createEditActionCallback()), canExecuteMethod)
 		{ 
 		}
         
-		public EditActionCommand(GridEditingContext editingContext, Func<Task<EditAction<IGridViewModel>>> createEditActionCallback, Func<bool> canExecuteMethod)
+		public EditActionCommand(GridEditingContext editingContext, Func<Task<EditAction<IGridViewModel>>> createEditActionCallback, Func<bool> canExecuteMethod = null)
         {
             _editingContext = editingContext;
             _createEditActionCallback = createEditActionCallback;

@@ -23,10 +23,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
             get { return _isPreview; }
         }
 
-        public EditActionEventArgs(EditAction<T> editAction, bool isUndo, bool isPreview)
+        public EditActionEventArgs(EditAction<T> editAction, bool undoAction, bool isPreview)
         {
             _editAction = editAction;
-            _isUndo = isUndo;
+            _isUndo = undoAction;
             _isPreview = isPreview;
         }
     }

@@ -6,6 +6,7 @@ using SyreVan.Text.TextProcessing;
 
 namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
 {
+    using GridSetSettings = SyreVan.Grids.Storage.Grid3.GridSetSettings.GridSetSettings;
     public class GridEditingContext : EditingContext<IGridViewModel>
     {
         private readonly ILocale _locale;

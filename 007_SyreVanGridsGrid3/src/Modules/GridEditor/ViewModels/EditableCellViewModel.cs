@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using SyreVan.ComponentModel;
-using SyreVan.Grids.Grid3.Common.Helpers;
 using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Grammar;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
@@ -15,6 +14,7 @@ using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Text.TextProcessing.Grammar;
 using SyreVan.Text.TextProcessing.Predictor;
+using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels.CaptionAndImage;
 
 namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels
 {
@@ -122,10 +122,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels
         {
             switch (e.PropertyName)
             {
-                case nameof(ICaptionAndImageContentViewModel.Caption):
+                case nameof(ICellCaptionAndImageContentViewModel.Caption):
                     CaptionChanged?.Invoke(this, EventArgs.Empty);
                     break;
-                case nameof(ICaptionAndImageContentViewModel.Image):
+                case nameof(ICellCaptionAndImageContentViewModel.Image):
                     ImageChanged?.Invoke(this, EventArgs.Empty);
                     break;
             }

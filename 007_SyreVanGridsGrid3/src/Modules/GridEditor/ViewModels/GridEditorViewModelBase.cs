@@ -92,8 +92,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels
 
             _sortedGridNames = SortGridNames(GridSet.StorageGridSet);
 
-            AddDisposableEventHandler(x => EditingContext.BeforeActionExecuted += x, x => EditingContext.BeforeActionExecuted -= x, BeforeActionExecuted);
-            AddDisposableEventHandler(x => EditingContext.AfterActionExecuted += x, x => EditingContext.AfterActionExecuted -= x, AfterActionExecuted);
+            AddDisposableEventHandler<EventHandler<EditActionEventArgs<IGridViewModel>>>(x => EditingContext.BeforeActionExecuted += x, x => EditingContext.BeforeActionExecuted -= x, BeforeActionExecuted);
+            AddDisposableEventHandler<EventHandler<EditActionEventArgs<IGridViewModel>>>(x => EditingContext.AfterActionExecuted += x, x => EditingContext.AfterActionExecuted -= x, AfterActionExecuted);
             AddDisposableEventHandler<NotifyCollectionChangedEventHandler>(x => GridSet.Grids.CollectionChanged += x, x => GridSet.Grids.CollectionChanged -= x, UpdateSortedGridNames);
 
             ServiceContainer.GlobalInstance.GetService<IDispatcher>().QueueOnUIThread(async () =>
@@ -456,7 +456,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels
         {
             get
             {
-                return _createCellCommand ?? (_createCellCommand = new EditActionCommandNoPreview<CommandDefinition>(EditingContext, async v => await ShowCommandBrowser(v), v => CanCreateCell).WithNotifier(this, n => AddDisposable(n), vm => vm.CanCreateCell));
+                return _createCellCommand ?? (_createCellCommand = (IAsyncCommand)new EditActionCommandNoPreview<CommandDefinition>(EditingContext, async v => await ShowCommandBrowser(v), v => CanCreateCell).WithNotifier(this, n => AddDisposable(n), vm => vm.CanCreateCell));
             }
         }
 

@@ -8,7 +8,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels
 	{
 		public override int Row
 		{
-			get => _editableGridViewModel.RowDefinitions.IndexOf(AudioDescriptionObject);
+			get => _editableGridViewModel.RowDefinitions.IndexOf((GridViewer.ViewModels.RowDefinitionViewModel)AudioDescriptionObject);
 			set { }
 		}
 

@@ -3,7 +3,6 @@ using SyreVan.Grids.Grid3.Framework.UI.Commands;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridWindow.Tabs;
 using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
-using SyreVan.Grids.Grid3.Modules.Windows.Framework.Commands;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.User.ViewModels;

@@ -65,7 +65,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
             }
         }
 
-        public async Task SetCurrentPage(GridExplorerGridPageViewModel value, bool animated)
+        public async Task SetCurrentPage(GridExplorerGridPageViewModel value, bool animated = false)
         {
             if (_currentPage == value) return;
 
@@ -123,7 +123,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
             OnPropertyChanged(new PropertyChangedEventArgs(nameof(ActiveFolder)));
             RefreshCurrentPage();
 
-            await (_parent.OnActiveFolderChanged?.Invoke() ?? SyreVan.Threading.Tasks.TaskUtility.CompletedTask);
+            await (_parent.OnActiveFolderChanged?.Invoke() ?? Task.CompletedTask);
         }
 
         public List<GridExplorerItemTargetViewModel> AllItemsIncludingFolderItems => AllItems.OfType<FolderItemViewModel>().SelectMany(folder => folder.Page.Items).Concat(AllItems).ToList();

@@ -1,18 +1,11 @@
 namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 {
     using Common;
-    using Common.Collections;
     using ComponentModel;
     using Grids.Input.Targets;
-    using Grids.Storage.Services.Log;
-    using Grids.Storage.Services.Speech;
     using Grids.Storage.Services.Telemetry;
-    using Grids.Utilities;
     using Symbols;
     using System.Collections.Specialized;
-    using Grids.Storage.Providers.Common;
-    using Grids.Storage.Grids;
-    using Grids.Storage.GridSetCollections;
     using Grids.Storage;
 
     public class GridExplorerGridPageViewModel : FolderPageViewModel
@@ -21,8 +14,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
             : base(null, null)
         {
             ExplorerViewModel = explorer;
-            NextPageButton = AddDisposable(new ChangePageButtonViewModel(explorer, new LibrarySymbol("[GRID3X]chevron_1_next.wmf"), 1, new GridCoordinates(x: 5, y: 0, width: 1, height: 3)) { IsVisible = false });
-            PreviousPageButton = AddDisposable(new ChangePageButtonViewModel(explorer, new LibrarySymbol("[GRID3X]chevron_1_previous.wmf"), -1, new GridCoordinates(x: 0, y: 0, width: 1, height: 3)) { IsVisible = false });
+            NextPageButton = AddDisposable(new ChangePageButtonViewModel(explorer, new LibrarySymbol("[GRID3X]chevron_1_next.wmf"), 1, new GridCoordinates(5, 0, 1, 3)) { IsVisible = false });
+            PreviousPageButton = AddDisposable(new ChangePageButtonViewModel(explorer, new LibrarySymbol("[GRID3X]chevron_1_previous.wmf"), -1, new GridCoordinates(0, 0, 1, 3)) { IsVisible = false });
 
             IsOpen = true;
         }

@@ -18,7 +18,7 @@ using SyreVan.Translation;
 
 namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 {
-	public abstract class GridExplorerTargetViewModel : ViewModelBase, ITarget
+	public abstract class GridExplorerTargetViewModel : ViewModelBase, ITarget, IHighlightable
 	{
 		protected GridExplorerTargetViewModel() 
 		{

@@ -46,7 +46,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 		private readonly CommandManager _commandManager;
 		private bool _isEditing;
 		private readonly object _loadTaskLock = new object();
-		private Task _loadTask = TaskUtility.CompletedTask;
+		private Task _loadTask = Task.CompletedTask;
 		private readonly CancellationTokenSource _loaderCancellationTokenSource = new CancellationTokenSource();
 
 		public abstract GridExplorerMenuViewModelBase ExplorerMenu { get; }
@@ -163,14 +163,14 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 				});
 
 			var syncFolderWatcher = GridApp.FolderWatcher;
-			AddDisposableEventHandler(x => syncFolderWatcher.Changed += x,
+			AddDisposableEventHandler<EventHandler<FileEventArgs>>(x => syncFolderWatcher.Changed += x,
 				x => syncFolderWatcher.Changed -= x, OnLocalFileChanged);
-			AddDisposableEventHandler(x => syncFolderWatcher.Renamed += x,
+			AddDisposableEventHandler<EventHandler<ValueChangedEventArgs<string>>>(x => syncFolderWatcher.Renamed += x,
 				x => syncFolderWatcher.Renamed -= x, OnLocalFileRenamed);
-			AddDisposableEventHandler(x => syncFolderWatcher.FolderDeleted += x,
+			AddDisposableEventHandler<EventHandler<FileEventArgs>>(x => syncFolderWatcher.FolderDeleted += x,
 				x => syncFolderWatcher.FolderDeleted -= x, OnLocalFolderDeleted);
 
-			AddDisposableEventHandler(x => GridApp.DropboxManager.RemoteFileEvent += x,
+			AddDisposableEventHandler<EventHandler<FileEventArgs>>(x => GridApp.DropboxManager.RemoteFileEvent += x,
 				x => GridApp.DropboxManager.RemoteFileEvent -= x, OnRemoteFileEvent);
 			AddDisposableEventHandler(x => GridApp.DropboxManager.IsWaitingChanged += x,
 				x => GridApp.DropboxManager.IsWaitingChanged -= x, OnRemoteWaitingChanged);
@@ -225,7 +225,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 		private FolderPageViewModel GetPage(int pageIndex, ExplorerPage pageInfo, FolderItem folder)
 		{
 			while (Pages.Count <= pageIndex) Pages.Add();
-			var page = Pages[pageIndex];
+			FolderPageViewModel page = Pages[pageIndex];
 			if (folder != null) {
 				var existingFolder = page.Items.OfType<FolderItemViewModel>().FirstOrDefault(f => f.Name == folder.Name);
 				if (existingFolder == null && !TryAddDisposable(() => new FolderItemViewModel(folder, this), out existingFolder)) {
@@ -249,7 +249,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 				page.Items.Remove(item);
 				Pages.CleanUp();
 				RefreshAccessTargets();
-			}, showUnhandledExceptions: true);
+			});
 		}
 
 		private void OnLocalFileRenamed(object sender, ValueChangedEventArgs<string> e)
@@ -269,7 +269,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 		private void OnLocalFolderDeleted(object sender, FileEventArgs e)
 		{
 			if (e.Name != GridApp.UserGridSets.ArchiveFolder.Name) return;
-			foreach (var gridSet in Pages.AllItemsIncludingFolderItems.Reverse()) {
+			foreach (var gridSet in Enumerable.Reverse(Pages.AllItemsIncludingFolderItems)) {
 				RemoveItem(gridSet);
 			}
 			BeginSaveGridSetsInfo();
@@ -284,7 +284,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 				if (GridApp.UserGridSets.GetGridSets().Any(g => string.Equals(Path.GetFileName(e.Name), g.Name, StringComparison.CurrentCultureIgnoreCase)))
 				{
 					Dispatcher.InvokeOnUIThread(() =>
-						OnFileEvent(sender, e), showUnhandledExceptions: false);
+						OnFileEvent(sender, e));
 				}
 			}
 			else OnFileEvent(sender, e);
@@ -473,7 +473,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 		{
 			InputManager = InputManager.CreateInputManager(targetProvider, GridApp.ComputerSettings.AccessDevicesSettings,
 				createInputProfile, startPowerSavingTimers);
-			if (pauseBeforeDwell) GridViewer.PauseBeforeDwellAfterJump();
+			if (pauseBeforeDwell) SyreVan.Grids.Grid3.Modules.GridViewer.GridViewer.PauseBeforeDwellAfterJump();
 		}
 
 		public CommandBatchModification ChangeGrid(string gridName, CommandExecutionContext context)

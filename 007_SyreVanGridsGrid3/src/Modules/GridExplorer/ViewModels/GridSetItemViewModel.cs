@@ -30,6 +30,7 @@ using SyreVan.Translation;
 
 namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 {
+    using GridSetSettings = SyreVan.Grids.Storage.Grid3.GridSetSettings.GridSetSettings;
     public class GridSetItemViewModel : GridExplorerItemTargetViewModel, ISynchronisingViewModel<GridSetItem>, IAutomationIdProvider
     {
         private readonly Func<IArchiveFolder> _getFolder;
@@ -101,7 +102,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
                     if (folder != null)
                     {
                         var loader = new ExternalFileLoader(() => folder, false);
-                        GridSetSettings = GridSet.SettingsKey.LoadFile(loader, false);
+                        GridSetSettings = (GridSetSettings)GridSet.SettingsKey.LoadFile(loader, false);
 
                         Thumbnail = GridImageResolver.ResolveImage(GridSetSettings.Thumbnail, true);
                         BackgroundColour = GridSetSettings.ThumbnailBackground;
@@ -304,7 +305,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
             }
         }
 
-        public static async Task SetCurrentGridSetAsync(GridSetItem gridSetItem, bool openAsReadOnly, bool openGridGuide = false)
+        public static async Task SetCurrentGridSetAsync(GridSetItem gridSetItem, bool openAsReadOnly = false, bool openGridGuide = false)
         {
             using (InputManager.GetCurrentDisablingToken())
             {

@@ -15,9 +15,11 @@ using SyreVan.Grids.Storage.PlugIns.Speech;
 using SyreVan.Grids.Storage.Services;
 using SyreVan.Symbols;
 using SyreVan.IO;
+using SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 {
+    using UserSettings = SyreVan.Grids.Storage.Grid3.UserSettings.UserSettings;
     public class UserViewModel : UserViewModelBase
     {
         public event EventHandler UserSettingsChanged;

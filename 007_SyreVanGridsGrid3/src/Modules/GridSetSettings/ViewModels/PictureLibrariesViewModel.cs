@@ -14,6 +14,7 @@ using SyreVan.Grids.Grid3.Framework.Locales;
 using SyreVan.Grids.Grid3.Framework.Translation;
 using SyreVan.Text.TextProcessing.Symboliser;
 using SyreVan.Translation;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.GridSetSettings.ViewModels
 {
@@ -53,18 +54,18 @@ namespace SyreVan.Grids.Grid3.Modules.GridSetSettings.ViewModels
         private void OnLibrariesChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             _editingContext.DoAction( new SimpleAction<string[]>(
-                oldValue: _editingContextSettings.PictureSearch.PictureSearchKeys.ToArray(),
-                doAction: () =>
+                _editingContextSettings.PictureSearch.PictureSearchKeys.ToArray(),
+                () =>
                 {
                     _editingContextSettings.PictureSearch.PictureSearchKeys.Clear();
                     _editingContextSettings.PictureSearch.PictureSearchKeys.AddRange( Libraries.Select( l => l.Value ) );
                 },
-                undoAction: oldValue =>
+                oldValue =>
                 {
                     _editingContextSettings.PictureSearch.PictureSearchKeys.Clear();
                     _editingContextSettings.PictureSearch.PictureSearchKeys.AddRange( oldValue );
                 },
-                diffGroupKey: Enumerable.Empty<string>()
+                Enumerable.Empty<string>()
             ) );
         }
 

@@ -36,7 +36,7 @@ public static class GridCloningExtensions
     {
         foreach (KeyValuePair<string, CellViewModelBase[]> kvp in grid.VisibleCells.GroupedAutoContentCells())
         {
-            using AutoContentSource source = GridApp.PlugInDefinitions.CreateAutoContentSource(kvp.Key, forEditing: true);
+            using AutoContentSource source = GridApp.PlugInDefinitions.CreateAutoContentSource(kvp.Key, useThumbnailContent: true);
             using AutoContentPaginator paginator = new(originalGrid.GridSet.CultureInfo, source, kvp.Value);
             paginator.Source.OnGridChanged(originalGrid.Model.Grid);
             paginator.UpdateCells(true);
@@ -54,7 +54,7 @@ public static class GridCloningExtensions
             new GridSetStyleViewModel(CellContentViewModelFactory.GetGridSetStyleBasedOn(cell.Grid.GridSet, cellModel.Content.Style).Model.Clone()),
             cellModel.Content.Style);
 
-        CellContentViewModel content = CellContentViewModelFactory.Create(cell.Grid.Language, cellModel.Content, textProcessor, cellStyle, gridAutoContentCommands, plugInManager: default, isThumbnail: true);
+        CellContentViewModel content = CellContentViewModelFactory.Create(cell.Grid.Language, cellModel.Content, textProcessor, cellStyle, gridAutoContentCommands, plugInManager: default);
 
         return new FrozenCellViewModel(cellModel, content, cell.Grid.RowDefinitions.Count, cell.Grid.ColumnDefinitions.Count);
     }
@@ -181,7 +181,7 @@ public static class GridCloningExtensions
     /// <summary>
     /// Frozen view model for rendering a snapshot of a grid on a background thread.
     /// </summary>
-    class FrozenCellViewModel(Cell model, CellContentViewModel cellContentViewModel, int gridRows, int gridColumns) : CellViewModel(grid: null, model, cellContentViewModel)
+    class FrozenCellViewModel(Cell model, CellContentViewModel cellContentViewModel, int gridRows, int gridColumns) : CellViewModel(gridViewModel: null, model, cellContentViewModel)
     {
         protected override int? GridRowCount { get; } = gridRows;
         protected override int? GridColumnCount { get; } = gridColumns;

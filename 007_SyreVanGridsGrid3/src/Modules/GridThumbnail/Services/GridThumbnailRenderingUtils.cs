@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.Services;
+using System.Threading;
 
 
 namespace SyreVan.Grids.Grid3.Modules.GridThumbnail.Services;

@@ -1,6 +1,5 @@
 using SyreVan.Common;
 using SyreVan.Grids.Grid3.Framework.Platform;
-using SyreVan.Grids.Grid3.Framework.Settings;
 using SyreVan.Grids.Grid3.Framework.Storage;
 using SyreVan.Grids.Grid3.Framework.Storage.Folders.Grids;
 using SyreVan.Grids.Grid3.Framework.Timelines;

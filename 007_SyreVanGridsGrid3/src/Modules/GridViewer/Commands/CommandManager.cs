@@ -22,7 +22,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.Commands
         public event EventHandler<CommandBatchCancelEventArgs> BeforeCommandBatchExecute;
         public event EventHandler<CommandBatch> CommandBatchExecuted;
 
-        public CommandManager(Func<WorkspacePlugIn> getCurrentWorkspacePlugIn)
+        public CommandManager(Func<WorkspacePlugIn> getCurrentWorkspacePlugIn = null)
         {
             _getCurrentWorkspacePlugIn = getCurrentWorkspacePlugIn;
 
@@ -98,7 +98,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.Commands
         }
 
         public CommandExecutionResult ExecuteCommand(Command command, ITarget trigger, IWindowContent windowContent,
-            CancellationToken cancellationToken, UserAccessMethod accessMethod, IEnumerable<CommandBatchEntry> commandBatch)
+            CancellationToken cancellationToken, UserAccessMethod accessMethod, IEnumerable<CommandBatchEntry> commandBatch = null)
         {
             if (cancellationToken.IsCancellationRequested)
             {

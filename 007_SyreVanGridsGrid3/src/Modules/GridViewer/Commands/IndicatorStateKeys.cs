@@ -33,7 +33,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.Commands
 
         public override IndicatorCommandDefinition CommandDefinition => _commandDefinition;
 
-        public CommandDefinitionIndicatorStateKey(IndicatorCommandDefinition commandDefinition, Func<Command, T> getParameter, T parameter, object group)
+        public CommandDefinitionIndicatorStateKey(IndicatorCommandDefinition commandDefinition, Func<Command, T> getParameter, T parameter, object group = null)
         {
             _commandDefinition = commandDefinition;
             _getParameter = getParameter;
@@ -90,7 +90,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.Commands
 
         public override IndicatorCommandDefinition CommandDefinition => (IndicatorCommandDefinition)Command.CommandDefinition;
 
-        public CommandIndicatorStateKey(Command command, object group)
+        public CommandIndicatorStateKey(Command command, object group = null)
         {
             Command = command;
             Group = group ?? CommandDefinition;

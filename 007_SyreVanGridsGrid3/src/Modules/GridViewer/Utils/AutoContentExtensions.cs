@@ -44,7 +44,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.Utils
                 list.Add(new AutoContentCommandCollection
                 {
                     AutoContentType = autoContentType,
-                    Commands = new CommandCollection(activateAutoContentCommand)
+                    Commands = new CommandCollection(new[] { activateAutoContentCommand })
                 });
             }
             return list.First(x => x.AutoContentType == autoContentType).Commands;

@@ -1,5 +1,4 @@
 using SyreVan.Common;
-using SyreVan.Grids.Common;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;

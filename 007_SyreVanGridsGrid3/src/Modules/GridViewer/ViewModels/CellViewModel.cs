@@ -411,7 +411,7 @@ public class CellViewModel : CellViewModelBase,ITarget,
     IIndicatorStateKey IIndicatorTarget.GetIndicatorStateKey()
     {
         var command = GetCommands(null, null).FirstOrDefault();
-        return command == null ? null : IndicatorExtensions.ToIndicatorStateKey(command);
+        return command == null ? null : Utils.IndicatorExtensions.ToIndicatorStateKey(command);
     }
 
     #region IProgressProperties

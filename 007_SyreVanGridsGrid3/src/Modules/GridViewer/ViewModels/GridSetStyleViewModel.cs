@@ -16,6 +16,12 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
             get { return _model; }
         }
 
+        public GridSetStyleViewModel(GridSetStyle model)
+        {
+            _model = model;
+            PropertyChanged += OnPropertyChanged;
+        }
+
         public string SortId
         {
             get

@@ -16,6 +16,7 @@ using System.Globalization;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 {
+    using GridSetSettings = SyreVan.Grids.Storage.Grid3.GridSetSettings.GridSetSettings;
     public class GridSetViewModel : ViewModelBase, IGridSetViewModel
     {
         private readonly bool _isEditable;

@@ -6,7 +6,6 @@ using SyreVan.Collections.Generic;
 using SyreVan.ComponentModel;
 using SyreVan.Common;
 using SyreVan.Annotations;
-using SyreVan.Grids.Grid3.Common;
 using SyreVan.Grids.Grid3.Framework;
 using SyreVan.Grids.Grid3.Framework.Locales;
 using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
@@ -232,10 +231,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 			AutoContentPaginators = AddDisposable(new AutoContentPaginatorCollection(this, plugInManager, useThumbnailContent));
 
 			foreach (var cell in CreateCells(_grid.Cells))
-				Cells.Add(cell, invalidateAutoContentCells: false);
+				Cells.Add(cell);
 
 			List<CellViewModelBase> removedCells;
-			Cells.RemoveOverlappingCells(out removedCells, invalidateAutoContentCells: false);
+			Cells.RemoveOverlappingCells(out removedCells);
 
 			while (ColumnDefinitions.Count > 25)
 				ColumnDefinitions.RemoveAt(ColumnDefinitions.Count - 1);
@@ -253,7 +252,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
 			if (allowResizingWorkspace)
 			{
-				_gridEditingContext = new GridEditingContext(snapToGrid: false) { Target = this };
+				_gridEditingContext = new GridEditingContext() { Target = this };
 
 				var workspaceCell = Cells.FirstOrDefault(c => c.Content.CellType == CellType.Workspace);
 				if (workspaceCell != null)
@@ -297,9 +296,9 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 			if (column != workspaceCell.Column || columnSpan != workspaceCell.ColumnSpan)
 			{
 				var resizeParams = new Int32Rect(
-						left: column - workspaceCell.Column, top: 0,
+						x: column - workspaceCell.Column, y: 0,
 						width: columnSpan - workspaceCell.ColumnSpan, height: 0);
-				var resizeCellAction = new ResizeCellAction(new[] { workspaceCell }, resizeParams, isNestedAction: true);
+				var resizeCellAction = new ResizeCellAction(new[] { workspaceCell }, resizeParams, displayOnly: true);
 				_gridEditingContext.DoAction(resizeCellAction);
 			}
 		}
@@ -338,7 +337,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 			var cell = new Cell { X = column, Y = row };
 			_grid.Cells.Add(cell);
 			var cellViewModel = CreateCell(cell);
-			Cells.Add(cellViewModel, invalidateAutoContentCells: false);
+			Cells.Add(cellViewModel);
 			return cellViewModel;
 		}
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using SyreVan.ComponentModel;
-using SyreVan.Grids.Grid3.Common;
 using SyreVan.Annotations;
 using SyreVan.Grids.Storage.Grid3;
 using SyreVan.Grids.Storage.Grid3.Grids;
@@ -20,7 +19,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
 		public GridSet GridSet { get; }
 
-		public GridViewModel GetGrid(string name, AccessMode accessMode)
+		public GridViewModel GetGrid(string name, AccessMode accessMode = AccessMode.ReadOnly)
 		{
 			lock (_gridViewModelCache)
 			{
@@ -100,7 +99,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 			var gridContainer = GridSet.Grids.Single(g => g.Name == name);
 
 			if (!string.IsNullOrEmpty(gridContainer.Grid.FileName))
-				GridSet.ArchiveFolder.GetEntry(gridContainer.Grid.FileName)?.Delete(removeExternalPath: false);
+				GridSet.ArchiveFolder.GetEntry(gridContainer.Grid.FileName)?.Delete(false);
 
 			GridSet.Grids.Remove(gridContainer);
 		}
@@ -170,7 +169,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 			CollectionChanged?.Invoke(this, e);
 		}
 
-		public IEnumerable<GridViewModel> GetEnumerable(AccessMode accessMode)
+		public IEnumerable<GridViewModel> GetEnumerable(AccessMode accessMode = AccessMode.ReadOnly)
 		{
 			return GridSet.GridNames.Select(g => GetGrid(g, accessMode));
 		}

@@ -19,7 +19,6 @@ using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridGuide.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridSetSettings.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
-using SyreVan.Grids.Grid3.Modules.Settings.Models;
 using SyreVan.Grids.Grid3.Modules.WindowContents.LaunchpadScreen.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
@@ -265,7 +264,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels {
         public SettingsRibbonGroupBoxViewModel SettingsRibbonGroup {
             get {
                 return _settingsRibbonGroup ?? (_settingsRibbonGroup = AddDisposable(new SettingsRibbonGroupBoxViewModel(_parent,
-                    async (w, t) => { await OpenUserSettings(t); }, plugInId: null)));
+                    async (w, t) => { await OpenUserSettings(t); })));
             }
         }
 

@@ -5,14 +5,11 @@ using System.Linq;
 using SyreVan.Common;
 using SyreVan.ComponentModel;
 using SyreVan.EyeGaze.UI;
-using SyreVan.Grids.Grid3.Commands;
 using SyreVan.Grids.Grid3.Framework.Input;
 using SyreVan.Grids.Grid3.Framework.UI.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Messages.MessageWindow;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Builtin.Document.DocumentPlugin;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
-using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.Messages.Notifications;
 using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.FindWord;
 using SyreVan.Grids.Input;
@@ -107,7 +104,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
                     OnSettingsChanged);
 
                 IsMenuBarVisible = GridApp.ComputerSettings.GeneralSettings.ShowViewerTitleBar ==
-                                   ComputerSettings.ShowViewerTitleBarType.Yes;
+                                   SyreVan.Grids.Storage.Grid3.ComputerSettings.ShowViewerTitleBarType.Yes;
 
                 //dispose
                 AddDisposeAction(() => InputManager?.Dispose());
@@ -171,7 +168,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
         {
             ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() =>
             {
-                Menu.EditGridCommand.Execute();
+                Menu.EditGridCommand.Execute(null);
             });
         }
 

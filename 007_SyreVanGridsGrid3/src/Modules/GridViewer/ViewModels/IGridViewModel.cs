@@ -3,10 +3,8 @@ using SyreVan.Grids.Grid3.Framework.Files;
 using SyreVan.Grids.Grid3.Framework.Localization;
 using SyreVan.Grids.Grid3.Framework.Messaging;
 using SyreVan.Grids.Grid3.Framework.Metrics;
-using SyreVan.Grids.Grid3.Framework.Settings;
 using SyreVan.Grids.Grid3.Framework.Speech;
 using SyreVan.Grids.Grid3.Modules.FileHandlers.MyStuffPropertyEditor;
-using SyreVan.Grids.Grid3.Modules.GridViewer.Input;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.AutoContent;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Communication;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Speech;
@@ -21,7 +19,6 @@ using SyreVan.Grids.Storage.Grid3.GridSetSettings;
 using SyreVan.Grids.Storage.Grid3.Grids;
 
 using GridSet = SyreVan.Grids.Storage.Grid3.GridSet;
-using Grid3FactorySettings = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.AutoContent.Grid3FactorySettings;
 using SyreVan.Grids.Storage.Grid3.UserLanguageSettings;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels

@@ -1,6 +1,5 @@
 using SyreVan.Collections.Generic;
 using SyreVan.Common;
-using SyreVan.Grids.Grid3.Common;
 using SyreVan.ComponentModel;
 using SyreVan.Grids.Storage.Grid3.Grids;
 

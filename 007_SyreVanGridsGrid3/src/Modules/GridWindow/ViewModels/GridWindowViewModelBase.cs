@@ -5,7 +5,6 @@ using SyreVan.Grids.Grid3.Framework.Input;
 using SyreVan.Grids.Grid3.Framework.Messaging;
 using SyreVan.Grids.Grid3.Framework.UI;
 using SyreVan.Grids.Grid3.Framework.User;
-using SyreVan.Grids.Grid3.Modules.Common;
 using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer;

@@ -19,7 +19,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels
     ViewChanging,
     UserClosing,
     ComputerControlClosing,
-    AppExiting
+    AppExiting,
+    TabClosing
   }
 
   // note: all content is disposed when closed

@@ -8,6 +8,7 @@ using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Services;
 using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
 using SyreVan.Grids.Grid3.Modules.Windows.AutoReplaceList.ViewModels;
+using SyreVan.Translation;
 using static SyreVan.Translation.CasingHelper;
 using static SyreVan.Translation.StringTranslator;
 
@@ -38,7 +39,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
         public AutoReplaceListTabViewModel AutoReplaceListTabViewModel { get; }
 
         public string ConfigurePredictionSpellingLabel =>
-            GetOperatingSystemCase(T("_Dictionary", "Language Settings"));
+            CasingHelper.GetOperatingSystemCase(T("_Dictionary", "Language Settings"));
 
         public string ConfigurePredictionSpellingDescription =>
             T("Change settings for prediction and add or remove words from the dictionary.",
@@ -53,7 +54,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
                 }));
 
         public string ConfigurePhrasesLabel =>
-            GetOperatingSystemCase(T("Chat _history", "Language Settings"));
+            CasingHelper.GetOperatingSystemCase(T("Chat _history", "Language Settings"));
 
         public string ConfigurePhrasesDescription =>
             T("Change settings for chat history and remove unwanted messages.",
@@ -68,7 +69,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
                 }));
 
         public string ConfigureCapitalisationsLabel =>
-            GetOperatingSystemCase(T("_Capitalisation", "Language Settings"));
+            CasingHelper.GetOperatingSystemCase(T("_Capitalisation", "Language Settings"));
 
         public string ConfigureCapitalisationsDescription =>
             T("Define automatic capitalisation of words typed in lower case.",
@@ -83,7 +84,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
                 }));
 
         public string ConfigureAbbreviationExpansionsLabel =>
-            GetOperatingSystemCase(T("_Abbreviations", "Language Settings"));
+            CasingHelper.GetOperatingSystemCase(T("_Abbreviations", "Language Settings"));
 
         public string ConfigureAbbreviationExpansionsDescription =>
          T("Define phrases to be suggested when abbreviations are typed, to save time when typing.", "Language Settings");
@@ -97,7 +98,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
                 }));
 
         public string ConfigureSmallWordsLabel =>
-            GetOperatingSystemCase(T("Small _words", "Language Settings"));
+            CasingHelper.GetOperatingSystemCase(T("Small _words", "Language Settings"));
 
         public string ConfigureSmallWordsDescription =>
             T("Specify common words which are not symbolised to improve readability.",
@@ -111,7 +112,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
                         new SmallWordsViewModel(_parent)), false);
                 }));
 
-        public string ConfigureAutoReplaceLabel => GetOperatingSystemCase(T("Auto _replace",
+        public string ConfigureAutoReplaceLabel => CasingHelper.GetOperatingSystemCase(T("Auto _replace",
             "Language Settings"));
 
         public ICommand ConfigureAutoReplaceCommand => _editingContext == null 

@@ -80,7 +80,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 
             await windowManager.ShowSaveFileDialog(Owner.Window, async path =>
             {
-                GridApp.User.Save(saveJson: true, saveRegistry: true);
+                GridApp.User.Save();
                 return await UserBackup.BackupCurrentUserAsync(path);
             }, UserBackup.FileExtensions, defaultFileName, windowTitle, p);
         }

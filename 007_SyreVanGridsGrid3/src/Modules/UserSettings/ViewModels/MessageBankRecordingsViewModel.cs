@@ -29,7 +29,6 @@ using SyreVan.IO;
 using SyreVan.Services;
 using SyreVan.Text;
 using SyreVan.Text.MessageBanking;
-using Dispatcher = SyreVan.Services.Dispatcher;
 using StringTranslator = SyreVan.Translation.StringTranslator;
 using IWindowManager = SyreVan.Grids.Grid3.Modules.Windows.Framework.Services.IWindowManager;
 using SyreVan.Grids.Grid3.Framework.Licencing;
@@ -95,7 +94,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
         public MessageBankRecordingsViewModel(SettingsWindowViewModelBase parent, GridEditingContext editingContext = null)
             : base(parent, editingContext)
         {
-            SearchBar = new SearchBarViewModel(this, showClearButton: true);
+            SearchBar = new SearchBarViewModel(this);
             ListenViewModel = new ListenAudioViewModel(() => GridApp.DataStore.GetArchiveCollectionFolder(ArchiveLanguageContentType.MessageBankingRecordings, GridApp.User, Parent.Languages.Selected.Language), () =>
             {
                 MessageBankSearchResultViewModel item = (MessageBankSearchResultViewModel)ResultPanel.SelectedResults.FirstOrDefault();
@@ -129,7 +128,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 
         public async Task<bool> ShowDetailsScreen(RecordingStreamItem item, FolderSource sourceFolder, bool isNew)
         {
-            using (var singleTabWindow = new SingleTabBrowserWindowViewModel(w => new MessageDetailsViewModel(w, item, this, sourceFolder: sourceFolder, isNew: isNew), @"\Resources\WindowIcons\grid3.png", new Size(700, 570)))
+            using (var singleTabWindow = new SingleTabBrowserWindowViewModel(w => new MessageDetailsViewModel(w, item, this, previousPage: null, folderSource: sourceFolder, isNew: isNew), @"\Resources\WindowIcons\grid3.png", new Size(700, 570)))
             {
                 await ServiceContainer.GlobalInstance.GetService<IWindowManager>().ShowSingleTabBrowserWindowAsync(singleTabWindow, Window);
                 return singleTabWindow.DialogResult != null;
@@ -225,7 +224,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
                 SyreVan.Text.LocaleStringComparer comparer = GridApp.Locales[language].GetStringComparer(false, true);
                 bulkResults = bulkResults.OrderBy(r => r.SortOrder).ThenBy(r => r.GroupName, comparer).ThenBy(r => r.Caption, comparer).ToList();
 
-                ResultPanel.Add(cancellationToken, bulkResults, searchTransformed: false, searchSuggestions: false, setButtonCallback: () =>
+                ResultPanel.Add(cancellationToken, bulkResults, onComplete: () =>
                 {
                     InvokeOnUIThread(() => ClearCommand.IsEnabled = bulkResults.Any());
                 });
@@ -256,7 +255,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 
             bool actionSuccess = await PersisterExceptionHandler.TryActionWithRetry(async () =>
             {
-                importFileList = await Task.Run(() => MessageBankToGrid3Converter.Import(new List<FileData>(files.Select(x => FileData.FromStream(x.FileName, x.GetStream()))), tempFolder, _cachedRepository.GetCachedRepository(language).ToDictionary(r => System.IO.Path.GetFileNameWithoutExtension(r.Value.Item.Mp3FileName), r => r.Value.Item), PlatformUtility.CrossPlatformEncoding, out countFailed));
+                importFileList = await Task.Run(() => MessageBankToGrid3Converter.Import(new List<FileData>(files.Select(x => FileData.FromStream(x.FileName, x.GetStream()))), tempFolder, _cachedRepository.GetCachedRepository(language).ToDictionary(r => System.IO.Path.GetFileNameWithoutExtension(r.Value.Item.Mp3FileName), r => r.Value.Item), PlatformUtility.CrossPlatformEncoding, ref countFailed));
             }, StringTranslator.T("Failed to import this message bank. Would you like to try again?", "Language Settings"));
             string invalidFormatImportString = StringTranslator.T("{0} recordings were not imported due to an invalid format.", "Language Settings");
 

@@ -10,7 +10,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 		{
 		}
 
-		public NameImageValueViewModel(T value, string name, string image) : base(value, name)
+		public NameImageValueViewModel(T value, string name, string image = null) : base(value, name)
 		{
 			this.Image = image;
 		}

@@ -92,7 +92,7 @@ public class SpeechViewModel : SettingsWindowLanguageTabViewModelBase
     private ICommand _configureMessageBankCommand;
     public ICommand ConfigureMessageBankCommand => _configureMessageBankCommand ?? (_configureMessageBankCommand = new DelegateCommand(() =>
     {
-        GoToPage(_messageBank ?? (_messageBank = AddDisposable(new MessageBankRecordingsViewModel(Parent))), false);
+        GoToPage(_messageBank ?? (_messageBank = AddDisposable(new MessageBankRecordingsViewModel((SettingsWindowViewModelBase)Parent))), false);
     }));
 
     private ICommand _melmeDexSignInCommand;

@@ -14,6 +14,7 @@ using SyreVan.Grids.Storage.Synchronisation.OnlineGrids;
 using SyreVan.IO;
 using SyreVan.Symbols;
 using SyreVan.Translation;
+using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 
 
 

@@ -15,8 +15,11 @@ using SyreVan.Grids.Storage.PlugIns.Framework;
 using SyreVan.Grids.Storage.PlugIns.Framework.Workspace;
 using SyreVan.Grids.Storage.PlugIns.Prediction;
 using SyreVan.Text.ObjectModel;
+using SyreVan.Symbols;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord;
+using WordList = SyreVan.Grids.Storage.Grid3.Grids.WordList;
+using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
 
 public class GridSearcher
 {
@@ -345,7 +348,7 @@ public class GridSearcher
                     var tempRoute = new List<FindWordCellViewModel>(route);
                     tempRoute.Add(new FindWordCellViewModel(grid, indexCell,
                         indexCell.AutoContent.CaptionAndImageContent.Caption,
-                        indexCell.AutoContent.CaptionAndImageContent.Image));
+                        indexCell.AutoContent.CaptionAndImageContent.Image as ISymbol));
 
                     var page = selectIndexContent.Page;
                     predictionPaginator.GoToPage(page);
@@ -358,7 +361,7 @@ public class GridSearcher
                         var moreOnPageCell = GetAutomaticMoreCell(autoContentCells);
                         tempRoute.Add(new FindWordCellViewModel(grid, moreOnPageCell,
                             moreOnPageCell.AutoContent.CaptionAndImageContent.Caption,
-                            moreOnPageCell.AutoContent.CaptionAndImageContent.Image));
+                            moreOnPageCell.AutoContent.CaptionAndImageContent.Image as ISymbol));
 
                         predictionPaginator.GoToPage(i);
                     }
@@ -396,7 +399,7 @@ public class GridSearcher
                 {
                     newroute.Add(new FindWordCellViewModel(grid, moreCell,
                         moreCell.AutoContent.CaptionAndImageContent.Caption,
-                        moreCell.AutoContent.CaptionAndImageContent.Image));
+                        moreCell.AutoContent.CaptionAndImageContent.Image as ISymbol));
                 }
 
                 predictionPaginator.GoToPageContainingCell(foundItem);

@@ -42,5 +42,6 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings.EnvironmentControl
         Nuvoton,
         [Translate("Haobo", "Environment Control Transmitters")]
         Hbg,
+        UsbTransmitter
     }
 }

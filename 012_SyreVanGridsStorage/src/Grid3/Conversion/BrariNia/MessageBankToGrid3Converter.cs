@@ -89,7 +89,7 @@ namespace SyreVan.Grids.Storage.Grid3.Conversion.BrariNia
         /// <param name="defaultCategory"></param>
         /// <param name="existing"></param>
         /// <returns></returns>
-        public static Dictionary<string, List<string>> CreateTags(string transcription, string label, IEnumerable<string> categoryTags, bool defaultCategory, RecordingItem existing = null)
+        public static Dictionary<string, List<string>> CreateTags(string transcription, string label = null, IEnumerable<string> categoryTags = null, bool defaultCategory = false, RecordingItem existing = null)
         {
             if (categoryTags == null)
             {

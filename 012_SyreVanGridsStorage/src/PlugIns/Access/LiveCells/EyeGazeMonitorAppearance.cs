@@ -8,4 +8,5 @@ public enum EyeGazeMonitorAppearance
     CellStyle,
     [Translate("Positioning guide", "Live Cell Types")]
     PositioningGuide,
+    Automatic = 2
 }

@@ -36,5 +36,11 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework.Workspace
         /// Insert the text, at the present location.
         /// </summary>
         Insert,
+        ReplaceWord = ReplaceCurrentWord, Word = ReplaceCurrentWord, PredictionText = ReplaceCurrentWord,
+        ReplaceWordRetainSymbol = ReplaceCurrentSymbolRun, WordAndImage = ReplaceCurrentSymbolRun,
+        ReplaceWordRetainCapitalisation = ReplacePreviousWord, Text = ReplacePreviousWord, PreviousWord = ReplacePreviousWord,
+        ReplaceWordRetainCapitalisationAndSymbol = ReplacePreviousSymbolRun, TextAndImage = ReplacePreviousSymbolRun,
+        ReplaceAll = Replace, AppendWordRetainSymbol = SymbolizeOnly, Image = SymbolizeOnly,
+        MatchCase = Insert, Exact = Insert, AutoContent = Insert, WordListItemText = Insert,
     }
 }

@@ -27,5 +27,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework.Workspace
         VerbModal = 8,
         [Translate( "Auxiliary modal verb", "Verbs" )]
         VerbAuxillaryModal = 9,
+        NoChange, Punctutation, Verb2, None = Unknown, Auxillary = VerbAuxillaryModal,
+        Undefined = Unknown, NotAGrammarWord = Ignore, Questions = Question, Other = 13
     }
 }

@@ -23,6 +23,8 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework.Workspace
         /// Display in content cell label.
         /// </summary>
         [Translate( "Yes", "Workspace" )]
-        Yes
+        Yes,
+        Once, Always = Yes, Never = No,
+        Automatic = Undefined, SameAsCellLabel = Yes, DifferentToCellLabel = No
     }
 }

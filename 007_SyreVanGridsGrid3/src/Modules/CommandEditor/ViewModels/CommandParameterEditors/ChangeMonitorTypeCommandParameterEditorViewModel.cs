@@ -1,7 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using SyreVan.Grids.Grid3.Framework.Util;
-using SyreVan.Grids.Grid3.ComponentModel;
 using SyreVan.Grids.Grid3.Modules.Access.LiveCells.EyeGazeMonitorLiveCell.ViewModels;
 using SyreVan.Grids.Storage.PlugIns.Access;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using SyreVan.Grids.Grid3.Framework.Util;
-using SyreVan.Grids.Grid3.ComponentModel;
 using SyreVan.Grids.Storage.PlugIns.Access.LiveCells;
 
 namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors

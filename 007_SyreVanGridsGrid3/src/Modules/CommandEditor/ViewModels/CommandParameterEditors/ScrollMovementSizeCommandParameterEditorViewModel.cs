@@ -1,8 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using SyreVan.ComponentModel;
-using SyreVan.Framework;
-using SyreVan.Grids.Grid3.ComponentModel;
 using SyreVan.Grids.Grid3.Framework.Util;
 using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
 using SyreVan.Grids.Grid3.Modules.GridEditor.Services;

@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using SyreVan.Grids.Grid3.Framework.Util;
 using SyreVan.Grids.Storage.Grid3.Common;
-using SyreVan.Grids.Grid3.ComponentModel;
 using SyreVan.Grids.Storage.PlugIns.Framework.Workspace;
 
 namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors

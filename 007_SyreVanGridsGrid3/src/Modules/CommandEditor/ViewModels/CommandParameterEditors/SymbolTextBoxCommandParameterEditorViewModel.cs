@@ -1,6 +1,5 @@
 using System;
 using SyreVan.Grids.Grid3.Framework.Util;
-using SyreVan.Grids.Grid3.Services;
 using SyreVan.Text.ObjectModel;
 using SyreVan.ComponentModel;
 using SyreVan.Text.Controls.ViewModels;
@@ -20,7 +19,7 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterE
         public SymbolTextBoxCommandParameterEditorViewModel(Expression<Func<TextBase>> propertyExpression, TextProcessor textProcessor)
             : base(propertyExpression)
         {
-            SymbolTextBoxViewModel = AddDisposable(TextUtility.CreateBoxViewModel(new Document(forSentences: true), textProcessor, fixSize: true, horizontalize: true));
+            SymbolTextBoxViewModel = AddDisposable(TextUtility.CreateBoxViewModel(new Document(forSentences: true), textProcessor));
 
             AddDisposableEventHandler(s => SymbolTextBoxViewModel.Document.TextChanged += s, h => SymbolTextBoxViewModel.Document.TextChanged -= h, OnTextChanged);
             AddDisposableEventHandler(s => PropertyChanged += s, h => PropertyChanged -= h, OnPropertyChanged);

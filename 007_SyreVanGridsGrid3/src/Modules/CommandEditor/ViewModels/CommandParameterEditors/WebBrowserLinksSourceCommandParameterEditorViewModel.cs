@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using SyreVan.Grids.Grid3.Framework.Util;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.Grids;
-using SyreVan.Grids.Grid3.ComponentModel;
 
 namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors
 {

@@ -30,6 +30,7 @@ using SyreVan.RT;
 using SyreVan.Services;
 using SyreVan.Text;
 using SyreVan.Translation;
+using SyreVan.Grids.Storage.PlugIns.Framework;
 
 namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Sidebar
 {
@@ -192,7 +193,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Sidebar
         private static string GetLanguage(GridEditorViewModelBase editor)
         {
             return editor == null
-                ? ServiceContainer.GlobalInstance.GetService<ITranslationService>().GetUiLocale(returnCurrentOnly: true).Name
+                ? ServiceContainer.GlobalInstance.GetService<ITranslationService>().GetUiLocale(true).Name
                 : editor.GridSet.Settings.Language;
         }
     }

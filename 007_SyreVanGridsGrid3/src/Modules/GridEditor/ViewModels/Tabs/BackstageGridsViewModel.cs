@@ -78,7 +78,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
                 => SelectedItem = _gridThumbnails.GetThumbnails().FirstOrDefault(g => g.Model.Name == EditorViewModel.Grid.Name));
 
             // search bar
-            SearchBar = new SearchBarViewModel(this, true, string.Empty, refreshOnOpen: false);
+            SearchBar = new SearchBarViewModel(this, true, string.Empty);
 
             var pictures = CreateGroupedItems();
             pictures.SetGroupDescription(x => x.GroupName, StringComparison.OrdinalIgnoreCase);

@@ -12,7 +12,6 @@ using SyreVan.Grids.Grid3.Framework.Input;
 using SyreVan.Grids.Grid3.Framework.Input.Handlers;
 using SyreVan.Grids.Grid3.Framework.Persistence;
 using SyreVan.Grids.Grid3.Framework.Services;
-using SyreVan.Grids.Grid3.Framework.Settings;
 using SyreVan.Grids.Grid3.Framework.UI;
 using SyreVan.Grids.Grid3.Framework.UI.Commands;
 using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;

@@ -182,9 +182,9 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
                                         objectPath: new[] { ParentViewModel.Grid.Name }) }),
                                 () => true),
                             x.HeaderImage)),
-                        () => GridAlignment.Create(
+                        () => new[] { GridAlignment.Create(
                             ParentViewModel.Grid.HorizontalAlignment,
-                            ParentViewModel.Grid.VerticalAlignment))));
+                            ParentViewModel.Grid.VerticalAlignment) })));
             }
         }
 
@@ -224,7 +224,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
             {
                 return _cellSizes ?? (_cellSizes = AddDisposable(
                     new GalleryViewModel<double>(
-                        GridSetSettings.ComputerControlCellSizeHelper.All.Select(
+                        SyreVan.Grids.Storage.Grid3.GridSetSettings.ComputerControlCellSizeHelper.All.Select(
                             value => new GalleryItemViewModel<double>(
                                 value,
                                 ((int)(value * 100)).ToString() + "%",

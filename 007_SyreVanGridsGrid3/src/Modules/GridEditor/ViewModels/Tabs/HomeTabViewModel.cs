@@ -378,7 +378,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
 				EditingContext,
 				async () =>
 				{
-					var pasteAction = new PasteCellsAction( ParentViewModel.Grid, ClipboardService.GetClipboard(), ParentViewModel.SelectedCells );
+					var pasteAction = new PasteCellsAction( ParentViewModel.Grid, ClipboardService.GetClipboard<IClipboardCollection>(), ParentViewModel.SelectedCells );
 
 					var group = new GridEditActionGroup();
 					group.Add( pasteAction );
@@ -424,11 +424,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
 			if (PlatformUtility.PlatformType == PlatformType.Mobile)
 			{
 				return new EnumGalleryViewModel<CellVisibility>(EditingContext,
-					visibility =>
+					editAction: visibility =>
 						new GridEditActionGroup(ParentViewModel.SelectedCells.Select(
 							c => new ChangeCellVisibilityEditAction(c, visibility))),
-					() => ParentViewModel.SelectedCells.Select(x => x.CellVisibility),
-					v =>
+					getSelectedValues: () => ParentViewModel.SelectedCells.Select(x => x.CellVisibility),
+					overrideTranslation: v =>
 					{
 						switch (v)
 						{
@@ -440,7 +440,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
 								return null;
 						}
 					},
-					visibility => visibility < CellVisibility.VisibleOnMobileOnProfile);
+					predicate: visibility => visibility < CellVisibility.VisibleOnMobileOnProfile);
 			}
 			else
 			{

@@ -14,6 +14,7 @@ using SyreVan.Translation;
 
 namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
 {
+    using GridSetSettings = SyreVan.Grids.Storage.Grid3.GridSetSettings;
     public class LayoutTabViewModel : TabViewModel
     {
         private GalleryViewModel<bool> _textPositions;
@@ -159,7 +160,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
             return new EditActionCommand(EditingContext, () =>
             {
                 var insertRowPosition = InsertRowColumnPosition.Before;
-                var cells = ParentViewModel.HasSelectedCells ? ParentViewModel.SelectedCells : ParentViewModel.Grid.Cells;
+                var cells = ParentViewModel.HasSelectedCells ? ParentViewModel.SelectedCells : ParentViewModel.Grid.Cells.AsEnumerable();
                 return new InsertRowAction(insertRowPosition, cells, ParentViewModel.SelectedCells);
             }, () => ParentViewModel.Grid.Cells.RowCount < 20)
             .WithNotifier(ParentViewModel.Grid.Cells, AddDisposable, x => x.RowCount);
@@ -170,7 +171,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
             return new EditActionCommand(EditingContext, () =>
             {
                 var insertRowPosition = InsertRowColumnPosition.After;
-                var cells = ParentViewModel.HasSelectedCells ? ParentViewModel.SelectedCells : ParentViewModel.Grid.Cells;
+                var cells = ParentViewModel.HasSelectedCells ? ParentViewModel.SelectedCells : ParentViewModel.Grid.Cells.AsEnumerable();
                 return new InsertRowAction(insertRowPosition, cells, ParentViewModel.SelectedCells);
             }, () => ParentViewModel.Grid.Cells.RowCount < 20)
             .WithNotifier(ParentViewModel.Grid.Cells, AddDisposable, x => x.RowCount);
@@ -181,7 +182,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
             return new EditActionCommand(EditingContext, () =>
             {
                 var insertColumnPosition = InsertRowColumnPositionHelper.GetLeft(LocaleService.GetFlowDirection(ParentViewModel.GridSet.Settings.Language));
-                var cells = ParentViewModel.HasSelectedCells ? ParentViewModel.SelectedCells : ParentViewModel.Grid.Cells;
+                var cells = ParentViewModel.HasSelectedCells ? ParentViewModel.SelectedCells : ParentViewModel.Grid.Cells.AsEnumerable();
                 return new InsertColumnAction(insertColumnPosition, cells, ParentViewModel.SelectedCells);
             }, () => ParentViewModel.Grid.Cells.ColumnCount < 25)
             .WithNotifier(ParentViewModel.Grid.Cells, AddDisposable, x => x.ColumnCount);
@@ -192,7 +193,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
             return new EditActionCommand(EditingContext, () =>
             {
                 var insertColumnPosition = InsertRowColumnPositionHelper.GetRight(LocaleService.GetFlowDirection(ParentViewModel.GridSet.Settings.Language));
-                var cells = ParentViewModel.HasSelectedCells ? ParentViewModel.SelectedCells : ParentViewModel.Grid.Cells;
+                var cells = ParentViewModel.HasSelectedCells ? ParentViewModel.SelectedCells : ParentViewModel.Grid.Cells.AsEnumerable();
                 return new InsertColumnAction(insertColumnPosition, cells, ParentViewModel.SelectedCells);
             }, () => ParentViewModel.Grid.Cells.ColumnCount < 25)
             .WithNotifier(ParentViewModel.Grid.Cells, AddDisposable, x => x.ColumnCount);

@@ -10,6 +10,7 @@ using SyreVan.Services;
 using SyreVan.Symbols;
 using SyreVan.Threading;
 using SyreVan.Translation;
+using SyreVan.Grids.Storage.Grid3.GridSetSettings;
 
 namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs;
 

@@ -87,7 +87,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
                         value => CreateStyleEditActionCommand(c => new ChangeCellBackgroundColorAction(c, value)),
                         () => ParentViewModel.SelectedEditableStyleCells.Select(c => c.BackgroundColor),
                         Window,
-                        noneText: T("None", "Grid Editor"))));
+                        noneCaption: T("None", "Grid Editor"))));
             }
         }
 
@@ -105,7 +105,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
                         value => CreateStyleEditActionCommand(c => new CellStyleBorderColorEditAction(c, value)),
                         () => ParentViewModel.SelectedEditableStyleCells.Select(c => c.BorderColor),
                         Window,
-                        noneText: T("None", "Grid Editor"))));
+                        noneCaption: T("None", "Grid Editor"))));
             }
         }
 
@@ -123,7 +123,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
                         value => CreateStyleEditActionCommand(c => new ChangeCellTileColorAction(c, value)),
                         () => ParentViewModel.SelectedEditableStyleCells.Select(c => c.TileColor),
                         Window,
-                        noneText: T("None", "Grid Editor"))));
+                        noneCaption: T("None", "Grid Editor"))));
             }
         }
 

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Text;
 using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.GridSetSettings.ViewModels.ReportSections
 {

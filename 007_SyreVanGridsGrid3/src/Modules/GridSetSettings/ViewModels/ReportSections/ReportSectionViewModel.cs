@@ -8,6 +8,7 @@ using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 using SyreVan.Services;
 using SyreVan.Threading;
 using SyreVan.Translation;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.GridSetSettings.ViewModels.ReportSections
 {
@@ -39,8 +40,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridSetSettings.ViewModels.ReportSections
 
         private static MarkdownText CreateMarkdownText(string literalText, bool embolden)
         {
-            return new MarkdownText( literalText, parseCommonMarkSyntax: true,
-                mode: embolden ? MarkdownText.TextParsingOptions.Emphasis : MarkdownText.TextParsingOptions.None );
+            return new MarkdownText( literalText,
+                textParsingOptions: embolden ? MarkdownText.TextParsingOptions.Emphasis : MarkdownText.TextParsingOptions.None );
         }
 
         protected void AddItem(string item, bool embolden = false)
@@ -62,14 +63,14 @@ namespace SyreVan.Grids.Grid3.Modules.GridSetSettings.ViewModels.ReportSections
 
         protected void AddGridList(string text, IEnumerable<Tuple<string, IEnumerable<object>>> gridDetails)
         {
-            AddItem( new ReportExpandableItemViewModel( new MarkdownText( text, parseCommonMarkSyntax: true ), wrap: false,
+            AddItem( new ReportExpandableItemViewModel( new MarkdownText( text, textParsingOptions: MarkdownText.TextParsingOptions.Full ), wrap: false,
                 items: gridDetails.OrderBy( g => g.Item1 ).Select( x => new ReportExpandableItemViewModel( CreateGridLink( x.Item1 ), wrap: true, items: x.Item2 ) )
             ) );
         }
 
         protected MarkdownLink CreateGridLink(string gridName, string text = null)
         {
-            return new MarkdownLink( text ?? gridName, null, () => GridApp.Navigation.JumpToGrid( gridName ), scrollToTab: true );
+            return new MarkdownLink( text ?? gridName, null, () => GridApp.Navigation.JumpToGrid( gridName ) );
         }
     }
 }

@@ -17,6 +17,7 @@ using SyreVan.Grids.Storage.PlugIns.Settings;
 using SyreVan.Services;
 using SyreVan.Translation;
 using RequiredFeatureCommand = SyreVan.Grids.Storage.PlugIns.Settings.RequiredFeatureCommandDefinition;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.GridSetSettings.ViewModels.ReportSections
 {

@@ -1,7 +1,7 @@
+using SyreVan.EyeGaze;
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
 
 using SyreVan.Grids.Grid3.Framework.Services;
-using SyreVan.Grids.Grid3.Framework.Settings;
 using SyreVan.Grids.Grid3.Framework.Util;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
@@ -381,7 +381,7 @@ internal class AccessCommandHandler :
             return;
         }
 
-        var wait = SpeakNowCommandDefinitionBase.GetWait(context.Command.Parameters) != Wait.Async;
+        var wait = SpeakNowCommandDefinitionBase.GetWait(context.Command.Parameters) != CommandExecutionType.Asynchronous;
         var auditoryVoice = SpeakNowCommandDefinitionBase.GetUseAuditoryVoice(context.Command.Parameters);
         
         SpeechCommandHandler.Speak(result, false, wait, auditoryVoice, context.GridViewer, context.CancellationToken);

@@ -15,6 +15,7 @@ using SyreVan.Grids.Storage.PlugIns.Framework;
 using SyreVan.Services;
 using System;
 using System.Linq;
+using SyreVan.EyeGaze;
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
 
 public class AccessPlugIn : PlugInBase, IEyeGazeLiveCellStateProvider

@@ -13,6 +13,7 @@ using SyreVan.Services;
 using System;
 using System.Linq;
 using System.Threading;
+using SyreVan.EyeGaze;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access
 {
@@ -42,7 +43,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access
             CellStyleContentViewModel style,
             ICellCommandsContentViewModel commandsContent,
             ICellCaptionAndImageContentViewModel content,
-            CellParametersViewModel cellParameters)
+            CellParametersViewModel cellParameters = null)
             : base(liveCellType, null, CellBackgroundShape.None, style, commandsContent, content, cellParameters)
         {
             if (FrameHandler != FrameHandler || AdvancedFrameHandler != AdvancedFrameHandler ||
@@ -116,7 +117,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access
 
             CleanUp();
 
-            var eyeTrackerSettings = GridApp.User.Settings.AccessSettings.AccessMethods.OfType<UserSettings.EyeGazeAccessMethod>()
+            var eyeTrackerSettings = GridApp.User.Settings.AccessSettings.AccessMethods.OfType<SyreVan.Grids.Storage.Grid3.UserSettings.EyeGazeAccessMethod>()
                 .FirstOrDefault();
             var deviceFactory = ServiceContainer.GlobalInstance.GetServiceOrDefault<IEyeGazeDeviceFactory>();
 

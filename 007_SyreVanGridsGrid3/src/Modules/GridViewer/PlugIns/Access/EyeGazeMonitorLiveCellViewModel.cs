@@ -16,6 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using SyreVan.EyeGaze;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access
 {

@@ -12,6 +12,8 @@ using SyreVan.Grids.Storage.PlugIns.Access.LiveCells;
 using SyreVan.Translation;
 using System;
 using System.Collections.Generic;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access
 {
@@ -72,7 +74,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access
 
         public static MarkdownText GetTrackStatusMarkdownText(AdvancedFrameEventArgs frame)
         {
-            return new MarkdownText(GetTrackStatusText(frame, true), parsingOptions: MarkdownText.TextParsingOptions.Full);
+            return new MarkdownText(GetTrackStatusText(frame, true), textParsingOptions: MarkdownText.TextParsingOptions.Full);
         }
 
         public static string GetTrackStatusText(AdvancedFrameEventArgs frame, bool withMarkdownSyntax = false)

@@ -15,11 +15,9 @@ using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.IconSymbols.Icons;
 using SyreVan.Imaging;
-using SyreVan.Media;
 using SyreVan.Symbols;
 using SyreVan.Translation;
 using SyreVan.Windows;
-using FormattedText = SyreVan.Media.FormattedText;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access
 {

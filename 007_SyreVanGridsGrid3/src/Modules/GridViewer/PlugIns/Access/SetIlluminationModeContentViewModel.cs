@@ -7,6 +7,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels.Commands;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Services;
+using SyreVan.EyeGaze;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access
 {

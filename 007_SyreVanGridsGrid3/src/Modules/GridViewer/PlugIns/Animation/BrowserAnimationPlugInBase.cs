@@ -8,7 +8,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SyreVan.Grids.Grid3.Modules.GridViewer.Input;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.LiveCells;
 using SyreVan.Grids.Grid3.Modules.OnScreenKeyboard.PluginActions;

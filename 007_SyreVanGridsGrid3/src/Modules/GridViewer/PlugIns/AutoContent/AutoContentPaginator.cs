@@ -14,6 +14,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
+using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.AutoContent
 {

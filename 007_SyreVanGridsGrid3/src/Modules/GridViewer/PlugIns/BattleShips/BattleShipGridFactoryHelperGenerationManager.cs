@@ -10,8 +10,10 @@ using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Grids.Storage.Grid3.Styles;
 using SyreVan.Grids.Storage.PlugIns.Navigation;
 using CommandDefinition = SyreVan.Grids.Storage.Grid3.Common.CommandDefinition;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.BattleShips {
+    using SeaSpace = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.BattleShips.Model.SeaSpace;
     internal static class BattleShipGridFactoryHelperGenerationManager {
         internal static void PopulateGrid(BattleShipsPlugIn plugIn, GridViewModel grid) {
             //Grids need to be at least 10x10

@@ -9,6 +9,7 @@ using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.PlugIns.Framework.SpecialCells;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.BattleShips {
+    using SeaSpace = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.BattleShips.Model.SeaSpace;
     public class BattleShipsAutoContentSource : AutoContentSource {
         private readonly System.Func<Board<SeaSpace>> _getBoard;
         public static CellContentBase CreateSampleContent(int index) {

@@ -3,6 +3,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MineSweeper.Model;
 using SyreVan.Grids.Storage.Grid3.Common;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.BattleShips {
+    using SeaSpace = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.BattleShips.Model.SeaSpace;
     internal class BattleShipsCellContent : CellContent {
         public SeaSpace SeaSpace { get; }
 

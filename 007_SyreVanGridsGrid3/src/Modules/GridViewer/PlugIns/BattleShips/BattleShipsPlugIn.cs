@@ -16,6 +16,7 @@ using System.Linq;
 using static SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.BattleShips.BattleShipsConstants;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.BattleShips;
+using SeaSpace = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.BattleShips.Model.SeaSpace;
 
 public class BattleShipsPlugIn : PlugInBase
 {

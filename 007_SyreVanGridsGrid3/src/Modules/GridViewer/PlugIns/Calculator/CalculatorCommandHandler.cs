@@ -83,6 +83,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Calculator {
 				.SetClipboard<string>(GetPlugIn(context).GetSumText());
 			}
 
+		protected override void PasteFromClipboard(CommandExecutionContext context) {
+			GetPlugIn(context).OnTextInput(SyreVan.Services.ServiceContainer.GlobalInstance.GetService<SyreVan.Text.IClipboardService>().GetClipboard<string>() ?? string.Empty);
+			}
+
 		protected override void DeleteCharacters(CommandExecutionContext context, Direction direction, int count) {
 			if (direction == Direction.Left) {
 				for (int i = 0; i < count; ++i) {

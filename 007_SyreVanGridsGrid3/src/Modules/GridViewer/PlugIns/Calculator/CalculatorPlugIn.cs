@@ -144,10 +144,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Calculator {
 
 		#region Speech
 
-		private bool SpeakDigits { get { return this._speakEnabled && this.GridApp.User.Settings.SpeechSettings.SpeakLetters && CanSpeakAsYouType; } }
+		private bool SpeakDigits { get { return this._speakEnabled && GridApp.User.Settings.SpeechSettings.SpeakLetters && CanSpeakAsYouType; } }
 
 		private bool SpeakSums { get { return this._speakEnabled && 
-										  (this.GridApp.User.Settings.SpeechSettings.SpeakWords || this.GridApp.User.Settings.SpeechSettings.SpeakSentences) && 
+										  (GridApp.User.Settings.SpeechSettings.SpeakWords || GridApp.User.Settings.SpeechSettings.SpeakSentences) && 
 										  CanSpeakAsYouType; } }
 
 		internal string GetSumText() {

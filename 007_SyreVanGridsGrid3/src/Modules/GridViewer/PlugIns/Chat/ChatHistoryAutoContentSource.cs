@@ -141,7 +141,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Chat
                             PhraseRepository.GetSuggestions(textContext, GeoLocationService.GetCurrentLocation(),
                                     _gridViewer.GridSet.TextProcessor.Predictor, 999, token)
                                 .Select(x => new ChatHistoryCellContent(x, _gridViewer.GridSet)).Cast<CellContentBase>().ToList();
-                        RaiseAutoContentChanged(allowTextReplacements: true, allowRaiseTargetsAvailableEvent: allowRaiseTargetsAvailableEvent);
+                        RaiseAutoContentChanged(true, allowRaiseTargetsAvailableEvent: allowRaiseTargetsAvailableEvent);
                     }
                     catch (OperationCanceledException)
                     {

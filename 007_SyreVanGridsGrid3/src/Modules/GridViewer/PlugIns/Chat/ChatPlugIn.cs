@@ -85,7 +85,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Chat
             IndicatorCommandHelper.ToggleDelete(toggleAction, GridViewer, DeleteFromHistoryToggleCommandDefinition.Instance, DeleteHistoryAutoContentCommandDefinition.Instance);
             
             var chatHistoryAutoContentSource = GetChatHistoryAutoContentSource();
-            chatHistoryAutoContentSource.RaiseAutoContentChanged(allowTextReplacements: false, allowRaiseTargetsAvailableEvent: true);
+            chatHistoryAutoContentSource.RaiseAutoContentChanged(false, allowRaiseTargetsAvailableEvent: true);
         }
 
         internal void DeleteFromChatHistory(GridViewer gridViewer, int index)

@@ -15,6 +15,7 @@ using SyreVan.Threading;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl
 {
+	using Grid3 = SyreVan.Grids.Grid3.Modules.GridViewer;
 	/// <summary>
 	/// Handles execution of commands for the Computer Control Plugin.
 	/// </summary>

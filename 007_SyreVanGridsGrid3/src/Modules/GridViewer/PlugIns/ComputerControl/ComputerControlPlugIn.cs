@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using SyreVan.Annotations;
 using SyreVan.Common;
-using SyreVan.Grids.Grid3.Common.Helper;
 using SyreVan.Grids.Grid3.Framework.Util;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.AutoContent;
@@ -59,7 +58,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl
 
             SelectMouseClickType(MouseClickTypes.None, 0, ToggleAction.Off);
 
-            _deviceVolumeMonitor = Services.ServiceContainer.GlobalInstance.GetService<IDeviceVolumeMonitor>();
+            _deviceVolumeMonitor = SyreVan.Services.ServiceContainer.GlobalInstance.GetService<IDeviceVolumeMonitor>();
             AddDisposableEventHandler<EventHandler<DeviceVolumeChangedEventArgs>>(h => _deviceVolumeMonitor.DeviceVolumeChanged += h,
                                                                                   h => _deviceVolumeMonitor.DeviceVolumeChanged -= h,
                                                                                   OnDeviceVolumeChanged);
@@ -103,7 +102,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl
             if (((window is null && _currentWindow != null) || (window != null && !window.Equals(_currentWindow))))
             {
                 _currentWindow = window;
-                Services.ServiceContainer.GlobalInstance.GetService<IDispatcher>().QueueOnUIThread(() =>
+                SyreVan.Services.ServiceContainer.GlobalInstance.GetService<IDispatcher>().QueueOnUIThread(() =>
                      GridViewer.SetIndicatorStatus(CreateIndicatorStateKey(window?.HWnd ?? IntPtr.Zero),
                                                    IndicatorStatus.On), InvokePriority.Render);
             }
@@ -319,6 +318,9 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl
                 });
         }
 
+        /// <summary>Ends the rotation in progress (set while a rotation runs).</summary>
+        internal Action RotationFinished { get; set; }
+
         internal void StartRotationWithDirection(CancellationToken cancellationToken, Color mousePointerColour, RotationAnimationInfo rotationAnimationInfo)
         {
             var finished = false;
@@ -338,7 +340,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl
                 };
             }, cancellationToken, TimeSpan.FromSeconds(0.05), () =>
             {
-                Services.ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() =>
+                SyreVan.Services.ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() =>
                 {
                     MouseGlideAngle = GridViewer.CurrentMouseGlideAngle;
                 }, true, InvokePriority.Loaded);
@@ -445,7 +447,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl
                 elapsed =>
                 {
                     Point newPosition = new Point();
-                    Services.ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() =>
+                    SyreVan.Services.ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() =>
                     {
                         newPosition = GridViewer.CrosshairPoint;
                     }, true, InvokePriority.Loaded);

@@ -5,6 +5,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels.Ca
 using SyreVan.Services;
 using System;
 using System.Threading.Tasks;
+using SyreVan.Threading;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl
 {

@@ -12,7 +12,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
 
 public interface IComputerControlImplementation
 {
-    int? Shell(string fileName, string arguments, bool waitForExitCode, RunProgramType runProgramType = RunProgramType.Normal);
+    int? Shell(string fileName, string arguments, bool waitForExitCode = false, RunProgramType runProgramType = RunProgramType.Normal);
 
     Dictionary<AccessDeviceType, Action<Common.Int32Point, bool, Action>> DelayedMouseAction { get; }
     void ClearDelayedActions();
@@ -89,7 +89,7 @@ public interface IMonitorInfoCollection
 public interface IMousePointer
 {
     Common.Int32Point Position { get; set; }
-    void MoveWheel(int amount, bool degrees);
+    void MoveWheel(int amount, bool interactive);
     void ButtonDown(MouseButton button);
     void ButtonUp(MouseButton button);
     void SingleClick(MouseButton button);
@@ -142,7 +142,7 @@ public interface IWindowCollection
     IWindow CurrentWindow { get; }
     IWindow GridWindow { get; }
 
-    IWindow WindowAtPoint(int x, int y, CancellationToken token);
+    IWindow WindowAtPoint(int x, int y, CancellationToken token = default);
 
     IWindow FindExeWindow(string exeName);
 }

@@ -39,7 +39,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl
 
         public MouseInterruptMonitor()
         {
-            var computerControl = Services.ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>();
+            var computerControl = SyreVan.Services.ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>();
 
             _getPointerPosition = () => computerControl.MousePointer.Position;
             _screens = computerControl.Screens.All.ToList();

@@ -25,7 +25,7 @@ class ProlongedMouseCommandHelper
 {
     public ProlongedMouseCommandHelper(Func<TimeSpan, MouseCommandEvent> callback, CancellationToken cancellationToken, TimeSpan interval, Action finishAction = null)
     {
-        var computerControlImplementation = Services.ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>();
+        var computerControlImplementation = SyreVan.Services.ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>();
         computerControlImplementation.MousePointer.ShowMouse();
 
         var startTime = DateTime.Now;

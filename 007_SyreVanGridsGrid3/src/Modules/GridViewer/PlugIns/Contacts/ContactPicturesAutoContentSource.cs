@@ -28,7 +28,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts
 	/// <summary>
 	///     Auto Content source offering pictures that can be chosen for a contact.
 	/// </summary>
-	public class ContactPicturesAutoContentSource : GridViewer.PlugIns.AutoContent.AutoContentSource
+	public class ContactPicturesAutoContentSource : AutoContent.AutoContentSource
 	{
 		private readonly ContactsPlugIn _plugIn;
 		private List<CellContentBase> _pictureSearchItems;

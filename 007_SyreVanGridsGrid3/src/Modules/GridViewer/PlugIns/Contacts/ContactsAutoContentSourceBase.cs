@@ -13,7 +13,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts
 	/// <summary>
 	///     Abstract base class that contacts Auto Content sources are derived from.
 	/// </summary>
-	public abstract class ContactsAutoContentSourceBase : GridViewer.PlugIns.AutoContent.AutoContentSource
+	public abstract class ContactsAutoContentSourceBase : AutoContent.AutoContentSource
 	{
 		private readonly ObservableCollection<ContactCellContent> _contacts;
 		private readonly ContactAddressType? _addressType;

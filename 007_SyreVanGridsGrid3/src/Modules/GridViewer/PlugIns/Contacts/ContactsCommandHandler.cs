@@ -18,9 +18,12 @@ using SyreVan.Translation;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Sms;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
 using SyreVan.Grids.Storage.PlugIns.Email;
+using SyreVan.Grids.Storage.PlugIns;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts
 {
+  using AttachPhotoCommandDefinition = SyreVan.Grids.Storage.PlugIns.Contacts.AttachPhotoCommandDefinition;
+  using DeleteCommandDefinition = SyreVan.Grids.Storage.PlugIns.Contacts.DeleteCommandDefinition;
   public class ContactsCommandHandler : SymbolWorkspaceCommandHandler<ContactsPlugInDefinition, ContactsPlugIn, ContactsWorkspaceCore>
   {
     public ContactsCommandHandler(ContactsPlugInDefinition plugInDefinition)

@@ -90,7 +90,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts
 
       var id = ContactManager.Contacts.OrderBy(c => c.Caption).SkipWhile(c => c.Caption.CompareTo(contact.DisplayName) < 1).Select(c => c.Model.Id).FirstOrDefault();
       EditContact(id);
-      ContactManager.Save(contact);
+      ContactManager.Save(new[] { contact });
     }
 
     public void EditContact(string id)

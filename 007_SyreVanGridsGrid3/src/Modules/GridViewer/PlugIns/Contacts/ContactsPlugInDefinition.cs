@@ -20,7 +20,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts
 
     {
       RegisterWorkspace(ContactsWorkspaceInfo.Instance, (plugIn, parameters) => new ContactsWorkspaceCellViewModel(plugIn, parameters));
-      RegisterAutoContentCell(ContactsAutoContentInfo.Instance, ContactsAutoContentSource.CreateSampleContent, () => new ContactsAutoContentSource(this), overrideGlobalOwnershipRequirements: true);
+      RegisterAutoContentCell(ContactsAutoContentInfo.Instance, ContactsAutoContentSource.CreateSampleContent, () => new ContactsAutoContentSource(this));
       RegisterAutoContentCell(ContactPicturesAutoContentInfo.Instance, ContactPicturesAutoContentSource.CreateSampleContent);
       CommandHandler = new ContactsCommandHandler(this);
     }

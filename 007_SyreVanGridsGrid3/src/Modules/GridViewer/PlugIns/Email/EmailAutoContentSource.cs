@@ -28,7 +28,7 @@ public class EmailAutoContentSource : ContactsAutoContentSourceBase
 
     public override AutoContentInfoDefinitionBase CellInfo => EmailContactsAutoContentInfo.Instance;
 
-    public EmailAutoContentSource(IPlugInDefinition plugInDefinition, EmailPlugIn plugIn) :
+    public EmailAutoContentSource(IPlugInDefinition plugInDefinition, EmailPlugIn plugIn = null) :
         base(ContactAddressType.EmailAddress)
     {
         _contactManager = GridApp.UserContacts.GetManager(plugInDefinition.ID);

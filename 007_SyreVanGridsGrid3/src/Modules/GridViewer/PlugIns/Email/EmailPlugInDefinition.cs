@@ -40,7 +40,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email
 		{
 			RegisterLiveCell(MessagesLiveCellInfo.Instance, EmailLiveCellViewModel.Create);
 			RegisterLiveCell(NotificationLiveCellInfo.Instance, EmailNotificationImageContentViewModel.Create);
-			RegisterAutoContentCell(EmailContactsAutoContentInfo.Instance, EmailAutoContentSource.CreateSampleContent, () => new EmailAutoContentSource(this), allowCastWhenSampling: true);
+			RegisterAutoContentCell(EmailContactsAutoContentInfo.Instance, EmailAutoContentSource.CreateSampleContent, () => new EmailAutoContentSource(this));
 			RegisterWorkspace(EmailWorkspaceInfo.Instance, (plugIn, parameters) => new SymbolWorkspaceCellViewModel(EmailWorkspaceInfo.Instance, plugIn?.Core, parameters.WithEditModeText(null, EditModeWorkspaceBannerText)));
 			CommandHandler = new EmailCommandHandler(this);
 		}

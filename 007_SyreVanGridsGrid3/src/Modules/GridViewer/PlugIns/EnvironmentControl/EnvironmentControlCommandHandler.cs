@@ -12,7 +12,6 @@ using SyreVan.Grids.Storage.PlugIns.EnvironmentControl;
 using SyreVan.Services;
 using SyreVan.Translation;
 
-using TransmitterSettings = SyreVan.Grids.Storage.Grid3.ComputerSettings.EnvironmentControl.TransmitterSettings;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl
 {

@@ -47,6 +47,18 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl
         }
 
         // <summary>
+        //     Where the command names no address, takes it from the first enabled transmitter of that type in the settings.
+        // </summary>
+        static void GetFirstConfiguredTransmitter(TransmitterType controllerType, ref string ipAddress, ref string port)
+        {
+            var settings = GridApp.EnvironmentControlSettings.Transmitters?.FirstOrDefault(t => t.TransmitterType == controllerType && t.IsEnabled);
+            if (string.IsNullOrEmpty(ipAddress) && settings is SyreVan.Grids.Storage.Grid3.ComputerSettings.EnvironmentControl.TcpTransmitterSettingsBase tcp)
+                ipAddress = tcp.IpAddress;
+            if (string.IsNullOrEmpty(port) && settings is SyreVan.Grids.Storage.Grid3.ComputerSettings.EnvironmentControl.SerialTransmitterSettingsBase serial)
+                port = serial.Port;
+        }
+
+        // <summary>
         //     Transmits the specified environment control command using the provided context.
         // </summary>  
         public static void TransmitCommand(TransmitterType controllerType, CommandExecutionContext context, UserLanguage language)

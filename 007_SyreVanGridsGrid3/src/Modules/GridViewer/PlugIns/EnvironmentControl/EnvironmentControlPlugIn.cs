@@ -14,6 +14,14 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl
 {
     public class EnvironmentControlPlugIn : PlugInBase
     {
+        /// <summary>The type of the first enabled transmitter in the environment control settings.</summary>
+        internal bool TryGetTransmitterType(out SyreVan.Grids.Storage.Grid3.ComputerSettings.EnvironmentControl.TransmitterType transmitterType)
+        {
+            var transmitter = GridApp.EnvironmentControlSettings.Transmitters?.FirstOrDefault(t => t.IsEnabled);
+            transmitterType = transmitter?.TransmitterType ?? default;
+            return transmitter != null;
+        }
+
         #region Fields
         private readonly Lazy<Dictionary<string, AccessorySettings>> _selectedAccessories;
         #endregion

@@ -6,6 +6,8 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.AutoContent;
 using SyreVan.Grids.Storage.Grid3;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.ComputerSettings.EnvironmentControl;
+using SyreVan.Grids.Storage.XmlSerialization;
+using SyreVan.Grids.Storage.XmlSerialization.Serializers;
 
 public class SelectAccessoryAutoContentCommandDefinition : AutoContentIndicatorCommandDefinition
 {
@@ -34,5 +36,17 @@ public class SelectAccessoryAutoContentCommandDefinition : AutoContentIndicatorC
     private class AccessorySettingsParameterDefinition : ParameterDefinition<AccessorySettings>
     {
         public AccessorySettingsParameterDefinition(string key) : base(key, null) { }
+
+        public override System.Xml.Linq.XNode SerializeValue(object value, SerializationContext context)
+        {
+            if (value == null) return null;
+            var result = new System.Text.StringBuilder();
+            CustomXmlSerializerCache.GetSerializer(typeof(AccessorySettings), false).Serialize(result, value, context);
+            return System.Xml.Linq.XElement.Parse(result.ToString());
+        }
+
+        public override object DeserializeValue(System.Xml.Linq.XNode value, DeserializationContext context)
+            => value == null ? null : CustomXmlSerializerCache.GetSerializer(typeof(AccessorySettings), false)
+                .Deserialize(System.Xml.XmlReader.Create(value.CreateReader(), new System.Xml.XmlReaderSettings { IgnoreWhitespace = true }), context);
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Common;
 using SyreVan.Grids.Input.Indicators;
 using SyreVan.Grids.Storage.Grid3.Common;
 

@@ -43,6 +43,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework
             return gridViewer.PlugInManager.GetPlugIn<TP>();
         }
 
+        protected void AddCommandImplementation(CommandDefinition commandDefinition, System.Action<TP, CommandExecutionContext, ParameterDictionary> implementation)
+        {
+            AddCommandImplementation(commandDefinition, InvokeOn.CallingThread, implementation);
+        }
+
         protected void AddCommandImplementation(CommandDefinition commandDefinition, InvokeOn invokeOn, System.Action<TP, CommandExecutionContext, ParameterDictionary> implementation)
         {
             AddCommandImplementation(commandDefinition, invokeOn, delegate(CommandExecutionContext context)

@@ -3,6 +3,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
 using SyreVan.Grids.Storage.PlugIns.Grammar;
 using SyreVan.Text.TextProcessing.Grammar;
 using VerbState = SyreVan.Text.TextProcessing.Grammar.VerbState;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Grammar;
 

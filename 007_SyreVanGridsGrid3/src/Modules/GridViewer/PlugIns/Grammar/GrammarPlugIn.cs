@@ -1,4 +1,5 @@
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Grammar
 {

@@ -20,27 +20,27 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.InteractiveLearning
                 });
 
             AddCommandImplementation(
-                CommandDefinitions.AnimationActionCommandDefinition.Instance,
+                SyreVan.Grids.Storage.PlugIns.InteractiveLearning.CommandDefinitions.AnimationActionCommandDefinition.Instance,
                 InvokeOn.UIThread,
                 (plugIn, context, parameters) =>
                 {
-                    plugIn.QueueKeyPress((char)GetCharForActionId(CommandDefinitions.AnimationActionCommandDefinition.GetActionId(parameters)));
+                    plugIn.QueueKeyPress((char)GetCharForActionId(SyreVan.Grids.Storage.PlugIns.InteractiveLearning.CommandDefinitions.AnimationActionCommandDefinition.GetActionId(parameters)));
                 });
 
             AddCommandImplementation(
-                CommandDefinitions.ActivationOrderCommandDefinition.Instance,
+                SyreVan.Grids.Storage.PlugIns.InteractiveLearning.CommandDefinitions.ActivationOrderCommandDefinition.Instance,
                 InvokeOn.UIThread,
                 (plugIn, context, parameters) =>
                 {
-                    plugIn.ActivateNextCellInOrder(CommandDefinitions.ActivationOrderCommandDefinition.GetOrder(parameters), context);
+                    plugIn.ActivateNextCellInOrder(SyreVan.Grids.Storage.PlugIns.InteractiveLearning.CommandDefinitions.ActivationOrderCommandDefinition.GetOrder(parameters), context);
                 });
 
             AddCommandImplementation(
-                CommandDefinitions.ResetActivationOrderCommandDefinition.Instance,
+                SyreVan.Grids.Storage.PlugIns.InteractiveLearning.CommandDefinitions.ResetActivationOrderCommandDefinition.Instance,
                 InvokeOn.UIThread,
                 (plugIn, context, parameters) =>
                 {
-                    plugIn.ResetActivationCells(CommandDefinitions.ResetActivationOrderCommandDefinition.GetActivationOrder(parameters) - 1);
+                    plugIn.ResetActivationCells(SyreVan.Grids.Storage.PlugIns.InteractiveLearning.CommandDefinitions.ResetActivationOrderCommandDefinition.GetActivationOrder(parameters) - 1);
                 });
 
             AddCommandImplementation(
@@ -60,7 +60,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.InteractiveLearning
                 });
 
             AddCommandImplementation(
-                CommandDefinitions.SingleActivationCommandDefinition.Instance,
+                SyreVan.Grids.Storage.PlugIns.InteractiveLearning.CommandDefinitions.SingleActivationCommandDefinition.Instance,
                 InvokeOn.UIThread,
                 (plugIn, context, parameters) =>
                 {
@@ -68,7 +68,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.InteractiveLearning
                 });
 
             AddCommandImplementation(
-                CommandDefinitions.ResetSingleActivationCommandDefinition.Instance,
+                SyreVan.Grids.Storage.PlugIns.InteractiveLearning.CommandDefinitions.ResetSingleActivationCommandDefinition.Instance,
                 InvokeOn.UIThread,
                 (plugIn, context, parameters) =>
                 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using SyreVan.Grids.Grid3.Common;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Animation;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;

@@ -21,6 +21,7 @@ using SyreVan.Grids.Storage.PlugIns.Speech;
 using SyreVan.Grids.Storage.Services;
 using SyreVan.Text.MessageBanking;
 using SyreVan.Translation;
+using SyreVan.Grids.Storage;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MessageBanking;
 

@@ -128,5 +128,5 @@ internal static class MineSweeperGridFactoryHelperGenerationManager
                 ImageSymbol = definition.GetSymbols().FirstOrDefault()
             },
             style,
-            new CellEditableCommandsContentViewModel( new( definition ) ), null );
+            new CellEditableCommandsContentViewModel( new Command( definition ) ), null );
 }

@@ -1,3 +1,4 @@
+using SyreVan.Grids.Grid3.Framework.Util;
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MineSweeper;
 
 using System;
@@ -100,7 +101,7 @@ public class MineSweeperPlugIn : PlugInBase
                 }
                 else
                 {
-                    Services.Notification.Enqueue( "You cannot place any more flags!", MineSweeperConstants.Symbols.Flag, CommandColors.Valencia );
+                    SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services.Notification.Enqueue( "You cannot place any more flags!", MineSweeperConstants.Symbols.Flag, CommandColors.Valencia );
                 }
 
             }
@@ -117,7 +118,7 @@ public class MineSweeperPlugIn : PlugInBase
             {
                 RevealAll();
                 PlaySoundAsync( "explosion 1.mp3" );
-                Services.Notification.Enqueue( "BOOM! You lose!", MineSweeperConstants.Symbols.Mine, CommandColors.Valencia );
+                SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services.Notification.Enqueue( "BOOM! You lose!", MineSweeperConstants.Symbols.Mine, CommandColors.Valencia );
             }
         }
         else
@@ -128,7 +129,7 @@ public class MineSweeperPlugIn : PlugInBase
             {
                 RevealAll();
                 PlaySoundAsync( "tada.mp3" );
-                Services.Notification.Enqueue( "Congratulations! You win!", MineSweeperConstants.Symbols.Victory, CommandColors.PersianGreen );
+                SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services.Notification.Enqueue( "Congratulations! You win!", MineSweeperConstants.Symbols.Victory, CommandColors.PersianGreen );
             }
             else
             {

@@ -1,5 +1,4 @@
 using SyreVan.Grids.Grid3.Framework.Resources;
-using SyreVan.Grids.Grid3.Framework.Text;
 using SyreVan.Grids.Grid3.Language;
 using SyreVan.Grids.Storage.Grid3.Common;
 

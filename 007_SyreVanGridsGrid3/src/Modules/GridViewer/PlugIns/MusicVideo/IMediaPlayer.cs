@@ -1,7 +1,6 @@
 using System;
 using SyreVan.Grids.Grid3.Framework.Audio.Music;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
-using SyreVan.Grids.Grid3.Modules.GridViewer.Media;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
 using SyreVan.Grids.Storage.Grid3.Audio;

@@ -1,4 +1,3 @@
-using SyreVan.Grids.Grid3.Modules.GridViewer.Media;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo.ViewModels;

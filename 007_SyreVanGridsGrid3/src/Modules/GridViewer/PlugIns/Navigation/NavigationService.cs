@@ -352,7 +352,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Navigation
                 !targetGridCommands.Any() &&
                 GetNextJumpCommand(context, out Command nextJump))
             {
-                var result = context.CommandManager.ExecuteCommand(nextJump, gridViewer: context.GridViewer, cancellationToken: context.CancellationToken, triggeredAccessMethod: context.AccessMethod, batch: context.CommandBatch.Skip(1).ToList());
+                var result = context.CommandManager.ExecuteCommand(nextJump, trigger: null, windowContent: context.GridViewer, cancellationToken: context.CancellationToken, accessMethod: context.AccessMethod, commandBatch: context.CommandBatch.Skip(1).ToList());
                 return new CommandExecutionResult(result.GridCommands, new[] { nextJump }, null);
             }
 

@@ -1,5 +1,4 @@
 using System;
-using SyreVan.Grids.Grid3.Common.Effects.Query;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Fabrication;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts;

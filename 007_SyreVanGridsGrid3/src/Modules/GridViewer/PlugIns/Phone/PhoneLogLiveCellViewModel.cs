@@ -44,11 +44,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone
             )
             : base(
                   "Phone.Call"
-                  , captionAndImageContent: null
-                  , defaultShape: CellBackgroundShape.Rectangle
-                  , styleContent: styleContent
-                  , commandsContent: commandsContent
-                  , captionAndImageViewModel: new CellFixedCaptionAndImageContentViewModel(captionAndImageContent)
+                  , null
+                  , CellBackgroundShape.Rectangle
+                  , styleContent
+                  , commandsContent
+                  , new CellFixedCaptionAndImageContentViewModel(captionAndImageContent)
                   )
         {
             _plugIn = plugIn;
@@ -65,17 +65,17 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone
                     var message = new ObservableCollection<Message>();
                     message.Add(new Message
                         (
-                            contactID: null
-                            , text: string.Empty
-                            , timestamp: DateTime.Now
-                            , messageStatus: MessageStatus.InboxRead
-                            , location: null
-                            , speech: null
-                            , recipients: new[] { new MessageRecipient(ContactViewModel.SampleContactName, MessageRecipientLevel.To) }
-                            , filenames: null
-                            , attachedFiles: null
-                            , dynamicText: null
-                            , isFromUser: true
+                            null
+                            , string.Empty
+                            , DateTime.Now
+                            , MessageStatus.InboxRead
+                            , null
+                            , null
+                            , new[] { new MessageRecipient(ContactViewModel.SampleContactName, MessageRecipientLevel.To) }
+                            , null
+                            , null
+                            , null
+                            , true
                             )
                         );
 
@@ -86,17 +86,17 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone
                     var message = new ObservableCollection<Message>();
                     message.Add(new Message
                         (
-                            contactID: null
-                            , text: MissedCallText
-                            , timestamp: DateTime.Now.AddMinutes(-10)
-                            , messageStatus: MessageStatus.Failure
-                            , location: null
-                            , speech: null
-                            , recipients: new[] { new MessageRecipient(ContactViewModel.SampleContactName, MessageRecipientLevel.To) }
-                            , filenames: null
-                            , attachedFiles: null
-                            , dynamicText: null
-                            , isFromUser: true
+                            null
+                            , MissedCallText
+                            , DateTime.Now.AddMinutes(-10)
+                            , MessageStatus.Failure
+                            , null
+                            , null
+                            , new[] { new MessageRecipient(ContactViewModel.SampleContactName, MessageRecipientLevel.To) }
+                            , null
+                            , null
+                            , null
+                            , true
                             )
                         );
 

@@ -136,9 +136,9 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone
             (
                 option: option
                 , specificValue: specificValue
-                , toggleValue: PhoneConnector.AudioOutVolume
-                , setValueAction: (value) => PhoneConnector.AudioOutVolume = value
-                , commandDefinition: PhoneVolumeCommandDefinition.Instance
+                , currentValue: PhoneConnector.AudioOutVolume
+                , set: (value) => PhoneConnector.AudioOutVolume = value
+                , indicator: PhoneVolumeCommandDefinition.Instance
                 , gridViewer: GridViewer
                 , increment: 10
                 );

@@ -151,7 +151,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone
             if (IsRinging)
             {
                 var contactCellContent = _contact; // copy for closure
-                _ = Notification.Enqueue(custom: string.Format(Translation.StringTranslator.T("{0} is calling", "Speech Settings", null, null), Number), symbol: new LibrarySymbol("[GRID3X]phone_up.wmf"), colour: CommandCategories.Phone.DefaultColour, command: null, script: contactCellContent == null ? Translation.StringTranslator.T("Incoming call", "Speech Settings", null, null) : null);
+                Notification.Enqueue(string.Format(Translation.StringTranslator.T("{0} is calling", "Speech Settings", null, null), Number), new LibrarySymbol("[GRID3X]phone_up.wmf"), CommandCategories.Phone.DefaultColour, null, contactCellContent == null ? Translation.StringTranslator.T("Incoming call", "Speech Settings", null, null) : null);
             }
         }
 

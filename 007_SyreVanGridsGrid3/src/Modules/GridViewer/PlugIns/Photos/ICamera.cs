@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Framework.Diagnostics;
 using SyreVan.Grids.Grid3.Framework.Files;
-using SyreVan.Grids.Grid3.Framework.Settings;
 using DirectShowLib;
 using System;
 using System.Drawing.Imaging;

@@ -66,7 +66,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos
         }
 
 
-        public void DisposeLiveCamera(Action continueWith)
+        public void DisposeLiveCamera(Action continueWith = null)
         {
 
             if (LiveCamera != null)

@@ -1,5 +1,4 @@
 using SyreVan.Grids.App.PlugIns;
-using SyreVan.Grids.Grid3.Common.Effects.Query;
 using SyreVan.Grids.Grid3.Modules.GridViewer;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;

@@ -41,7 +41,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
         {
             _predictions = predictions;
             _isAutomaticMoreEnabled = isAutomaticMoreEnabled;
-            RaiseAutoContentChanged(resetLastPageItem: true, allowRaiseTargetsAvailableEvent: allowRaiseTargetsAvailableEvent);
+            RaiseAutoContentChanged(true, allowRaiseTargetsAvailableEvent: allowRaiseTargetsAvailableEvent);
         }
 
         public override IEnumerable<Command> GetCommands(CellContentBase cellContent)

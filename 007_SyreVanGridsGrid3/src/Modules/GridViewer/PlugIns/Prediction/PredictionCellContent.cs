@@ -1,4 +1,3 @@
-using SyreVan.Grids.Grid3.Common;
 using SyreVan.Grids.Grid3.Framework.Util;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.Grids;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using SyreVan.Grids.Grid3.Common;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Navigation;

@@ -15,7 +15,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 		{
 			base.AddCommandImplementation(PredictCompletionsCommandDefinition.Instance, GridCommandHandlerBase.InvokeOn.CallingThread, delegate (PredictionPlugIn plugIn, CommandExecutionContext context, ParameterDictionary parameters)
 			{
-				plugIn.PredictWordCompletion(isEnabled: true);
+				plugIn.PredictWordCompletion();
 			});
 			base.AddCommandImplementation(PredictThisCommandDefinition.Instance, GridCommandHandlerBase.InvokeOn.CallingThread, delegate (PredictionPlugIn plugIn, CommandExecutionContext context, ParameterDictionary parameters)
 			{

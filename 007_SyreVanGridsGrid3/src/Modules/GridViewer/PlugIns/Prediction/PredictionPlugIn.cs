@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using SyreVan.ComponentModel;
-using SyreVan.Grids.Grid3.Framework.Settings;
 using SyreVan.Grids.Grid3.Framework.Symbols;
 using SyreVan.Grids.Grid3.Framework.Util;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
@@ -258,7 +257,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 			PredictConjugations(word, symbolRun?.Symbol, insertType.Value, true, verbState != null, verbState);
 		}
 
-		internal void PredictConjugations(string word, ISymbol symbol, InsertAutoContentType insertType, bool evenIfNotVerb, bool conjugationsOnly, VerbState verbState)
+		internal void PredictConjugations(string word, ISymbol symbol, InsertAutoContentType insertType, bool evenIfNotVerb, bool conjugationsOnly, VerbState verbState = null)
 		{
 			bool censorSymbols = GridApp.User.Settings.SymbolSettings.Censored;
 			var verber = GridViewer.GridSet.Locale.Verber;
@@ -540,7 +539,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
             }
         }
 
-        internal void DeleteFromWordList(ToggleAction toggleAction, DeleteFromWordListLocation location, int? index)
+        internal void DeleteFromWordList(ToggleAction toggleAction, DeleteFromWordListLocation location, int? index = null)
         {
             var wordListAutoContentSource = GetCurrentWordListAutoContentSource();
             switch (location)

@@ -13,7 +13,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 
 			if (GridFeatures.IsEnabled(FeatureFlags.Spinnaker))
 			{
-				RegisterAutoContentCell(SpinnakerAutoContentInfo.Instance, SpinnakerAutoContentSource.CreateSampleContent, proOnly: true);
+				RegisterAutoContentCell(SpinnakerAutoContentInfo.Instance, SpinnakerAutoContentSource.CreateSampleContent);
 			}
 
 			RegisterAutoContentCell(WordListAutoContentInfo.Instance,

@@ -7,6 +7,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
     SpelledLike,
     SoundsLike,
     Conjugations,
-    Symbols
+    Symbols,
+    Background = 6
   }
 }

@@ -35,7 +35,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 		public void UpdateSuggestions(List<CellContent> suggestions, bool allowRaiseTargetsAvailableEvent = true)
 		{
 			_suggestions = suggestions;
-			RaiseAutoContentChanged(isResetNotification: true, allowRaiseTargetsAvailableEvent: allowRaiseTargetsAvailableEvent);
+			RaiseAutoContentChanged(true, allowRaiseTargetsAvailableEvent: allowRaiseTargetsAvailableEvent);
 		}
 
 		public override IEnumerable<CellContentBase> GetItems(out CellContentBase optionalLastPageItem)

@@ -20,6 +20,7 @@ using SyreVan.Symbols;
 using SyreVan.Text.ObjectModel.Controller;
 using SyreVan.Grids.Storage.PlugIns.Prediction;
 using SyreVan.Text.ObjectModel;
+using SyreVan.Grids.Input.Indicators;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 {
@@ -67,7 +68,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
         {		
             get {	
                 return _gridViewer != null &&	
-                       _gridViewer.GetIndicatorStatus(CreateToggleDeleteIndicatorStateKey()) != IndicatorState.Off;	
+                       _gridViewer.GetIndicatorStatus(CreateToggleDeleteIndicatorStateKey()) != IndicatorStatus.Off;	
             }
 		}
 
@@ -75,7 +76,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 		{
             get {
 			    return _gridViewer != null &&	
-                       _gridViewer.GetIndicatorStatus(CreateToggleInsertIndicatorStateKey()) != IndicatorState.Off;	
+                       _gridViewer.GetIndicatorStatus(CreateToggleInsertIndicatorStateKey()) != IndicatorStatus.Off;	
             }
 		}
 
@@ -147,7 +148,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 				_wordListViewModels.CollectionChanged += HandleViewModelsCollectionChanged;
 			}
 
-			RaiseAutoContentChanged(isResetNotification: true, allowRaiseTargetsAvailableEvent: allowRaiseTargetsAvailableEvent);
+			RaiseAutoContentChanged(true, allowRaiseTargetsAvailableEvent: allowRaiseTargetsAvailableEvent);
 		}
 
 		public override bool ShouldExecuteUserCommands
@@ -287,7 +288,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 
 		private void HandleViewModelsCollectionChanged(Object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
 		{
-			RaiseAutoContentChanged(isResetNotification: false, allowRaiseTargetsAvailableEvent: true);
+			RaiseAutoContentChanged(false, allowRaiseTargetsAvailableEvent: true);
 		}
 
 		public override void OnGridChanged(Grid grid)

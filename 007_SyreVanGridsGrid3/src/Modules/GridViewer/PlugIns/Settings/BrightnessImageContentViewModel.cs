@@ -29,7 +29,7 @@ public class BrightnessImageContentViewModel : CellEditableCaptionContentViewMod
     {
         var brightnessMonitor = ServiceContainer.GlobalInstance.GetService<IBrightness>();
 
-        AddDisposableEventHandler(h => brightnessMonitor.BrightnessChanged += h, h => brightnessMonitor.BrightnessChanged -= h, OnBrightnessChanged);
+        AddDisposableEventHandler<EventHandler<ValueEventArgs<int>>>(h => brightnessMonitor.BrightnessChanged += h, h => brightnessMonitor.BrightnessChanged -= h, OnBrightnessChanged);
 
         Brightness = brightnessMonitor.Brightness;
     }

@@ -21,7 +21,7 @@ public class SettingsPlugIn : PlugInBase
         _brightnessMonitor = ServiceContainer.GlobalInstance.GetServiceOrDefault<IBrightness>();
         if (_brightnessMonitor != null)
         {
-            AddDisposableEventHandler(h => _brightnessMonitor.BrightnessChanged += h, h => _brightnessMonitor.BrightnessChanged -= h, OnBrightnessChanged);
+            AddDisposableEventHandler<EventHandler<ValueEventArgs<int>>>(h => _brightnessMonitor.BrightnessChanged += h, h => _brightnessMonitor.BrightnessChanged -= h, OnBrightnessChanged);
             var brightness = _brightnessMonitor.Brightness;
             if (brightness.HasValue)
             {

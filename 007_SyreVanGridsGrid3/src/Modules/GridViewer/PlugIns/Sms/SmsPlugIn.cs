@@ -234,7 +234,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Sms
                                                                          contactAddressType: ContactAddressType.Phone,
 
                                                                          contactManager: this.ContactManager,
-                                                                         userContacts: this.GridApp.UserContacts,
+                                                                         userContacts: GridApp.UserContacts,
                                                                          language: language) );
 
             ContentStack.CurrentContent = new MessagesViewModel( conversationsViewModel,

@@ -6,7 +6,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Speech
 {
   public interface ISoundLibraryService : IDisposable
   {
-    SoundArchiveEntry GetSound(string reference, Locale locale);
+    SoundArchiveEntry GetSound(string reference, Locale locale = null);
     IEnumerable<SoundArchiveEntry> GetSounds(string category, Locale locale);
     IEnumerable<string> GetCategories();
   }

@@ -188,7 +188,7 @@ public class SpeechPlugin : SpeechPluginBase
         // For ResetVolume, without this a user who has turned off sound will think it didn't work
         speechService.PublicMute = false;
         ToggleCommandUtility.SetValueOption(option, volume, speechService.PublicVolume, v => speechService.PublicVolume = volume = v, 
-            SpeechPublicVolumeCommandDefinition.Instance, GridViewer, stepSize: 10);
+            SpeechPublicVolumeCommandDefinition.Instance, GridViewer, increment: 10);
         GridViewer.SetIndicatorStatus(CreateVolumeIndicatorStateKey(volume), IndicatorStatus.Active);
         RaiseSpeechSettingsChanged();
     }
@@ -204,14 +204,14 @@ public class SpeechPlugin : SpeechPluginBase
     internal void SetSpeechSpeed(SetValueOptions option, int speed = 0)
     {
         ToggleCommandUtility.SetValueOption(option, speed, SpeechService.PublicSpeed, v => SpeechService.PublicSpeed = v, 
-            SpeechPublicSpeedCommandDefinition.Instance, GridViewer, stepSize: 10);
+            SpeechPublicSpeedCommandDefinition.Instance, GridViewer, increment: 10);
         RaiseSpeechSettingsChanged();
     }
     
     internal void SetSpeechPitch(SetValueOptions option, int pitch = 0)
     {
         ToggleCommandUtility.SetValueOption(option, pitch, SpeechService.PublicPitch, v => SpeechService.PublicPitch = v, 
-            SpeechPublicPitchCommandDefinition.Instance, GridViewer, stepSize: 10);
+            SpeechPublicPitchCommandDefinition.Instance, GridViewer, increment: 10);
         RaiseSpeechSettingsChanged();
     }
     

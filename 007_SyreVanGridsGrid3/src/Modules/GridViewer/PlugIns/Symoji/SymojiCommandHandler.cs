@@ -23,13 +23,13 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Symoji
             {
                 return;
             }
-            AddCommandImplementation(CommandDefinitions.AnimationActionCommandDefinition.Instance, InvokeOn.UIThread, (plugIn, context, parameters) => SendSymoji(plugIn, parameters));
-            AddCommandImplementation(CommandDefinitions.MuteSymojiSoundsCommandDefinition.Instance, InvokeOn.UIThread, (plugIn, context, parameters) => plugIn.ToggleMuteSymoji(ToggleCommandDefinition.GetToggleActionType(parameters)));
+            AddCommandImplementation(SyreVan.Grids.Storage.PlugIns.Symoji.CommandDefinitions.AnimationActionCommandDefinition.Instance, InvokeOn.UIThread, (plugIn, context, parameters) => SendSymoji(plugIn, parameters));
+            AddCommandImplementation(SyreVan.Grids.Storage.PlugIns.Symoji.CommandDefinitions.MuteSymojiSoundsCommandDefinition.Instance, InvokeOn.UIThread, (plugIn, context, parameters) => plugIn.ToggleMuteSymoji(ToggleCommandDefinition.GetToggleActionType(parameters)));
         }
 
         private static void SendSymoji(SymojiPlugIn plugIn, ParameterDictionary parameters)
         {
-            var actionId = CommandDefinitions.AnimationActionCommandDefinition.GetActionId(parameters);
+            var actionId = SyreVan.Grids.Storage.PlugIns.Symoji.CommandDefinitions.AnimationActionCommandDefinition.GetActionId(parameters);
             var secondaryDisplayService = ServiceContainer.GlobalInstance.GetService<ISecondaryDisplayService>();
             if (!secondaryDisplayService.CanConnect())
             {

@@ -58,7 +58,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Symoji
 
         public void UpdateMuteSymojiCommandStatus()
         {
-            GridViewer.SetIndicatorStatus(CommandDefinitions.MuteSymojiSoundsCommandDefinition.Instance, _muteSounds ? IndicatorStatus.On : IndicatorStatus.Off);
+            GridViewer.SetIndicatorStatus(SyreVan.Grids.Storage.PlugIns.Symoji.CommandDefinitions.MuteSymojiSoundsCommandDefinition.Instance, _muteSounds ? IndicatorStatus.On : IndicatorStatus.Off);
         }
 
         protected override void OnGridChanged(GridChangedEventArgs gridChangedEventArgs)

@@ -8,6 +8,7 @@ using SyreVan.Grids.Storage.PlugIns.Timer;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Symbols;
 using SyreVan.Translation;
+using SyreVan.Threading;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Timer
 {

@@ -7,6 +7,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
     ForwardsToHeading,
     BackwardToHeading,
     Start,
-    End
+    End,
+    ForwardsToHeading1, ForwardsToHeading2
   }
 }

@@ -211,7 +211,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
 
 		protected virtual Task OnCurrentChangedAsync(HtmlElementReference element)
     {
-	    return TaskUtility.CompletedTask;
+	    return Task.CompletedTask;
     }
 
     public Task<HtmlElementReference> GetCurrent()

@@ -1,6 +1,6 @@
 using AngleSharp;
 using AngleSharp.Dom;
-using AngleSharp.Network;
+using AngleSharp.Io;
 using System;
 using System.Net.Http;
 using System.Threading;
@@ -52,7 +52,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
 				websiteUrl = "http://" + websiteUrl;
 			}
 
-			var configuration = Configuration.Default.WithDefaultLoader().WithCookies();
+			var configuration = Configuration.Default.WithDefaultLoader().WithDefaultCookies();
 			var context = BrowsingContext.New(configuration);
 
 			IDocument document;

@@ -63,7 +63,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
       get => _gridViewer != null && (_gridViewer.GetIndicatorStatus(CreateToggleInsertIndicatorStateKey()) != 0);
     }
 
-    public InternetFavouritesAutoContentSource(IGridViewer gridViewer)
+    public InternetFavouritesAutoContentSource(IGridViewer gridViewer = null)
     {
       _gridViewer = gridViewer;
 			GridApp.User.UserSettingsChanged += OnUserSettingsChanged;

@@ -6,6 +6,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
     KeyUp,
     KeyDownUp,
     KeyDownCharUp,
-    Char //must use this when sending unicode char codes in xwalk
+    Char, //must use this when sending unicode char codes in xwalk
+    KeyDownChar
   }
 }

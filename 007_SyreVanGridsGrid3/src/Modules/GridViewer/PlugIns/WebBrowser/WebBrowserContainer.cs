@@ -29,11 +29,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Logger = SyreVan.Diagnostics.Logger;
 using System.Reflection;
-using SyreVan.Grids.Grid3.Common;
-using Sentence = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser.Speaking.Sentence;
-using SyreVan.Grids.Grid3.Framework.Common;
 using System.Globalization;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
@@ -522,8 +518,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
             ServiceContainer.GlobalInstance.GetService<IClipboardService>().SetClipboard(text);
         }
 
-        public Task MoveSentenceAsync(CursorDirection direction) { return TaskUtility.CompletedTask; }
-        public Task SpeakSentenceAsync(UserLanguage language, bool moveToNextSentence) { return TaskUtility.CompletedTask; }
+        public Task MoveSentenceAsync(CursorDirection direction) { return Task.CompletedTask; }
+        public Task SpeakSentenceAsync(UserLanguage language, bool moveToNextSentence) { return Task.CompletedTask; }
 
         public async Task SpeakAllAsync(UserLanguage language)
         {

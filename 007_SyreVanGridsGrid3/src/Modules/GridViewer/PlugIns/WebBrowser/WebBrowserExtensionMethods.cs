@@ -278,7 +278,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
         public static Task<IReadOnlyList<HotSpot>> CreateHotSpotsAsync(
           this IWebBrowserControl webBrowser,
           WebBrowserLinksSource linkSource,
-          string selector)
+          string selector = null)
         {
             return HotSpotter.CreateHotSpotsAsync(webBrowser, linkSource, selector);
         }

@@ -23,9 +23,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
     using Storage.PlugIns.WebBrowser;
     using Storage.PlugIns.Prediction;
     using Graphics;
-    using Framework.Media.Text.Messaging;
     using Grid3;
-    using Graphics.DataEntities;
     using EventHandling;
 
     public class WebBrowserPlugIn : SendKeysPlugIn
@@ -53,11 +51,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
         public WebBrowserPlugIn(WebBrowserPlugInDefinition definition, GridViewer gridViewer, WebBrowserPlugInState plugInState) : base(definition, gridViewer)
         {
             // Configure self
-            plugInState?.ApplyTo(plugin: this);
+            plugInState?.ApplyTo(this);
 
             // Create members
-            _hotspotListRefresher = new LastInSynchronousQueue<RefreshHotspotsArgs>(exceptionMessage: "Failed to refresh hotspots");
-            _hotspotHighlightRefresher = new LastInSynchronousQueue<HotSpot>(exceptionMessage: "Failed to highlight browser element");
+            _hotspotListRefresher = new LastInSynchronousQueue<RefreshHotspotsArgs>("Failed to refresh hotspots");
+            _hotspotHighlightRefresher = new LastInSynchronousQueue<HotSpot>("Failed to highlight browser element");
         }
 
         public WebBrowserContainer WebBrowserContainer
@@ -232,7 +230,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
 
         private void OnLoadingStateChanged(object sender, LoadingStateChangedEventArgs e)
         {
-            if (e.State == BrowserLoadingState.Completed)
+            if (e.State == LoadingState.Finished)
             {
                 SetReadingModeIndicatorStatus(readingModeEnabled: false);
             }
@@ -282,7 +280,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
                 case "WebBrowser.Favourites":
                     return new InternetFavouritesAutoContentSource(gridViewer: GridViewer);	
                 case "WebBrowser.Links":
-                    return new InternetLinksAutoContentSource(hotspots: _webBrowserContainer?.CreateHotSpotsAsync().Result);
+                    return new InternetLinksAutoContentSource(_webBrowserContainer?.CreateHotSpotsAsync().Result);
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -290,14 +288,14 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
 
         internal void ToggleDeleteInternetFavourite(ToggleAction toggleAction)
         {
-            IndicatorCommandHelper.ToggleDelete(action: toggleAction, gridViewer: GridViewer,
-                insertIndicatorStateKey: InternetFavouritesAutoContentSource.CreateToggleInsertIndicatorStateKey(),
-                toggleInsertDefinition: InsertFavouriteAutoContentCommandDefinition.Instance,
-                toggleDeleteIndicatorStateKey: DeleteInternetFavouriteToggleCommandDefinition.Instance,
-                regularDeleteDefinition: DeleteFavouriteAutoContentCommandDefinition.Instance);
+            IndicatorCommandHelper.ToggleDelete(toggleAction, GridViewer,
+                InternetFavouritesAutoContentSource.CreateToggleInsertIndicatorStateKey(),
+                InsertFavouriteAutoContentCommandDefinition.Instance,
+                DeleteInternetFavouriteToggleCommandDefinition.Instance,
+                DeleteFavouriteAutoContentCommandDefinition.Instance);
 
             // Notify of change
-            GetFavouritesAutoContentSource().RaiseAutoContentChanged(autoContentRefreshNeeded: false, populateAutoContentCellsFirst: true);
+            GetFavouritesAutoContentSource().RaiseAutoContentChanged(false, true);
         }
 
         internal void ToggleInsertInternetFavourite(ToggleAction toggleAction, AddToAutoContentLocation location, int index)
@@ -311,14 +309,14 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
             switch (location)
             {
                 case AddToAutoContentLocation.AddToCurrentInsertIndex:
-                    IndicatorCommandHelper.ToggleInsert(action: toggleAction, gridViewer: GridViewer, 
-                        toggleInsertIndicatorStateKey: InternetFavouritesAutoContentSource.CreateToggleInsertIndicatorStateKey(),
-                        toggleInsertDefinition: InsertFavouriteAutoContentCommandDefinition.Instance,
-                        toggleDeleteIndicatorStateKey: DeleteInternetFavouriteToggleCommandDefinition.Instance,
-                        regularDeleteDefinition: DeleteFavouriteAutoContentCommandDefinition.Instance);
+                    IndicatorCommandHelper.ToggleInsert(toggleAction, GridViewer, 
+                        InternetFavouritesAutoContentSource.CreateToggleInsertIndicatorStateKey(),
+                        InsertFavouriteAutoContentCommandDefinition.Instance,
+                        DeleteInternetFavouriteToggleCommandDefinition.Instance,
+                        DeleteFavouriteAutoContentCommandDefinition.Instance);
 
                     // Notify of change
-                    GetFavouritesAutoContentSource().RaiseAutoContentChanged(autoContentRefreshNeeded: false, populateAutoContentCellsFirst: true);
+                    GetFavouritesAutoContentSource().RaiseAutoContentChanged(false, true);
                     break;
                 case AddToAutoContentLocation.AddToPageIndex:
                     var favouriteIndex = GetFavouriteItemIndex(url: favourite.Url);
@@ -357,18 +355,18 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
         internal void DeleteInternetFavourite(GridViewer gridViewer, int index)
         {
             // Notify indicators about pending action
-            IndicatorCommandHelper.Delete(gridViewer: gridViewer, toggleDeleteIndicatorStateKey: DeleteInternetFavouriteToggleCommandDefinition.Instance, regularDeleteDefinition: DeleteFavouriteAutoContentCommandDefinition.Instance);
+            IndicatorCommandHelper.Delete(gridViewer, DeleteInternetFavouriteToggleCommandDefinition.Instance, DeleteFavouriteAutoContentCommandDefinition.Instance);
 
             // Delete favourite and notify of change
             GetFavouritesAutoContentSource().RemoveFavouriteAt(index);
-            GetFavouritesAutoContentSource().OnFavouritesChanged(user: GridApp.User, populateAutoContentCellsFirst: true);
+            GetFavouritesAutoContentSource().OnFavouritesChanged(GridApp.User, true);
         }
 
         internal void InsertInternetFavourite(GridViewer gridViewer, int index)
         {
             // Notify indicators about pending action
-            IndicatorCommandHelper.Insert(gridViewer: gridViewer, 
-                toggleInsertIndicatorStateKey: InternetFavouritesAutoContentSource.CreateToggleInsertIndicatorStateKey(), toggleInsertDefinition: InsertFavouriteAutoContentCommandDefinition.Instance);
+            IndicatorCommandHelper.Insert(gridViewer, 
+                InternetFavouritesAutoContentSource.CreateToggleInsertIndicatorStateKey(), InsertFavouriteAutoContentCommandDefinition.Instance);
 
             // Create favourite
             var favourite = CreateFavourite();
@@ -384,7 +382,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
             }
 
             // Insert favourite and notify of change
-            var cellContent = GetFavouritesAutoContentSource().InsertFavouriteAt(index: index, favourite: favourite);
+            var cellContent = GetFavouritesAutoContentSource().InsertFavouriteAt(index, favourite);
             OnAfterAddedFavourite(cell: cellContent);
         }
 
@@ -410,19 +408,19 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
                 return;
             }
 
-            GetFavouritesAutoContentSource().OnFavouritesChanged(user: GridApp.User, populateAutoContentCellsFirst: true);
+            GetFavouritesAutoContentSource().OnFavouritesChanged(GridApp.User, true);
 
             // Load favicon for favourite, and save it to settings
             if (WebBrowserContainer != null)
             {
-                ServiceContainer.GlobalInstance.GetService<Threading.IDispatcher>().InvokeOnUIThread(invocation: () =>
+                ServiceContainer.GlobalInstance.GetService<Threading.IDispatcher>().InvokeOnUIThread(() =>
                 {
                     WebBrowserContainer.Browser.DownloadFavIconAsync(onDownloaded: data =>
                     {
                         cell.SetFavIcon(data: data);
-                        GetFavouritesAutoContentSource().OnFavouritesChanged(user: GridApp.User, populateAutoContentCellsFirst: false);
+                        GetFavouritesAutoContentSource().OnFavouritesChanged(GridApp.User, false);
                     }, cancellationToken: CancellationToken.None);
-                }, managed: false);
+                }, false);
             }
         }
 
@@ -436,7 +434,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
             }
 
             // Refresh hotspots and update links
-            _hotspotListRefresher.Enqueue(function: () => RefreshHotspotsAsync(args: e.Value));
+            _hotspotListRefresher.Enqueue(() => RefreshHotspotsAsync(args: e.Value));
         }
 
         private async Task RefreshHotspotsAsync(bool args)
@@ -495,7 +493,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
 
         private bool ShouldPopulateAutoContentCells(AutoContentPaginator paginator)
         {
-            return paginator.Source.GetItems(values: out _)
+            return paginator.Source.GetItems(out _)
                 .OfType<InternetLinkCellContent>().Any(predicate: x =>
                     x.Element.Selector == GridViewer.Grid.Model.Grid.WebBrowserLinksJavaScriptQuery &&
                     GridViewer.Grid.Model.Grid.WebBrowserLinksSource == WebBrowserLinksSource.Selector ||
@@ -520,7 +518,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
 
                     if (currentLink != null)
                     {
-                        linkPaginator.GoToPageContainingCell(cellContent: currentLink);
+                        linkPaginator.GoToPageContainingCell(currentLink);
                     }
                 }
             }
@@ -537,19 +535,19 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
                 return;
             if (!(autoContent.Content is InternetLinkCellContent internetLinkContent))
                 return;
-            _hotspotHighlightRefresher.Enqueue(() => WebBrowserContainer.HighlightElementAsync(element: internetLinkContent.Element));
+            _hotspotHighlightRefresher.Enqueue(() => WebBrowserContainer.HighlightElementAsync(internetLinkContent.Element));
         }
 
         private void SetReadingModeIndicatorStatus(bool readingModeEnabled)
         {
-            GridViewer.SetIndicatorStatus(indicatorStateKey: ReadingModeToggleCommandDefinition.Instance, 
-                status: readingModeEnabled ? IndicatorStatus.Toggled : IndicatorStatus.Released, context: null);
+            GridViewer.SetIndicatorStatus(ReadingModeToggleCommandDefinition.Instance, 
+                readingModeEnabled ? IndicatorStatus.Toggled : IndicatorStatus.Released, null);
         }
 
         private void SetMobileVersionIndicatorStatus(bool mobileVersionEnabled)
         {
-            GridViewer.SetIndicatorStatus(indicatorStateKey: MobileVersionToggleCommandDefinition.Instance,
-                status: mobileVersionEnabled ? IndicatorStatus.Toggled : IndicatorStatus.Released, context: null);
+            GridViewer.SetIndicatorStatus(MobileVersionToggleCommandDefinition.Instance,
+                mobileVersionEnabled ? IndicatorStatus.Toggled : IndicatorStatus.Released, null);
         }
 
         public void InvokeAction(Command command, Action<Command, WebBrowserContainer> action)

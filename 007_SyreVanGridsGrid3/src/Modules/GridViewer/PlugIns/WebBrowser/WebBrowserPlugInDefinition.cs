@@ -2,7 +2,6 @@ using SyreVan.Grids.Grid3.Modules.GridViewer;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.AutoContent;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.CellContent;
 using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.PlugIns.WebBrowser.AutoContentCells;
 using SyreVan.Grids.Storage.PlugIns.WebBrowser.LiveCells;
@@ -28,8 +27,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
             RegisterAutoContentCell(
                 FavouritesAutoContentInfo.Instance,
                 InternetFavouritesAutoContentSource.CreateSampleContent,
-                () => new InternetFavouritesAutoContentSource(),
-                supportsUpdateContentCommand: true);
+                () => new InternetFavouritesAutoContentSource());
 
             RegisterAutoContentCell(
                 LinksAutoContentInfo.Instance,

@@ -89,7 +89,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
 				.InvokeOnUIThread(KeySender.CheckForCapsLockChanged, true, InvokePriority.Low);
 		}
 
-		void HandleBrowserHotSpotChanged (object sender, FormsEyeGaze.HotSpot e)
+		void HandleBrowserHotSpotChanged (object sender, HotSpot e)
 		{
 			RaiseTextChanged();
 		}

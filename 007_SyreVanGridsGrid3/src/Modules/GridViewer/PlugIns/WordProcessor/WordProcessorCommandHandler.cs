@@ -1,7 +1,6 @@
 using SyreVan.Collections.Generic;
 using SyreVan.ComponentModel;
 using SyreVan.ExceptionManagement;
-using SyreVan.Grids.Common;
 using SyreVan.Grids.Grid3.Framework.Util;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;

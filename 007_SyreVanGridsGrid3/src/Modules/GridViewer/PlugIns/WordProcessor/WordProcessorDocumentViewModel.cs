@@ -38,7 +38,6 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WordProcessor
                     _messageManager.OnConversationChanged(Model);
                 }
                 
-                NotifyOfPropertyChange(() => ItemHeight);
                 NotifyOfPropertyChange(() => DirtyText);
             }
         }

@@ -200,7 +200,7 @@ public class WordProcessorPlugIn : SymbolWorkspacePlugIn<SymbolWorkspaceCore>, I
             }
 
             if (allowEmpty)
-                _messageManager.Delete(wordProcessorDocument.FirstMessage);
+                _messageManager.Delete(new[] { wordProcessorDocument.FirstMessage });
         }
     }
 
@@ -216,7 +216,7 @@ public class WordProcessorPlugIn : SymbolWorkspacePlugIn<SymbolWorkspaceCore>, I
 
         Message message = new Message(id, null, timeStamp, MessageStatus.Pending, id, null, null, null, null, text, false);
 
-        _messageManager.Add(message, !string.IsNullOrWhiteSpace(text.Text));
+        _messageManager.Add(new[] { message }, !string.IsNullOrWhiteSpace(text.Text));
 
         return message;
     }
@@ -231,7 +231,7 @@ public class WordProcessorPlugIn : SymbolWorkspacePlugIn<SymbolWorkspaceCore>, I
 
             try
             {
-                _messageManager.Delete(current.FirstMessage);
+                _messageManager.Delete(new[] { current.FirstMessage });
             }
             finally
             {

@@ -108,11 +108,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModel
 				int[] activationOrders = CommandsContent?.Model?.Where(i => i.CommandDefinition == ActivationOrderCommandDefinition.Instance).Select(j => ActivationOrderCommandDefinition.GetOrder(j.Parameters)).ToArray();
 				if (activationOrders != null && activationOrders.Length > 0)
 				{
-					return new EditingOverlayViewModel(items: activationOrders, colour: ActivationOrderCommandDefinition.Instance.Category.DefaultColour);
+					return new EditingOverlayViewModel(image: null, orderNumbers: activationOrders, foreground: ActivationOrderCommandDefinition.Instance.Category.DefaultColour);
 				}
 				if (CommandsContent?.Model?.Any(i => i.CommandDefinition == SingleActivationCommandDefinition.Instance) == true)
 				{
-					return new EditingOverlayViewModel(symbol: SingleActivationCommandDefinition.Instance.GetSymbols(null).FirstOrDefault(), colour: SingleActivationCommandDefinition.Instance.Category.DefaultColour);
+					return new EditingOverlayViewModel(image: SingleActivationCommandDefinition.Instance.GetSymbols(null).FirstOrDefault(), orderNumbers: null, foreground: SingleActivationCommandDefinition.Instance.Category.DefaultColour);
 				}
 				return _editingOverlay ?? (_editingOverlay = EditingOverlayViewModel.Create(CellType, CellSubType));
 			}

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using SyreVan.Grids.Grid3.Framework.Synchronisation.OnlineGridsService;
+using static SyreVan.Grids.Grid3.Framework.Synchronisation.OnlineGridsService;
 using SyreVan.Grids.Grid3.Framework.UI;
 using SyreVan.Grids.Grid3.Framework.UI.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
@@ -13,6 +13,7 @@ using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Synchronisation.Dropbox;
 using SyreVan.Symbols;
 using SyreVan.Translation;
+using SyreVan.Grids.Grid3.Framework.Synchronisation;
 
 namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
 {
@@ -20,7 +21,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
     {
         public static async Task<bool> Disconnect(UserViewModel user, SyreVan.ComponentModel.FormViewModel form, Func<IDisposable> disableNavigationCallback)
         {
-            if (await MessageBoxUtility.ShowAsync(StringTranslator.T("Are you sure you want to disconnect from Dropbox?  This will disable Remote Editing.", "User Window"), buttons: PlatformMessageBoxButton.YesNo) == PlatformMessageBoxResult.Yes)
+            if (await MessageBoxUtility.ShowAsync(StringTranslator.T("Are you sure you want to disconnect from Dropbox?  This will disable Remote Editing.", "User Window"), messageBoxButton: PlatformMessageBoxButton.YesNo) == PlatformMessageBoxResult.Yes)
             {
                 var canDeauthorizeResult = await OnlineGridsService.CanDeauthorizeDropbox(user);
                 if (canDeauthorizeResult.CanDeauthorise)

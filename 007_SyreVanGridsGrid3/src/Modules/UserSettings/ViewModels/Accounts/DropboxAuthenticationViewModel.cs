@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using SyreVan.Grids.Grid3.Framework.Synchronisation.OnlineGridsService;
+using static SyreVan.Grids.Grid3.Framework.Synchronisation.OnlineGridsService;
 using SyreVan.Grids.Grid3.Framework.Translation;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
@@ -53,7 +53,7 @@ public class DropboxAuthenticationViewModel : WebAuthenticationViewModel
 
     protected override async Task<bool> SetAccessTokenFromSuccessUrl(Uri url)
     {
-        var token = DropboxClient.ParseToken(url);
+        var token = new DropboxClient(User).ParseToken(url);
 
         if (User is not null)
             return await CheckForExistingFilesAndApplyCredentials(this, token, User);

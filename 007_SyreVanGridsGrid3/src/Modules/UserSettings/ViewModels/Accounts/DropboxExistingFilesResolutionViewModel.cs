@@ -14,7 +14,7 @@ using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.Common;
 using SyreVan.Grids.Storage.Grid3;
-using SyreVan.Grids.Storage.Grid3.GridSet;
+using static SyreVan.Grids.Storage.Grid3.GridSet;
 using SyreVan.Grids.Storage.Synchronisation;
 using SyreVan.Grids.Storage.Synchronisation.Dropbox;
 using SyreVan.Grids.Storage.Synchronisation.Dropbox.ChangeTracking;
@@ -153,6 +153,6 @@ public class DropboxExistingFilesResolutionViewModel : BrowserTabViewModelBase
         _user.SaveLocal();
         Form.ResetStatus();
 
-        GoToRoot(saveChanges: true);
+        GoToRoot();
     }
 }

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using SyreVan.Common;
 using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3.Framework;
-using SyreVan.Grids.Grid3.Framework.Synchronisation.OnlineGridsService;
+using static SyreVan.Grids.Grid3.Framework.Synchronisation.OnlineGridsService;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 using SyreVan.Grids.Storage;

@@ -1,3 +1,4 @@
+using SyreVan.Services;
 namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
 {
     using System;
@@ -115,7 +116,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
                     user.HasInvalidSyreVanPassword = false;
                 }
             }
-            catch (Grid3Exception ex) when (ex.ErrorCode == Grid3ExceptionErrorCode.Grid3OnlineGridsSignInUnsuccessful)
+            catch (Grid3Exception ex) when (ex.ErrorCode == Grid3ErrorCode.Grid3OnlineGridsSignInUnsuccessful)
             {
                 if (onlineGridsErrorIndicatesInvalidPassword)
                 {

@@ -16,6 +16,7 @@ using SyreVan.Grids.Storage.Synchronisation.OnlineGrids;
 using SyreVan.ComponentModel;
 using SyreVan.Services;
 using SyreVan.Translation;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
 {

@@ -1,3 +1,4 @@
+using SyreVan.Services;
 namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
 {
     using System;
@@ -224,13 +225,13 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
         [ExposedForTesting(Description = "Originally to overcome OnlineGridsClient that didn't have an interface but could probably be refactored now")]
         protected virtual Task<OnlineGridsRemoteEditor> GetRemoteEditorDetailsAsync(string email)
         {
-            return _onlineGridsClient!.CreateRemoteEditorAsync(email, emailIsEditor: false);
+            return _onlineGridsClient!.CreateRemoteEditorAsync(email, allowNonExistent: false);
         }
 
         [ExposedForTesting(Description = "Originally to overcome OnlineGridsClient that didn't have an interface but could probably be refactored now")]
         protected virtual Task<OnlineGridsRemoteEditor> CreateRemoteEditorAsync(string email)
         {
-            return _onlineGridsClient!.CreateRemoteEditorAsync(email, emailIsEditor: true);
+            return _onlineGridsClient!.CreateRemoteEditorAsync(email, allowNonExistent: true);
         }
 
         private async void Remove(object param)

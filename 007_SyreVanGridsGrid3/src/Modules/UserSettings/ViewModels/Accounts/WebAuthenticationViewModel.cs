@@ -10,7 +10,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
 	public abstract class WebAuthenticationViewModel : WebBrowserTabViewModel
 	{
 		protected UserViewModel User { get; }
-		protected WebAuthenticationViewModel(BrowserWindowViewModelBase window, string name, Uri initialUrl, UserViewModel user) : base(window, name, initialUrl)
+		protected WebAuthenticationViewModel(BrowserWindowViewModelBase window, string name, Uri initialUrl, UserViewModel user = null) : base(window, name, initialUrl)
 		{
 			User = user;
 		}

@@ -28,4 +28,9 @@ public class RemoveFileAction : EditAction<FileData>
 
         repository.DeleteRecording(_fileNameToDelete);
     }
+
+    // The recording is deleted for good: there is nothing to put back.
+    protected override void OnUndo()
+    {
+    }
 }

@@ -29,6 +29,7 @@ using SyreVan.UI.Video;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.AutoReplaceList.ViewModels
 {
+	using GridSetSettings = SyreVan.Grids.Storage.Grid3.GridSetSettings.GridSetSettings;
 	public class AutoReplaceListTabViewModel : EditableTextListTabViewModelBase<AutoReplacementViewModel, AutoReplacement>
 	{
 		private readonly GridEditingContext _editingContext;

@@ -4,7 +4,6 @@ using SyreVan.Text;
 using SyreVan.Text.ObjectModel;
 using SyreVan.Text.ObjectModel.Controller;
 using SyreVan.Text.TextProcessing.TextReplacement;
-using SyreVan.Grids.Grid3.Modules.WordList.ViewModels;
 using SyreVan.Grids.Grid3.Framework.Locales;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.AutoReplaceList.ViewModels

@@ -40,7 +40,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Command.ViewModels
                     CreateCommands(context, commandDefinitionProvider);
                     ShowSymbols = showSymbols;
                 }
-            }, block: true, priority: InvokePriority.Background - 1);
+            }, synchronous: true, priority: InvokePriority.Background - 1);
             return _commands ?? new();
         }
 

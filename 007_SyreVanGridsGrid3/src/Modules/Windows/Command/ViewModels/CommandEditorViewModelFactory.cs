@@ -6,7 +6,6 @@ using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Animation;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.InteractiveLearning;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels;
-using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.Grid;
 using SyreVan.Grids.Grid3.Modules.Windows.Animations.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels;

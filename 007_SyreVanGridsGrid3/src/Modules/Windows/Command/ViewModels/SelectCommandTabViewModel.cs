@@ -65,7 +65,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Command.ViewModels
             _additionalButtons.Add(StringTranslator.T("_Info", "Command Browser Window"), _infoCommand);
             AddPropertyChangedEventHandler(() => SelectedItem, (_, value) => _infoCommand.IsEnabled = value is CommandDefinitionThumbnailViewModel);
             Overlay = AddDisposable(new SelectCommandOverlayViewModel(this));
-            SearchBar = AddDisposable(new SearchBarViewModel(this, viewAllCategories: true, _state.SearchText));
+            SearchBar = AddDisposable(new SearchBarViewModel(this, true, _state.SearchText));
             CreateGroupedItems().SetGroupDescription<IHasCategoryName>(x => x.CategoryName, StringComparison.Ordinal);
             Search(true);
         }

@@ -23,6 +23,8 @@ using SyreVan.Translation;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord.ViewModels
 {
+    using WordList = SyreVan.Grids.Storage.Grid3.Grids.WordList;
+    using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
     public class FindWordTabViewModel : BrowserTabViewModelBase
     {
         private readonly GridViewer.GridViewer _gridViewer;
@@ -198,7 +200,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord.ViewModels
             }
 
             SearchBar = new SearchBarViewModel(this, false,
-                String.Empty, includeGridName: true);
+                String.Empty);
 
             _gridViewer = gridViewer;
 

@@ -4,6 +4,7 @@ using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Grids.Storage.Grid3.Common;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord.ViewModels; 
+using WordList = SyreVan.Grids.Storage.Grid3.Grids.WordList;
 
 using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
 

@@ -25,11 +25,15 @@ using SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.Services
 {
+    using WordList = SyreVan.Grids.Storage.Grid3.Grids.WordList;
+    using GridSetSettings = SyreVan.Grids.Storage.Grid3.GridSetSettings;
     public interface IWindowManager
     {
         Task ShowLorladexAccountSettings(BrowserWindowViewModelBase window);
         string ShowVoices(UserLanguageSettings.UserLanguage languageSettings, UserLanguageSettings.VoiceSettings voiceSettings, SpeechVoiceInfo voice, BrowserWindowViewModelBase parent);
         Task<ISymbol> ShowPictureBrowser(GridEditingContext editingContext, GridSetSettings.PictureSearchSettings settings, Locale locale, string text, bool includeMyPictures, bool searchGridPictures, bool defaultToFrontFacing, ClosableViewModelBase parent, bool allowUnlicenced = true, int maxImageBytes = 180000, int maxImageSize = 500);
+        Task<ISymbol> ShowPictureBrowser(GridEditingContext editingContext, GridSetSettings.PictureSearchSettings settings, Locale locale, string text, bool raiseExceptionOnError, bool defaultToFrontFacing, ClosableViewModelBase parent, bool addPeoplePath);
+        Task<ISymbol> ShowPictureBrowser(ClosableViewModelBase windowOwner);
         ISymbol ShowPictureEditor(GridEditingContext editingContext, GridSetSettings.PictureSearchSettings settings, ISymbol current, Color monochromeSymbolColor, Locale locale, bool searchGridPictures, ClosableViewModelBase parent);
         GridEditorViewModelBase FindGridEditorViewModel();
         Task<T> ShowOpenFileDialog<T>(ClosableViewModelBase parent, IEnumerable<FileExtensionInfo> fileExtensions, string allExtensionsLabel, string defaultPath, Func<string, T> createResult, BrowserTabViewModelBase tab, object triggerButton) where T : SearchResultViewModelBase;
@@ -38,7 +42,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.Services
         void ShowAutoReplaceWindow(GridEditingContext editingContext, DictionariesViewModel parent);
         Task<Color?> ShowColorBrowser(Color initialColor, bool allowTransparency, ClosableViewModelBase parent);
         Color? ShowScreenColorPicker();
-        Task ShowSingleTabBrowserWindowAsync(SingleTabBrowserWindowViewModel window, ClosableViewModelBase parent, int? windowWidthHint = null, bool deferExecution = false);
+        Task ShowSingleTabBrowserWindowAsync(SingleTabBrowserWindowViewModel window, ClosableViewModelBase parent = null, int? windowWidthHint = null, bool deferExecution = false);
         Task ShowInlineTabsBrowserWindow<TViewModel>(TViewModel viewModel, ClosableViewModelBase parent) where TViewModel : BrowserWindowViewModelBase;
         Task ShowCommandBrowser(SelectCommandWindowViewModel viewModel, ClosableViewModelBase parent);
         void ShowUsersWindow(UsersWindowTab selectedTab);

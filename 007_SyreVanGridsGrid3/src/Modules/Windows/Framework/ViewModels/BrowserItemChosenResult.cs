@@ -3,6 +3,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
     public enum BrowserItemChosenResult
     {
         Continue,
-        Cancel
+        Cancel,
+        None, Submit
     }
 }

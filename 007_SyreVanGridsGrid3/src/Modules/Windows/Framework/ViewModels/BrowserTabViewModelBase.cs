@@ -18,6 +18,7 @@ using SyreVan.Net;
 using SyreVan.Services;
 using SyreVan.Threading;
 using SyreVan.Translation;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 {
@@ -393,7 +394,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
             ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(action);
         }
 
-        protected void QueueOnUIThread(Action action, InvokePriority invokePriority)
+        protected void QueueOnUIThread(Action action, InvokePriority invokePriority = InvokePriority.Normal)
         {
             ServiceContainer.GlobalInstance.GetService<IDispatcher>().QueueOnUIThread(action, invokePriority);
         }

@@ -150,7 +150,7 @@ public class BrowserTabsViewModel : ViewModelBase
 		{
 			if (_backCommand == null)
 			{
-				return _backCommand = new RelayCommand(async delegate
+				return _backCommand = new RelayCommand(async delegate ()
 				{
 					await GoBack();
 				});

@@ -20,6 +20,7 @@ using SyreVan.Translation;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 {
+    using GridSetSettings = SyreVan.Grids.Storage.Grid3.GridSetSettings.GridSetSettings;
     public abstract class EditableTextListTabViewModelBase<TItemViewModel, TItemModel> : BrowserTabViewModelBase
         where TItemViewModel : SearchResultViewModel<TItemModel>
         where TItemModel : new()

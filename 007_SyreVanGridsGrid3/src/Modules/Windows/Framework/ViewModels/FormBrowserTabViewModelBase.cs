@@ -84,7 +84,7 @@ public abstract class FormBrowserTabViewModelBase : BrowserTabViewModelBase
 
     protected virtual Task OnAfterSubmit()
     {
-        return TaskUtility.CompletedTask;
+        return Task.CompletedTask;
     }
 
     // Command for saving the current content of the form
@@ -101,7 +101,7 @@ public abstract class FormBrowserTabViewModelBase : BrowserTabViewModelBase
     {
         Grid3Exception grid3Exception = exception.Unwrap() as Grid3Exception;
 
-        if (grid3Exception?.ErrorCode != StorageErrorCode.OnlineGridsBundleSynchronizationError)
+        if (grid3Exception?.ErrorCode != Grid3ErrorCode.OnlineGridsBundleSynchronizationError)
             return false;
         ApiException apiException = (ApiException)grid3Exception.InnerException;
         if (apiException.ErrorCode != ApiErrorCode.AuthenticationRequired)
@@ -112,8 +112,8 @@ public abstract class FormBrowserTabViewModelBase : BrowserTabViewModelBase
                 StringTranslator.T("Your Lorladex account email and/or password were not recognised.", "Grid Player Window"),
                 (ICommand)OpenSyreVanAccountCommand,
                 StringTranslator.T("Click here to review your account credentials.", "Grid Player Window"));
-            this.GridApp.User.HasInvalidSyreVanPassword = true;
-            this.GridApp.User.SyreVanAccountError = apiException.Message;
+            GridApp.User.HasInvalidSyreVanPassword = true;
+            GridApp.User.SyreVanAccountError = apiException.Message;
         });
         return true;
     }

@@ -26,7 +26,6 @@ using SyreVan.Grids.Grid3.Framework.Licencing;
 using SyreVan.Grids.Grid3.Framework.Imaging;
 using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 using SyreVan.Services;
-using SyreVan.Grids.Grid3.Modules.Common.ViewModels.Search.SearchFilters;
 using SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Messaging;
 using SyreVan.Grids.Grid3.Modules.Windows.Navigation.ViewModels;
@@ -100,8 +99,8 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 		}
 
 		protected void AddGridBundleSearchResults(
-				IEnumerable<Tuple<OnlineGridsGridBundle, ProductPurchase>> gridBundles, bool showSharedIcon,
-				CancellationToken cancellationToken)
+				IEnumerable<Tuple<OnlineGridsGridBundle, ProductPurchase>> gridBundles, bool showSharedIcon = false,
+				CancellationToken cancellationToken = default)
 		{
 			RefreshImageQueue();
 
@@ -113,8 +112,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 						var result = new SharedGridSetResultViewModel(g.Item1, _onlineGridsClient, g.Item2, showSharedIcon);
 						_imageQueue.Enqueue(result);
 						return result;
-					},
-					filterEnabled: false);
+					});
 		}
 
 		public override void OnNavigated()
@@ -143,7 +141,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 			}
 
 			if (e.ImageSymbol == null)
-				e.ImageSymbol = GridSet.DefaultGridSetSymbol;
+				e.ImageSymbol = SyreVan.Grids.Storage.Grid3.GridSet.DefaultGridSetSymbol;
 
 			if (!e.HasBackgroundColour && e.ImageSymbol is DataSymbol)
 				e.BackgroundColour = ServiceContainer.GlobalInstance.GetService<IThumbnailColourPredictor>().Predict((DataSymbol)e.ImageSymbol);

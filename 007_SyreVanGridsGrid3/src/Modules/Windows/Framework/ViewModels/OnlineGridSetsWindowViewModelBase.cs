@@ -6,8 +6,8 @@ using SyreVan.Grids.Grid3.Framework;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Common;
 using SyreVan.Grids.Grid3.Framework.Modal;
-using SyreVan.Grids.Grid3.Modules.Common.Views.Framework;
 using SyreVan.Common.Interfaces.Modal;
+using static SyreVan.Translation.StringTranslator;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 {

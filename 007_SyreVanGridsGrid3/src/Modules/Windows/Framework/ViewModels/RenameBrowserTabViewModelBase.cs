@@ -1,11 +1,11 @@
 using SyreVan.ComponentModel;
-using SyreVan.Grids.Grid3.Modules.Common.ViewModels.Framework;
 using SyreVan.Grids.Storage.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using static SyreVan.Translation.StringTranslator;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 {
@@ -15,7 +15,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 		private readonly string[] _existingNames;
 		private readonly string _entityName;
 
-		protected RenameBrowserTabViewModelBase(BrowserWindowViewModelBase window, SearchResultViewModelBase result, string entityName, IEnumerable<string> reservedNames, IEnumerable<string> existingNames, bool isRename, bool isCopy)
+		protected RenameBrowserTabViewModelBase(BrowserWindowViewModelBase window, SearchResultViewModelBase result, string entityName, IEnumerable<string> reservedNames = null, IEnumerable<string> existingNames = null, bool isRename = false, bool isCopy = false)
 			: base(window)
 		{
 			Items.Add(result);

@@ -67,7 +67,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 				SearchCommand.Execute(null);
 		}
 
-		public SearchBarViewModel(BrowserTabViewModelBase parent, bool searchOnType, string searchText, bool alwaysVisible = false)
+		public SearchBarViewModel(BrowserTabViewModelBase parent, bool searchOnType = true, string searchText = null, bool alwaysVisible = false)
 		{
 			_parent = parent;
 			AlwaysVisible = alwaysVisible;

@@ -29,7 +29,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 			NotifyOfPropertyChange(() => Caption);
 		}
 
-		public SearchResultViewModel(string caption, ISymbol imageSymbol, T model, string groupName = null)
+		public SearchResultViewModel(string caption = null, ISymbol imageSymbol = null, T model = default, string groupName = null)
 			: base(groupName)
 		{
 			SetCaption(caption);

@@ -56,7 +56,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 
 			ShowGrammarButton = gridEditingContext.Settings.ShowSymbols;
 
-			SymbolTextBoxViewModel = AddDisposable(TextUtility.CreateBoxViewModel(new Document(true), gridEditingContext.TextProcessor, showSymbols: ShowSymbols, userCanResize: true));
+			SymbolTextBoxViewModel = AddDisposable(TextUtility.CreateBoxViewModel(new Document(true), gridEditingContext.TextProcessor, showSymbols: ShowSymbols));
 
 			Language = gridEditingContext.Settings.Language;
 

@@ -8,6 +8,7 @@ using SyreVan.IO.Memory;
 using SyreVan.Translation;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels;
+using GridSet = SyreVan.Grids.Storage.Grid3.GridSet;
 
 public class GridBrowserBlankGridResult : GridBrowserNewGridResult
 {

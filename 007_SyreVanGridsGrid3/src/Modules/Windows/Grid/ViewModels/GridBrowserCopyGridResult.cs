@@ -8,7 +8,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels;
 public class GridBrowserCopyGridResult : GridBrowserNewGridResult
 {
     /// <summary>Initialises a new instance of the <see cref="GridBrowserCopyGridResult"/> class.</summary>
-    public GridBrowserCopyGridResult(GridContainer grid, IGridNameCommandDefinition commandDefinition) 
+    public GridBrowserCopyGridResult(GridContainer grid, IGridNameCommandDefinition commandDefinition = null) 
         : base(grid, commandDefinition)
     {
         Fabricator = grids => grids.Copy(Caption, NewName);

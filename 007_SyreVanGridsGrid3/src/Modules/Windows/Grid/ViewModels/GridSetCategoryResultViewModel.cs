@@ -9,6 +9,8 @@ using SyreVan.Grids.Storage.Grid3.GridSetSettings;
 using SyreVan.IO;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels;
+using GridSetSettings = SyreVan.Grids.Storage.Grid3.GridSetSettings.GridSetSettings;
+using GridSet = SyreVan.Grids.Storage.Grid3.GridSet;
 
 public class GridSetCategoryResultViewModel : CategoryResultViewModelBase
 {
@@ -39,7 +41,7 @@ public class GridSetCategoryResultViewModel : CategoryResultViewModelBase
     /// <param name="archiveMode">The mode to open the grid set in</param>
     /// <param name="bypassGridSetLicenceCheck">Set to <b>true</b> to bypass license checking for creation of the grid set archive</param>
     /// <returns>The opened grid set</returns>
-    public GridSet OpenGridSet(ArchiveMode archiveMode, bool bypassGridSetLicenceCheck)
+    public GridSet OpenGridSet(ArchiveMode archiveMode = ArchiveMode.ReadOnly, bool bypassGridSetLicenceCheck = false)
     {
         using var gridSetArchiveCollection = new GridSetArchiveCollection(_user);
         return gridSetArchiveCollection.OpenGridSet(GridSetItemViewModel.Model, archiveMode, bypassGridSetLicenceCheck);

@@ -1,4 +1,5 @@
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels
 {

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Framework.UI;
 using SyreVan.Grids.Grid3.Framework.ViewModels;
+using static SyreVan.Translation.StringTranslator;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels
 {

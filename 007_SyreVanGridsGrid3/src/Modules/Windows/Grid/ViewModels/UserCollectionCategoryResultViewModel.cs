@@ -17,7 +17,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels
         }
 
         public UserCollectionCategoryResultViewModel(GridSetFolderCategoryResultViewModel.CreateResultDelegate createResultFunc)
-            : base(Title, Title, Title, 0, null)
+            : base(Title, Title, Title, 0, (ISymbol)null, null)
         {
             var users = new List<UserViewModel>();
 

@@ -29,7 +29,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
             var cancellationTokenSource = AddDisposable(new CancellationTokenSource());
 
             ResultPanel = AddDisposable(new SearchResultPanelViewModel<GridSetResultViewModel>(
-                new BulkChangeObservableCollection<GridSetResultViewModel>(), false));
+                new BulkChangeObservableCollection<GridSetResultViewModel>()));
 
             AddDisposableEventHandler<System.Collections.Specialized.NotifyCollectionChangedEventHandler>(
                 h => ResultPanel.Results.CollectionChanged += h,
@@ -47,8 +47,8 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
                     var localAlternatives = cache
                         .GetLocalGridSetsWithCategories(AddDisposable(new LorladexCategoryViewModel(languageViewModel.Locale)), null, result.AlternativeVersionGroup, result.Caption);
 
-                    var onlineAlternatives = cache.OnlineGridsClient.GetGridBundlesAsync(null, null, language, language.Substring(0, 3), searchText: null,
-                        searchTags: null, searchAlternativeVersionGroup: result.AlternativeVersionGroup, cancellationToken: cancellationTokenSource.Token)
+                    var onlineAlternatives = cache.OnlineGridsClient.GetGridBundlesAsync(null, null, language, language.Substring(0, 3), null,
+                        null, result.AlternativeVersionGroup, cancellationTokenSource.Token)
                         .Result
                         .Where(g => g.Id != gridBundleId &&
                                 g.DisplayName != result.Caption &&

@@ -3,11 +3,9 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
     using System;
     using System.Linq;
     using Storage.Grid3;
-    using Storage.Licencing;
     using Windows.Framework.ViewModels;
     using static Storage.PlatformUtility;
     using static Translation.StringTranslator;
-    using static Symbols.Symbol;
     using static Common.Colors;
 
     public class BlankGridSetTabViewModel : EditableGridSetDetailsTabViewModelBase

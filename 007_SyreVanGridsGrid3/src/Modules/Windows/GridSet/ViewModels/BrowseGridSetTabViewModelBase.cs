@@ -1,3 +1,4 @@
+using SyreVan.Services;
 namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 {
     using System;
@@ -10,7 +11,6 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
     using GridExplorer.ViewModels;
     using IO;
     using Services;
-    using Services.Logging;
     using Storage.Grid2.IO;
     using Storage.Grid3;
     using Storage.PlugIns.Speech;
@@ -74,7 +74,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
                     Func<IArchiveFolder> f = () => new SensoryArchiveFolder(Path.GetFileNameWithoutExtension(fileEntry.Name), fileEntry.Read());
                     using (var rootFolder = f())
                     {
-                        return new SearchResult.Grid2UserSearchResultViewModel(new Storage.Grid2.UserInfo(rootFolder), f, category);
+                        return new SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels.Grid2UserSearchResultViewModel(new Storage.Grid2.UserInfo(rootFolder), f, category);
                     }
             }
             return null;

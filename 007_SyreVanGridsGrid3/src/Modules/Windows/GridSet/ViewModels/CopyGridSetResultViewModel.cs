@@ -15,7 +15,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
         }
 
         public CopyGridSetResultViewModel(GridSetCategoryResultViewModel gridSet)
-            : base(gridSet.Caption, Path.GetExtension(gridSet.FullName), gridSet.Settings.Description, gridSet.Settings.Language, gridSet.ImageSymbol, backgroundColour:gridSet.BackgroundColour)
+            : base(gridSet.Caption, Path.GetExtension(gridSet.FullName), gridSet.Settings.Description, gridSet.Settings.Language, gridSet.ImageSymbol, background:gridSet.BackgroundColour)
         {
             _gridSet = gridSet;
         }

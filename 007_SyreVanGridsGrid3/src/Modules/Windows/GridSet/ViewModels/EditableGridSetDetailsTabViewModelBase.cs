@@ -31,6 +31,7 @@ using SyreVan.Common;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 {
+    using GridSetSettings = SyreVan.Grids.Storage.Grid3.GridSetSettings;
     public abstract class EditableGridSetDetailsTabViewModelBase : BrowserTabViewModelBase
     {
         protected bool _automaticColorPrediction;
@@ -132,7 +133,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 
         #region Constructors
 
-        protected EditableGridSetDetailsTabViewModelBase(BrowserWindowViewModelBase parent, GridEditingContext editingContext) : base(parent)
+        protected EditableGridSetDetailsTabViewModelBase(BrowserWindowViewModelBase parent, GridEditingContext editingContext = null) : base(parent)
         {
             _editingContext = editingContext ?? AddDisposable(new GridEditingContext(false));
 

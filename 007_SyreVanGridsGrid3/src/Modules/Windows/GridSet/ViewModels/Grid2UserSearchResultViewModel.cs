@@ -11,12 +11,21 @@ using SyreVan.IO;
 using SyreVan.Services;
 using System;
 using System.Linq;
+using SyreVan.Symbols;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 {
+    using User = SyreVan.Grids.Storage.Grid2.User;
     internal class Grid2UserSearchResultViewModel : GridSetResultViewModel
     {
         private readonly Func<IArchiveFolder> _openArchive;
+
+        /// <summary>An older-format user (its name and thumbnail) offered as a grid set; <paramref name="openArchive"/> reopens its files for the import (none: the user's own folder).</summary>
+        public Grid2UserSearchResultViewModel(Storage.Grid2.UserInfo userInfo, Func<IArchiveFolder> openArchive, string groupName)
+            : base(userInfo.Name, ".gridset", null, null, userInfo.Thumbnail == null ? null : new DataSymbol(userInfo.Thumbnail.Data), groupName)
+        {
+            _openArchive = openArchive ?? (() => userInfo.ArchiveFolder);
+        }
 
         public override void Import(Action<double> progressCallback, GridSetItemViewModel explorerPlaceholder)
         {
@@ -42,7 +51,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
                         return archive;
                     }, (p) => progressCallback(p * 0.6), (g) =>
                     {
-                        return TextUtility.ConfigureTextProcessor(new Text.TextProcessing.TextProcessor(), g, GridApp.Locales);
+                        return TextUtility.ConfigureTextProcessor(new SyreVan.Text.TextProcessing.TextProcessor(), g, GridApp.Locales);
                     }, out Storage.Grid3.Common.TextAndSymbol[] myPictures);
 
                     // save as your own gridset, with a thumbnail and whatever else we've set
@@ -65,7 +74,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 
         private static void AddChatMessageToHistory(User grid2User, Storage.Grid3.GridSet grid3GridSet)
         {
-            Text.Phrases.IPhraseRepository phraseRepository =
+            SyreVan.Text.Phrases.IPhraseRepository phraseRepository =
                 GridApp.Locales.ContainsKey(grid3GridSet.Settings.Language) ?
                     GridApp.GetUserPhraseRepository(GridApp.Locales[grid3GridSet.Settings.Language])
                     : null;
@@ -77,9 +86,9 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
             {
                 foreach (string s in d.Messages)
                 {
-                    phraseRepository.FindOrCreatePhrases(Text.ObjectModel.TextBase.FromString(s),
+                    phraseRepository.FindOrCreatePhrases(SyreVan.Text.ObjectModel.TextBase.FromString(s),
                         DateTime.MinValue,
-                        () => new Text.Phrases.SpaceTimeMarker());
+                        () => new SyreVan.Text.Phrases.SpaceTimeMarker());
                 }
             }
         }

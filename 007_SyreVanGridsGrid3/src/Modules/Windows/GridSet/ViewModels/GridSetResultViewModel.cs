@@ -18,6 +18,7 @@ using SyreVan.Text.Phrases;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 {
+    using GridSetSettings = SyreVan.Grids.Storage.Grid3.GridSetSettings.GridSetSettings;
     public abstract class GridSetResultViewModel : SearchResultViewModelBase, IRenameResult
     {
         private readonly string _fileExtension;
@@ -96,7 +97,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 
             gridSet.Settings.ThumbnailBackground = BackgroundColour;
 
-            StorageContainerPersister.Save(gridSet, progressCallback, destinationFolder: destinationFolder);
+            StorageContainerPersister.Save(gridSet, progressCallback, destinationArchiveFolder: destinationFolder);
         }
 
         private static string GetLanguage(GridSetSettings settngs)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3.Framework.Locales;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 

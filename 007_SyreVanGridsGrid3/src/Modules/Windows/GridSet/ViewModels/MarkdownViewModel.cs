@@ -74,7 +74,8 @@ public class MarkdownText
     {
         None = 0,
         Bold,
-        Full
+        Full,
+        Emphasis = Bold
     }
 
 

@@ -98,7 +98,7 @@ public class ObservableCollectionViewModel<T, A> : ObservableCollection<T>
         OnPropertyChanged(new PropertyChangedEventArgs(nameof(HasAddableItems)));
     }
 
-    public ObservableCollectionViewModel(IEnumerable<T> collection, Func<IEnumerable<A>> getAddableItems, Func<A, T> beforeAdd, Func<T, bool> beforeRemove, Func<T, bool> canRemove = null) : base(collection)
+    public ObservableCollectionViewModel(IEnumerable<T> collection, Func<IEnumerable<A>> getAddableItems, Func<A, T> beforeAdd = null, Func<T, bool> beforeRemove = null, Func<T, bool> canRemove = null) : base(collection)
     {
         _getAddableItems = getAddableItems;
         _beforeAdd = beforeAdd;

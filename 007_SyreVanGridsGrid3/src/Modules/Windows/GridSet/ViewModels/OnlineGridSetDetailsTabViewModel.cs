@@ -36,7 +36,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 
             _licenceManager = ServiceContainer.GlobalInstance.GetService<IProductLicenceManager>();
 
-            AddDisposableEventHandler(x => _licenceManager.LicenceChanged += x,
+            AddDisposableEventHandler<EventHandler<ValueEventArgs<string>>>(x => _licenceManager.LicenceChanged += x,
                                       x => _licenceManager.LicenceChanged -= x,
                                       OnLicenceChanged);
 
@@ -53,7 +53,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
             if (!string.IsNullOrEmpty(result.AlternativeVersionGroup))
             {
                 AlternativeVersions = AddDisposable(new AlternativeVersionCollectionViewModel(parent.Cache, languageViewModel, result));
-                AddDisposableEventHandler(h => AlternativeVersions.AlternativeVersionChosen += h,
+                AddDisposableEventHandler<EventHandler<GridSetResultViewModel>>(h => AlternativeVersions.AlternativeVersionChosen += h,
                                           h => AlternativeVersions.AlternativeVersionChosen -= h,
                                           (s, e) => GoToPage(AddDisposable(new OnlineGridSetDetailsTabViewModel(Window, e, parent, languageViewModel)), false));
                 AdditionalDetails.Add(AlternativeVersions);

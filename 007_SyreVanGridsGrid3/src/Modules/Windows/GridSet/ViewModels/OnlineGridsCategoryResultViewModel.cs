@@ -4,6 +4,7 @@ using SyreVan.Grids.Grid3.Framework.Symbols;
 using SyreVan.Grids.Storage.Synchronisation;
 using SyreVan.Grids.Storage.Synchronisation.OnlineGrids;
 using SyreVan.Symbols;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 
@@ -14,8 +15,8 @@ public class OnlineGridsCategoryResultViewModel : GridSetCategoryResultViewModel
     public override bool IsSystemCategory => Category.IsSystemCategory;
     public override Color SymbolColor => _symbolColor;
 
-    public OnlineGridsCategoryResultViewModel(OnlineGridsGridBundleCategory category, OnlineGridsClient client,
-        CategoryResultViewModelBase parent)
+    public OnlineGridsCategoryResultViewModel(OnlineGridsGridBundleCategory category, OnlineGridsClient client = null,
+        CategoryResultViewModelBase parent = null)
         : base(category.Name, category.Slug, category.AddGridSetOrder, parent)
     {
         Category = category;

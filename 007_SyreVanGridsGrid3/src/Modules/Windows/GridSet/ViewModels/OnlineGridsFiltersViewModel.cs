@@ -44,13 +44,13 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 
             Filters = new ObservableCollection<CategoryFilterOptionViewModel>(topLevelCategories.Concat(allCategories.Select(c => new CategoryFilterOptionViewModel(c, _selectedFilters))));
 
-            GroupedItems = ServiceContainer.GlobalInstance.GetService<IBindingCollectionViewFactory>().Create(Filters);
+            GroupedItems = ServiceContainer.GlobalInstance.GetService<IBindingCollectionViewFactory>().Create<ObservableCollection<CategoryFilterOptionViewModel>, CategoryFilterOptionViewModel>(Filters);
             GroupedItems.SetGroupDescription(s => s.CategoryGroup);
 
             GroupedItems.AddSortDescription(s => s.CategoryTypeSortOrder);
             GroupedItems.AddSortDescription(s => s.SortOrder);
 
-            _selectedFilters.AddRange(DefaultFilters, suspendNotifications: false);
+            _selectedFilters.AddRange(DefaultFilters, bulkChange: false);
         }
 
         public override string Name

@@ -30,6 +30,7 @@ using System.Threading.Tasks;
 using SyreVan.Services;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels;
+using Notifications = SyreVan.Grids.Storage.Notifications;
 
 public class NotificationsTabViewModel : BrowserTabViewModelBase
 {

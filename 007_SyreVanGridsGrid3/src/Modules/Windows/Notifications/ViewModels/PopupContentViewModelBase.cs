@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels;
+using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
 
 public abstract class PopupContentViewModelBase : ViewModelBase, IGridViewBindings, IUserLanguageProvider
 {
@@ -62,7 +63,7 @@ public abstract class PopupContentViewModelBase : ViewModelBase, IGridViewBindin
         UserLanguage = userLanguage;
         Background = background ?? new SolidColorGridBackground(Colors.White);
         AppearanceSettings = AddDisposable(new GridSetAppearanceViewModel(appearanceSettings ?? new AppearanceSettings()));
-        RowDefinitions = AddDisposable(new RowDefinitionViewModelCollection(new ObservableCollection<RowDefinition>(), forExport: false));
-        ColumnDefinitions = AddDisposable(new ColumnDefinitionViewModelCollection(new ObservableCollection<ColumnDefinition>(), forExport: false));
+        RowDefinitions = AddDisposable(new RowDefinitionViewModelCollection(new ObservableCollection<RowDefinition>()));
+        ColumnDefinitions = AddDisposable(new ColumnDefinitionViewModelCollection(new ObservableCollection<ColumnDefinition>()));
     }
 }

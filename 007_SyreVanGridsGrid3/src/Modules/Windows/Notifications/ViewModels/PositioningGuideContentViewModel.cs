@@ -22,6 +22,7 @@ using ColourStyle = SyreVan.Grids.Storage.Grid3.Styles.GridSetStyle;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels
 {
+    using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
     public class PositioningGuideContentViewModel : PopupContentViewModelBase, IEyeGazeLiveCellStateProvider
     {
         private const double TargetWidthToHeightRatio = 0.58;

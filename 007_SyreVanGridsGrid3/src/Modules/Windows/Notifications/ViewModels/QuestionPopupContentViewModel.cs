@@ -17,9 +17,11 @@ using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEdito
 using SyreVan.Grids.Storage.Grid3.Styles;
 using SyreVan.Grids.Storage.Utils;
 using SyreVan.Symbols;
+using SyreVan.Grids.Storage.Grid3.UserSettings;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels
 {
+    using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
     public class QuestionPopupContentViewModel : PopupContentViewModelBase
     {
         public const double FallbackTargetCellHeight = 200;

@@ -7,7 +7,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Picture.ViewModels
 
     using Symbols;
 
-    using Text.TextProcessing.Symboliser;
+    using SyreVan.Text.TextProcessing.Symboliser;
 
     public class PictureSearchResultViewModel : SearchResultViewModel<PictureSearchResult>
     {

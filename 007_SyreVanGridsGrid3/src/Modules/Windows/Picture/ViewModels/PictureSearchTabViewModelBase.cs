@@ -10,7 +10,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Picture.ViewModels
     using Modules.Windows.Picture.Services;
     using SyreVan.Translation;
 
-    using Text.TextProcessing.Symboliser;
+    using SyreVan.Text.TextProcessing.Symboliser;
 
     public abstract class PictureSearchTabViewModelBase : BrowserTabViewModelBase
     {

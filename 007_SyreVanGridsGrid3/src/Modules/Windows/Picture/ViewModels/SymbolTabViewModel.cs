@@ -16,7 +16,6 @@ using SyreVan.Grids.Storage.Grid3.GridSetSettings;
 using SyreVan.Services;
 using SyreVan.Symbols;
 using SyreVan.Text.TextProcessing.Symboliser;
-using ITabViewModel = SyreVan.Framework.ViewModels.ITabViewModel;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Picture.ViewModels;
 
@@ -83,7 +82,7 @@ public class SymbolTabViewModel : PictureSearchTabViewModelBase {
 	}
 
 	private void OnCurrentCategoryChanged(object sender, EventArgs e) {
-		Search(forceCategoryUpdate: true);
+		Search(true);
 	}
 
 	public override void OnTabSelected() {
@@ -99,7 +98,7 @@ public class SymbolTabViewModel : PictureSearchTabViewModelBase {
 				where prioritisedSources.Contains(s.Name.ToLower())
 				select s).OrderBy<IPictureSearchSource, int>((IPictureSearchSource s) => prioritisedSources.IndexOf(s.Name.ToLower()))
 			select s).ToArray<IPictureSearchSource>();
-		Search(forceCategoryUpdate: true);
+		Search(true);
 	}
 
 	protected override List<PictureSearchResult> SortResults(List<PictureSearchResult> results, PictureSearchSourceType searchType) {

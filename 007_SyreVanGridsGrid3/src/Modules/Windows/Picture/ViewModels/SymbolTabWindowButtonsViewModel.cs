@@ -11,7 +11,6 @@ using SyreVan.Services;
 using SyreVan.Translation;
 using SyreVan.Grids.Grid3.Modules.Windows.Picture.Services;
 using SyreVan.Symbols;
-using ITabViewModel = SyreVan.Framework.ViewModels.ITabViewModel;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Picture.ViewModels;
 
@@ -28,7 +27,7 @@ public class SymbolTabWindowButtonsViewModel : AdditionalButtonsViewModelBase<Sy
 			}
 			return this._skinToneColors ?? (this._skinToneColors = base.AddDisposable(GalleryFactory.CreateSkinToneGallery(value => new RelayCommand(() => {
 				Owner.SkinTone = value;
-			}), () => new[] { Owner.SkinTone }, customXamlToolTip: customXamlToolTip)));
+			}), () => new[] { Owner.SkinTone })));
 		}
 	}
 
@@ -37,7 +36,7 @@ public class SymbolTabWindowButtonsViewModel : AdditionalButtonsViewModelBase<Sy
 		this._settingsCommand ?? (this._settingsCommand = new RelayCommand(async (object _) => {
 			PictureLibrariesViewModel tabViewModel = null;
 			GridEditingContext disposableEditingContext = _editingContext.Target is not null
-				? base.AddDisposable(new GridEditingContext(applyEdits: false) { Target = _editingContext.Target })
+				? base.AddDisposable(new GridEditingContext() { Target = _editingContext.Target })
 				: base.AddDisposable(_editingContext);
 			using var windowViewModel = new SingleTabBrowserWindowViewModel(
 				w => tabViewModel = CreatePictureLibrariesViewModel(w, disposableEditingContext),
@@ -56,7 +55,7 @@ public class SymbolTabWindowButtonsViewModel : AdditionalButtonsViewModelBase<Sy
 	/// </summary>
 	[ExposedForTesting(Description = "Need the ability to define what happens to the editing context in the PictureLibrariesViewModel.")]
 	protected virtual PictureLibrariesViewModel CreatePictureLibrariesViewModel(BrowserWindowViewModelBase w, GridEditingContext disposableEditingContext) =>
-		new PictureLibrariesViewModel(w, disposableEditingContext, tabViewModel: null);
+		new PictureLibrariesViewModel(w, disposableEditingContext);
 
 	/// <summary>
 	/// Ability to override showing the browser window else this will just hang when testing.

@@ -19,6 +19,7 @@ using SyreVan.Services;
 using SyreVan.Text.TextProcessing.Symboliser;
 using SyreVan.Threading;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
+using SyreVan.Translation;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.PictureSuggestions.ViewModels
 {
@@ -73,7 +74,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.PictureSuggestions.ViewModels
 
         public PictureSuggestionsViewModel(GridEditingContext editingContext, bool searchGridPictures,
             ICommand setPictureCommand, ICommand removePictureCommand, Func<ISymbol> getCurrentPicture, Func<Color> getCurrentSymbolColor, ClosableViewModelBase popUpWindowOwner, double size, int maxPictures)
-            : base((DisplayWindow)null)
+            : base((BrowserWindowViewModelBase)null)
         {
             _textAndSymbolComparer = new TextAndSymbolComparer(false);
             _editingContext = editingContext;

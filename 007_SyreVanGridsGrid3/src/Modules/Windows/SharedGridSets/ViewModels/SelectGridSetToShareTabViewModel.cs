@@ -1,6 +1,7 @@
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 using SyreVan.Grids.Storage.Synchronisation.OnlineGrids;
+using SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.SharedGridSets.ViewModels
 {

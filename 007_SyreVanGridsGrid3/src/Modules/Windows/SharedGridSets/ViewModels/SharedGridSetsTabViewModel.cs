@@ -36,7 +36,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.SharedGridSets.ViewModels
             _detailsCommand = new RelayCommand(o => GoToDetailsTab(SelectedItem as SharedGridSetResultViewModel)) { IsEnabled = false };
             _additionalButtons = new AdditionalButtonsViewModel(HorizontalAlignment.Right);
             _additionalButtons.Add(StringTranslator.T("_Add", "Shared Grid Sets Window"), AddCommand);
-            _additionalButtons.Add(StringTranslator.T("_Details", "Shared Grid Sets Window"), _detailsCommand, setDefault: true);
+            _additionalButtons.Add(StringTranslator.T("_Details", "Shared Grid Sets Window"), _detailsCommand, isDefault: true);
             this.AddPropertyChangedEventHandler(() => HasSelectedItem, OnHasSelectedItemChanged);
         }
 
@@ -61,11 +61,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.SharedGridSets.ViewModels
 
             var locale = ServiceContainer.GlobalInstance.GetService<Grid3ITranslationService>().GetUiLocale(false);
 
-            var task = _onlineGridsClient.GetGridBundlesAsync(
-                locale: locale.Name.Substring(0, 3),
-                callerKey: "SharedScreen",
-                cancellationToken: cancellationToken
-                );
+            var task = _onlineGridsClient.GetGridBundlesAsync(null, null, locale.Name.Substring(0, 3), locale.Name.Substring(0, 3), null, "SharedScreen", cancellationToken: cancellationToken);
 
             var gridBundles = task.Result;
 

@@ -22,7 +22,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Sound.Model
             return _categoryIndex!.GetAllKeys();
         }
 
-        public SoundArchiveEntry GetSound(string reference, Locale? locale)
+        public SoundArchiveEntry GetSound(string reference, Locale? locale = null)
         {
             EnsureLoaded();
             return new SoundArchiveEntry(_folder!.GetEntry(Path.Combine("sounds", reference)), locale?.SoundNames.Value(reference));

@@ -13,7 +13,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Sound.Services
             if (!soundRecorder.HasUnsavedRecording)
                 return true;
 
-            if (await MessageBoxUtility.ShowAsync(LoseUnsavedRecordingMessage, button: PlatformMessageBoxButton.YesNo, defaultResult: PlatformMessageBoxResult.No) == PlatformMessageBoxResult.Yes)
+            if (await MessageBoxUtility.ShowAsync(LoseUnsavedRecordingMessage, messageBoxButton: PlatformMessageBoxButton.YesNo, defaultResult: PlatformMessageBoxResult.No) == PlatformMessageBoxResult.Yes)
             {
                 soundRecorder.DeleteRecording();
                 return true;

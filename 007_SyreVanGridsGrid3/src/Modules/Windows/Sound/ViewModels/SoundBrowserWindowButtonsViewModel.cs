@@ -4,6 +4,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 using SyreVan.Services;
 using SyreVan.Translation;
+using SyreVan.Grids.Storage.Services;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Sound.ViewModels
 {

@@ -1,6 +1,7 @@
 using SyreVan.Grids.Grid3.Framework.Locales;
 using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
+using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Text.ViewModels
 {

@@ -56,7 +56,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
 
             try
             {
-                var restoreFromParentFolder = AddDisposable(GridApp.DataStore.GetFolder(Path.GetDirectoryName(filePath), create: false, ArchiveMode.Read));
+                var restoreFromParentFolder = AddDisposable(GridApp.DataStore.GetFolder(Path.GetDirectoryName(filePath), false, ArchiveMode.Read));
                 var sourceArchiveEntry = restoreFromParentFolder.GetEntry(Path.GetFileName(filePath));
                 var sourceArchiveEntryStream = AddDisposable(sourceArchiveEntry.Read());
                 _restoreFromArchive = AddDisposable(new CompressedArchiveFolder(Path.GetFileName(filePath), sourceArchiveEntryStream, ArchiveMode.Read));
@@ -101,7 +101,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
 
                 // Extract Accounts settings
                 var tempDirAccountsFolderPath = Path.Combine(tempDir.DirectoryPath, "Accounts");
-                using (var accountsFolder = GridApp.DataStore.GetFolder(tempDirAccountsFolderPath, create: false, ArchiveMode.Write))
+                using (var accountsFolder = GridApp.DataStore.GetFolder(tempDirAccountsFolderPath, false, ArchiveMode.Write))
                 {
                     var accountsFolderArchiveEntry = _restoreFromArchive.GetFolder("Accounts");
                     if (accountsFolderArchiveEntry != null)

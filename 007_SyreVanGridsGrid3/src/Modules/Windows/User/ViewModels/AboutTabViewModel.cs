@@ -14,6 +14,7 @@ using SyreVan.Grids.Storage.Synchronisation;
 using SyreVan.Services;
 using SyreVan.Symbols;
 using SyreVan.Text;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 using static SyreVan.Translation.StringTranslator;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.User.ViewModels
@@ -141,7 +142,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.ViewModels
                 var eulaUri = OnlineGridsConnector.GetEulaUri(locale.Name);
                 yield return new MarkdownLink(eulaTitle, eulaUri, () =>
                 {
-                    GoToPage(new WebBrowserTabViewModel(Window, eulaTitle, new Uri(eulaUri)), addInNewTab: false);
+                    GoToPage(new WebBrowserTabViewModel(Window, eulaTitle, new Uri(eulaUri)));
                 });
 
                 // Privacy policy
@@ -150,7 +151,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.ViewModels
 
                 yield return new MarkdownLink(privacyTitle, privacyUri, () =>
                 {
-                    GoToPage(new WebBrowserTabViewModel(Window, privacyTitle, new Uri(privacyUri)), addInNewTab: false);
+                    GoToPage(new WebBrowserTabViewModel(Window, privacyTitle, new Uri(privacyUri)));
                 });
 
                 // Terms
@@ -159,7 +160,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.ViewModels
 
                 yield return new MarkdownLink(termsTitle, termsUri, () =>
                 {
-                    GoToPage(new WebBrowserTabViewModel(Window, termsTitle, new Uri(termsUri)), addInNewTab: false);
+                    GoToPage(new WebBrowserTabViewModel(Window, termsTitle, new Uri(termsUri)));
                 });
             }
         }

@@ -12,6 +12,8 @@ using SyreVan.Services;
 using static SyreVan.Translation.StringTranslator;
 using static SyreVan.Translation.CasingHelper;
 using PlatformType = SyreVan.Grids.Storage.PlatformType;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
+using SyreVan.Translation;
 
 // ReSharper disable once CheckNamespace
 namespace SyreVan.Grids.Grid3.Modules.Windows.User.ViewModels
@@ -24,7 +26,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.ViewModels
 
 		public override bool IsOKVisible => false;
 
-		public override string Name { get; }= GetOperatingSystemCase(T("Release notes", "Help Window"));
+		public override string Name { get; }= CasingHelper.GetOperatingSystemCase(T("Release notes", "Help Window"));
 
 		public MarkdownCollectionViewModel Releases
 		{

@@ -7,6 +7,7 @@ using SyreVan.Grids.Storage;
 using SyreVan.Services;
 using System.Windows.Input;
 using SyreVan.Common;
+using SyreVan.Translation;
 using static SyreVan.Translation.StringTranslator;
 using static SyreVan.Translation.CasingHelper;
 
@@ -29,7 +30,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.ViewModels
 		public ICommand AboutCommand => _aboutCommand
 			?? (_aboutCommand = new DelegateCommand(() => GoToPage(AddDisposable(new AboutTabViewModel(Window)))));
 
-		public string ChangelogHeader => GetOperatingSystemCase(T("Release notes", "Help Window"));
+		public string ChangelogHeader => CasingHelper.GetOperatingSystemCase(T("Release notes", "Help Window"));
 		public string ChangelogDescription => string.Format(T("Release notes for each version of {0}.", "Help Window"), PlatformUtility.AppName);
 
 		public ICommand ChangelogCommand => _changelogCommand

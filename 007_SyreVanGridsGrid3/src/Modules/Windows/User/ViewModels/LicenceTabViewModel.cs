@@ -42,7 +42,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.ViewModels
 			CreateGroupedItems().SetGroupDescription(x => x.GroupName, StringComparison.Ordinal);
 			_licenceManager = ServiceContainer.GlobalInstance.GetService<IProductLicenceManager>();
 
-			AddDisposableEventHandler(h => _licenceManager.LicenceChanged += h, h => _licenceManager.LicenceChanged -= h, OnLicenceChanged);
+			AddDisposableEventHandler<EventHandler<ValueEventArgs<string>>>(h => _licenceManager.LicenceChanged += h, h => _licenceManager.LicenceChanged -= h, OnLicenceChanged);
 		}
 
 		private void OnLicenceChanged(object sender, ValueEventArgs<string> e)

@@ -133,7 +133,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Voices.ViewModels
 				});
 			}
 
-			this.AddDisposableEventHandler<EventHandler>((h => Notifications.NotificationsChanged += h), (h => Notifications.NotificationsChanged -= h), (s, e) =>
+			this.AddDisposableEventHandler<EventHandler>((h => SyreVan.Grids.Storage.Notifications.NotificationsChanged += h), (h => SyreVan.Grids.Storage.Notifications.NotificationsChanged -= h), (s, e) =>
 			{
 				this.NotifyOfPropertyChange("IsReadyToInstall");
 			});
@@ -355,7 +355,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Voices.ViewModels
 			return false;
 		}
 
-		internal static string GetVoiceDescription(VoiceInfo voice, string? languageCode, Licence licence, IEnumerable<LicenceStates>? ignore = null)
+		internal static string GetVoiceDescription(VoiceInfo voice, string? languageCode, Licence licence = null, IEnumerable<LicenceStates>? ignore = null)
 		{
 			List<string> details = GetVoiceDescriptionDetails(voice, languageCode, licence, ignore);
 			return string.Join(DescriptionSeparator, details);

@@ -18,6 +18,7 @@ using SyreVan.Shop.Client;
 using SyreVan.Shop.Shared;
 using SyreVan.Threading;
 using SyreVan.Translation;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Voices.ViewModels
 {

@@ -83,7 +83,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.WordList.ViewModels
             CustomSideBar = AddDisposable(new WordListCustomSidebarViewModel(this));
 
             // SearchBar 
-            SearchBar = new SearchBarViewModel(this, true, String.Empty, showProgress: false);
+            SearchBar = new SearchBarViewModel(this, true, String.Empty);
 
             TextEditing = AddDisposable(new WordEditingViewModel(editingContext, parent, editingContext.Grid.GridSet.Locale));
             AddDisposableEventHandler<EventHandler<WordEditorTextChangedEventArgs>>(

@@ -9,9 +9,7 @@ using SyreVan.Grids.Storage.PlugIns.Framework.Workspace;
 using SyreVan.Grids.Grid3.Modules.GridEditor;
 using SyreVan.Grids.Storage.PlugIns.Verb.Vocabulary;
 using SyreVan.Grids.Grid3.Framework.Services;
-using SyreVan.Grids.Grid3.Modules.GridEditor.Services.Text;
 using SyreVan.Symbols;
-using SyreVan.Grids.Grid3.Modules.GridEditor.Contributors.EditOperations.Text;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.EditActions;
 using SyreVan.Text;
 using SyreVan.Text.Controls.ViewModels;
@@ -19,14 +17,13 @@ using SyreVan.Grids.Grid3.Framework.Services.Audio;
 using SyreVan.Controls;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Grid3.Framework.Storage;
-using SyreVan.Grids.Grid3.Framework.Settings;
 using SyreVan.Grids.Grid3.Modules.GridViewer.EditActions;
 using SyreVan.Text.ObjectModel;
 using System.Windows.Input;
 using SyreVan.Grids.Storage.Grid3.Core;
-using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions.Operations.Cell;
 using SyreVan.Controls.ViewModels;
 using SyreVan.Translation;
+using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.WordList.ViewModels
 {

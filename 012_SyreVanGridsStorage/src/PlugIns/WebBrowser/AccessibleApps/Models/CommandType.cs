@@ -10,7 +10,9 @@ namespace SyreVan.Grids.Storage.PlugIns.WebBrowser.AccessibleApps.Models
         Speak,
         AutoContent,
         GridAnimation,
-        GridMetadata
+        GridMetadata,
+        LinkCommand = Activate,
+        SpeakCommand = Speak, Execute = 5
     }
 
     #endregion Enumerations

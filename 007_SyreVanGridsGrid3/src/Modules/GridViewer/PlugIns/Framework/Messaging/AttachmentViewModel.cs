@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using SyreVan.Grids.Grid3.Framework.Storage.Symbols;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.UserOptions.Styles.Content;
 using SyreVan.Grids.Storage.Grid3.MessageData;

@@ -1,6 +1,5 @@
 using SyreVan.Grids.Grid3.Framework.Localization;
 using SyreVan.Grids.Grid3.Framework.Platform;
-using SyreVan.Grids.Grid3.Framework.Settings;
 using SyreVan.Grids.Grid3.Framework.Speech;
 using SyreVan.Grids.Grid3.Framework.Util;
 using SyreVan.Grids.Grid3.GridSetEditor.SpeechServices;
@@ -20,7 +19,6 @@ using SyreVan.Grids.Storage.Grid3.Localization;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Grids.Storage.PlugIns.Framework;
 using SyreVan.Input;
-using SyreVan.Modules.GridViewer.PlugIns.Framework.Sequencer;
 using SyreVan.Services;
 using SyreVan.Text;
 using SyreVan.Text.Controls.ViewModels;

@@ -211,7 +211,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
             var plugIn = GetPlugIn(context);
             var newText = plugIn.AddText(text, true, animatePrediction);
 
-            if (context.CommandBatch.FirstOrDefault()?.Command.CommandDefinition != Speech.StopSpeakingCommandDefinition.Instance)
+            if (context.CommandBatch.FirstOrDefault()?.Command.CommandDefinition != SyreVan.Grids.Storage.PlugIns.Speech.StopSpeakingCommandDefinition.Instance)
                 plugIn.SpeakAsYouType(TextBase.FromString(newText));
         }
 

@@ -108,9 +108,9 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
             SymbolTextBox.ShowSymbols = GridApp.CurrentGridSet?.Settings.ShowSymbols ?? false;
             SymbolTextBox.SpellCheck = IsEnabled && GridApp.User.Settings.DictionarySettings.SpellCheckWorkspaces;
 
-            if (Services.ServiceContainer.GlobalInstance.GetServices<Storage.Services.Telemetry.IGridTelemetryService>().Any())
+            if (SyreVan.Services.ServiceContainer.GlobalInstance.GetServices<Storage.Services.Telemetry.IGridTelemetryService>().Any())
             {
-                Services.ServiceContainer.GlobalInstance.GetService<Storage.Services.Telemetry.IGridTelemetryService>()?.UpdateSpeakAsYouTypeSettings(GridApp.User?.Settings.SpeechSettings);
+                SyreVan.Services.ServiceContainer.GlobalInstance.GetService<Storage.Services.Telemetry.IGridTelemetryService>()?.UpdateSpeakAsYouTypeSettings(GridApp.User?.Settings.SpeechSettings);
             }
         }
 

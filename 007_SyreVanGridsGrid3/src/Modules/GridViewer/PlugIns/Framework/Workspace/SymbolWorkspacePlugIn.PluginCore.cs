@@ -7,7 +7,6 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.AutoContent;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Chat;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Grammar;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction;
-using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.PlugIns.Workspace;
 using SyreVan.Grids.Input.Indicators;
 using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.Common;
@@ -236,7 +235,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
 			return document;
 		}
 
-		internal string AddText(TextBase text, bool stripFormatting, bool enablePrediction, bool verbatim)
+		internal string AddText(TextBase text, bool stripFormatting, bool enablePrediction, bool verbatim = false)
 		{
 			if (text.Text.Length == 0)
 				return string.Empty;

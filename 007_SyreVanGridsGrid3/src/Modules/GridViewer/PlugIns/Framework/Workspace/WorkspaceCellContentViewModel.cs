@@ -8,6 +8,7 @@ using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Grids.Storage.Grid3.GridSetSettings;
 using SyreVan.Grids.Storage.Grid3.Styles;
 using SyreVan.Grids.Storage.PlugIns.Framework.Workspace;
+using SyreVan.Grids.Storage.PlugIns.Framework;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
 {
@@ -42,7 +43,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
 		{
 			get
 			{
-				SpecialCellInfo info = GridApp.GetSpecialCellInfo(CellType, CellSubType);
+				ISpecialCellInfoDefinition info = GridApp.GetSpecialCellInfo(CellType, CellSubType);
 				return (info == null) ? null : info.DisplayName;
 			}
 		}

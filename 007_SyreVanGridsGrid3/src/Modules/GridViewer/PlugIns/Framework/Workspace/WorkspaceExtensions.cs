@@ -5,8 +5,3 @@ public interface ITextInputHandler
     void OnTextInput(string text);
 }
 
-public interface IWorkspacePlugInState
-{
-    void CopyFrom(WorkspacePlugIn workspacePlugIn);
-    void ApplyTo(WorkspacePlugIn workspacePlugIn);
-}

@@ -60,7 +60,6 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.Accessibility;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Events;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Cells;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Controls;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Settings;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Settings;
 using SyreVan.Grids.Grid3.PlugIns.Framework;
 using SyreVan.Net;
@@ -69,11 +68,8 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.Diagnostics;
 using SyreVan.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Simulate;
 using SyreVan.Annotations;
-using Image = SyreVan.Media.Image;
 using SyreVan.Xml.Linq;
 using SyreVan.Drawing;
-using SyreVan.Grids.Grid3.ComponentModel.Messages;
-using SyreVan.Grids.Grid3.Modules.GridViewer.ComponentModel;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Actions;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Utils.Extensions;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.LiveCells.ConversationLiveCellResizing;
@@ -82,7 +78,6 @@ using SyreVan.Grids.Grid3.GridApplication.LocaleSettings;
 using SyreVan.Grids.Storage.Grid3.LiveCells.Framework;
 using SyreVan.Grids.Grid3.Framework.Utils.Diagnostics;
 using SyreVan.Grids.Grid3.Controls.DataProcessing;
-using SyreVan.Grids.Grid3.Framework.Platform.Accounts;
 using SyreVan.Logging;
 using SyreVan.Grids.Storage.Grid3.MessageCaches.Framework;
 
@@ -91,6 +86,13 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
     public abstract class WorkspacePlugIn : PlugInBase
     {
         public event EventHandler TextChanged;
+
+        /// <summary>The computer control the program was started with (a service); none means computer control is not available.</summary>
+        protected internal static IComputerControlImplementation GetComputerControl()
+        {
+            return ServiceContainer.GlobalInstance.GetServiceOrDefault<IComputerControlImplementation>()
+                   ?? throw new InvalidOperationException("Computer Control not available.");
+        }
 
         public Lazy<VerbState> VerbState { get; }
 

@@ -32,7 +32,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser.HotSpots
             }
         }
 
-        public static async Task<IReadOnlyList<HotSpot>> CreateHotSpotsAsync(IWebBrowserControl webBrowser, WebBrowserLinksSource linkSource, string selector)
+        public static async Task<IReadOnlyList<HotSpot>> CreateHotSpotsAsync(IWebBrowserControl webBrowser, WebBrowserLinksSource linkSource, string selector = null)
         {
             try
             {

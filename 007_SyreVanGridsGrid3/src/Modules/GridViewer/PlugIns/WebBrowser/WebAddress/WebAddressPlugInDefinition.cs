@@ -1,7 +1,6 @@
 using SyreVan.Grids.Grid3.Modules.GridViewer;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.CellContent;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
 using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.PlugIns.WebBrowser;

@@ -9,6 +9,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels
         OKCancel = 1,
         YesNoCancel = 3,
         YesNo = 4,
+        Ok = OK,
     }
 
     /// <summary>
@@ -21,5 +22,6 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels
         Cancel = 2,
         Yes = 6,
         No = 7,
+        Unspecified = None
     }
 }

@@ -1,0 +1,7 @@
+namespace SyreVan.CrashReporting.Contracts.Jira
+{
+    /// <summary>The crash-report server's answer to a report; telemetry records the crash with it.</summary>
+    public class CrashReporterResponseDto
+    {
+    }
+}
