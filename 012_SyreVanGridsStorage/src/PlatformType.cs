@@ -3,6 +3,10 @@ namespace SyreVan.Grids.Storage
     public enum PlatformType
     {
         Windows,
-        iOS
+        iOS,
+        iOSArm64 = iOS,
+        Union = iOS,
+        // Names the input code uses.
+        Android
     }
 }
