@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using SyreVan.CrashReporting;
+using SyreVan.EyeGaze;
+using SyreVan.EyeGaze.Desktop;
 using SyreVan.FluentUI.CrashReporting;
 using SyreVan.Grids.Input.Timers;
 using SyreVan.Grids.Storage.Services.Telemetry;
@@ -22,6 +24,7 @@ namespace SyreVan.Grids.Grid3.App
         private readonly IDispatcher _dispatcher;
         private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
         private TimerFactory _timerFactory;
+        private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -69,6 +72,9 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ICrashReportingService>(new CrashReportingService(Path.Combine(DataFolder, "CrashReports")));
             Services.AddService<IUnhandledExceptionHandler>(new UnhandledExceptionHandler(typeof(CompositionRoot).Assembly.GetName().Name, Services.GetService<ICrashReportingService>()));
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+            // The eye trackers: every brand's camera service, over the computer's power and device changes.
+            _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents());
+            Services.AddService<IEyeGazeDeviceFactory>(_eyeGazeDeviceFactory);
 
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
             return true;
@@ -84,6 +90,7 @@ namespace SyreVan.Grids.Grid3.App
             AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             _connectivityMonitor.Dispose();
             _timerFactory?.Dispose();
+            _eyeGazeDeviceFactory?.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
         }
     }
