@@ -37,7 +37,7 @@ namespace SpeechLib
 
     public delegate void _ISpeechVoiceEvents_EndStreamEventHandler(int StreamNumber, object StreamPosition);
 
-    public class SpObjectToken
+    public partial class SpObjectToken
     {
         private readonly Dictionary<string, string> _attributes;
         private readonly string _description;
@@ -49,7 +49,7 @@ namespace SpeechLib
             _attributes = attributes;
         }
 
-        public string Id { get; }
+        public string Id { get; private set; }
 
         public string GetDescription(int Locale = 0)
         {

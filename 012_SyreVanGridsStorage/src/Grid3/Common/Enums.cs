@@ -12,6 +12,9 @@ namespace SyreVan.Grids.Storage.Grid3.Common
         Decrease = 1,
         [Translate("Set to value", "Settings")]
         SetToValue = 2,
+        // Names the input code uses.
+        Increment = Increase,
+        Decrement = Decrease,
     }
 
     public enum CommandExecutionType

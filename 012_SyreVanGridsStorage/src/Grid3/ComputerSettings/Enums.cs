@@ -27,6 +27,7 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings
         TrackPad = Joystick,
         EyeGazeAccessDevice = EyeGaze,
         Desktop = EyeGaze,
+        Controller = EyeGaze,
     }
 
     public enum ShowViewerTitleBarType

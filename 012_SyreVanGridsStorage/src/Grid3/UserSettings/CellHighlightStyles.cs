@@ -35,5 +35,7 @@ public enum CellHighlightStyles
     Group = ColourCellBackground,
     Zoom = Magnify,
     IndicateAdvanceProgress = AdvanceProgress,
+    Colourise = ColourCellBackground,
+    Solid = ColourCellBackground,
     // ReSharper restore UnusedMember.Global
 }

@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SyreVan.Common;
 using SyreVan.EriskayLib.Abstraction;
 using SyreVan.EriskayLib.Types;
+using SyreVan.Grids.Input.AuditoryFeedback;
+using SyreVan.Grids.Input.Connectors;
 using SyreVan.Grids.Input.Hardware;
 using SyreVan.Grids.Input.Hardware.Behaviours;
+using SyreVan.Grids.Input.Processors;
 using SyreVan.Grids.Input.Targets;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 
@@ -29,6 +33,18 @@ namespace SyreVan.Grids.Input.Desktop.Hardware.GridPad
         {
             return _settingsConfig
                 .CreateEyeGazeTargets(_accessibleButtons);
+        }
+
+        public IConnector CreateGridPadTouchButtonsConnector(ITargetProvider targetProvider, IRestStateService restStateService, IAuditoryFeedback auditoryFeedback,
+            InputManager inputManager, Color? highlightColour, ProcessorTargetPopulator targetPopulator)
+        {
+            // A computer without the touch buttons has nothing to connect.
+            if (_buttons == null)
+            {
+                return null;
+            }
+            return _settingsConfig.CreateTouchConnector(targetProvider, restStateService, _accessibleButtons, inputManager,
+                CreateTouchSwitches, _accessibleButtons.GetByIdentifier, auditoryFeedback, targetPopulator);
         }
 
         public bool CreateFirmwareConfigController(InputManager inputManager, IRestStateService restStateService, out IDisposable disposable)

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.EriskayLib;
 using SyreVan.EriskayLib.Abstraction;
+using SyreVan.EyeGaze;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Util;
 using SyreVan.Grids.Input.Hardware;
