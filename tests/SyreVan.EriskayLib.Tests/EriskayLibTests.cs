@@ -138,8 +138,13 @@ public class EriskayLibTests
         await Eventually(() => events.Count == 1);
         device.SetTouchButton(2, false);
         await Eventually(() => events.Count == 2);
+        // Two buttons that change in one report are both reported.
+        device.SetTouchButtons(0, true, otherIndex: 4);
+        await Eventually(() => events.Count == 4);
 
-        Assert.Equal([(SimulatedEriskay.TouchInId, 2, true), (SimulatedEriskay.TouchInId, 2, false)],
+        // Buttons are numbered from 1, as the accessible button definitions number them.
+        Assert.Equal([(SimulatedEriskay.TouchInId, 3, true), (SimulatedEriskay.TouchInId, 3, false),
+                (SimulatedEriskay.TouchInId, 1, true), (SimulatedEriskay.TouchInId, 5, true)],
             events.Select(e => (e.ReportId, e.ButtonIndex, e.IsPressed)));
     }
 

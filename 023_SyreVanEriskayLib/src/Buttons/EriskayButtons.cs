@@ -121,19 +121,22 @@ internal abstract class EriskayButtons : INotifyReboot
                     continue;
                 }
 
-                int index = _inputParser.GetNextChangedIndex();
-                if (index < 0 || ButtonCount < index)
+                // Every button that changed in the report, each with its number (1 for the first).
+                for (int index = _inputParser.GetNextChangedIndex(); index >= 0; index = _inputParser.GetNextChangedIndex())
                 {
-                    Logger.Instance.Error($"{_name} received button index {index} out of expected range for {report.ReportID}");
-                    continue;
+                    if (ButtonCount < index)
+                    {
+                        Logger.Instance.Error($"{_name} received button index {index} out of expected range for {report.ReportID}");
+                        continue;
+                    }
+
+                    DataValue value = _inputParser.GetValue(index);
+                    DataValue prev = _inputParser.GetPreviousValue(index);
+                    HidButtonEvent args = new(report.ReportID, value.DataIndex + 1, value.GetPhysicalValue().IsEqualTo(1));
+
+                    Logger.Instance.Trace($"{nameof(EriskayButtons)}.{nameof(ProcessHidEvents)}({args})");
+                    _ = _workQueue.QueueWork(() => _buttonEvent?.Invoke(this, args));
                 }
-
-                DataValue value = _inputParser.GetValue(index);
-                DataValue prev = _inputParser.GetPreviousValue(index);
-                HidButtonEvent args = new(report.ReportID, value.DataIndex, value.GetPhysicalValue().IsEqualTo(1));
-
-                Logger.Instance.Trace($"{nameof(EriskayButtons)}.{nameof(ProcessHidEvents)}({args})");
-                _ = _workQueue.QueueWork(() => _buttonEvent?.Invoke(this, args));
             }
             catch (Exception e)
             {

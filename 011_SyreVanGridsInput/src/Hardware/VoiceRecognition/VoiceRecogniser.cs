@@ -171,7 +171,7 @@ namespace  SyreVan.Grids.Input.Hardware.VoiceRecognition
                 SpObjectToken tok = null;
 
                 // Get the Recognizer Id token.
-                var cat = (SpObjectTokenCategory)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("A910187F-0C7A-45AC-92CC-59EDAFB77B53")));
+                var cat = new SpObjectTokenCategory();
                 cat.SetId("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Speech\\Recognizers");
 
                 // If a culture has been specified, search for a recognizer that matches
@@ -203,7 +203,7 @@ namespace  SyreVan.Grids.Input.Hardware.VoiceRecognition
                 // If we have found a token, it will be used by the recognizer. If no
                 // token is found, the recognizer will try to use the first one 
                 // available.                
-                var r = (SpInprocRecognizer)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("41B89B6B-9399-11D2-9623-00C04F8EE628")))!;
+                var r = new SpInprocRecognizer();
                 if (tok != null)
                 {
                     r.Recognizer = tok;
@@ -223,10 +223,10 @@ namespace  SyreVan.Grids.Input.Hardware.VoiceRecognition
         {
             try
             {
-                var speechTokenCategory = (SpObjectTokenCategory)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("A910187F-0C7A-45AC-92CC-59EDAFB77B53")));
+                var speechTokenCategory = new SpObjectTokenCategory();
                 speechTokenCategory.SetId("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Speech\\AudioInput", false);
 
-                var speechObjectToken = (SpObjectToken)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("EF411752-3736-4CB4-9C8C-8EF4CCB58EFE")));
+                var speechObjectToken = new SpObjectToken();
                 speechObjectToken.SetId(speechTokenCategory.Default);
 
                 context.Recognizer.AudioInput = speechObjectToken;
