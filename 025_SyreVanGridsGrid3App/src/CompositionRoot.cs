@@ -1,9 +1,13 @@
 using System;
 using System.IO;
 using SyreVan.CrashReporting;
+using SyreVan.EriskayLib;
 using SyreVan.EyeGaze;
 using SyreVan.EyeGaze.Desktop;
 using SyreVan.FluentUI.CrashReporting;
+using SyreVan.Grids.Input.Desktop;
+using SyreVan.Grids.Input.Desktop.Hardware.GridPad;
+using SyreVan.Grids.Input.Services;
 using SyreVan.Grids.Input.Timers;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
@@ -75,6 +79,10 @@ namespace SyreVan.Grids.Grid3.App
             // The eye trackers: every brand's camera service, over the computer's power and device changes.
             _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents());
             Services.AddService<IEyeGazeDeviceFactory>(_eyeGazeDeviceFactory);
+            // The accessible buttons' device (its emulation over F1 to F8 with the app setting AccessibleButtons=Debug),
+            // and the Lake switches, which this computer has none of.
+            Services.AddService<IEriskayService>(GridPadAccessibleHardwareFactory.CreateService());
+            Services.AddService<ILakeHardwareService>(new NoLakeHardwareService());
 
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
             return true;
