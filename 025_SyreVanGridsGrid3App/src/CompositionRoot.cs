@@ -9,6 +9,8 @@ using SyreVan.Grids.Input.Desktop;
 using SyreVan.Grids.Input.Desktop.Hardware.GridPad;
 using SyreVan.Grids.Input.Services;
 using SyreVan.Grids.Input.Timers;
+using SyreVan.Grids.Storage.PlugIns.ComputerControl;
+using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
 using SyreVan.Logging;
@@ -59,6 +61,9 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
             // Scanning, dwell and the other input timers advance on the program's frame tick.
             Services.AddService<ITimerFactory>(_timerFactory = new TimerFactory(_dispatcher, () => new FrameTickService()));
+            // The operating-system hooks the command definitions ask for: no screen power control and no program icons here.
+            Services.AddService<ISleepStateService>(new SleepStateService());
+            Services.AddService<IWindowIconResolver>(new WindowIconResolver());
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {
