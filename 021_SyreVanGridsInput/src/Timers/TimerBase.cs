@@ -71,9 +71,10 @@ namespace SyreVan.Grids.Input.Timers
             {
                 OnTick(deltaTime);
                 _lastTime = timestamp;
-
-                TestForCompletion(_lastProgress);
             }
+
+            // Outside the lock: the completion handlers run on the UI thread and may stop or restart this timer.
+            TestForCompletion(_lastProgress);
 
             var progress = Progress;
             if (progress != _lastProgress)
