@@ -52,8 +52,18 @@ namespace SyreVan.Grids.Input.WindowsHooks
         /// <summary>Presses the key with the given virtual-key code and lets it go after <see cref="PressTime"/>.</summary>
         public static void Press(int virtualKeyCode)
         {
-            KeyDown?.Invoke(null, new KeyboardHookEventArgs(virtualKeyCode, 0, 0));
+            Hold(virtualKeyCode);
             Thread.Sleep(PressTime);
+            Release(virtualKeyCode);
+        }
+
+        public static void Hold(int virtualKeyCode)
+        {
+            KeyDown?.Invoke(null, new KeyboardHookEventArgs(virtualKeyCode, 0, 0));
+        }
+
+        public static void Release(int virtualKeyCode)
+        {
             KeyUp?.Invoke(null, new KeyboardHookEventArgs(virtualKeyCode, 0, 0));
         }
 
