@@ -110,5 +110,27 @@ namespace SyreVan.Grids.Input.Tests
             Assert.Equal(new Int32Point(1000, 500), Assert.Single(Grid.ComputerControlClicks));
             Assert.False(Grid.DwellDisplayer.IsDwelling);
         }
+    
+        [Fact]
+        public void InComputerControlZoomToClickHandsTheDesktopThePointsOffTheGridAndALostPointerCancelsTheZoom()
+        {
+            Enable(new PointerAccessMethod { SelectionMethod = ScreenSelectionMethod.Dwell });
+            Start();
+            MoveMouse(800, 600);
+            Assert.Empty(Grid.Desktop.ZoomInput);
+
+            Grid.IsComputerControl = true;
+            MoveMouse(800, 600);
+            var (point, zoom) = Assert.Single(Grid.Desktop.ZoomInput);
+            Assert.Equal(new Point(800, 600), point);
+            Assert.Equal((6.0, TimeSpan.FromSeconds(2.5)), (zoom.Magnification, zoom.ZoomTime));
+
+            var cancels = Grid.Desktop.ZoomCancels;
+            MoveMouse(double.NaN, double.NaN);
+            Wait(0.2);
+            Assert.Equal(cancels, Grid.Desktop.ZoomCancels);
+            Wait(0.1);
+            Assert.Equal(cancels + 1, Grid.Desktop.ZoomCancels);
+        }
     }
 }

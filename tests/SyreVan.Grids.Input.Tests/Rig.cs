@@ -189,7 +189,7 @@ namespace SyreVan.Grids.Input.Tests
         public IDesktopDwellDisplayer DesktopDwellDisplayer => DwellDisplayer;
         public bool HasCreatedDesktopTarget => true;
         public bool HasCreatedDesktopDwellDisplayer => true;
-        public bool IsComputerControl => false;
+        public bool IsComputerControl { get; set; }
         public bool HasPendingComputerControlAction(AccessDeviceType deviceType) => PendingComputerControlAction;
 
         public void ActivateComputerControlAction(Int32Point point, AccessDeviceType deviceType, Action onCompleted)
@@ -283,8 +283,10 @@ namespace SyreVan.Grids.Input.Tests
         public double ZoomRadius => 100;
         public Int32Rect ZoomBounds => new Int32Rect(0, 0, 1920, 1080);
         public Processors.Pointer.ZoomToClickDesktopProcessor ZoomOwner => null;
-        public void HandleInput(Point point, Processors.Pointer.ZoomToClickDesktopProcessor processor) { }
-        public void Cancel(Processors.Pointer.ZoomToClickDesktopProcessor processor = null) { }
+        public ConcurrentQueue<(Point Point, Processors.Pointer.ZoomToClickDesktopProcessor Zoom)> ZoomInput { get; } = new ConcurrentQueue<(Point, Processors.Pointer.ZoomToClickDesktopProcessor)>();
+        public int ZoomCancels { get; private set; }
+        public void HandleInput(Point point, Processors.Pointer.ZoomToClickDesktopProcessor processor) => ZoomInput.Enqueue((point, processor));
+        public void Cancel(Processors.Pointer.ZoomToClickDesktopProcessor processor = null) => ZoomCancels++;
         public void MoveMouse(Point point, AccessDeviceType deviceType) => MouseMoves.Enqueue(point);
         public Int32Point LastMouseMovePoint => default;
         public void Dispose() { }
