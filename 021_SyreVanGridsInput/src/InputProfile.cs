@@ -858,6 +858,8 @@ namespace SyreVan.Grids.Input
                 return false;
 
             var switches = SwitchDeviceFactory.CreateSwitches(_accessDevicesSettings.Switches);
+            if (switches == null)
+                return false; // the switch interface isn't there
 
             #region Filter chain here
 

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using SyreVan.Common;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 
 namespace SyreVan.Grids.Input.Tests
@@ -131,6 +132,19 @@ namespace SyreVan.Grids.Input.Tests
             Assert.Equal(cancels, Grid.Desktop.ZoomCancels);
             Wait(0.1);
             Assert.Equal(cancels + 1, Grid.Desktop.ZoomCancels);
+        }
+    
+        [Fact]
+        public void WhenTheChosenSwitchInterfaceIsNotThereThePointerStillWorks()
+        {
+            DeviceSettings.Switches.AdapterType = SwitchAdapterType.LakeBLESwitches;
+            Enable(new GroupScanningAccessMethod { AdvanceScanSwitch = new SwitchIdentifier(1) });
+            Enable(new PointerAccessMethod { SelectionMethod = ScreenSelectionMethod.Dwell });
+            Start();
+
+            MoveMouse(150, 150);
+            Wait(2.1);
+            Assert.Equal("b2", Grid.NextActivation());
         }
     }
 }
