@@ -186,7 +186,7 @@ namespace SyreVan.Grids.Input
                         ?? groupScanningAccessMethod;
 
                     AddDisposable(new SwitchDeviceToCommandsConnector(_targetProvider, _restStateService,
-                        _filteredSwitches, SwitchActions, switchCommands, disablingAccessMethod));
+                        _filteredSwitches, SwitchActions, switchCommands, disablingAccessMethod, AccessDeviceType.Switches));
                 }
             }
 
@@ -858,6 +858,8 @@ namespace SyreVan.Grids.Input
                 return false;
 
             var switches = SwitchDeviceFactory.CreateSwitches(_accessDevicesSettings.Switches);
+            if (switches == null)
+                return false; // the switch interface isn't there
 
             #region Filter chain here
 
