@@ -1,18 +1,20 @@
 using System;
 using System.IO;
-using SyreVan.CrashReporting;
 using SyreVan.EriskayLib;
-using SyreVan.EyeGaze;
-using SyreVan.EyeGaze.Desktop;
-using SyreVan.FluentUI.CrashReporting;
 using SyreVan.Grids.Input.Desktop;
 using SyreVan.Grids.Input.Desktop.Hardware.GridPad;
 using SyreVan.Grids.Input.Services;
 using SyreVan.Grids.Input.Timers;
+using SyreVan.CrashReporting;
+using SyreVan.FluentUI.CrashReporting;
+using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.PlugIns.ComputerControl;
+using SyreVan.Grids.Storage.PlugIns.Speech;
 using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
+using SyreVan.EyeGaze;
+using SyreVan.EyeGaze.Desktop;
 using SyreVan.Logging;
 using SyreVan.Net;
 using SyreVan.Services;
@@ -28,9 +30,9 @@ namespace SyreVan.Grids.Grid3.App
     public sealed class CompositionRoot : IDisposable
     {
         private readonly IDispatcher _dispatcher;
+        private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
         private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
         private TimerFactory _timerFactory;
-        private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -64,6 +66,11 @@ namespace SyreVan.Grids.Grid3.App
             // The operating-system hooks the command definitions ask for: no screen power control and no program icons here.
             Services.AddService<ISleepStateService>(new SleepStateService());
             Services.AddService<IWindowIconResolver>(new WindowIconResolver());
+            // Failures of the online services are logged and handed back; Dropbox downloads are checked by their content hash.
+            Services.AddService<IErrorHandling>(new ErrorHandling());
+            Services.AddService<IDropboxHasher>(new DropboxHasher());
+            // Recordings are taken in as MP3 files with their ID3 tags (other audio needs the OS codecs, not here).
+            Services.AddService<ISoundImportService>(new SoundImportService());
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {
@@ -81,6 +88,7 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ICrashReportingService>(new CrashReportingService(Path.Combine(DataFolder, "CrashReports")));
             Services.AddService<IUnhandledExceptionHandler>(new UnhandledExceptionHandler(typeof(CompositionRoot).Assembly.GetName().Name, Services.GetService<ICrashReportingService>()));
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+
             // The eye trackers: every brand's camera service, over the computer's power and device changes.
             _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents());
             Services.AddService<IEyeGazeDeviceFactory>(_eyeGazeDeviceFactory);
@@ -100,10 +108,10 @@ namespace SyreVan.Grids.Grid3.App
 
         public void Dispose()
         {
+            _eyeGazeDeviceFactory?.Dispose();
             AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             _connectivityMonitor.Dispose();
             _timerFactory?.Dispose();
-            _eyeGazeDeviceFactory?.Dispose();
             (_dispatcher as IDisposable)?.Dispose();
         }
     }

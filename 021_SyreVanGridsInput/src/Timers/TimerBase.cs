@@ -73,7 +73,7 @@ namespace SyreVan.Grids.Input.Timers
                 _lastTime = timestamp;
             }
 
-            // Outside the lock: the completion handlers run on the UI thread and may stop or restart this timer.
+            // outside the lock: the completion handlers run on the UI thread and may start or stop this timer
             TestForCompletion(_lastProgress);
 
             var progress = Progress;
