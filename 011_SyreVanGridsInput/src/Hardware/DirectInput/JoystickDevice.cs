@@ -29,17 +29,12 @@ namespace SyreVan.Grids.Input.Hardware.DirectInput
 
         public JoystickDevice()
         {
-            var reading = Task.Factory.StartNew(Read, TaskCreationOptions.LongRunning);
+            Task.Factory.StartNew(Read, TaskCreationOptions.LongRunning);
+            // The reading ends on its own thread, which may be handing an event to the UI thread now.
             AddDisposeAction(() =>
             {
                 _cancellation.Cancel();
                 _notification.Set();
-                reading.Wait();
-                foreach (var device in _devices.Values.ToList())
-                {
-                    device.Dispose();
-                }
-                _directInput.Dispose();
             });
         }
 
@@ -70,6 +65,12 @@ namespace SyreVan.Grids.Input.Hardware.DirectInput
                     Logger.Instance.Error($"Failed to read the joysticks - {ex}");
                 }
             }
+
+            foreach (var device in _devices.Values.ToList())
+            {
+                device.Dispose();
+            }
+            _directInput.Dispose();
         }
 
         private void AddAttachedDevices()
