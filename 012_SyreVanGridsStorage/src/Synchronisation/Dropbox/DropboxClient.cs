@@ -150,7 +150,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
             }
         }, cancellationToken);
 
-        /// <summary>Waits until the folder differs from the last listing, or the poll times out.</summary>
+        /// <summary>Waits until the folder differs from the last listing or this client has written to it since, or the poll times out.</summary>
         public Task<ListFolderLongpollResult> GetPendingChanges(CancellationToken cancellationToken) => Task.Run(async () =>
         {
             Authorize(Settings.OAuth2TokenForSync);
@@ -159,7 +159,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
             {
                 lock (_lock)
                 {
-                    if (_cursor == null || HasChanged(_cursor, GetListing()))
+                    if (_cursor == null || _writtenSinceCursor.Count > 0 || HasChanged(_cursor, GetListing()))
                         return new ListFolderLongpollResult(true);
                 }
                 await Task.Delay(PollInterval, cancellationToken);
@@ -382,9 +382,14 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
             return before.Count != now.Count || now.Values.Any(e => !before.TryGetValue(e.PathLower, out var previous) || GetRev(previous) != GetRev(e));
         }
 
-        /// <summary>Notes an entry this client wrote, so that the next changes report its deletion even when no listing showed it.</summary>
+        /// <summary>Notes an entry this client wrote, and the folders it lies in, so that the next changes report its deletion even when no listing showed it.</summary>
         private Metadata Written(string localPath)
         {
+            for (var folder = Path.GetDirectoryName(localPath); folder.Length > RemoteFolder.Length; folder = Path.GetDirectoryName(folder))
+            {
+                var folderMetadata = GetMetadata(folder);
+                _writtenSinceCursor[folderMetadata.PathLower] = folderMetadata;
+            }
             var metadata = GetMetadata(localPath);
             _writtenSinceCursor[metadata.PathLower] = metadata;
             return metadata;
