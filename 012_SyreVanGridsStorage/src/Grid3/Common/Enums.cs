@@ -12,6 +12,9 @@ namespace SyreVan.Grids.Storage.Grid3.Common
         Decrease = 1,
         [Translate("Set to value", "Settings")]
         SetToValue = 2,
+        // Names the input code uses.
+        Increment = Increase,
+        Decrement = Decrease,
         Set = SetToValue, Specific = SetToValue,
         Up = Increase, Disable = Decrease, True = Increase, False = Decrease, AddOne = Increase, DecrementByOne = Decrease, SetValue = SetToValue, SpecificValue = SetToValue, Specify = SetToValue,
         SetSpecific = SetToValue

@@ -35,6 +35,8 @@ public enum CellHighlightStyles
     Group = ColourCellBackground,
     Zoom = Magnify,
     IndicateAdvanceProgress = AdvanceProgress,
+    Colourise = ColourCellBackground,
+    Solid = ColourCellBackground,
     // ReSharper restore UnusedMember.Global
     RectWide = DrawBorder
 }
