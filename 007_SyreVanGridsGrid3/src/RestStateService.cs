@@ -31,7 +31,7 @@ namespace SyreVan.Grids.Grid3
 			_isVoiceRecognitionAccessEnabled = isVoiceRecognitionAccessEnabled ?? (() => false);
 
 			_restStates = Enum.GetValues(typeof (AccessDeviceType))
-				.OfType<AccessDeviceType>()
+				.OfType<AccessDeviceType>().Distinct()
 				.ToDictionary(type => type, type => false);
 		}
 

@@ -26,7 +26,7 @@ namespace SyreVan.Grids.Storage.Grid3.GridSetSettings
         ExtraLarge = 2,
         [Translate("Jumbo", "Cell Spacing")]
         Jumbo = 3,
-        Large2 = ExtraLarge
+
     }
 
     public enum Workspace

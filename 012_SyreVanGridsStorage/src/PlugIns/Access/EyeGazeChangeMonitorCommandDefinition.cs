@@ -18,6 +18,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Access
                 { ToggleAction.On, ChangeMonitorParameter.Video },
                 { ToggleAction.Off, ChangeMonitorParameter.Face },
                 { ToggleAction.Temporary, ChangeMonitorParameter.Manufacturer },
+                { ToggleAction.DoNothing, ChangeMonitorParameter.Cycle },
             };
 
         private static EyeGazeChangeMonitorCommandDefinition _instance;

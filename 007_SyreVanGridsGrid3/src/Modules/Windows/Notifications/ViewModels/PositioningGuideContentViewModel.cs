@@ -63,7 +63,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels
             RowDefinitions.AddRangeModels(CreateRowDefinitions());
             ColumnDefinitions.AddRangeModels(CreateColumnDefinitions());
 
-            AppearanceSettings.CellSpacing = CellSpacing.Large2;
+            AppearanceSettings.CellSpacing = CellSpacing.ExtraLarge;
 
             var rows = RowDefinitions.Count;
             var columns = ColumnDefinitions.Count;

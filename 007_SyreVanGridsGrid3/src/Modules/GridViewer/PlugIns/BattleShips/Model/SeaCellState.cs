@@ -7,5 +7,5 @@ public enum SeaCellState
     Hit = 2,
     HitNotFound = 3,
     MissNotFound = 4,
-    Flesh = 5, SunkShip = 6
+    Flesh = MissNotFound, SunkShip = HitNotFound
 }
