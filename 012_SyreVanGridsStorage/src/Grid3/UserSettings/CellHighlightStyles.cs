@@ -38,4 +38,5 @@ public enum CellHighlightStyles
     Colourise = ColourCellBackground,
     Solid = ColourCellBackground,
     // ReSharper restore UnusedMember.Global
+    RectWide = DrawBorder
 }
