@@ -1,5 +1,30 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using SyreVan.Grids.Grid3;
+using SyreVan.Grids.Grid3.App.Headless;
+using SyreVan.Grids.Grid3.Framework.ComponentModel;
+using SyreVan.Grids.Grid3.Framework.Imaging;
+using SyreVan.Grids.Grid3.Framework.Licencing;
+using SyreVan.Grids.Grid3.Framework.Locales;
+using SyreVan.Grids.Grid3.Framework.Platform;
+using SyreVan.Grids.Grid3.Framework.Speech;
+using SyreVan.Grids.Grid3.Framework.Storage;
+using SyreVan.Grids.Grid3.Framework.Threading;
+using SyreVan.Grids.Grid3.Modules.GridExplorer;
+using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
+using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
+using SyreVan.Grids.Grid3.Modules.GridViewer.Services;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
+using SyreVan.Grids.Input.AuditoryFeedback;
+using SyreVan.Grids.Storage.Grid3.Explorer;
+using SyreVan.Grids.Storage.PlugIns.Framework;
+using SyreVan.Grids.Storage.Synchronisation.Dropbox;
+using SyreVan.Licences;
+using SyreVan.Symbols.SymbolLibraryService;
 using SyreVan.EriskayLib;
 using SyreVan.Grids.Input.Desktop;
 using SyreVan.Grids.Input.Desktop.Hardware.GridPad;
@@ -33,12 +58,17 @@ namespace SyreVan.Grids.Grid3.App
         private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
         private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
         private TimerFactory _timerFactory;
+        private readonly ILicenceSource _licences;
+        private readonly CancellationTokenSource _shutdown = new CancellationTokenSource();
+        private SpeechService _speechService;
 
-        public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
+        /// <param name="licences">The licences of this computer: by default the machine's licensing service.</param>
+        public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher, ILicenceSource licences = null)
         {
             DataFolder = dataFolder;
             Logger = logger;
             _dispatcher = dispatcher;
+            _licences = licences ?? new LicenceManager(true);
         }
 
         public string DataFolder { get; }
@@ -46,6 +76,12 @@ namespace SyreVan.Grids.Grid3.App
         public ILogger Logger { get; }
 
         public ServiceContainer Services => ServiceContainer.GlobalInstance;
+
+        /// <summary>The program's window: the grid viewer of the current grid set.</summary>
+        public HeadlessGridWindow Window { get; private set; }
+
+        /// <summary>Cancelled when the program is asked to shut down.</summary>
+        public CancellationToken ShutdownRequested => _shutdown.Token;
 
         /// <summary>
         /// Registers the services and starts the program. A missing or empty data folder is reported
@@ -98,7 +134,68 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ILakeHardwareService>(new NoLakeHardwareService());
 
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
-            return true;
+            return StartGrids();
+        }
+
+        /// <summary>
+        /// The grid program: its platform and services, the data store over the data folder, the licences, the first
+        /// user, and the user's start-up grid set (or first grid set), opened through its licence check, in the window.
+        /// </summary>
+        private bool StartGrids()
+        {
+            var platformSettings = new PlatformSettings(_dispatcher, _shutdown.Cancel);
+            PlatformUtility.OneTimeInitializePlatformSettings(platformSettings);
+            Services.AddService<IPlatformSettings>(platformSettings);
+            Services.AddService<IWindowManager>(new HeadlessWindowManager(Logger));
+            Services.AddService<INotificationService>(new HeadlessNotificationService(Logger));
+            Services.AddService<ISoundPlayerFactory>(new HeadlessSoundPlayerFactory(Logger));
+            Services.AddService<INamedThreadFactory>(new NamedThreadFactory());
+            Services.AddService<IImageSourceService>(new ImageSourceService());
+            Services.AddService<IBindingCollectionViewFactory>(new BindingCollectionViewFactory());
+            Services.AddService<ILocalFileStateManager>(new LocalFileStateManager());
+            Services.AddService<ICommandDefinitionProvider>(CommandDefinitionProvider.Instance);
+            Services.AddService<IPlatformFeatureService>(new PlatformFeatureService());
+            var licenceManager = new ProductLicenceManager(_licences);
+            Services.AddService<IProductLicenceManager>(licenceManager);
+            Services.AddService<ILocaleFactory>(new LocaleFactory(licenceManager));
+
+            // Speech: the speech library's engines, each voice speaking only under its licence.
+            _speechService = new SpeechService(new SpeechLibEngine(new SyreVan.SpeechLib.SpeechEngine(_licences)), Services.GetService<IDeviceVolumeMonitor>(),
+                Services.GetService<IGridTelemetryService>(), platformSettings,
+                () => GridApp.CurrentGridSet != null && GridApp.Locales.TryGetValue(GridApp.CurrentGridSet.Settings.Language, out var locale) ? locale.Settings : null);
+            Services.AddService<ISpeechService>(_speechService);
+            Services.AddService<IAuditoryFeedback>(new AuditoryFeedback(_speechService));
+
+            GridApp.OneTimeInitializeDataStore(new DataStore(DataFolder, Services.GetService<IContentEncrypter>()));
+            Services.AddService<IDataStore>(GridApp.DataStore);
+            Services.AddService<ISymbolLibraryService>(new ArchiveSymbolLibraryService(GridApp.DataStore.GetArchiveCollection(ArchiveContentType.Symbols), licenceManager.GetLicence));
+            GridApp.ApplicationLicence = licenceManager.GetGrid3Licence();
+            licenceManager.RefreshPlugInSet().Wait();
+
+            var user = GridApp.Users.FirstOrDefault();
+            if (user == null)
+            {
+                Logger.Error($"The data folder has no user: a user is a folder in '{GridApp.DataStore.GetPath(ArchiveContentType.Users)}'.");
+                return false;
+            }
+            GridApp.User = user;
+            Logger.Info($"User '{user.Name}'.");
+
+            Window = new HeadlessGridWindow(Logger);
+            var gridSet = GridApp.UserGridSets.GetGridSet(user.Settings.StartupGridSet ?? string.Empty) ?? GridApp.UserGridSets.GetGridSets().FirstOrDefault();
+            if (gridSet == null)
+            {
+                Logger.Error($"User '{user.Name}' has no grid set.");
+                return false;
+            }
+            GridSetItemViewModel.SetCurrentGridSetAsync(gridSet).Wait();
+            return Window.Viewer != null;
+        }
+
+        /// <summary>Takes the lines of the input as the user's touches until it ends or the program shuts down.</summary>
+        public void Run(TextReader input)
+        {
+            Window?.Run(input, ShutdownRequested);
         }
 
         private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
@@ -108,6 +205,13 @@ namespace SyreVan.Grids.Grid3.App
 
         public void Dispose()
         {
+            Window?.Dispose();
+            if (GridApp.User != null)
+            {
+                GridApp.SetCurrentGridSetAsync().Wait();
+                GridApp.User = null;
+            }
+            _speechService?.Dispose();
             _eyeGazeDeviceFactory?.Dispose();
             AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             _connectivityMonitor.Dispose();

@@ -5,7 +5,8 @@ namespace SyreVan.Grids.Grid3.App
 {
     /// <summary>
     /// Starts the program from the data folder named by its first argument. On Windows it shows the
-    /// main window; elsewhere it runs headless and logs to the console.
+    /// main window; elsewhere it runs headless: it logs to the console what it shows and says, and takes
+    /// each line of its input as a touch on a cell or a command (see HeadlessGridWindow).
     /// </summary>
     public static class Program
     {
@@ -18,7 +19,12 @@ namespace SyreVan.Grids.Grid3.App
 #else
             using (var root = new CompositionRoot(dataFolder, new DesktopLogger(Console.Out), new HeadlessDispatcher()))
             {
-                return root.Start() ? 0 : 2;
+                if (!root.Start())
+                {
+                    return 2;
+                }
+                root.Run(Console.In);
+                return 0;
             }
 #endif
         }
