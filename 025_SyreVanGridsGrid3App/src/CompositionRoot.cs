@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using SyreVan.Common;
 using SyreVan.Grids.Grid3;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Framework.ComponentModel;
@@ -16,6 +17,7 @@ using SyreVan.Grids.Grid3.Modules.GridExplorer;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
@@ -158,6 +160,14 @@ namespace SyreVan.Grids.Grid3.App
             var licenceManager = new ProductLicenceManager(_licences);
             Services.AddService<IProductLicenceManager>(licenceManager);
             Services.AddService<ILocaleFactory>(new LocaleFactory(licenceManager));
+            Services.AddService<ISpellerFactory>(new SpellerFactory());
+            Services.AddService<ILocaleService>(new LocaleService());
+
+            // The computer's desktop and audio endpoint (stand-ins: this computer has neither).
+            Services.AddService<IDeviceVolumeMonitor>(new DeviceVolumeMonitor());
+            Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(new Int32Rect(0, 0, 1920, 1080), PlatformUtility.AppName));
+            Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
+            Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
 
             // Speech: the speech library's engines, each voice speaking only under its licence.
             _speechService = new SpeechService(new SpeechLibEngine(new SyreVan.SpeechLib.SpeechEngine(_licences)), Services.GetService<IDeviceVolumeMonitor>(),

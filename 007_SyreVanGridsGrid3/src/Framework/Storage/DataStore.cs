@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using SyreVan.Grids.Storage;
+using SyreVan.Grids.Storage.Grid3;
 using SyreVan.Grids.Storage.Grid3.Explorer;
 using SyreVan.Grids.Storage.Synchronisation.FolderWatcher;
 using SyreVan.IO;
@@ -14,14 +16,11 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
     /// Symbols, Temp...), each user's content in the user's own folder (Users/&lt;user&gt;/Grid Sets...), the
     /// computer's settings in Settings.
     /// </summary>
-    public class DataStore : DataStoreBase
+    public class DataStore(string root, IContentEncrypter contentEncrypter) : DataStoreBase(contentEncrypter)
     {
-        private readonly string _root;
-
-        public DataStore(string root, IContentEncrypter contentEncrypter) : base(contentEncrypter)
-        {
-            _root = Path.GetFullPath(root);
-        }
+        // Set before the base constructor, which opens the symbol and module collections.
+        private readonly string _root = Path.GetFullPath(root);
+        private readonly IContentEncrypter _contentEncrypter = contentEncrypter;
 
         protected override bool IsInGrid3Folder(string path)
         {
@@ -40,7 +39,7 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
 
         protected override IArchiveCollection CreateFileSystemArchiveCollection(IContentEncrypter contentEncrypter, string path)
         {
-            return new FileSystemArchiveCollection(contentEncrypter, path);
+            return new FolderArchiveCollection(contentEncrypter, path, CreateZipFilesArchiveCollection(GridSet.GetContentEncrypterFunc(_contentEncrypter), path, new[] { GridSet.UnencryptedFileExtension, GridSet.EncryptedFileExtension }));
         }
 
         public override IArchiveFolder GetFolder(string path, bool resolvePlaceholders, ArchiveMode archiveMode = ArchiveMode.Create)
@@ -136,6 +135,25 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The archives of a folder on disk: its folders, and the grid set files in it (such as the temporary copies of
+        /// grid sets), which open as zip archives.
+        /// </summary>
+        private sealed class FolderArchiveCollection(IContentEncrypter contentEncrypter, string path, IArchiveCollection gridSets) : IArchiveCollection
+        {
+            private readonly FileSystemArchiveCollection _folders = new FileSystemArchiveCollection(contentEncrypter, path);
+
+            private IArchiveCollection For(string name) => GridSet.IsGridSetFileName(name) ? gridSets : _folders;
+
+            public IEnumerable<string> GetNames() => _folders.GetNames().Concat(gridSets.GetNames()).ToList();
+
+            public IArchiveFolder OpenArchive(string name, ArchiveMode archiveMode = ArchiveMode.AutoDetect) => For(name).OpenArchive(name, archiveMode);
+
+            public IArchiveFolder CreateArchive(string name) => For(name).CreateArchive(name);
+
+            public void DeleteArchive(string name, bool moveToRecyclebin = false) => For(name).DeleteArchive(name, moveToRecyclebin);
         }
 
         /// <summary>A folder of its own under the data's Temp folder, deleted with its content when disposed.</summary>
