@@ -10,8 +10,8 @@ using SyreVan.Translation;
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Messaging
 {
     /// <summary>
-    /// A writing-area plug-in that sends and shows messages: its messages and contacts are the user's caches of the
-    /// given name, and its live cells show a stack of contents that starts with the plug-in's default content.
+    /// A writing-area plug-in that sends and shows messages: its messages are the user's cache of the plug-in's name
+    /// and its contacts the cache of the given name (SMS use the phone's contacts), and its live cells show a stack of contents that starts with the plug-in's default content.
     /// </summary>
     public abstract class MessagingPlugIn : SymbolWorkspacePlugIn<SymbolWorkspaceCore>
     {
@@ -22,7 +22,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Messaging
             : base(definition, gridViewer)
         {
             _contactCacheManager = GridApp.UserContacts;
-            MessageManager = GridApp.UserMessages?.GetManager(cacheId);
+            MessageManager = GridApp.UserMessages?.GetManager(definition.ID);
             ContactManager = _contactCacheManager?.GetManager(cacheId);
         }
 
