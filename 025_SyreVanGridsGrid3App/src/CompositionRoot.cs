@@ -44,6 +44,12 @@ using SyreVan.Logging;
 using SyreVan.Net;
 using SyreVan.Services;
 using SyreVan.Threading;
+using MailServer;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Chat;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
+using SyreVan.Grids.Grid3.Modules.Windows.Sound.Services;
+using SyreVan.PhoneSystems;
 
 namespace SyreVan.Grids.Grid3.App
 {
@@ -169,6 +175,15 @@ namespace SyreVan.Grids.Grid3.App
             GridApp.OneTimeInitializeDataStore(new DataStore(DataFolder, Services.GetService<IContentEncrypter>()));
             Services.AddService<IDataStore>(GridApp.DataStore);
             Services.AddService<ISymbolLibraryService>(new ArchiveSymbolLibraryService(GridApp.DataStore.GetArchiveCollection(ArchiveContentType.Symbols), licenceManager.GetLicence));
+            // The phone link (016) to the phone in the user's settings (there is no Bluetooth radio here, so none is reached);
+            // email through the user's mail server (stood in for here); recordings from the microphone (stood in for by the
+            // MP3 files of the data folder's Microphone folder); no location service here. Each asks for its own.
+            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory());
+            var mailServer = new StandInMailServer();
+            Services.AddService<IEmailConnectorService>(() => new MailConnector(mailServer));
+            Services.AddService<ISoundRecorder>(() => new SoundRecorder(Path.Combine(DataFolder, "Microphone")));
+            Services.AddService<ISoundPlayer>(() => Services.GetService<ISoundPlayerFactory>().Create());
+            Services.AddService<IGeoLocationService>(new NullLocationService());
             GridApp.ApplicationLicence = licenceManager.GetGrid3Licence();
             licenceManager.RefreshPlugInSet().Wait();
 

@@ -23,6 +23,15 @@ namespace SyreVan.Services
             }
         }
 
+        /// <summary>Registers a service that is made afresh each time it is asked for; whoever asks owns it.</summary>
+        public void AddService<T>(Func<T> create) where T : class
+        {
+            lock (_lock)
+            {
+                _services[typeof(T)] = create;
+            }
+        }
+
         public T GetService<T>() where T : class
         {
             var service = GetServiceOrDefault<T>();
@@ -50,7 +59,8 @@ namespace SyreVan.Services
         {
             lock (_lock)
             {
-                return _services.TryGetValue(serviceType, out var service) ? service : null;
+                var service = _services.TryGetValue(serviceType, out var registered) ? registered : null;
+                return service is Func<object> create && !typeof(Delegate).IsAssignableFrom(serviceType) ? create() : service;
             }
         }
     }

@@ -4,7 +4,7 @@ using SyreVan.Text.Phrases;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Chat
 {
-    internal class NullLocationService : IGeoLocationService
+    public class NullLocationService : IGeoLocationService
     {
         public LocationStatus LocationServiceIsAllowed => LocationStatus.Denied;
         public event EventHandler LocationServiceStatusChange;
