@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using SyreVan.Common;
+using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Framework.ComponentModel;
@@ -19,6 +20,10 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Settings;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
 using SyreVan.Grids.Input.AuditoryFeedback;
@@ -173,7 +178,17 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IDeviceVolumeMonitor>(new DeviceVolumeMonitor());
             Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(new Int32Rect(0, 0, 1920, 1080), PlatformUtility.AppName));
             Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
+            Services.AddService<IKnownHardware>(new KnownHardware());
             Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
+            // Cameras, the music library, screen brightness, the power supplies and the IR transmitters (stand-ins):
+            // the cameras are the pictures of the data folder's Camera folder and the music is its Music folder.
+            Services.AddService<ICameraService>(new CameraService(Path.Combine(DataFolder, "Camera")));
+            Services.AddService<IExifImporter>(new ExifImporter());
+            Services.AddService<IMusicPlayer>(new MusicPlayer(Path.Combine(DataFolder, "Music")));
+            Services.AddService<IVideoPlayer>(new VideoPlayer());
+            Services.AddService<IBrightness>(new ScreenBrightness());
+            Services.AddService<IPowerMonitor>(new PowerMonitor(TimeSpan.FromSeconds(30)));
+            Services.AddService<ITransmitterFactory>(new TransmitterFactory());
 
             // Speech: the speech library's engines, each voice speaking only under its licence.
             _speechService = new SpeechService(new SpeechLibEngine(new SyreVan.SpeechLib.SpeechEngine(_licences)), Services.GetService<IDeviceVolumeMonitor>(),
@@ -203,8 +218,8 @@ namespace SyreVan.Grids.Grid3.App
                 Logger.Error($"The data folder has no user: a user is a folder in '{GridApp.DataStore.GetPath(ArchiveContentType.Users)}'.");
                 return false;
             }
+            GridApp.UserChanged += OnUserChanged;
             GridApp.User = user;
-            Logger.Info($"User '{user.Name}'.");
 
             Window = new HeadlessGridWindow(Logger);
             var gridSet = GridApp.UserGridSets.GetGridSet(user.Settings.StartupGridSet ?? string.Empty) ?? GridApp.UserGridSets.GetGridSets().FirstOrDefault();
@@ -215,6 +230,21 @@ namespace SyreVan.Grids.Grid3.App
             }
             GridSetItemViewModel.SetCurrentGridSetAsync(gridSet).Wait();
             return Window.Viewer != null;
+        }
+
+        // The user's telemetry session lasts while the user is logged in.
+        private void OnUserChanged(object sender, ValueChangedEventArgs<UserViewModel> e)
+        {
+            var telemetry = Services.GetService<IGridTelemetryService>();
+            if (e.OldValue != null)
+            {
+                telemetry.CloseUserSession();
+            }
+            if (e.NewValue != null)
+            {
+                Logger.Info($"User '{e.NewValue.Name}'.");
+                telemetry.OpenUserSession(e.NewValue.Settings.UserTelemetryId, e.NewValue.Settings.OriginalUserTelemetryId, e.NewValue.Accounts.OnlineGridsSettings.Email);
+            }
         }
 
         /// <summary>Takes the lines of the input as the user's touches until it ends or the program shuts down.</summary>
@@ -236,6 +266,7 @@ namespace SyreVan.Grids.Grid3.App
                 GridApp.SetCurrentGridSetAsync().Wait();
                 GridApp.User = null;
             }
+            GridApp.UserChanged -= OnUserChanged;
             _speechService?.Dispose();
             _eyeGazeDeviceFactory?.Dispose();
             AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;

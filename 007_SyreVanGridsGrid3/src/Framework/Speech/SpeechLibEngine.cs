@@ -70,6 +70,7 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
 			{
 				return null;
 			}
+			Logger.Instance.Info($"Speaking '{text}' with '{_engine.Voice.LongName}'.");
 			_engine.Speak(text);
 			return Math.Max(MinimumMilliseconds, text.Length * MillisecondsPerCharacter);
 		}
@@ -84,7 +85,7 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
 			var voice = VoiceList.FirstOrDefault(v => v.Key.Id == settings?.Id);
 			if (voice.Key == null)
 			{
-				Logger.Instance.Warn($"Voice '{settings?.Id}' is not installed: nothing spoken.");
+				Logger.Instance.Warn(string.IsNullOrEmpty(settings?.Id) ? "No voice is chosen: nothing spoken." : $"Voice '{settings.Id}' is not installed: nothing spoken.");
 				return false;
 			}
 			if (!voice.Key.IsLicensed)
