@@ -45,6 +45,11 @@ using SyreVan.Net;
 using SyreVan.Services;
 using SyreVan.Threading;
 
+using SyreVan.Grids.Grid3.Framework.User;
+using SyreVan.Grids.Grid3.Modules.GridThumbnail.Services;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession;
+using SyreVan.Grids.Grid3.Rendering;
+
 namespace SyreVan.Grids.Grid3.App
 {
     /// <summary>
@@ -147,6 +152,9 @@ namespace SyreVan.Grids.Grid3.App
             PlatformUtility.OneTimeInitializePlatformSettings(platformSettings);
             Services.AddService<IPlatformSettings>(platformSettings);
             Services.AddService<IWindowManager>(new HeadlessWindowManager(Logger));
+            // The program's window (explorer, viewer, editor) asks for remote editing; grid thumbnails draw through the renderer's stand-in.
+            Services.AddService<IRemoteEditingService>(new RemoteEditingService(Services.GetServiceOrDefault<IUserManager>()));
+            Services.AddService<IGridThumbnailRenderer>(new GridThumbnailRenderer());
             Services.AddService<INotificationService>(new HeadlessNotificationService(Logger));
             Services.AddService<ISoundPlayerFactory>(new HeadlessSoundPlayerFactory(Logger));
             Services.AddService<INamedThreadFactory>(new NamedThreadFactory());

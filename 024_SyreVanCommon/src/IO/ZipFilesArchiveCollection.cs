@@ -41,7 +41,7 @@ namespace SyreVan.IO
                 return null;
 
             bool write = archiveMode != ArchiveMode.Read;
-            Stream stream = new FileStream(path, FileMode.Open, write ? FileAccess.ReadWrite : FileAccess.Read, write ? FileShare.None : FileShare.Read);
+            Stream stream = new FileStream(path, FileMode.Open, write ? FileAccess.ReadWrite : FileAccess.Read, FileShare.Read);
             return new CompressedArchiveFolder(name, stream, archiveMode, false, GetContentEncrypter(name));
         }
 

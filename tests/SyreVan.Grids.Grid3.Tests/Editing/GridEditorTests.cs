@@ -1,0 +1,45 @@
+using System.Linq;
+using System.Threading.Tasks;
+using SyreVan.Common;
+using SyreVan.Grids.Grid3;
+using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
+using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
+using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
+using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
+using SyreVan.Grids.Storage.Grid3.Explorer;
+
+namespace SyreVan.Grids.Grid3.Tests.Editing
+{
+    public class GridEditorTests
+    {
+        [Fact]
+        public async Task AnEditChangesACellUndoAndRedoRestoreItAndTheSavedGridSetReopensChanged()
+        {
+            _ = ProgramFixture.Root;
+            await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem("Sample.gridset"));
+            using var window = new GridWindowViewModel();
+            await window.SetActiveViewTypeAsync(ActiveViewType.Editor);
+            var editor = Assert.IsAssignableFrom<GridEditorViewModelBase>(window.ActiveView);
+
+            var yes = editor.Grid.Cells.Cast<EditableCellViewModel>().Single(c => c.Column == 1 && c.Row == 0);
+            var style = yes.Content.StyleContent;
+            var before = style.BackgroundColor;
+            editor.EditingContext.DoAction(new ChangeCellBackgroundColorAction(style, Colors.Red));
+            Assert.Equal(Colors.Red, style.BackgroundColor);
+            Assert.True(editor.EditingContext.HasUnsavedChanges);
+
+            editor.EditingContext.UndoLastAction();
+            Assert.Equal(before, style.BackgroundColor);
+            editor.EditingContext.RedoNextAction();
+            Assert.Equal(Colors.Red, style.BackgroundColor);
+
+            await editor.FileTab.SaveCommand.ExecuteAsync(null);
+            Assert.False(editor.EditingContext.HasUnsavedChanges);
+            await window.SetActiveViewTypeAsync(ActiveViewType.None);
+
+            using var reopened = GridApp.UserGridSets.OpenGridSet(new GridSetItem("Sample.gridset"));
+            var saved = reopened.Grids["Start"].Grid.Cells.Single(c => c.X == 1 && c.Y == 0);
+            Assert.Equal(Colors.Red, saved.Content.Style.BackColour);
+        }
+    }
+}

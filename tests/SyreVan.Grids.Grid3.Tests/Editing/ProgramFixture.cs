@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Threading;
+using SyreVan.Grids.Grid3;
+using SyreVan.Grids.Grid3.App;
+using SyreVan.Logging;
+
+namespace SyreVan.Grids.Grid3.Tests.Editing
+{
+    /// <summary>
+    /// The program started once for the process (its data store is set once) over a data folder of the tests' own:
+    /// the sample user with the sample grid set and the grid sets the tests write.
+    /// </summary>
+    public static class ProgramFixture
+    {
+        private static readonly Lazy<CompositionRoot> _root = new Lazy<CompositionRoot>(Start, LazyThreadSafetyMode.ExecutionAndPublication);
+
+        public static StringWriter Log { get; } = new StringWriter();
+
+        public static CompositionRoot Root => _root.Value;
+
+        public static string GridSetsFolder => Path.Combine(Root.DataFolder, "Users", "sample", "Grid Sets");
+
+        private static CompositionRoot Start()
+        {
+            var folder = Directory.CreateTempSubdirectory("grid3-editing-").FullName;
+            var sample = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(sample, "025_SyreVanGridsGrid3App", "SampleData")))
+                sample = Path.GetDirectoryName(sample);
+            sample = Path.Combine(sample, "025_SyreVanGridsGrid3App", "SampleData");
+            foreach (var file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(folder, Path.GetRelativePath(sample, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+
+            var root = new CompositionRoot(folder, new DesktopLogger(TextWriter.Synchronized(Log)), new HeadlessDispatcher());
+            root.Start();
+            if (GridApp.User == null)
+                throw new InvalidOperationException("The program did not log its user in: " + Log);
+            // The tests' windows (the program's GridWindowViewModel) show the grid sets, not the headless viewer.
+            root.Window?.Dispose();
+            return root;
+        }
+
+        /// <summary>Writes a grid set file into the user's grid sets: settings, then each grid's XML by name.</summary>
+        public static string WriteGridSet(string name, string settingsXml, params (string Name, string Xml)[] grids)
+        {
+            var path = Path.Combine(GridSetsFolder, name + ".gridset");
+            using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            {
+                Write(zip, "Settings0/settings.xml", settingsXml);
+                foreach (var grid in grids)
+                    Write(zip, $"Grids/{grid.Name}/grid.xml", grid.Xml);
+            }
+            return path;
+        }
+
+        private static void Write(ZipArchive zip, string entryName, string text)
+        {
+            using (var writer = new StreamWriter(zip.CreateEntry(entryName).Open()))
+                writer.Write(text);
+        }
+    }
+}
