@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.App.Headless;
+using SyreVan.Grids.Grid3.Framework.Speech;
+using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
+using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Storage.Grid3.Common;
+using SyreVan.Grids.Storage.Grid3.Explorer;
+using SyreVan.Grids.Storage.Grid3.UserLanguageSettings;
+using SyreVan.Grids.Storage.PlugIns.Settings;
+using SyreVan.Logging;
+using SyreVan.Services;
+
+namespace SyreVan.Grids.Grid3.Tests
+{
+    /// <summary>The program as it starts over the sample data folder, shown in its headless window.</summary>
+    public class ViewerTests
+    {
+        private static async Task<HeadlessGridWindow> OpenSampleAsync()
+        {
+            var window = new HeadlessGridWindow(ServiceContainer.GlobalInstance.GetService<ILogger>());
+            await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem("Sample.gridset"));
+            window.Execute("Jump.Home");
+            Assert.Equal("Start", window.Viewer.Grid.Name);
+            return window;
+        }
+
+        [Fact]
+        public void TheStartLogsTheUserInAndShowsTheStartGridOfTheStartupGridSet()
+        {
+            _ = ProgramFixture.Root;
+
+            var log = ProgramFixture.Log.ToString();
+            Assert.Contains("User 'Sample'.", log);
+            Assert.Contains("Grid 'Start' of 'Sample': [0,0] Hello; [1,0] Thank you; [2,0] More", log);
+            Assert.Equal("Sample", GridApp.User.Name);
+            Assert.Equal(EnabledPlugInSet.Desktop, GridApp.PlugInSet);
+            // The program's own licence is the computer's: not licensed here.
+            Assert.False(GridApp.HasApplicationLicence);
+        }
+
+        [Fact]
+        public async Task AJumpCellShowsItsGridAndBackReturns()
+        {
+            _ = ProgramFixture.Root;
+            using var window = await OpenSampleAsync();
+
+            window.Execute("More");
+            Assert.Equal("More", window.Viewer.Grid.Name);
+            Assert.Contains("Grid 'More' of 'Sample': [0,0] Back; [1,0] Yes; [2,0] No", ProgramFixture.Log.ToString());
+
+            window.Execute("0,0");
+            Assert.Equal("Start", window.Viewer.Grid.Name);
+        }
+
+        [Fact]
+        public async Task ASpeakCellSpeaksItsTextWithTheLicensedVoice()
+        {
+            _ = ProgramFixture.Root;
+            using var window = await OpenSampleAsync();
+
+            window.Execute("Thank you");
+
+            Assert.True(ProgramFixture.WaitForLog("Speaking 'Thank you' with 'Serena"), ProgramFixture.Log.ToString());
+        }
+
+        [Fact]
+        public void AVoiceWithoutItsLicenceSaysNothing()
+        {
+            _ = ProgramFixture.Root;
+            var speech = ServiceContainer.GlobalInstance.GetService<ISpeechService>();
+            var daniel = speech.Voices.Single(v => v.Name == "Daniel");
+            var language = new UserLanguage { Language = "en-GB" };
+            language.PublicVoice.Id = daniel.Id;
+
+            speech.Speak("Good morning", language);
+
+            Assert.True(ProgramFixture.WaitForLog("Voice 'Daniel' is not licensed"));
+            Assert.DoesNotContain("Speaking 'Good morning'", ProgramFixture.Log.ToString());
+            Assert.DoesNotContain(daniel, speech.GetSortedVoicesForLanguage("en-GB", true));
+        }
+
+        [Fact]
+        public async Task ALicenceKeyedGridSetIsRefusedAndClosed()
+        {
+            _ = ProgramFixture.Root;
+            ProgramFixture.WriteGridSet("Keyed", "<GridSetSettings><StartGrid>Start</StartGrid><LicenceKey>LK-TEST</LicenceKey></GridSetSettings>",
+                ("Start", "<Grid><ColumnDefinitions><ColumnDefinition /></ColumnDefinitions><RowDefinitions><RowDefinition /></RowDefinitions><Cells /></Grid>"));
+            using var window = await OpenSampleAsync();
+
+            var changeGridSet = new Command(ChangeGridSetCommandDefinition.Instance, p => ChangeGridSetCommandDefinition.SetGridSetName(p, "Keyed"));
+            window.Viewer.ActivateCommands(new[] { changeGridSet });
+
+            Assert.True(ProgramFixture.WaitForLog("Notification: The licence for Keyed is not activated on this computer."), ProgramFixture.Log.ToString());
+            Assert.True(SpinWait.SpinUntil(() => GridApp.CurrentGridSet == null && window.Viewer == null, TimeSpan.FromSeconds(10)));
+        }
+    }
+}
