@@ -34,6 +34,8 @@ using SyreVan.Licences;
 using SyreVan.Symbols.SymbolLibraryService;
 using SyreVan.EriskayLib;
 using SyreVan.Grids.Input.Desktop;
+using SyreVan.Grids.Input.WindowsHooks;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Input.Desktop.Hardware.GridPad;
 using SyreVan.Grids.Input.Services;
 using SyreVan.Grids.Input.Timers;
@@ -255,9 +257,22 @@ namespace SyreVan.Grids.Grid3.App
             }
         }
 
-        /// <summary>Takes the lines of the input as the user's touches until it ends or the program shuts down.</summary>
+        /// <summary>
+        /// Takes the input as the user's until it ends or the program shuts down: when the computer's switches are keys,
+        /// the console's keys, through the keyboard device; otherwise its lines, as touches (see HeadlessGridWindow).
+        /// </summary>
         public void Run(TextReader input)
         {
+#if !WINDOWS
+            if (GridApp.ComputerSettings.AccessDevicesSettings.Switches.AdapterType == SwitchAdapterType.Keyboard)
+            {
+                if (input == Console.In)
+                    KeyboardHook.ReadConsole(ShutdownRequested);
+                else
+                    KeyboardHook.Read(input, ShutdownRequested);
+                return;
+            }
+#endif
             Window?.Run(input, ShutdownRequested);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -10,6 +11,9 @@ using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.Explorer;
 using SyreVan.Grids.Storage.Grid3.UserLanguageSettings;
 using SyreVan.Grids.Storage.PlugIns.Settings;
+using SyreVan.Grids.Input.WindowsHooks;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
+using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Logging;
 using SyreVan.Services;
 
@@ -64,6 +68,40 @@ namespace SyreVan.Grids.Grid3.Tests
             window.Execute("Thank you");
 
             Assert.True(ProgramFixture.WaitForLog("Speaking 'Thank you' with 'Serena"), ProgramFixture.Log.ToString());
+        }
+
+        [Fact]
+        public async Task KeysTypedAsSwitchesScanTheGridAndSelectACell()
+        {
+            _ = ProgramFixture.Root;
+            var switches = GridApp.ComputerSettings.AccessDevicesSettings.Switches;
+            var adapter = switches.AdapterType;
+            var mappings = switches.KeyboardMappings;
+            switches.AdapterType = SwitchAdapterType.Keyboard;
+            switches.KeyboardMappings = new KeyboardMappingCollection(new[] { (int)'A', (int)'B' });
+            var scanning = new GroupScanningAccessMethod { AdvanceScanSwitch = new SwitchIdentifier(1), IsEnabled = true };
+            scanning.ScanningAccessSettings.SelectionMethod = ScanningSelectionMethod.TapToAdvance;
+            scanning.ScanningAccessSettings.AcceptScanMethodType = AcceptScanType.Switch;
+            scanning.ScanningAccessSettings.AcceptScanSwitch = new SwitchIdentifier(2);
+            GridApp.User.Settings.AccessSettings.AccessMethods.Add(scanning);
+            try
+            {
+                using var window = await OpenSampleAsync();
+
+                // A advances the scan over the cells that do something (one row here), B selects the highlighted cell.
+                KeyboardHook.Read(new StringReader("aaa"));
+                Assert.True(ProgramFixture.WaitForLog("Highlighted: More"), ProgramFixture.Log.ToString());
+                KeyboardHook.Read(new StringReader("b"));
+
+                Assert.True(SpinWait.SpinUntil(() => window.Viewer?.Grid.Name == "More", TimeSpan.FromSeconds(10)), ProgramFixture.Log.ToString());
+                window.Execute("Jump.Home");
+            }
+            finally
+            {
+                GridApp.User.Settings.AccessSettings.AccessMethods.Remove(scanning);
+                switches.AdapterType = adapter;
+                switches.KeyboardMappings = mappings;
+            }
         }
 
         [Fact]

@@ -12,7 +12,10 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.Explorer;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
+using SyreVan.Common;
 using SyreVan.Logging;
+using SyreVan.Services;
+using SyreVan.Threading;
 
 namespace SyreVan.Grids.Grid3.App.Headless
 {
@@ -21,12 +24,16 @@ namespace SyreVan.Grids.Grid3.App.Headless
     /// open), takes the viewer's jumps between grids and grid sets, and writes what the viewer shows to the log.
     /// The lines it reads stand for touching the screen: a cell's caption, or its column and row ("2,0"),
     /// activates that cell; a command's ID ("Jump.Back") runs that command; "quit" ends the program.
+    /// (Keys pressed as switches reach the viewer through the input layer instead, and the cells they
+    /// highlight are logged.)
     /// </summary>
     public sealed class HeadlessGridWindow : IDisposable
     {
         private static readonly TimeSpan ActivationTimeout = TimeSpan.FromSeconds(30);
 
         private readonly ILogger _logger;
+        private GridViewModel _shownGrid;
+        private string _highlighted = string.Empty;
 
         public HeadlessGridWindow(ILogger logger)
         {
@@ -110,9 +117,37 @@ namespace SyreVan.Grids.Grid3.App.Headless
         private void ShowGrid(object sender, GridChangedEventArgs e)
         {
             var grid = e.GridViewModel;
+            WatchHighlights(grid);
             var cells = grid.Cells.Where(c => c.IsVisible && !string.IsNullOrEmpty(Caption(c)))
                 .Select(c => $"[{c.Column},{c.Row}] {Caption(c)}");
             _logger.Info($"Grid '{grid.Name}' of '{GridApp.CurrentGridSet?.DisplayName}': {string.Join("; ", cells)}");
+        }
+
+        // The cells the input layer highlights (a scan, a dwell), logged when they change.
+        private void WatchHighlights(GridViewModel grid)
+        {
+            foreach (var cell in _shownGrid?.Cells.OfType<CellViewModel>() ?? Enumerable.Empty<CellViewModel>())
+                cell.HighlightViewModel.PropertyChanged -= OnHighlightChanged;
+            _shownGrid = grid;
+            foreach (var cell in grid?.Cells.OfType<CellViewModel>() ?? Enumerable.Empty<CellViewModel>())
+                cell.HighlightViewModel.PropertyChanged += OnHighlightChanged;
+        }
+
+        private void OnHighlightChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            // A row lights cell by cell: look once the input layer's work on the UI thread is done.
+            ServiceContainer.GlobalInstance.GetService<IDispatcher>().QueueOnUIThread(() =>
+            {
+                var lit = string.Join("; ", _shownGrid?.Cells.OfType<CellViewModel>()
+                    .Where(c => c.HighlightViewModel.HighlightBorderColor != Colors.Transparent || c.HighlightViewModel.HighlightBackgroundColor != null)
+                    .Select(c => Caption(c) ?? $"[{c.Column},{c.Row}]") ?? Enumerable.Empty<string>());
+                if (lit != _highlighted)
+                {
+                    _highlighted = lit;
+                    if (lit.Length > 0)
+                        _logger.Info($"Highlighted: {lit}");
+                }
+            }, InvokePriority.Background);
         }
 
         private void RegisterNavigationCallbacks()
@@ -156,6 +191,7 @@ namespace SyreVan.Grids.Grid3.App.Headless
             if (viewer != null)
             {
                 viewer.GridChanged -= ShowGrid;
+                WatchHighlights(null);
                 viewer.Dispose();
             }
         }
