@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.App.Headless;
+using SyreVan.Grids.Grid3.Framework.Licencing;
 using SyreVan.Grids.Grid3.Framework.Speech;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
@@ -60,6 +61,20 @@ namespace SyreVan.Grids.Grid3.Tests
         }
 
         [Fact]
+        public async Task ASelfClosingGridReturnsAfterACellOnItIsActivated()
+        {
+            _ = ProgramFixture.Root;
+            using var window = await OpenSampleAsync();
+            window.Execute("More");
+
+            window.Execute("Jump.ToggleSelfClosing");
+            window.Execute("No");
+
+            Assert.Equal("Start", window.Viewer.Grid.Name);
+            Assert.True(ProgramFixture.WaitForLog("Speaking 'No'"));
+        }
+
+        [Fact]
         public async Task ASpeakCellSpeaksItsTextWithTheLicensedVoice()
         {
             _ = ProgramFixture.Root;
@@ -101,6 +116,25 @@ namespace SyreVan.Grids.Grid3.Tests
                 GridApp.User.Settings.AccessSettings.AccessMethods.Remove(scanning);
                 switches.AdapterType = adapter;
                 switches.KeyboardMappings = mappings;
+            }
+        }
+
+        [Fact]
+        public async Task ACommandOfAPlugInOutsideThePlugInSetIsNotRun()
+        {
+            _ = ProgramFixture.Root;
+            using var window = await OpenSampleAsync();
+            GridApp.PlugInSet = EnabledPlugInSet.Print;
+            try
+            {
+                window.Execute("Hello");
+
+                Assert.True(ProgramFixture.WaitForLog("Notification: Speak now is not available on this device"), ProgramFixture.Log.ToString());
+                Assert.DoesNotContain("Speaking 'Hello'", ProgramFixture.Log.ToString());
+            }
+            finally
+            {
+                await ServiceContainer.GlobalInstance.GetService<IProductLicenceManager>().RefreshPlugInSet();
             }
         }
 
