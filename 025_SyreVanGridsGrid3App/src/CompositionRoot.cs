@@ -154,14 +154,16 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ILakeHardwareService>(new NoLakeHardwareService());
 
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
-            return StartGrids();
+            StartGrids();
+            return true;
         }
 
         /// <summary>
         /// The grid program: its platform and services, the data store over the data folder, the licences, the first
         /// user, and the user's start-up grid set (or first grid set), opened through its licence check, in the window.
+        /// A data folder without a user, or a user without a grid set, is reported and nothing is shown.
         /// </summary>
-        private bool StartGrids()
+        private void StartGrids()
         {
             var platformSettings = new PlatformSettings(_dispatcher, _shutdown.Cancel);
             PlatformUtility.OneTimeInitializePlatformSettings(platformSettings);
@@ -226,7 +228,7 @@ namespace SyreVan.Grids.Grid3.App
             if (user == null)
             {
                 Logger.Error($"The data folder has no user: a user is a folder in '{GridApp.DataStore.GetPath(ArchiveContentType.Users)}'.");
-                return false;
+                return;
             }
             GridApp.UserChanged += OnUserChanged;
             GridApp.User = user;
@@ -236,10 +238,9 @@ namespace SyreVan.Grids.Grid3.App
             if (gridSet == null)
             {
                 Logger.Error($"User '{user.Name}' has no grid set.");
-                return false;
+                return;
             }
             GridSetItemViewModel.SetCurrentGridSetAsync(gridSet).Wait();
-            return Window.Viewer != null;
         }
 
         // The user's telemetry session lasts while the user is logged in.

@@ -59,7 +59,7 @@ namespace SyreVan.FluentUI.Tests
             }
             finally
             {
-                ServiceContainer.GlobalInstance.AddService<ILogger>(null);
+                ServiceContainer.GlobalInstance.AddService<ILogger>((ILogger)null);
             }
 
             Assert.Contains("Unhandled exception - System.InvalidOperationException: saving failed", log.ToString());

@@ -9,28 +9,11 @@ namespace SyreVan.Grids.Grid3.App.Tests
 {
     public class CompositionRootTests
     {
-        // The program's data store is set once in a process: the tests start over one copy of the sample data folder.
-        private static readonly Lazy<string> SampleCopy = new Lazy<string>(() =>
-        {
-            var folder = Directory.CreateTempSubdirectory().FullName;
-            var sample = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(sample, "025_SyreVanGridsGrid3App", "SampleData")))
-                sample = Path.GetDirectoryName(sample);
-            sample = Path.Combine(sample, "025_SyreVanGridsGrid3App", "SampleData");
-            foreach (var file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(folder, Path.GetRelativePath(sample, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            return folder;
-        });
-
         [Fact]
         public void StartRegistersItsServicesAndLogsTheDataFolder()
         {
             var log = new StringWriter();
-            var folder = SampleCopy.Value;
+            var folder = Directory.CreateTempSubdirectory().FullName;
             using (var root = new CompositionRoot(folder, new DesktopLogger(log), new HeadlessDispatcher()))
             {
                 Assert.True(root.Start());
@@ -44,13 +27,13 @@ namespace SyreVan.Grids.Grid3.App.Tests
         [Fact]
         public async Task TheCrashHookWritesItsReportIntoTheDataFolder()
         {
-            var folder = SampleCopy.Value;
+            var folder = Directory.CreateTempSubdirectory().FullName;
             using (var root = new CompositionRoot(folder, new DesktopLogger(new StringWriter()), new HeadlessDispatcher()))
             {
                 Assert.True(root.Start());
                 await root.Services.GetService<IUnhandledExceptionHandler>().OnUnhandledException(new InvalidOperationException("boom"));
 
-                var report = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(folder, "CrashReports")), f => File.ReadAllText(f).Contains("boom")));
+                var report = File.ReadAllText(Assert.Single(Directory.GetFiles(Path.Combine(folder, "CrashReports"))));
                 Assert.Contains("Application: SyreVan.Grids.Grid3.App", report);
                 Assert.Contains("System.InvalidOperationException: boom", report);
             }
