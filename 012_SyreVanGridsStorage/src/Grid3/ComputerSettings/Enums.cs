@@ -28,6 +28,8 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings
         EyeGazeAccessDevice = EyeGaze,
         Desktop = EyeGaze,
         Controller = EyeGaze,
+        Dwell = 6, Eyes = EyeGaze, Scanning = 7,
+        ComputerControlSwitch = Switches
     }
 
     public enum ShowViewerTitleBarType
@@ -47,6 +49,7 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings
         /// </summary>
         [Translate("Hide menu bar (press F12 to show)", "Computer Settings")]
         HideMenuBarNoTouchToShow,
+        Never = HideMenuBarNoTouchToShow, Yes = ShowMenuBar
     }
 
     public enum SwitchAdapterType

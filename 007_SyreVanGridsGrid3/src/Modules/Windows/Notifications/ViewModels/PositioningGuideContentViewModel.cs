@@ -22,6 +22,7 @@ using ColourStyle = SyreVan.Grids.Storage.Grid3.Styles.GridSetStyle;
 
 namespace SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels
 {
+    using Command = SyreVan.Grids.Storage.Grid3.Common.Command;
     public class PositioningGuideContentViewModel : PopupContentViewModelBase, IEyeGazeLiveCellStateProvider
     {
         private const double TargetWidthToHeightRatio = 0.58;
@@ -62,7 +63,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels
             RowDefinitions.AddRangeModels(CreateRowDefinitions());
             ColumnDefinitions.AddRangeModels(CreateColumnDefinitions());
 
-            AppearanceSettings.CellSpacing = CellSpacing.Large2;
+            AppearanceSettings.CellSpacing = CellSpacing.ExtraLarge;
 
             var rows = RowDefinitions.Count;
             var columns = ColumnDefinitions.Count;
