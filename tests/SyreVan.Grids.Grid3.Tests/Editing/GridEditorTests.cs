@@ -41,5 +41,29 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             var saved = reopened.Grids["Start"].Grid.Cells.Single(c => c.X == 1 && c.Y == 0);
             Assert.Equal(Colors.Red, saved.Content.Style.BackColour);
         }
+
+        [Fact]
+        public async Task UndoingPastTheSavePointAndEditingAgainLeavesTheGridSetUnsaved()
+        {
+            _ = ProgramFixture.Root;
+            await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem("Sample.gridset"));
+            using var window = new GridWindowViewModel();
+            await window.SetActiveViewTypeAsync(ActiveViewType.Editor);
+            var editor = (GridEditorViewModelBase)window.ActiveView;
+            var style = editor.Grid.Cells.Cast<EditableCellViewModel>().First().Content.StyleContent;
+            var history = editor.EditingContext;
+
+            history.DoAction(new ChangeCellBackgroundColorAction(style, Colors.Blue));
+            history.Saved();
+            history.UndoLastAction();
+            Assert.True(history.HasUnsavedChanges);
+            history.RedoNextAction();
+            Assert.False(history.HasUnsavedChanges);
+
+            history.UndoLastAction();
+            history.DoAction(new ChangeCellBackgroundColorAction(style, Colors.Black));
+            Assert.True(history.HasUnsavedChanges);
+            Assert.False(history.HasActionsToRedo);
+        }
     }
 }

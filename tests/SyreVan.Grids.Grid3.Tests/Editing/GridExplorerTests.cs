@@ -47,5 +47,19 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
 
             Assert.Throws<GridSetLicenceException>(() => GridApp.UserGridSets.OpenGridSet(new GridSetItem("Keyed.gridset")));
         }
+
+        [Fact]
+        public async Task OpeningALicenceKeyedGridSetFromTheExplorerLeavesNoGridSetOpen()
+        {
+            _ = ProgramFixture.Root;
+            ProgramFixture.WriteGridSet("Keyed2", string.Format(Settings, "<LicenceKey>SOMEPRODUCT</LicenceKey>"), ("Start", Grid));
+            await GridApp.SetCurrentGridSetAsync();
+            using var item = new GridSetItemViewModel(new GridSetItem("Keyed2.gridset"));
+
+            await item.OnActivated();
+
+            Assert.Null(GridApp.CurrentGridSet);
+            Assert.Contains("is not activated on this computer", ProgramFixture.Log.ToString());
+        }
     }
 }
