@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using SyreVan.Common;
+using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Framework.ComponentModel;
@@ -16,7 +18,12 @@ using SyreVan.Grids.Grid3.Modules.GridExplorer;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Settings;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
 using SyreVan.Grids.Input.AuditoryFeedback;
@@ -44,6 +51,12 @@ using SyreVan.Logging;
 using SyreVan.Net;
 using SyreVan.Services;
 using SyreVan.Threading;
+using MailServer;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Chat;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
+using SyreVan.Grids.Grid3.Modules.Windows.Sound.Services;
+using SyreVan.PhoneSystems;
 
 using SyreVan.Grids.Grid3.Framework.User;
 using SyreVan.Grids.Grid3.Modules.GridThumbnail.Services;
@@ -166,6 +179,24 @@ namespace SyreVan.Grids.Grid3.App
             var licenceManager = new ProductLicenceManager(_licences);
             Services.AddService<IProductLicenceManager>(licenceManager);
             Services.AddService<ILocaleFactory>(new LocaleFactory(licenceManager));
+            Services.AddService<ISpellerFactory>(new SpellerFactory());
+            Services.AddService<ILocaleService>(new LocaleService());
+
+            // The computer's desktop and audio endpoint (stand-ins: this computer has neither).
+            Services.AddService<IDeviceVolumeMonitor>(new DeviceVolumeMonitor());
+            Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(new Int32Rect(0, 0, 1920, 1080), PlatformUtility.AppName));
+            Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
+            Services.AddService<IKnownHardware>(new KnownHardware());
+            Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
+            // Cameras, the music library, screen brightness, the power supplies and the IR transmitters (stand-ins):
+            // the cameras are the pictures of the data folder's Camera folder and the music is its Music folder.
+            Services.AddService<ICameraService>(new CameraService(Path.Combine(DataFolder, "Camera")));
+            Services.AddService<IExifImporter>(new ExifImporter());
+            Services.AddService<IMusicPlayer>(new MusicPlayer(Path.Combine(DataFolder, "Music")));
+            Services.AddService<IVideoPlayer>(new VideoPlayer());
+            Services.AddService<IBrightness>(new ScreenBrightness());
+            Services.AddService<IPowerMonitor>(new PowerMonitor(TimeSpan.FromSeconds(30)));
+            Services.AddService<ITransmitterFactory>(new TransmitterFactory());
 
             // Speech: the speech library's engines, each voice speaking only under its licence.
             _speechService = new SpeechService(new SpeechLibEngine(new SyreVan.SpeechLib.SpeechEngine(_licences)), Services.GetService<IDeviceVolumeMonitor>(),
@@ -177,6 +208,15 @@ namespace SyreVan.Grids.Grid3.App
             GridApp.OneTimeInitializeDataStore(new DataStore(DataFolder, Services.GetService<IContentEncrypter>()));
             Services.AddService<IDataStore>(GridApp.DataStore);
             Services.AddService<ISymbolLibraryService>(new ArchiveSymbolLibraryService(GridApp.DataStore.GetArchiveCollection(ArchiveContentType.Symbols), licenceManager.GetLicence));
+            // The phone link (016) to the phone in the user's settings (there is no Bluetooth radio here, so none is reached);
+            // email through the user's mail server (stood in for here); recordings from the microphone (stood in for by the
+            // MP3 files of the data folder's Microphone folder); no location service here. Each asks for its own.
+            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory());
+            var mailServer = new StandInMailServer();
+            Services.AddService<IEmailConnectorService>(() => new MailConnector(mailServer));
+            Services.AddService<ISoundRecorder>(() => new SoundRecorder(Path.Combine(DataFolder, "Microphone")));
+            Services.AddService<ISoundPlayer>(() => Services.GetService<ISoundPlayerFactory>().Create());
+            Services.AddService<IGeoLocationService>(new NullLocationService());
             GridApp.ApplicationLicence = licenceManager.GetGrid3Licence();
             licenceManager.RefreshPlugInSet().Wait();
 
@@ -186,8 +226,8 @@ namespace SyreVan.Grids.Grid3.App
                 Logger.Error($"The data folder has no user: a user is a folder in '{GridApp.DataStore.GetPath(ArchiveContentType.Users)}'.");
                 return false;
             }
+            GridApp.UserChanged += OnUserChanged;
             GridApp.User = user;
-            Logger.Info($"User '{user.Name}'.");
 
             Window = new HeadlessGridWindow(Logger);
             var gridSet = GridApp.UserGridSets.GetGridSet(user.Settings.StartupGridSet ?? string.Empty) ?? GridApp.UserGridSets.GetGridSets().FirstOrDefault();
@@ -198,6 +238,21 @@ namespace SyreVan.Grids.Grid3.App
             }
             GridSetItemViewModel.SetCurrentGridSetAsync(gridSet).Wait();
             return Window.Viewer != null;
+        }
+
+        // The user's telemetry session lasts while the user is logged in.
+        private void OnUserChanged(object sender, ValueChangedEventArgs<UserViewModel> e)
+        {
+            var telemetry = Services.GetService<IGridTelemetryService>();
+            if (e.OldValue != null)
+            {
+                telemetry.CloseUserSession();
+            }
+            if (e.NewValue != null)
+            {
+                Logger.Info($"User '{e.NewValue.Name}'.");
+                telemetry.OpenUserSession(e.NewValue.Settings.UserTelemetryId, e.NewValue.Settings.OriginalUserTelemetryId, e.NewValue.Accounts.OnlineGridsSettings.Email);
+            }
         }
 
         /// <summary>Takes the lines of the input as the user's touches until it ends or the program shuts down.</summary>
@@ -219,6 +274,7 @@ namespace SyreVan.Grids.Grid3.App
                 GridApp.SetCurrentGridSetAsync().Wait();
                 GridApp.User = null;
             }
+            GridApp.UserChanged -= OnUserChanged;
             _speechService?.Dispose();
             _eyeGazeDeviceFactory?.Dispose();
             AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
