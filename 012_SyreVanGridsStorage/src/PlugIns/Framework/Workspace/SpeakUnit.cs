@@ -34,6 +34,6 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework.Workspace
         [Translate( "Speak selection", "Workspace" )]
         Selection,
         Character, UtterancePlusCommandText, Selected = Selection, Utterance = All,
-        Line = 7, Page = 8
+        Line = Paragraph, Page = All
     }
 }

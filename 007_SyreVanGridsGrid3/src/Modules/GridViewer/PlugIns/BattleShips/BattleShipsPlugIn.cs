@@ -74,7 +74,7 @@ public class BattleShipsPlugIn : PlugInBase
     {
       var l = rand.Next(2) == 0;
 
-      var start = new Int32Point(rand.Next(_board.Columns - (l ? 0 : definition.Length)), rand.Next(_board.Rows - (l ? definition.Length : 0)));
+      var start = new Int32Point(rand.Next(_board.Columns - (l ? 0 : definition.Length - 1)), rand.Next(_board.Rows - (l ? definition.Length - 1 : 0)));
       var end = new Int32Point(start.X + (l ? 0 : definition.Length - 1), start.Y + (l ? definition.Length - 1 : 0));
 
       return new BattleShip(definition, start, end);
@@ -157,7 +157,7 @@ public class BattleShipsPlugIn : PlugInBase
       foreach (var item in _board.Where(s=>s.SeaCellState==SeaCellState.Unexplored))
       {
         var boat = HitTest(new Int32Point(item.X, item.Y));
-        item.SeaCellState = boat == null ? SeaCellState.Flesh : SeaCellState.SunkShip;
+        item.SeaCellState = boat == null ? SeaCellState.MissNotFound : SeaCellState.HitNotFound;
 
         BattleShipGridFactoryHelperGenerationManager.UpdateCellStyle(GridViewer.Grid.Cells[item.X, item.Y], item, boat?.ShipDefinition, true);
       }

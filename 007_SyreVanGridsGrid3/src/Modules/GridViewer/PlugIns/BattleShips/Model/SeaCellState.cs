@@ -6,6 +6,5 @@ public enum SeaCellState
     Miss = 1,
     Hit = 2,
     HitNotFound = 3,
-    MissNotFound = 4,
-    Flesh = 5, SunkShip = 6
+    MissNotFound = 4
 }
