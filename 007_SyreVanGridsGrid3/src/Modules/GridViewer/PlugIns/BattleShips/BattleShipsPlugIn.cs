@@ -157,7 +157,7 @@ public class BattleShipsPlugIn : PlugInBase
       foreach (var item in _board.Where(s=>s.SeaCellState==SeaCellState.Unexplored))
       {
         var boat = HitTest(new Int32Point(item.X, item.Y));
-        item.SeaCellState = boat == null ? SeaCellState.MissNotFound : SeaCellState.HitNotFound;
+        item.SeaCellState = boat == null ? SeaCellState.Flesh : SeaCellState.SunkShip;
 
         BattleShipGridFactoryHelperGenerationManager.UpdateCellStyle(GridViewer.Grid.Cells[item.X, item.Y], item, boat?.ShipDefinition, true);
       }

@@ -6,5 +6,6 @@ public enum SeaCellState
     Miss = 1,
     Hit = 2,
     HitNotFound = 3,
-    MissNotFound = 4
+    MissNotFound = 4,
+    Flesh = 5, SunkShip = 6
 }
