@@ -151,7 +151,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
                 if (shouldDestroyAutoContent)
                 {
-                    var UpdateSubType = value.CellType == CellType.Scan ? value.CellSubType : null;
+                    var UpdateSubType = value.CellType == CellType.AutoContent ? value.CellSubType : null;
                     Grid?.AutoContentPaginators.InvalidateGridAutoContentCells(UpdateSubType);
                 }
 
@@ -163,7 +163,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
         private static bool ShouldUpdateAutoContent(CellContentViewModel? content) =>
             content is not null &&
-            (content.CellType == CellType.Scan ||
+            (content.CellType == CellType.AutoContent ||
              (content.CommandsContent is not null && content.CommandsContent.Model is not null
               && content.CommandsContent.Model.Any(c =>
                   c.CommandDefinition is AutoContentPageCommandDefinition &&

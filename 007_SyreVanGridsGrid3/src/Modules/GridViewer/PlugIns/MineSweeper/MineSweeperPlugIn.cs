@@ -82,9 +82,9 @@ public class MineSweeperPlugIn : PlugInBase
     {
         var space = _board[x, y];
 
-        if( ( FlagState == IndicatorStatus.On ) || ( FlagState == IndicatorStatus.Fixed ) )
+        if( ( FlagState == IndicatorStatus.Temporary ) || ( FlagState == IndicatorStatus.Fixed ) )
         {
-            if( FlagState == IndicatorStatus.On )
+            if( FlagState == IndicatorStatus.Temporary )
             {
                 FlagState = IndicatorStatus.Off;
             }
