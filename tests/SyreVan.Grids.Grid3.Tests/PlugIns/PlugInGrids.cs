@@ -38,7 +38,9 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             var name = "PlugIns" + Guid.NewGuid().ToString("N");
             ProgramFixture.WriteGridSet(name, $"<GridSetSettings><StartGrid>{grids[0].Name}</StartGrid></GridSetSettings>", grids);
             var window = new HeadlessGridWindow(ServiceContainer.GlobalInstance.GetService<ILogger>());
+            var mark = ProgramFixture.Log.ToString().Length;
             await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem(name + ".gridset"));
+            Assert.True(window.Viewer != null, ProgramFixture.Log.ToString().Substring(mark));
             Assert.Equal(grids[0].Name, window.Viewer.Grid.Name);
             return window;
         }

@@ -25,7 +25,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.BattleShips {
             // Need a column thinner than default width for widgets
             if(!grid.ColumnDefinitions.Any(c => c.Width == ColumnRowSize.Small)) {
                 grid.ColumnDefinitions.Add(new ColumnDefinitionViewModel {Width = ColumnRowSize.Small});
-                grid.Cells.InsertColumn(10, InsertRowColumnPosition.Before);
+                grid.Cells.InsertColumn(10, InsertRowColumnPosition.After);
             }
 
             while (grid.RowDefinitions.Count() < 10) {
