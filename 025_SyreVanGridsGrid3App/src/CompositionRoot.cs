@@ -171,6 +171,7 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IRemoteEditingService>(new RemoteEditingService(Services.GetServiceOrDefault<IUserManager>()));
             Services.AddService<IGridThumbnailRenderer>(new GridThumbnailRenderer());
             Services.AddService<INotificationService>(new HeadlessNotificationService(Logger));
+            Services.AddService<SyreVan.Text.IClipboardService>(new HeadlessClipboard());
             Services.AddService<ISoundPlayerFactory>(new HeadlessSoundPlayerFactory(Logger));
             Services.AddService<INamedThreadFactory>(new NamedThreadFactory());
             Services.AddService<IImageSourceService>(new ImageSourceService());

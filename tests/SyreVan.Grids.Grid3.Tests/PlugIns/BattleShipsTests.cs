@@ -38,7 +38,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             var (window, plugIn) = await OpenAsync();
             using var _ = window;
-            var mark = ProgramFixture.Log.ToString().Length;
+            var mark = LogMark;
 
             window.Execute("New game");
             var ships = Ships(plugIn);
@@ -61,10 +61,10 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                     Assert.Equal(SeaCellState.Hit, State(plugIn, p.X, p.Y));
                 }
                 if (ship != ships.Last())
-                    Assert.Contains($"Notification: You sunk the {ship.ShipDefinition.Name}!", ProgramFixture.Log.ToString().Substring(mark));
+                    Assert.Contains($"Notification: You sunk the {ship.ShipDefinition.Name}!", LogSince(mark));
             }
 
-            var log = ProgramFixture.Log.ToString().Substring(mark);
+            var log = LogSince(mark);
             Assert.Contains("Notification: You win!", log);
             Assert.DoesNotContain("You lose!", log);
             // The game is over: the rest of the sea is shown as missed.
@@ -77,7 +77,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             var (window, plugIn) = await OpenAsync();
             using var _ = window;
-            var mark = ProgramFixture.Log.ToString().Length;
+            var mark = LogMark;
             var ships = Ships(plugIn);
             var occupied = ships.SelectMany(s => s.OccupiedSpaces).ToList();
 
@@ -86,12 +86,12 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             foreach (var p in Sea().Where(p => !occupied.Contains(p)).Take(38))
                 Strike(window, p);
             Assert.Equal(1, plugIn.BombsRemaining);
-            Assert.DoesNotContain("You lose!", ProgramFixture.Log.ToString().Substring(mark));
+            Assert.DoesNotContain("You lose!", LogSince(mark));
 
             var last = Sea().Where(p => !occupied.Contains(p)).Skip(38).First();
             Strike(window, last);
 
-            Assert.Contains("Notification: You lose!", ProgramFixture.Log.ToString().Substring(mark));
+            Assert.Contains("Notification: You lose!", LogSince(mark));
             Assert.Equal(SeaCellState.Hit, State(plugIn, hit.X, hit.Y));
             Assert.All(occupied.Skip(1), p => Assert.Equal(SeaCellState.HitNotFound, State(plugIn, p.X, p.Y)));
             Assert.All(Sea().Where(p => !occupied.Contains(p)).Skip(39), p => Assert.Equal(SeaCellState.MissNotFound, State(plugIn, p.X, p.Y)));

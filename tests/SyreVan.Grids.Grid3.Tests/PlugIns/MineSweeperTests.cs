@@ -66,12 +66,12 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Assert.All(board.Where(s => AreNeighbours(s, open)), s => Assert.Equal("Revealed", s.Visibility));
             Assert.DoesNotContain(board, s => s.IsMine && s.Visibility == "Revealed");
 
-            var mark = ProgramFixture.Log.ToString().Length;
+            var mark = LogMark;
             foreach (var space in board.Where(s => !s.IsMine && s.Visibility != "Revealed"))
                 Sweep(window, space);
 
             Assert.All(Board(plugIn), s => Assert.Equal("Revealed", s.Visibility));
-            Assert.Contains("Notification: Congratulations! You win!", ProgramFixture.Log.ToString().Substring(mark));
+            Assert.Contains("Notification: Congratulations! You win!", LogSince(mark));
         }
 
         [Fact]
@@ -79,7 +79,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             var (window, plugIn) = await OpenAsync();
             using var _ = window;
-            var mark = ProgramFixture.Log.ToString().Length;
+            var mark = LogMark;
 
             var first = Board(plugIn).First(s => s.IsMine);
             Sweep(window, first);
@@ -91,7 +91,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Sweep(window, board.First(s => s.IsMine));
 
             Assert.All(Board(plugIn), s => Assert.Equal("Revealed", s.Visibility));
-            var log = ProgramFixture.Log.ToString().Substring(mark);
+            var log = LogSince(mark);
             Assert.Contains("Notification: BOOM! You lose!", log);
             Assert.DoesNotContain("You win!", log);
         }
@@ -101,7 +101,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             var (window, plugIn) = await OpenAsync();
             using var _ = window;
-            var mark = ProgramFixture.Log.ToString().Length;
+            var mark = LogMark;
 
             // Twice: the flag stays on (once: for one space).
             window.Execute("0,1");
@@ -111,7 +111,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
 
             Assert.Equal(3, Board(plugIn).Count(s => s.Visibility == "Flagged"));
             Assert.Equal(0, plugIn.MineCount);
-            Assert.Contains("Notification: You cannot place any more flags!", ProgramFixture.Log.ToString().Substring(mark));
+            Assert.Contains("Notification: You cannot place any more flags!", LogSince(mark));
         }
     }
 }

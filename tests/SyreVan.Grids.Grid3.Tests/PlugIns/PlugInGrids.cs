@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
@@ -31,6 +32,16 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             "<RowDefinitions>" + string.Concat(Enumerable.Repeat("<RowDefinition />", rows)) + "</RowDefinitions>" +
             "<Cells>" + string.Concat(cells) + "</Cells></Grid>";
 
+        /// <summary>Where the log stands now.</summary>
+        public static int LogMark => ProgramFixture.Log.ToString().Length;
+
+        /// <summary>What the program logged since the mark.</summary>
+        public static string LogSince(int mark) => ProgramFixture.Log.ToString().Substring(mark);
+
+        /// <summary>Waits until what the program logged since the mark holds the text (speech is logged when spoken).</summary>
+        public static bool WaitForLogSince(int mark, string text) =>
+            SpinWait.SpinUntil(() => LogSince(mark).Contains(text), TimeSpan.FromSeconds(20));
+
         /// <summary>Writes the grid set (a new name each time) and opens it in a headless window on its first grid.</summary>
         public static async Task<HeadlessGridWindow> OpenAsync(params (string Name, string Xml)[] grids)
         {
@@ -38,9 +49,9 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             var name = "PlugIns" + Guid.NewGuid().ToString("N");
             ProgramFixture.WriteGridSet(name, $"<GridSetSettings><StartGrid>{grids[0].Name}</StartGrid></GridSetSettings>", grids);
             var window = new HeadlessGridWindow(ServiceContainer.GlobalInstance.GetService<ILogger>());
-            var mark = ProgramFixture.Log.ToString().Length;
+            var mark = LogMark;
             await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem(name + ".gridset"));
-            Assert.True(window.Viewer != null, ProgramFixture.Log.ToString().Substring(mark));
+            Assert.True(window.Viewer != null, LogSince(mark));
             Assert.Equal(grids[0].Name, window.Viewer.Grid.Name);
             return window;
         }

@@ -104,8 +104,9 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
         Normal = 0,
         AutoContent = 1,
         LiveCell = 2,
-        None, Unknown, Scan, Special, Arbitrary, Word, Jump, Map, ComputerControl, Auto = AutoContent, Live = LiveCell, MultiIconWorkspace = Workspace, Button = Normal,
-        Autonumber = AutoContent, Command = Normal, Communicate = Normal, Empty = None, Scanning = Scan, SpecialCell = Special, Undefined = Unknown, WordList = AutoContent,
-        Captional = Normal, EditableCaptional = LiveCell, Unspecified = Workspace
+        None, Unknown, Scan, Jump, Map, ComputerControl, Auto = AutoContent, Live = LiveCell, MultiIconWorkspace = Workspace, Button = Normal,
+        Autonumber = AutoContent, Command = Normal, Communicate = Normal, Empty = Workspace, Scanning = Scan, SpecialCell = Special, Undefined = Unknown, WordList = AutoContent,
+        Captional = Normal, EditableCaptional = LiveCell, Unspecified = Workspace,
+        Special = LiveCell, Arbitrary = Workspace, Word = Normal
     }
 }

@@ -35,7 +35,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Timer.ViewModels
 
         public static CellContentViewModel Create(TimerPlugIn plugIn, LiveCellFabricationParameters parameters)
         {
-            return new CellContentViewModel(CellType.Empty, "Timer.Digital", null, new DigitalTimerContentViewModel(plugIn, parameters.Model?.CaptionAndImage), parameters.Style, parameters.Commands);
+            return new CellContentViewModel(CellType.LiveCell, "Timer.Digital", null, new DigitalTimerContentViewModel(plugIn, parameters.Model?.CaptionAndImage), parameters.Style, parameters.Commands);
         }
     }
 }
