@@ -33,10 +33,23 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             "<Cells>" + string.Concat(cells) + "</Cells></Grid>";
 
         /// <summary>Where the log stands now.</summary>
-        public static int LogMark => ProgramFixture.Log.ToString().Length;
+        public static int LogMark => ProgramFixture.Log.GetStringBuilder().Length;
 
         /// <summary>What the program logged since the mark.</summary>
-        public static string LogSince(int mark) => ProgramFixture.Log.ToString().Substring(mark);
+        public static string LogSince(int mark)
+        {
+            while (true)
+            {
+                try
+                {
+                    return ProgramFixture.Log.ToString().Substring(mark);
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    // The program was writing to the log meanwhile.
+                }
+            }
+        }
 
         /// <summary>Waits until what the program logged since the mark holds the text (speech is logged when spoken).</summary>
         public static bool WaitForLogSince(int mark, string text) =>
