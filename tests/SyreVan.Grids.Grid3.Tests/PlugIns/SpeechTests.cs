@@ -1,0 +1,121 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.App.Headless;
+using SyreVan.Grids.Grid3.Framework.Speech;
+using SyreVan.Services;
+using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGrids;
+
+namespace SyreVan.Grids.Grid3.Tests.PlugIns
+{
+    /// <summary>The speech cells: the public voice the grid set speaks with and the private voice of auditory feedback.</summary>
+    public class SpeechTests
+    {
+        private const string Serena = "NUANCE:Serena";
+        // Another voice of the speech engine, not licensed on the tests' computer: once chosen, its licence check keeps it silent.
+        private const string ESpeak = @"SAPI5:HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Speech\Voices\Tokens\eSpeak_gmw_en";
+
+        private static ISpeechService Speech => ServiceContainer.GlobalInstance.GetService<ISpeechService>();
+
+        private static void Say(HeadlessGridWindow window, string cell, string logged)
+        {
+            var mark = LogMark;
+            window.Execute(cell);
+            Assert.True(WaitForLogSince(mark, logged), LogSince(mark));
+        }
+
+        /// <summary>Touches the cell; its command runs beside the viewer's queue, so the test waits for its effect.</summary>
+        private static void Press(HeadlessGridWindow window, string cell, Func<int> value, int expected)
+        {
+            window.Execute(cell);
+            SpinWait.SpinUntil(() => value() == expected, TimeSpan.FromSeconds(5));
+            Assert.Equal(expected, value());
+        }
+
+        private static string[] Cells(string speak, string voice, string mute, string volume, string speed, string pitch) => new[]
+        {
+            Cell(0, 0, "hello", speak),
+            Cell(1, 0, "espeak", Command(voice, ("voice", ESpeak))),
+            Cell(2, 0, "serena", Command(voice, ("voice", Serena))),
+            Cell(3, 0, "mute", Command(mute)),
+            Cell(0, 1, "louder", Command(volume + "Up")),
+            Cell(1, 1, "quieter", Command(volume + "Down")),
+            Cell(2, 1, "volume 30", Command(volume == "Speech.SpeechVolume" ? "Speech.SpeechSetVolume" : "Speech.AuditorySetVolume", ("volume", "30"))),
+            Cell(0, 2, "faster", Command(speed + "Up")),
+            Cell(1, 2, "slower", Command(speed + "Down")),
+            Cell(2, 2, "higher", Command(pitch + "Up")),
+            Cell(3, 2, "lower", Command(pitch + "Down")),
+        };
+
+        [Fact]
+        public async Task SpeechCellsSpeakChangeTheVoiceAndSetVolumeSpeedAndPitch()
+        {
+            using var window = await OpenAsync(("Speech", Grid(4, 3, Cells(Command("Speech.SpeakNow", ("text", "Hello there")),
+                "Speech.ChangeSpeechVoice", "Speech.SpeechMute", "Speech.SpeechVolume", "Speech.SpeechSpeed", "Speech.SpeechPitch"))));
+            var (volume, speed, pitch) = (Speech.PublicVolume, Speech.PublicSpeed, Speech.PublicPitch);
+            try
+            {
+                Say(window, "hello", "Speaking 'Hello there' with 'Serena");
+                window.Execute("espeak");
+                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PublicVoice.Id == ESpeak, TimeSpan.FromSeconds(5)));
+                Say(window, "hello", "Voice 'English (Great Britain)' is not licensed");
+
+                Press(window, "quieter", () => Speech.PublicVolume, volume - 10);
+                Press(window, "louder", () => Speech.PublicVolume, volume);
+                Press(window, "louder", () => Speech.PublicVolume, Math.Min(100, volume + 10));
+                Press(window, "volume 30", () => Speech.PublicVolume, 30);
+                Press(window, "faster", () => Speech.PublicSpeed, speed + 10);
+                Press(window, "slower", () => Speech.PublicSpeed, speed);
+                Press(window, "higher", () => Speech.PublicPitch, pitch + 10);
+                Press(window, "lower", () => Speech.PublicPitch, pitch);
+
+                window.Execute("mute");
+                Assert.True(SpinWait.SpinUntil(() => Speech.PublicMute, TimeSpan.FromSeconds(5)));
+                window.Execute("mute");
+                Assert.True(SpinWait.SpinUntil(() => !Speech.PublicMute, TimeSpan.FromSeconds(5)));
+            }
+            finally
+            {
+                window.Execute("serena");
+                SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PublicVoice.Id == Serena, TimeSpan.FromSeconds(5));
+            }
+        }
+
+        [Fact]
+        public async Task AuditoryCellsSpeakWithThePrivateVoiceAndSetItsVolumeSpeedAndPitch()
+        {
+            using var window = await OpenAsync(("SpeechPrivate", Grid(4, 3, Cells(Command("Speech.SpeakNow", ("text", "Hello there"), ("useauditoryvoice", "True")),
+                "Speech.ChangeAuditoryVoice", "Speech.AuditoryMute", "Speech.AuditoryVolume", "Speech.AuditorySpeed", "Speech.AuditoryPitch"))));
+            var (volume, speed, pitch) = (Speech.PrivateVolume, Speech.PrivateSpeed, Speech.PrivatePitch);
+            var publicVolume = Speech.PublicVolume;
+            try
+            {
+                Say(window, "hello", "Speaking 'Hello there' with 'Serena");
+                window.Execute("espeak");
+                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id == ESpeak, TimeSpan.FromSeconds(5)));
+                Say(window, "hello", "Voice 'English (Great Britain)' is not licensed");
+                Assert.Equal(Serena, window.Viewer.GridSet.Locale.Settings.PublicVoice.Id);
+
+                Press(window, "quieter", () => Speech.PrivateVolume, volume - 10);
+                Press(window, "louder", () => Speech.PrivateVolume, volume);
+                Press(window, "volume 30", () => Speech.PrivateVolume, 30);
+                Assert.Equal(publicVolume, Speech.PublicVolume);
+                Press(window, "faster", () => Speech.PrivateSpeed, speed + 10);
+                Press(window, "slower", () => Speech.PrivateSpeed, speed);
+                Press(window, "higher", () => Speech.PrivatePitch, pitch + 10);
+                Press(window, "lower", () => Speech.PrivatePitch, pitch);
+
+                window.Execute("mute");
+                Assert.True(SpinWait.SpinUntil(() => Speech.PrivateMute, TimeSpan.FromSeconds(5)));
+                Assert.False(Speech.PublicMute);
+                window.Execute("mute");
+                Assert.True(SpinWait.SpinUntil(() => !Speech.PrivateMute, TimeSpan.FromSeconds(5)));
+            }
+            finally
+            {
+                window.Execute("serena");
+                SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id == Serena, TimeSpan.FromSeconds(5));
+            }
+        }
+    }
+}
