@@ -17,6 +17,11 @@ using SyreVan.Grids.Grid3.Modules.GridExplorer;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Settings;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Services;
@@ -69,6 +74,7 @@ namespace SyreVan.Grids.Grid3.App
         private readonly ILicenceSource _licences;
         private readonly CancellationTokenSource _shutdown = new CancellationTokenSource();
         private SpeechService _speechService;
+        private PowerMonitor _powerMonitor;
 
         /// <param name="licences">The licences of this computer: by default the machine's licensing service.</param>
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher, ILicenceSource licences = null)
@@ -174,6 +180,17 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(new Int32Rect(0, 0, 1920, 1080), PlatformUtility.AppName));
             Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
             Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
+            // The computer's session, screen, power, cameras, media player and environment control transmitters (stand-ins:
+            // the cameras are the pictures of the data folder's Cameras folder, the music library its Music folder).
+            Services.AddService<IComputerSessionManager>(new ComputerSessionManager());
+            Services.AddService<IUserManager>(new UserManager());
+            Services.AddService<IBrightness>(new ScreenBrightness());
+            Services.AddService<IPowerMonitor>(_powerMonitor = new PowerMonitor(TimeSpan.FromSeconds(30)));
+            Services.AddService<ICameraService>(new CameraService(Path.Combine(DataFolder, "Cameras")));
+            Services.AddService<IExifImporter>(new ExifImporter());
+            Services.AddService<IMusicPlayer>(() => new MusicPlayer(Path.Combine(DataFolder, "Music")));
+            Services.AddService<IVideoPlayer>(() => new VideoPlayer());
+            Services.AddService<ITransmitterFactory>(new TransmitterFactory());
 
             // Speech: the speech library's engines, each voice speaking only under its licence.
             _speechService = new SpeechService(new SpeechLibEngine(new SyreVan.SpeechLib.SpeechEngine(_licences)), Services.GetService<IDeviceVolumeMonitor>(),
@@ -237,6 +254,7 @@ namespace SyreVan.Grids.Grid3.App
                 GridApp.User = null;
             }
             _speechService?.Dispose();
+            _powerMonitor?.Dispose();
             _eyeGazeDeviceFactory?.Dispose();
             AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             _connectivityMonitor.Dispose();
