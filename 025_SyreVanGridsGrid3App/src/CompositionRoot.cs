@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using SyreVan.Common;
+using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Framework.ComponentModel;
@@ -57,6 +58,10 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
 using SyreVan.Grids.Grid3.Modules.Windows.Sound.Services;
 using SyreVan.PhoneSystems;
+
+using SyreVan.Grids.Grid3.Framework.User;
+using SyreVan.Grids.Grid3.Modules.GridThumbnail.Services;
+using SyreVan.Grids.Grid3.Rendering;
 
 namespace SyreVan.Grids.Grid3.App
 {
@@ -161,6 +166,10 @@ namespace SyreVan.Grids.Grid3.App
             PlatformUtility.OneTimeInitializePlatformSettings(platformSettings);
             Services.AddService<IPlatformSettings>(platformSettings);
             Services.AddService<IWindowManager>(new HeadlessWindowManager(Logger));
+            // The program's window (explorer, viewer, editor) asks for remote editing; grid thumbnails draw through the renderer's stand-in.
+            Services.AddService<IUserManager>(new UserManager());
+            Services.AddService<IRemoteEditingService>(new RemoteEditingService(Services.GetServiceOrDefault<IUserManager>()));
+            Services.AddService<IGridThumbnailRenderer>(new GridThumbnailRenderer());
             Services.AddService<INotificationService>(new HeadlessNotificationService(Logger));
             Services.AddService<ISoundPlayerFactory>(new HeadlessSoundPlayerFactory(Logger));
             Services.AddService<INamedThreadFactory>(new NamedThreadFactory());
@@ -179,14 +188,14 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IDeviceVolumeMonitor>(new DeviceVolumeMonitor());
             Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(new Int32Rect(0, 0, 1920, 1080), PlatformUtility.AppName));
             Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
+            Services.AddService<IKnownHardware>(new KnownHardware());
             Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
             // The computer's session, screen, power, cameras, media player and environment control transmitters (stand-ins:
-            // the cameras are the pictures of the data folder's Cameras folder, the music library its Music folder).
+            // the cameras are the pictures of the data folder's Camera folder, the music library its Music folder).
             Services.AddService<IComputerSessionManager>(new ComputerSessionManager());
-            Services.AddService<IUserManager>(new UserManager());
             Services.AddService<IBrightness>(new ScreenBrightness());
             Services.AddService<IPowerMonitor>(_powerMonitor = new PowerMonitor(TimeSpan.FromSeconds(30)));
-            Services.AddService<ICameraService>(new CameraService(Path.Combine(DataFolder, "Cameras")));
+            Services.AddService<ICameraService>(new CameraService(Path.Combine(DataFolder, "Camera")));
             Services.AddService<IExifImporter>(new ExifImporter());
             Services.AddService<IMusicPlayer>(() => new MusicPlayer(Path.Combine(DataFolder, "Music")));
             Services.AddService<IVideoPlayer>(() => new VideoPlayer());
@@ -220,8 +229,8 @@ namespace SyreVan.Grids.Grid3.App
                 Logger.Error($"The data folder has no user: a user is a folder in '{GridApp.DataStore.GetPath(ArchiveContentType.Users)}'.");
                 return false;
             }
+            GridApp.UserChanged += OnUserChanged;
             GridApp.User = user;
-            Logger.Info($"User '{user.Name}'.");
 
             Window = new HeadlessGridWindow(Logger);
             var gridSet = GridApp.UserGridSets.GetGridSet(user.Settings.StartupGridSet ?? string.Empty) ?? GridApp.UserGridSets.GetGridSets().FirstOrDefault();
@@ -232,6 +241,21 @@ namespace SyreVan.Grids.Grid3.App
             }
             GridSetItemViewModel.SetCurrentGridSetAsync(gridSet).Wait();
             return Window.Viewer != null;
+        }
+
+        // The user's telemetry session lasts while the user is logged in.
+        private void OnUserChanged(object sender, ValueChangedEventArgs<UserViewModel> e)
+        {
+            var telemetry = Services.GetService<IGridTelemetryService>();
+            if (e.OldValue != null)
+            {
+                telemetry.CloseUserSession();
+            }
+            if (e.NewValue != null)
+            {
+                Logger.Info($"User '{e.NewValue.Name}'.");
+                telemetry.OpenUserSession(e.NewValue.Settings.UserTelemetryId, e.NewValue.Settings.OriginalUserTelemetryId, e.NewValue.Accounts.OnlineGridsSettings.Email);
+            }
         }
 
         /// <summary>Takes the lines of the input as the user's touches until it ends or the program shuts down.</summary>
@@ -253,6 +277,7 @@ namespace SyreVan.Grids.Grid3.App
                 GridApp.SetCurrentGridSetAsync().Wait();
                 GridApp.User = null;
             }
+            GridApp.UserChanged -= OnUserChanged;
             _speechService?.Dispose();
             _powerMonitor?.Dispose();
             _eyeGazeDeviceFactory?.Dispose();
