@@ -43,6 +43,7 @@ using SyreVan.FluentUI.CrashReporting;
 using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.PlugIns.ComputerControl;
 using SyreVan.Grids.Storage.PlugIns.Speech;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
@@ -192,6 +193,7 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
             // The computer's session, screen, power, cameras, media player and environment control transmitters (stand-ins:
             // the cameras are the pictures of the data folder's Camera folder, the music library its Music folder).
+            Services.AddService<IHardwareAvailabilityService>(new HardwareAvailabilityService());
             Services.AddService<IComputerSessionManager>(new ComputerSessionManager());
             Services.AddService<IBrightness>(new ScreenBrightness());
             Services.AddService<IPowerMonitor>(_powerMonitor = new PowerMonitor(TimeSpan.FromSeconds(30)));

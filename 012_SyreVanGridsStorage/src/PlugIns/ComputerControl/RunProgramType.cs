@@ -6,7 +6,7 @@ namespace SyreVan.Grids.Storage.PlugIns.ComputerControl
         Program,
         WindowsStoreApp,
         Normal = Program,
-        File,
+        File = Program,
         Uwp = WindowsStoreApp
     }
 }

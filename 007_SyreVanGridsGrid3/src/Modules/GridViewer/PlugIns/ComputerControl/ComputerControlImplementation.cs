@@ -1,8 +1,9 @@
 /*
  * Stand-in for the operating system's desktop, which computer control drives: its input injection (keys
  * and mouse), its windows, screens and keyboard layouts, and the programs it runs. There is no desktop
- * here, so this one keeps its own: one screen, the program's own window, a window for each program it
- * is asked to run, a mouse pointer and the caps lock state. What it is sent (keys, clicks, wheel turns,
+ * here, so this one keeps its own: one screen, the program's own window (a bar along the foot of the
+ * screen, as in computer control), a window for each program it is asked to run, a mouse pointer and the
+ * caps lock state. What it is sent (keys, clicks, wheel turns,
  * programs run) is recorded in the order it came, and the windows move, resize, minimise and close as
  * they are told.
  */
@@ -31,7 +32,7 @@ public class ComputerControlImplementation : IComputerControlImplementation
     private readonly StandInKeySender _keySender;
 
     /// <param name="screen">The screen, in pixels.</param>
-    /// <param name="gridWindowTitle">The title of the program's own window, which fills the screen.</param>
+    /// <param name="gridWindowTitle">The title of the program's own window, the bottom quarter of the screen.</param>
     public ComputerControlImplementation(Int32Rect screen, string gridWindowTitle)
     {
         _screens = new StandInScreens(screen);
@@ -314,7 +315,8 @@ public class ComputerControlImplementation : IComputerControlImplementation
         {
             _screen = screen;
             _windows.Add(new StandInWindow(this, NextHandle(), "Desktop", null, screen, RunProgramType.Normal) { IsDesktop = true });
-            _current = new StandInWindow(this, NextHandle(), gridWindowTitle, null, screen, RunProgramType.Normal) { IsGridWindow = true };
+            _current = new StandInWindow(this, NextHandle(), gridWindowTitle, null,
+                                         new Int32Rect(screen.X, screen.Y + screen.Height * 3 / 4, screen.Width, screen.Height / 4), RunProgramType.Normal) { IsGridWindow = true };
             _windows.Add(_current);
             GridWindow = _current;
         }
