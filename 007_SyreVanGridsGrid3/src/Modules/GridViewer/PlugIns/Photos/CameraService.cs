@@ -1,8 +1,8 @@
 /*
  * Stand-in for the computer's cameras (the operating system's video capture devices). There are none
  * here: the cameras are the pictures of a folder, one camera for each picture, named after the file,
- * each seeing always that picture. A snapshot is that picture as it is (it is not scaled); no folder,
- * no cameras.
+ * each seeing always that picture. A picture put in the folder is a camera plugged in, noticed when the
+ * cameras are next looked at. A snapshot is that picture as it is (it is not scaled); no folder, no cameras.
  */
 using System;
 using System.IO;
@@ -18,26 +18,41 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos
     private static readonly string[] PictureExtensions = { ".jpg", ".jpeg", ".png", ".bmp", ".gif" };
     private readonly string _folder;
 
+    private readonly BulkChangeObservableCollection<string> _cameraNames = new BulkChangeObservableCollection<string>();
+
     /// <param name="folder">The folder whose pictures are the cameras.</param>
     public CameraService(string folder)
     {
       _folder = folder;
-      if (!string.IsNullOrEmpty(folder) && Directory.Exists(folder))
+    }
+
+    public BulkChangeObservableCollection<string> CameraNames
+    {
+      get
       {
-        foreach (var file in Directory.GetFiles(folder).Where(f => PictureExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f, StringComparer.Ordinal))
-          CameraNames.Add(Path.GetFileNameWithoutExtension(file));
+        var pictures = Pictures().Select(Path.GetFileNameWithoutExtension).ToList();
+        foreach (var unplugged in _cameraNames.Except(pictures).ToList())
+          _cameraNames.Remove(unplugged);
+        foreach (var plugged in pictures.Except(_cameraNames).ToList())
+        {
+          // Whoever watches the cameras may look at them again meanwhile.
+          if (!_cameraNames.Contains(plugged))
+            _cameraNames.Add(plugged);
+        }
+        return _cameraNames;
       }
     }
 
-    public BulkChangeObservableCollection<string> CameraNames { get; } = new BulkChangeObservableCollection<string>();
-
     public ICamera AcquireCamera(string name)
     {
-      if (!CameraNames.Contains(name))
-        return null;
-      var file = Directory.GetFiles(_folder).First(f => Path.GetFileNameWithoutExtension(f) == name && PictureExtensions.Contains(Path.GetExtension(f).ToLowerInvariant()));
-      return new Camera(file);
+      var file = Pictures().FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name);
+      return file == null ? null : new Camera(file);
     }
+
+    private string[] Pictures() =>
+      string.IsNullOrEmpty(_folder) || !Directory.Exists(_folder)
+        ? Array.Empty<string>()
+        : Directory.GetFiles(_folder).Where(f => PictureExtensions.Contains(Path.GetExtension(f).ToLowerInvariant())).OrderBy(f => f, StringComparer.Ordinal).ToArray();
 
     private class Camera : ICamera
     {
