@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Security;
+using System.Threading;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
@@ -26,6 +27,10 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
             $"<Cell X=\"{x}\" Y=\"{y}\"><Content><ContentType>{contentType}</ContentType><ContentSubType>{subType}</ContentSubType>" +
             (parameters.Length == 0 ? string.Empty : "<Parameters>" + string.Concat(parameters.Select(p => p.Split('=', 2)).Select(p => $"<Parameter Key=\"{p[0]}\">{SecurityElement.Escape(p[1])}</Parameter>")) + "</Parameters>") +
             "<CaptionAndImage /></Content></Cell>";
+
+        /// <summary>Waits for the condition: a command that runs beside the user's next activation has its effect a little later.</summary>
+        public static void Eventually(Func<bool> condition, Func<string> describe = null) =>
+            Assert.True(SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(10)), describe?.Invoke());
 
         public static (string Id, string[] Parameters) Command(string id, params string[] parameters) => (id, parameters);
 

@@ -37,7 +37,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
 
         /// <summary>Waits for the viewer to show the photo (moving between photos runs beside the user's next activation).</summary>
         private static void AssertShows(HeadlessGridWindow window, string photo) =>
-            Assert.True(SpinWait.SpinUntil(() => Shown(window) == photo, TimeSpan.FromSeconds(10)), $"Shows {Shown(window)}, not {photo}");
+            Eventually(() => Shown(window) == photo, () => $"Shows {Shown(window)}, not {photo}");
 
         [Fact]
         public async Task ThePhotoViewerShowsThePicturesInTurnAndDeletesTheOneShown()
