@@ -18,12 +18,13 @@ using SyreVan.Grids.Grid3.Modules.GridExplorer;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Settings;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
 using SyreVan.Grids.Input.AuditoryFeedback;
@@ -44,6 +45,7 @@ using SyreVan.FluentUI.CrashReporting;
 using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.PlugIns.ComputerControl;
 using SyreVan.Grids.Storage.PlugIns.Speech;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
@@ -62,7 +64,6 @@ using SyreVan.PhoneSystems;
 
 using SyreVan.Grids.Grid3.Framework.User;
 using SyreVan.Grids.Grid3.Modules.GridThumbnail.Services;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession;
 using SyreVan.Grids.Grid3.Rendering;
 
 namespace SyreVan.Grids.Grid3.App
@@ -81,6 +82,7 @@ namespace SyreVan.Grids.Grid3.App
         private readonly ILicenceSource _licences;
         private readonly CancellationTokenSource _shutdown = new CancellationTokenSource();
         private SpeechService _speechService;
+        private PowerMonitor _powerMonitor;
 
         /// <param name="licences">The licences of this computer: by default the machine's licensing service.</param>
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher, ILicenceSource licences = null)
@@ -170,6 +172,7 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IPlatformSettings>(platformSettings);
             Services.AddService<IWindowManager>(new HeadlessWindowManager(Logger));
             // The program's window (explorer, viewer, editor) asks for remote editing; grid thumbnails draw through the renderer's stand-in.
+            Services.AddService<IUserManager>(new UserManager());
             Services.AddService<IRemoteEditingService>(new RemoteEditingService(Services.GetServiceOrDefault<IUserManager>()));
             Services.AddService<IGridThumbnailRenderer>(new GridThumbnailRenderer());
             Services.AddService<INotificationService>(new HeadlessNotificationService(Logger));
@@ -193,14 +196,16 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
             Services.AddService<IKnownHardware>(new KnownHardware());
             Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
-            // Cameras, the music library, screen brightness, the power supplies and the IR transmitters (stand-ins):
-            // the cameras are the pictures of the data folder's Camera folder and the music is its Music folder.
+            // The computer's session, screen, power, cameras, media player and environment control transmitters (stand-ins:
+            // the cameras are the pictures of the data folder's Camera folder, the music library its Music folder).
+            Services.AddService<IHardwareAvailabilityService>(new HardwareAvailabilityService());
+            Services.AddService<IComputerSessionManager>(new ComputerSessionManager());
+            Services.AddService<IBrightness>(new ScreenBrightness());
+            Services.AddService<IPowerMonitor>(_powerMonitor = new PowerMonitor(TimeSpan.FromSeconds(30)));
             Services.AddService<ICameraService>(new CameraService(Path.Combine(DataFolder, "Camera")));
             Services.AddService<IExifImporter>(new ExifImporter());
-            Services.AddService<IMusicPlayer>(new MusicPlayer(Path.Combine(DataFolder, "Music")));
-            Services.AddService<IVideoPlayer>(new VideoPlayer());
-            Services.AddService<IBrightness>(new ScreenBrightness());
-            Services.AddService<IPowerMonitor>(new PowerMonitor(TimeSpan.FromSeconds(30)));
+            Services.AddService<IMusicPlayer>(() => new MusicPlayer(Path.Combine(DataFolder, "Music")));
+            Services.AddService<IVideoPlayer>(() => new VideoPlayer());
             Services.AddService<ITransmitterFactory>(new TransmitterFactory());
 
             // Speech: the speech library's engines, each voice speaking only under its licence.
@@ -293,6 +298,7 @@ namespace SyreVan.Grids.Grid3.App
             }
             GridApp.UserChanged -= OnUserChanged;
             _speechService?.Dispose();
+            _powerMonitor?.Dispose();
             _eyeGazeDeviceFactory?.Dispose();
             AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             _connectivityMonitor.Dispose();
