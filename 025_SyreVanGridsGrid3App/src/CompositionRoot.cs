@@ -52,6 +52,8 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
 using SyreVan.Grids.Grid3.Modules.Windows.Sound.Services;
 using SyreVan.PhoneSystems;
+using SyreVan.GridPhone;
+using SyreVan.GridPhone.Framework;
 
 namespace SyreVan.Grids.Grid3.App
 {
@@ -84,6 +86,9 @@ namespace SyreVan.Grids.Grid3.App
         public ILogger Logger { get; }
 
         public ServiceContainer Services => ServiceContainer.GlobalInstance;
+
+        /// <summary>The link to a user's phone, made over the user's phone settings: by default 016's phone link over Bluetooth.</summary>
+        public Func<IGridPhoneSettings, IGridPhoneController> PhoneLink { get; set; }
 
         /// <summary>The program's window: the grid viewer of the current grid set.</summary>
         public HeadlessGridWindow Window { get; private set; }
@@ -188,7 +193,7 @@ namespace SyreVan.Grids.Grid3.App
             // The phone link (016) to the phone in the user's settings (there is no Bluetooth radio here, so none is reached);
             // email through the user's mail server (stood in for here); recordings from the microphone (stood in for by the
             // MP3 files of the data folder's Microphone folder); no location service here. Each asks for its own.
-            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory());
+            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory(PhoneLink));
             var mailServer = new StandInMailServer();
             Services.AddService<IEmailConnectorService>(() => new MailConnector(mailServer));
             Services.AddService<ISoundRecorder>(() => new SoundRecorder(Path.Combine(DataFolder, "Microphone")));
