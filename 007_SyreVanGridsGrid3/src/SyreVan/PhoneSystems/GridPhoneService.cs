@@ -54,6 +54,8 @@ namespace SyreVan.PhoneSystems
             AddDisposableEventHandler(h => _controller.ConnectionStatusChanged += h, h => _controller.ConnectionStatusChanged -= h, OnConnectionStatusChanged);
             AddDisposableEventHandler<EventHandler<MessageEventArgs>>(h => _controller.MessageNotification += h, h => _controller.MessageNotification -= h, OnMessageNotification);
             AddDisposable(_controller as IDisposable);
+            if (_controller.ConnectionStatus == GridPhoneStatus.Connected)
+                _ = SynchroniseAsync(true);
         }
 
         public PhoneLineState LineState
