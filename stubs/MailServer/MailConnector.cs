@@ -1,10 +1,12 @@
 /*
  * Stand-in for the email connector's link to the user's mail server (IMAP to read, SMTP to send):
  * the account is the user's email address; mail waiting to go is handed to the server, and the
- * account's mailbox is read into the message cache, new unread mail being announced.
+ * account's mailbox is read into the message cache, new unread mail being announced. The connection
+ * works through the send queue on a thread of its own.
  */
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using SyreVan.Grids.Grid3;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Messaging;
@@ -25,6 +27,9 @@ namespace MailServer
         {
             _server = server;
         }
+
+        /// <summary>The server the connector reaches.</summary>
+        public StandInMailServer Server => _server;
 
         public event EventHandler IsSynchronisingChanged;
 
@@ -61,6 +66,7 @@ namespace MailServer
 
         protected override void EnableSynchronisation(BlockingExecutionQueue<bool> queue)
         {
+            Task.Run(queue.DoWork);
             AddDisposableEventHandler<EventHandler<string>>(h => _server.MailArrived += h, h => _server.MailArrived -= h,
                 (s, address) => { if (string.Equals(address, Account, StringComparison.OrdinalIgnoreCase)) EnqueueSynchronise(false); });
             if (MessageManager != null)

@@ -8,6 +8,9 @@ using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
 using SyreVan.Grids.Storage.Grid3.Explorer;
 using SyreVan.Logging;
+using SyreVan.Grids.Storage.Grid3.Common;
+using SyreVan.Text.ObjectModel;
+using SyreVan.Grids.Storage.XmlSerialization;
 
 namespace SyreVan.Grids.Grid3.Tests.PlugIns
 {
@@ -61,13 +64,16 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             return (name, xml);
         }
 
-        /// <summary>A cell with a caption that runs the commands, each an ID and its parameters.</summary>
+        /// <summary>A cell with a caption that runs the commands, each an ID and its parameters (text, or XML as it is).</summary>
         public static string Button(string caption, params (string Id, (string Key, string Value)[] Parameters)[] commands) =>
             "<Content><Commands>" + string.Concat(commands.Select(c => $"<Command ID=\"{c.Id}\">" +
-                string.Concat((c.Parameters ?? Array.Empty<(string, string)>()).Select(p => $"<Parameter Key=\"{p.Key}\">{SecurityElement.Escape(p.Value)}</Parameter>")) + "</Command>")) +
+                string.Concat((c.Parameters ?? Array.Empty<(string, string)>()).Select(p => $"<Parameter Key=\"{p.Key}\">{(p.Value.StartsWith("<") ? p.Value : SecurityElement.Escape(p.Value))}</Parameter>")) + "</Command>")) +
             $"</Commands><CaptionAndImage><Caption>{SecurityElement.Escape(caption)}</Caption></CaptionAndImage></Content>";
 
         public static (string, (string, string)[]) Command(string id, params (string, string)[] parameters) => (id, parameters);
+
+        /// <summary>A text parameter as the grid file holds it.</summary>
+        public static string TextParameter(string text) => TextBaseSerializer.Serialize(TextBase.FromString(text), new SerializationContext()).ToString();
 
         /// <summary>A plug-in's special cell: a workspace, live cell or auto-content cell of its kind.</summary>
         public static string Special(string type, string subType, string caption = null) =>

@@ -48,6 +48,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModel
 				{
 					case CellType.Empty:
 					case CellType.EditableCaptional:
+					case CellType.Workspace:
 						return false;
 					case CellType.Captional:
 						return CaptionAndImageContent.IsEmpty && !CommandsContent.CommandsForExecute.Any();
@@ -211,6 +212,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModel
 						}
 						return CaptionAndImageContent.Caption;
 					case CellType.EditableCaptional:
+					case CellType.Workspace:
 						if (CaptionAndImageContent == null || !CaptionAndImageContent.IsEditable)
 						{
 							return null;
