@@ -33,7 +33,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework.Workspace
         /// </summary>
         [Translate( "Speak selection", "Workspace" )]
         Selection,
-        Character, UtterancePlusCommandText, Selected = Selection, Utterance = All,
-        Line = 7, Page = 8
+        Character, UtterancePlusCommandText, Selected = Selection,
+        Line = 7, Page = 8, Utterance
     }
 }

@@ -294,6 +294,12 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
 
             switch (unit)
             {
+                case SpeakUnit.All:
+                    unitToSpeak = MoveInsertionPointUnit.All;
+                    break;
+                case SpeakUnit.Paragraph:
+                    unitToSpeak = MoveInsertionPointUnit.Paragraph;
+                    break;
                 case SpeakUnit.Character:
                     unitToSpeak = MoveInsertionPointUnit.PreviousCharacter;
                     break;

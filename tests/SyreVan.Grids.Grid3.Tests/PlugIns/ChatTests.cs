@@ -1,0 +1,33 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Tests.Editing;
+using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGrids;
+
+namespace SyreVan.Grids.Grid3.Tests.PlugIns
+{
+    public class ChatTests
+    {
+        [Fact]
+        public async Task WhatIsSpokenInChatIsLearntAndOfferedAgainWhenItsStartIsTyped()
+        {
+            _ = ProgramFixture.Root;
+            GridApp.User.Settings.DictionarySettings.LearnPhrases = true;
+            using var grids = await OpenAsync("Chat", Grid("Start", Special("Workspace", "Chat"), Special("AutoContent", "Chat.History"),
+                Button("Park", Command("Action.InsertText", ("text", TextParameter("see you at the park")))),
+                Button("See", Command("Action.InsertText", ("text", TextParameter("see")))),
+                Button("Speak", Command("Action.Speak")), Button("Clear", Command("Action.Clear"))));
+
+            grids.Touch("Park");
+            grids.Touch("Speak");
+            grids.Touch("Clear");
+            grids.Touch("See");
+
+            Phones.WaitUntil(() => History(grids).Contains("See you at the park", StringComparer.OrdinalIgnoreCase), "The phrase offered");
+        }
+
+        private static string[] History(PlugInGrids grids) =>
+            grids.Window.Viewer.Grid.Cells.Where(c => c.Content.CellSubType == "Chat.History")
+                .Select(c => c.Content.CaptionAndImageContent?.Caption).Where(c => c != null).ToArray();
+    }
+}
