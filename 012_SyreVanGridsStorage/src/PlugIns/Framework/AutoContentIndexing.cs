@@ -10,7 +10,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework
         SortOrder = 1,
         SortAlphabetical = 2,
         Index = 4,
-        UseParentCellIndexOffset = 8, UseTotalCellIndex = 16, RespectSortOrder = SortOrder, Sortable = SortAlphabetical, ToSortedPages = SortAlphabetical, AddIndexPage = Index,
+        UseParentCellIndexOffset = 8, UseTotalCellIndex = 16, RespectSortOrder = SortOrder, Sortable = SortOrder, ToSortedPages = SortAlphabetical, AddIndexPage = Index,
         Alphabet = SortAlphabetical, Alphabetical = SortAlphabetical, GoToItemByIndex = Index, Column = 32, Row = 64, Shuffled = 128
     }
 }

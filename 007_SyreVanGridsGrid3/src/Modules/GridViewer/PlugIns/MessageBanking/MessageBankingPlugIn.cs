@@ -109,7 +109,7 @@ public class MessageBankingPlugIn : PlugInBase
         {
             using (var archiveFolder = GridApp.DataStore.GetArchiveCollectionFolder(ArchiveLanguageContentType.Resource, GridApp.User, currentLanguage.Name))
             {
-                fileData = ServiceProvider.CreateService<ISoundImportService>().GetMp3(fileData, MessageBankToGrid3Converter.CreateTags(text));
+                fileData = ServiceProvider.CreateService<ISoundImportService>().GetMp3(fileData, MessageBankToGrid3Converter.CreateTags(text, defaultCategory: true));
                 var entryName = CollectionHelper.GetUniqueItemName(FileData.RemoveInvalidChars(text).Trim(), false, archiveFolder.GetEntries(false), x => System.IO.Path.GetFileNameWithoutExtension(x.Name)) + ".mp3";
                 using (var stream = fileData.GetStream())
                 {

@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Framework.Locales;
+using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Input;
+using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGrids;
+
+namespace SyreVan.Grids.Grid3.Tests.PlugIns
+{
+    public class MessageBankingTests
+    {
+        /// <summary>Three frames of silent MPEG-1 layer III audio, with no tags.</summary>
+        private static byte[] Silence()
+        {
+            var frame = new byte[417];
+            frame[0] = 0xFF;
+            frame[1] = 0xFB;
+            frame[2] = 0x90;
+            return frame.Concat(frame).Concat(frame).ToArray();
+        }
+
+        [Fact]
+        public async Task ARecordingOfTheWordWrittenIsKeptInTheMessageBankUntilTheUserTouchesAgain()
+        {
+            var microphone = Directory.CreateDirectory(Path.Combine(ProgramFixture.Root.DataFolder, "Microphone")).FullName;
+            File.WriteAllBytes(Path.Combine(microphone, "heard.mp3"), Silence());
+            using var grids = await OpenAsync("Bank", Grid("Start", Special("Workspace", "Chat"), Special("AutoContent", "MessageBanking.Recordings"),
+                Button("Morning", Command("Action.InsertText", ("text", TextParameter("good morning")))),
+                Button("Record", Command("MessageBanking.Record"))));
+            var bank = GridApp.GetUserMessageBankRepository(GridApp.Locales[GridApp.CurrentGridSet.Settings.Language]);
+
+            grids.Touch("Morning");
+            var recording = Task.Run(() => grids.Touch("Record"));
+            Phones.WaitUntil(() => InputRedirection.Instance.RedirectInput != null, "Recording");
+            Assert.DoesNotContain(bank.GetAllRecordings(CancellationToken.None), r => r.Transcript == "morning");
+            InputRedirection.Instance.RedirectInput();
+            await recording;
+
+            Assert.Single(bank.GetAllRecordings(CancellationToken.None), r => r.Transcript == "morning");
+            Phones.WaitUntil(() => grids.Window.Viewer.Grid.Cells.Any(c => c.Content.CellSubType == "MessageBanking.Recordings" && c.Content.CaptionAndImageContent?.Caption == "morning"), "The recording shown");
+        }
+    }
+}
