@@ -20,10 +20,14 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
 
             grids.Touch("Park");
             grids.Touch("Speak");
-            grids.Touch("Clear");
-            grids.Touch("See");
 
-            Phones.WaitUntil(() => History(grids).Contains("See you at the park", StringComparer.OrdinalIgnoreCase), "The phrase offered");
+            // The phrase is learnt in the background: "see" is typed again until it is offered.
+            Phones.WaitUntil(() =>
+            {
+                grids.Touch("Clear");
+                grids.Touch("See");
+                return System.Threading.SpinWait.SpinUntil(() => History(grids).Contains("See you at the park", StringComparer.OrdinalIgnoreCase), 500);
+            }, "The phrase offered");
         }
 
         private static string[] History(PlugInGrids grids) =>
