@@ -3,7 +3,7 @@
  * from http(s) and file addresses or given HTML, with their scripts run by AngleSharp's JavaScript
  * engine. Scripts handed in are run in every document; a script's value comes back as the browser's
  * bridge gives it (a string as it is, anything else as JSON). A script that leads to another document
- * (a link clicked) is followed as a navigation.
+ * (a link clicked) is followed as a navigation once that document has loaded.
  */
 using System;
 using System.Collections.Generic;
@@ -24,11 +24,14 @@ namespace Chromium
     {
         private readonly object _lock = new object();
         private readonly IBrowsingContext _context;
+        private readonly Timer _navigationWatch;
         private IDocument _document;
+        private int _loading;
 
         public BrowserPage()
         {
-            _context = BrowsingContext.New(Configuration.Default.With(new FileRequester()).WithDefaultLoader().WithJs());
+            _context = BrowsingContext.New(Configuration.Default.With(new FileRequester()).With(new DefaultHttpRequester()).WithDefaultLoader().WithJs());
+            _navigationWatch = new Timer(_ => FollowNavigation(), null, 100, 100);
         }
 
         /// <summary>Scripts run in each document as it loads, before it is shown.</summary>
@@ -46,15 +49,31 @@ namespace Chromium
 
         public async Task LoadAsync(string url, CancellationToken token = default)
         {
-            var document = url == null || url == "about:blank"
-                ? await _context.OpenNewAsync()
-                : await _context.OpenAsync(new Url(url), token);
-            Show(document);
+            Interlocked.Increment(ref _loading);
+            try
+            {
+                var document = url == null || url == "about:blank"
+                    ? await _context.OpenNewAsync()
+                    : await _context.OpenAsync(new Url(url), token);
+                Show(document);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref _loading);
+            }
         }
 
         public async Task LoadHtmlAsync(string html, string url = null)
         {
-            Show(await _context.OpenAsync(r => { r.Content(html ?? string.Empty); if (url != null) r.Address(url); }));
+            Interlocked.Increment(ref _loading);
+            try
+            {
+                Show(await _context.OpenAsync(r => { r.Content(html ?? string.Empty); if (url != null) r.Address(url); }));
+            }
+            finally
+            {
+                Interlocked.Decrement(ref _loading);
+            }
         }
 
         private void Show(IDocument document)
@@ -75,19 +94,30 @@ namespace Chromium
                 ScriptsRun.Add(script);
                 if (_document == null)
                     throw new InvalidOperationException("No page is loaded.");
-                var result = Evaluate("(function (v) { return v === undefined || v === null ? null : typeof v === 'string' ? v : JSON.stringify(v); })((0, eval)(" + JsonConvert.ToString(script) + "))");
-                if (_context.Active != null && _context.Active != _document)
-                {
-                    Show(_context.Active);
-                    Navigated?.Invoke(this, EventArgs.Empty);
-                }
-                return result as string;
+                return Evaluate("(function (v) { return v === undefined || v === null ? null : typeof v === 'string' ? v : JSON.stringify(v); })((0, eval)(" + JsonConvert.ToString(script) + "))") as string;
             }
+        }
+
+        /// <summary>A document that a script led to (a link clicked) is shown once it has loaded.</summary>
+        private void FollowNavigation()
+        {
+            lock (_lock)
+            {
+                var active = _context.Active;
+                if (_loading > 0 || _document == null || active == null || active == _document || active.ReadyState != DocumentReadyState.Complete)
+                    return;
+                Show(active);
+            }
+            Navigated?.Invoke(this, EventArgs.Empty);
         }
 
         private object Evaluate(string script) => _context.GetService<JsScriptingService>().EvaluateScript(_document, script, "text/javascript", null);
 
-        public void Dispose() => _context.Dispose();
+        public void Dispose()
+        {
+            _navigationWatch.Dispose();
+            _context.Dispose();
+        }
 
         /// <summary>Reads file: addresses from the disk.</summary>
         private sealed class FileRequester : BaseRequester

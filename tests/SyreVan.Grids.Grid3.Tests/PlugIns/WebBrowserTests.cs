@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Chromium;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser;
+using SyreVan.Grids.Grid3.Tests.Editing;
+using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGrids;
+
+namespace SyreVan.Grids.Grid3.Tests.PlugIns
+{
+    public class WebBrowserTests
+    {
+        private static readonly Dictionary<string, string> Pages = new Dictionary<string, string>
+        {
+            ["garden.html"] = "<html><head><title>Garden news</title></head><body><h1>Garden news</h1><p>Roses are in bloom.</p><p><a href=\"weather.html\">Weather</a></p></body></html>",
+            ["weather.html"] = "<html><head><title>Weather</title></head><body><p>Sunny all week.</p></body></html>",
+        };
+
+        /// <summary>The browser the program's view makes for the browser cell, handed to the plug-in as the view does.</summary>
+        private static async Task<WebBrowserPlugIn> ShowBrowserAsync(PlugInGrids grids)
+        {
+            var page = grids.Window.Viewer.Grid.Cells.Select(c => c.Content).OfType<WebBrowserPageViewModel>().Single();
+            await page.PlugIn.SetWebBrowserContainerAsync(new WebBrowserContainer(page, ChromiumWebBrowser.Create));
+            return page.PlugIn;
+        }
+
+        [Fact]
+        public async Task APageIsOpenedSpokenKeptAsAFavouriteAndItsLinkFollowedAndBack()
+        {
+            using var site = new LocalWebSite(Pages);
+            _ = ProgramFixture.Root;
+            GridApp.User.Settings.WebBrowserSettings.HomePage = "about:blank";
+            using var grids = await OpenAsync("Browser", Grid("Start", Special("Workspace", "WebBrowser"), Special("AutoContent", "WebBrowser.Favourites"),
+                Button("Garden", Command("WebBrowser.NavigateUrl", ("url", site.Root + "garden.html"))),
+                Button("Read", Command("Action.Speak")),
+                Button("Keep", Command("WebBrowser.InsertFavourite", ("location", "AddToEnd"))),
+                Button("Next link", Command("WebBrowser.NextElement")), Button("Open link", Command("WebBrowser.ActivateElement")),
+                Button("Back", Command("WebBrowser.Back"))));
+            var browser = await ShowBrowserAsync(grids);
+
+            grids.Touch("Garden");
+            Phones.WaitUntil(() => browser.Url == site.Root + "garden.html" && browser.PageTitle == "Garden news", "The page shown");
+
+            grids.Touch("Read");
+            Assert.True(ProgramFixture.WaitForLog("Speaking 'Garden news. Roses are in bloom. Weather'"), ProgramFixture.Log.ToString());
+
+            grids.Touch("Keep");
+            var favourite = Assert.Single(GridApp.User.Settings.WebBrowserSettings.Favourites, f => f.Url == site.Root + "garden.html");
+            Assert.Equal("Garden news", favourite.Caption);
+
+            grids.Touch("Next link");
+            grids.Touch("Open link");
+            Phones.WaitUntil(() => browser.Url == site.Root + "weather.html" && browser.PageTitle == "Weather", "The link followed");
+            grids.Touch("Back");
+            Phones.WaitUntil(() => browser.Url == site.Root + "garden.html", "Back");
+        }
+    }
+}
