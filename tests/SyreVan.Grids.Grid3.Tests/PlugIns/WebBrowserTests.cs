@@ -13,6 +13,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         private static readonly Dictionary<string, string> Pages = new Dictionary<string, string>
         {
             ["garden.html"] = "<html><head><title>Garden news</title></head><body><h1>Garden news</h1><p>Roses are in bloom.</p><p><a href=\"weather.html\">Weather</a></p></body></html>",
+            ["story.html"] = "<html><head><title>Story</title></head><body><nav><a href=\"garden.html\">Home</a></nav><article><h1>The fox</h1><p>The quick brown fox jumps over the lazy dog.</p></article><footer>Copyright</footer></body></html>",
             ["weather.html"] = "<html><head><title>Weather</title></head><body><p>Sunny all week.</p></body></html>",
         };
 
@@ -53,6 +54,24 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Phones.WaitUntil(() => browser.Url == site.Root + "weather.html" && browser.PageTitle == "Weather", "The link followed");
             grids.Touch("Back");
             Phones.WaitUntil(() => browser.Url == site.Root + "garden.html", "Back");
+        }
+    
+        [Fact]
+        public async Task ReadingModeShowsThePagesMainTextAlone()
+        {
+            using var site = new LocalWebSite(Pages);
+            _ = ProgramFixture.Root;
+            GridApp.User.Settings.WebBrowserSettings.HomePage = site.Root + "story.html";
+            using var grids = await OpenAsync("Browser", Grid("Start", Special("Workspace", "WebBrowser"), Button("Reading mode", Command("WebBrowser.ReadingMode"))));
+            var browser = await ShowBrowserAsync(grids);
+            Phones.WaitUntil(() => browser.PageTitle == "Story", "The page shown");
+            var page = browser.WebBrowserContainer.Browser;
+
+            grids.Touch("Reading mode");
+
+            Assert.Equal("true", (await page.ExecuteJavaScriptAsync("document.body.getAttribute('data-grid-reading-mode')")).Result);
+            Assert.Equal("Story|The fox|The quick brown fox jumps over the lazy dog.",
+                (await page.ExecuteJavaScriptAsync("Array.from(document.body.querySelectorAll('h1, p, nav, footer')).map(e => e.textContent).join('|')")).Result);
         }
     }
 }
