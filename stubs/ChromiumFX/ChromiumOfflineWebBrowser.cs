@@ -22,6 +22,9 @@ namespace Chromium
 
         public List<string> Scripts { get; } = new List<string>();
 
+        /// <summary>The page the scripts run in.</summary>
+        public BrowserPage Page => _page;
+
         public async Task ExecuteJavaScript(string script)
         {
             lock (Scripts)
