@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using SyreVan.Common;
 using SyreVan.Grids.Grid3;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Framework.ComponentModel;
@@ -16,6 +17,7 @@ using SyreVan.Grids.Grid3.Modules.GridExplorer;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
@@ -44,6 +46,12 @@ using SyreVan.Logging;
 using SyreVan.Net;
 using SyreVan.Services;
 using SyreVan.Threading;
+using MailServer;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Chat;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
+using SyreVan.Grids.Grid3.Modules.Windows.Sound.Services;
+using SyreVan.PhoneSystems;
 
 namespace SyreVan.Grids.Grid3.App
 {
@@ -158,6 +166,14 @@ namespace SyreVan.Grids.Grid3.App
             var licenceManager = new ProductLicenceManager(_licences);
             Services.AddService<IProductLicenceManager>(licenceManager);
             Services.AddService<ILocaleFactory>(new LocaleFactory(licenceManager));
+            Services.AddService<ISpellerFactory>(new SpellerFactory());
+            Services.AddService<ILocaleService>(new LocaleService());
+
+            // The computer's desktop and audio endpoint (stand-ins: this computer has neither).
+            Services.AddService<IDeviceVolumeMonitor>(new DeviceVolumeMonitor());
+            Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(new Int32Rect(0, 0, 1920, 1080), PlatformUtility.AppName));
+            Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
+            Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
 
             // Speech: the speech library's engines, each voice speaking only under its licence.
             _speechService = new SpeechService(new SpeechLibEngine(new SyreVan.SpeechLib.SpeechEngine(_licences)), Services.GetService<IDeviceVolumeMonitor>(),
@@ -169,6 +185,15 @@ namespace SyreVan.Grids.Grid3.App
             GridApp.OneTimeInitializeDataStore(new DataStore(DataFolder, Services.GetService<IContentEncrypter>()));
             Services.AddService<IDataStore>(GridApp.DataStore);
             Services.AddService<ISymbolLibraryService>(new ArchiveSymbolLibraryService(GridApp.DataStore.GetArchiveCollection(ArchiveContentType.Symbols), licenceManager.GetLicence));
+            // The phone link (016) to the phone in the user's settings (there is no Bluetooth radio here, so none is reached);
+            // email through the user's mail server (stood in for here); recordings from the microphone (stood in for by the
+            // MP3 files of the data folder's Microphone folder); no location service here. Each asks for its own.
+            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory());
+            var mailServer = new StandInMailServer();
+            Services.AddService<IEmailConnectorService>(() => new MailConnector(mailServer));
+            Services.AddService<ISoundRecorder>(() => new SoundRecorder(Path.Combine(DataFolder, "Microphone")));
+            Services.AddService<ISoundPlayer>(() => Services.GetService<ISoundPlayerFactory>().Create());
+            Services.AddService<IGeoLocationService>(new NullLocationService());
             GridApp.ApplicationLicence = licenceManager.GetGrid3Licence();
             licenceManager.RefreshPlugInSet().Wait();
 
