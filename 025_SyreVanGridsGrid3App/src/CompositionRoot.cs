@@ -57,6 +57,12 @@ using SyreVan.Grids.Grid3.Framework.User;
 using SyreVan.Grids.Grid3.Modules.GridThumbnail.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession;
 using SyreVan.Grids.Grid3.Rendering;
+using SyreVan.Grids.Grid3.Framework;
+using SyreVan.Grids.Grid3.Framework.Translation;
+using SyreVan.Grids.Grid3.Framework.UI;
+using SyreVan.Grids.Grid3.Modules.Windows.Sound.Model;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Speech;
+using SyreVan.Speech.SpeechEngines.MelmeDex;
 
 namespace SyreVan.Grids.Grid3.App
 {
@@ -159,7 +165,11 @@ namespace SyreVan.Grids.Grid3.App
             var platformSettings = new PlatformSettings(_dispatcher, _shutdown.Cancel);
             PlatformUtility.OneTimeInitializePlatformSettings(platformSettings);
             Services.AddService<IPlatformSettings>(platformSettings);
-            Services.AddService<IWindowManager>(new HeadlessWindowManager(Logger));
+            // The windows and message boxes, each held open until its view model closes (logged here, where there is no screen).
+            var windowManager = new WindowManager();
+            Services.AddService<IWindowManager>(windowManager);
+            Services.AddService<ITranslatedMessageBoxService>(windowManager);
+            Services.AddService<ITranslationService>(new TranslationService());
             // The program's window (explorer, viewer, editor) asks for remote editing; grid thumbnails draw through the renderer's stand-in.
             Services.AddService<IRemoteEditingService>(new RemoteEditingService(Services.GetServiceOrDefault<IUserManager>()));
             Services.AddService<IGridThumbnailRenderer>(new GridThumbnailRenderer());
@@ -202,6 +212,12 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ISoundRecorder>(() => new SoundRecorder(Path.Combine(DataFolder, "Microphone")));
             Services.AddService<ISoundPlayer>(() => Services.GetService<ISoundPlayerFactory>().Create());
             Services.AddService<IGeoLocationService>(new NullLocationService());
+            // The voice provider's downloadable voices (its server checks the program's key, which is not in the sources) and
+            // the sound effects library.
+            var voiceManager = new VoiceManager(new VoiceCache(Path.Combine(DataFolder, "Voices", "MelmeDex")), string.Empty, () => GridApp.Locales.Keys);
+            Services.AddService<IVoiceManager>(voiceManager);
+            Services.AddService<IMaintenanceNotifier>(voiceManager);
+            Services.AddService<ISoundLibraryService>(new SoundLibraryService(GridApp.DataStore.GetArchiveCollection(ArchiveContentType.Sounds)));
             GridApp.ApplicationLicence = licenceManager.GetGrid3Licence();
             licenceManager.RefreshPlugInSet().Wait();
 

@@ -8,6 +8,7 @@ using SyreVan.Common;
 using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3.Framework.Locales;
 using SyreVan.Grids.Grid3.Framework.Speech;
+using SyreVan.Grids.Grid3.Framework.UI;
 using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
 using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
@@ -40,10 +41,10 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.Services
     /// The program's window manager. It creates the window asked for, holds it as an open window (with the window
     /// that opened it) until its view model asks to close, and hands back what the view model chose. A window that
     /// asks to close is closed only when each of its pages agrees (a page with unsaved changes may keep it open).
-    /// Without a screen (the headless program) a window is logged when it opens and closes; a screen host puts it on
+    /// Message boxes are windows too. Without a screen (the headless program) a window is logged when it opens and closes; a screen host puts it on
     /// screen when <see cref="WindowOpened"/> is raised and closes it through <see cref="CloseAsync"/>.
     /// </summary>
-    public class WindowManager : IWindowManager
+    public class WindowManager : IWindowManager, ITranslatedMessageBoxService
     {
         private readonly object _lock = new object();
         private readonly List<OpenWindow> _openWindows = new List<OpenWindow>();
@@ -127,6 +128,24 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.Services
             using (viewModel)
             {
                 await ShowWindowAsync(viewModel, parent);
+            }
+        }
+
+        public async Task<PlatformMessageBoxResult> ShowAsync(string message, string windowTitle, PlatformMessageBoxButton messageBoxButton, PlatformMessageBoxResult defaultResult, Func<PlatformMessageBoxResult, string> getButtonText)
+        {
+            using (var box = new MessageBoxViewModel(windowTitle, message, messageBoxButton, defaultResult))
+            {
+                await ShowWindowAsync(box, null);
+                return box.IsChosen ? box.DialogResult : box.ClosedResult;
+            }
+        }
+
+        public async Task<Tuple<PlatformMessageBoxResult, string>> ShowTextBoxAsync(string message, string windowTitle, string initialTextBoxText, string placeholderTextBoxText, bool textBoxIsPassword, PlatformMessageBoxButton messageBoxButton, PlatformMessageBoxResult defaultResult, Func<PlatformMessageBoxResult, string> getButtonText)
+        {
+            using (var box = new MessageBoxViewModel(windowTitle, message, messageBoxButton, defaultResult, true, initialTextBoxText, placeholderTextBoxText, textBoxIsPassword))
+            {
+                await ShowWindowAsync(box, null);
+                return Tuple.Create(box.IsChosen ? box.DialogResult : box.ClosedResult, box.Text);
             }
         }
 
