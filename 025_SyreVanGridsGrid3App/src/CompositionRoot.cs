@@ -68,6 +68,7 @@ using SyreVan.Grids.Grid3.Framework.UI;
 using SyreVan.Grids.Grid3.Modules.Windows.Sound.Model;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Speech;
 using SyreVan.Speech.SpeechEngines.MelmeDex;
+using SyreVan.Grids.Grid3.Modules.Windows.Command.Services;
 
 namespace SyreVan.Grids.Grid3.App
 {
@@ -232,6 +233,8 @@ namespace SyreVan.Grids.Grid3.App
             var voiceManager = new VoiceManager(new VoiceCache(Path.Combine(DataFolder, "Voices", "MelmeDex")), string.Empty, () => GridApp.Locales.Keys);
             Services.AddService<IVoiceManager>(voiceManager);
             Services.AddService<IMaintenanceNotifier>(voiceManager);
+            // Command browser previews of live cells and workspaces draw through the renderer's stand-in.
+            Services.AddService<ICommandDefinitionThumbnailFactory>(new CommandDefinitionThumbnailRenderer());
             Services.AddService<ISoundLibraryService>(new SoundLibraryService(GridApp.DataStore.GetArchiveCollection(ArchiveContentType.Sounds)));
             GridApp.ApplicationLicence = licenceManager.GetGrid3Licence();
             licenceManager.RefreshPlugInSet().Wait();

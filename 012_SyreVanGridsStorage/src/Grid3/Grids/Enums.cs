@@ -104,8 +104,8 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
         Normal = 0,
         AutoContent = 1,
         LiveCell = 2,
-        None, Unknown, Scan, Special, Arbitrary, Word, Jump, Map, ComputerControl, Auto = AutoContent, Live = LiveCell, MultiIconWorkspace = Workspace, Button = Normal,
-        Autonumber = AutoContent, Command = Normal, Communicate = Normal, Empty = None, Scanning = Scan, SpecialCell = Special, Undefined = Unknown, WordList = AutoContent,
+        Empty, Unknown, Scan, Special, Arbitrary, Word, Jump, Map, ComputerControl, Auto = AutoContent, Live = LiveCell, MultiIconWorkspace = Workspace, Button = Normal,
+        Autonumber = AutoContent, Command = Normal, Communicate = Normal, None = Normal, Scanning = Scan, SpecialCell = Special, Undefined = Unknown, WordList = AutoContent,
         Captional = Normal, EditableCaptional = LiveCell, Unspecified = Workspace
     }
 }

@@ -5,6 +5,8 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework
         Info,
         List,
         Viewer,
-        ChatCycle, FunctionCell, MediaCell, NavigationCell, Refreshable, Unknown
+        ChatCycle,
+        // The other names callers give the three kinds: a cell that refreshes itself, one that lists items, one that shows media.
+        FunctionCell = Info, Refreshable = Info, NavigationCell = List, MediaCell = Viewer, Unknown = Viewer
     }
 }

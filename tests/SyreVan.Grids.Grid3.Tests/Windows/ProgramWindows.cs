@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using SyreVan.ComponentModel;
+using SyreVan.Grids.Grid3.Framework.UI;
+using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
+using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
+using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
+using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Storage.Grid3.Explorer;
+using SyreVan.Services;
+
+namespace SyreVan.Grids.Grid3.Tests.Windows
+{
+    /// <summary>The windows the started program's window manager holds open, as the user sees and answers them.</summary>
+    internal static class ProgramWindows
+    {
+        public static WindowManager Manager
+        {
+            get
+            {
+                _ = ProgramFixture.Root;
+                return (WindowManager)ServiceContainer.GlobalInstance.GetService<IWindowManager>();
+            }
+        }
+
+        /// <summary>The program's main window in the Grid Editor over a grid set of the user's.</summary>
+        public static async Task<(GridWindowViewModel Window, GridEditorViewModelBase Editor)> OpenEditorAsync(string gridSet = "Sample.gridset")
+        {
+            _ = ProgramFixture.Root;
+            await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem(gridSet));
+            var window = new GridWindowViewModel();
+            await window.SetActiveViewTypeAsync(ActiveViewType.Editor);
+            return (window, (GridEditorViewModelBase)window.ActiveView);
+        }
+
+        /// <summary>Waits until a window of the type (and matching) is open.</summary>
+        public static async Task<T> WaitForAsync<T>(Func<T, bool> match = null) where T : ClosableViewModelBase
+        {
+            for (var waited = TimeSpan.Zero; waited < TimeSpan.FromSeconds(20); waited += TimeSpan.FromMilliseconds(20))
+            {
+                var window = Manager.OpenWindows.Select(w => w.ViewModel).OfType<T>().LastOrDefault(w => match == null || match(w));
+                if (window != null)
+                    return window;
+                await Task.Delay(20);
+            }
+            throw new TimeoutException($"No {typeof(T).Name} opened. Open: {string.Join(", ", Manager.OpenWindows.Select(w => w.Title))}");
+        }
+
+        /// <summary>Waits until the window has closed.</summary>
+        public static async Task WaitForClosedAsync(ClosableViewModelBase window)
+        {
+            for (var waited = TimeSpan.Zero; waited < TimeSpan.FromSeconds(20); waited += TimeSpan.FromMilliseconds(20))
+            {
+                if (Manager.OpenWindows.All(w => w.ViewModel != window))
+                    return;
+                await Task.Delay(20);
+            }
+            throw new TimeoutException("The window did not close.");
+        }
+
+        /// <summary>Answers the next message box with the button given, and hands back what it said.</summary>
+        public static async Task<MessageBoxViewModel> AnswerAsync(PlatformMessageBoxResult answer, string text = null)
+        {
+            var box = await WaitForAsync<MessageBoxViewModel>();
+            if (text != null)
+                box.Text = text;
+            await box.ChooseAsync(answer);
+            return box;
+        }
+
+        /// <summary>Waits until the condition holds (results that fill in on other threads).</summary>
+        public static async Task WaitUntilAsync(Func<bool> condition, string what)
+        {
+            for (var waited = TimeSpan.Zero; waited < TimeSpan.FromSeconds(20); waited += TimeSpan.FromMilliseconds(20))
+            {
+                if (condition())
+                    return;
+                await Task.Delay(20);
+            }
+            throw new TimeoutException(what + Environment.NewLine + Editing.ProgramFixture.Log);
+        }
+    }
+}
