@@ -36,6 +36,26 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             return (window, (GridEditorViewModelBase)window.ActiveView);
         }
 
+        public const string GridSetSettings = "<GridSetSettings><StartGrid>Start</StartGrid><GridSetFileFormatVersion>1</GridSetFileFormatVersion></GridSetSettings>";
+
+        /// <summary>A grid of 3 columns and 2 rows with the cells given: column, row, caption and the commands' XML.</summary>
+        public static string Grid(params (int X, int Y, string Caption, string Commands)[] cells)
+        {
+            var xml = string.Concat(cells.Select(c => $"<Cell X=\"{c.X}\" Y=\"{c.Y}\"><Content><Commands>{c.Commands}</Commands><CaptionAndImage><Caption>{c.Caption}</Caption></CaptionAndImage></Content></Cell>"));
+            return "<Grid><ColumnDefinitions><ColumnDefinition /><ColumnDefinition /><ColumnDefinition /></ColumnDefinitions>"
+                + "<RowDefinitions><RowDefinition /><RowDefinition /></RowDefinitions><Cells>" + xml + "</Cells></Grid>";
+        }
+
+        /// <summary>The program's main window over a grid set, in the view given.</summary>
+        public static async Task<GridWindowViewModel> OpenAsync(string gridSet, ActiveViewType view)
+        {
+            _ = ProgramFixture.Root;
+            await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem(gridSet));
+            var window = new GridWindowViewModel();
+            await window.SetActiveViewTypeAsync(view);
+            return window;
+        }
+
         /// <summary>Waits until a window of the type (and matching) is open.</summary>
         public static async Task<T> WaitForAsync<T>(Func<T, bool> match = null) where T : ClosableViewModelBase
         {
@@ -46,7 +66,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
                     return window;
                 await Task.Delay(20);
             }
-            throw new TimeoutException($"No {typeof(T).Name} opened. Open: {string.Join(", ", Manager.OpenWindows.Select(w => w.Title))}");
+            throw new TimeoutException($"No {typeof(T).Name} opened. Open: {string.Join(", ", Manager.OpenWindows.Select(w => w.Title))}{Environment.NewLine}{Editing.ProgramFixture.Log}");
         }
 
         /// <summary>Waits until the window has closed.</summary>

@@ -213,7 +213,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels {
             get => _showFindWordWindowCommand ?? (_showFindWordWindowCommand = new RelayCommand(async () => {
                 using var viewModel =
                     FindWordTabViewModel.CreateBrowserWindowViewModel(_gridViewer);
-                using var _ = GetInputManager()
+                using var _ = GetInputManager()?
                     .GetDisablingToken();
                 await ServiceContainer.GlobalInstance.GetService<IWindowManager>().ShowSingleTabBrowserWindowAsync(
                     viewModel, _parent);
