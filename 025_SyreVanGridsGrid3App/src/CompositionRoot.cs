@@ -69,6 +69,7 @@ using SyreVan.Grids.Grid3.Modules.Windows.Sound.Model;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Speech;
 using SyreVan.Speech.SpeechEngines.MelmeDex;
 using SyreVan.Grids.Grid3.Modules.Windows.Command.Services;
+using SyreVan.Grids.Grid3.Modules.GridEditor.Services;
 
 namespace SyreVan.Grids.Grid3.App
 {
@@ -176,6 +177,9 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IWindowManager>(windowManager);
             Services.AddService<ITranslatedMessageBoxService>(windowManager);
             Services.AddService<ITranslationService>(new TranslationService());
+            var icons = new HeadlessIcons();
+            Services.AddService<IIconLoader>(icons);
+            Services.AddService<IGridEditorResourceLoader>(icons);
             // The program's window (explorer, viewer, editor) asks for remote editing; grid thumbnails draw through the renderer's stand-in.
             Services.AddService<IRemoteEditingService>(new RemoteEditingService(Services.GetServiceOrDefault<IUserManager>()));
             Services.AddService<IGridThumbnailRenderer>(new GridThumbnailRenderer());

@@ -14,7 +14,8 @@ using SyreVan.Services;
 namespace SyreVan.Grids.Grid3.Modules.Windows.Settings.ViewModels
 {
     /// <summary>
-    /// The settings window: the user's settings pages, and the open grid set's pages when it was opened on one.
+    /// The settings window: the user's settings pages, and the open grid set's pages when it was opened on one. The
+    /// language pages show the user's active languages, or the grid set's language.
     /// OK saves every page and the user (<see cref="SettingsWindowViewModelBase.OkCommand"/>); closing without OK
     /// reverts the user's settings and undoes the grid set's changes.
     /// </summary>
@@ -24,6 +25,12 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Settings.ViewModels
             : base(editingContext, gridSetLanguages)
         {
             var settings = GridApp.User.Settings;
+            if (EditingContext.Target != null)
+            {
+                GridSetTab = new GridSetInfoViewModel(this, EditingContext);
+                GridSetTab.AddPropertyChangedEventHandler(() => GridSetTab.Language, OnGridSetLanguageChanged);
+            }
+            OnGridSetLanguageChanged(this, GridSetTab?.Language);
             AddTab(new InfoViewModel(this, GridApp.User));
             AddTab(new SpeechViewModel(this, EditingContext, settings.SpeechSettings));
             AddTab(new SymbolsViewModel(this, settings.SymbolSettings));
@@ -33,7 +40,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Settings.ViewModels
             AddTab(new AccountsViewModel(this, EditingContext.Target?.IsComputerControl == true));
             if (EditingContext.Target != null)
             {
-                AddTab(GridSetTab = new GridSetInfoViewModel(this, EditingContext));
+                AddTab(GridSetTab);
                 AddTab(new PictureLibrariesViewModel(this, EditingContext));
             }
         }
