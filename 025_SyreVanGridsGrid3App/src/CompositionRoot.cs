@@ -34,6 +34,8 @@ using SyreVan.Licences;
 using SyreVan.Symbols.SymbolLibraryService;
 using SyreVan.EriskayLib;
 using SyreVan.Grids.Input.Desktop;
+using SyreVan.Grids.Input.WindowsHooks;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Input.Desktop.Hardware.GridPad;
 using SyreVan.Grids.Input.Services;
 using SyreVan.Grids.Input.Timers;
@@ -160,14 +162,16 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ILakeHardwareService>(new NoLakeHardwareService());
 
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
-            return StartGrids();
+            StartGrids();
+            return true;
         }
 
         /// <summary>
         /// The grid program: its platform and services, the data store over the data folder, the licences, the first
         /// user, and the user's start-up grid set (or first grid set), opened through its licence check, in the window.
+        /// A data folder without a user, or a user without a grid set, is reported and nothing is shown.
         /// </summary>
-        private bool StartGrids()
+        private void StartGrids()
         {
             var platformSettings = new PlatformSettings(_dispatcher, _shutdown.Cancel);
             PlatformUtility.OneTimeInitializePlatformSettings(platformSettings);
@@ -247,7 +251,7 @@ namespace SyreVan.Grids.Grid3.App
             if (user == null)
             {
                 Logger.Error($"The data folder has no user: a user is a folder in '{GridApp.DataStore.GetPath(ArchiveContentType.Users)}'.");
-                return false;
+                return;
             }
             GridApp.UserChanged += OnUserChanged;
             GridApp.User = user;
@@ -257,10 +261,9 @@ namespace SyreVan.Grids.Grid3.App
             if (gridSet == null)
             {
                 Logger.Error($"User '{user.Name}' has no grid set.");
-                return false;
+                return;
             }
             GridSetItemViewModel.SetCurrentGridSetAsync(gridSet).Wait();
-            return Window.Viewer != null;
         }
 
         // The user's telemetry session lasts while the user is logged in.
@@ -278,9 +281,22 @@ namespace SyreVan.Grids.Grid3.App
             }
         }
 
-        /// <summary>Takes the lines of the input as the user's touches until it ends or the program shuts down.</summary>
+        /// <summary>
+        /// Takes the input as the user's until it ends or the program shuts down: when the computer's switches are keys,
+        /// the console's keys, through the keyboard device; otherwise its lines, as touches (see HeadlessGridWindow).
+        /// </summary>
         public void Run(TextReader input)
         {
+#if !WINDOWS
+            if (GridApp.ComputerSettings.AccessDevicesSettings.Switches.AdapterType == SwitchAdapterType.Keyboard)
+            {
+                if (input == Console.In)
+                    KeyboardHook.ReadConsole(ShutdownRequested);
+                else
+                    KeyboardHook.Read(input, ShutdownRequested);
+                return;
+            }
+#endif
             Window?.Run(input, ShutdownRequested);
         }
 
