@@ -1,14 +1,20 @@
 namespace SyreVan.ComponentModel
 {
-    /// <summary>A window that closes with a result.</summary>
+    /// <summary>A window that closes with a result; once it has closed, its result stays.</summary>
     public abstract class DialogViewModelBase<T> : ClosableViewModelBase
     {
+        private bool _closed;
+
         public T DialogResult { get; private set; }
 
-        public Task<bool> RequestCloseWindow(T result)
+        public async Task<bool> RequestCloseWindow(T result)
         {
+            if (_closed)
+            {
+                return true;
+            }
             DialogResult = result;
-            return RequestCloseWindow();
+            return _closed = await RequestCloseWindow();
         }
     }
 }
