@@ -1,0 +1,76 @@
+using System.Linq;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Framework.Speech;
+using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
+using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
+using SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.Settings.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.Voices.ViewModels;
+using SyreVan.Services;
+using TonicStandard.Tests;
+
+namespace SyreVan.Grids.Grid3.Tests.Windows
+{
+    public class VoicesTests
+    {
+        [Fact]
+        public async Task TheVoicesWindowListsTheComputersVoicesAndTheOneChosenBecomesTheUsersVoice()
+        {
+            using var server = new RefusingVoiceServer();
+            using var window = await ProgramWindows.OpenAsync("Sample.gridset", ActiveViewType.Viewer);
+            ((GridViewerViewModelBase)window.ActiveView).Menu.SettingsRibbonGroup.OpenUserSettingsCommand.Execute(null);
+            var settings = await ProgramWindows.WaitForAsync<SettingsWindowViewModel>();
+            var speech = settings.Tabs.Items.OfType<SpeechViewModel>().Single();
+            var publicVoice = speech.Voices[0];
+            publicVoice.ConfigureVoiceCommand.Execute(null);
+            var before = publicVoice.Settings.Voice;
+
+            var changing = Task.Run(() => publicVoice.Settings.ChangeVoiceCommand.Execute(null));
+            var voices = await ProgramWindows.WaitForAsync<SingleTabBrowserWindowViewModel>(w => w.Tabs.CurrentPage is VoiceTabViewModel);
+            var tab = (VoiceTabViewModel)voices.Tabs.CurrentPage;
+            await ProgramWindows.WaitUntilAsync(() => !tab.CanAccessShop, "the shop was not tried");
+            var listed = tab.ResultPanel.Results.OfType<VoiceResultViewModel>().ToList();
+            Assert.NotEmpty(listed);
+            Assert.All(listed, v => Assert.Equal(VoiceInstallState.Installed, v.InstallState));
+            Assert.Contains(server.Requests, r => r.Path == "/api/sdkCheck"); // the provider's voices were asked for, and refused
+
+            var other = listed.First(v => v.Id != before?.Id);
+            tab.SelectedItem = other;
+            voices.OkCommand.Execute(null);
+            await changing;
+            Assert.Equal(other.Id, publicVoice.Settings.Voice.Id);
+            await Modules.Windows.Framework.Services.WindowManager.CloseAsync(settings);
+        }
+    
+        [Fact]
+        public async Task AProvidersVoiceIsNotDownloadedWhereItsServerRefusesAndAShopVoiceNotBoughtIsNotInstalled()
+        {
+            using var server = new RefusingVoiceServer();
+            _ = Editing.ProgramFixture.Root;
+            var voice = new SpeechVoiceInfo(() => new Licence(LicenceStates.FullyLicensed, 0))
+            {
+                Id = "SUVoice_en_GB_esme_MD", Version = 2, Name = "Esme", Language = "en-GB", UseSpeechProviderDownload = true, Status = DownloadStatus.NotDownloaded,
+            };
+            using (var result = new VoiceResultViewModel(voice))
+            {
+                Assert.Equal(VoiceInstallState.None, result.InstallState);
+                Assert.True(result.BeginInstall(true));
+                await ProgramWindows.WaitUntilAsync(() => server.Requests.Any(r => r.Path == "/api/sdkCheck") && voice.Status == DownloadStatus.NotDownloaded, "the refused download was not given up");
+                Assert.DoesNotContain(ServiceContainer.GlobalInstance.GetService<IVoiceManager>().DownloadedVoices(), v => v.Id == voice.Id);
+            }
+
+            using var window = new SingleTabBrowserWindowViewModel(w => new VoiceTabViewModel(w, GridApp.User.Settings.Languages.First(), GridApp.User.Settings.Languages.First().PublicVoice, "en-GB"));
+            var tab = (VoiceTabViewModel)window.Tabs.CurrentPage;
+            var shopVoice = new Shop.Shared.VoiceInfo { Name = "Shop voice", Language = "en-GB", ProductKey = "SHOPVOICE_EN_GB" };
+            using var bought = new VoiceResultViewModel(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "SHOPVOICE_EN_GB.voice"), shopVoice,
+                ServiceContainer.GlobalInstance.GetService<Framework.Licencing.IProductLicenceManager>(), VoicePurchaseType.Purchase);
+            Assert.False(bought.IsLicenced);
+            tab.InstallCommand.Execute(bought);
+            var box = await ProgramWindows.AnswerAsync(Framework.UI.PlatformMessageBoxResult.OK);
+            Assert.Contains("not licensed", box.Message);
+            Assert.Equal(VoiceInstallState.None, bought.InstallState);
+            Assert.False(bought.ShouldSelectAfterInstall);
+        }
+    }
+}
