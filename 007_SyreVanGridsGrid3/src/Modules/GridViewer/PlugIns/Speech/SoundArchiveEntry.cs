@@ -11,7 +11,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Speech
     public SoundArchiveEntry(IArchiveEntry archiveEntry, string name = null)
     {
       ArchiveEntry = archiveEntry;
-      Name = name ?? System.IO.Path.GetFileNameWithoutExtension(archiveEntry.Name);
+      Name = name ?? System.IO.Path.GetFileNameWithoutExtension(archiveEntry?.Name);
     }
   }
 }

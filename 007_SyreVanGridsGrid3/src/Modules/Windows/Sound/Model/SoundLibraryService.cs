@@ -25,7 +25,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Sound.Model
         public SoundArchiveEntry GetSound(string reference, Locale? locale = null)
         {
             EnsureLoaded();
-            return new SoundArchiveEntry(_folder!.GetEntry(Path.Combine("sounds", reference)), locale?.SoundNames.Value(reference));
+            return new SoundArchiveEntry(_folder?.GetEntry(Path.Combine("sounds", reference)), locale?.SoundNames.Value(reference));
         }
 
         public IEnumerable<SoundArchiveEntry> GetSounds(string category, Locale? locale)
