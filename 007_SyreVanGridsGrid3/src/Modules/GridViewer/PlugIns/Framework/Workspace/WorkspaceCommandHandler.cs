@@ -665,7 +665,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
 
             if (!string.IsNullOrWhiteSpace(word))
             {
-                textProcessor.Speller.SetSpelling(word, isCorrect);
+                textProcessor.Speller?.SetSpelling(word, isCorrect);
 
                 if (isCorrect)
                 {

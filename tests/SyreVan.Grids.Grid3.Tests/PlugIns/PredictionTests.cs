@@ -1,0 +1,79 @@
+using System.Linq;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.App.Headless;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
+using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGrids;
+
+namespace SyreVan.Grids.Grid3.Tests.PlugIns
+{
+    /// <summary>Prediction cells beside a writing area: what they offer for the word being written, and writing it.</summary>
+    public class PredictionTests
+    {
+        private static async Task<HeadlessGridWindow> OpenAsync(string gridSettings = "", params string[] more)
+        {
+            var cells = new[]
+            {
+                SpecialCell(0, 0, "Workspace", "Chat"),
+                SpecialCell(0, 1, "AutoContent", "Prediction"),
+                SpecialCell(1, 1, "AutoContent", "Prediction"),
+                SpecialCell(2, 1, "AutoContent", "Prediction"),
+                Cell(0, 2, "h", Command("Action.Letter", ("letter", "h"))),
+                Cell(1, 2, "o", Command("Action.Letter", ("letter", "o"))),
+                Cell(2, 2, "u", Command("Action.Letter", ("letter", "u"))),
+                Cell(3, 2, "s", Command("Action.Letter", ("letter", "s"))),
+                Cell(0, 3, "e", Command("Action.Letter", ("letter", "e"))),
+                Cell(1, 3, "a", Command("Action.Letter", ("letter", "a"))),
+                Cell(2, 3, "p", Command("Action.Letter", ("letter", "p"))),
+                Cell(3, 3, "space", Command("Action.Space")),
+                Cell(0, 4, "clear", Command("Action.Clear")),
+                Cell(1, 4, "learn", Command("Action.AddToDictionary")),
+                Cell(2, 4, "my", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("my")))),
+            };
+            var xml = Grid(4, 6, cells.Concat(more).ToArray());
+            return await PlugInGrids.OpenAsync(("Writing", xml.Replace("<Grid>", "<Grid>" + gridSettings)));
+        }
+
+        private static void Press(HeadlessGridWindow window, params string[] keys)
+        {
+            foreach (var key in keys)
+                window.Execute(key);
+        }
+
+        private static string Text(HeadlessGridWindow window) =>
+            window.Viewer.Grid.Cells.Select(c => c.Content).OfType<SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox.Document.Text;
+
+        private static string[] Shown(HeadlessGridWindow window, string subType) =>
+            window.Viewer.Grid.Cells.Where(c => c.Content.CellSubType == subType)
+                .Select(c => c.Content.CaptionAndImageContent?.Caption).Where(c => !string.IsNullOrEmpty(c)).ToArray();
+
+        [Fact]
+        public async Task AWordAddedToTheDictionaryIsOfferedForItsFirstLettersAndWrittenWhenChosen()
+        {
+            using var window = await OpenAsync();
+
+            Press(window, "h", "o", "u", "s", "e", "learn", "clear");
+            Press(window, "my", "space", "h", "o");
+            Assert.Contains("house", Shown(window, "Prediction"));
+
+            window.Execute($"{Shown(window, "Prediction").ToList().IndexOf("house")},1");
+            Assert.Equal("My house ", Text(window));
+            Press(window, "clear");
+        }
+
+        [Fact]
+        public async Task AGridsWordListIsOfferedWordByWordAsItsLettersAreWritten()
+        {
+            string Item(string text) => $"<WordListItem><Text>{PlugInGridSet.TextParameter(text)}</Text></WordListItem>";
+            using var window = await OpenAsync(
+                "<PredictionSource>SpellingAndWordList</PredictionSource><WordList><Items>" + Item("apple") + Item("apricot") + Item("banana") + "</Items></WordList>",
+                SpecialCell(0, 5, "AutoContent", "WordList"), SpecialCell(1, 5, "AutoContent", "WordList"), SpecialCell(2, 5, "AutoContent", "WordList"));
+
+            Assert.Equal(new[] { "apple", "apricot", "banana" }, Shown(window, "WordList"));
+            Press(window, "my", "space", "a", "p");
+            Assert.Equal(new[] { "apple", "apricot" }, Shown(window, "Prediction"));
+            window.Execute("1,1");
+            Assert.Equal("My apricot ", Text(window));
+            Press(window, "clear");
+        }
+    }
+}
