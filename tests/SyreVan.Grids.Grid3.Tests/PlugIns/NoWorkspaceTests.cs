@@ -11,13 +11,13 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         public async Task WritingCellsSpeakTheirTextOrCaptionWhenTheGridHasNoWritingArea()
         {
             using var window = await PlugInGrids.OpenAsync(("Talk", Grid(2, 1,
-                Cell(0, 0, "morning", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("good morning")))),
+                Cell(0, 0, "weather", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("lovely weather")))),
                 Cell(1, 0, "see you later", Command("Action.InsertCellText")))));
             Assert.IsType<NoWorkspacePlugin>(window.Viewer.CurrentWorkspacePlugIn);
             var mark = LogMark;
 
-            window.Execute("morning");
-            Assert.True(WaitForLogSince(mark, "Speaking 'good morning'"), LogSince(mark));
+            window.Execute("weather");
+            Assert.True(WaitForLogSince(mark, "Speaking 'lovely weather'"), LogSince(mark));
             window.Execute("see you later");
             Assert.True(WaitForLogSince(mark, "Speaking 'see you later'"), LogSince(mark));
         }

@@ -28,6 +28,9 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 Cell(0, 4, "clear", Command("Action.Clear")),
                 Cell(1, 4, "learn", Command("Action.AddToDictionary")),
                 Cell(2, 4, "my", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("my")))),
+                Cell(3, 4, "spelled like", Command("Prediction.PredictSpelledLike")),
+                Cell(3, 5, "sounds like", Command("Prediction.PredictSoundsLike")),
+                Cell(3, 0, "r", Command("Action.Letter", ("letter", "r"))),
             };
             var xml = Grid(4, 6, cells.Concat(more).ToArray());
             return await PlugInGrids.OpenAsync(("Writing", xml.Replace("<Grid>", "<Grid>" + gridSettings)));
@@ -73,6 +76,20 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Assert.Equal(new[] { "apple", "apricot" }, Shown(window, "Prediction"));
             window.Execute("1,1");
             Assert.Equal("My apricot ", Text(window));
+            Press(window, "clear");
+        }
+
+        [Fact]
+        public async Task AWordMisspeltIsOfferedAsItIsSpeltOrSoundsFromTheLanguagesDictionary()
+        {
+            using var window = await OpenAsync();
+
+            Press(window, "my", "space", "h", "o", "r", "s", "spelled like");
+            Assert.Contains("horse", Shown(window, "Prediction"));
+            Press(window, "sounds like");
+            Assert.Contains("horse", Shown(window, "Prediction"));
+            window.Execute($"{Shown(window, "Prediction").ToList().IndexOf("horse")},1");
+            Assert.Equal("My horse ", Text(window));
             Press(window, "clear");
         }
     }
