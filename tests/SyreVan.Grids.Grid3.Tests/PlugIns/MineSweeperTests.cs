@@ -26,6 +26,21 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
 
         private static bool AreNeighbours(Space a, Space b) => a != b && Math.Abs(a.X - b.X) <= 1 && Math.Abs(a.Y - b.Y) <= 1;
 
+        /// <summary>The spaces a sweep reveals: the space, and around each space without a mine beside it, its neighbours.</summary>
+        private static HashSet<Space> Flood(List<Space> board, Space start)
+        {
+            var revealed = new HashSet<Space> { start };
+            var todo = new Stack<Space>(revealed);
+            while (todo.Count > 0)
+            {
+                var space = todo.Pop();
+                if (space.NeighbouringMines == 0)
+                    foreach (var n in board.Where(n => AreNeighbours(n, space) && revealed.Add(n)))
+                        todo.Push(n);
+            }
+            return revealed;
+        }
+
         /// <summary>A space of the board is the cell one column to its right (the first column holds the game's own cells).</summary>
         private static void Sweep(HeadlessGridWindow window, Space space) => window.Execute($"{space.X + 1},{space.Y}");
 
@@ -45,8 +60,9 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Assert.Equal(3, board.Count(s => s.IsMine));
             Assert.Equal(3, plugIn.MineCount);
 
-            // New game until a safe space lies with no mine beside it.
-            while (!board.Any(s => !s.IsMine && s.NeighbouringMines == 0))
+            // New game until a safe space lies with no mine beside it, and its flood reveal leaves safe spaces hidden.
+            while (!board.Any(s => !s.IsMine && s.NeighbouringMines == 0) ||
+                   Flood(board, board.First(s => !s.IsMine && s.NeighbouringMines == 0)).Count == board.Count(s => !s.IsMine))
             {
                 window.Execute("0,3");
                 board = Board(plugIn);
@@ -61,12 +77,12 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Assert.Equal(2, plugIn.MineCount);
 
             var open = board.First(s => !s.IsMine && s.NeighbouringMines == 0);
+            var mark = LogMark;
             Sweep(window, open);
             board = Board(plugIn);
             Assert.All(board.Where(s => AreNeighbours(s, open)), s => Assert.Equal("Revealed", s.Visibility));
             Assert.DoesNotContain(board, s => s.IsMine && s.Visibility == "Revealed");
 
-            var mark = LogMark;
             foreach (var space in board.Where(s => !s.IsMine && s.Visibility != "Revealed"))
                 Sweep(window, space);
 
@@ -79,14 +95,21 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             var (window, plugIn) = await OpenAsync();
             using var _ = window;
-            var mark = LogMark;
-
-            var first = Board(plugIn).First(s => s.IsMine);
-            Sweep(window, first);
-            var board = Board(plugIn);
-            var swept = board.Single(s => s.X == first.X && s.Y == first.Y);
-            Assert.False(swept.IsMine);
-            Assert.Equal("Revealed", swept.Visibility);
+            int mark;
+            List<Space> board;
+            do
+            {
+                // A new game until the first sweep doesn't reveal every safe space at once (which wins).
+                window.Execute("0,3");
+                mark = LogMark;
+                var first = Board(plugIn).First(s => s.IsMine);
+                Sweep(window, first);
+                board = Board(plugIn);
+                var swept = board.Single(s => s.X == first.X && s.Y == first.Y);
+                Assert.False(swept.IsMine);
+                Assert.Equal("Revealed", swept.Visibility);
+            }
+            while (LogSince(mark).Contains("You win!"));
 
             Sweep(window, board.First(s => s.IsMine));
 
