@@ -7,6 +7,11 @@ using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WordProcessor;
 using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Storage.Grid3.Common;
+using SyreVan.Grids.Storage.XmlSerialization;
+using SyreVan.Symbols;
+using SyreVan.Text.ObjectModel;
+using SyreVan.Text.ObjectModel.Controller;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGrids;
 
 namespace SyreVan.Grids.Grid3.Tests.PlugIns
@@ -30,10 +35,20 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 Cell(1, 3, "speak", Command("Action.Speak")),
                 Cell(2, 3, "new", Command("TextEditor.New")),
                 Cell(3, 3, "end", Command("Action.DocumentEnd")),
+                Cell(3, 2, "cat", Command("Action.InsertText", ("text", SymbolText("cat", "[GRID3X]cat.wmf")))),
+                Cell(0, 4, "remove symbol", Command("Action.RemoveSymbol")),
+                Cell(1, 4, "undo", Command("Action.UndoWorkspaceEdit")),
             };
-            var window = await PlugInGrids.OpenAsync(("Writing", Grid(4, 4, cells)));
+            var window = await PlugInGrids.OpenAsync(("Writing", Grid(4, 5, cells)));
             return (window, Assert.IsType<WordProcessorPlugIn>(window.Viewer.CurrentWorkspacePlugIn));
         }
+
+        private static string SymbolText(string text, string symbol) =>
+            TextBaseSerializer.Serialize(DocumentController.CreateTextBase(text, new LibrarySymbol(symbol)), new SerializationContext()).ToString();
+
+        private static string[] Symbols(HeadlessGridWindow window) =>
+            window.Viewer.Grid.Cells.Select(c => c.Content).OfType<SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox.Document
+                .GetSymbolRuns().Select(r => r.Text + "=" + (r.Symbol as LibrarySymbol)?.PictureReference).ToArray();
 
         private static string Text(HeadlessGridWindow window) =>
             window.Viewer.Grid.Cells.Select(c => c.Content).OfType<SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox.Document.Text;
@@ -93,6 +108,29 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 var documents = (IEnumerable<WordProcessorDocumentViewModel>)typeof(WordProcessorPlugIn).GetProperty("Documents", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plugIn);
                 Assert.Equal(new[] { "X", "Hello world" }, documents.Take(2).Select(d => ((ObservableCollection<SyreVan.Grids.Storage.Grid3.MessageCaches.Message>)d.Model).First().PlainText));
             }
+        }
+
+        [Fact]
+        public async Task AWordWrittenWithItsSymbolLosesTheSymbolAndEditsAreUndoneOneByOne()
+        {
+            var (window, _) = await OpenAsync();
+            using var _w = window;
+
+            window.Execute("new");
+            window.Execute("cat");
+            Assert.Equal(new[] { "Cat=[GRID3X]cat.wmf" }, Symbols(window));
+            window.Execute("remove symbol");
+            Assert.Equal(new[] { "Cat=" }, Symbols(window));
+            window.Execute("undo");
+            Assert.Equal(new[] { "Cat=[GRID3X]cat.wmf" }, Symbols(window));
+
+            window.Execute("space");
+            window.Execute("x");
+            window.Execute("undo");
+            Assert.Equal("Cat ", Text(window));
+            window.Execute("undo");
+            Assert.Equal("Cat", Text(window));
+            window.Execute("clear");
         }
     }
 }
