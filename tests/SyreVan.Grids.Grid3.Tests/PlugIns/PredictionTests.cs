@@ -31,6 +31,8 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 Cell(3, 4, "spelled like", Command("Prediction.PredictSpelledLike")),
                 Cell(3, 5, "sounds like", Command("Prediction.PredictSoundsLike")),
                 Cell(3, 0, "r", Command("Action.Letter", ("letter", "r"))),
+                Cell(2, 0, "eat", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("eat")))),
+                Cell(1, 0, "conjugations", Command("Prediction.PredictConjugations")),
             };
             var xml = Grid(4, 6, cells.Concat(more).ToArray());
             return await PlugInGrids.OpenAsync(("Writing", xml.Replace("<Grid>", "<Grid>" + gridSettings)));
@@ -90,6 +92,18 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Assert.Contains("horse", Shown(window, "Prediction"));
             window.Execute($"{Shown(window, "Prediction").ToList().IndexOf("horse")},1");
             Assert.Equal("My horse ", Text(window));
+            Press(window, "clear");
+        }
+
+        [Fact]
+        public async Task AVerbWrittenIsOfferedInItsFormsFromTheLanguagesVerbs()
+        {
+            using var window = await OpenAsync();
+
+            Press(window, "my", "space", "eat", "conjugations");
+            Assert.Equal(new[] { "eat", "ate", "eats" }, Shown(window, "Prediction"));
+            window.Execute("1,1");
+            Assert.Equal("My ate ", Text(window));
             Press(window, "clear");
         }
     }

@@ -225,7 +225,9 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
                 case PartOfSpeech.Verb:
                     var workspace = context.GridViewer.CurrentWorkspacePlugIn;
                     var verb = text.Text.Trim();
-                    var form = workspace == null ? null : ModifyVerb(verb, workspace.VerbState.Value, context.GridViewer.GridSet.Locale as Locale);
+                    // A form chosen from the conjugations is written as chosen; a verb cell's verb in the current state.
+                    var form = GrammarCommandDefinition.GetTempForm(command.TempData)?.Trim()
+                        ?? (workspace == null ? null : ModifyVerb(verb, workspace.VerbState.Value, context.GridViewer.GridSet.Locale as Locale));
                     if (!string.IsNullOrEmpty(form) && form != verb)
                     {
                         replaceCurrentWord(DocumentController.CreateTextBase(form + " "), replaceSymbolRun);
