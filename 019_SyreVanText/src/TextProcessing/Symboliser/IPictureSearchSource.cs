@@ -23,6 +23,6 @@ namespace SyreVan.Text.TextProcessing.Symboliser
         Category,
         BuiltIn,
         CategoryIndex = Category, SymbolIndex = Search, SymbolLibrary = Search, PictureLibrary = Search, LocalIndex = BuiltIn,
-        Name = Search, Keyword = 3, Grid = 4, Image = 5
+        Name = Search, Keyword = 3, Grid = 4, Image = Search
     }
 }

@@ -63,7 +63,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
 
         public void Add<TModel>(CancellationToken cancellationToken, IEnumerable<TModel> models, Func<TModel, T> create, bool hideIfEmpty = true, bool showTransition = true, Action onComplete = null)
         {
-            Add(cancellationToken, models.Select(create), hideIfEmpty, showTransition, onComplete);
+            Add(cancellationToken, (models ?? Enumerable.Empty<TModel>()).Select(create), hideIfEmpty, showTransition, onComplete);
         }
 
         public void Add(CancellationToken cancellationToken, IEnumerable<T> results, bool hideIfEmpty = true, bool showTransition = true, Action onComplete = null)

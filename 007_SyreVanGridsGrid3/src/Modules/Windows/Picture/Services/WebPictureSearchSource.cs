@@ -9,6 +9,9 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Picture.Services
 {
     class WebPictureSearchSource : IPictureSearchSource
     {
+        /// <summary>Where the picture search service is reached instead of its own host (e.g. a service on this machine); set by SYREVAN_PICTURE_SEARCH_HOST.</summary>
+        private static string ServiceAddress => Environment.GetEnvironmentVariable("SYREVAN_PICTURE_SEARCH_HOST") ?? "https://api.bing.microsoft.com";
+
         public string Name
         {
             get { return null; }
@@ -21,7 +24,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Picture.Services
         {
             var httpClient = new HttpClient();
             httpClient.DefaultRequestHeaders.Add("Ocp-Apim-Subscription-Key", "YOUR_BING_SEARCH_API_KEY");
-            var searchUrl = $"https://api.bing.microsoft.com/v7.0/images/search?q={Uri.EscapeDataString(searchTerm)}&size=Medium&safeSearch={(SymbolResolver.CensorSymbols ? "Strict" : "Moderate")}";
+            var searchUrl = $"{ServiceAddress}/v7.0/images/search?q={Uri.EscapeDataString(searchTerm)}&size=Medium&safeSearch={(SymbolResolver.CensorSymbols ? "Strict" : "Moderate")}";
             var response = httpClient.GetStringAsync(searchUrl).Result;
 
             var bingImage = JsonConvert.DeserializeObject<BingJsonImage>(response);

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.Picture.ViewModels;
+using SyreVan.Symbols;
+
+namespace SyreVan.Grids.Grid3.Tests.Windows
+{
+    public class PictureTests
+    {
+        private static readonly byte[] Red = PictureSearchServer.Png(255, 0, 0);
+        private static readonly byte[] Green = PictureSearchServer.Png(0, 255, 0);
+
+        private static async Task<(Modules.GridWindow.ViewModels.GridWindowViewModel, GridEditorViewModelBase, EditableCellViewModel)> EditHelloAsync()
+        {
+            var (window, editor) = await ProgramWindows.OpenEditorAsync();
+            var hello = editor.Grid.Cells.Cast<EditableCellViewModel>().Single(c => c.Column == 0 && c.Row == 0);
+            hello.IsSelected = CellSelectionType.Focus;
+            return (window, editor, hello);
+        }
+
+        private static byte[] Picture(EditableCellViewModel cell) => (cell.Content.CaptionAndImageContent.Image as DataSymbol)?.ImageData;
+
+        [Fact]
+        public async Task APictureFoundOnTheWebBecomesTheCellsPictureAndUndoTakesItAway()
+        {
+            using var server = new PictureSearchServer(new Dictionary<string, byte[]> { ["red apple"] = Red, ["green pear"] = Green });
+            var (window, editor, hello) = await EditHelloAsync();
+            using var _ = window;
+
+            editor.HomeTab.PictureSuggestions.OpenPictureBrowserCommand.Execute(null);
+            var browser = await ProgramWindows.WaitForAsync<PictureBrowserWindowViewModel>();
+            var web = browser.Tabs.Items.OfType<WebSearchViewModel>().Single();
+            browser.Tabs.SelectedTab = web;
+            web.SearchBar.DisplaySearchText = "apple";
+            web.SearchBar.SearchCommand.Execute(null);
+            await ProgramWindows.WaitUntilAsync(() => web.ResultPanel.Results.Count > 0, "the web search found nothing");
+            Assert.Equal(new[] { "apple" }, server.Searches);
+            web.SelectedItem = Assert.Single(web.ResultPanel.Results);
+            var applied = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            editor.EditingContext.AfterActionExecuted += (_, e) => { if (!e.IsPreview) applied.TrySetResult(); };
+            browser.OkCommand.Execute(null);
+            await ProgramWindows.WaitForClosedAsync(browser);
+
+            await applied.Task.WaitAsync(TimeSpan.FromSeconds(20));
+            Assert.Equal(Red, Picture(hello));
+            editor.EditingContext.UndoLastAction();
+            Assert.Null(Picture(hello));
+        }
+
+        [Fact]
+        public async Task ThePictureEditorGivesTheCellItsEditedPictureAndClosedWithoutOneLeavesIt()
+        {
+            var (window, editor, hello) = await EditHelloAsync();
+            using var _ = window;
+            editor.HomeTab.ChangeCellPictureCommand.Execute(new DataSymbol(Red, "red.png"));
+            Assert.Equal(Red, Picture(hello));
+
+            var editing = Task.Run(() => editor.HomeTab.PictureSuggestions.OpenPictureEditorCommand.Execute(null));
+            var pictureEditor = await ProgramWindows.WaitForAsync<DialogWindowViewModel<ISymbol>>();
+            Assert.Equal(Red, ((DataSymbol)pictureEditor.InitialValue).ImageData);
+            await pictureEditor.ChooseAsync(new DataSymbol(Green, "red.png"));
+            await editing;
+            Assert.Equal(Green, Picture(hello));
+
+            editing = Task.Run(() => editor.HomeTab.PictureSuggestions.OpenPictureEditorCommand.Execute(null));
+            pictureEditor = await ProgramWindows.WaitForAsync<DialogWindowViewModel<ISymbol>>();
+            await WindowManager.CloseAsync(pictureEditor);
+            await editing;
+            Assert.Equal(Green, Picture(hello));
+        }
+    }
+}
