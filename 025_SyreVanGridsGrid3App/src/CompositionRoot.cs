@@ -18,12 +18,13 @@ using SyreVan.Grids.Grid3.Modules.GridExplorer;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Settings;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
 using SyreVan.Grids.Input.AuditoryFeedback;
@@ -44,6 +45,7 @@ using SyreVan.FluentUI.CrashReporting;
 using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.PlugIns.ComputerControl;
 using SyreVan.Grids.Storage.PlugIns.Speech;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
@@ -59,10 +61,11 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
 using SyreVan.Grids.Grid3.Modules.Windows.Sound.Services;
 using SyreVan.PhoneSystems;
+using SyreVan.GridPhone;
+using SyreVan.GridPhone.Framework;
 
 using SyreVan.Grids.Grid3.Framework.User;
 using SyreVan.Grids.Grid3.Modules.GridThumbnail.Services;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession;
 using SyreVan.Grids.Grid3.Rendering;
 using SyreVan.Grids.Grid3.Framework;
 using SyreVan.Grids.Grid3.Framework.Translation;
@@ -89,6 +92,7 @@ namespace SyreVan.Grids.Grid3.App
         private readonly ILicenceSource _licences;
         private readonly CancellationTokenSource _shutdown = new CancellationTokenSource();
         private SpeechService _speechService;
+        private PowerMonitor _powerMonitor;
 
         /// <param name="licences">The licences of this computer: by default the machine's licensing service.</param>
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher, ILicenceSource licences = null)
@@ -104,6 +108,9 @@ namespace SyreVan.Grids.Grid3.App
         public ILogger Logger { get; }
 
         public ServiceContainer Services => ServiceContainer.GlobalInstance;
+
+        /// <summary>The link to a user's phone, made over the user's phone settings: by default 016's phone link over Bluetooth.</summary>
+        public Func<IGridPhoneSettings, IGridPhoneController> PhoneLink { get; set; }
 
         /// <summary>The program's window: the grid viewer of the current grid set.</summary>
         public HeadlessGridWindow Window { get; private set; }
@@ -185,9 +192,11 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IIconLoader>(icons);
             Services.AddService<IGridEditorResourceLoader>(icons);
             // The program's window (explorer, viewer, editor) asks for remote editing; grid thumbnails draw through the renderer's stand-in.
+            Services.AddService<IUserManager>(new UserManager());
             Services.AddService<IRemoteEditingService>(new RemoteEditingService(Services.GetServiceOrDefault<IUserManager>()));
             Services.AddService<IGridThumbnailRenderer>(new GridThumbnailRenderer());
             Services.AddService<INotificationService>(new HeadlessNotificationService(Logger));
+            Services.AddService<SyreVan.Text.IClipboardService>(new HeadlessClipboard());
             Services.AddService<ISoundPlayerFactory>(new HeadlessSoundPlayerFactory(Logger));
             Services.AddService<INamedThreadFactory>(new NamedThreadFactory());
             Services.AddService<IImageSourceService>(new ImageSourceService());
@@ -207,14 +216,16 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
             Services.AddService<IKnownHardware>(new KnownHardware());
             Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
-            // Cameras, the music library, screen brightness, the power supplies and the IR transmitters (stand-ins):
-            // the cameras are the pictures of the data folder's Camera folder and the music is its Music folder.
+            // The computer's session, screen, power, cameras, media player and environment control transmitters (stand-ins:
+            // the cameras are the pictures of the data folder's Camera folder, the music library its Music folder).
+            Services.AddService<IHardwareAvailabilityService>(new HardwareAvailabilityService());
+            Services.AddService<IComputerSessionManager>(new ComputerSessionManager());
+            Services.AddService<IBrightness>(new ScreenBrightness());
+            Services.AddService<IPowerMonitor>(_powerMonitor = new PowerMonitor(TimeSpan.FromSeconds(30)));
             Services.AddService<ICameraService>(new CameraService(Path.Combine(DataFolder, "Camera")));
             Services.AddService<IExifImporter>(new ExifImporter());
-            Services.AddService<IMusicPlayer>(new MusicPlayer(Path.Combine(DataFolder, "Music")));
-            Services.AddService<IVideoPlayer>(new VideoPlayer());
-            Services.AddService<IBrightness>(new ScreenBrightness());
-            Services.AddService<IPowerMonitor>(new PowerMonitor(TimeSpan.FromSeconds(30)));
+            Services.AddService<IMusicPlayer>(() => new MusicPlayer(Path.Combine(DataFolder, "Music")));
+            Services.AddService<IVideoPlayer>(() => new VideoPlayer());
             Services.AddService<ITransmitterFactory>(new TransmitterFactory());
 
             // Speech: the speech library's engines, each voice speaking only under its licence.
@@ -230,7 +241,7 @@ namespace SyreVan.Grids.Grid3.App
             // The phone link (016) to the phone in the user's settings (there is no Bluetooth radio here, so none is reached);
             // email through the user's mail server (stood in for here); recordings from the microphone (stood in for by the
             // MP3 files of the data folder's Microphone folder); no location service here. Each asks for its own.
-            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory());
+            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory(PhoneLink));
             var mailServer = new StandInMailServer();
             Services.AddService<IEmailConnectorService>(() => new MailConnector(mailServer));
             Services.AddService<ISoundRecorder>(() => new SoundRecorder(Path.Combine(DataFolder, "Microphone")));
@@ -315,6 +326,7 @@ namespace SyreVan.Grids.Grid3.App
             }
             GridApp.UserChanged -= OnUserChanged;
             _speechService?.Dispose();
+            _powerMonitor?.Dispose();
             _eyeGazeDeviceFactory?.Dispose();
             AppDomain.CurrentDomain.UnhandledException -= OnUnhandledException;
             _connectivityMonitor.Dispose();
