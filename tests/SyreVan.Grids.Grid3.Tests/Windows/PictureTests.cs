@@ -15,9 +15,11 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         private static readonly byte[] Red = PictureSearchServer.Png(255, 0, 0);
         private static readonly byte[] Green = PictureSearchServer.Png(0, 255, 0);
 
-        private static async Task<(Modules.GridWindow.ViewModels.GridWindowViewModel, GridEditorViewModelBase, EditableCellViewModel)> EditHelloAsync()
+        /// <summary>The editor over a grid set of the name, whose start grid has the cell Hello, focused.</summary>
+        internal static async Task<(Modules.GridWindow.ViewModels.GridWindowViewModel, GridEditorViewModelBase, EditableCellViewModel)> EditHelloAsync(string gridSet)
         {
-            var (window, editor) = await ProgramWindows.OpenEditorAsync();
+            Tests.Editing.ProgramFixture.WriteGridSet(gridSet, ProgramWindows.GridSetSettings, ("Start", ProgramWindows.Grid((0, 0, "Hello", ""))));
+            var (window, editor) = await ProgramWindows.OpenEditorAsync(gridSet + ".gridset");
             var hello = editor.Grid.Cells.Cast<EditableCellViewModel>().Single(c => c.Column == 0 && c.Row == 0);
             hello.IsSelected = CellSelectionType.Focus;
             return (window, editor, hello);
@@ -29,7 +31,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         public async Task APictureFoundOnTheWebBecomesTheCellsPictureAndUndoTakesItAway()
         {
             using var server = new PictureSearchServer(new Dictionary<string, byte[]> { ["red apple"] = Red, ["green pear"] = Green });
-            var (window, editor, hello) = await EditHelloAsync();
+            var (window, editor, hello) = await EditHelloAsync("Picture search");
             using var _ = window;
 
             editor.HomeTab.PictureSuggestions.OpenPictureBrowserCommand.Execute(null);
@@ -55,7 +57,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         [Fact]
         public async Task ThePictureEditorGivesTheCellItsEditedPictureAndClosedWithoutOneLeavesIt()
         {
-            var (window, editor, hello) = await EditHelloAsync();
+            var (window, editor, hello) = await EditHelloAsync("Picture editor");
             using var _ = window;
             editor.HomeTab.ChangeCellPictureCommand.Execute(new DataSymbol(Red, "red.png"));
             Assert.Equal(Red, Picture(hello));

@@ -114,7 +114,7 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 			}
 
 			if( archiveEntry != null )
-				await OnBrowsedForNewFileAsync( new ArchiveEntryMediaFileResult( archiveEntry ) );
+				await OnBrowsedForNewFileAsync( new ArchiveEntryMediaFileResult( archiveEntry ), false );
 		}
 
 		protected override async void OnDispose()

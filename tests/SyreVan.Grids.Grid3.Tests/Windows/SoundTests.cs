@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Modules.CommandEditor;
+using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels;
+using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors;
+using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
+using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
+using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Sidebar;
+using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels.Commands;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
+using SyreVan.Grids.Grid3.Modules.Windows.Sound.ViewModels;
+using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Storage.Grid3.Common;
+using SyreVan.Grids.Storage.PlugIns.Speech;
+
+namespace SyreVan.Grids.Grid3.Tests.Windows
+{
+    public class SoundTests
+    {
+        /// <summary>The cell Hello given a Play Sound command, and that command's parameters in the editor's command sidebar.</summary>
+        private static async Task<(IDisposable Window, SelectSoundFileCommandParametersViewModel Sound, IDisposable Sidebar)> PlaySoundAsync(string gridSet)
+        {
+            var (window, editor, hello) = await PictureTests.EditHelloAsync(gridSet);
+            var commands = ((IEditableCellCommandsContentViewModel)hello.Content.CommandsContent).CommandsForEdit;
+            editor.EditingContext.DoAction(new AddCellCommandAction(commands, new Command(PlaySoundCommandDefinition.Instance)));
+            var context = new CommandEditingContext(editor, commands, CommandListOwners.CreateSingleNonEmptyCellCommandListOwner(hello), window);
+            var sidebar = new CommandSidebarViewModel(context, "Commands", _ => Task.FromResult(new GridEditActionGroup()));
+            return (window, (SelectSoundFileCommandParametersViewModel)sidebar.Items.Single().Parameters, sidebar);
+        }
+
+        private static ButtonCommandParameterEditorViewModel Button(CommandParametersViewModel parameters, string caption) =>
+            parameters.Items.Select(i => i.Editor).OfType<ButtonCommandParameterEditorViewModel>().Single(b => b.Caption == caption);
+
+        private static string Microphone(byte[] heard)
+        {
+            var microphone = Directory.CreateDirectory(Path.Combine(ProgramFixture.Root.DataFolder, "Microphone")).FullName;
+            File.WriteAllBytes(Path.Combine(microphone, "sound browser.mp3"), heard);
+            return microphone;
+        }
+
+        private static bool HeardByMicrophone(string microphone, byte[] recording) =>
+            recording != null && Directory.GetFiles(microphone, "*.mp3").Any(f => File.ReadAllBytes(f).SequenceEqual(recording));
+
+        [Fact]
+        public async Task ARecordingMadeInTheSoundBrowserIsKeptAndBecomesTheSoundTheCommandPlays()
+        {
+            var microphone = Microphone(Enumerable.Range(0, 600).Select(i => (byte)i).ToArray());
+            var (window, sound, sidebar) = await PlaySoundAsync("Sound browser");
+            using var _ = window;
+            using var __ = sidebar;
+
+            var browsing = Task.Run(() => Button(sound, "Browse").Command.Execute(null));
+            var browser = await ProgramWindows.WaitForAsync<SoundBrowserWindowViewModel>();
+            var recordings = browser.Tabs.Items.OfType<RecordingSoundTabViewModel>().Single();
+            browser.Tabs.SelectedTab = recordings;
+            var before = recordings.Items.Count;
+            recordings.RecordSoundCommand.Execute(null);
+            await ProgramWindows.WaitUntilAsync(() => recordings.IsRecording, "no recording started");
+            recordings.RecordSoundCommand.Execute(null);
+            await ProgramWindows.WaitUntilAsync(() => recordings.Items.Count == before + 1 && recordings.SelectedItem != null, "the recording was not kept");
+            var recording = (SoundSearchResultViewModel)recordings.SelectedItem;
+            using (var stream = recording.SearchResult.ArchiveEntry.Read())
+            using (var kept = new MemoryStream())
+            {
+                stream.CopyTo(kept);
+                Assert.True(HeardByMicrophone(microphone, kept.ToArray()));
+            }
+
+            browser.OkCommand.Execute(null);
+            await ProgramWindows.WaitForClosedAsync(browser);
+            await browsing;
+            await ProgramWindows.WaitUntilAsync(() => sound.FileData != null, "the command has no sound");
+            Assert.True(HeardByMicrophone(microphone, sound.FileData.Data));
+        }
+    }
+}
