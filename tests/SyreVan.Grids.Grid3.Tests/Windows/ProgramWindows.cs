@@ -2,6 +2,13 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.ComponentModel;
+using SyreVan.Grids.Grid3.Modules.CommandEditor;
+using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels;
+using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors;
+using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
+using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Sidebar;
+using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels.Commands;
+using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Grid3.Framework.UI;
 using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
@@ -45,6 +52,24 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             return "<Grid><ColumnDefinitions><ColumnDefinition /><ColumnDefinition /><ColumnDefinition /></ColumnDefinitions>"
                 + "<RowDefinitions><RowDefinition /><RowDefinition /></RowDefinitions><Cells>" + xml + "</Cells></Grid>";
         }
+
+        /// <summary>
+        /// The editor over a new grid set of the name, whose cell Hello is given the command, and that command's parameters
+        /// in the editor's command sidebar (dispose the sidebar, then the window).
+        /// </summary>
+        public static async Task<(GridWindowViewModel Window, CommandParametersViewModel Parameters, IDisposable Sidebar)> EditNewCommandAsync(string gridSet, Command command)
+        {
+            var (window, editor, hello) = await PictureTests.EditHelloAsync(gridSet);
+            var commands = ((IEditableCellCommandsContentViewModel)hello.Content.CommandsContent).CommandsForEdit;
+            editor.EditingContext.DoAction(new AddCellCommandAction(commands, command));
+            var context = new CommandEditingContext(editor, commands, CommandListOwners.CreateSingleNonEmptyCellCommandListOwner(hello), window);
+            var sidebar = new CommandSidebarViewModel(context, "Commands", _ => Task.FromResult(new GridEditActionGroup()));
+            return (window, sidebar.Items.Single().Parameters, sidebar);
+        }
+
+        /// <summary>The button of a command's parameters with this caption.</summary>
+        public static ButtonCommandParameterEditorViewModel Button(CommandParametersViewModel parameters, string caption) =>
+            parameters.Items.Select(i => i.Editor).OfType<ButtonCommandParameterEditorViewModel>().Single(b => b.Caption == caption);
 
         /// <summary>The program's main window over a grid set, in the view given.</summary>
         public static async Task<GridWindowViewModel> OpenAsync(string gridSet, ActiveViewType view)

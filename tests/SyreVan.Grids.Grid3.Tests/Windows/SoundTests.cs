@@ -19,20 +19,6 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
 {
     public class SoundTests
     {
-        /// <summary>The cell Hello given a Play Sound command, and that command's parameters in the editor's command sidebar.</summary>
-        private static async Task<(IDisposable Window, SelectSoundFileCommandParametersViewModel Sound, IDisposable Sidebar)> PlaySoundAsync(string gridSet)
-        {
-            var (window, editor, hello) = await PictureTests.EditHelloAsync(gridSet);
-            var commands = ((IEditableCellCommandsContentViewModel)hello.Content.CommandsContent).CommandsForEdit;
-            editor.EditingContext.DoAction(new AddCellCommandAction(commands, new Command(PlaySoundCommandDefinition.Instance)));
-            var context = new CommandEditingContext(editor, commands, CommandListOwners.CreateSingleNonEmptyCellCommandListOwner(hello), window);
-            var sidebar = new CommandSidebarViewModel(context, "Commands", _ => Task.FromResult(new GridEditActionGroup()));
-            return (window, (SelectSoundFileCommandParametersViewModel)sidebar.Items.Single().Parameters, sidebar);
-        }
-
-        private static ButtonCommandParameterEditorViewModel Button(CommandParametersViewModel parameters, string caption) =>
-            parameters.Items.Select(i => i.Editor).OfType<ButtonCommandParameterEditorViewModel>().Single(b => b.Caption == caption);
-
         private static string Microphone(byte[] heard)
         {
             var microphone = Directory.CreateDirectory(Path.Combine(ProgramFixture.Root.DataFolder, "Microphone")).FullName;
@@ -47,11 +33,12 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         public async Task ARecordingMadeInTheSoundBrowserIsKeptAndBecomesTheSoundTheCommandPlays()
         {
             var microphone = Microphone(Enumerable.Range(0, 600).Select(i => (byte)i).ToArray());
-            var (window, sound, sidebar) = await PlaySoundAsync("Sound browser");
+            var (window, parameters, sidebar) = await ProgramWindows.EditNewCommandAsync("Sound browser", new Command(PlaySoundCommandDefinition.Instance));
             using var _ = window;
             using var __ = sidebar;
+            var sound = (SelectSoundFileCommandParametersViewModel)parameters;
 
-            var browsing = Task.Run(() => Button(sound, "Browse").Command.Execute(null));
+            var browsing = Task.Run(() => ProgramWindows.Button(sound, "Browse").Command.Execute(null));
             var browser = await ProgramWindows.WaitForAsync<SoundBrowserWindowViewModel>();
             var recordings = browser.Tabs.Items.OfType<RecordingSoundTabViewModel>().Single();
             browser.Tabs.SelectedTab = recordings;
