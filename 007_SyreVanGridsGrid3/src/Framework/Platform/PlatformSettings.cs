@@ -33,8 +33,8 @@ namespace SyreVan.Grids.Grid3.Framework.Platform
 
         public Assembly EntryAssembly => Assembly.GetEntryAssembly();
 
-        // No fonts are installed for the program's text here, and it ships none as resources.
-        public IEnumerable<string> FontFamilies => Enumerable.Empty<string>();
+        // The computer's installed fonts; the program ships none as resources.
+        public IEnumerable<string> FontFamilies => SkiaSharp.SKFontManager.Default.FontFamilies;
 
         public IEnumerable<string> ResourceFontFamilies => Enumerable.Empty<string>();
 
