@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Framework.UI;
 using SyreVan.Grids.Grid3.Modules.CommandEditor;
 using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels;
 using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors;
@@ -60,6 +61,46 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             await browsing;
             await ProgramWindows.WaitUntilAsync(() => sound.FileData != null, "the command has no sound");
             Assert.True(HeardByMicrophone(microphone, sound.FileData.Data));
+        }
+
+        [Fact]
+        public async Task TheCommandsRecordButtonRecordsStraightIntoTheCommand()
+        {
+            var microphone = Microphone(Enumerable.Range(0, 600).Select(i => (byte)(i * 3)).ToArray());
+            var (window, parameters, sidebar) = await ProgramWindows.EditNewCommandAsync("Sound recorded", new Command(PlaySoundCommandDefinition.Instance));
+            using var _ = window;
+            using var __ = sidebar;
+            var sound = (SelectSoundFileCommandParametersViewModel)parameters;
+
+            ProgramWindows.Button(sound, "Record").Command.Execute(null);
+            await ProgramWindows.WaitUntilAsync(() => sound.Items.Any(i => (i.Editor as ButtonCommandParameterEditorViewModel)?.Caption == "Stop Recording"), "no recording started");
+            Assert.Null(sound.FileData);
+            ProgramWindows.Button(sound, "Stop Recording").Command.Execute(null);
+            await ProgramWindows.WaitUntilAsync(() => sound.FileData != null, "the command has no sound");
+            Assert.True(HeardByMicrophone(microphone, sound.FileData.Data));
+        }
+
+        [Fact]
+        public async Task ClosingTheSoundBrowserWhileRecordingAsksFirst()
+        {
+            Microphone(new byte[] { 1, 2, 3 });
+            using var browser = ProgramWindows.Manager.CreateSoundBrowserWindowViewModel();
+            var shown = ProgramWindows.Manager.ShowInlineTabsBrowserWindow(browser, null);
+            var recordings = browser.Tabs.Items.OfType<RecordingSoundTabViewModel>().Single();
+            browser.Tabs.SelectedTab = recordings;
+            recordings.RecordSoundCommand.Execute(null);
+            await ProgramWindows.WaitUntilAsync(() => recordings.IsRecording, "no recording started");
+
+            var closing = WindowManager.CloseAsync(browser);
+            await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.No);
+            Assert.False(await closing);
+            Assert.True(recordings.IsRecording);
+
+            closing = WindowManager.CloseAsync(browser);
+            await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.Yes);
+            Assert.True(await closing);
+            await shown;
+            Assert.False(recordings.IsRecording);
         }
     }
 }
