@@ -75,5 +75,36 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             await editing;
             Assert.Equal(Green, Picture(hello));
         }
+
+        [Fact]
+        public async Task AWebSearchThatCannotReachTheServiceFindsNothingAndChoosesNothing()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            var closed = $"http://127.0.0.1:{((System.Net.IPEndPoint)probe.LocalEndpoint).Port}";
+            probe.Stop();
+            Environment.SetEnvironmentVariable("SYREVAN_PICTURE_SEARCH_HOST", closed);
+            try
+            {
+                var (window, editor, hello) = await EditHelloAsync("Picture search unreachable");
+                using var _ = window;
+                editor.HomeTab.PictureSuggestions.OpenPictureBrowserCommand.Execute(null);
+                var browser = await ProgramWindows.WaitForAsync<PictureBrowserWindowViewModel>();
+                var web = browser.Tabs.Items.OfType<WebSearchViewModel>().Single();
+                browser.Tabs.SelectedTab = web;
+                web.SearchBar.DisplaySearchText = "apple";
+                web.SearchBar.SearchCommand.Execute(null);
+                await ProgramWindows.WaitUntilAsync(() => web.NoSearchResults, "the failed search was not reported");
+                Assert.Empty(web.ResultPanel.Results);
+
+                await WindowManager.CloseAsync(browser);
+                await ProgramWindows.WaitForClosedAsync(browser);
+                Assert.Null(Picture(hello));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SYREVAN_PICTURE_SEARCH_HOST", null);
+            }
+        }
     }
 }

@@ -20,20 +20,30 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
 {
     public class SoundTests
     {
-        private static string Microphone(byte[] heard)
+        /// <summary>What the computer's microphone hears while the test runs (the program's other tests share it: the file goes after).</summary>
+        private sealed class Microphone : IDisposable
         {
-            var microphone = Directory.CreateDirectory(Path.Combine(ProgramFixture.Root.DataFolder, "Microphone")).FullName;
-            File.WriteAllBytes(Path.Combine(microphone, "sound browser.mp3"), heard);
-            return microphone;
+            private readonly string _file;
+
+            public Microphone(byte[] heard)
+            {
+                Folder = Directory.CreateDirectory(Path.Combine(ProgramFixture.Root.DataFolder, "Microphone")).FullName;
+                _file = Path.Combine(Folder, "sound browser.mp3");
+                File.WriteAllBytes(_file, heard);
+            }
+
+            public string Folder { get; }
+
+            public void Dispose() => File.Delete(_file);
         }
 
-        private static bool HeardByMicrophone(string microphone, byte[] recording) =>
-            recording != null && Directory.GetFiles(microphone, "*.mp3").Any(f => File.ReadAllBytes(f).SequenceEqual(recording));
+        private static bool HeardByMicrophone(Microphone microphone, byte[] recording) =>
+            recording != null && Directory.GetFiles(microphone.Folder, "*.mp3").Any(f => File.ReadAllBytes(f).SequenceEqual(recording));
 
         [Fact]
         public async Task ARecordingMadeInTheSoundBrowserIsKeptAndBecomesTheSoundTheCommandPlays()
         {
-            var microphone = Microphone(Enumerable.Range(0, 600).Select(i => (byte)i).ToArray());
+            using var microphone = new Microphone(Enumerable.Range(0, 600).Select(i => (byte)i).ToArray());
             var (window, parameters, sidebar) = await ProgramWindows.EditNewCommandAsync("Sound browser", new Command(PlaySoundCommandDefinition.Instance));
             using var _ = window;
             using var __ = sidebar;
@@ -66,7 +76,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         [Fact]
         public async Task TheCommandsRecordButtonRecordsStraightIntoTheCommand()
         {
-            var microphone = Microphone(Enumerable.Range(0, 600).Select(i => (byte)(i * 3)).ToArray());
+            using var microphone = new Microphone(Enumerable.Range(0, 600).Select(i => (byte)(i * 3)).ToArray());
             var (window, parameters, sidebar) = await ProgramWindows.EditNewCommandAsync("Sound recorded", new Command(PlaySoundCommandDefinition.Instance));
             using var _ = window;
             using var __ = sidebar;
@@ -83,7 +93,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         [Fact]
         public async Task ClosingTheSoundBrowserWhileRecordingAsksFirst()
         {
-            Microphone(new byte[] { 1, 2, 3 });
+            using var microphone = new Microphone(new byte[] { 1, 2, 3 });
             using var browser = ProgramWindows.Manager.CreateSoundBrowserWindowViewModel();
             var shown = ProgramWindows.Manager.ShowInlineTabsBrowserWindow(browser, null);
             var recordings = browser.Tabs.Items.OfType<RecordingSoundTabViewModel>().Single();
