@@ -106,5 +106,34 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
                 Environment.SetEnvironmentVariable("SYREVAN_PICTURE_SEARCH_HOST", null);
             }
         }
+
+        [Fact]
+        public async Task APictureOfTheUsersOwnIsFoundByNameInTheSymbolsTab()
+        {
+            var (window, editor, hello) = await EditHelloAsync("My pictures");
+            using var _ = window;
+            var locale = (Framework.Locales.Locale)editor.EditingContext.Locale;
+            var myPictures = locale.PictureSearch.AvailableSources.OfType<Framework.Symbols.MyPicturesPictureSearchSource>().Single();
+            myPictures.AddEntry("sunflower", new DataSymbol(Green, "sunflower.png"));
+            try
+            {
+                editor.HomeTab.PictureSuggestions.OpenPictureBrowserCommand.Execute(null);
+                var browser = await ProgramWindows.WaitForAsync<PictureBrowserWindowViewModel>();
+                var symbols = browser.Tabs.Items.OfType<SymbolTabViewModel>().Single();
+                browser.Tabs.SelectedTab = symbols;
+                symbols.SearchBar.DisplaySearchText = "sunflower";
+                await ProgramWindows.WaitUntilAsync(() => symbols.ResultPanel.Results.OfType<PictureSearchResultViewModel>().Any(), "the user's picture was not found");
+                symbols.SelectedItem = symbols.ResultPanel.Results.OfType<PictureSearchResultViewModel>().First();
+                browser.OkCommand.Execute(null);
+                await ProgramWindows.WaitForClosedAsync(browser);
+                await ProgramWindows.WaitUntilAsync(() => Picture(hello) != null, "the cell has no picture");
+                Assert.Equal(Green, Picture(hello));
+            }
+            finally
+            {
+                foreach (var picture in locale.Settings.MyPictures.Where(p => p.Text == "sunflower").ToList())
+                    locale.Settings.MyPictures.Remove(picture);
+            }
+        }
     }
 }

@@ -21,7 +21,7 @@ namespace SyreVan.Text.TextProcessing.Symboliser
     {
         Search,
         Category,
-        BuiltIn,
+        BuiltIn = Search,
         CategoryIndex = Category, SymbolIndex = Search, SymbolLibrary = Search, PictureLibrary = Search, LocalIndex = BuiltIn,
         Name = Search, Keyword = 3, Grid = 4, Image = Search
     }
