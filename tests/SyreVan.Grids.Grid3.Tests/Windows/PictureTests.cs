@@ -1,3 +1,4 @@
+using System.IO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -133,6 +134,33 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             {
                 foreach (var picture in locale.Settings.MyPictures.Where(p => p.Text == "sunflower").ToList())
                     locale.Settings.MyPictures.Remove(picture);
+            }
+        }
+
+        [Fact]
+        public async Task APhotoTakenWithTheCameraBecomesTheCellsPicture()
+        {
+            var camera = Path.Combine(Directory.CreateDirectory(Path.Combine(Tests.Editing.ProgramFixture.Root.DataFolder, "Camera")).FullName, "Picture browser camera.png");
+            File.WriteAllBytes(camera, Green);
+            try
+            {
+                var (window, editor, hello) = await EditHelloAsync("Picture camera");
+                using var _ = window;
+                editor.HomeTab.PictureSuggestions.OpenPictureBrowserCommand.Execute(null);
+                var browser = await ProgramWindows.WaitForAsync<PictureBrowserWindowViewModel>();
+                var photo = browser.Tabs.Items.OfType<WebCamViewModel>().Single();
+                photo.SelectedCameraName = photo.CameraNames.Single(c => c.Value == "Picture browser camera");
+                browser.Tabs.SelectedTab = photo;
+                await ProgramWindows.WaitUntilAsync(() => photo.WebCamImage != null, "the camera shows nothing");
+                photo.CaptureCommand.Execute(null);
+                await ProgramWindows.WaitForClosedAsync(browser);
+
+                await ProgramWindows.WaitUntilAsync(() => Picture(hello) != null, "the cell has no picture");
+                Assert.Equal(Green, Picture(hello));
+            }
+            finally
+            {
+                File.Delete(camera);
             }
         }
     }
