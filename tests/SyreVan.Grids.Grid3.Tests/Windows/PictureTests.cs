@@ -163,5 +163,30 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
                 File.Delete(camera);
             }
         }
+
+        [Fact]
+        public async Task TheUsersOwnPictureIsSuggestedForACellOfItsNameAndTakenFromTheSuggestions()
+        {
+            Tests.Editing.ProgramFixture.WriteGridSet("Picture suggestions", ProgramWindows.GridSetSettings, ("Start", ProgramWindows.Grid((0, 0, "Sunflower", ""))));
+            var (window, editor) = await ProgramWindows.OpenEditorAsync("Picture suggestions.gridset");
+            using var _ = window;
+            var locale = (Framework.Locales.Locale)editor.EditingContext.Locale;
+            locale.PictureSearch.AvailableSources.OfType<Framework.Symbols.MyPicturesPictureSearchSource>().Single().AddEntry("sunflower", new DataSymbol(Green, "sunflower.png"));
+            try
+            {
+                var sunflower = editor.Grid.Cells.Cast<EditableCellViewModel>().Single(c => c.Column == 0 && c.Row == 0);
+                sunflower.IsSelected = CellSelectionType.Focus;
+                var suggestions = editor.HomeTab.PictureSuggestions;
+                await ProgramWindows.WaitUntilAsync(() => suggestions.Items.ToList().Any(i => (i.ImageSymbol as DataSymbol)?.ImageData?.SequenceEqual(Green) == true), "the user's picture was not suggested");
+
+                suggestions.SetPictureCommand.Execute(suggestions.Items.First(i => i.ImageSymbol is DataSymbol).ImageSymbol);
+                Assert.Equal(Green, Picture(sunflower));
+            }
+            finally
+            {
+                foreach (var picture in locale.Settings.MyPictures.Where(p => p.Text == "sunflower").ToList())
+                    locale.Settings.MyPictures.Remove(picture);
+            }
+        }
     }
 }
