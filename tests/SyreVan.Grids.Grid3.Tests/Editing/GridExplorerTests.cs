@@ -43,9 +43,9 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
         public void AGridSetKeyedToAProductLicenceIsRefused()
         {
             _ = ProgramFixture.Root;
-            ProgramFixture.WriteGridSet("Keyed", string.Format(Settings, "<LicenceKey>SOMEPRODUCT</LicenceKey>"), ("Start", Grid));
+            ProgramFixture.WriteGridSet("Product keyed", string.Format(Settings, "<LicenceKey>SOMEPRODUCT</LicenceKey>"), ("Start", Grid));
 
-            Assert.Throws<GridSetLicenceException>(() => GridApp.UserGridSets.OpenGridSet(new GridSetItem("Keyed.gridset")));
+            Assert.Throws<GridSetLicenceException>(() => GridApp.UserGridSets.OpenGridSet(new GridSetItem("Product keyed.gridset")));
         }
 
         [Fact]
