@@ -11,6 +11,7 @@ using SyreVan.Grids.Grid3.Framework.Imaging;
 using SyreVan.Grids.Grid3.Framework.Licencing;
 using SyreVan.Grids.Grid3.Framework.Locales;
 using SyreVan.Grids.Grid3.Framework.Platform;
+using SyreVan.Grids.Grid3.Framework.Synchronisation;
 using SyreVan.Grids.Grid3.Framework.Speech;
 using SyreVan.Grids.Grid3.Framework.Storage;
 using SyreVan.Grids.Grid3.Framework.Threading;
@@ -183,6 +184,8 @@ namespace SyreVan.Grids.Grid3.App
             var platformSettings = new PlatformSettings(_dispatcher, _shutdown.Cancel);
             PlatformUtility.OneTimeInitializePlatformSettings(platformSettings);
             Services.AddService<IPlatformSettings>(platformSettings);
+            // This computer as Online Grids knows it (the grid set browser's online tab, stored passwords).
+            Services.AddService<IPlatformInformationService>(new PlatformInformationService());
             // The windows and message boxes, each held open until its view model closes (logged here, where there is no screen).
             var windowManager = new WindowManager();
             Services.AddService<IWindowManager>(windowManager);

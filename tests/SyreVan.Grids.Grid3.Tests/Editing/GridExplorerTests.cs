@@ -5,6 +5,10 @@ using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridExplorer;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
+using SyreVan.Grids.Grid3.Tests.Windows;
 using SyreVan.Grids.Storage.Grid3.Explorer;
 
 namespace SyreVan.Grids.Grid3.Tests.Editing
@@ -60,6 +64,69 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
 
             Assert.Null(GridApp.CurrentGridSet);
             Assert.Contains("is not activated on this computer", ProgramFixture.Log.ToString());
+        }
+
+        private static async Task<(GridWindowViewModel Window, GridExplorerViewModelBase Explorer, AddGridSetWindowViewModel Browser)> OpenGridSetBrowserAsync()
+        {
+            _ = ProgramFixture.Root;
+            await GridApp.SetCurrentGridSetAsync();
+            var window = new GridWindowViewModel();
+            await window.SetActiveViewTypeAsync(ActiveViewType.Explorer);
+            var explorer = (GridExplorerViewModelBase)window.ActiveView;
+            explorer.ExplorerMenu.AddGridSetCommand.Execute(null);
+            return (window, explorer, await ProgramWindows.WaitForAsync<AddGridSetWindowViewModel>());
+        }
+
+        private static bool Lists(GridExplorerViewModelBase explorer, string name) =>
+            explorer.Pages.AllItemsIncludingFolderItems.OfType<GridSetItemViewModel>().Any(g => g.Name == name && !g.IsImporting);
+
+        [Fact]
+        public async Task AGridSetFileChosenInTheGridSetBrowserIsAddedToTheExplorer()
+        {
+            _ = ProgramFixture.Root;
+            var file = ProgramFixture.WriteGridSetFile(Path.Combine(Directory.CreateTempSubdirectory("grid3-import-").FullName, "Holiday.gridset"),
+                string.Format(Settings, ""), ("Start", Grid), ("Beach", Grid));
+            var (window, explorer, browser) = await OpenGridSetBrowserAsync();
+            using var open = window;
+
+            var files = browser.Tabs.Items.OfType<BrowseGridSetTabViewModelBase>().Single();
+            browser.Tabs.SelectedTab = files;
+            files.BrowseCommand.Execute(null);
+            await (await ProgramWindows.WaitForAsync<FileDialogViewModel>()).ChooseAsync(file);
+            await ProgramWindows.WaitForClosedAsync(browser);
+
+            await ProgramWindows.WaitUntilAsync(() => Lists(explorer, "Holiday"), "Holiday is not in the explorer");
+            using var imported = GridApp.UserGridSets.OpenGridSet(new GridSetItem("Holiday.gridset"));
+            Assert.Equal(new[] { "Beach", "Start" }, imported.Grids.Select(g => g.Name).OrderBy(n => n));
+            Assert.True(File.Exists(file));
+        }
+
+        [Fact]
+        public async Task AGridSetCopiedFromTheUsersGridSetsIsAddedUnderANewNameBesideItsSource()
+        {
+            _ = ProgramFixture.Root;
+            ProgramFixture.WriteGridSet("Copy source", string.Format(Settings, ""), ("Start", Grid), ("Food", Grid));
+            var (window, explorer, browser) = await OpenGridSetBrowserAsync();
+            using var open = window;
+            var before = GridApp.UserGridSets.GetGridSets().Select(g => g.DisplayName).ToList();
+
+            var copy = browser.Tabs.Items.OfType<CopyGridSetTabViewModel>().Single();
+            browser.Tabs.SelectedTab = copy;
+            await ProgramWindows.WaitUntilAsync(() => copy.ResultPanel.Results.OfType<UserCategoryResultViewModel>().Any(), "no users listed");
+            copy.SelectedItem = copy.ResultPanel.Results.OfType<UserCategoryResultViewModel>().First();
+            browser.OkCommand.Execute(null);
+            await ProgramWindows.WaitUntilAsync(() => copy.ResultPanel.Results.Any(r => r.Caption == "Copy source"), "the user's grid sets are not listed");
+            copy.SelectedItem = copy.ResultPanel.Results.First(r => r.Caption == "Copy source");
+            browser.OkCommand.Execute(null);
+            await ProgramWindows.WaitUntilAsync(() => browser.Tabs.CurrentPage is GridSetsCollectionViewModel, "the copy page did not open");
+            ((GridSetsCollectionViewModel)browser.Tabs.CurrentPage).SubmitCommand.Execute(null);
+            await ProgramWindows.WaitForClosedAsync(browser);
+
+            var added = Assert.Single(GridApp.UserGridSets.GetGridSets().Select(g => g.DisplayName).Except(before));
+            Assert.StartsWith("Copy source", added);
+            await ProgramWindows.WaitUntilAsync(() => Lists(explorer, added) && Lists(explorer, "Copy source"), "the copy is not in the explorer beside its source");
+            using var copied = GridApp.UserGridSets.OpenGridSet(GridApp.UserGridSets.GetGridSet(added));
+            Assert.Equal(new[] { "Food", "Start" }, copied.Grids.Select(g => g.Name).OrderBy(n => n));
         }
     }
 }

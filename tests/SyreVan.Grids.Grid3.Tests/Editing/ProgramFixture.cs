@@ -70,9 +70,12 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
         }
 
         /// <summary>Writes a grid set file into the user's grid sets: settings, then each grid's XML by name.</summary>
-        public static string WriteGridSet(string name, string settingsXml, params (string Name, string Xml)[] grids)
+        public static string WriteGridSet(string name, string settingsXml, params (string Name, string Xml)[] grids) =>
+            WriteGridSetFile(Path.Combine(GridSetsFolder, name + ".gridset"), settingsXml, grids);
+
+        /// <summary>Writes a grid set file where the path says (e.g. outside the user's grid sets, to import).</summary>
+        public static string WriteGridSetFile(string path, string settingsXml, params (string Name, string Xml)[] grids)
         {
-            var path = Path.Combine(GridSetsFolder, name + ".gridset");
             using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
             {
                 Write(zip, "Settings0/settings.xml", settingsXml);

@@ -43,7 +43,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer
         {
           using (MemoryStream stream = new MemoryStream())
           {
-            SerializationHelper.Serialize(value, stream);
+            SerializationHelper.Serialize(value, stream, false);
             stream.Seek(0, SeekOrigin.Begin);
 
             IArchiveEntry gridSetInfoEntry = _archiveCollection.GetGridSetEntry("GridSetsInfo.info");

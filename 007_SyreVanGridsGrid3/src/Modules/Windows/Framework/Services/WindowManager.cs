@@ -287,7 +287,18 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.Services
             }
         }
 
-        public Task ShowAddGridSetWindow(GridWindowViewModelBase parent, GridExplorerViewModelBase explorer) => ShowAndDispose(new AddGridSetWindowViewModel(explorer), parent);
+        public async Task ShowAddGridSetWindow(GridWindowViewModelBase parent, GridExplorerViewModelBase explorer)
+        {
+            using (var window = new AddGridSetWindowViewModel(explorer))
+            {
+                await ShowWindowAsync(window, parent);
+                // The grid set the window closed with (a file, a copy, a blank one) is added to the explorer under its new name.
+                if (window.DialogResult is GridSetResultViewModel gridSet)
+                {
+                    await explorer.DoImportAsync(gridSet);
+                }
+            }
+        }
 
         public Task ShowSharedGridSetCategoriesWindow(BrowserTabViewModelBase parent, Func<BrowserWindowViewModelBase, EditSharedGridSetCategoriesTabViewModel> createViewModel)
         {
