@@ -24,7 +24,8 @@ namespace SyreVan.Grids.Storage
         OAuthTokenCache,
         OfflineWebBrowserApp,
         GridSets, Modules, OnDemand, Accounts, RemoteFiles, Periodicals, Logs, Editee, EnvControlAccessoryRemoteSettings, MessageBank, MessageVocalizationTemp,
-        Locales = Locale, TemporaryGridSets = TempGridSets, EnvControlAccessorySettings = EnvironmentControlAccessories, User = Users, UserSettings = Users, GridSet = GridSets,
-        Images = MyPictures, OfflineWebBrowserCache = OfflineWebBrowserApp, RecordingSound = Recordings, Symbol = Symbols, Video = MyVideos, FileSystem = 32, Grid3 = 33, UserBackup = 34
+        Locales = Locale, TemporaryGridSets = TempGridSets, EnvControlAccessorySettings = EnvironmentControlAccessories, User = Users, UserSettings = Users,
+        Images = MyPictures, OfflineWebBrowserCache = OfflineWebBrowserApp, RecordingSound = Recordings, Symbol = Symbols, Video = MyVideos, FileSystem = 32, Grid3 = 33, UserBackup = 34,
+        GridSet = 35 // the current user's grid sets (GridSets: the computer's)
     }
 }

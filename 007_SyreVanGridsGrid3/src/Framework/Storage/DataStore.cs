@@ -57,6 +57,8 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
                     return _root;
                 case ArchiveContentType.FileSystem:
                     return Path.GetPathRoot(_root);
+                case ArchiveContentType.GridSet:
+                    return GetPath(ArchiveUserContentType.GridSet, GridApp.User);
                 case ArchiveContentType.TempGridSets:
                 case ArchiveContentType.TempAccessories:
                 case ArchiveContentType.MessageVocalizationTemp:

@@ -104,7 +104,7 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
         Normal = 0,
         AutoContent = 1,
         LiveCell = 2,
-        Unknown, Scan, Jump, Map, ComputerControl, Auto = AutoContent, Live = LiveCell, MultiIconWorkspace = Workspace, Button = Normal,
+        Unknown, Scan, Jump, ComputerControl, Auto = AutoContent, Live = LiveCell, Map = LiveCell, MultiIconWorkspace = Workspace, Button = Normal,
         Autonumber = AutoContent, Command = Normal, Communicate = Normal, Empty = Workspace, None = Normal, Scanning = Scan, SpecialCell = Special, Undefined = Unknown, WordList = AutoContent,
         Captional = Normal, EditableCaptional = LiveCell, Unspecified = Workspace,
         Special = LiveCell, Arbitrary = Workspace, Word = Normal
