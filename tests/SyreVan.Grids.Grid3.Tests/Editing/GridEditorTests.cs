@@ -6,6 +6,7 @@ using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
 using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
+using SyreVan.Grids.Grid3.Tests.Windows;
 using SyreVan.Grids.Storage.Grid3.Explorer;
 
 namespace SyreVan.Grids.Grid3.Tests.Editing
@@ -64,6 +65,31 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             history.DoAction(new ChangeCellBackgroundColorAction(style, Colors.Black));
             Assert.True(history.HasUnsavedChanges);
             Assert.False(history.HasActionsToRedo);
+        }
+
+        [Fact]
+        public async Task AnEditThatChangesNothingIsNotKeptAndUndoTakesBackTheLatestEditFirst()
+        {
+            ProgramFixture.WriteGridSet("Undo order", ProgramWindows.GridSetSettings, ("Start", ProgramWindows.Grid((0, 0, "A", ""), (1, 0, "B", ""))));
+            var (window, editor) = await ProgramWindows.OpenEditorAsync("Undo order.gridset");
+            using var open = window;
+            var history = editor.EditingContext;
+            var cells = editor.Grid.Cells.Cast<EditableCellViewModel>().ToList();
+            var a = cells.Single(c => c.Column == 0 && c.Row == 0).Content.StyleContent;
+            var b = cells.Single(c => c.Column == 1 && c.Row == 0).Content.StyleContent;
+            var (aBefore, bBefore) = (a.BackgroundColor, b.BackgroundColor);
+
+            history.DoAction(new ChangeCellBackgroundColorAction(a, a.BackgroundColor));
+            Assert.False(history.HasActionsToUndo);
+            Assert.False(history.HasUnsavedChanges);
+
+            history.DoAction(new ChangeCellBackgroundColorAction(a, Colors.Red));
+            history.DoAction(new ChangeCellBackgroundColorAction(b, Colors.Blue));
+            history.UndoLastAction();
+            Assert.Equal((Colors.Red, bBefore), (a.BackgroundColor, b.BackgroundColor));
+            history.UndoLastAction();
+            Assert.Equal(aBefore, a.BackgroundColor);
+            Assert.False(history.HasUnsavedChanges);
         }
     }
 }
