@@ -73,6 +73,7 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             Assert.Contains("Start 33%", player);
             Assert.Contains("Food 0%", player);
             Assert.DoesNotContain("Island", player);
+            Assert.DoesNotContain("NotSupported", player); // each incompatibility in words
         }
 
         private static readonly GridSetLimits Limits = new GridSetLimits { MaximumGridsPerGridSet = 2, MaximumFileSizePerGrid = 100, MaximumGridSetFileSize = 150 };

@@ -45,5 +45,16 @@ public enum IncompatibilityType
 	
 	[Translate("Grammar commands are not supported", context: "Grid Set Report")]
 	GrammarCommandsNotSupported,
-	AutoContentNotSupportedBecauseWorkplacePageNotSupported, AutoContentWorkspaceNotSupported, CellContentNotSupported, WorkspacePageNotSupported
+
+	[Translate("{0} will not work because the writing area is not supported", context: "Grid Set Report")]
+	AutoContentNotSupportedBecauseWorkplacePageNotSupported,
+
+	[Translate("{0} will not work because the writing area is not supported", context: "Grid Set Report")]
+	AutoContentWorkspaceNotSupported,
+
+	[Translate("{0} cell is not supported", context: "Grid Set Report")]
+	CellContentNotSupported,
+
+	[Translate("{0} is not supported", context: "Grid Set Report")]
+	WorkspacePageNotSupported
 }
