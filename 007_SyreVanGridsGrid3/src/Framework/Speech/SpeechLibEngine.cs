@@ -47,7 +47,7 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
 
 		private List<KeyValuePair<SpeechVoiceInfo, Voice>> VoiceList => _voices ??= _engine.Voices
 			.Where(v => v.Id != null)
-			.Select(v => new KeyValuePair<SpeechVoiceInfo, Voice>(new SpeechVoiceInfo(() => v.Licence)
+			.Select(v => new KeyValuePair<SpeechVoiceInfo, Voice>(new SpeechVoiceInfo(() => string.IsNullOrEmpty(v.LicenceCode) ? new Licence(LicenceStates.NotRequired, 0) : v.Licence)
 			{
 				Id = v.Id,
 				Name = v.CharacterName,
@@ -88,7 +88,7 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
 				Logger.Instance.Warn(string.IsNullOrEmpty(settings?.Id) ? "No voice is chosen: nothing spoken." : $"Voice '{settings.Id}' is not installed: nothing spoken.");
 				return false;
 			}
-			if (!voice.Key.IsLicensed)
+			if (!voice.Key.IsLicensed && voice.Key.Licence?.LicenceState is not (LicenceStates.NotRequired or LicenceStates.Demo))
 			{
 				Logger.Instance.Warn($"Voice '{voice.Key.Name}' is not licensed ({voice.Key.Licence?.LicenceState}): nothing spoken.");
 				return false;
