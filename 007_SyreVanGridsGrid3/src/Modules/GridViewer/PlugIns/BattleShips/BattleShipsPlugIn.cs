@@ -74,7 +74,7 @@ public class BattleShipsPlugIn : PlugInBase
     {
       var l = rand.Next(2) == 0;
 
-      var start = new Int32Point(rand.Next(_board.Columns - (l ? 0 : definition.Length)), rand.Next(_board.Rows - (l ? definition.Length : 0)));
+      var start = new Int32Point(rand.Next(_board.Columns - (l ? 0 : definition.Length - 1)), rand.Next(_board.Rows - (l ? definition.Length - 1 : 0)));
       var end = new Int32Point(start.X + (l ? 0 : definition.Length - 1), start.Y + (l ? definition.Length - 1 : 0));
 
       return new BattleShip(definition, start, end);
