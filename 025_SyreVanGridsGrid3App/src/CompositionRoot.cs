@@ -91,7 +91,7 @@ namespace SyreVan.Grids.Grid3.App
         private TimerFactory _timerFactory;
         private readonly ILicenceSource _licences;
         private readonly CancellationTokenSource _shutdown = new CancellationTokenSource();
-        private SpeechService _speechService;
+        private HeadlessSpeechService _speechService;
         private PowerMonitor _powerMonitor;
 
         /// <param name="licences">The licences of this computer: by default the machine's licensing service.</param>
@@ -229,7 +229,7 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ITransmitterFactory>(new TransmitterFactory());
 
             // Speech: the speech library's engines, each voice speaking only under its licence.
-            _speechService = new SpeechService(new SpeechLibEngine(new SyreVan.SpeechLib.SpeechEngine(_licences)), Services.GetService<IDeviceVolumeMonitor>(),
+            _speechService = new HeadlessSpeechService(new SpeechLibEngine(new SyreVan.SpeechLib.SpeechEngine(_licences)), Services.GetService<IDeviceVolumeMonitor>(),
                 Services.GetService<IGridTelemetryService>(), platformSettings,
                 () => GridApp.CurrentGridSet != null && GridApp.Locales.TryGetValue(GridApp.CurrentGridSet.Settings.Language, out var locale) ? locale.Settings : null);
             Services.AddService<ISpeechService>(_speechService);
@@ -309,6 +309,8 @@ namespace SyreVan.Grids.Grid3.App
             }
 #endif
             Window?.Run(input, ShutdownRequested);
+            // What the last cell touched says is said before the program ends (ending cancels it).
+            _speechService?.WaitUntilSaid(TimeSpan.FromSeconds(30));
         }
 
         private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
