@@ -79,10 +79,19 @@ namespace SyreVan.Grids.Grid3.Tests
         {
             _ = ProgramFixture.Root;
             using var window = await OpenSampleAsync();
+            var voice = window.Viewer.GridSet.Locale.Settings.PublicVoice;
+            var sampleVoice = voice.Id;
+            voice.Id = "NUANCE:Serena";
+            try
+            {
+                window.Execute("Thank you");
 
-            window.Execute("Thank you");
-
-            Assert.True(ProgramFixture.WaitForLog("Speaking 'Thank you' with 'Serena"), ProgramFixture.Log.ToString());
+                Assert.True(ProgramFixture.WaitForLog("Speaking 'Thank you' with 'Serena"), ProgramFixture.Log.ToString());
+            }
+            finally
+            {
+                voice.Id = sampleVoice;
+            }
         }
 
         [Fact]

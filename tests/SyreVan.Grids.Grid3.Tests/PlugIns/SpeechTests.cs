@@ -13,7 +13,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
     {
         private const string Serena = "NUANCE:Serena";
         // Another voice of the speech engine, not licensed on the tests' computer: once chosen, its licence check keeps it silent.
-        private const string ESpeak = @"SAPI5:HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Speech\Voices\Tokens\eSpeak_gmw_en";
+        private const string Daniel = "NUANCE:Daniel";
 
         private static ISpeechService Speech => ServiceContainer.GlobalInstance.GetService<ISpeechService>();
 
@@ -35,7 +35,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         private static string[] Cells(string speak, string voice, string mute, string volume, string speed, string pitch) => new[]
         {
             Cell(0, 0, "hello", speak),
-            Cell(1, 0, "espeak", Command(voice, ("voice", ESpeak))),
+            Cell(1, 0, "daniel", Command(voice, ("voice", Daniel))),
             Cell(2, 0, "serena", Command(voice, ("voice", Serena))),
             Cell(3, 0, "mute", Command(mute)),
             Cell(0, 1, "louder", Command(volume + "Up")),
@@ -53,12 +53,15 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             using var window = await OpenAsync(("Speech", Grid(4, 3, Cells(Command("Speech.SpeakNow", ("text", "Hello there")),
                 "Speech.ChangeSpeechVoice", "Speech.SpeechMute", "Speech.SpeechVolume", "Speech.SpeechSpeed", "Speech.SpeechPitch"))));
             var (volume, speed, pitch) = (Speech.PublicVolume, Speech.PublicSpeed, Speech.PublicPitch);
+            var sampleVoice = window.Viewer.GridSet.Locale.Settings.PublicVoice.Id;
             try
             {
+                window.Execute("serena");
+                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PublicVoice.Id == Serena, TimeSpan.FromSeconds(5)));
                 Say(window, "hello", "Speaking 'Hello there' with 'Serena");
-                window.Execute("espeak");
-                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PublicVoice.Id == ESpeak, TimeSpan.FromSeconds(5)));
-                Say(window, "hello", "Voice 'English (Great Britain)' is not licensed");
+                window.Execute("daniel");
+                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PublicVoice.Id == Daniel, TimeSpan.FromSeconds(5)));
+                Say(window, "hello", "Voice 'Daniel' is not licensed");
 
                 Press(window, "quieter", () => Speech.PublicVolume, volume - 10);
                 Press(window, "louder", () => Speech.PublicVolume, volume);
@@ -76,8 +79,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             }
             finally
             {
-                window.Execute("serena");
-                SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PublicVoice.Id == Serena, TimeSpan.FromSeconds(5));
+                window.Viewer.GridSet.Locale.Settings.PublicVoice.Id = sampleVoice;
             }
         }
 
@@ -88,13 +90,16 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 "Speech.ChangeAuditoryVoice", "Speech.AuditoryMute", "Speech.AuditoryVolume", "Speech.AuditorySpeed", "Speech.AuditoryPitch"))));
             var (volume, speed, pitch) = (Speech.PrivateVolume, Speech.PrivateSpeed, Speech.PrivatePitch);
             var publicVolume = Speech.PublicVolume;
+            var (sampleVoice, samplePublicVoice) = (window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id, window.Viewer.GridSet.Locale.Settings.PublicVoice.Id);
             try
             {
+                window.Execute("serena");
+                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id == Serena, TimeSpan.FromSeconds(5)));
                 Say(window, "hello", "Speaking 'Hello there' with 'Serena");
-                window.Execute("espeak");
-                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id == ESpeak, TimeSpan.FromSeconds(5)));
-                Say(window, "hello", "Voice 'English (Great Britain)' is not licensed");
-                Assert.Equal(Serena, window.Viewer.GridSet.Locale.Settings.PublicVoice.Id);
+                window.Execute("daniel");
+                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id == Daniel, TimeSpan.FromSeconds(5)));
+                Say(window, "hello", "Voice 'Daniel' is not licensed");
+                Assert.Equal(samplePublicVoice, window.Viewer.GridSet.Locale.Settings.PublicVoice.Id);
 
                 Press(window, "quieter", () => Speech.PrivateVolume, volume - 10);
                 Press(window, "louder", () => Speech.PrivateVolume, volume);
@@ -113,8 +118,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             }
             finally
             {
-                window.Execute("serena");
-                SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id == Serena, TimeSpan.FromSeconds(5));
+                window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id = sampleVoice;
             }
         }
     }
