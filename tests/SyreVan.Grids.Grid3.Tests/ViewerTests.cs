@@ -156,10 +156,11 @@ namespace SyreVan.Grids.Grid3.Tests
             var language = new UserLanguage { Language = "en-GB" };
             language.PublicVoice.Id = daniel.Id;
 
+            var mark = PlugIns.PlugInGrids.LogMark;
             speech.Speak("Good morning", language);
 
-            Assert.True(ProgramFixture.WaitForLog("Voice 'Daniel' is not licensed"));
-            Assert.DoesNotContain("Speaking 'Good morning'", ProgramFixture.Log.ToString());
+            Assert.True(PlugIns.PlugInGrids.WaitForLogSince(mark, "Voice 'Daniel' is not licensed"));
+            Assert.DoesNotContain("Speaking 'Good morning'", PlugIns.PlugInGrids.LogSince(mark));
             Assert.DoesNotContain(daniel, speech.GetSortedVoicesForLanguage("en-GB", true));
         }
 
@@ -167,14 +168,14 @@ namespace SyreVan.Grids.Grid3.Tests
         public async Task ALicenceKeyedGridSetIsRefusedAndClosed()
         {
             _ = ProgramFixture.Root;
-            ProgramFixture.WriteGridSet("Keyed", "<GridSetSettings><StartGrid>Start</StartGrid><LicenceKey>LK-TEST</LicenceKey></GridSetSettings>",
+            ProgramFixture.WriteGridSet("ViewerKeyed", "<GridSetSettings><StartGrid>Start</StartGrid><LicenceKey>LK-TEST</LicenceKey></GridSetSettings>",
                 ("Start", "<Grid><ColumnDefinitions><ColumnDefinition /></ColumnDefinitions><RowDefinitions><RowDefinition /></RowDefinitions><Cells /></Grid>"));
             using var window = await OpenSampleAsync();
 
-            var changeGridSet = new Command(ChangeGridSetCommandDefinition.Instance, p => ChangeGridSetCommandDefinition.SetGridSetName(p, "Keyed"));
+            var changeGridSet = new Command(ChangeGridSetCommandDefinition.Instance, p => ChangeGridSetCommandDefinition.SetGridSetName(p, "ViewerKeyed"));
             window.Viewer.ActivateCommands(new[] { changeGridSet });
 
-            Assert.True(ProgramFixture.WaitForLog("Notification: The licence for Keyed is not activated on this computer."), ProgramFixture.Log.ToString());
+            Assert.True(ProgramFixture.WaitForLog("Notification: The licence for ViewerKeyed is not activated on this computer."), ProgramFixture.Log.ToString());
             Assert.True(SpinWait.SpinUntil(() => GridApp.CurrentGridSet == null && window.Viewer == null, TimeSpan.FromSeconds(10)));
         }
     }

@@ -91,6 +91,8 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             var (volume, speed, pitch) = (Speech.PrivateVolume, Speech.PrivateSpeed, Speech.PrivatePitch);
             var publicVolume = Speech.PublicVolume;
             var (sampleVoice, samplePublicVoice) = (window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id, window.Viewer.GridSet.Locale.Settings.PublicVoice.Id);
+            // The private voice does not speak over the public voice: stop what an earlier test may still be saying.
+            Speech.StopSpeaking();
             try
             {
                 window.Execute("serena");
