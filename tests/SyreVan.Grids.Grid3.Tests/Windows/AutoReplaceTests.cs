@@ -65,7 +65,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             await ProgramWindows.WaitUntilAsync(() =>
             {
                 autoReplace.OkCommand.Execute(null);
-                return ProgramWindows.Manager.OpenWindows.Any(w => w.ViewModel is MessageBoxViewModel);
+                return ProgramWindows.Manager.OpenWindows.Any(w => w.ViewModel is MessageBoxViewModel { IsChosen: false });
             }, "OK asked nothing");
             await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK);
             await ProgramWindows.WaitForClosedAsync(autoReplace);

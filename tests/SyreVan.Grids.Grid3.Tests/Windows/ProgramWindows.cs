@@ -109,7 +109,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         /// <summary>Answers the next message box with the button given, and hands back what it said.</summary>
         public static async Task<MessageBoxViewModel> AnswerAsync(PlatformMessageBoxResult answer, string text = null)
         {
-            var box = await WaitForAsync<MessageBoxViewModel>();
+            var box = await WaitForAsync<MessageBoxViewModel>(b => !b.IsChosen);
             if (text != null)
                 box.Text = text;
             await box.ChooseAsync(answer);
