@@ -24,7 +24,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             _pictures = pictures;
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            Address = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}";
+            Address = $"http://localhost:{((IPEndPoint)probe.LocalEndpoint).Port}";
             probe.Stop();
             _listener.Prefixes.Add(Address + "/");
             _listener.Start();

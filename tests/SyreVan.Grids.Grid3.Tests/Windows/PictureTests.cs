@@ -82,7 +82,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         {
             var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             probe.Start();
-            var closed = $"http://127.0.0.1:{((System.Net.IPEndPoint)probe.LocalEndpoint).Port}";
+            var closed = $"http://localhost:{((System.Net.IPEndPoint)probe.LocalEndpoint).Port}";
             probe.Stop();
             Environment.SetEnvironmentVariable("SYREVAN_PICTURE_SEARCH_HOST", closed);
             try
