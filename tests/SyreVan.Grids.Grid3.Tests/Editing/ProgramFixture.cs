@@ -27,7 +27,8 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
     {
         private static readonly Lazy<CompositionRoot> _root = new Lazy<CompositionRoot>(Start, LazyThreadSafetyMode.ExecutionAndPublication);
 
-        public static StringWriter Log { get; } = new StringWriter();
+        /// <summary>What the program logs; read while the program's threads write to it.</summary>
+        public static StringWriter Log { get; } = new LockedStringWriter();
 
         /// <summary>The licences of the tests' computer: only those a test gives.</summary>
         public static TestLicences Licences { get; } = new TestLicences();
@@ -96,5 +97,14 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             using (var writer = new StreamWriter(zip.CreateEntry(entryName).Open()))
                 writer.Write(text);
         }
+    }
+
+    /// <summary>A string writer whose writes and reads take one lock.</summary>
+    internal sealed class LockedStringWriter : StringWriter
+    {
+        public override void Write(char value) { lock (this) base.Write(value); }
+        public override void Write(string value) { lock (this) base.Write(value); }
+        public override void Write(char[] buffer, int index, int count) { lock (this) base.Write(buffer, index, count); }
+        public override string ToString() { lock (this) return base.ToString(); }
     }
 }
