@@ -9,6 +9,8 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
 using SyreVan.Grids.Storage;
+using SyreVan.Services;
+using SyreVan.Threading;
 using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.Devices.DeviceGrids;
@@ -45,6 +47,8 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
             Eventually(() => window.Viewer.Grid.Cells.OfType<CellViewModel>().Any(c => c.IsVisible && c.Content.CaptionAndImageContent?.Caption == caption
                                                                                        && c.IsActivatable(AccessDeviceType.Touch) && c.GetCommands(null, null).Any()),
                        () => string.Join(", ", Captions(window)));
+            // The cells change on the UI thread one by one: let it finish, as the user does before touching one.
+            ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() => true, InvokePriority.Idle);
             window.Execute(caption);
         }
 
