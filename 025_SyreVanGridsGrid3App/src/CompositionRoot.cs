@@ -35,6 +35,8 @@ using SyreVan.Licences;
 using SyreVan.Symbols.SymbolLibraryService;
 using SyreVan.EriskayLib;
 using SyreVan.Grids.Input.Desktop;
+using SyreVan.Grids.Input.WindowsHooks;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Input.Desktop.Hardware.GridPad;
 using SyreVan.Grids.Input.Services;
 using SyreVan.Grids.Input.Timers;
@@ -59,10 +61,20 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
 using SyreVan.Grids.Grid3.Modules.Windows.Sound.Services;
 using SyreVan.PhoneSystems;
+using SyreVan.GridPhone;
+using SyreVan.GridPhone.Framework;
 
 using SyreVan.Grids.Grid3.Framework.User;
 using SyreVan.Grids.Grid3.Modules.GridThumbnail.Services;
 using SyreVan.Grids.Grid3.Rendering;
+using SyreVan.Grids.Grid3.Framework;
+using SyreVan.Grids.Grid3.Framework.Translation;
+using SyreVan.Grids.Grid3.Framework.UI;
+using SyreVan.Grids.Grid3.Modules.Windows.Sound.Model;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Speech;
+using SyreVan.Speech.SpeechEngines.MelmeDex;
+using SyreVan.Grids.Grid3.Modules.Windows.Command.Services;
+using SyreVan.Grids.Grid3.Modules.GridEditor.Services;
 
 namespace SyreVan.Grids.Grid3.App
 {
@@ -96,6 +108,9 @@ namespace SyreVan.Grids.Grid3.App
         public ILogger Logger { get; }
 
         public ServiceContainer Services => ServiceContainer.GlobalInstance;
+
+        /// <summary>The link to a user's phone, made over the user's phone settings: by default 016's phone link over Bluetooth.</summary>
+        public Func<IGridPhoneSettings, IGridPhoneController> PhoneLink { get; set; }
 
         /// <summary>The program's window: the grid viewer of the current grid set.</summary>
         public HeadlessGridWindow Window { get; private set; }
@@ -154,24 +169,34 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ILakeHardwareService>(new NoLakeHardwareService());
 
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
-            return StartGrids();
+            StartGrids();
+            return true;
         }
 
         /// <summary>
         /// The grid program: its platform and services, the data store over the data folder, the licences, the first
         /// user, and the user's start-up grid set (or first grid set), opened through its licence check, in the window.
+        /// A data folder without a user, or a user without a grid set, is reported and nothing is shown.
         /// </summary>
-        private bool StartGrids()
+        private void StartGrids()
         {
             var platformSettings = new PlatformSettings(_dispatcher, _shutdown.Cancel);
             PlatformUtility.OneTimeInitializePlatformSettings(platformSettings);
             Services.AddService<IPlatformSettings>(platformSettings);
-            Services.AddService<IWindowManager>(new HeadlessWindowManager(Logger));
+            // The windows and message boxes, each held open until its view model closes (logged here, where there is no screen).
+            var windowManager = new WindowManager();
+            Services.AddService<IWindowManager>(windowManager);
+            Services.AddService<ITranslatedMessageBoxService>(windowManager);
+            Services.AddService<ITranslationService>(new TranslationService());
+            var icons = new HeadlessIcons();
+            Services.AddService<IIconLoader>(icons);
+            Services.AddService<IGridEditorResourceLoader>(icons);
             // The program's window (explorer, viewer, editor) asks for remote editing; grid thumbnails draw through the renderer's stand-in.
             Services.AddService<IUserManager>(new UserManager());
             Services.AddService<IRemoteEditingService>(new RemoteEditingService(Services.GetServiceOrDefault<IUserManager>()));
             Services.AddService<IGridThumbnailRenderer>(new GridThumbnailRenderer());
             Services.AddService<INotificationService>(new HeadlessNotificationService(Logger));
+            Services.AddService<SyreVan.Text.IClipboardService>(new HeadlessClipboard());
             Services.AddService<ISoundPlayerFactory>(new HeadlessSoundPlayerFactory(Logger));
             Services.AddService<INamedThreadFactory>(new NamedThreadFactory());
             Services.AddService<IImageSourceService>(new ImageSourceService());
@@ -216,12 +241,20 @@ namespace SyreVan.Grids.Grid3.App
             // The phone link (016) to the phone in the user's settings (there is no Bluetooth radio here, so none is reached);
             // email through the user's mail server (stood in for here); recordings from the microphone (stood in for by the
             // MP3 files of the data folder's Microphone folder); no location service here. Each asks for its own.
-            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory());
+            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory(PhoneLink));
             var mailServer = new StandInMailServer();
             Services.AddService<IEmailConnectorService>(() => new MailConnector(mailServer));
             Services.AddService<ISoundRecorder>(() => new SoundRecorder(Path.Combine(DataFolder, "Microphone")));
             Services.AddService<ISoundPlayer>(() => Services.GetService<ISoundPlayerFactory>().Create());
             Services.AddService<IGeoLocationService>(new NullLocationService());
+            // The voice provider's downloadable voices (its server checks the program's key, which is not in the sources) and
+            // the sound effects library.
+            var voiceManager = new VoiceManager(new VoiceCache(Path.Combine(DataFolder, "Voices", "MelmeDex")), string.Empty, () => GridApp.Locales.Keys);
+            Services.AddService<IVoiceManager>(voiceManager);
+            Services.AddService<IMaintenanceNotifier>(voiceManager);
+            // Command browser previews of live cells and workspaces draw through the renderer's stand-in.
+            Services.AddService<ICommandDefinitionThumbnailFactory>(new CommandDefinitionThumbnailRenderer());
+            Services.AddService<ISoundLibraryService>(new SoundLibraryService(GridApp.DataStore.GetArchiveCollection(ArchiveContentType.Sounds)));
             GridApp.ApplicationLicence = licenceManager.GetGrid3Licence();
             licenceManager.RefreshPlugInSet().Wait();
 
@@ -229,7 +262,7 @@ namespace SyreVan.Grids.Grid3.App
             if (user == null)
             {
                 Logger.Error($"The data folder has no user: a user is a folder in '{GridApp.DataStore.GetPath(ArchiveContentType.Users)}'.");
-                return false;
+                return;
             }
             GridApp.UserChanged += OnUserChanged;
             GridApp.User = user;
@@ -239,10 +272,9 @@ namespace SyreVan.Grids.Grid3.App
             if (gridSet == null)
             {
                 Logger.Error($"User '{user.Name}' has no grid set.");
-                return false;
+                return;
             }
             GridSetItemViewModel.SetCurrentGridSetAsync(gridSet).Wait();
-            return Window.Viewer != null;
         }
 
         // The user's telemetry session lasts while the user is logged in.
@@ -260,9 +292,22 @@ namespace SyreVan.Grids.Grid3.App
             }
         }
 
-        /// <summary>Takes the lines of the input as the user's touches until it ends or the program shuts down.</summary>
+        /// <summary>
+        /// Takes the input as the user's until it ends or the program shuts down: when the computer's switches are keys,
+        /// the console's keys, through the keyboard device; otherwise its lines, as touches (see HeadlessGridWindow).
+        /// </summary>
         public void Run(TextReader input)
         {
+#if !WINDOWS
+            if (GridApp.ComputerSettings.AccessDevicesSettings.Switches.AdapterType == SwitchAdapterType.Keyboard)
+            {
+                if (input == Console.In)
+                    KeyboardHook.ReadConsole(ShutdownRequested);
+                else
+                    KeyboardHook.Read(input, ShutdownRequested);
+                return;
+            }
+#endif
             Window?.Run(input, ShutdownRequested);
         }
 

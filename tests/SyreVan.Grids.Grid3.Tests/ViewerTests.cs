@@ -1,8 +1,10 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.App.Headless;
+using SyreVan.Grids.Grid3.Framework.Licencing;
 using SyreVan.Grids.Grid3.Framework.Speech;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
@@ -10,6 +12,9 @@ using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.Explorer;
 using SyreVan.Grids.Storage.Grid3.UserLanguageSettings;
 using SyreVan.Grids.Storage.PlugIns.Settings;
+using SyreVan.Grids.Input.WindowsHooks;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
+using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Logging;
 using SyreVan.Services;
 
@@ -56,6 +61,20 @@ namespace SyreVan.Grids.Grid3.Tests
         }
 
         [Fact]
+        public async Task ASelfClosingGridReturnsAfterACellOnItIsActivated()
+        {
+            _ = ProgramFixture.Root;
+            using var window = await OpenSampleAsync();
+            window.Execute("More");
+
+            window.Execute("Jump.ToggleSelfClosing");
+            window.Execute("No");
+
+            Assert.Equal("Start", window.Viewer.Grid.Name);
+            Assert.True(ProgramFixture.WaitForLog("Speaking 'No'"));
+        }
+
+        [Fact]
         public async Task ASpeakCellSpeaksItsTextWithTheLicensedVoice()
         {
             _ = ProgramFixture.Root;
@@ -64,6 +83,59 @@ namespace SyreVan.Grids.Grid3.Tests
             window.Execute("Thank you");
 
             Assert.True(ProgramFixture.WaitForLog("Speaking 'Thank you' with 'Serena"), ProgramFixture.Log.ToString());
+        }
+
+        [Fact]
+        public async Task KeysTypedAsSwitchesScanTheGridAndSelectACell()
+        {
+            _ = ProgramFixture.Root;
+            var switches = GridApp.ComputerSettings.AccessDevicesSettings.Switches;
+            var adapter = switches.AdapterType;
+            var mappings = switches.KeyboardMappings;
+            switches.AdapterType = SwitchAdapterType.Keyboard;
+            switches.KeyboardMappings = new KeyboardMappingCollection(new[] { (int)'A', (int)'B' });
+            var scanning = new GroupScanningAccessMethod { AdvanceScanSwitch = new SwitchIdentifier(1), IsEnabled = true };
+            scanning.ScanningAccessSettings.SelectionMethod = ScanningSelectionMethod.TapToAdvance;
+            scanning.ScanningAccessSettings.AcceptScanMethodType = AcceptScanType.Switch;
+            scanning.ScanningAccessSettings.AcceptScanSwitch = new SwitchIdentifier(2);
+            GridApp.User.Settings.AccessSettings.AccessMethods.Add(scanning);
+            try
+            {
+                using var window = await OpenSampleAsync();
+
+                // A advances the scan over the cells that do something (one row here), B selects the highlighted cell.
+                KeyboardHook.Read(new StringReader("aaa"));
+                Assert.True(ProgramFixture.WaitForLog("Highlighted: More"), ProgramFixture.Log.ToString());
+                KeyboardHook.Read(new StringReader("b"));
+
+                Assert.True(SpinWait.SpinUntil(() => window.Viewer?.Grid.Name == "More", TimeSpan.FromSeconds(10)), ProgramFixture.Log.ToString());
+                window.Execute("Jump.Home");
+            }
+            finally
+            {
+                GridApp.User.Settings.AccessSettings.AccessMethods.Remove(scanning);
+                switches.AdapterType = adapter;
+                switches.KeyboardMappings = mappings;
+            }
+        }
+
+        [Fact]
+        public async Task ACommandOfAPlugInOutsideThePlugInSetIsNotRun()
+        {
+            _ = ProgramFixture.Root;
+            using var window = await OpenSampleAsync();
+            GridApp.PlugInSet = EnabledPlugInSet.Print;
+            try
+            {
+                window.Execute("Hello");
+
+                Assert.True(ProgramFixture.WaitForLog("Notification: Speak now is not available on this device"), ProgramFixture.Log.ToString());
+                Assert.DoesNotContain("Speaking 'Hello'", ProgramFixture.Log.ToString());
+            }
+            finally
+            {
+                await ServiceContainer.GlobalInstance.GetService<IProductLicenceManager>().RefreshPlugInSet();
+            }
         }
 
         [Fact]
