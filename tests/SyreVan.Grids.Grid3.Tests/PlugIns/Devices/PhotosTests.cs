@@ -69,7 +69,22 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         {
             ClearPictures();
             WritePicture(Path.Combine(ProgramFixture.Root.DataFolder, "Camera", "Webcam.png"));
+            // Chosen and saved as the settings screen does (a settings screen closed unsaved reloads what was saved).
             GridApp.ComputerSettings.GeneralSettings.RearFacingCameraName = "Webcam";
+            GridApp.SaveComputerSettings();
+            try
+            {
+                await SnapAsync();
+            }
+            finally
+            {
+                GridApp.ComputerSettings.GeneralSettings.RearFacingCameraName = null;
+                GridApp.SaveComputerSettings();
+            }
+        }
+
+        private static async Task SnapAsync()
+        {
             using var window = await OpenAsync("Camera",
                 SpecialCell(0, 0, "LiveCell", "Photos"),
                 SpecialCell(1, 0, "LiveCell", "Camera"),
