@@ -4,6 +4,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Input;
 using SyreVan.Grids.Input.Desktop;
+using SyreVan.EyeGaze.UI;
 
 namespace SyreVan.Grids.Grid3.App.Headless
 {
@@ -13,6 +14,9 @@ namespace SyreVan.Grids.Grid3.App.Headless
     /// </summary>
     public sealed class HeadlessGridViewer : GridViewer
     {
+        // The eye gaze dot, drawn where the user looks (the windowed viewer's own renderer).
+        private readonly ScreenPointRenderer _screenPointRenderer = new ScreenPointRenderer();
+
         public HeadlessGridViewer(GridSetViewModel gridSetViewModel, Func<GridViewer, IPlugInManager> createPlugInManager)
             : base(gridSetViewModel, createPlugInManager, GridApp.IndicatorStatus)
         {
@@ -34,7 +38,7 @@ namespace SyreVan.Grids.Grid3.App.Headless
             var devicesSettings = GridApp.ComputerSettings.AccessDevicesSettings;
             InputManager = InputManager.CreateInputManager(this, devicesSettings,
                 () => new InputProfile(new InputDeviceFactory(devicesSettings), this, GridApp.RestStates, GridApp.IndicatorStatus, devicesSettings,
-                    GridApp.User.Settings.AccessSettings, _commandRepeater, null, GridApp.TemporarySettings),
+                    GridApp.User.Settings.AccessSettings, _commandRepeater, _screenPointRenderer, GridApp.TemporarySettings),
                 false);
 
             if (pauseBeforeDwells)

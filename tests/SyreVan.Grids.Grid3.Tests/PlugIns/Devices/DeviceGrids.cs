@@ -25,7 +25,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         /// <summary>A live or auto-content cell at (x, y) of the given kind and type, with its cell parameters (key=value).</summary>
         public static string SpecialCell(int x, int y, string contentType, string subType, params string[] parameters) =>
             $"<Cell X=\"{x}\" Y=\"{y}\"><Content><ContentType>{contentType}</ContentType><ContentSubType>{subType}</ContentSubType>" +
-            (parameters.Length == 0 ? string.Empty : "<Parameters>" + string.Concat(parameters.Select(p => p.Split('=', 2)).Select(p => $"<Parameter Key=\"{p[0]}\">{SecurityElement.Escape(p[1])}</Parameter>")) + "</Parameters>") +
+            (parameters.Length == 0 ? string.Empty : $"<Parameters ID=\"{subType}\">" + string.Concat(parameters.Select(p => p.Split('=', 2)).Select(p => $"<Parameter Key=\"{p[0]}\">{SecurityElement.Escape(p[1])}</Parameter>")) + "</Parameters>") +
             "<CaptionAndImage /></Content></Cell>";
 
         /// <summary>Waits for the condition: a command that runs beside the user's next activation has its effect a little later.</summary>

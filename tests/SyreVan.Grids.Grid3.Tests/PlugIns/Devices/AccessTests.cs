@@ -1,0 +1,105 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Threading.Tasks;
+using SyreVan.EyeGaze.Device;
+using SyreVan.Grids.Grid3.App.Headless;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
+using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Storage.Grid3.UserSettings;
+using static SyreVan.Grids.Grid3.Tests.PlugIns.Devices.DeviceGrids;
+
+namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
+{
+    /// <summary>
+    /// The eye gaze cells over the user's eye gaze camera, a Smart Eye tracker: its program stands as a process named
+    /// SmartEyeTracker, its library and camera as the C stand-in the user looks through (se_standin_look).
+    /// </summary>
+    public sealed class AccessTests : IDisposable
+    {
+        [DllImport("SEJsonRpc.dll")] private static extern void se_standin_look(int onScreen, double x, double y, double distance, int eyesOpen);
+        [DllImport("SEJsonRpc.dll")] private static extern int se_standin_illumination_mode();
+
+        private readonly Process _tracker;
+        private readonly EyeGazeAccessMethod _eyeGaze = new EyeGazeAccessMethod { SelectedCamera = EyeGazeCameraType.SmartEye, SelectedEyeType = EyeGazeEyeType.Both, IlluminationMode = IlluminationMode.HighIr };
+
+        public AccessTests()
+        {
+            _ = ProgramFixture.Root;
+            var program = Path.Combine(Directory.CreateTempSubdirectory().FullName, "SmartEyeTracker");
+            File.Copy("/bin/sleep", program);
+            File.SetUnixFileMode(program, UnixFileMode.UserRead | UnixFileMode.UserExecute | UnixFileMode.UserWrite);
+            _tracker = Process.Start(program, "300");
+            // The user's eye gaze settings name the camera (as the settings screen saves them).
+            GridApp.User.Settings.AccessSettings.AccessMethods.Add(_eyeGaze);
+            GridApp.User.Save();
+        }
+
+        public void Dispose()
+        {
+            GridApp.User.Settings.AccessSettings.AccessMethods.Remove(_eyeGaze);
+            GridApp.User.Save();
+            if (!_tracker.HasExited)
+                _tracker.Kill();
+        }
+
+        private static EyeGazeAdvancedMonitorInfoContentViewModel Info(HeadlessGridWindow window, int x, int y) =>
+            (EyeGazeAdvancedMonitorInfoContentViewModel)window.Viewer.Grid.Cells.Single(c => c.Column == x && c.Row == y).Content.CaptionAndImageContent;
+
+        /// <summary>The user looks at the screen until the condition holds (the camera sends what it sees as it sees it).</summary>
+        private static void LookUntil(bool eyesOpen, Func<bool> condition, Func<string> describe) =>
+            Assert.True(SpinWait.SpinUntil(() =>
+            {
+                se_standin_look(1, 600, 300, 0.65, eyesOpen ? 1 : 0);
+                Thread.Sleep(50);
+                return condition();
+            }, TimeSpan.FromSeconds(20)), describe());
+
+        [Fact]
+        public async Task TheDistanceAndEyeCellsShowWhatTheCameraMeasures()
+        {
+            using var window = await OpenAsync("EyeGazePosition",
+                SpecialCell(0, 0, "LiveCell", "Settings.Distance", "Unit=Metric"),
+                SpecialCell(1, 0, "LiveCell", "Settings.Distance", "Unit=Imperial"),
+                SpecialCell(2, 0, "LiveCell", "Settings.EyeVisibility", "EyeType=Left"),
+                SpecialCell(3, 0, "LiveCell", "Settings.EyeVisibility", "EyeType=Right"));
+
+            LookUntil(true, () => Info(window, 0, 0).DisplayText == "65cm" && Info(window, 2, 0).DisplayText != null,
+                () => $"Distance {Info(window, 0, 0).DisplayText}, left eye {Info(window, 2, 0).DisplayText}");
+            Assert.Equal("25in", Info(window, 1, 0).DisplayText);
+            Assert.Equal("95", Info(window, 2, 0).DisplayText);
+            Assert.Equal("95", Info(window, 3, 0).DisplayText);
+
+            // The user closes the eyes: the camera no longer sees them.
+            LookUntil(false, () => Info(window, 2, 0).DisplayText == null && Info(window, 3, 0).DisplayText == null,
+                () => $"Left eye {Info(window, 2, 0).DisplayText}, right eye {Info(window, 3, 0).DisplayText}");
+        }
+
+        [Fact]
+        public async Task TheIlluminationCellSwitchesTheCameraToReducedInfraredAndBack()
+        {
+            // The cell shows where the user reaches the grids by eye gaze.
+            _eyeGaze.IsEnabled = true;
+            GridApp.User.Save();
+            using var window = await OpenAsync("EyeGazeIllumination",
+                SpecialCell(0, 0, "LiveCell", "Settings.IlluminationMode"),
+                Cell(1, 0, "Reduced infrared", Command("Settings.IlluminationMode")));
+            var illumination = window.Viewer.Grid.Cells.Single(c => c.Column == 0 && c.Row == 0).Content;
+            Eventually(() => !illumination.IsEmpty && se_standin_illumination_mode() == (int)IlluminationMode.HighIr, () => ProgramFixture.Log.ToString());
+            Assert.Equal("High", illumination.CaptionAndImageContent.Caption);
+
+            window.Execute("Reduced infrared");
+            Eventually(() => se_standin_illumination_mode() == (int)IlluminationMode.LowIr, () => "The camera's illumination stayed high");
+            Assert.Equal("Low", illumination.CaptionAndImageContent.Caption);
+            // For the session only: the user's settings keep their illumination.
+            Assert.Equal(IlluminationMode.HighIr, GridApp.User.Settings.AccessSettings.AccessMethods.OfType<EyeGazeAccessMethod>().Single().IlluminationMode);
+
+            window.Execute("Reduced infrared");
+            Eventually(() => se_standin_illumination_mode() == (int)IlluminationMode.HighIr, () => "The camera's illumination stayed low");
+            Assert.Equal("High", illumination.CaptionAndImageContent.Caption);
+        }
+    }
+}
