@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
 using SyreVan.EyeGaze.Device;
+using SyreVan.EyeGaze.Monitor;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
 using SyreVan.Grids.Grid3.Tests.Editing;
@@ -79,6 +80,26 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         }
 
         [Fact]
+        public async Task TheMonitorCellTurnsToTheCamerasVideoMonitorWhichShowsWhetherTheEyesAreSeen()
+        {
+            using var window = await OpenAsync("EyeGazeMonitor",
+                SpecialCell(0, 0, "LiveCell", "Settings.EyeGazeMonitor"),
+                SpecialCell(1, 0, "LiveCell", "Settings.Distance"),
+                Cell(2, 0, "Next monitor", Command("Settings.EyeGazeVideoMonitorToggleCommandId", "action=Cycle")));
+            var monitor = (EyeGazeMonitorLiveCellViewModel)window.Viewer.Grid.Cells.Single(c => c.Column == 0 && c.Row == 0).Content;
+            LookUntil(true, () => Info(window, 1, 0).DisplayText != null, () => "The camera did not connect");
+
+            // The camera's monitors in turn (advanced, flipped video, video): the video monitor follows the user's eyes.
+            window.Execute("Next monitor");
+            window.Execute("Next monitor");
+            EyeGazeCustomMonitorViewModel Video() => monitor.EyeGazeCustomMonitor as EyeGazeCustomMonitorViewModel;
+            LookUntil(false, () => Video()?.EyesFound == false, () => $"{monitor.EyeGazeCustomMonitor?.GetType().Name} still sees the eyes");
+            Assert.Equal("No eyes detected", Video().WarningMessage);
+            LookUntil(true, () => Video().EyesFound, () => "The eyes are not seen");
+            Assert.Null(Video().WarningMessage);
+        }
+
+        [Fact]
         public async Task TheIlluminationCellSwitchesTheCameraToReducedInfraredAndBack()
         {
             // The cell shows where the user reaches the grids by eye gaze.
@@ -88,7 +109,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
                 SpecialCell(0, 0, "LiveCell", "Settings.IlluminationMode"),
                 Cell(1, 0, "Reduced infrared", Command("Settings.IlluminationMode")));
             var illumination = window.Viewer.Grid.Cells.Single(c => c.Column == 0 && c.Row == 0).Content;
-            Eventually(() => !illumination.IsEmpty && se_standin_illumination_mode() == (int)IlluminationMode.HighIr, () => ProgramFixture.Log.ToString());
+            Eventually(() => !illumination.IsEmpty && se_standin_illumination_mode() == (int)IlluminationMode.HighIr, () => "The camera did not connect in high infrared");
             Assert.Equal("High", illumination.CaptionAndImageContent.Caption);
 
             window.Execute("Reduced infrared");
