@@ -5,12 +5,14 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
+using SyreVan.EyeGaze;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Monitor;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
 using SyreVan.Grids.Grid3.Tests.Editing;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
+using SyreVan.Services;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.Devices.DeviceGrids;
 
 namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
@@ -19,21 +21,38 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
     /// The eye gaze cells over the user's eye gaze camera, a Smart Eye tracker: its program stands as a process named
     /// SmartEyeTracker, its library and camera as the C stand-in the user looks through (se_standin_look).
     /// </summary>
-    public sealed class AccessTests : IDisposable
+    public sealed class AccessTests : IClassFixture<AccessTests.SmartEyeTracker>, IDisposable
     {
         [DllImport("SEJsonRpc.dll")] private static extern void se_standin_look(int onScreen, double x, double y, double distance, int eyesOpen);
         [DllImport("SEJsonRpc.dll")] private static extern int se_standin_illumination_mode();
 
-        private readonly Process _tracker;
+        /// <summary>The tracker's program running while the tests run; the camera unplugged after them.</summary>
+        public sealed class SmartEyeTracker : IDisposable
+        {
+            private readonly Process _program;
+
+            public SmartEyeTracker()
+            {
+                _ = ProgramFixture.Root;
+                var program = Path.Combine(Directory.CreateTempSubdirectory().FullName, "SmartEyeTracker");
+                File.Copy("/bin/sleep", program);
+                File.SetUnixFileMode(program, UnixFileMode.UserRead | UnixFileMode.UserExecute | UnixFileMode.UserWrite);
+                _program = Process.Start(program, "300");
+            }
+
+            public void Dispose()
+            {
+                // The program lets go of the camera (as it does when it closes).
+                ServiceContainer.GlobalInstance.GetService<IEyeGazeDeviceFactory>().CleanUpCameras(null);
+                if (!_program.HasExited)
+                    _program.Kill();
+            }
+        }
+
         private readonly EyeGazeAccessMethod _eyeGaze = new EyeGazeAccessMethod { SelectedCamera = EyeGazeCameraType.SmartEye, SelectedEyeType = EyeGazeEyeType.Both, IlluminationMode = IlluminationMode.HighIr };
 
         public AccessTests()
         {
-            _ = ProgramFixture.Root;
-            var program = Path.Combine(Directory.CreateTempSubdirectory().FullName, "SmartEyeTracker");
-            File.Copy("/bin/sleep", program);
-            File.SetUnixFileMode(program, UnixFileMode.UserRead | UnixFileMode.UserExecute | UnixFileMode.UserWrite);
-            _tracker = Process.Start(program, "300");
             // The user's eye gaze settings name the camera (as the settings screen saves them).
             GridApp.User.Settings.AccessSettings.AccessMethods.Add(_eyeGaze);
             GridApp.User.Save();
@@ -43,8 +62,6 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         {
             GridApp.User.Settings.AccessSettings.AccessMethods.Remove(_eyeGaze);
             GridApp.User.Save();
-            if (!_tracker.HasExited)
-                _tracker.Kill();
         }
 
         private static EyeGazeAdvancedMonitorInfoContentViewModel Info(HeadlessGridWindow window, int x, int y) =>
