@@ -47,10 +47,11 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         /// <summary>Writes a grid set whose start grid holds the cells and opens it in the program's window.</summary>
         public static Task<HeadlessGridWindow> OpenAsync(string gridSetName, params string[] cells) => OpenGridAsync(gridSetName, Grid(cells));
 
-        /// <summary>Writes a grid set of the one grid (its start grid) and opens it in the program's window.</summary>
+        /// <summary>Writes a grid set of the one grid (its start grid), under a name of its own, and opens it in the program's window.</summary>
         public static async Task<HeadlessGridWindow> OpenGridAsync(string gridSetName, string gridXml)
         {
             _ = ProgramFixture.Root;
+            gridSetName += Guid.NewGuid().ToString("N");
             ProgramFixture.WriteGridSet(gridSetName, "<GridSetSettings><StartGrid>Start</StartGrid></GridSetSettings>", ("Start", gridXml));
             var window = new HeadlessGridWindow(ServiceContainer.GlobalInstance.GetService<ILogger>());
             await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem(gridSetName + ".gridset"));
