@@ -117,6 +117,27 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         }
 
         [Fact]
+        public async Task TheTrackStatusCellSaysHowWellTheCameraSeesTheEyes()
+        {
+            // The eye gaze user asks how the camera sees them.
+            _eyeGaze.IsEnabled = true;
+            GridApp.User.Save();
+            using var window = await OpenAsync("EyeGazeTrackStatus",
+                SpecialCell(0, 0, "LiveCell", "Settings.EyeVisibility"),
+                Cell(1, 0, "How am I seen", Command("Settings.SpeakTrackStatus")));
+
+            LookUntil(true, () => Info(window, 0, 0).DisplayText != null, () => "The camera did not see the eyes");
+            var mark = PlugInGrids.LogMark;
+            window.Execute("How am I seen");
+            Assert.True(PlugInGrids.WaitForLogSince(mark, "Speaking 'Both eyes visibility is good and distance is "), PlugInGrids.LogSince(mark));
+
+            LookUntil(false, () => Info(window, 0, 0).DisplayText == null, () => "The camera still sees the eyes");
+            mark = PlugInGrids.LogMark;
+            window.Execute("How am I seen");
+            Assert.True(PlugInGrids.WaitForLogSince(mark, "Speaking 'Both eyes visibility is poor and distance is "), PlugInGrids.LogSince(mark));
+        }
+
+        [Fact]
         public async Task TheIlluminationCellSwitchesTheCameraToReducedInfraredAndBack()
         {
             // The cell shows where the user reaches the grids by eye gaze.
