@@ -36,11 +36,20 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             Assert.Contains(server.Requests, r => r.Path == "/api/sdkCheck"); // the provider's voices were asked for, and refused
 
             var other = listed.First(v => v.Id != before?.Id);
-            tab.SelectedItem = other;
-            voices.OkCommand.Execute(null);
-            await changing;
-            Assert.Equal(other.Id, publicVoice.Settings.Voice.Id);
-            await Modules.Windows.Framework.Services.WindowManager.CloseAsync(settings);
+            var usersVoice = GridApp.User.Settings.Languages.First().PublicVoice.Id;
+            try
+            {
+                tab.SelectedItem = other;
+                voices.OkCommand.Execute(null);
+                await changing;
+                Assert.Equal(other.Id, publicVoice.Settings.Voice.Id);
+                await Modules.Windows.Framework.Services.WindowManager.CloseAsync(settings);
+            }
+            finally
+            {
+                // The other tests speak with the user's (licensed) voice.
+                GridApp.User.Settings.Languages.First().PublicVoice.Id = usersVoice;
+            }
         }
     
         [Fact]
