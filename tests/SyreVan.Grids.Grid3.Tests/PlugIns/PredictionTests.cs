@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
+using SyreVan.Text.ObjectModel;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGrids;
 
 namespace SyreVan.Grids.Grid3.Tests.PlugIns
@@ -33,6 +34,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 Cell(3, 0, "r", Command("Action.Letter", ("letter", "r"))),
                 Cell(2, 0, "eat", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("eat")))),
                 Cell(1, 0, "conjugations", Command("Prediction.PredictConjugations")),
+                Cell(3, 1, "symbols", Command("Prediction.PredictSymbols")),
             };
             var xml = Grid(4, 6, cells.Concat(more).ToArray());
             return await PlugInGrids.OpenAsync(("Writing", xml.Replace("<Grid>", "<Grid>" + gridSettings)));
@@ -105,6 +107,30 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             window.Execute("1,1");
             Assert.Equal("My ate ", Text(window));
             Press(window, "clear");
+        }
+
+        [Fact]
+        public async Task TheUsersPicturesForAWordAreOfferedAsItsSymbolsAndOneChosenIsWrittenWithIt()
+        {
+            _ = Editing.ProgramFixture.Root;
+            var pictures = GridApp.User.Settings.Languages.First(l => l.Language == "en-GB").MyPictures;
+            var picture = new Storage.Grid3.UserLanguageSettings.TextReplacement { Text = "housework", Replacement = "[GRID3X]broom.wmf" };
+            pictures.Add(picture);
+            try
+            {
+                using var window = await OpenAsync();
+                Press(window, "my", "space", "h", "o", "u", "s", "symbols");
+                Assert.Equal(new[] { "hous" }, Shown(window, "Prediction"));
+
+                window.Execute("0,1");
+                var document = window.Viewer.Grid.Cells.Select(c => c.Content).OfType<SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox.Document;
+                Assert.Contains(document.GetSymbolRuns(), r => r.Text.Trim() == "hous" && (r.Symbol as SyreVan.Symbols.LibrarySymbol)?.PictureReference == "[GRID3X]broom.wmf");
+                Press(window, "clear");
+            }
+            finally
+            {
+                pictures.Remove(picture);
+            }
         }
     }
 }
