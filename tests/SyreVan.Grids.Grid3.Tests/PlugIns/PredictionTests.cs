@@ -2,6 +2,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
+using SyreVan.Grids.Storage.Grid3.Common;
+using SyreVan.Grids.Storage.Grid3.Grids;
+using SyreVan.Grids.Storage.XmlSerialization;
 using SyreVan.Text.ObjectModel;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGrids;
 
@@ -36,7 +39,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 Cell(1, 0, "conjugations", Command("Prediction.PredictConjugations")),
                 Cell(3, 1, "symbols", Command("Prediction.PredictSymbols")),
             };
-            var xml = Grid(4, 6, cells.Concat(more).ToArray());
+            var xml = Grid(5, 6, cells.Concat(more).ToArray());
             return await PlugInGrids.OpenAsync(("Writing", xml.Replace("<Grid>", "<Grid>" + gridSettings)));
         }
 
@@ -73,9 +76,19 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             string Item(string text) => $"<WordListItem><Text>{PlugInGridSet.TextParameter(text)}</Text></WordListItem>";
             using var window = await OpenAsync(
                 "<PredictionSource>SpellingAndWordList</PredictionSource><WordList><Items>" + Item("apple") + Item("apricot") + Item("banana") + "</Items></WordList>",
-                SpecialCell(0, 5, "AutoContent", "WordList"), SpecialCell(1, 5, "AutoContent", "WordList"), SpecialCell(2, 5, "AutoContent", "WordList"));
+                SpecialCell(0, 5, "AutoContent", "WordList"), SpecialCell(1, 5, "AutoContent", "WordList"), SpecialCell(2, 5, "AutoContent", "WordList"),
+                Cell(4, 0, "fruit", Command("Prediction.ChangeWordList", ("wordlist", new WordListParameterDefinition("wordlist").SerializeValue(
+                    new WordList(new[] { "cherry", "plum" }.Select(w => new WordListItem(TextBase.FromString(w)))), new SerializationContext()).ToString()))),
+                Cell(4, 1, "grid's words", Command("Prediction.RevertToGridWordList")));
 
             Assert.Equal(new[] { "apple", "apricot", "banana" }, Shown(window, "WordList"));
+
+            // Another word list shown in the word list cells, and the grid's own list again.
+            window.Execute("fruit");
+            Assert.Equal(new[] { "cherry", "plum" }, Shown(window, "WordList"));
+            window.Execute("grid's words");
+            Assert.Equal(new[] { "apple", "apricot", "banana" }, Shown(window, "WordList"));
+
             Press(window, "my", "space", "a", "p");
             Assert.Equal(new[] { "apple", "apricot" }, Shown(window, "Prediction"));
             window.Execute("1,1");
