@@ -1,0 +1,57 @@
+using System.Linq;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts;
+using SyreVan.Grids.Storage.Grid3.ContactCaches;
+using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
+
+namespace SyreVan.Grids.Grid3.Tests.PlugIns
+{
+    public class ContactsTests
+    {
+        private static (string, string) Editor(params string[] more) =>
+            Grid("Start", new[]
+            {
+                Special("Workspace", "Contacts"), Special("AutoContent", "Contacts.Contacts"), Special("AutoContent", "Contacts.Contacts"),
+                Button("New", Command("Contacts.New")), Button("Name", Command("Contacts.EditName")),
+                Button("Phone", Command("Contacts.EditPhone")), Button("Email", Command("Contacts.EditEmail")),
+                Button("Delete", Command("Contacts.Delete")),
+            }.Concat(more).ToArray());
+
+        private static string Type(string text) => Button("Type " + text, Command("Action.InsertText", ("text", TextParameter(text))));
+
+        private static string[] Listed(PlugInGridSet grids) =>
+            grids.Window.Viewer.Grid.Cells.Where(c => c.Content.CellSubType == "Contacts.Contacts")
+                .Select(c => c.Content.CaptionAndImageContent?.Caption).Where(c => c != null).ToArray();
+
+        [Fact]
+        public async Task AContactWrittenFieldByFieldIsSavedListedAndBroughtBackByTouchingIt()
+        {
+            using var grids = await OpenAsync("ContactsEdit", Editor(Type("Ann Vale"), Type("07700 900456"), Type("ann.vale@example.org")));
+            var contacts = GridApp.UserContacts.GetManager("Contacts");
+
+            grids.Touch("New");
+            grids.Touch("Type Ann Vale");
+            grids.Touch("Phone");
+            grids.Touch("Type 07700 900456");
+            grids.Touch("Email");
+            grids.Touch("Type ann.vale@example.org");
+            grids.Touch("Name");
+
+            var saved = contacts.GetContacts().Where(c => c.DisplayName == "Ann Vale").ToArray();
+            Assert.Equal(new[] { (ContactAddressType.Email, "ann.vale@example.org"), (ContactAddressType.Telephone, "07700900456") },
+                saved.Select(c => (c.AddressType, c.Address)).OrderBy(a => a.AddressType));
+            Phones.WaitUntil(() => Listed(grids).Contains("Ann Vale"), "The contact listed");
+
+            grids.Touch("New");
+            var plugIn = grids.Window.Viewer.PlugInManager.GetPlugIn<ContactsPlugIn>();
+            Assert.Equal("", plugIn.GetText().Text);
+            grids.Touch("Ann Vale");
+            Assert.Equal("Ann Vale", plugIn.GetText().Text);
+            grids.Touch("Phone");
+            Assert.Equal("07700900456", plugIn.GetText().Text);
+
+            grids.Touch("Delete");
+            Assert.DoesNotContain(contacts.GetContacts(), c => c.DisplayName == "Ann Vale");
+        }
+    }
+}
