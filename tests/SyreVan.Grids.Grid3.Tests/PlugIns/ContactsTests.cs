@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
 using SyreVan.Grids.Storage.Grid3.ContactCaches;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
 
@@ -52,6 +53,30 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
 
             grids.Touch("Delete");
             Assert.DoesNotContain(contacts.GetContacts(), c => c.DisplayName == "Ann Vale");
+        }
+
+        [Fact]
+        public async Task TheContactShownIsCalledOnThePhoneAndAddressedInANewEmail()
+        {
+            var phone = Phones.Connect();
+            using var grids = await OpenAsync("ContactsReach", Editor(Type("Bo Reed"), Type("01632 960123"), Type("bo.reed@example.org"),
+                Button("Call Bo", Command("Contacts.Phone"), Command("Phone.Call")), Button("Mail Bo", Command("Contacts.Email"))));
+            grids.Touch("New");
+            grids.Touch("Type Bo Reed");
+            grids.Touch("Phone");
+            grids.Touch("Type 01632 960123");
+            grids.Touch("Email");
+            grids.Touch("Type bo.reed@example.org");
+            grids.Touch("Name");
+
+            grids.Touch("Call Bo");
+            grids.Touch("Mail Bo");
+
+            Assert.Equal("01632960123", phone.CallNumber);
+            var email = grids.Window.Viewer.PlugInManager.GetPlugIn<EmailPlugIn>();
+            Assert.Equal("bo.reed@example.org", Assert.Single(email.Recipients).Address);
+            grids.Touch("Phone.HangUp");
+            grids.Touch("Delete");
         }
     }
 }
