@@ -203,7 +203,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.InteractiveLearning
 
             foreach (CellViewModelBase item in GridViewer.Grid.Cells)
             {
-                List<Command> commands = item.Content.CommandsContent.Model?
+                List<Command> commands = item.Model.Content?.Commands?
                     .Where(i => commandDefinitions.Any(j => ReferenceEquals(i.CommandDefinition, j)))
                     .ToList();
 
