@@ -59,6 +59,7 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
                 File.WriteAllText(Path.Combine(voices, voice + ".voice"), $"name={voice}\nlanguage=British English\ntlw=ENG\ntype=Female\nage=Adult\nlocale=en-GB\n");
             }
             Licences.Licences["Vocalizer_Serena"] = new Licence(LicenceStates.Valid, 0);
+            PlugIns.AnimationLibraries.Install(folder);
 
             var root = new CompositionRoot(folder, new DesktopLogger(TextWriter.Synchronized(Log)), new HeadlessDispatcher(), Licences);
             root.Start();

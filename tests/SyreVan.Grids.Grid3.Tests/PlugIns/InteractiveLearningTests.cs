@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Animation;
@@ -10,25 +9,6 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
 {
     public class InteractiveLearningTests
     {
-        /// <summary>The animation's player, as the program's view sets it up: it takes the keys the cells queue for the animation.</summary>
-        private sealed class Player : System.IDisposable
-        {
-            private readonly BrowserAnimationPlugInBase _plugIn;
-            public List<char?> Keys { get; } = new List<char?>();
-            public bool Disposed { get; private set; }
-
-            public Player(BrowserAnimationPlugInBase plugIn)
-            {
-                _plugIn = plugIn;
-                plugIn.AnimationPlayer = this;
-                plugIn.KeyPress += (s, e) => { lock (Keys) Keys.AddRange(plugIn.GetKeyPresses()); };
-            }
-
-            public string Typed { get { lock (Keys) return string.Concat(Keys); } }
-
-            public void Dispose() => Disposed = true;
-        }
-
         private static string Action(string caption, int action, params (string, (string, string)[])[] more) =>
             Button(caption, new[] { Command("Interactive.Action", ("Action", action.ToString())) }.Concat(more).ToArray());
 
@@ -40,13 +20,13 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             using var grids = await OpenAsync("Interactive", Grid("Start", Special("LiveCell", "Animation"),
                 Action("Wave", 1), Action("Jump", 11), Button("Again", Command("Interactive.Restart"))));
-            var player = new Player(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
+            var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
 
             grids.Touch("Wave");
             grids.Touch("Jump");
             grids.Touch("Again");
 
-            Assert.Equal("1A»", player.Typed);
+            Assert.Equal("1A»", player.Keys);
         }
 
         [Fact]
@@ -55,7 +35,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             using var grids = await OpenAsync("InteractiveOrder", Grid("Start", Special("LiveCell", "Animation"),
                 Action("First", 1, Command("Interactive.Order", ("order", "1"))), Action("Second", 2, Command("Interactive.Order", ("order", "2"))),
                 Action("Third", 3, Command("Interactive.Order", ("order", "3"))), Button("Start over", Command("Interactive.ResetOrder", ("order", "1")))));
-            var player = new Player(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
+            var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
             string Shown() => string.Join(",", new[] { "First", "Second", "Third" }.Where(c => Visibility(grids, c) == CellVisibility.Auto));
 
             Assert.Equal("First", Shown());
@@ -65,7 +45,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             grids.Touch("Second");
             grids.Touch("Third");
             Assert.Equal("", Shown());
-            Assert.Equal("123", player.Typed);
+            Assert.Equal("123", player.Keys);
 
             grids.Touch("Start over");
             Assert.Equal("First", Shown());
@@ -76,15 +56,27 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             using var grids = await OpenAsync("InteractiveOnce", Grid("Start", Special("LiveCell", "Animation"),
                 Action("Once", 2, Command("Interactive.SingleActivate")), Button("Reset", Command("Interactive.ResetSingle"))));
-            var player = new Player(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
+            var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
 
             grids.Touch("Once");
             grids.Touch("Once");
-            Assert.Equal(("2", CellVisibility.Hidden), (player.Typed, Visibility(grids, "Once")));
+            Assert.Equal(("2", CellVisibility.Hidden), (player.Keys, Visibility(grids, "Once")));
 
             grids.Touch("Reset");
             grids.Touch("Once");
-            Assert.Equal("22", player.Typed);
+            Assert.Equal("22", player.Keys);
+        }
+
+        [Fact]
+        public async Task TheAnimationCellOpensNoAnimationOfALibraryThatHoldsNoLicence()
+        {
+            using var grids = await OpenAsync("InteractiveCell", Grid("Start",
+                $"<Content><ContentType>LiveCell</ContentType><ContentSubType>Animation</ContentSubType><ContentSubSubType>{AnimationLibraries.Animation}</ContentSubSubType></Content>"));
+            var cell = grids.Window.Viewer.Grid.Cells.Select(c => c.Content).OfType<AnimationLiveCellViewModel>().Single();
+
+            Assert.Equal("[interl]dog.emf", cell.AnimationSymbol.PictureReference);
+            Assert.NotNull(AnimationSymbolLibrary.Instance("interl").GetAnimationFolder(AnimationLibraries.Animation).GetEntry("activity.html"));
+            Assert.Null(cell.AnimationArchiveFolder);
         }
     }
 }

@@ -1,0 +1,44 @@
+using System.Linq;
+using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Animation;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Symoji;
+using SyreVan.Grids.Grid3.Tests.Editing;
+using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
+
+namespace SyreVan.Grids.Grid3.Tests.PlugIns
+{
+    public class SymojiTests
+    {
+        [Fact]
+        public async Task ASymojiIsPlayedAsItsKeyAndItsSoundIsTurnedOnAndKeptInTheUsersSettings()
+        {
+            _ = ProgramFixture.Root;
+            var settings = GridApp.User.Settings.SymbolSettings;
+            var muted = settings.SymojiSoundsMuted;
+            settings.SymojiSoundsMuted = true;
+            try
+            {
+                using var grids = await OpenAsync("Symoji", Grid("Start", Special("LiveCell", "Symoji.Animation"), Special("LiveCell", "Symoji.Mute"),
+                    Button("Smile", Command("Symoji.Action", ("Action", "12"))), Button("Sound", Command("Symoji.Mute", ("action", "Toggle")))));
+                var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<SymojiPlugIn>());
+                var cells = grids.Window.Viewer.Grid.Cells.Select(c => c.Content).ToList();
+
+                grids.Touch("Smile");
+                grids.Touch("Sound");
+
+                Assert.Equal("C", player.Keys);
+                Assert.Equal(new[] { "TurnSoundOff(1);", "TurnSoundOff(0);" }, player.Scripts.Distinct());
+                Assert.False(settings.SymojiSoundsMuted);
+                Assert.Equal("[GRID3X]speaker.wmf", cells.Select(c => c.CaptionAndImageContent).OfType<SymojiMuteImageContentViewModel>().Single().Symbol.PictureReference);
+                var animation = cells.OfType<AnimationLiveCellViewModel>().Single();
+                Assert.Equal("[symoji]faces.emf", animation.AnimationSymbol.PictureReference);
+                Assert.Null(animation.AnimationArchiveFolder);
+            }
+            finally
+            {
+                settings.SymojiSoundsMuted = muted;
+                GridApp.User.Save();
+            }
+        }
+    }
+}
