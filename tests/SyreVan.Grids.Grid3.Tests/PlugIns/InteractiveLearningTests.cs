@@ -78,5 +78,35 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Assert.NotNull(AnimationSymbolLibrary.Instance("interl").GetAnimationFolder(AnimationLibraries.Animation).GetEntry("activity.html"));
             Assert.Null(cell.AnimationArchiveFolder);
         }
+
+        [Fact]
+        public async Task ActionsMapBlockByBlockOntoTheAnimationsKeysAndOneOutOfRangeSendsNothing()
+        {
+            var ids = new[] { 9, 10, 36, 37, 52, 53, 69, 70, 83, 84 };
+            using var grids = await OpenAsync("InteractiveKeys", Grid("Start", new[] { Special("LiveCell", "Animation") }.Concat(ids.Select(i => Action("Action " + i, i))).ToArray()));
+            var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
+
+            foreach (var id in ids)
+                grids.Touch("Action " + id);
+
+            Assert.Equal(new[] { '9', '0', 'Z', '`', 'o', '\u007f', '\u008f', '\u0092', '\u009f' }, player.Keys.ToCharArray());
+        }
+
+        [Fact]
+        public async Task LeavingForAGridWithoutAnAnimationClosesThePlayerAndDropsWhatWasQueued()
+        {
+            using var grids = await OpenAsync("InteractiveLeave", Grid("Start", Special("LiveCell", "Animation"), Action("Wave", 1),
+                Button("Away", Command("Jump.To", ("grid", "Other")))), Grid("Other", Button("Back", Command("Jump.To", ("grid", "Start")))));
+            var plugIn = grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>();
+            var player = new System.IO.MemoryStream();
+            plugIn.AnimationPlayer = player;
+
+            grids.Touch("Wave");
+            grids.Touch("Away");
+
+            Phones.WaitUntil(() => !player.CanRead, "The player closed");
+            Assert.Null(plugIn.AnimationPlayer);
+            Assert.Empty(plugIn.GetKeyPresses());
+        }
     }
 }

@@ -40,5 +40,19 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 GridApp.User.Save();
             }
         }
+
+        [Fact]
+        public async Task SymojisMapBlockByBlockOntoTheAnimationsKeysAndOneOutOfRangeSendsNothing()
+        {
+            var ids = new[] { 0, 9, 10, 35, 36, 51, 52, 68, 69, 179, 180 };
+            using var grids = await OpenAsync("SymojiKeys", Grid("Start", new[] { Special("LiveCell", "Symoji.Animation") }
+                .Concat(ids.Select(i => Button("Symoji " + i, Command("Symoji.Action", ("Action", i.ToString()))))).ToArray()));
+            var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<SymojiPlugIn>());
+
+            foreach (var id in ids)
+                grids.Touch("Symoji " + id);
+
+            Assert.Equal(new[] { '0', '9', 'A', 'Z', '`', 'o', '\u007f', '\u008f', '\u0092', '\u0100' }, player.Keys.ToCharArray());
+        }
     }
 }
