@@ -78,5 +78,26 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             grids.Touch("Phone.HangUp");
             grids.Touch("Delete");
         }
+
+        [Fact]
+        public async Task APictureChosenForTheContactIsKeptWithItAndTheCrossAmongThePicturesTakesItAway()
+        {
+            using var grids = await OpenAsync("ContactsPicture", Editor(Type("Cy Moss"), Type("01632 960777"), Special("AutoContent", "Contacts.Pictures"),
+                Button("Star", Command("Contacts.SelectPhoto", ("picture", "[GRID3X]star.wmf")))));
+            var contacts = GridApp.UserContacts.GetManager("Contacts");
+            string Picture() => contacts.GetContacts().Single(c => c.DisplayName == "Cy Moss").Image.SymbolReference;
+            grids.Touch("New");
+            grids.Touch("Type Cy Moss");
+            grids.Touch("Phone");
+            grids.Touch("Type 01632 960777");
+            grids.Touch("Name");
+
+            grids.Touch("Star");
+            Assert.Equal("[grid3x]star.wmf", Picture());
+
+            grids.Touch("4,1");
+            Assert.Null(Picture());
+            grids.Touch("Delete");
+        }
     }
 }
