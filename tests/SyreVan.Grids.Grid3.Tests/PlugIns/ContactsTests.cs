@@ -2,6 +2,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl;
+using SyreVan.Grids.Storage.PlugIns.EnvironmentControl;
 using SyreVan.Grids.Storage.Grid3.ContactCaches;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
 
@@ -97,6 +99,25 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
 
             grids.Touch("4,1");
             Assert.Null(Picture());
+            grids.Touch("Delete");
+        }
+
+        [Fact]
+        public async Task TheContactsNumberIsQueuedAsTelephoneDigitsForTheEnvironmentControl()
+        {
+            using var grids = await OpenAsync("ContactsDial", Editor(Type("Di Lane"), Type("+44 1632 #*"), Special("LiveCell", "EnvironmentControl"),
+                Button("Queue Di", Command("Contacts.CopyContactToEnvironmentControlActionQueue"))));
+            grids.Touch("New");
+            grids.Touch("Type Di Lane");
+            grids.Touch("Phone");
+            grids.Touch("Type +44 1632 #*");
+            grids.Touch("Name");
+
+            grids.Touch("Queue Di");
+
+            var queue = grids.Window.Viewer.Grid.Cells.Select(c => c.Content).OfType<EnvironmentControlLiveCellViewModel>().Single();
+            Assert.Equal(new[] { AccessoryAction.Digit4, AccessoryAction.Digit4, AccessoryAction.Digit1, AccessoryAction.Digit6, AccessoryAction.Digit3,
+                AccessoryAction.Digit2, AccessoryAction.DigitHash, AccessoryAction.DigitStar }, queue.Actions.Cast<AccessoryActionQueueItemViewModel>().Select(a => a.Action));
             grids.Touch("Delete");
         }
     }
