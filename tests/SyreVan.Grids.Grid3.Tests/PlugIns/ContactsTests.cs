@@ -120,5 +120,25 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 AccessoryAction.Digit2, AccessoryAction.DigitHash, AccessoryAction.DigitStar }, queue.Actions.Cast<AccessoryActionQueueItemViewModel>().Select(a => a.Action));
             grids.Touch("Delete");
         }
+
+        [Fact]
+        public async Task AContactWithANameAloneIsKeptAndDeletingOneShowsTheNextByName()
+        {
+            using var grids = await OpenAsync("ContactsNames", Editor(Type("Ed Ash"), Type("Fay Bell")));
+            var plugIn = grids.Window.Viewer.PlugInManager.GetPlugIn<ContactsPlugIn>();
+            grids.Touch("New");
+            grids.Touch("Type Ed Ash");
+            grids.Touch("New");
+            grids.Touch("Type Fay Bell");
+            grids.Touch("New");
+            Phones.WaitUntil(() => Listed(grids).Contains("Ed Ash") && Listed(grids).Contains("Fay Bell"), "Both listed");
+
+            grids.Touch("Ed Ash");
+            grids.Touch("Delete");
+
+            Assert.Equal("Fay Bell", plugIn.GetText().Text);
+            Assert.DoesNotContain(GridApp.UserContacts.GetManager("Contacts").GetContacts(), c => c.DisplayName == "Ed Ash");
+            grids.Touch("Delete");
+        }
     }
 }
