@@ -84,11 +84,12 @@ namespace SyreVan.IO
         public Stream WriteEncryptedEntry(string path)
         {
             string fullPath = PrepareFile(path);
+            // Readers may be let in (a folder watcher opens a file as soon as it appears; an exclusive open then fails off Windows).
             if (_contentEncrypter == null)
-                return new FileStream(fullPath, FileMode.Create, FileAccess.Write, FileShare.None);
+                return new FileStream(fullPath, FileMode.Create, FileAccess.Write, FileShare.Read);
             return new WriteOnCloseStream(data =>
             {
-                using (var output = new FileStream(fullPath, FileMode.Create, FileAccess.Write, FileShare.None))
+                using (var output = new FileStream(fullPath, FileMode.Create, FileAccess.Write, FileShare.Read))
                 {
                     _contentEncrypter.Encrypt(data, output);
                 }

@@ -27,7 +27,21 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
     {
         private static readonly Lazy<CompositionRoot> _root = new Lazy<CompositionRoot>(Start, LazyThreadSafetyMode.ExecutionAndPublication);
 
-        public static StringWriter Log { get; } = new StringWriter();
+        public static LogWriter Log { get; } = new LogWriter();
+
+        /// <summary>The program's log, written by its threads through <see cref="Synchronized"/> and read whole between writes.</summary>
+        public sealed class LogWriter : StringWriter
+        {
+            public LogWriter() => Synchronized = TextWriter.Synchronized(this);
+
+            public TextWriter Synchronized { get; }
+
+            public override string ToString()
+            {
+                lock (Synchronized)
+                    return base.ToString();
+            }
+        }
 
         /// <summary>The licences of the tests' computer: only those a test gives.</summary>
         public static TestLicences Licences { get; } = new TestLicences();
@@ -61,7 +75,7 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             Licences.Licences["Vocalizer_Serena"] = new Licence(LicenceStates.Valid, 0);
             PlugIns.AnimationLibraries.Install(folder);
 
-            var root = new CompositionRoot(folder, new DesktopLogger(TextWriter.Synchronized(Log)), new HeadlessDispatcher(), Licences);
+            var root = new CompositionRoot(folder, new DesktopLogger(Log.Synchronized), new HeadlessDispatcher(), Licences);
             root.Start();
             if (GridApp.User == null)
                 throw new InvalidOperationException("The program did not log its user in: " + Log);

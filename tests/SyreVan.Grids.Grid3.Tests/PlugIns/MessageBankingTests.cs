@@ -28,19 +28,19 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             var microphone = Directory.CreateDirectory(Path.Combine(ProgramFixture.Root.DataFolder, "Microphone")).FullName;
             File.WriteAllBytes(Path.Combine(microphone, "heard.mp3"), Silence());
             using var grids = await OpenAsync("Bank", Grid("Start", Special("Workspace", "Chat"), Special("AutoContent", "MessageBanking.Recordings"),
-                Button("Morning", Command("Action.InsertText", ("text", TextParameter("good morning")))),
+                Button("Evening", Command("Action.InsertText", ("text", TextParameter("good evening")))),
                 Button("Record", Command("MessageBanking.Record"))));
             var bank = GridApp.GetUserMessageBankRepository(GridApp.Locales[GridApp.CurrentGridSet.Settings.Language]);
 
-            grids.Touch("Morning");
+            grids.Touch("Evening");
             var recording = Task.Run(() => grids.Touch("Record"));
             Phones.WaitUntil(() => InputRedirection.Instance.RedirectInput != null, "Recording");
-            Assert.DoesNotContain(bank.GetAllRecordings(CancellationToken.None), r => r.Transcript == "morning");
+            Assert.DoesNotContain(bank.GetAllRecordings(CancellationToken.None), r => r.Transcript == "evening");
             InputRedirection.Instance.RedirectInput();
             await recording;
 
-            Assert.Single(bank.GetAllRecordings(CancellationToken.None), r => r.Transcript == "morning");
-            Phones.WaitUntil(() => grids.Window.Viewer.Grid.Cells.Any(c => c.Content.CellSubType == "MessageBanking.Recordings" && c.Content.CaptionAndImageContent?.Caption == "morning"), "The recording shown");
+            Assert.Single(bank.GetAllRecordings(CancellationToken.None), r => r.Transcript == "evening");
+            Phones.WaitUntil(() => grids.Window.Viewer.Grid.Cells.Any(c => c.Content.CellSubType == "MessageBanking.Recordings" && c.Content.CaptionAndImageContent?.Caption == "evening"), "The recording shown");
         }
     }
 }
