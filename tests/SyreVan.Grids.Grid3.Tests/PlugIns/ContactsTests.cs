@@ -3,6 +3,8 @@ using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Messaging;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Sms;
 using SyreVan.Grids.Storage.PlugIns.EnvironmentControl;
 using SyreVan.Grids.Storage.Grid3.ContactCaches;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
@@ -58,11 +60,11 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         }
 
         [Fact]
-        public async Task TheContactShownIsCalledOnThePhoneAndAddressedInANewEmail()
+        public async Task TheContactShownIsCalledTextedAndAddressedInANewEmail()
         {
             var phone = Phones.Connect();
             using var grids = await OpenAsync("ContactsReach", Editor(Type("Bo Reed"), Type("01632 960123"), Type("bo.reed@example.org"),
-                Button("Call Bo", Command("Contacts.Phone"), Command("Phone.Call")), Button("Mail Bo", Command("Contacts.Email"))));
+                Button("Call Bo", Command("Contacts.Phone"), Command("Phone.Call")), Button("Mail Bo", Command("Contacts.Email")), Button("Text Bo", Command("Contacts.Sms"))));
             grids.Touch("New");
             grids.Touch("Type Bo Reed");
             grids.Touch("Phone");
@@ -73,10 +75,13 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
 
             grids.Touch("Call Bo");
             grids.Touch("Mail Bo");
+            grids.Touch("Text Bo");
 
             Assert.Equal("01632960123", phone.CallNumber);
             var email = grids.Window.Viewer.PlugInManager.GetPlugIn<EmailPlugIn>();
             Assert.Equal("bo.reed@example.org", Assert.Single(email.Recipients).Address);
+            var texts = grids.Window.Viewer.PlugInManager.GetPlugIn<SmsPlugIn>().ContentStack.CurrentContent;
+            Assert.Equal("01632960123", Assert.IsType<MessagesViewModel>(texts).GetContactAddress());
             grids.Touch("Phone.HangUp");
             grids.Touch("Delete");
         }
