@@ -145,5 +145,26 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Assert.DoesNotContain(GridApp.UserContacts.GetManager("Contacts").GetContacts(), c => c.DisplayName == "Ed Ash");
             grids.Touch("Delete");
         }
+
+        [Fact]
+        public async Task ATextsSenderIsMadeAContactUnderTheNameThePhoneKnows()
+        {
+            Phones.Connect(p =>
+            {
+                p.Contacts.Add(new SyreVan.GridPhone.PhoneBookAccessProfile.PhoneBookContact { Name = "Gus Hart", Number = "+447700900555" });
+                p.Receive("+447700900555", "Back at six");
+            });
+            using var grids = await OpenAsync("ContactsSender", Editor(Special("LiveCell", "Sms.Messages"), Button("Add sender", Command("Sms.EditContact"))));
+            var contacts = GridApp.UserContacts.GetManager("Contacts");
+            Phones.WaitUntil(() => GridApp.UserMessages.GetManager("Sms").GetMessages().Any(m => m.PlainText == "Back at six") &&
+                GridApp.UserContacts.GetManager("Phone").Resolve("+447700900555", ContactAddressType.Telephone) != null, "The phone's text and contact");
+
+            grids.Touch("Add sender");
+
+            var plugIn = grids.Window.Viewer.PlugInManager.GetPlugIn<ContactsPlugIn>();
+            Assert.Equal("Gus Hart", plugIn.GetText().Text);
+            Assert.Contains(contacts.GetContacts(), c => c.DisplayName == "Gus Hart" && c.Address == "+447700900555");
+            grids.Touch("Delete");
+        }
     }
 }
