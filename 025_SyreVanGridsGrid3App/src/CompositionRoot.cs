@@ -11,6 +11,7 @@ using SyreVan.Grids.Grid3.Framework.Imaging;
 using SyreVan.Grids.Grid3.Framework.Licencing;
 using SyreVan.Grids.Grid3.Framework.Locales;
 using SyreVan.Grids.Grid3.Framework.Platform;
+using SyreVan.Grids.Grid3.Framework.Synchronisation;
 using SyreVan.Grids.Grid3.Framework.Speech;
 using SyreVan.Grids.Grid3.Framework.Storage;
 using SyreVan.Grids.Grid3.Framework.Threading;
@@ -91,7 +92,7 @@ namespace SyreVan.Grids.Grid3.App
         private TimerFactory _timerFactory;
         private readonly ILicenceSource _licences;
         private readonly CancellationTokenSource _shutdown = new CancellationTokenSource();
-        private SpeechService _speechService;
+        private HeadlessSpeechService _speechService;
         private PowerMonitor _powerMonitor;
 
         /// <param name="licences">The licences of this computer: by default the machine's licensing service.</param>
@@ -183,6 +184,8 @@ namespace SyreVan.Grids.Grid3.App
             var platformSettings = new PlatformSettings(_dispatcher, _shutdown.Cancel);
             PlatformUtility.OneTimeInitializePlatformSettings(platformSettings);
             Services.AddService<IPlatformSettings>(platformSettings);
+            // This computer as Online Grids knows it (the grid set browser's online tab, stored passwords).
+            Services.AddService<IPlatformInformationService>(new PlatformInformationService());
             // The windows and message boxes, each held open until its view model closes (logged here, where there is no screen).
             var windowManager = new WindowManager();
             Services.AddService<IWindowManager>(windowManager);
@@ -229,7 +232,7 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ITransmitterFactory>(new TransmitterFactory());
 
             // Speech: the speech library's engines, each voice speaking only under its licence.
-            _speechService = new SpeechService(new SpeechLibEngine(new SyreVan.SpeechLib.SpeechEngine(_licences)), Services.GetService<IDeviceVolumeMonitor>(),
+            _speechService = new HeadlessSpeechService(new SpeechLibEngine(new SyreVan.SpeechLib.SpeechEngine(_licences)), Services.GetService<IDeviceVolumeMonitor>(),
                 Services.GetService<IGridTelemetryService>(), platformSettings,
                 () => GridApp.CurrentGridSet != null && GridApp.Locales.TryGetValue(GridApp.CurrentGridSet.Settings.Language, out var locale) ? locale.Settings : null);
             Services.AddService<ISpeechService>(_speechService);
@@ -309,6 +312,8 @@ namespace SyreVan.Grids.Grid3.App
             }
 #endif
             Window?.Run(input, ShutdownRequested);
+            // What the last cell touched says is said before the program ends (ending cancels it).
+            _speechService?.WaitUntilSaid(TimeSpan.FromSeconds(30));
         }
 
         private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)

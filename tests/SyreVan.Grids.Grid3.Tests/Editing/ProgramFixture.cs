@@ -27,21 +27,8 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
     {
         private static readonly Lazy<CompositionRoot> _root = new Lazy<CompositionRoot>(Start, LazyThreadSafetyMode.ExecutionAndPublication);
 
-        public static LogWriter Log { get; } = new LogWriter();
-
-        /// <summary>The program's log, written by its threads through <see cref="Synchronized"/> and read whole between writes.</summary>
-        public sealed class LogWriter : StringWriter
-        {
-            public LogWriter() => Synchronized = TextWriter.Synchronized(this);
-
-            public TextWriter Synchronized { get; }
-
-            public override string ToString()
-            {
-                lock (Synchronized)
-                    return base.ToString();
-            }
-        }
+        /// <summary>What the program logs; read while the program's threads write to it.</summary>
+        public static StringWriter Log { get; } = new LockedStringWriter();
 
         /// <summary>The licences of the tests' computer: only those a test gives.</summary>
         public static TestLicences Licences { get; } = new TestLicences();
@@ -75,7 +62,7 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             Licences.Licences["Vocalizer_Serena"] = new Licence(LicenceStates.Valid, 0);
             PlugIns.AnimationLibraries.Install(folder);
 
-            var root = new CompositionRoot(folder, new DesktopLogger(Log.Synchronized), new HeadlessDispatcher(), Licences);
+            var root = new CompositionRoot(folder, new DesktopLogger(TextWriter.Synchronized(Log)), new HeadlessDispatcher(), Licences);
             root.Start();
             if (GridApp.User == null)
                 throw new InvalidOperationException("The program did not log its user in: " + Log);
@@ -85,9 +72,12 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
         }
 
         /// <summary>Writes a grid set file into the user's grid sets: settings, then each grid's XML by name.</summary>
-        public static string WriteGridSet(string name, string settingsXml, params (string Name, string Xml)[] grids)
+        public static string WriteGridSet(string name, string settingsXml, params (string Name, string Xml)[] grids) =>
+            WriteGridSetFile(Path.Combine(GridSetsFolder, name + ".gridset"), settingsXml, grids);
+
+        /// <summary>Writes a grid set file where the path says (e.g. outside the user's grid sets, to import).</summary>
+        public static string WriteGridSetFile(string path, string settingsXml, params (string Name, string Xml)[] grids)
         {
-            var path = Path.Combine(GridSetsFolder, name + ".gridset");
             using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
             {
                 Write(zip, "Settings0/settings.xml", settingsXml);
@@ -108,5 +98,14 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             using (var writer = new StreamWriter(zip.CreateEntry(entryName).Open()))
                 writer.Write(text);
         }
+    }
+
+    /// <summary>A string writer whose writes and reads take one lock.</summary>
+    internal sealed class LockedStringWriter : StringWriter
+    {
+        public override void Write(char value) { lock (this) base.Write(value); }
+        public override void Write(string value) { lock (this) base.Write(value); }
+        public override void Write(char[] buffer, int index, int count) { lock (this) base.Write(buffer, index, count); }
+        public override string ToString() { lock (this) return base.ToString(); }
     }
 }
