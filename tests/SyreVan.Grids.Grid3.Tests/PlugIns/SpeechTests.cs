@@ -79,7 +79,9 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             }
             finally
             {
+                // The voice chosen was saved with the user: the user's voice is saved back.
                 window.Viewer.GridSet.Locale.Settings.PublicVoice.Id = sampleVoice;
+                GridApp.User.Save(false, true);
             }
         }
 
@@ -120,7 +122,9 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             }
             finally
             {
+                // The voice chosen was saved with the user: the user's voice is saved back.
                 window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id = sampleVoice;
+                GridApp.User.Save(false, true);
             }
         }
     }

@@ -49,6 +49,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             {
                 // The other tests speak with the user's (licensed) voice.
                 GridApp.User.Settings.Languages.First().PublicVoice.Id = usersVoice;
+                GridApp.User.Save(false, true);
             }
         }
     
