@@ -7,6 +7,7 @@ using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Framework.ComponentModel;
+using SyreVan.Grids.Grid3.Framework.Services;
 using SyreVan.Grids.Grid3.Framework.Imaging;
 using SyreVan.Grids.Grid3.Framework.Licencing;
 using SyreVan.Grids.Grid3.Framework.Locales;
@@ -190,6 +191,8 @@ namespace SyreVan.Grids.Grid3.App
             var windowManager = new WindowManager();
             Services.AddService<IWindowManager>(windowManager);
             Services.AddService<ITranslatedMessageBoxService>(windowManager);
+            // The accessible popups (message boxes answered by the access method, the positioning guide), windows of the window manager.
+            Services.AddService<IAccessiblePopupService>(new AccessiblePopupService(windowManager));
             Services.AddService<ITranslationService>(new TranslationService());
             var icons = new HeadlessIcons();
             Services.AddService<IIconLoader>(icons);

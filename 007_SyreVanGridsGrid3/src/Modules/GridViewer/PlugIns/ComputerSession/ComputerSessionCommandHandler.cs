@@ -48,6 +48,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession
                 (plugIn, context, parameters) =>
                     plugIn.UpdateSecondScreenSymbol(
                         context.GridViewer?.CurrentWorkspacePlugIn?.Context.Text, context.GridViewer, ToggleCommandDefinition.GetToggleActionType(context.Command.Parameters)));
+            AddCommandImplementation(UpdateCommandDefinition.Instance, InvokeOn.CallingThread,
+                (plugIn, context, parameters) => plugIn.CheckForUpdates());
             AddCommandImplementation(ChangeUserCommandDefinition.Instance, InvokeOn.UIThread,
                  async c => { await ComputerSessionPlugIn.SwitchUser(ChangeUserCommandDefinition.GetUserFolderPath(c.Command.Parameters)); });
         }
