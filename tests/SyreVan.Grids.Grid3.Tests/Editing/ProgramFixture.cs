@@ -7,6 +7,7 @@ using SyreVan.Grids.Grid3;
 using SyreVan.Grids.Grid3.App;
 using SyreVan.Licences;
 using SyreVan.Logging;
+using TonicStandard.Tests;
 
 namespace SyreVan.Grids.Grid3.Tests.Editing
 {
@@ -35,6 +36,12 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
 
         public static CompositionRoot Root => _root.Value;
 
+        /// <summary>
+        /// The voice provider's server for the whole run, on this machine (no test reaches the provider's own server):
+        /// it refuses the program's key, so the provider lists no voices and downloads none.
+        /// </summary>
+        public static RefusingVoiceServer VoiceServer { get; private set; }
+
         public static string GridSetsFolder => Path.Combine(Root.DataFolder, "Users", "sample", "Grid Sets");
 
         private static CompositionRoot Start()
@@ -61,6 +68,7 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             }
             Licences.Licences["Vocalizer_Serena"] = new Licence(LicenceStates.Valid, 0);
 
+            VoiceServer = new RefusingVoiceServer();
             var root = new CompositionRoot(folder, new DesktopLogger(TextWriter.Synchronized(Log)), new HeadlessDispatcher(), Licences);
             root.Start();
             if (GridApp.User == null)

@@ -80,6 +80,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             finally
             {
                 window.Viewer.GridSet.Locale.Settings.PublicVoice.Id = sampleVoice;
+                GridApp.User.Save(false, true); // as the cell saved the voice it chose
             }
         }
 
@@ -121,6 +122,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             finally
             {
                 window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id = sampleVoice;
+                GridApp.User.Save(false, true); // as the cell saved the voice it chose
             }
         }
     }

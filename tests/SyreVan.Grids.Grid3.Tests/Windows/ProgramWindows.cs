@@ -106,6 +106,18 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             throw new TimeoutException("The window did not close.");
         }
 
+        /// <summary>
+        /// Closes the window as its close box does and waits until the window is disposed (a settings window closed
+        /// without OK puts the user's settings back then).
+        /// </summary>
+        public static async Task CloseAndWaitForDisposeAsync(ClosableViewModelBase window)
+        {
+            var disposed = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            window.AddDisposeAction(() => disposed.TrySetResult());
+            await WindowManager.CloseAsync(window);
+            await disposed.Task.WaitAsync(TimeSpan.FromSeconds(20));
+        }
+
         /// <summary>Answers the next message box with the button given, and hands back what it said.</summary>
         public static async Task<MessageBoxViewModel> AnswerAsync(PlatformMessageBoxResult answer, string text = null)
         {

@@ -44,9 +44,8 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             settings.Tabs.Items.OfType<InfoViewModel>().Single().UserName = "Someone else";
             Assert.Equal("Someone else", GridApp.User.Name);
 
-            await WindowManager.CloseAsync(settings);
-            await ProgramWindows.WaitForClosedAsync(settings);
-            await ProgramWindows.WaitUntilAsync(() => GridApp.User.Name == name, "the user's name was not put back");
+            await ProgramWindows.CloseAndWaitForDisposeAsync(settings);
+            Assert.Equal(name, GridApp.User.Name);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Framework.Speech;
@@ -14,10 +15,18 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
 {
     public class VoicesTests
     {
+        /// <summary>The requests the voice server has had so far.</summary>
+        private static List<(string Path, string Form)> Requests(RefusingVoiceServer server)
+        {
+            lock (server.Requests)
+                return server.Requests.ToList();
+        }
+
         [Fact]
         public async Task TheVoicesWindowListsTheComputersVoicesAndTheOneChosenBecomesTheUsersVoice()
         {
-            using var server = new RefusingVoiceServer();
+            var server = Editing.ProgramFixture.VoiceServer;
+            var requests = Requests(server).Count;
             using var window = await ProgramWindows.OpenAsync("Sample.gridset", ActiveViewType.Viewer);
             ((GridViewerViewModelBase)window.ActiveView).Menu.SettingsRibbonGroup.OpenUserSettingsCommand.Execute(null);
             var settings = await ProgramWindows.WaitForAsync<SettingsWindowViewModel>();
@@ -33,21 +42,23 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             var listed = tab.ResultPanel.Results.OfType<VoiceResultViewModel>().ToList();
             Assert.NotEmpty(listed);
             Assert.All(listed, v => Assert.Equal(VoiceInstallState.Installed, v.InstallState));
-            Assert.Contains(server.Requests, r => r.Path == "/api/sdkCheck"); // the provider's voices were asked for, and refused
+            Assert.Contains(Requests(server).Skip(requests), r => r.Path == "/api/sdkCheck"); // the provider's voices were asked for, and refused
 
             var other = listed.First(v => v.Id != before?.Id);
             tab.SelectedItem = other;
             voices.OkCommand.Execute(null);
             await changing;
             Assert.Equal(other.Id, publicVoice.Settings.Voice.Id);
-            await Modules.Windows.Framework.Services.WindowManager.CloseAsync(settings);
+            // Closed without OK: the user's voice is put back.
+            await ProgramWindows.CloseAndWaitForDisposeAsync(settings);
         }
     
         [Fact]
         public async Task AProvidersVoiceIsNotDownloadedWhereItsServerRefusesAndAShopVoiceNotBoughtIsNotInstalled()
         {
-            using var server = new RefusingVoiceServer();
             _ = Editing.ProgramFixture.Root;
+            var server = Editing.ProgramFixture.VoiceServer;
+            var requests = Requests(server).Count;
             var voice = new SpeechVoiceInfo(() => new Licence(LicenceStates.FullyLicensed, 0))
             {
                 Id = "SUVoice_en_GB_esme_MD", Version = 2, Name = "Esme", Language = "en-GB", UseSpeechProviderDownload = true, Status = DownloadStatus.NotDownloaded,
@@ -56,7 +67,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             {
                 Assert.Equal(VoiceInstallState.None, result.InstallState);
                 Assert.True(result.BeginInstall(true));
-                await ProgramWindows.WaitUntilAsync(() => server.Requests.Any(r => r.Path == "/api/sdkCheck") && voice.Status == DownloadStatus.NotDownloaded, "the refused download was not given up");
+                await ProgramWindows.WaitUntilAsync(() => Requests(server).Skip(requests).Any(r => r.Path == "/api/sdkCheck") && voice.Status == DownloadStatus.NotDownloaded, "the refused download was not given up");
                 Assert.DoesNotContain(ServiceContainer.GlobalInstance.GetService<IVoiceManager>().DownloadedVoices(), v => v.Id == voice.Id);
             }
 
