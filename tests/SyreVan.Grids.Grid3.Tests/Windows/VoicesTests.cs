@@ -45,12 +45,21 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             Assert.Contains(Requests(server).Skip(requests), r => r.Path == "/api/sdkCheck"); // the provider's voices were asked for, and refused
 
             var other = listed.First(v => v.Id != before?.Id);
-            tab.SelectedItem = other;
-            voices.OkCommand.Execute(null);
-            await changing;
-            Assert.Equal(other.Id, publicVoice.Settings.Voice.Id);
-            // Closed without OK: the user's voice is put back.
-            await ProgramWindows.CloseAndWaitForDisposeAsync(settings);
+            var usersVoice = GridApp.User.Settings.Languages.First().PublicVoice.Id;
+            try
+            {
+                tab.SelectedItem = other;
+                voices.OkCommand.Execute(null);
+                await changing;
+                Assert.Equal(other.Id, publicVoice.Settings.Voice.Id);
+                // Closed without OK: the window puts the user's settings back when it is disposed.
+                await ProgramWindows.CloseAndWaitForDisposeAsync(settings);
+            }
+            finally
+            {
+                // The other tests speak with the user's (licensed) voice.
+                GridApp.User.Settings.Languages.First().PublicVoice.Id = usersVoice;
+            }
         }
     
         [Fact]
