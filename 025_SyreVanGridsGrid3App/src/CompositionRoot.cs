@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using SyreVan.Common;
 using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3;
@@ -27,6 +28,8 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.TelemetryOptIn.ViewModels;
 using SyreVan.Grids.Input.AuditoryFeedback;
 using SyreVan.Grids.Storage.Grid3.Explorer;
 using SyreVan.Grids.Storage.PlugIns.Framework;
@@ -130,8 +133,8 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IConnectivityMonitor>(_connectivityMonitor);
             // Grid sets and libraries open through the content encrypter; it holds no key here, so protected content stays closed.
             Services.AddService<IContentEncrypter>(new ContentEncrypter());
-            // Telemetry starts opted out, and nothing leaves this machine (TelemetryClient).
-            Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), null, null, null, new GridPhoneTelemetryService()));
+            // Telemetry starts opted out, and nothing leaves this machine (TelemetryClient); the user's choice is kept in the computer's settings.
+            Services.AddService<IGridTelemetryService>(new GridTelemetryService(new TelemetryClient(), OnTelemetryEnabledChanged, OnTelemetryOptInViewed, null, new GridPhoneTelemetryService()));
             // Scanning, dwell and the other input timers advance on the program's frame tick.
             Services.AddService<ITimerFactory>(_timerFactory = new TimerFactory(_dispatcher, () => new FrameTickService()));
             // The operating-system hooks the command definitions ask for: no screen power control and no program icons here.
@@ -266,6 +269,12 @@ namespace SyreVan.Grids.Grid3.App
             }
             GridApp.UserChanged += OnUserChanged;
             GridApp.User = user;
+            // Telemetry as the computer's settings keep it; until the user has answered, the program asks.
+            Services.GetService<IGridTelemetryService>().TelemetryEnabled = GridApp.ComputerSettings.TelemetrySettings.IsTelemetryEnabled;
+            if (!GridApp.ComputerSettings.TelemetrySettings.HasTelemetryDialogBeenDisplayed)
+            {
+                _ = AskTelemetryOptInAsync();
+            }
 
             Window = new HeadlessGridWindow(Logger);
             var gridSet = GridApp.UserGridSets.GetGridSet(user.Settings.StartupGridSet ?? string.Empty) ?? GridApp.UserGridSets.GetGridSets().FirstOrDefault();
@@ -275,6 +284,25 @@ namespace SyreVan.Grids.Grid3.App
                 return;
             }
             GridSetItemViewModel.SetCurrentGridSetAsync(gridSet).Wait();
+        }
+
+        /// <summary>Asks whether the program may collect usage data; the window closes by itself when left unanswered.</summary>
+        public async Task AskTelemetryOptInAsync()
+        {
+            using var window = new SingleTabBrowserWindowViewModel(w => new TelemetryOptInViewModel(w, true));
+            await Services.GetService<IWindowManager>().ShowSingleTabBrowserWindowAsync(window);
+        }
+
+        private static void OnTelemetryEnabledChanged(bool enabled)
+        {
+            GridApp.ComputerSettings.TelemetrySettings.IsTelemetryEnabled = enabled;
+            GridApp.SaveComputerSettings(AdditionalComputerSettings.None);
+        }
+
+        private static void OnTelemetryOptInViewed()
+        {
+            GridApp.ComputerSettings.TelemetrySettings.HasTelemetryDialogBeenDisplayed = true;
+            GridApp.SaveComputerSettings(AdditionalComputerSettings.None);
         }
 
         // The user's telemetry session lasts while the user is logged in.

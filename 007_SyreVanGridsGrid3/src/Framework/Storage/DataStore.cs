@@ -44,6 +44,13 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
 
         public override IArchiveFolder GetFolder(string path, bool resolvePlaceholders, ArchiveMode archiveMode = ArchiveMode.Create)
         {
+            // A folder of the data folder opened to create (the default) is created when missing, and what it holds is read
+            // (settings load from it) and written, as each file is saved.
+            if (archiveMode == ArchiveMode.Create)
+            {
+                Directory.CreateDirectory(path);
+                archiveMode = ArchiveMode.AutoDetect;
+            }
             return new FileSystemArchiveFolder(path, archiveMode);
         }
 

@@ -48,7 +48,6 @@ namespace SyreVan.Grids.Grid3.Tests.Windows.Users
             {
                 var licences = users.Tabs.Items.OfType<LicenceTabViewModel>().Single();
                 users.Tabs.SelectedTab = licences;
-                licences.OnTabSelected();
                 await ProgramWindows.WaitUntilAsync(() => licences.ResultPanel.Results.OfType<LicenceSearchResultViewModel>().Any(), "no licences listed");
                 var program = licences.ResultPanel.Results.OfType<LicenceSearchResultViewModel>().First(l => l.Model.ProductKey == "GRID3");
                 Assert.Equal(LicenceStates.Unlicenced, program.Model.Licence.LicenceState);
