@@ -189,6 +189,8 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IPlatformSettings>(platformSettings);
             // This computer as Online Grids knows it (the grid set browser's online tab, stored passwords).
             Services.AddService<IPlatformInformationService>(new PlatformInformationService());
+            // The account passwords the program keeps are encrypted with this computer's id.
+            Services.AddService<SyreVan.Grids.Grid3.Framework.Util.IContentEncrypterFactory>(new SyreVan.Grids.Grid3.Framework.Util.ContentEncrypterFactory());
             // The windows and message boxes, each held open until its view model closes (logged here, where there is no screen).
             var windowManager = new WindowManager();
             Services.AddService<IWindowManager>(windowManager);

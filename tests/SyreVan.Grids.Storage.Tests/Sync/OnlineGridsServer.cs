@@ -39,6 +39,9 @@ namespace SyreVan.Grids.Storage.Tests.Sync
 
         public string Address { get; }
 
+        /// <summary>The device each member last signed in from, by username.</summary>
+        public ConcurrentDictionary<string, XElement> Devices { get; } = new ConcurrentDictionary<string, XElement>(StringComparer.OrdinalIgnoreCase);
+
         /// <summary>The files received, by their MD5.</summary>
         public ConcurrentDictionary<string, byte[]> Files { get; } = new ConcurrentDictionary<string, byte[]>();
 
@@ -101,6 +104,15 @@ namespace SyreVan.Grids.Storage.Tests.Sync
             {
                 case ("GET", ["member"]):
                     Reply(context, HttpStatusCode.OK, signedIn);
+                    return;
+
+                case ("POST", ["pull", "devices"]):
+                    var device = XElement.Parse(Encoding.UTF8.GetString(body));
+                    device.Add(new XElement("AppName", request.Headers["X-Device-AppName"]), new XElement("AppVersion", request.Headers["X-Device-AppVersion"]),
+                        new XElement("OsName", request.Headers["X-Device-OsName"]), new XElement("OsVersion", request.Headers["X-Device-OsVersion"]),
+                        new XElement("UpdatedAt", DateTime.UtcNow.Ticks), new XElement("IsDeploymentCurrent", true));
+                    Devices[username] = device;
+                    Reply(context, HttpStatusCode.OK, device);
                     return;
 
                 case ("POST", ["push", "modules"]):
