@@ -75,14 +75,14 @@ namespace SyreVan.Grids.Grid3.Tests.Windows.Users
                 Assert.True(signIn.CanSubmit);
                 signIn.SubmitCommand.Execute(null);
 
-                await ProgramWindows.WaitUntilAsync(() => users.Tabs.CurrentPage is not LorladexAuthenticationViewModel, "the sign-in page stayed: " + signIn.Form.Status?.Message);
+                await ProgramWindows.WaitUntilAsync(() => users.Tabs.CurrentPage is not LorladexAuthenticationViewModel && !signIn.Form.IsSubmitting, "the sign-in page stayed: " + signIn.Form.Status?.Message);
                 Assert.True(GridApp.User.IsConnectedToSyreVanAccount);
                 Assert.Equal("Sam Online", GridApp.User.Name); // the account's name
                 Assert.True(_server.Devices.ContainsKey("sam@example.org")); // this computer registered with the service
 
-                var saved = new UserViewModel(GridApp.User.FolderPath);
-                Assert.Equal("sam@example.org", saved.Accounts.OnlineGridsSettings.Email);
-                Assert.Equal("secret", StringEncrypter.Decrypt(saved.Accounts.OnlineGridsSettings.Password));
+                var saved = Storage.Grid3.Accounts.Accounts.CreateOrLoad(() => GridApp.DataStore.GetFolder(System.IO.Path.Combine(GridApp.User.FolderPath, "Accounts"), false), "Accounts.xml");
+                Assert.Equal("sam@example.org", saved.OnlineGridsSettings.Email);
+                Assert.Equal("secret", StringEncrypter.Decrypt(saved.OnlineGridsSettings.Password));
             }
             finally
             {
