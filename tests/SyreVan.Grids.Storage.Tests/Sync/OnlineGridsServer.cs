@@ -15,7 +15,7 @@ namespace SyreVan.Grids.Storage.Tests.Sync
 {
     /// <summary>
     /// Stands in for the Online Grids service on this machine (loopback): members, their devices' modules and
-    /// the modules' files, kept in memory. It can verify no licence, so it refuses every licence lease and
+    /// the modules' files, and the grid sets members share (anyone may list and download them), kept in memory. It can verify no licence, so it refuses every licence lease and
     /// activation, and a member's purchase receipt is empty (nothing bought).
     /// </summary>
     internal sealed class OnlineGridsServer : IDisposable
@@ -41,6 +41,11 @@ namespace SyreVan.Grids.Storage.Tests.Sync
 
         /// <summary>The device each member last signed in from, by username.</summary>
         public ConcurrentDictionary<string, XElement> Devices { get; } = new ConcurrentDictionary<string, XElement>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>The grid sets shared online, by their id, and their files.</summary>
+        public ConcurrentDictionary<int, XElement> Bundles { get; } = new ConcurrentDictionary<int, XElement>();
+
+        public ConcurrentDictionary<int, byte[]> BundleFiles { get; } = new ConcurrentDictionary<int, byte[]>();
 
         /// <summary>The files received, by their MD5.</summary>
         public ConcurrentDictionary<string, byte[]> Files { get; } = new ConcurrentDictionary<string, byte[]>();
@@ -91,7 +96,32 @@ namespace SyreVan.Grids.Storage.Tests.Sync
                 return;
             }
 
+            if (request.HttpMethod == "GET" && path == "/gridbundlecategories")
+            {
+                Reply(context, HttpStatusCode.OK, new XElement("Categories"));
+                return;
+            }
+            if (request.HttpMethod == "GET" && path.StartsWith("/gridbundlefiles/"))
+            {
+                var bytes = BundleFiles[int.Parse(path.Substring("/gridbundlefiles/".Length))];
+                context.Response.StatusCode = (int)HttpStatusCode.OK;
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes);
+                context.Response.Close();
+                return;
+            }
+
             var username = request.Headers["X-Username"] ?? string.Empty;
+            if (request.HttpMethod == "GET" && path == "/gridbundles")
+            {
+                // The member's own shared grid sets (the shared grid sets screen), else everyone's that match the search terms.
+                var mine = request.QueryString["searchKey"] == "SharedScreen";
+                var terms = request.QueryString["searchTerms"];
+                Reply(context, HttpStatusCode.OK, new XElement("GridBundles", Bundles.Values
+                    .Where(b => mine ? b.Element("AuthorSlug").Value == username : string.IsNullOrEmpty(terms) || b.Element("DisplayName").Value.Contains(terms, StringComparison.OrdinalIgnoreCase))));
+                return;
+            }
+
             var password = Encoding.UTF8.GetString(Convert.FromBase64String(request.Headers["X-EncodedPassword"] ?? string.Empty));
             if (!_members.TryGetValue(username, out var signedIn) || signedIn.Element("Password").Value != password)
             {
@@ -136,6 +166,18 @@ namespace SyreVan.Grids.Storage.Tests.Sync
                     Reply(context, HttpStatusCode.OK, new XElement("Modules", _modules.Where(m => m.Key.StartsWith(username + "/")).Select(m => WithUploadState(m.Value))));
                     return;
 
+                case ("POST", ["gridbundles"]):
+                    var (data, fileName, file) = ReadGridBundleUpload(request.ContentType, body);
+                    var id = Bundles.Count + 1;
+                    BundleFiles[id] = file;
+                    Bundles[id] = new XElement("GridBundle", new XElement("Id", id), new XElement("DisplayName", Path.GetFileNameWithoutExtension(fileName)),
+                        new XElement("AuthorName", signedIn.Element("DisplayName").Value), new XElement("AuthorSlug", username), data.Element("Description"),
+                        new XElement("Locale", "en-GB"), new XElement("Format", GridBundleFormat.Grid3), new XElement("BackgroundColor", string.Empty),
+                        new XElement("File", new XElement("Url", $"{Address}/gridbundlefiles/{id}"), new XElement("Size", file.Length)),
+                        new XElement("Thumbnails"), new XElement("Categories"), new XElement("Licences"));
+                    Reply(context, HttpStatusCode.OK, Bundles[id]);
+                    return;
+
                 case ("PUT", ["member", "licences", "lease"]):
                     Reply(context, HttpStatusCode.OK, new XElement("PurchaseReceipt", new XElement("Status", "Empty"), new XElement("Text", string.Empty)));
                     return;
@@ -149,6 +191,33 @@ namespace SyreVan.Grids.Storage.Tests.Sync
                     Reply(context, HttpStatusCode.NotFound, Error(ApiErrorCode.UnknownSystemError, "No such resource."));
                     return;
             }
+        }
+
+        /// <summary>A shared grid set's upload (multipart form): its details (the "data" part) and its file.</summary>
+        private static (XElement Data, string FileName, byte[] File) ReadGridBundleUpload(string contentType, byte[] body)
+        {
+            var boundary = Encoding.ASCII.GetBytes("--" + contentType.Split("boundary=")[1].Trim('"'));
+            var parts = new List<(string Headers, byte[] Content)>();
+            int start = IndexOf(body, boundary, 0) + boundary.Length;
+            for (int next; (next = IndexOf(body, boundary, start)) >= 0; start = next + boundary.Length)
+            {
+                int headersEnd = IndexOf(body, Encoding.ASCII.GetBytes("\r\n\r\n"), start);
+                parts.Add((Encoding.UTF8.GetString(body, start, headersEnd - start), body[(headersEnd + 4)..(next - 2)]));
+            }
+            var data = parts.Single(p => p.Headers.Contains("name=data"));
+            var file = parts.Single(p => p.Headers.Contains("filename="));
+            var fileName = file.Headers.Split("filename=")[1].Split(';', '\r', '\n')[0].Trim('"');
+            return (XElement.Parse(Encoding.UTF8.GetString(data.Content)), fileName, file.Content);
+        }
+
+        private static int IndexOf(byte[] data, byte[] value, int start)
+        {
+            for (int i = start; i <= data.Length - value.Length; i++)
+            {
+                if (data.AsSpan(i, value.Length).SequenceEqual(value))
+                    return i;
+            }
+            return -1;
         }
 
         private XElement WithUploadState(XElement module)

@@ -18,12 +18,15 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels
 	{
 		private readonly IEnumerable<T> _sharedGridSets;
 		protected readonly OnlineGridSetsTabViewModelBase _parent;
+		// The base's search (begun in its constructor, on another thread) waits until the grid sets already shared are known.
+		private readonly System.Threading.ManualResetEventSlim _constructed = new System.Threading.ManualResetEventSlim(false);
 
 		protected SelectOnlineGridSetTabViewModelBase(BrowserWindowViewModelBase window, OnlineGridSetsTabViewModelBase parent)
 			: base(window)
 		{
 			_parent = parent;
 			_sharedGridSets = parent.Items.OfType<T>();
+			_constructed.Set();
 		}
 
 		protected override IEnumerable<GridSetResourceLevel> ResourceLevelsToInclude
@@ -38,6 +41,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels
 
 		protected override CategoryResultViewModelBase CreateCategoryResult(GridSetItemViewModel gridSetItemViewModel, UserViewModel user, GridSetFolderCategoryResultViewModel parent, string folderGroupName)
 		{
+			_constructed.Wait();
 			var res = _sharedGridSets.FirstOrDefault(x => x.Caption == Path.GetFileNameWithoutExtension(gridSetItemViewModel.Name)) ?? CreateNewResultInstance(gridSetItemViewModel);
 
 			return new OnlineGridSetCategoryResultViewModel(res, parent);
