@@ -98,7 +98,11 @@ namespace SyreVan.Grids.Storage.Tests.Sync
 
             if (request.HttpMethod == "GET" && path == "/gridbundlecategories")
             {
-                Reply(context, HttpStatusCode.OK, new XElement("Categories"));
+                // One category of each kind (the program's own grid sets are in "grid3").
+                Reply(context, HttpStatusCode.OK, new XElement("Categories", Enum.GetValues<CategoryType>().Distinct().Select(type => new XElement("Category",
+                    new XElement("Slug", type == CategoryType.Lorladex ? "grid3" : type.ToString().Replace("_", string.Empty).ToLowerInvariant()), new XElement("Name", type.ToString()),
+                    new XElement("ShowInSearch", true), new XElement("IsSystemCategory", false), new XElement("SymbolLibraries"),
+                    new XElement("KnownCategory", string.Empty), new XElement("CategoryType", type)))));
                 return;
             }
             if (request.HttpMethod == "GET" && path.StartsWith("/gridbundlefiles/"))
@@ -172,7 +176,7 @@ namespace SyreVan.Grids.Storage.Tests.Sync
                     BundleFiles[id] = file;
                     Bundles[id] = new XElement("GridBundle", new XElement("Id", id), new XElement("DisplayName", Path.GetFileNameWithoutExtension(fileName)),
                         new XElement("AuthorName", signedIn.Element("DisplayName").Value), new XElement("AuthorSlug", username), data.Element("Description"),
-                        new XElement("Locale", "en-GB"), new XElement("Format", GridBundleFormat.Grid3), new XElement("BackgroundColor", string.Empty),
+                        new XElement("Locale", "en-GB"), new XElement("Format", GridBundleFormat.Json), new XElement("BackgroundColor", string.Empty),
                         new XElement("File", new XElement("Url", $"{Address}/gridbundlefiles/{id}"), new XElement("Size", file.Length)),
                         new XElement("Thumbnails"), new XElement("Categories"), new XElement("Licences"));
                     Reply(context, HttpStatusCode.OK, Bundles[id]);

@@ -10,6 +10,9 @@ using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
+using SyreVan.Grids.Storage.Grid3.Explorer;
+using SyreVan.Grids.Storage.Synchronisation.OnlineGrids;
 using SyreVan.Grids.Grid3.Modules.Windows.SharedGridSets.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
 using SyreVan.Grids.Storage.Synchronisation;
@@ -95,6 +98,45 @@ namespace SyreVan.Grids.Grid3.Tests.Windows.Users
             finally
             {
                 await CloseAsync(window, shared);
+            }
+        }
+
+        [Fact]
+        public async Task AGridSetSharedOnOnlineGridsIsDownloadedFromTheGridSetBrowserIntoTheExplorer()
+        {
+            // Another member has shared a grid set.
+            await AccountsTests.SignUpAsync("kim@example.org", "secret", "Kim");
+            var file = ProgramFixture.WriteGridSetFile(Path.Combine(Directory.CreateTempSubdirectory("grid3-shared-").FullName, "Garden.gridset"),
+                ProgramWindows.GridSetSettings, ("Start", ProgramWindows.Grid((0, 0, "Flowers", ""))));
+            using (var data = System.IO.File.OpenRead(file))
+                await new OnlineGridsClient(new OnlineGridsDevice { UniqueId = "kims" }, "kim@example.org", "secret")
+                    .UploadGridBundleAsync(null, new GridSetItem("Garden.gridset"), data, "Plants and tools", new System.Collections.Generic.List<OnlineGridsGridBundleCategory>(), default, new Progress<int>());
+
+            using var window = await ProgramWindows.OpenAsync("Sample.gridset", ActiveViewType.Explorer);
+            var explorer = (GridExplorerViewModelBase)window.ActiveView;
+            explorer.ExplorerMenu.AddGridSetCommand.Execute(null);
+            var browser = await ProgramWindows.WaitForAsync<AddGridSetWindowViewModel>();
+            try
+            {
+                var add = browser.Tabs.Items.OfType<AddGridSetTabViewModel>().Single();
+                browser.Tabs.SelectedTab = add;
+                add.CommunityContentCommand.Execute(null);
+                var online = Assert.IsType<OnlineGridsTabViewModel>(browser.Tabs.CurrentPage);
+                await ProgramWindows.WaitUntilAsync(() => online.ResultPanel.Results.OfType<SharedGridSetResultViewModel>().Any(r => r.Caption == "Garden"), "the shared grid set is not listed");
+                online.SelectedItem = online.ResultPanel.Results.OfType<SharedGridSetResultViewModel>().First(r => r.Caption == "Garden");
+                browser.OkCommand.Execute(null);
+                var details = Assert.IsType<OnlineGridSetDetailsTabViewModel>(browser.Tabs.CurrentPage);
+                details.SubmitCommand.Execute(null);
+
+                await ProgramWindows.WaitUntilAsync(() => details.DownloadedGridSet != null && !details.Form.IsSubmitting, "nothing was downloaded: " + details.Form.Status?.Message);
+                await ProgramWindows.WaitUntilAsync(() => explorer.Pages.AllItemsIncludingFolderItems.OfType<GridSetItemViewModel>().Any(g => g.Name == "Garden" && !g.IsImporting), "Garden is not in the explorer");
+                using var downloaded = GridApp.UserGridSets.OpenGridSet(GridApp.UserGridSets.GetGridSet("Garden"));
+                Assert.Equal(new[] { "Start" }, downloaded.Grids.Select(g => g.Name));
+            }
+            finally
+            {
+                await WindowManager.CloseAsync(browser);
+                await ProgramWindows.WaitForClosedAsync(browser);
             }
         }
 
