@@ -81,10 +81,10 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             throw new TimeoutException("The window did not close.");
         }
 
-        /// <summary>Answers the next message box with the button given, and hands back what it said.</summary>
-        public static async Task<MessageBoxViewModel> AnswerAsync(PlatformMessageBoxResult answer, string text = null)
+        /// <summary>Answers the next message box (the one saying the message given) with the button given, and hands back what it said.</summary>
+        public static async Task<MessageBoxViewModel> AnswerAsync(PlatformMessageBoxResult answer, string text = null, string saying = null)
         {
-            var box = await WaitForAsync<MessageBoxViewModel>();
+            var box = await WaitForAsync<MessageBoxViewModel>(b => saying == null || b.Message.Contains(saying));
             if (text != null)
                 box.Text = text;
             await box.ChooseAsync(answer);

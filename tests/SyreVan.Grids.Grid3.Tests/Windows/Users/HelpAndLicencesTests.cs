@@ -53,10 +53,9 @@ namespace SyreVan.Grids.Grid3.Tests.Windows.Users
                 Assert.Equal(LicenceStates.Unlicenced, program.Model.Licence.LicenceState);
 
                 var activating = ((LicenceButtonsViewModel)licences.AdditionalButtons).ActivateAsync();
-                await ProgramWindows.WaitForClosedAsync(await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, "GRID3"));
-                await ProgramWindows.WaitForClosedAsync(await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, "1234-5678"));
-                var refused = await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK);
-                Assert.Contains("could not be activated", refused.Message);
+                await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, "GRID3", "Enter the licence code.");
+                await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, "1234-5678", "Enter the unlock code.");
+                await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, saying: "The licence could not be activated.");
                 Assert.False(await activating);
                 Assert.Equal(LicenceStates.Unlicenced, program.Model.Licence.LicenceState);
             }

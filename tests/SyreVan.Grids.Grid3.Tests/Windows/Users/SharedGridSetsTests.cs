@@ -83,7 +83,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows.Users
                 Assert.False(details.CanSubmit); // the terms are not yet accepted
                 details.IsTermsAccepted = true;
                 details.SubmitCommand.Execute(null);
-                await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.Yes); // anyone may use it
+                await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.Yes, saying: "Sharing this grid set will make it available to anyone");
 
                 await ProgramWindows.WaitUntilAsync(() => _server.Bundles.Count == 1 && shared.Tabs.CurrentPage is SharedGridSetsTabViewModel, "nothing was shared: " + details.Form.Status?.Message);
                 var bundle = _server.Bundles.Values.Single();
