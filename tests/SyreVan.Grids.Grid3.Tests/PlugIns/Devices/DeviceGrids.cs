@@ -25,7 +25,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         /// <summary>A live or auto-content cell at (x, y) of the given kind and type, with its cell parameters (key=value).</summary>
         public static string SpecialCell(int x, int y, string contentType, string subType, params string[] parameters) =>
             $"<Cell X=\"{x}\" Y=\"{y}\"><Content><ContentType>{contentType}</ContentType><ContentSubType>{subType}</ContentSubType>" +
-            (parameters.Length == 0 ? string.Empty : "<Parameters>" + string.Concat(parameters.Select(p => p.Split('=', 2)).Select(p => $"<Parameter Key=\"{p[0]}\">{SecurityElement.Escape(p[1])}</Parameter>")) + "</Parameters>") +
+            (parameters.Length == 0 ? string.Empty : $"<Parameters ID=\"{subType}\">" + string.Concat(parameters.Select(p => p.Split('=', 2)).Select(p => $"<Parameter Key=\"{p[0]}\">{SecurityElement.Escape(p[1])}</Parameter>")) + "</Parameters>") +
             "<CaptionAndImage /></Content></Cell>";
 
         /// <summary>Waits for the condition: a command that runs beside the user's next activation has its effect a little later.</summary>
@@ -47,10 +47,11 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         /// <summary>Writes a grid set whose start grid holds the cells and opens it in the program's window.</summary>
         public static Task<HeadlessGridWindow> OpenAsync(string gridSetName, params string[] cells) => OpenGridAsync(gridSetName, Grid(cells));
 
-        /// <summary>Writes a grid set of the one grid (its start grid) and opens it in the program's window.</summary>
+        /// <summary>Writes a grid set of the one grid (its start grid), under a name of its own, and opens it in the program's window.</summary>
         public static async Task<HeadlessGridWindow> OpenGridAsync(string gridSetName, string gridXml)
         {
             _ = ProgramFixture.Root;
+            gridSetName += Guid.NewGuid().ToString("N");
             ProgramFixture.WriteGridSet(gridSetName, "<GridSetSettings><StartGrid>Start</StartGrid></GridSetSettings>", ("Start", gridXml));
             var window = new HeadlessGridWindow(ServiceContainer.GlobalInstance.GetService<ILogger>());
             await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem(gridSetName + ".gridset"));
