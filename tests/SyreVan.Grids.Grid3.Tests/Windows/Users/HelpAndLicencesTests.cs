@@ -48,16 +48,14 @@ namespace SyreVan.Grids.Grid3.Tests.Windows.Users
             {
                 var licences = users.Tabs.Items.OfType<LicenceTabViewModel>().Single();
                 users.Tabs.SelectedTab = licences;
-                licences.OnTabSelected();
                 await ProgramWindows.WaitUntilAsync(() => licences.ResultPanel.Results.OfType<LicenceSearchResultViewModel>().Any(), "no licences listed");
                 var program = licences.ResultPanel.Results.OfType<LicenceSearchResultViewModel>().First(l => l.Model.ProductKey == "GRID3");
                 Assert.Equal(LicenceStates.Unlicenced, program.Model.Licence.LicenceState);
 
                 var activating = ((LicenceButtonsViewModel)licences.AdditionalButtons).ActivateAsync();
-                await ProgramWindows.WaitForClosedAsync(await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, "GRID3"));
-                await ProgramWindows.WaitForClosedAsync(await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, "1234-5678"));
-                var refused = await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK);
-                Assert.Contains("could not be activated", refused.Message);
+                await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, "GRID3", "Enter the licence code.");
+                await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, "1234-5678", "Enter the unlock code.");
+                await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, saying: "The licence could not be activated.");
                 Assert.False(await activating);
                 Assert.Equal(LicenceStates.Unlicenced, program.Model.Licence.LicenceState);
             }
