@@ -147,7 +147,7 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
 
         public IArchiveFolder GetFolder(ArchiveSingletonType archiveSingletonType)
         {
-            return GetFolder(GetPath(archiveSingletonType), false, ArchiveMode.AutoDetect);
+            return GetFolder(GetPath(archiveSingletonType), false);
         }
 
         protected static string AddSpacesToSentence(string text)
