@@ -103,7 +103,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
                     return;
                 await Task.Delay(20);
             }
-            throw new TimeoutException("The window did not close.");
+            throw new TimeoutException($"The window did not close. Open: {string.Join(", ", Manager.OpenWindows.Select(w => w.Title + (w.ViewModel is MessageBoxViewModel b ? " [" + b.Message + "]" : "")))}{Environment.NewLine}{Editing.ProgramFixture.Log}");
         }
 
         /// <summary>
