@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using SyreVan.EyeGaze.Calibration;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Monitor;
@@ -10,9 +12,37 @@ namespace SyreVan.EyeGaze.Desktop.Tests
     /// <summary>The Smart Eye tracker program stands as a process named SmartEyeTracker.</summary>
     public class SmartEyeTests : DriverTestBase
     {
+        private readonly FileStream _port = TakeSmartEyePort();
+
         public SmartEyeTests()
         {
             StartProcessNamed("SmartEyeTracker");
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            _port.Dispose();
+        }
+
+        /// <summary>
+        /// The tracker's data port (UDP 5001) is one per computer, as the real tracker's is: test processes that run the
+        /// Smart Eye camera at once (this and the other test assembly of eye gaze) take turns by this file's lock.
+        /// </summary>
+        internal static FileStream TakeSmartEyePort()
+        {
+            var end = DateTime.UtcNow.AddMinutes(5);
+            while (true)
+            {
+                try
+                {
+                    return new FileStream(Path.Combine(Path.GetTempPath(), "smarteye-udp-5001.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException) when (DateTime.UtcNow < end)
+                {
+                    Thread.Sleep(100);
+                }
+            }
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         public sealed class SmartEyeTracker : IDisposable
         {
             private readonly Process _program;
+            private readonly FileStream _port = TakeSmartEyePort();
 
             public SmartEyeTracker()
             {
@@ -46,6 +47,27 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
                 ServiceContainer.GlobalInstance.GetService<IEyeGazeDeviceFactory>().CleanUpCameras(null);
                 if (!_program.HasExited)
                     _program.Kill();
+                _port.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The tracker's data port (UDP 5001) is one per computer, as the real tracker's is: test processes that run the
+        /// Smart Eye camera at once (this and the other test assembly of eye gaze) take turns by this file's lock.
+        /// </summary>
+        internal static FileStream TakeSmartEyePort()
+        {
+            var end = DateTime.UtcNow.AddMinutes(5);
+            while (true)
+            {
+                try
+                {
+                    return new FileStream(Path.Combine(Path.GetTempPath(), "smarteye-udp-5001.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException) when (DateTime.UtcNow < end)
+                {
+                    Thread.Sleep(100);
+                }
             }
         }
 
