@@ -1,5 +1,7 @@
 namespace SyreVan.Grids.Grid3.Framework.Services
 {
+	using System.Linq;
+	using System.Threading;
 	using System.Threading.Tasks;
 	using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
 	using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
@@ -38,11 +40,11 @@ namespace SyreVan.Grids.Grid3.Framework.Services
 			return content.Result;
 		}
 
-		/// <summary>Shows the positioning guide, or closes it if it is shown; the service remembers which until the guide closes.</summary>
+		/// <summary>Shows the positioning guide, or closes it if it is shown; the service remembers which until the guide closes (a guide that has closed is not shown, though its end is still being seen to).</summary>
 		public void ToggleDisplayPositionGuide()
 		{
 			var shown = _positionGuide;
-			if (shown != null)
+			if (shown != null && _windowManager.OpenWindows.Any(w => w.ViewModel == shown))
 			{
 				_ = shown.RequestCloseWindow();
 				return;
@@ -51,7 +53,7 @@ namespace SyreVan.Grids.Grid3.Framework.Services
 			var popup = _positionGuide = CreatePopup(content);
 			_windowManager.ShowWindowAsync(popup, null).ContinueWith(_ =>
 			{
-				_positionGuide = null;
+				Interlocked.CompareExchange(ref _positionGuide, null, popup);
 				popup.Dispose();
 				content.Dispose();
 			});
