@@ -122,7 +122,9 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             ((GridSetsCollectionViewModel)browser.Tabs.CurrentPage).SubmitCommand.Execute(null);
             await ProgramWindows.WaitForClosedAsync(browser);
 
-            var added = Assert.Single(GridApp.UserGridSets.GetGridSets().Select(g => g.DisplayName).Except(before));
+            var addedSets = GridApp.UserGridSets.GetGridSets().Select(g => g.DisplayName).Except(before).ToList();
+            Assert.True(addedSets.Count == 1, string.Join(", ", addedSets) + Environment.NewLine + ProgramFixture.Log);
+            var added = addedSets[0];
             Assert.StartsWith("Copy source", added);
             await ProgramWindows.WaitUntilAsync(() => Lists(explorer, added) && Lists(explorer, "Copy source"), "the copy is not in the explorer beside its source");
             using var copied = GridApp.UserGridSets.OpenGridSet(GridApp.UserGridSets.GetGridSet(added));

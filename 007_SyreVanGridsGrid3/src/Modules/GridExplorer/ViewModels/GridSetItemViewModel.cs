@@ -96,16 +96,17 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
             try
             {
                 IArchiveFolder folder = null;
+                GridSetSettings settings = null; // this load's own: a load of the item on another thread may clear the property meanwhile
                 try
                 {
                     folder = evenIfImporting || !IsImporting ? _getFolder() : null;
                     if (folder != null)
                     {
                         var loader = new ExternalFileLoader(() => folder, false);
-                        GridSetSettings = (GridSetSettings)GridSet.SettingsKey.LoadFile(loader, false);
+                        GridSetSettings = settings = (GridSetSettings)GridSet.SettingsKey.LoadFile(loader, false);
 
-                        Thumbnail = GridImageResolver.ResolveImage(GridSetSettings.Thumbnail, true);
-                        BackgroundColour = GridSetSettings.ThumbnailBackground;
+                        Thumbnail = GridImageResolver.ResolveImage(settings.Thumbnail, true);
+                        BackgroundColour = settings.ThumbnailBackground;
                         return true;
                     }
 
@@ -115,7 +116,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
                 {
                     if (folder != null && _shouldDisposeFolder)
                     {
-                        GridSetSettings.DisposeArchiveFolder();
+                        settings?.DisposeArchiveFolder();
                         folder = null;
                     }
                 }
