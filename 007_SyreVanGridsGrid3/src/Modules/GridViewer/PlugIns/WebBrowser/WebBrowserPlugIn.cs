@@ -555,6 +555,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
             lock (_lockObject)
             {
                 var currentBrowser = WebBrowserContainer;
+                if (currentBrowser != null && !currentBrowser.CanExecuteCommands && currentBrowser.WaitUntilInitialized().IsCompletedSuccessfully)
+                {
+                    lock (currentBrowser) { } // an initialised browser refreshing its hot spots takes the command once that is done
+                }
                 if (currentBrowser != null && currentBrowser.CanExecuteCommands)
                 {
                     action(arg1: command, arg2: currentBrowser); // Run the action immediately
