@@ -57,7 +57,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
 
             Replace(list, "brb.", "be right back");
             autoReplace.OkCommand.Execute(null);
-            var box = await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.Cancel);
+            var box = await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.Cancel, saying: "invalid");
             Assert.Contains("invalid", box.Message);
             Assert.Contains(ProgramWindows.Manager.OpenWindows, w => w.ViewModel == autoReplace);
 
@@ -65,9 +65,9 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             await ProgramWindows.WaitUntilAsync(() =>
             {
                 autoReplace.OkCommand.Execute(null);
-                return ProgramWindows.Manager.OpenWindows.Any(w => w.ViewModel is MessageBoxViewModel { IsChosen: false });
+                return ProgramWindows.Manager.OpenWindows.Any(w => w.ViewModel is MessageBoxViewModel { IsChosen: false } b && b.Message.Contains("invalid"));
             }, "OK asked nothing");
-            await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK);
+            await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.OK, saying: "invalid");
             await ProgramWindows.WaitForClosedAsync(autoReplace);
             settings.OkCommand.Execute(null);
             await shown;
