@@ -50,6 +50,27 @@ namespace SyreVan.Grids.Storage.Tests.Sync
         }
 
         [Fact]
+        public void AKeyedGridSetThisComputerCannotOpenStaysInDropboxAfterALocalChange()
+        {
+            using var machine = new SyncMachine();
+            Directory.CreateDirectory(machine.Remote("Grid Sets"));
+            File.WriteAllBytes(machine.Remote("Grid Sets/Keyed.gridsetx"), SyncMachine.CreateGridSet("Keyed.gridsetx"));
+            Directory.CreateDirectory(machine.Local("Grid Sets"));
+            File.WriteAllBytes(machine.Local("Grid Sets/Food.gridset"), SyncMachine.CreateGridSet("Food.gridset"));
+
+            using var manager = machine.StartSync();
+            SyncMachine.WaitUntil(() => File.Exists(machine.Remote("Grid Sets/Food.gridset")) && !manager.IsSynchronising, "the sync is idle");
+
+            File.Delete(machine.Local("Grid Sets/Food.gridset"));
+            machine.LocalFiles.RaiseLocalFileDeleted(Path.Combine("Grid Sets", "Food.gridset"));
+            SyncMachine.WaitUntil(() => !File.Exists(machine.Remote("Grid Sets/Food.gridset")) && !manager.IsSynchronising, "the local delete reached Dropbox");
+
+            Assert.True(File.Exists(machine.Remote("Grid Sets/Keyed.gridsetx")));
+            Assert.False(File.Exists(machine.Local("Grid Sets/Keyed.gridsetx")));
+            Assert.False(manager.IsFaulted);
+        }
+
+        [Fact]
         public void DeletingTheRemoteGridSetsFolderStopsTheSyncAndKeepsTheLocalGridSets()
         {
             using var machine = new SyncMachine();

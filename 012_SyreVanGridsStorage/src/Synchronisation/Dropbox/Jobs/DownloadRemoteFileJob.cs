@@ -26,6 +26,8 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox.Jobs
 
 		public DropboxMetadata ServerMetadata { get; set; }
 
+		private bool _discarded;
+
 		public override int Priority
 		{
 			get
@@ -117,6 +119,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox.Jobs
 						else
 						{
 							StorageContainerPersister.TryDelete(fileInfo);
+							_discarded = true;
 							context.DropboxManager.RaiseRemoteFileEvent(Path, FileSyncState.None);
 						}
 					}
@@ -126,7 +129,9 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox.Jobs
 
 		public override void OnRemoveFromQueue(JobExecutionContext context)
 		{
-			context.FileState.SetRemoteMetadata(ServerMetadata);
+			// A download that was discarded is not held here: recorded, it would be taken for a local delete
+			if (!_discarded)
+				context.FileState.SetRemoteMetadata(ServerMetadata);
 			context.DropboxManager.OnStateChanged(Path, FileSyncState.Downloaded);
 		}
 
