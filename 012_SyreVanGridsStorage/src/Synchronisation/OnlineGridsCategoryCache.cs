@@ -1,4 +1,5 @@
 using SyreVan.Grids.Storage.Synchronisation.OnlineGrids;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -38,7 +39,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
             }
         }
 
-        private static Dictionary<string, OnlineGridsGridBundleCategory[]> _categoryCache = new();
+        private static ConcurrentDictionary<string, OnlineGridsGridBundleCategory[]> _categoryCache = new();
         private static object _lockObject = new();
     }
 }

@@ -50,6 +50,9 @@ namespace SyreVan.Grids.Storage.Tests.Sync
         /// <summary>The files received, by their MD5.</summary>
         public ConcurrentDictionary<string, byte[]> Files { get; } = new ConcurrentDictionary<string, byte[]>();
 
+        /// <summary>The category lists are answered once this has completed, all at once (a test holds them back).</summary>
+        public Task CategoriesHeldUntil { get; set; } = Task.CompletedTask;
+
         public void Dispose() => _listener.Close();
 
         private async Task Serve()
@@ -66,14 +69,21 @@ namespace SyreVan.Grids.Storage.Tests.Sync
                     return;
                 }
 
-                try
+                Action answer = () =>
                 {
-                    Answer(context);
-                }
-                catch (Exception ex)
-                {
-                    Reply(context, HttpStatusCode.InternalServerError, Error(ApiErrorCode.UnknownSystemError, ex.Message));
-                }
+                    try
+                    {
+                        Answer(context);
+                    }
+                    catch (Exception ex)
+                    {
+                        Reply(context, HttpStatusCode.InternalServerError, Error(ApiErrorCode.UnknownSystemError, ex.Message));
+                    }
+                };
+                if (context.Request.Url.AbsolutePath.TrimEnd('/') == "/gridbundlecategories")
+                    _ = CategoriesHeldUntil.ContinueWith(_ => answer(), TaskScheduler.Default);
+                else
+                    answer();
             }
         }
 

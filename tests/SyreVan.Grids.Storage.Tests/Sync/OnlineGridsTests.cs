@@ -59,6 +59,26 @@ namespace SyreVan.Grids.Storage.Tests.Sync
         }
 
         [Fact]
+        public void CancelledAndConcurrentCategorySearchesAllGetTheCategories()
+        {
+            var client = new OnlineGridsClient(Device, "alex@example.org", "secret", null);
+            var languages = Enumerable.Range(0, 64).Select(i => "race-" + Guid.NewGuid()).ToArray();
+            var release = new TaskCompletionSource();
+            _server.CategoriesHeldUntil = release.Task;
+
+            // Searches typed over by the next keystroke: cancelled while their languages' categories are on their way.
+            foreach (var language in languages)
+                Assert.ThrowsAny<OperationCanceledException>(() => OnlineGridsCategoryCache.GetCategories(client, language, new CancellationToken(true)));
+
+            var searches = Enumerable.Range(0, 8).Select(s => Task.Factory.StartNew(
+                () => languages.Skip(s * 8).Concat(languages.Take(s * 8)).Select(l => OnlineGridsCategoryCache.GetCategories(client, l).Count()).ToList(),
+                TaskCreationOptions.LongRunning)).ToArray();
+            release.SetResult();
+
+            Assert.All(searches.SelectMany(t => t.Result), n => Assert.Equal(Enum.GetValues<CategoryType>().Distinct().Count(), n));
+        }
+
+        [Fact]
         public async Task TheServiceGrantsNoLicenceAndNoPurchase()
         {
             var client = await SignUp();
