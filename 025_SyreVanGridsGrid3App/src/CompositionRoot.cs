@@ -145,8 +145,9 @@ namespace SyreVan.Grids.Grid3.App
             // Failures of the online services are logged and handed back; Dropbox downloads are checked by their content hash.
             Services.AddService<IErrorHandling>(new ErrorHandling());
             Services.AddService<IDropboxHasher>(new DropboxHasher());
-            // Recordings are taken in as MP3 files with their ID3 tags (other audio needs the OS codecs, not here).
-            Services.AddService<ISoundImportService>(new SoundImportService());
+            // Recordings are taken in as MP3 files with their ID3 tags (other audio needs the OS codecs, not here);
+            // an older program's voice names are found among the speech service's voices.
+            Services.AddService<ISoundImportService>(new SoundImportService(() => Services.GetService<ISpeechService>().Voices.Select(v => (v.Id, v.LongName))));
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {

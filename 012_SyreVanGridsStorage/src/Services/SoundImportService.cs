@@ -2,8 +2,8 @@
  * The program's sound import: which audio, video and picture files it takes in, and recordings turned into
  * MP3 files with their ID3 tags (through TagLib). On the desktop other audio formats are transcoded to MP3 by
  * the operating system's media codecs; those can't be had here, so only MP3 files are taken in and any
- * other audio is refused (null, which importers count as failed). No voice catalogue is reachable from here
- * either, so no older voice name maps to a voice.
+ * other audio is refused (null, which importers count as failed). An older program's voice name is found among
+ * the voices the program has installed, by the name their speech engines know them by.
  */
 using System;
 using System.Collections.Generic;
@@ -17,6 +17,14 @@ namespace SyreVan.Grids.Storage.PlugIns.Speech
     public class SoundImportService : ISoundImportService
     {
         private const string Mp3Extension = ".mp3";
+
+        private readonly Func<IEnumerable<(string Id, string LongName)>> _installedVoices;
+
+        /// <param name="installedVoices">The voices the program has installed: each one's id and its name as its speech engine knows it.</param>
+        public SoundImportService(Func<IEnumerable<(string Id, string LongName)>> installedVoices = null)
+        {
+            _installedVoices = installedVoices;
+        }
 
         public IEnumerable<FileExtensionInfo> AudioFileExtensions { get; } = new[]
         {
@@ -33,7 +41,8 @@ namespace SyreVan.Grids.Storage.PlugIns.Speech
             new FileExtensionInfo(new[] { ".jpg", ".jpeg" }, "JPEG"), new FileExtensionInfo(".png"), new FileExtensionInfo(".gif"), new FileExtensionInfo(".bmp"), new FileExtensionInfo(".emf"), new FileExtensionInfo(".wmf")
         };
 
-        public string GetGrid3VoiceId(string grid2VoiceName) => null;
+        public string GetGrid3VoiceId(string grid2VoiceName) =>
+            _installedVoices?.Invoke().FirstOrDefault(v => string.Equals(v.LongName, grid2VoiceName, StringComparison.OrdinalIgnoreCase)).Id;
 
         /// <summary>The recording as an MP3 file, with the given ID3 tags (user-defined text frames) in place of its own.</summary>
         public FileData GetMp3(FileData original, IDictionary<string, List<string>> id3tags = null)
