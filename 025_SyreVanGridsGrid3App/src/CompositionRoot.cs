@@ -99,13 +99,12 @@ namespace SyreVan.Grids.Grid3.App
         private HeadlessSpeechService _speechService;
         private PowerMonitor _powerMonitor;
 
-        /// <param name="licences">The licences of this computer: by default the machine's licensing service.</param>
-        public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher, ILicenceSource licences = null)
+        public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
             DataFolder = dataFolder;
             Logger = logger;
             _dispatcher = dispatcher;
-            _licences = licences ?? new LicenceManager(true);
+            _licences = new LicenceManager(true);
         }
 
         public string DataFolder { get; }

@@ -75,23 +75,14 @@ namespace SyreVan.Grids.Grid3.Tests
         }
 
         [Fact]
-        public async Task ASpeakCellSpeaksItsTextWithTheLicensedVoice()
+        public async Task ASpeakCellSpeaksItsTextWithTheUsersVoice()
         {
             _ = ProgramFixture.Root;
             using var window = await OpenSampleAsync();
-            var voice = window.Viewer.GridSet.Locale.Settings.PublicVoice;
-            var sampleVoice = voice.Id;
-            voice.Id = "NUANCE:Serena";
-            try
-            {
-                window.Execute("Thank you");
 
-                Assert.True(ProgramFixture.WaitForLog("Speaking 'Thank you' with 'Serena"), ProgramFixture.Log.ToString());
-            }
-            finally
-            {
-                voice.Id = sampleVoice;
-            }
+            window.Execute("Thank you");
+
+            Assert.True(ProgramFixture.WaitForLog("Speaking 'Thank you' with 'English (Received Pronunciation)"), ProgramFixture.Log.ToString());
         }
 
         [Fact]

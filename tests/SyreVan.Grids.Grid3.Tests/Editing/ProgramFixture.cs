@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Threading;
 using SyreVan.Grids.Grid3;
 using SyreVan.Grids.Grid3.App;
-using SyreVan.Licences;
 using SyreVan.Logging;
 using TonicStandard.Tests;
 
@@ -15,24 +13,12 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
     /// The program started once for the process (its data store is set once) over a data folder of the tests' own:
     /// the sample user with the sample grid set and the grid sets the tests write.
     /// </summary>
-    /// <summary>Licences as a test gives them; codes it doesn't name are unlicensed.</summary>
-    public sealed class TestLicences : ILicenceSource
-    {
-        public Dictionary<string, Licence> Licences { get; } = new Dictionary<string, Licence>();
-
-        public Licence GetLicence(string licenceCode) =>
-            Licences.TryGetValue(licenceCode, out var licence) ? licence : new Licence(LicenceStates.Unlicenced, 0);
-    }
-
     public static class ProgramFixture
     {
         private static readonly Lazy<CompositionRoot> _root = new Lazy<CompositionRoot>(Start, LazyThreadSafetyMode.ExecutionAndPublication);
 
         /// <summary>What the program logs; read while the program's threads write to it.</summary>
         public static StringWriter Log { get; } = new LockedStringWriter();
-
-        /// <summary>The licences of the tests' computer: only those a test gives.</summary>
-        public static TestLicences Licences { get; } = new TestLicences();
 
         public static CompositionRoot Root => _root.Value;
 
@@ -59,18 +45,17 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             }
 
             // A speech engine's voice installed in the program folder (the engines look in SyreVan/ of the current folder
-            // when Program Files has no path), licensed on this computer; the second voice is installed, not licensed.
+            // when Program Files has no path); it needs a licence, which the machine's licence manager doesn't give.
             Environment.CurrentDirectory = folder;
-            foreach (var voice in new[] { "Serena", "Daniel" })
+            foreach (var voice in new[] { "Daniel" })
             {
                 var voices = Directory.CreateDirectory(Path.Combine(folder, "SyreVan", "Common", "Speech", "Nuance3.0", "ENG")).FullName;
                 File.WriteAllText(Path.Combine(voices, voice + ".voice"), $"name={voice}\nlanguage=British English\ntlw=ENG\ntype=Female\nage=Adult\nlocale=en-GB\n");
             }
-            Licences.Licences["Vocalizer_Serena"] = new Licence(LicenceStates.Valid, 0);
             PlugIns.AnimationLibraries.Install(folder);
 
             VoiceServer = new RefusingVoiceServer();
-            var root = new CompositionRoot(folder, new DesktopLogger(TextWriter.Synchronized(Log)), new HeadlessDispatcher(), Licences);
+            var root = new CompositionRoot(folder, new DesktopLogger(TextWriter.Synchronized(Log)), new HeadlessDispatcher());
             root.Start();
             if (GridApp.User == null)
                 throw new InvalidOperationException("The program did not log its user in: " + Log);

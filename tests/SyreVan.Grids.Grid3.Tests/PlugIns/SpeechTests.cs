@@ -11,8 +11,9 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
     /// <summary>The speech cells: the public voice the grid set speaks with and the private voice of auditory feedback.</summary>
     public class SpeechTests
     {
-        private const string Serena = "NUANCE:Serena";
-        // Another voice of the speech engine, not licensed on the tests' computer: once chosen, its licence check keeps it silent.
+        // A voice that needs no licence: eSpeak NG's American English through the OS speech engine.
+        private const string America = @"SAPI5:HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Speech\Voices\Tokens\eSpeak_gmw_en-US";
+        // A voice of a speech engine that needs a licence, which the tests' computer doesn't hold: once chosen, its licence check keeps it silent.
         private const string Daniel = "NUANCE:Daniel";
 
         private static ISpeechService Speech => ServiceContainer.GlobalInstance.GetService<ISpeechService>();
@@ -36,7 +37,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             Cell(0, 0, "hello", speak),
             Cell(1, 0, "daniel", Command(voice, ("voice", Daniel))),
-            Cell(2, 0, "serena", Command(voice, ("voice", Serena))),
+            Cell(2, 0, "america", Command(voice, ("voice", America))),
             Cell(3, 0, "mute", Command(mute)),
             Cell(0, 1, "louder", Command(volume + "Up")),
             Cell(1, 1, "quieter", Command(volume + "Down")),
@@ -56,9 +57,9 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             var sampleVoice = window.Viewer.GridSet.Locale.Settings.PublicVoice.Id;
             try
             {
-                window.Execute("serena");
-                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PublicVoice.Id == Serena, TimeSpan.FromSeconds(5)));
-                Say(window, "hello", "Speaking 'Hello there' with 'Serena");
+                window.Execute("america");
+                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PublicVoice.Id == America, TimeSpan.FromSeconds(5)));
+                Say(window, "hello", "Speaking 'Hello there' with 'English (America)");
                 window.Execute("daniel");
                 Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PublicVoice.Id == Daniel, TimeSpan.FromSeconds(5)));
                 Say(window, "hello", "Voice 'Daniel' is not licensed");
@@ -97,9 +98,9 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Speech.StopSpeaking();
             try
             {
-                window.Execute("serena");
-                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id == Serena, TimeSpan.FromSeconds(5)));
-                Say(window, "hello", "Speaking 'Hello there' with 'Serena");
+                window.Execute("america");
+                Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id == America, TimeSpan.FromSeconds(5)));
+                Say(window, "hello", "Speaking 'Hello there' with 'English (America)");
                 window.Execute("daniel");
                 Assert.True(SpinWait.SpinUntil(() => window.Viewer.GridSet.Locale.Settings.PrivateVoice.Id == Daniel, TimeSpan.FromSeconds(5)));
                 Say(window, "hello", "Voice 'Daniel' is not licensed");

@@ -57,7 +57,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             }
             finally
             {
-                // The other tests speak with the user's (licensed) voice.
+                // The other tests speak with the user's voice, which needs no licence.
                 GridApp.User.Settings.Languages.First().PublicVoice.Id = usersVoice;
             }
         }
@@ -68,7 +68,7 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             _ = Editing.ProgramFixture.Root;
             var server = Editing.ProgramFixture.VoiceServer;
             var requests = Requests(server).Count;
-            var voice = new SpeechVoiceInfo(() => new Licence(LicenceStates.FullyLicensed, 0))
+            var voice = new SpeechVoiceInfo(() => new Licence(LicenceStates.Unlicenced, 0))
             {
                 Id = "SUVoice_en_GB_esme_MD", Version = 2, Name = "Esme", Language = "en-GB", UseSpeechProviderDownload = true, Status = DownloadStatus.NotDownloaded,
             };

@@ -148,26 +148,15 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
                 SpecialCell(0, 0, "LiveCell", "Settings.EyeVisibility"),
                 Cell(1, 0, "How am I seen", Command("Settings.SpeakTrackStatus")));
 
-            // Said with the licensed voice (an earlier test may have left the user's voice on another).
-            var voice = window.Viewer.GridSet.Locale.Settings.PublicVoice;
-            var usersVoice = voice.Id;
-            voice.Id = "NUANCE:Serena";
-            try
-            {
-                LookUntil(true, () => Info(window, 0, 0).DisplayText != null, () => "The camera did not see the eyes");
-                var mark = PlugInGrids.LogMark;
-                window.Execute("How am I seen");
-                Assert.True(PlugInGrids.WaitForLogSince(mark, "Speaking 'Both eyes visibility is good and distance is "), PlugInGrids.LogSince(mark));
+            LookUntil(true, () => Info(window, 0, 0).DisplayText != null, () => "The camera did not see the eyes");
+            var mark = PlugInGrids.LogMark;
+            window.Execute("How am I seen");
+            Assert.True(PlugInGrids.WaitForLogSince(mark, "Speaking 'Both eyes visibility is good and distance is "), PlugInGrids.LogSince(mark));
 
-                LookUntil(false, () => Info(window, 0, 0).DisplayText == null, () => "The camera still sees the eyes");
-                mark = PlugInGrids.LogMark;
-                window.Execute("How am I seen");
-                Assert.True(PlugInGrids.WaitForLogSince(mark, "Speaking 'Both eyes visibility is poor and distance is "), PlugInGrids.LogSince(mark));
-            }
-            finally
-            {
-                voice.Id = usersVoice;
-            }
+            LookUntil(false, () => Info(window, 0, 0).DisplayText == null, () => "The camera still sees the eyes");
+            mark = PlugInGrids.LogMark;
+            window.Execute("How am I seen");
+            Assert.True(PlugInGrids.WaitForLogSince(mark, "Speaking 'Both eyes visibility is poor and distance is "), PlugInGrids.LogSince(mark));
         }
 
         [Fact]
