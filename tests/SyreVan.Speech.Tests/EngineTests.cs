@@ -15,7 +15,7 @@ namespace SyreVan.Speech.Tests
             using var machine = new SpeechMachine();
             machine.AddMelmeDexVoice("SUVoice_en_GB_harry", 2, "Harry", HarryModel);
             machine.AddMelmeDexVoice("SUVoice_en_GB_ruby", 8, "Ruby", "version=8\nlanguage=en-gb\ngender=female\n");
-            using var engine = new SpeechEngine(new TestLicences());
+            using var engine = new SpeechEngine();
 
             foreach (var (name, rate) in new[] { ("Harry", 16000), ("Ruby", 48000) })
             {
@@ -32,7 +32,7 @@ namespace SyreVan.Speech.Tests
             using var machine = new SpeechMachine();
             machine.AddMelmeDexVoice("SUVoice_en_GB_harry", 2, "Harry", HarryModel + "device=another-machine\n");
             machine.AddMelmeDexVoice("SUVoice_en_GB_ruby", 2, "Ruby", HarryModel + "library=another-library\n");
-            using var engine = new SpeechEngine(new TestLicences());
+            using var engine = new SpeechEngine();
 
             foreach (var name in new[] { "Harry", "Ruby" })
             {
@@ -50,9 +50,7 @@ namespace SyreVan.Speech.Tests
         {
             using var machine = new SpeechMachine();
             machine.AddCereVoice("Heather", "en", "GB", "female");
-            var licences = new TestLicences();
-            licences.Licences["CereVoice_Heather"] = new Licence(LicenceStates.Valid, 0);
-            using var engine = new SpeechEngine(licences);
+            using var engine = new SpeechEngine();
             var utterance = new Utterance(engine);
 
             var heather = engine.Voices.Single(v => v.CharacterName == "Heather");
@@ -71,7 +69,7 @@ namespace SyreVan.Speech.Tests
         {
             using var machine = new SpeechMachine();
             machine.AddWelderiaVoice("Daisy22k", "en-GB", "Female", "Kid2");
-            using var engine = new SpeechEngine(new TestLicences());
+            using var engine = new SpeechEngine();
             var utterance = new Utterance(engine);
 
             var daisy = engine.Voices.Single(v => v.Id == "WELDERIA:Daisy22k");

@@ -17,7 +17,7 @@ namespace SyreVan.Speech.Tests
         {
             using var machine = new SpeechMachine();
             machine.AddNuanceVoice("Serena", "ENG", "British English", "Female", "en-GB");
-            using var engine = new SpeechEngine(new TestLicences());
+            using var engine = new SpeechEngine();
             var utterance = new Utterance(engine);
             engine.Voice = VoiceOf(engine, "NUANCE");
 
@@ -35,7 +35,7 @@ namespace SyreVan.Speech.Tests
         public void Speak_Sapi5_MapsWordPositionsBackThroughTheEscapedMarkup()
         {
             using var machine = new SpeechMachine();
-            using var engine = new SpeechEngine(new TestLicences());
+            using var engine = new SpeechEngine();
             var utterance = new Utterance(engine);
             engine.Voice = VoiceOf(engine, "SAPI5", "English (Great Britain)");
 
@@ -53,7 +53,7 @@ namespace SyreVan.Speech.Tests
         {
             using var machine = new SpeechMachine();
             machine.AddNuanceVoice("Serena", "ENG", "British English", "Female", "en-GB");
-            using var engine = new SpeechEngine(new TestLicences());
+            using var engine = new SpeechEngine();
             engine.Voice = VoiceOf(engine, "NUANCE");
 
             var wav = engine.CreateWav("Hello there world", new WaveFormat(16000, 16, 1));
@@ -74,7 +74,7 @@ namespace SyreVan.Speech.Tests
         {
             using var machine = new SpeechMachine();
             machine.AddNuanceVoice("Serena", "ENG", "British English", "Female", "en-GB");
-            using var engine = new SpeechEngine(new TestLicences());
+            using var engine = new SpeechEngine();
             var utterance = new Utterance(engine);
             engine.Voice = VoiceOf(engine, "NUANCE");
             engine.ForceWordEvents = true;
@@ -91,7 +91,7 @@ namespace SyreVan.Speech.Tests
         public void StopSpeaking_EndsTheSpeechInProgress()
         {
             using var machine = new SpeechMachine();
-            using var engine = new SpeechEngine(new TestLicences());
+            using var engine = new SpeechEngine();
             var utterance = new Utterance(engine);
             engine.Voice = VoiceOf(engine, "SAPI5", "English (Great Britain)");
             var text = string.Join(" ", Enumerable.Repeat("this goes on and on", 20));

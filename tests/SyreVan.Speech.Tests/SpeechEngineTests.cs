@@ -13,7 +13,7 @@ namespace SyreVan.Speech.Tests
             machine.AddCereVoice("Heather", "en", "GB", "female");
             machine.AddWelderiaVoice("Daisy22k", "en-GB", "Female", "Adult");
             machine.AddMelmeDexVoice("SUVoice_en_GB_harry", 2, "Harry", "version=2\nlanguage=en-gb\ngender=male\n");
-            using var engine = new SpeechEngine(new TestLicences());
+            using var engine = new SpeechEngine();
 
             var voices = engine.Voices.ToList();
             Assert.Equal("No Speech", voices[0].LongName);

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using SyreVan.Grids.Grid3.App;
-using SyreVan.Licences;
 using SyreVan.Services;
 using SyreVan.Speech.SpeechManager;
 using SyreVan.SpeechLib;
@@ -14,17 +13,6 @@ using SyreVan.Threading;
 
 namespace SyreVan.Speech.Tests
 {
-    /// <summary>Licences as a test gives them; codes it doesn't name are unlicensed.</summary>
-    public sealed class TestLicences : ILicenceSource
-    {
-        public Dictionary<string, Licence> Licences { get; } = new Dictionary<string, Licence>();
-
-        public Licence GetLicence(string licenceCode)
-        {
-            return Licences.TryGetValue(licenceCode, out var licence) ? licence : new Licence(LicenceStates.Unlicenced, 0);
-        }
-    }
-
     /// <summary>
     /// A machine for the speech engine: a working folder holding the program folder (SyreVan/,
     /// where the engine looks for speech content when Program Files has no path) and the user's
