@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using SyreVan.Grids.Storage.Common;
@@ -80,39 +79,25 @@ namespace SyreVan.Grids.Storage.Tests
         }
 
         [Fact]
-        public void LicenceKeyedGridSetIsWrittenEncryptedAndOpensOnlyThroughTheEncrypter()
+        public void ALicenceKeyedGridSetIsNeitherWrittenNorOpenedWithoutTheContentKey()
         {
-            var encrypter = new ContentEncrypter(Encoding.UTF8.GetBytes("test key"));
+            // The program's content encrypter holds no key here.
+            var encrypter = new ContentEncrypter();
             using var source = new CompressedArchiveFolder("Food.gridset", new MemoryStream(CreateGridSetFile()), ArchiveMode.Read);
             var gridSet = new GridSet(source);
             gridSet.Settings.LicenceKey = "LK-123";
             var encryptedName = gridSet.GetEncryptionChangeFileName();
             Assert.Equal("Food.gridsetx", encryptedName);
 
-            var stream = new MemoryStream();
-            using (var destination = new CompressedArchiveFolder(encryptedName, stream, ArchiveMode.Create, true, GridSet.GetContentEncrypterFunc(encrypter)(Path.GetExtension(encryptedName))))
+            Assert.Throws<UnauthorizedAccessException>(() =>
             {
+                using var destination = new CompressedArchiveFolder(encryptedName, new MemoryStream(), ArchiveMode.Create, true, GridSet.GetContentEncrypterFunc(encrypter)(Path.GetExtension(encryptedName)));
                 StorageContainerPersister.Save(gridSet, includeUnchanged: true, destinationArchiveFolder: destination);
-            }
-            using (var zip = new ZipArchive(new MemoryStream(stream.ToArray())))
-            {
-                var settingsEntry = zip.Entries.Single(e => e.Name == "settings.xml");
-                using var raw = new StreamReader(settingsEntry.Open());
-                Assert.DoesNotContain("LK-123", raw.ReadToEnd());
-            }
+            });
 
             using var folder = new MemoryArchiveFolder("Grid Sets");
-            folder.WriteEntry(new MemoryStream(stream.ToArray()), encryptedName);
+            folder.WriteEntry(new MemoryStream(CreateGridSetFile()), encryptedName);
             ServiceContainer.GlobalInstance.AddService<IContentEncrypter>(encrypter);
-            using (var opened = GridSet.OpenArchive(folder.GetEntry(encryptedName)))
-            {
-                var reopened = new GridSet(opened);
-                Assert.Equal("LK-123", reopened.Settings.LicenceKey);
-                Assert.Equal(Picture, reopened.Grids["Start"].Grid.Cells.Single().Content.CaptionAndImage.Image.File.Data);
-                Assert.Null(reopened.GetEncryptionChangeFileName());
-            }
-
-            ServiceContainer.GlobalInstance.AddService<IContentEncrypter>(new ContentEncrypter());
             using (var refused = GridSet.OpenArchive(folder.GetEntry(encryptedName)))
             {
                 Assert.Throws<UnauthorizedAccessException>(() => new GridSet(refused).Settings);

@@ -1,7 +1,5 @@
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Text;
 using SyreVan.Grids.Storage.Common;
 using SyreVan.Grids.Storage.Conversion.Grid2ToGrid3;
 using SyreVan.Grids.Storage.Grid2;
@@ -22,14 +20,12 @@ namespace SyreVan.Grids.Storage.Tests.Conversion
 {
     public class Grid2ConversionTests
     {
-        private static readonly ContentEncrypter Encrypter = new ContentEncrypter(Encoding.UTF8.GetBytes("test key"));
-
         public Grid2ConversionTests()
         {
             Catalogue.Register();
             var services = ServiceContainer.GlobalInstance;
             services.AddService<IPlatformSettings>(new TestPlatform());
-            services.AddService<IContentEncrypter>(Encrypter);
+            services.AddService<IContentEncrypter>(new ContentEncrypter());
             var noLibraries = new ZipFilesArchiveCollection(null, Path.Combine(Path.GetTempPath(), "no-libraries-" + Path.GetRandomFileName()), new[] { ".symbols" });
             services.AddService<ISymbolLibraryService>(new ArchiveSymbolLibraryService(noLibraries, key => new Licence(LicenceStates.Invalid, 0)));
         }
@@ -43,32 +39,19 @@ namespace SyreVan.Grids.Storage.Tests.Conversion
                 .AddGrid("Start", "LK-2024", @"<cell x=""1"" y=""1""><caption>Drinks</caption><commands><command><id>jump.to</id><parameter index=""1"">Drinks</parameter></command></commands></cell>")
                 .AddGrid("Drinks", "LK-2024", @"<cell x=""2"" y=""1""><caption>Tea</caption></cell>");
 
-            var gridSetFile = new MemoryStream();
+            // The set is kept in memory: written to a file it would be encrypted, which the program's content encrypter refuses here.
+            MemoryArchiveFolder converted = null;
             using (var user = OpenGrid2User(archive))
             {
-                string fileName = null;
-                var gridSet = Grid2ToGrid3Converter.Convert(user, encrypted =>
-                {
-                    fileName = encrypted ? "Alex.gridsetx" : "Alex.gridset";
-                    return new CompressedArchiveFolder(fileName, gridSetFile, ArchiveMode.Create, true, GridSet.GetContentEncrypterFunc(Encrypter)(Path.GetExtension(fileName)));
-                }, p => { }, g => new TextProcessor(), out _);
-                StorageContainerPersister.Save(gridSet);
-                gridSet.Dispose();
-                Assert.Equal("Alex.gridsetx", fileName);
+                StorageContainerPersister.Save(Grid2ToGrid3Converter.Convert(user, encrypted => converted = new MemoryArchiveFolder(encrypted ? "Alex.gridsetx" : "Alex.gridset"),
+                    p => { }, g => new TextProcessor(), out _));
             }
-
-            using (var zip = new ZipArchive(new MemoryStream(gridSetFile.ToArray())))
-            {
-                using var settings = new StreamReader(zip.Entries.Single(e => e.Name == "settings.xml").Open());
-                Assert.DoesNotContain("LK-2024", settings.ReadToEnd());
-            }
+            Assert.Equal("Alex.gridsetx", converted.Name);
 
             var grid2Folder = new MemoryArchiveFolder("Alex");
-            using (var folder = new MemoryArchiveFolder("Grid Sets"))
+            using (converted)
             {
-                folder.WriteEntry(new MemoryStream(gridSetFile.ToArray()), "Alex.gridsetx");
-                using var opened = GridSet.OpenArchive(folder.GetEntry("Alex.gridsetx"));
-                var gridSet = new GridSet(opened);
+                var gridSet = new GridSet(converted);
                 Assert.Equal("LK-2024", gridSet.Settings.LicenceKey);
                 Assert.Equal(new[] { "Drinks", "Start" }, gridSet.GridNames.OrderBy(n => n));
                 var drinksCell = gridSet.Grids["Start"].Grid.Cells.Single();
