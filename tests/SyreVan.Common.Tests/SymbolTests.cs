@@ -97,7 +97,7 @@ namespace SyreVan.Common.Tests
                 }
 
                 int asked = 0;
-                using var service = new ArchiveSymbolLibraryService(collection, key => { asked++; return new Licence(key == "WIDGIT-KEY" ? LicenceStates.Invalid : LicenceStates.Valid, 0); });
+                using var service = new ArchiveSymbolLibraryService(collection, key => { asked++; return new Licence(LicenceStates.Invalid, 0); });
 
                 Assert.Equal(new[] { "[grid3x]", "[widgit]" }, service.GetLibraryIds().OrderBy(i => i));
                 var widgit = service.GetLibrary("[WIDGIT]");

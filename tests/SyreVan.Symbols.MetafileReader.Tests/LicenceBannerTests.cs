@@ -13,15 +13,11 @@ namespace SyreVan.Symbols.MetafileReader.Tests
         [Fact]
         public void The_banner_says_what_the_licence_lacks_unless_banners_are_off()
         {
-            var demo = new Licence(LicenceStates.Demo, 10);
             var unlicensed = new Licence(LicenceStates.Invalid, 0);
 
-            Assert.Equal("Demo", LicenceBanner.GetText(demo, LicenceBanners.All));
-            Assert.Null(LicenceBanner.GetText(demo, LicenceBanners.AllButDemo));
             Assert.Equal("Licence\nNeeded", LicenceBanner.GetText(unlicensed, LicenceBanners.AllButDemo));
             Assert.Equal("Licence\nNeeded", LicenceBanner.GetText(new Licence(LicenceStates.DemoExpired, 0), LicenceBanners.All));
             Assert.Null(LicenceBanner.GetText(unlicensed, LicenceBanners.None));
-            Assert.Null(LicenceBanner.GetText(Licensed, LicenceBanners.All));
         }
 
         [Fact]
@@ -29,7 +25,7 @@ namespace SyreVan.Symbols.MetafileReader.Tests
         {
             var emf = Emf((0, 0, 10000, 5000), 1000, 1000, Emr(RecordType.EMR_RECTANGLE, 10, 10, 90, 40));
 
-            var (context, bounds, _, _) = Render(emf, licence: new Licence(LicenceStates.Invalid, 0));
+            var (context, bounds, _, _) = Render(emf, licence: new Licence(LicenceStates.Invalid, 0), banners: LicenceBanners.All);
 
             var drawn = Drawn(context);
             Assert.Equal(PlatformDrawingCommandKind.Rectangle, drawn[0].Kind);

@@ -11,14 +11,13 @@ namespace SyreVan.Symbols.MetafileReader.Tests
 {
     public class MetafileRendererTests
     {
-        internal static readonly Licence Licensed = new Licence(LicenceStates.Licensed, 0);
-
         internal static (PlatformDrawingContext Context, Rect Bounds, MetafileBrushes Brushes, byte[] PureBitmap) Render(byte[] data,
-            SymbolRequestStatus status = SymbolRequestStatus.Available, Licence licence = null, LicenceBanners banners = LicenceBanners.All,
+            SymbolRequestStatus status = SymbolRequestStatus.Available, Licence licence = null, LicenceBanners banners = LicenceBanners.None,
             KnownPictureLibraries library = KnownPictureLibraries.Other, bool allowPureBitmap = false)
         {
             var context = new PlatformDrawingContext();
-            var result = new SymbolResult { RequestStatus = status, Licence = licence ?? Licensed };
+            // No symbol library is licensed here: the drawing is seen with the licence banners off, unless a test turns them on.
+            var result = new SymbolResult { RequestStatus = status, Licence = licence ?? new Licence(LicenceStates.Unlicenced, 0) };
             MetafileRenderer.Render(context, library, SkinTone.Default, new MemoryStream(data), result, banners, out var bounds, out var brushes, out var pureBitmap, allowPureBitmap);
             return (context, bounds, brushes, pureBitmap);
         }

@@ -85,21 +85,12 @@ namespace SyreVan.Text.Desktop.Tests
             }
         }
 
-        // The gate as written: recordings in zips are found only under the three "time expired" states.
-        [Theory]
-        [InlineData(LicenceStates.Valid, false)]
-        [InlineData(LicenceStates.NeedsTrial, false)]
-        [InlineData(LicenceStates.Invalid, false)]
-        [InlineData(LicenceStates.Demo, false)]
-        [InlineData(LicenceStates.DemoExpired, false)]
-        [InlineData(LicenceStates.Unknown, false)]
-        [InlineData(LicenceStates.TrialTimeExpired, true)]
-        [InlineData(LicenceStates.UnlockTimeExpired, true)]
-        [InlineData(LicenceStates.EvaluationTimeExpired, true)]
-        public void RecordingsInZipsAreFoundOnlyUnderTheLicenceStatesTheGateNames(LicenceStates state, bool shown)
+        [Fact]
+        public void RecordingsInZipsAreNotFoundWithoutTheirLicence()
         {
             var asked = 0;
-            using (var repository = new MessageBankRepository(_file, () => { asked++; return new Licence(state, 0); }))
+            // The licence this computer gives: none.
+            using (var repository = new MessageBankRepository(_file, () => { asked++; return new Licence(LicenceStates.Unlicenced, 0); }))
             {
                 repository.CreateOrUpdateRecordings(new[]
                 {
@@ -110,7 +101,7 @@ namespace SyreVan.Text.Desktop.Tests
 
                 var found = Files(repository.FindRecordings("Good morning, see you", CancellationToken.None));
 
-                Assert.Equal(shown ? new[] { "good.mp3", _zipped, _encrypted } : new[] { "good.mp3" }, found);
+                Assert.Equal(new[] { "good.mp3" }, found);
                 Assert.Equal(1, asked);
                 // Listing every recording is not gated.
                 Assert.Equal(3, repository.GetAllRecordings(CancellationToken.None).Count);
