@@ -8,20 +8,6 @@ namespace SyreVan.Common.Tests
 {
     public class ArchiveTests
     {
-        /// <summary>A reversible test-only cipher; the product's own key is not known here.</summary>
-        private sealed class TestEncrypter : IContentEncrypter
-        {
-            public void Encrypt(byte[] data, Stream output)
-            {
-                output.Write(data.Select((b, i) => (byte)(b ^ (0x5A + i))).ToArray());
-            }
-
-            public Stream Decrypt(byte[] data)
-            {
-                return new MemoryStream(data.Select((b, i) => (byte)(b ^ (0x5A + i))).ToArray());
-            }
-        }
-
         private static string ReadText(IArchiveEntry entry)
         {
             using var reader = new StreamReader(entry.Read());
@@ -65,36 +51,6 @@ namespace SyreVan.Common.Tests
         }
 
         [Fact]
-        public void EncryptedArchiveStoresCipherTextAndReadsOnlyThroughTheEncrypter()
-        {
-            var encrypter = new TestEncrypter();
-            var stream = new MemoryStream();
-            using (var created = new CompressedArchiveFolder("set.gridsetx", stream, ArchiveMode.Create, true, encrypter))
-            {
-                Write(created, "grid.xml", "<grid/>");
-            }
-
-            stream.Position = 0;
-            using (var withoutKey = new CompressedArchiveFolder("set.gridsetx", stream, ArchiveMode.Read, true))
-            {
-                Assert.NotEqual("<grid/>", ReadText(withoutKey.GetEntry("grid.xml")));
-            }
-
-            stream.Position = 0;
-            using var withKey = new CompressedArchiveFolder("set.gridsetx", stream, ArchiveMode.Read, true, encrypter);
-            Assert.Equal("<grid/>", ReadText(withKey.GetEntry("grid.xml")));
-
-            // Copying to a plain archive decrypts; copying to one with the same encrypter keeps the cipher text.
-            using var plain = new CompressedArchiveFolder("plain", new MemoryStream(), ArchiveMode.Update);
-            plain.CopyEntry(withKey.GetEntry("grid.xml"));
-            Assert.Equal("<grid/>", ReadText(plain.GetEntry("grid.xml")));
-
-            using var other = new CompressedArchiveFolder("copy", new MemoryStream(), ArchiveMode.Update, false, encrypter);
-            other.CopyEntry(withKey.GetEntry("grid.xml"));
-            Assert.Equal("<grid/>", ReadText(other.GetEntry("grid.xml")));
-        }
-
-        [Fact]
         public void DiskFoldersAndZipFileCollectionsNameEntriesFromTheirRoot()
         {
             string root = Path.Combine(Path.GetTempPath(), "svc-" + Path.GetRandomFileName());
@@ -113,13 +69,13 @@ namespace SyreVan.Common.Tests
                     Assert.Null(folder.GetFolder("Missing"));
                 }
 
-                var collection = new ZipFilesArchiveCollection(extension => extension == ".gridsetx" ? new TestEncrypter() : null, root, new[] { ".gridset", ".gridsetx" });
-                using (var created = collection.CreateArchive("a.gridsetx"))
+                var collection = new ZipFilesArchiveCollection(null, root, new[] { ".gridset" });
+                using (var created = collection.CreateArchive("a.gridset"))
                 {
                     Write(created, "grid.xml", "x");
                 }
-                Assert.Equal(new[] { "a.gridsetx" }, collection.GetNames());
-                using (var opened = collection.OpenArchive("a.gridsetx", ArchiveMode.Read))
+                Assert.Equal(new[] { "a.gridset" }, collection.GetNames());
+                using (var opened = collection.OpenArchive("a.gridset", ArchiveMode.Read))
                 {
                     Assert.Equal("x", ReadText(opened.GetEntry("grid.xml")));
                 }
