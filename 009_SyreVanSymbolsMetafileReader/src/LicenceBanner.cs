@@ -21,7 +21,7 @@ namespace SyreVan.Symbols.MetafileReader
             if (licenceState == LicenceStates.Demo && licenceBanners == LicenceBanners.AllButDemo)
                 licenceState = LicenceStates.DemoAllButDemo;
 
-            return (licenceBanners != LicenceBanners.None && licenceState != LicenceStates.Licensed && licenceState != LicenceStates.DemoAllButDemo) ? (licenceState == LicenceStates.Demo ? StringTranslator.T("Demo") : StringTranslator.T("Licence\nNeeded")) : null;
+            return (licenceBanners != LicenceBanners.None && licenceState != LicenceStates.Licensed && licenceState != LicenceStates.NotRequired && licenceState != LicenceStates.DemoAllButDemo) ? (licenceState == LicenceStates.Demo ? StringTranslator.T("Demo") : StringTranslator.T("Licence\nNeeded")) : null;
         }
 
         internal static void Draw(PlatformDrawingContext drawingContext, ref Rect bounds, string? text)

@@ -1,6 +1,10 @@
+using System.IO;
 using System.Linq;
+using System.Text;
 using SyreVan.Common;
 using SyreVan.Drawing;
+using SyreVan.IO;
+using SyreVan.Licences;
 using SyreVan.Symbols.MetafileReader.Records.Emf;
 using SyreVan.Symbols.SymbolLibraryService;
 using static SyreVan.Symbols.MetafileReader.Tests.MetafileRendererTests;
@@ -42,6 +46,44 @@ namespace SyreVan.Symbols.MetafileReader.Tests
             Assert.Equal(0, banner.Bounds.Left, 6);
             Assert.Equal(100, banner.Bounds.Right, 6);
             Assert.Equal(25, (banner.Bounds.Top + banner.Bounds.Bottom) / 2, 6);
+        }
+
+        [Fact]
+        public void A_free_librarys_symbol_has_no_banner_and_a_keyed_library_this_computer_has_not_licensed_keeps_it()
+        {
+            var root = Directory.CreateTempSubdirectory("symbols-").FullName;
+            try
+            {
+                var libraries = new ZipFilesArchiveCollection(null, root, new[] { ".symbols" });
+                var emf = Emf(Emr(RecordType.EMR_RECTANGLE, 10, 10, 90, 40));
+                using (var free = libraries.CreateArchive("free.symbols"))
+                    free.WriteEntry(new MemoryStream(emf), "star.emf");
+                using (var keyed = libraries.CreateArchive("keyed.symbols"))
+                {
+                    keyed.WriteEntry(new MemoryStream(Encoding.UTF8.GetBytes("KEYED-KEY\n")), ArchiveSymbolLibraryService.LicenceKeyEntryName);
+                    keyed.WriteEntry(new MemoryStream(emf), "star.emf");
+                }
+                // The libraries as the program's start opens them, over this computer's licences (none).
+                using var service = new ArchiveSymbolLibraryService(libraries, new LicenceManager(false).GetLicence);
+
+                // Each symbol drawn as a cell's picture draws a library symbol: its status and licence, its picture, all banners on.
+                string Banner(string picture)
+                {
+                    var reference = new SymbolReference(picture);
+                    var result = service.GetSymbol(reference, PlatformFlowDirection.LeftToRight, false);
+                    var context = new PlatformDrawingContext();
+                    using var data = service.GetLibrary(reference.LibraryId).GetArchiveEntry(reference.SymbolId).Read();
+                    MetafileRenderer.Render(context, KnownPictureLibraries.Other, SkinTone.Default, data, result, LicenceBanners.All, out _, out _, out _, false);
+                    return Drawn(context).LastOrDefault(c => c.Text != null)?.Text.Text;
+                }
+
+                Assert.Null(Banner("[free]star.emf"));
+                Assert.Equal("Licence\nNeeded", Banner("[keyed]star.emf"));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
         }
 
         [Fact]
