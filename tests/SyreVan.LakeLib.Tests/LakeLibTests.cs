@@ -3,6 +3,7 @@ using SyreVan.LakeLib.Gaia.Model;
 using SyreVan.LakeLib.Gaia.Utils;
 using SyreVan.LakeLib.Model;
 using SyreVan.LakeLib.RWCP;
+using SyreVan.LakeLib.Services;
 using SyreVan.LakeLib.Utils;
 using ILogger = Serilog.ILogger;
 
@@ -81,6 +82,30 @@ public class LakeLibTests
         Assert.Equal(GaiaConstants.ConnectionFraction, progress[0], 3);
         Assert.True(progress[^1] >= 0.99);
         Assert.All(progress.Zip(progress.Skip(1)), pair => Assert.True(pair.Second >= pair.First - 1e-9, $"{pair.First} -> {pair.Second}"));
+    }
+
+    [Fact]
+    public async Task FirmwareUpdate_InstallsTheNewestFirmwareFileOfTheFolder()
+    {
+        var folder = Directory.CreateTempSubdirectory("lake-firmware-").FullName;
+        try
+        {
+            var newest = SimulatedLakeDevice.CreateUpgradeFile(new Version(1, 10), 800);
+            File.WriteAllBytes(Path.Combine(folder, "Lake-1.9.bin"), SimulatedLakeDevice.CreateUpgradeFile(new Version(1, 9), 800));
+            File.WriteAllBytes(Path.Combine(folder, "Lake-1.10.bin"), newest);
+            File.WriteAllBytes(Path.Combine(folder, "notes.bin"), [1, 2, 3]);
+            var device = new SimulatedLakeDevice();
+
+            Assert.True(await new SimulatedLakeDeviceLink(device).UpdateFirmware(new FolderFirmwareProvider(folder), null, Log));
+
+            Assert.Equal(new Version(1, 10), device.FirmwareVersion);
+            Assert.Equal(newest, device.InstalledImage);
+            Assert.Null(await new FolderFirmwareProvider(Path.Combine(folder, "none")).GetLatestFirmware());
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
     }
 
     [Fact]
