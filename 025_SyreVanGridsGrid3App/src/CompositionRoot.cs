@@ -169,9 +169,14 @@ namespace SyreVan.Grids.Grid3.App
             _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents());
             Services.AddService<IEyeGazeDeviceFactory>(_eyeGazeDeviceFactory);
             // The accessible buttons' device (its emulation over F1 to F8 with the app setting AccessibleButtons=Debug),
-            // and the Lake switches, which this computer has none of.
+            // and the Lake switches: on Windows over its Bluetooth (firmware offered from the data folder's Firmware/Lake); none here.
             Services.AddService<IEriskayService>(GridPadAccessibleHardwareFactory.CreateService());
+#if WINDOWS
+            Services.AddService<ILakeHardwareService>(new LakeHardwareService(new SyreVan.LakeLib.Desktop.Services.LakeServices(
+                new SyreVan.LakeLib.Services.FolderFirmwareProvider(Path.Combine(DataFolder, "Firmware", "Lake")), Serilog.Log.Logger)));
+#else
             Services.AddService<ILakeHardwareService>(new NoLakeHardwareService());
+#endif
 
             Logger.Info($"Started from data folder '{Path.GetFullPath(DataFolder)}'.");
             StartGrids();
