@@ -80,6 +80,9 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Speech;
 using SyreVan.Speech.SpeechEngines.MelmeDex;
 using SyreVan.Grids.Grid3.Modules.Windows.Command.Services;
 using SyreVan.Grids.Grid3.Modules.GridEditor.Services;
+using SyreVan.ComputerControl.Core.Keyboard.Layouts;
+using SyreVan.Grids.Storage.PlugIns.WebBrowser.AccessibleApps.Services;
+using SyreVan.Grids.Storage.PlugIns.WebBrowser.AccessibleApps.Services.Abstract;
 
 namespace SyreVan.Grids.Grid3.App
 {
@@ -202,12 +205,16 @@ namespace SyreVan.Grids.Grid3.App
             var icons = new HeadlessIcons();
             Services.AddService<IIconLoader>(icons);
             Services.AddService<IGridEditorResourceLoader>(icons);
+            Services.AddService<IWindowResourceLoader>(icons);
             // The program's window (explorer, viewer, editor) asks for remote editing; grid thumbnails draw through the renderer's stand-in.
             Services.AddService<IUserManager>(new UserManager());
             Services.AddService<IRemoteEditingService>(new RemoteEditingService(Services.GetServiceOrDefault<IUserManager>()));
             Services.AddService<IGridThumbnailRenderer>(new GridThumbnailRenderer());
             Services.AddService<INotificationService>(new HeadlessNotificationService(Logger));
-            Services.AddService<SyreVan.Text.IClipboardService>(new HeadlessClipboard());
+            // One clipboard for text and the editor's cells.
+            var clipboard = new HeadlessClipboard();
+            Services.AddService<SyreVan.Text.IClipboardService>(clipboard);
+            Services.AddService<IClipboardServiceEx>(clipboard);
             Services.AddService<ISoundPlayerFactory>(new HeadlessSoundPlayerFactory(Logger));
             Services.AddService<INamedThreadFactory>(new NamedThreadFactory());
             Services.AddService<IImageSourceService>(new ImageSourceService());
@@ -223,6 +230,8 @@ namespace SyreVan.Grids.Grid3.App
 
             // The computer's desktop and audio endpoint (stand-ins: this computer has neither).
             Services.AddService<IDeviceVolumeMonitor>(new DeviceVolumeMonitor());
+            // The keyboard layout that typing into web pages goes through (a stand-in: US English).
+            Services.AddService<IKeyboardLayoutManager>(new KeyboardLayoutManager());
             Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(new Int32Rect(0, 0, 1920, 1080), PlatformUtility.AppName));
             Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
             Services.AddService<IKnownHardware>(new KnownHardware());
@@ -248,6 +257,10 @@ namespace SyreVan.Grids.Grid3.App
 
             GridApp.OneTimeInitializeDataStore(new DataStore(DataFolder, Services.GetService<IContentEncrypter>()));
             Services.AddService<IDataStore>(GridApp.DataStore);
+            // The web sites' accessible-app commands, from their bucket (a folder here: SYREVAN_ACCESSIBLE_APPS_FOLDER, by
+            // default the data folder's Accessible Apps), kept in the data store's cache.
+            var accessibleApps = new AccessibleAppsFolderClient(Environment.GetEnvironmentVariable("SYREVAN_ACCESSIBLE_APPS_FOLDER") ?? Path.Combine(DataFolder, "Accessible Apps"), null);
+            Services.AddService<IAccessibleAppsService>(new AccessibleAppsService(new AccessibleAppsResourceCache(accessibleApps, GridApp.DataStore, (path, mode) => new FileSystemArchiveFolder(path, mode))));
             Services.AddService<ISymbolLibraryService>(new ArchiveSymbolLibraryService(GridApp.DataStore.GetArchiveCollection(ArchiveContentType.Symbols), licenceManager.GetLicence));
             // The phone link (016) to the phone in the user's settings (there is no Bluetooth radio here, so none is reached);
             // email through the user's mail server (stood in for here); recordings from the microphone (stood in for by the

@@ -4,12 +4,13 @@
  */
 using SyreVan.Grids.Grid3.Framework.UI;
 using SyreVan.Grids.Grid3.Modules.GridEditor.Services;
+using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
 using SyreVan.Grids.Storage.Common;
 using SyreVan.Symbols;
 
 namespace SyreVan.Grids.Grid3.App.Headless
 {
-    public sealed class HeadlessIcons : IIconLoader, IGridEditorResourceLoader
+    public sealed class HeadlessIcons : IIconLoader, IGridEditorResourceLoader, IWindowResourceLoader
     {
         public object LoadIcon(IconName icon) => icon.ToString();
 
@@ -24,5 +25,7 @@ namespace SyreVan.Grids.Grid3.App.Headless
         public DataSymbol LoadRemovePictureIcon() => null;
 
         public object LoadAlignmentIcon(VerticalAlignment verticalAlignment, HorizontalAlignment horizontalAlignment) => $"{verticalAlignment}{horizontalAlignment}";
+
+        public object CreateDefaultNoneImage() => "None";
     }
 }

@@ -14,6 +14,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             ["garden.html"] = "<html><head><title>Garden news</title></head><body><h1>Garden news</h1><p>Roses are in bloom.</p><p><a href=\"weather.html\">Weather</a></p></body></html>",
             ["story.html"] = "<html><head><title>Story</title></head><body><nav><a href=\"garden.html\">Home</a></nav><article><h1>The fox</h1><p>The quick brown fox jumps over the lazy dog.</p></article><footer>Copyright</footer></body></html>",
+            ["form.html"] = "<html><head><title>Sign up</title></head><body><input id=\"name\"></body></html>",
             ["weather.html"] = "<html><head><title>Weather</title></head><body><p>Sunny all week.</p></body></html>",
         };
 
@@ -56,6 +57,24 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Phones.WaitUntil(() => browser.Url == site.Root + "garden.html", "Back");
         }
     
+        [Fact]
+        public async Task KeysTypedIntoAPagesTextFieldGoThroughTheKeyboardLayout()
+        {
+            using var site = new LocalWebSite(Pages);
+            _ = ProgramFixture.Root;
+            GridApp.User.Settings.WebBrowserSettings.HomePage = site.Root + "form.html";
+            using var grids = await OpenAsync("Browser", Grid("Start", Special("Workspace", "WebBrowser"),
+                Button("Type", Command("ComputerControl.Keyboard", ("keystring", "Hi{backspace}{backspace}Yes")))));
+            var browser = await ShowBrowserAsync(grids);
+            Phones.WaitUntil(() => browser.PageTitle == "Sign up", "The page shown");
+            var page = browser.WebBrowserContainer.Browser;
+            await page.ExecuteJavaScriptAsync("document.getElementById('name').focus()");
+
+            grids.Touch("Type");
+
+            Phones.WaitUntil(() => Equals("Yes", page.ExecuteJavaScriptAsync("document.getElementById('name').value").Result.Result), "The keys typed");
+        }
+
         [Fact]
         public async Task ReadingModeShowsThePagesMainTextAlone()
         {
