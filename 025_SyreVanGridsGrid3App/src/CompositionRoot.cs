@@ -288,10 +288,11 @@ namespace SyreVan.Grids.Grid3.App
                 Logger.Error($"The data folder has no user: a user is a folder in '{GridApp.DataStore.GetPath(ArchiveContentType.Users)}'.");
                 return;
             }
+            // Telemetry as the computer's settings keep it, on before the user logs in so the user's session opens;
+            // until the user has answered, the program asks.
+            Services.GetService<IGridTelemetryService>().TelemetryEnabled = GridApp.ComputerSettings.TelemetrySettings.IsTelemetryEnabled;
             GridApp.UserChanged += OnUserChanged;
             GridApp.User = user;
-            // Telemetry as the computer's settings keep it; until the user has answered, the program asks.
-            Services.GetService<IGridTelemetryService>().TelemetryEnabled = GridApp.ComputerSettings.TelemetrySettings.IsTelemetryEnabled;
             if (!GridApp.ComputerSettings.TelemetrySettings.HasTelemetryDialogBeenDisplayed)
             {
                 _ = AskTelemetryOptInAsync();
