@@ -1,11 +1,14 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
+using SyreVan.Common;
+using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
 using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Windows;
 
 namespace SyreVan.Grids.Grid3.Tests.Editing
 {
-    /// <summary>The editor's ribbon tabs as the user works them.</summary>
+    /// <summary>The editor's ribbon tabs as the user works them: Home, Style, Layout, and the grid thumbnails of the File tab.</summary>
     public class EditorTabsTests
     {
         private static EditableCellViewModel CellAt(GridEditorViewModelBase editor, int column, int row) =>
@@ -39,6 +42,43 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             colour.Command.Execute(null);
 
             Assert.Equal(colour.Value, hello.Content.StyleContent.BackgroundColor);
+        }
+
+        [Fact]
+        public async Task ARowBelowTheLastAndAColumnLeftOfTheFirstAreInsertedAndEditingGoesOn()
+        {
+            var (window, editor, hello) = await PictureTests.EditHelloAsync("Layout edges");
+            using var _ = window;
+            hello.IsSelected = CellSelectionType.None;
+
+            editor.LayoutTab.InsertRowBelowCommand.Execute(null);
+            editor.LayoutTab.InsertColumnLeftCommand.Execute(null);
+
+            Assert.Equal((4, 3), (editor.Grid.Cells.ColumnCount, editor.Grid.Cells.RowCount));
+            Assert.Equal("Hello", CellAt(editor, 1, 0).Content.CaptionAndImageContent.Caption);
+            var style = CellAt(editor, 0, 2).Content.StyleContent;
+            editor.EditingContext.DoAction(new ChangeCellBackgroundColorAction(style, Colors.Red));
+            Assert.Equal(Colors.Red, style.BackgroundColor);
+        }
+
+        [Fact]
+        public async Task AnEditThatFailsLeavesTheEditorEditing()
+        {
+            var (window, editor, hello) = await PictureTests.EditHelloAsync("Failed edit");
+            using var _ = window;
+
+            Assert.Throws<InvalidOperationException>(() => editor.EditingContext.DoAction(new FailingAction()));
+            editor.EditingContext.DoAction(new ChangeCellBackgroundColorAction(hello.Content.StyleContent, Colors.Blue));
+            Assert.Equal(Colors.Blue, hello.Content.StyleContent.BackgroundColor);
+        }
+
+        private sealed class FailingAction : GridEditAction
+        {
+            protected override void OnExecute() => throw new InvalidOperationException("The edit failed.");
+
+            protected override void OnUndo()
+            {
+            }
         }
     }
 }

@@ -104,7 +104,16 @@ public class EditingContext<T> : ObservableBase, INotifyPropertyChanged
 		{
 			EditActionEventArgs<T> args = new EditActionEventArgs<T>(editAction, undoAction: false, isPreview: false);
 			RaiseBeforeActionExecuted(args);
-			editAction.Execute(Target);
+			try
+			{
+				editAction.Execute(Target);
+			}
+			catch
+			{
+				// An action that fails still ends what its start began (the editor's held-back selection events).
+				RaiseAfterActionExecuted(args);
+				throw;
+			}
 			_undoStack.Push(editAction);
 			_redoStack.Clear();
 			if (_undoStack.Count == _stackSaveCounter)

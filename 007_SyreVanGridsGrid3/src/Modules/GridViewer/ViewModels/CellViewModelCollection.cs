@@ -129,7 +129,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
                 var adjacentCell = HitTest(adjacentCovumn, row);
 
-                if (cell != adjacentCell)
+                if (adjacentCell != null && cell != adjacentCell)
                     cell.ScanBlock = adjacentCell.ScanBlock;
             }
 
@@ -172,7 +172,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
                 var adjacentCell = HitTest(column, adjacentRow);
 
-                if (cell != adjacentCell)
+                if (adjacentCell != null && cell != adjacentCell)
                     cell.ScanBlock = adjacentCell.ScanBlock;
             }
 
