@@ -102,6 +102,27 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
         }
 
         [Fact]
+        public async Task AFileThatIsNotAGridSetIsRefusedAndTheBrowserStaysOpen()
+        {
+            _ = ProgramFixture.Root;
+            var file = Path.Combine(Directory.CreateTempSubdirectory("grid3-import-").FullName, "Notes.gridset");
+            File.WriteAllText(file, "shopping: milk, bread");
+            var (window, _, browser) = await OpenGridSetBrowserAsync();
+            using var open = window;
+
+            var files = browser.Tabs.Items.OfType<BrowseGridSetTabViewModelBase>().Single();
+            browser.Tabs.SelectedTab = files;
+            files.BrowseCommand.Execute(null);
+            await (await ProgramWindows.WaitForAsync<FileDialogViewModel>()).ChooseAsync(file);
+            await ProgramWindows.AnswerAsync(Grid3.Framework.UI.PlatformMessageBoxResult.OK, saying: "'Notes.gridset' is not a grid set");
+
+            Assert.Contains(ProgramWindows.Manager.OpenWindows, w => w.ViewModel == browser);
+            Assert.Null(GridApp.UserGridSets.GetGridSet("Notes"));
+            await Modules.Windows.Framework.Services.WindowManager.CloseAsync(browser);
+            await ProgramWindows.WaitForClosedAsync(browser);
+        }
+
+        [Fact]
         public async Task AGridSetCopiedFromTheUsersGridSetsIsAddedUnderANewNameBesideItsSource()
         {
             _ = ProgramFixture.Root;

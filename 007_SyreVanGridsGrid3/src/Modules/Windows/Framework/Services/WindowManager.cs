@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using SyreVan.Common;
 using SyreVan.ComponentModel;
+using SyreVan.Grids.Grid3.Framework.ErrorHandling;
 using SyreVan.Grids.Grid3.Framework.Locales;
 using SyreVan.Grids.Grid3.Framework.Speech;
 using SyreVan.Grids.Grid3.Framework.UI;
@@ -205,7 +206,18 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.Services
             {
                 return null;
             }
-            var result = createResult(path);
+            T result;
+            try
+            {
+                result = createResult(path);
+            }
+            catch (Exception e) when (PersisterExceptionHandler.IsFileException(e))
+            {
+                // A file that does not open as what was asked for (a text file named .gridset) is refused, not opened.
+                Logger.Instance.Warn($"'{path}' was not opened: {e.Message}");
+                await ShowAsync(string.Format(StringTranslator.T("'{0}' is not a grid set.", "Add Grid Set Window"), System.IO.Path.GetFileName(path)), null, PlatformMessageBoxButton.OK, PlatformMessageBoxResult.OK, null);
+                return null;
+            }
             if (result != null && tab != null)
             {
                 tab.Items.Clear();
