@@ -9,6 +9,7 @@ using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Settings.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Voices.ViewModels;
 using SyreVan.Services;
+using TonicStandard;
 using TonicStandard.Tests;
 
 namespace SyreVan.Grids.Grid3.Tests.Windows
@@ -62,6 +63,29 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             }
         }
     
+        [Fact]
+        public async Task WhereTheProvidersHostRefusesTheConnectionTheVoicesWindowListsTheComputersVoices()
+        {
+            _ = Editing.ProgramFixture.Root;
+            var serving = MelmeDexVoiceManager.ServerAddress;
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            MelmeDexVoiceManager.ServerAddress = $"http://127.0.0.1:{((System.Net.IPEndPoint)probe.LocalEndpoint).Port}";
+            probe.Stop(); // nothing listens there now
+            try
+            {
+                using var window = new SingleTabBrowserWindowViewModel(w => new VoiceTabViewModel(w, GridApp.User.Settings.Languages.First(), GridApp.User.Settings.Languages.First().PublicVoice, "en-GB"));
+                var tab = (VoiceTabViewModel)window.Tabs.CurrentPage;
+                await ProgramWindows.WaitUntilAsync(() => !tab.CanAccessShop, "the shop was not tried");
+                Assert.Contains("The voice provider lists no voices (no connection)", Editing.ProgramFixture.Log.ToString());
+                Assert.NotEmpty(tab.ResultPanel.Results.OfType<VoiceResultViewModel>());
+            }
+            finally
+            {
+                MelmeDexVoiceManager.ServerAddress = serving;
+            }
+        }
+
         [Fact]
         public async Task AProvidersVoiceIsNotDownloadedWhereItsServerRefusesAndAShopVoiceNotBoughtIsNotInstalled()
         {

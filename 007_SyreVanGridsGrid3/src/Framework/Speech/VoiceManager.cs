@@ -119,7 +119,19 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
 		{
 		}
 
-		public string GetGenericVoices(string locale) => _provider.get_generic_voices_infoAsync(locale).Result;
+		public string GetGenericVoices(string locale)
+		{
+			try
+			{
+				return _provider.get_generic_voices_infoAsync(locale).Result;
+			}
+			catch (AggregateException e) when (e.GetBaseException() is System.Net.Http.HttpRequestException)
+			{
+				// The provider's host answers but its server can't be reached: as with no connection.
+				Logger.Instance.Warn($"The voice provider could not be reached: {e.GetBaseException().Message}");
+				return "1";
+			}
+		}
 
 		public async Task<IEnumerable<SpeechVoiceInfo>> GetVoices()
 		{
