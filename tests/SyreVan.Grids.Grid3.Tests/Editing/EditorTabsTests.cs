@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Common;
@@ -70,6 +71,17 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             Assert.Throws<InvalidOperationException>(() => editor.EditingContext.DoAction(new FailingAction()));
             editor.EditingContext.DoAction(new ChangeCellBackgroundColorAction(hello.Content.StyleContent, Colors.Blue));
             Assert.Equal(Colors.Blue, hello.Content.StyleContent.BackgroundColor);
+        }
+
+        [Fact]
+        public async Task AGridsThumbnailIsKeptInTheDataFolder()
+        {
+            var (window, editor, _) = await PictureTests.EditHelloAsync("Thumbnail kept");
+            using var __ = window;
+
+            editor.FileTab.IsOpen = true;
+            var folder = Path.Combine(ProgramFixture.Root.DataFolder, "Thumbnails", GridApp.User.FolderName, "Thumbnail kept.gridset", "Start");
+            await ProgramWindows.WaitUntilAsync(() => Directory.Exists(folder) && Directory.GetFiles(folder, "*.jpg").Length > 0, "no thumbnail in " + folder);
         }
 
         private sealed class FailingAction : GridEditAction

@@ -61,9 +61,8 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
                 case ArchiveContentType.Locales:
                     return Path.Combine(_root, "Locales");
                 case ArchiveContentType.Grid3:
-                    return _root;
                 case ArchiveContentType.FileSystem:
-                    return Path.GetPathRoot(_root);
+                    return _root;
                 case ArchiveContentType.GridSet:
                     return GetPath(ArchiveUserContentType.GridSet, GridApp.User);
                 case ArchiveContentType.TempGridSets:
