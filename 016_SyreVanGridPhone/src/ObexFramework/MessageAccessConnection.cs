@@ -61,7 +61,8 @@ namespace SyreVan.GridPhone.ObexFramework
             var request = MAP.CreateSendMessageRequest(_obexConnection.ConnectionId, text.ToString());
             var response = await _obexConnection.SendRequest(request, token, _phoneMsgDirectory);
 
-            return new SendSmsResult(response.IsSuccess() ? Encoding.BigEndianUnicode.GetString(response.GetHeader(ObexHeaderIdentifiers.Name)).TrimEnd('\0') : null, response.Status);
+            // Only OK is taken: a text the phone refuses (e.g. Forbidden, 0xC3) has not been sent.
+            return new SendSmsResult(response.IsSuccess(false) ? Encoding.BigEndianUnicode.GetString(response.GetHeader(ObexHeaderIdentifiers.Name)).TrimEnd('\0') : null, response.Status);
         }
 
         public async Task<bool> SetMessageStatusRead(string msgHandle, CancellationToken token)

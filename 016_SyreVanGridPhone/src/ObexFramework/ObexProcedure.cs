@@ -63,7 +63,7 @@ namespace SyreVan.GridPhone.ObexFramework
                     var response = new ObexResponse((StatusCode)code, data, _isConnectionProcedure);
                     if (_traceLogging)
                         Logger.Instance.Trace($"ObexProcedure: Received {response} for {_currentRequest}");
-                    _acceptAnyFinalFlagAsCommunicationEnd ??= !response.Status.HasFlag(StatusCode.Continue) || !response.Status.HasFlag(StatusCode.Final);
+                    _acceptAnyFinalFlagAsCommunicationEnd ??= !response.IsContinue(false) || !response.Status.HasFlag(StatusCode.Final);
                     if (_currentRequest.Operation == ObexOperationCode.Get &&
                         response.IsContinue(_acceptAnyFinalFlagAsCommunicationEnd.Value))
                     {

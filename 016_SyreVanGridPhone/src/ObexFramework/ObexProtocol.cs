@@ -35,9 +35,11 @@ namespace SyreVan.GridPhone.ObexFramework
         
         public static bool IsContinue(this ObexResponse response, bool acceptAnyFinalFlagAsCommunicationEnd)
         {
+            // Only the code Continue continues: other codes, such as Service Unavailable (0xD3), have its bit too.
+            var isContinue = (response.Status & ~StatusCode.Final) == StatusCode.Continue;
             if(!acceptAnyFinalFlagAsCommunicationEnd)
-                return response.Status.HasFlag(StatusCode.Continue);
-            return response.Status.HasFlag(StatusCode.Continue) && !response.Status.HasFlag(StatusCode.Final);
+                return isContinue;
+            return isContinue && !response.Status.HasFlag(StatusCode.Final);
         }
 
         public static ObexRequest CreateDisconnectionRequest(int connectionId) => 

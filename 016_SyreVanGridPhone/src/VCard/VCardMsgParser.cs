@@ -93,8 +93,8 @@ namespace SyreVan.GridPhone.VCard
             {
                 if (name == null)
                 {
-                    // With no name, all property lines are concatenated with no separator.
-                    return String.Join("", msg.Properties);
+                    // With no name, the property lines are the node's text: one line each.
+                    return String.Join(Environment.NewLine, msg.Properties);
                 }
 
                 // Only lines with exactly one colon are considered, so a value that itself
