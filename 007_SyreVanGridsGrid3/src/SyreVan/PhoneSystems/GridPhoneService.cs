@@ -40,6 +40,7 @@ namespace SyreVan.PhoneSystems
         private bool _isSmsSyncing;
 
         public event EventHandler LineStateChanged;
+        public event EventHandler<string> IncomingCall;
         public event EventHandler SmsSyncingChanged;
         public event EventHandler PhoneStatusChanged;
         public event EventHandler AudioOutVolumeChanged;
@@ -51,6 +52,7 @@ namespace SyreVan.PhoneSystems
 
             AddDisposeAction(() => _cancellation.Cancel());
             AddDisposableEventHandler(h => _controller.PhoneStateChanged += h, h => _controller.PhoneStateChanged -= h, (s, e) => LineStateChanged?.Invoke(this, EventArgs.Empty));
+            AddDisposableEventHandler<IncomingCallEvent>(h => _controller.IncomingCallNotification += h, h => _controller.IncomingCallNotification -= h, (s, e) => IncomingCall?.Invoke(this, e.PhoneNumber));
             AddDisposableEventHandler(h => _controller.ConnectionStatusChanged += h, h => _controller.ConnectionStatusChanged -= h, OnConnectionStatusChanged);
             AddDisposableEventHandler<EventHandler<MessageEventArgs>>(h => _controller.MessageNotification += h, h => _controller.MessageNotification -= h, OnMessageNotification);
             AddDisposable(_controller as IDisposable);

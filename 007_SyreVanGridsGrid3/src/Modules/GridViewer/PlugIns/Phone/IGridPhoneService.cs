@@ -16,6 +16,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone
     void EndCall();
 
     event EventHandler LineStateChanged;
+    /// <summary>The phone rings: the caller's number.</summary>
+    event EventHandler<string> IncomingCall;
     event EventHandler SmsSyncingChanged;
     event EventHandler PhoneStatusChanged;
     event EventHandler AudioOutVolumeChanged;

@@ -49,6 +49,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone
             PhoneConnector = GridApp.GridPhoneService;
 
             plugInState?.ApplyTo(this);
+            if (PhoneConnector != null) // the ringing phone's caller is the number shown
+                AddDisposableEventHandler<EventHandler<string>>(h => PhoneConnector.IncomingCall += h, h => PhoneConnector.IncomingCall -= h, (s, number) => SetNumber(number, true));
 
             Phone = AddDisposable(new PhoneViewModel(this));
             CallLog = AddDisposable(new PhoneConversationsViewModel(this));
