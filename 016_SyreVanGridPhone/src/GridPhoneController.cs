@@ -247,10 +247,11 @@ namespace SyreVan.GridPhone
 					if (!_connectionInfo.WaitForNextConnectionAttempt(true, _connectionToken.CancellationToken))
 						continue;
 
-					var deviceInfo = new BluetoothDeviceInfo(connectionToken.Address);
-						connectionToken.HasIOSMessagingService ??= deviceInfo.HasIOSMessageService();
+					// A device reached through the Bluetooth stand-in is taken as paired, with its services enabled.
+					var deviceInfo = BluetoothStandIn.IsActive ? null : new BluetoothDeviceInfo(connectionToken.Address);
+						connectionToken.HasIOSMessagingService ??= deviceInfo?.HasIOSMessageService() ?? false;
 
-					if (!EnsurePaired(deviceInfo, threadToken))
+					if (deviceInfo != null && !EnsurePaired(deviceInfo, threadToken))
 					{
 						connectionToken.FailedToPair = true;
 						continue;
@@ -411,7 +412,8 @@ namespace SyreVan.GridPhone
 
 		private IGridPhoneConnection CreateServiceConnection(GridPhoneServices service, BluetoothAddress address, CancellationToken token)
 		{
-			if (service == GridPhoneServices.MessagingNotifications && GetServiceConnection(GridPhoneServices.Messaging) == null)
+			// A device reached through the Bluetooth stand-in makes no connections to this computer, so nothing listens for its notifications.
+			if (service == GridPhoneServices.MessagingNotifications && (GetServiceConnection(GridPhoneServices.Messaging) == null || BluetoothStandIn.IsActive))
 				return null;
 
 			if (!_phoneServices.CanAttemptConnection(service, address))

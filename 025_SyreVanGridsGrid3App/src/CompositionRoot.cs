@@ -114,9 +114,6 @@ namespace SyreVan.Grids.Grid3.App
 
         public ServiceContainer Services => ServiceContainer.GlobalInstance;
 
-        /// <summary>The link to a user's phone, made over the user's phone settings: by default 016's phone link over Bluetooth.</summary>
-        public Func<IGridPhoneSettings, IGridPhoneController> PhoneLink { get; set; }
-
         /// <summary>The program's window: the grid viewer of the current grid set.</summary>
         public HeadlessGridWindow Window { get; private set; }
 
@@ -249,10 +246,10 @@ namespace SyreVan.Grids.Grid3.App
             GridApp.OneTimeInitializeDataStore(new DataStore(DataFolder, Services.GetService<IContentEncrypter>()));
             Services.AddService<IDataStore>(GridApp.DataStore);
             Services.AddService<ISymbolLibraryService>(new ArchiveSymbolLibraryService(GridApp.DataStore.GetArchiveCollection(ArchiveContentType.Symbols), licenceManager.GetLicence));
-            // The phone link (016) to the phone in the user's settings (there is no Bluetooth radio here, so none is reached);
+            // The phone link (016) to the phone in the user's settings (no Bluetooth radio here: SYREVAN_BLUETOOTH_PHONE names a phone's stand-in);
             // email through the user's mail server (stood in for here); recordings from the microphone (stood in for by the
             // MP3 files of the data folder's Microphone folder); no location service here. Each asks for its own.
-            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory(PhoneLink));
+            Services.AddService<IGridPhoneServiceFactory>(new GridPhoneServiceFactory());
             var mailServer = new StandInMailServer();
             Services.AddService<IEmailConnectorService>(() => new MailConnector(mailServer));
             Services.AddService<ISoundRecorder>(() => new SoundRecorder(Path.Combine(DataFolder, "Microphone")));

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using BluetoothPhone;
 using SyreVan.GridPhone.Framework;
 using SyreVan.GridPhone.MessageAccessProfile;
 using SyreVan.GridPhone.ObexFramework;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using BluetoothPhone;
 using SyreVan.GridPhone.MessageAccessProfile;
 using SyreVan.GridPhone.ObexFramework;
 using SyreVan.GridPhone.PhoneBookAccessProfile;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using BluetoothPhone;
 using SyreVan.GridPhone.Framework;
 using SyreVan.GridPhone.PhoneBookAccessProfile;
 using SyreVan.GridPhone.VCard;

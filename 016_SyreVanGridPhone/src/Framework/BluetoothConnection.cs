@@ -2,7 +2,8 @@
  * An IBluetoothConnection over a 32feet BluetoothClient: either one that connects to a service of a
  * device (RFCOMM, by service class), or one that a listener has already accepted. BeginConnect
  * hands back the connect task, which is an IAsyncResult; the stream reads and writes the client's
- * network stream.
+ * network stream. Where the setting of BluetoothStandIn names a device's stand-in, the connection to
+ * the service goes to that stand-in in place of the radio.
  */
 using System;
 using System.Net.Sockets;
@@ -20,10 +21,11 @@ namespace SyreVan.GridPhone.Framework
         private readonly BluetoothAddress _address;
         private readonly Guid _service;
         private IBluetoothStream _stream;
+        private Socket _standIn;
 
         public BluetoothConnection(BluetoothAddress address, Guid service)
         {
-            _client = new BluetoothClient();
+            _client = BluetoothStandIn.IsActive ? null : new BluetoothClient();
             _address = address;
             _service = service;
             ServiceName = BluetoothService.GetName(service);
@@ -37,22 +39,28 @@ namespace SyreVan.GridPhone.Framework
 
         public string ServiceName { get; }
 
-        public bool Connected => _client.Connected;
+        public bool Connected => _client?.Connected ?? _standIn?.Connected == true;
 
         public IAsyncResult BeginConnect()
         {
             if (_address == null)
                 return Task.CompletedTask;
 
-            var connect = _client.ConnectAsync(_address, _service);
+            var connect = _client?.ConnectAsync(_address, _service) ?? ConnectStandInAsync();
             connect.ContinueWith(t => Logger.Instance.Warn($"Failed to connect {ServiceName} to {_address} - {t.Exception?.GetBaseException().Message}"),
                 TaskContinuationOptions.OnlyOnFaulted);
             return connect;
         }
 
-        public IBluetoothStream GetStream() => _stream ??= new Stream(_client.GetStream());
+        public IBluetoothStream GetStream() => _stream ??= new Stream(_client?.GetStream() ?? new NetworkStream(_standIn, true));
 
-        public void Dispose() => _client.Dispose();
+        public void Dispose()
+        {
+            _client?.Dispose();
+            _standIn?.Dispose();
+        }
+
+        private async Task ConnectStandInAsync() => _standIn = await BluetoothStandIn.ConnectAsync(_address, _service);
 
         private sealed class Stream : IBluetoothStream
         {

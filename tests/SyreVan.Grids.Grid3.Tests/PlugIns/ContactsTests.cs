@@ -77,7 +77,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             grids.Touch("Mail Bo");
             grids.Touch("Text Bo");
 
-            Assert.Equal("01632960123", phone.CallNumber);
+            Phones.WaitUntil(() => phone.HandsFree.CallNumber == "01632960123", "The call");
             var email = grids.Window.Viewer.PlugInManager.GetPlugIn<EmailPlugIn>();
             Assert.Equal("bo.reed@example.org", Assert.Single(email.Recipients).Address);
             var texts = grids.Window.Viewer.PlugInManager.GetPlugIn<SmsPlugIn>().ContentStack.CurrentContent;
@@ -151,14 +151,16 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             Phones.Connect(p =>
             {
-                p.Contacts.Add(new SyreVan.GridPhone.PhoneBookAccessProfile.PhoneBookContact { Name = "Gus Hart", Number = "+447700900555" });
-                p.Receive("+447700900555", "Back at six");
+                p.AddContact("Gus Hart", "+447700900555");
+                p.Receive("+447700900555", "Back at six", System.DateTime.Now);
             });
-            using var grids = await OpenAsync("ContactsSender", Editor(Special("LiveCell", "Sms.Messages"), Button("Add sender", Command("Sms.EditContact"))));
+            using var grids = await OpenAsync("ContactsSender", Editor(Special("LiveCell", "Sms.Messages"),
+                Button("Gus's texts", Command("Sms.SelectContact", ("number", "+447700900555"))), Button("Add sender", Command("Sms.EditContact"))));
             var contacts = GridApp.UserContacts.GetManager("Contacts");
             Phones.WaitUntil(() => GridApp.UserMessages.GetManager("Sms").GetMessages().Any(m => m.PlainText == "Back at six") &&
                 GridApp.UserContacts.GetManager("Phone").Resolve("+447700900555", ContactAddressType.Telephone) != null, "The phone's text and contact");
 
+            grids.Touch("Gus's texts");
             grids.Touch("Add sender");
 
             var plugIn = grids.Window.Viewer.PlugInManager.GetPlugIn<ContactsPlugIn>();

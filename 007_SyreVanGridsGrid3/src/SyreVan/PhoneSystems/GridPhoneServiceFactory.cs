@@ -16,16 +16,9 @@ namespace SyreVan.PhoneSystems
     /// </summary>
     public class GridPhoneServiceFactory : IGridPhoneServiceFactory
     {
-        private readonly Func<IGridPhoneSettings, IGridPhoneController> _createController;
-
-        public GridPhoneServiceFactory(Func<IGridPhoneSettings, IGridPhoneController> createController = null)
-        {
-            _createController = createController ?? (settings => new GridPhoneController(settings));
-        }
-
         public IGridPhoneService Create(UserViewModel user)
         {
-            return new GridPhoneService(_createController(new UserGridPhoneSettings(user.Settings.GridPhoneSettings)), user);
+            return new GridPhoneService(new GridPhoneController(new UserGridPhoneSettings(user.Settings.GridPhoneSettings)), user);
         }
 
         /// <summary>

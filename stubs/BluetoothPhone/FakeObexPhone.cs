@@ -1,10 +1,13 @@
+/*
+ * Stands in for a mobile phone's phonebook (PBAP) and message (MAP) servers (a device, reached over Bluetooth).
+ */
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 
-namespace SyreVan.GridPhone.Tests
+namespace BluetoothPhone
 {
     /// <summary>
     /// A phone's OBEX server for phonebook access (PBAP) or message access (MAP): it takes OBEX
@@ -47,6 +50,9 @@ namespace SyreVan.GridPhone.Tests
         public byte PushResponse { get; set; } = 0xA0;
 
         public string CurrentFolder => string.Join("/", _folder);
+
+        /// <summary>The phone's user has not let the PC have the phonebook: each phonebook request is answered Service Unavailable (0xD3).</summary>
+        public bool RefusesPhonebook { get; set; }
 
         protected override void Received(byte[] data)
         {
@@ -129,6 +135,11 @@ namespace SyreVan.GridPhone.Tests
 
         private void Get(Dictionary<byte, byte[]> headers)
         {
+            if (RefusesPhonebook && _target == PhonebookTarget)
+            {
+                Respond(0xD3);
+                return;
+            }
             var type = Text(headers, 0x42);
             if (type == null && _pendingBody.Count > 0)
             {

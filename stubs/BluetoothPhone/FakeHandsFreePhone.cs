@@ -1,9 +1,12 @@
+/*
+ * Stands in for a mobile phone's hands-free audio gateway (a device, reached over Bluetooth).
+ */
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace SyreVan.GridPhone.Tests
+namespace BluetoothPhone
 {
     /// <summary>
     /// A phone as a hands-free audio gateway: it answers the AT commands of the service level
@@ -25,6 +28,9 @@ namespace SyreVan.GridPhone.Tests
         public List<string> Commands { get; } = new List<string>();
 
         public string Dialled { get; private set; }
+
+        /// <summary>The number of the call under way (dialled, ringing or answered); null when there is none.</summary>
+        public string CallNumber => _callNumber;
 
         /// <summary>A command this phone does not know: it answers a plain ERROR, as 27.007 has it even with +CME ERROR codes on.</summary>
         public string Unknown { get; set; }

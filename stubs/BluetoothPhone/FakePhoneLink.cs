@@ -1,17 +1,25 @@
+/*
+ * Stands in for one service of a mobile phone reached over Bluetooth (a device): the RFCOMM link to it.
+ * The phone link's own tests hand it to the link as its connection; a Bluetooth stand-in's connection
+ * (SimulatedPhone) is attached to it instead.
+ */
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
 using SyreVan.GridPhone.Framework;
 
-namespace SyreVan.GridPhone.Tests
+namespace BluetoothPhone
 {
     /// <summary>
     /// An in-memory Bluetooth link to a phone: what the PC writes is handed to the phone at once,
-    /// and what the phone sends waits to be read, as on an RFCOMM stream.
+    /// and what the phone sends waits to be read, as on an RFCOMM stream; or, once a connection is
+    /// attached, what the phone sends goes out on it.
     /// </summary>
     public abstract class FakePhoneLink : IBluetoothConnection, IBluetoothStream
     {
         private readonly Queue<byte> _toPc = new Queue<byte>();
+        private Stream _attached;
 
         public bool Connected { get; private set; } = true;
 
@@ -52,10 +60,32 @@ namespace SyreVan.GridPhone.Tests
 
         public void Dispose() => Connected = false;
 
+        /// <summary>A connection to this service: what the phone sends from now on goes out on it; what was waiting is dropped.</summary>
+        public void Attach(Stream connection)
+        {
+            lock (_toPc)
+            {
+                _toPc.Clear();
+                _attached = connection;
+            }
+        }
+
         protected void Send(byte[] data)
         {
             lock (_toPc)
             {
+                if (_attached != null)
+                {
+                    try
+                    {
+                        _attached.Write(data);
+                    }
+                    catch (Exception e) when (e is IOException or ObjectDisposedException)
+                    {
+                        _attached = null; // the PC has gone
+                    }
+                    return;
+                }
                 foreach (var b in data)
                     _toPc.Enqueue(b);
             }
