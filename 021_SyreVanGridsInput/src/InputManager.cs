@@ -64,7 +64,8 @@ namespace SyreVan.Grids.Input
 			DisablingTokenSource = AddDisposable(new DisablingTokenSource());
 
 			_targetProvider = targetProvider;
-			InputRedirection = new InputRedirection();
+			// The desktop's one redirection, which prolonged commands set (Android keeps one per input manager).
+			InputRedirection = Storage.PlatformUtility.PlatformType == Storage.PlatformType.Android ? new InputRedirection() : InputRedirection.Instance;
 			_inputProfile = createInputProfile.Invoke();
 
 			Focus();
