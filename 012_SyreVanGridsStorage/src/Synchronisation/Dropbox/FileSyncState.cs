@@ -12,7 +12,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
         Deleted,
         Large,
         DownloadError, UploadError, OutdatedGridSet,
-        NoSyncState = None, Unknown = None, InSync = None, in_sync = Downloaded, Synced = Downloaded, Synchronised = Downloaded,
+        NoSyncState = None, Unknown = None, InSync = Downloading, in_sync = Downloaded, Synced = Downloaded, Synchronised = Downloaded,
         Updated = Downloaded, RemoteUpdated = Downloaded, OlderThanRemote = Downloaded, ConflictingEdit = PostponeUpdate,
         RemoteChange = PendingDownload, Available = PendingDownload, NewerVersionRequired = PendingDownload, Uploaded = PendingUpload,
         Syncing = Downloading, Failed = DownloadError, NotBackedUp = Large, deleted = Deleted, DeletedOnRemote = Deleted,
