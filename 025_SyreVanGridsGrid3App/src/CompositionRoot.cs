@@ -80,6 +80,8 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Speech;
 using SyreVan.Speech.SpeechEngines.MelmeDex;
 using SyreVan.Grids.Grid3.Modules.Windows.Command.Services;
 using SyreVan.Grids.Grid3.Modules.GridEditor.Services;
+using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
+using SyreVan.Grids.Input;
 
 namespace SyreVan.Grids.Grid3.App
 {
@@ -117,7 +119,10 @@ namespace SyreVan.Grids.Grid3.App
         /// <summary>The link to a user's phone, made over the user's phone settings: by default 016's phone link over Bluetooth.</summary>
         public Func<IGridPhoneSettings, IGridPhoneController> PhoneLink { get; set; }
 
-        /// <summary>The program's window: the grid viewer of the current grid set.</summary>
+        /// <summary>The program's main window (the Grid Explorer, Grid Viewer and Grid Editor over the current grid set).</summary>
+        public GridWindowViewModel MainWindow { get; private set; }
+
+        /// <summary>The headless program's window, which shows the main window (none on Windows, where WPF shows it).</summary>
         public HeadlessGridWindow Window { get; private set; }
 
         /// <summary>Cancelled when the program is asked to shut down.</summary>
@@ -147,6 +152,8 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IDropboxHasher>(new DropboxHasher());
             // Recordings are taken in as MP3 files with their ID3 tags (other audio needs the OS codecs, not here).
             Services.AddService<ISoundImportService>(new SoundImportService());
+            // The input devices the viewer's input layer takes touches, pointer, keys, switches and gaze from.
+            Services.AddService<IInputDeviceFactory>(new InputDevices());
 
             if (string.IsNullOrWhiteSpace(DataFolder))
             {
@@ -284,14 +291,18 @@ namespace SyreVan.Grids.Grid3.App
                 _ = AskTelemetryOptInAsync();
             }
 
-            Window = new HeadlessGridWindow(Logger);
+            MainWindow = new GridWindowViewModel();
+#if !WINDOWS
+            Window = new HeadlessGridWindow(Logger, MainWindow);
+#endif
             var gridSet = GridApp.UserGridSets.GetGridSet(user.Settings.StartupGridSet ?? string.Empty) ?? GridApp.UserGridSets.GetGridSets().FirstOrDefault();
             if (gridSet == null)
-            {
                 Logger.Error($"User '{user.Name}' has no grid set.");
-                return;
-            }
-            GridSetItemViewModel.SetCurrentGridSetAsync(gridSet).Wait();
+            else
+                GridSetItemViewModel.SetCurrentGridSetAsync(gridSet).Wait();
+            // The window's view, once loaded, shows the open grid set, else the Grid Explorer.
+            if (MainWindow.ActiveViewType == ActiveViewType.None)
+                MainWindow.SetActiveViewTypeAsync(GridApp.CurrentGridSet == null ? ActiveViewType.Explorer : ActiveViewType.Viewer).Wait();
         }
 
         /// <summary>Asks whether the program may collect usage data; the window closes by itself when left unanswered.</summary>
@@ -356,7 +367,10 @@ namespace SyreVan.Grids.Grid3.App
 
         public void Dispose()
         {
-            Window?.Dispose();
+            if (Window != null)
+                Window.Dispose();
+            else
+                MainWindow?.Dispose();
             if (GridApp.User != null)
             {
                 GridApp.SetCurrentGridSetAsync().Wait();

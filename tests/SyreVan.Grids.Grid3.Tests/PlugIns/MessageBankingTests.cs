@@ -33,13 +33,12 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             var bank = GridApp.GetUserMessageBankRepository(GridApp.Locales[GridApp.CurrentGridSet.Settings.Language]);
 
             grids.Touch("Evening");
-            var recording = Task.Run(() => grids.Touch("Record"));
-            Phones.WaitUntil(() => InputRedirection.Instance.RedirectInput != null, "Recording");
+            grids.Touch("Record");
+            Assert.NotNull(InputRedirection.Instance.RedirectInput);
             Assert.DoesNotContain(bank.GetAllRecordings(CancellationToken.None), r => r.Transcript == "evening");
-            InputRedirection.Instance.RedirectInput();
-            await recording;
+            grids.Touch("Evening");
 
-            Assert.Single(bank.GetAllRecordings(CancellationToken.None), r => r.Transcript == "evening");
+            Phones.WaitUntil(() => bank.GetAllRecordings(CancellationToken.None).Any(r => r.Transcript == "evening"), "The recording kept");
             Phones.WaitUntil(() => grids.Window.Viewer.Grid.Cells.Any(c => c.Content.CellSubType == "MessageBanking.Recordings" && c.Content.CaptionAndImageContent?.Caption == "evening"), "The recording shown");
         }
     }

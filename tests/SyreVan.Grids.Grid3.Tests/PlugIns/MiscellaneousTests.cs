@@ -26,9 +26,10 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             var time = Stopwatch.StartNew();
             window.Execute("repeat");
 
+            // The repeating runs on beside the user's next touch (which would stop it).
+            string Text() => window.Viewer.Grid.Cells.Select(c => c.Content).OfType<SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox.Document.Text;
+            Phones.WaitUntil(() => Text() == "Xxx", "The repeating");
             Assert.True(time.Elapsed.TotalSeconds >= 0.6, time.Elapsed.ToString());
-            var text = window.Viewer.Grid.Cells.Select(c => c.Content).OfType<SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox.Document.Text;
-            Assert.Equal("Xxx", text);
             window.Execute("clear");
         }
     }

@@ -1,7 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Chromium;
+using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.OfflineWebBrowser;
 using SyreVan.Grids.Storage;
 using SyreVan.Grids.Grid3.Tests.Editing;
@@ -25,8 +25,8 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             using var grids = await OpenAsync("Whiteboard", Grid("Start", Special("LiveCell", "OfflineWebBrowser.Whiteboard"),
                 Button("Blue pen", Command("OfflineWebBrowser.Colour", ("colour", "Blue"))), Button("Clear", Command("OfflineWebBrowser.Clear"))));
             var cell = grids.Window.Viewer.Grid.Cells.Select(c => c.Content).OfType<OfflineWebBrowserLiveCellViewModel>().Single();
-            var page = new ChromiumOfflineWebBrowser(cell.GetResourcePath());
-            cell.PlugIn.WebBrowserControl = page;
+            // The whiteboard's browser, which the program's window gave the cell.
+            var page = Assert.IsType<HeadlessGridView.HeadlessWhiteboard>(cell.PlugIn.WebBrowserControl).Browser;
 
             grids.Touch("Blue pen");
             grids.Touch("Clear");

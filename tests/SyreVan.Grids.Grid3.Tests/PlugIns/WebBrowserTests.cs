@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Chromium;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser;
 using SyreVan.Grids.Grid3.Tests.Editing;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
@@ -17,12 +16,13 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             ["weather.html"] = "<html><head><title>Weather</title></head><body><p>Sunny all week.</p></body></html>",
         };
 
-        /// <summary>The browser the program's view makes for the browser cell, handed to the plug-in as the view does.</summary>
+        /// <summary>The browser cell's plug-in, once the program's window has given it its browser.</summary>
         private static async Task<WebBrowserPlugIn> ShowBrowserAsync(PlugInGridSet grids)
         {
-            var page = grids.Window.Viewer.Grid.Cells.Select(c => c.Content).OfType<WebBrowserPageViewModel>().Single();
-            await page.PlugIn.SetWebBrowserContainerAsync(new WebBrowserContainer(page, ChromiumWebBrowser.Create));
-            return page.PlugIn;
+            var plugIn = grids.Window.Viewer.Grid.Cells.Select(c => c.Content).OfType<WebBrowserPageViewModel>().Single().PlugIn;
+            Phones.WaitUntil(() => plugIn.WebBrowserContainer != null, "The browser");
+            await plugIn.WebBrowserContainer.WaitUntilInitialized();
+            return plugIn;
         }
 
         [Fact]

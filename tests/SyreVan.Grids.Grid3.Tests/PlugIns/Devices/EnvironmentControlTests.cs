@@ -37,9 +37,12 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
                 Cell(2, 0, "Bed up", Transmit("C3", "HoldDown", "holdduration=00:00:02")));
             EnableIrTrans(true);
 
+            // Repeating and holding run on beside the user's next touch (which would stop them).
             window.Execute("TV on");
             window.Execute("Louder");
+            Eventually(() => Codes().Length == 4, () => string.Join(",", Codes()));
             window.Execute("Bed up");
+            Eventually(() => Transmitters.Transmissions.Count == 5 && Transmitters.Transmissions.Last().HeldFor > TimeSpan.Zero, () => string.Join(",", Codes()));
 
             Assert.Equal(new[] { "A1", "B2", "B2", "B2", "C3" }, Codes());
             Assert.All(Transmitters.Transmissions, t => Assert.Equal((TransmitterType.IrTrans, "localhost"), (t.Type, t.Address)));
@@ -67,6 +70,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
             Assert.Equal(2, queue.Actions.Count);
 
             window.Execute("Send");
+            Eventually(() => Codes().Length == 2, () => string.Join(",", Codes()));
             Assert.Equal(new[] { "L1", "D1" }, Codes());
         }
 

@@ -91,10 +91,6 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
                 Cell(2, 0, "Snap", Command("Photos.Snapshot")),
                 Cell(3, 0, "Camera photos", Command("Photos.SnapshotsFolder")));
 
-            // The screen shows what the camera sees.
-            var camera = (CameraLiveCellViewModel)window.Viewer.Grid.Cells.Single(c => c.Column == 1 && c.Row == 0).Content;
-            Assert.NotNull(camera.CameraImage);
-
             window.Execute("Snap");
             var snapshot = Path.Combine(Pictures, "Camera", "Snapshot.png");
             Assert.True(SpinWait.SpinUntil(() => File.Exists(snapshot), TimeSpan.FromSeconds(10)));

@@ -1,4 +1,5 @@
 using System;
+using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework;
@@ -11,6 +12,13 @@ namespace SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels
     /// </summary>
     public class GridWindowViewModel : GridWindowViewModelBase
     {
+        public GridWindowViewModel()
+        {
+            // Each user has navigation of their own: the window takes the new user's jumps.
+            AddDisposableEventHandler<EventHandler<ValueChangedEventArgs<UserViewModel>>>(h => GridApp.UserChanged += h, h => GridApp.UserChanged -= h,
+                (s, e) => { if (e.NewValue != null) RegisterNavigationCallbacks(); });
+        }
+
         protected override GridViewerViewModelBase CreateGridViewerViewModel(GridSetViewModel gridSetViewModel, Func<GridViewer.GridViewer, IPlugInManager> createPlugInManager)
             => new GridViewerViewModel(this, gridSetViewModel, createPlugInManager);
 

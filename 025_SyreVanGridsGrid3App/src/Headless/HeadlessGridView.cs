@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Chromium;
+using SyreVan.Common;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.LiveCells;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Messaging;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.OfflineWebBrowser;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser;
+using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
+using SyreVan.Logging;
+using SyreVan.Services;
+using SyreVan.Threading;
+
+namespace SyreVan.Grids.Grid3.App.Headless
+{
+    /// <summary>
+    /// The view of the grid the viewer shows, on the headless program's screen (1920 by 1080, the window full screen): it lays the
+    /// cells out, logs the grid's cells (again when they change) and the cells the input layer highlights, and does for its cells
+    /// what their views do: a browser cell gets its browser (<see cref="WebBrowserContainer"/> over ChromiumFX) and logs each page it
+    /// shows, a whiteboard cell its offline browser over the whiteboard page, a camera cell is read as its picture is bound, and a
+    /// conversation list moves to the older and newer conversation.
+    /// </summary>
+    public sealed class HeadlessGridView : IDisposable
+    {
+        private static readonly Rect Screen = new Rect(0, 0, 1920, 1080);
+
+        private readonly GridViewerViewModelBase _viewer;
+        private readonly GridViewModel _grid;
+        private readonly ILogger _logger;
+        private readonly IDispatcher _dispatcher;
+        private readonly List<Action> _detach = new List<Action>();
+        private string _cells;
+        private string _highlighted = string.Empty;
+        private bool _disposed;
+
+        public HeadlessGridView(GridViewerViewModelBase viewer, GridViewModel grid, ILogger logger)
+        {
+            _viewer = viewer;
+            _grid = grid;
+            _logger = logger;
+            _dispatcher = ServiceContainer.GlobalInstance.GetService<IDispatcher>();
+            Layout(viewer);
+            _cells = Describe(grid, GridApp.CurrentGridSet?.DisplayName);
+            _logger.Info(_cells);
+            foreach (var cell in grid.Cells.OfType<CellViewModel>())
+            {
+                Watch(cell.HighlightViewModel, OnHighlightChanged);
+                ShowContent(cell.Content);
+            }
+        }
+
+        public static string Caption(CellViewModelBase cell) => cell.Content.CaptionAndImageContent?.Caption;
+
+        /// <summary>A grid as the log shows it: its name, its grid set's, and each visible cell with a caption at its column and row.</summary>
+        public static string Describe(GridViewModel grid, string gridSet)
+        {
+            var cells = grid.Cells.Where(c => c.IsVisible && !string.IsNullOrEmpty(Caption(c))).Select(c => $"[{c.Column},{c.Row}] {Caption(c)}");
+            return $"Grid '{grid.Name}' of '{gridSet}': {string.Join("; ", cells)}";
+        }
+
+        /// <summary>
+        /// Lays the viewer's grid out over the screen, each cell over its columns and rows, as the view's layout does; true when a
+        /// cell has moved (a grid laid out for the first time).
+        /// </summary>
+        public static bool Layout(GridViewerViewModelBase viewer)
+        {
+            viewer.ScreenBounds = Screen;
+            var grid = viewer.Grid;
+            var moved = false;
+            if (grid == null)
+                return moved;
+            double width = Screen.Width / Math.Max(1, grid.ColumnDefinitions.Count), height = Screen.Height / Math.Max(1, grid.RowDefinitions.Count);
+            foreach (var cell in grid.Cells.OfType<CellViewModel>())
+            {
+                var bounds = new Rect(cell.Column * width, cell.Row * height, Math.Max(1, cell.ColumnSpan) * width, Math.Max(1, cell.RowSpan) * height);
+                if (!cell.ScreenBounds.Equals(bounds))
+                {
+                    cell.ScreenBounds = bounds;
+                    moved = true;
+                }
+            }
+            return moved;
+        }
+
+        /// <summary>Logs the grid's cells when what they show has changed (on the UI thread).</summary>
+        public void ShowCells()
+        {
+            if (_disposed || _viewer.Grid != _grid)
+                return;
+            var cells = Describe(_grid, GridApp.CurrentGridSet?.DisplayName);
+            if (cells == _cells)
+                return;
+            _cells = cells;
+            _logger.Info(cells);
+        }
+
+        private void ShowContent(object content)
+        {
+            switch (content)
+            {
+                case WebBrowserPageViewModel page when page.PlugIn != null:
+                    ShowBrowser(page);
+                    break;
+                case OfflineWebBrowserLiveCellViewModel whiteboard when whiteboard.PlugIn != null && whiteboard.PlugIn.WebBrowserControl == null:
+                    whiteboard.PlugIn.WebBrowserControl = new HeadlessWhiteboard(whiteboard.GetResourcePath(), _logger);
+                    break;
+                case CameraLiveCellViewModel camera:
+                    // The cell's picture is bound: read when shown and whenever the cell says it changed (which starts the camera).
+                    ReadCamera(camera);
+                    Watch(camera, (s, e) => { if (e.PropertyName is nameof(camera.CameraImage) or nameof(camera.NoActiveCameraSymbol)) ReadCamera(camera); });
+                    break;
+                case LiveCellContentStackViewModel<MessageLiveCellContentViewModelBase> messages:
+                    ShowConversations(messages.CurrentContent as ConversationsViewModelBase);
+                    Watch(messages, (s, e) => { if (e.PropertyName == nameof(messages.CurrentContent)) ShowConversations(messages.CurrentContent as ConversationsViewModelBase); });
+                    break;
+                case PhoneLogLiveCellViewModel calls:
+                    ShowConversations(calls.CallLog);
+                    break;
+            }
+        }
+
+        // The browser view keeps the plug-in's one browser while the plug-in lives (the plug-in disposes it).
+        private void ShowBrowser(WebBrowserPageViewModel page)
+        {
+            var plugIn = page.PlugIn;
+            if (plugIn.WebBrowserContainer == null)
+            {
+                var browser = new WebBrowserContainer(page, ChromiumWebBrowser.Create);
+                plugIn.SetWebBrowserContainerAsync(browser).ContinueWith(t => _logger.Error(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
+            }
+            Watch(page, (s, e) =>
+            {
+                if (e.PropertyName == nameof(page.IsLoading) && !page.IsLoading)
+                    _logger.Info($"Web page '{plugIn.PageTitle}': {plugIn.Url}");
+            });
+        }
+
+        private void ReadCamera(CameraLiveCellViewModel camera) =>
+            _dispatcher.QueueOnUIThread(() =>
+            {
+                if (!_disposed && !camera.IsDisposed)
+                    _ = camera.CameraImage ?? camera.NoActiveCameraSymbol;
+            });
+
+        /// <summary>The list view's moves: to the next (older) conversation and the previous (newer) one.</summary>
+        private static void ShowConversations(ConversationsViewModelBase list)
+        {
+            if (list == null || list.NextItem != null)
+                return;
+            list.NextItem = () => Move(list, 1);
+            list.PreviousItem = () => Move(list, -1);
+        }
+
+        private static void Move(ConversationsViewModelBase list, int by)
+        {
+            var index = list.Conversations.IndexOf(list.CurrentItem) + by;
+            if (index >= 0 && index < list.Conversations.Count)
+                list.CurrentItem = list.Conversations[index];
+        }
+
+        private void OnHighlightChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // A row lights cell by cell: look once the input layer's work on the UI thread is done.
+            _dispatcher.QueueOnUIThread(() =>
+            {
+                if (_disposed)
+                    return;
+                var lit = string.Join("; ", _grid.Cells.OfType<CellViewModel>()
+                    .Where(c => c.HighlightViewModel.HighlightBorderColor != Colors.Transparent || c.HighlightViewModel.HighlightBackgroundColor != null)
+                    .Select(c => Caption(c) ?? $"[{c.Column},{c.Row}]"));
+                if (lit != _highlighted)
+                {
+                    _highlighted = lit;
+                    if (lit.Length > 0)
+                        _logger.Info($"Highlighted: {lit}");
+                }
+            }, InvokePriority.Background);
+        }
+
+        private void Watch(INotifyPropertyChanged source, PropertyChangedEventHandler handler)
+        {
+            source.PropertyChanged += handler;
+            _detach.Add(() => source.PropertyChanged -= handler);
+        }
+
+        public void Dispose()
+        {
+            _disposed = true;
+            foreach (var detach in _detach)
+                detach();
+        }
+
+        /// <summary>
+        /// The whiteboard's offline browser (ChromiumFX's, over the whiteboard page): each command runs in the page, and what the page
+        /// shows (its text) is logged when it has changed.
+        /// </summary>
+        public sealed class HeadlessWhiteboard : IOfflineWebBrowserControl
+        {
+            private const string ShownText = "(function () { var b = document.body.cloneNode(true); " +
+                "Array.prototype.slice.call(b.querySelectorAll('script, style')).forEach(function (e) { e.parentNode.removeChild(e); }); return b.textContent; })()";
+            private readonly ILogger _logger;
+            private string _shown = string.Empty;
+
+            public HeadlessWhiteboard(Uri page, ILogger logger)
+            {
+                _logger = logger;
+                Browser = new ChromiumOfflineWebBrowser(page);
+            }
+
+            public ChromiumOfflineWebBrowser Browser { get; }
+
+            public async Task ExecuteJavaScript(string script)
+            {
+                await Browser.ExecuteJavaScript(script);
+                string shown;
+                try
+                {
+                    shown = Regex.Replace(Browser.Page.Execute(ShownText) ?? string.Empty, @"\s+", " ").Trim();
+                }
+                catch (Exception)
+                {
+                    return; // no page
+                }
+                lock (this)
+                {
+                    if (shown == _shown)
+                        return;
+                    _shown = shown;
+                }
+                _logger.Info($"Whiteboard: {shown}");
+            }
+
+            public void Dispose() => Browser.Dispose();
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using SyreVan.Common;
+using SyreVan.EyeGaze.Device;
+using SyreVan.Grids.Input;
+using SyreVan.Grids.Input.Desktop;
+using SyreVan.Grids.Input.Hardware;
+using SyreVan.Grids.Input.Hardware.Behaviours;
+using SyreVan.Grids.Input.Targets;
+using SyreVan.Grids.Input.Timers;
+using SyreVan.Grids.Storage.Common;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
+using SyreVan.Grids.Storage.Grid3.UserSettings;
+using SyreVan.Grids.Storage.PlugIns.Access;
+
+namespace SyreVan.Grids.Grid3.App
+{
+    /// <summary>
+    /// The computer's input devices as the program's input layer asks for them (011's devices, over the computer's settings as they
+    /// are now), with the touch screen of the program's window, which the window taps where it is touched (the headless window: where
+    /// a typed line points).
+    /// </summary>
+    public sealed class InputDevices : IInputDeviceFactory
+    {
+        private TouchDevice _touchScreen;
+
+        private static InputDeviceFactory Devices => new InputDeviceFactory(GridApp.ComputerSettings.AccessDevicesSettings);
+
+        /// <summary>
+        /// Touches the screen at the point and lifts the finger, as the window's touch screen reports a tap (on the UI thread); false
+        /// when no input layer takes the screen's touches.
+        /// </summary>
+        public bool Tap(Point point)
+        {
+            var touch = _touchScreen;
+            if (touch == null || touch.IsDisposed)
+                return false;
+            touch.Screen.OnMove(point, DateTime.Now, CancellationToken.None);
+            touch.Finger.OnDown(0, DateTime.Now);
+            touch.Finger.OnUp(0, DateTime.Now);
+            return true;
+        }
+
+        public IInputDevice CreateTouchDevice() => _touchScreen = new TouchDevice();
+
+        public IInputDevice CreateJoystickDevice() => Devices.CreateJoystickDevice();
+
+        public IInputDevice CreateKeyboardDevice(DisablingTokenSource disablingTokenSource) => Devices.CreateKeyboardDevice(disablingTokenSource);
+
+        public IInputDevice CreateMouseDevice(InputManager inputManager) => Devices.CreateMouseDevice(inputManager);
+
+        public IInputDevice CreateGlobalMouseDevice() => Devices.CreateGlobalMouseDevice();
+
+        public IInputDevice CreateSensoryDevice() => Devices.CreateSensoryDevice();
+
+        public IInputDevice CreateEyeGazeDevice(IEyeGazeSettings eyeGazeAccessMethod, ITargetProvider targetProvider, ITimerFactory timerFactory) =>
+            Devices.CreateEyeGazeDevice(eyeGazeAccessMethod, targetProvider, timerFactory);
+
+        public IVoiceRecognitionDevice CreateVoiceRecognitionDevice(ITargetProvider targetProvider, IRestStateService restStateService, VoiceRecognitionAccessMethod settings) =>
+            Devices.CreateVoiceRecognitionDevice(targetProvider, restStateService, settings);
+
+        public IGridPadAccessibleHardware CreateGridPadAccessibleHardware(AccessibleButtonConfig accessibleButtonConfig) =>
+            Devices.CreateGridPadAccessibleHardware(accessibleButtonConfig);
+
+        /// <summary>The window's touch screen: where it is touched, and the one finger.</summary>
+        private sealed class TouchDevice : IInputDevice
+        {
+            public Screen Screen { get; } = new Screen();
+
+            public Switches Finger { get; } = new Switches(1);
+
+            public bool IsDisposed { get; private set; }
+
+            public IEnumerable<IInputBehaviour> Behaviours => new IInputBehaviour[] { Screen, Finger };
+
+            public void Dispose() => IsDisposed = true;
+        }
+    }
+}
