@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -12,6 +13,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.OfflineWebBrowser;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser.EventHandling;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Logging;
 using SyreVan.Services;
@@ -22,9 +24,9 @@ namespace SyreVan.Grids.Grid3.App.Headless
     /// <summary>
     /// The view of the grid the viewer shows, on the headless program's screen (1920 by 1080, the window full screen): it lays the
     /// cells out, logs the grid's cells (again when they change) and the cells the input layer highlights, and does for its cells
-    /// what their views do: a browser cell gets its browser (<see cref="WebBrowserContainer"/> over ChromiumFX) and logs each page it
-    /// shows, a whiteboard cell its offline browser over the whiteboard page, a camera cell is read as its picture is bound, and a
-    /// conversation list moves to the older and newer conversation.
+    /// what their views do: a browser cell gets its browser (<see cref="WebBrowserContainer"/> over ChromiumFX) and each page it shows is
+    /// logged, a whiteboard cell its offline browser over the whiteboard page, a camera cell is read as its picture is bound, and a
+    /// conversation list moves to the older and newer conversation and shows which is current.
     /// </summary>
     public sealed class HeadlessGridView : IDisposable
     {
@@ -35,6 +37,7 @@ namespace SyreVan.Grids.Grid3.App.Headless
         private readonly ILogger _logger;
         private readonly IDispatcher _dispatcher;
         private readonly List<Action> _detach = new List<Action>();
+        private readonly HashSet<ConversationsViewModelBase> _lists = new HashSet<ConversationsViewModelBase>();
         private string _cells;
         private string _highlighted = string.Empty;
         private bool _disposed;
@@ -125,20 +128,19 @@ namespace SyreVan.Grids.Grid3.App.Headless
             }
         }
 
-        // The browser view keeps the plug-in's one browser while the plug-in lives (the plug-in disposes it).
+        // The browser view keeps the plug-in's one browser while the plug-in lives (the plug-in disposes it), and shows its pages.
         private void ShowBrowser(WebBrowserPageViewModel page)
         {
             var plugIn = page.PlugIn;
-            if (plugIn.WebBrowserContainer == null)
+            var browser = plugIn.WebBrowserContainer;
+            if (browser == null)
             {
-                var browser = new WebBrowserContainer(page, ChromiumWebBrowser.Create);
+                browser = new WebBrowserContainer(page, ChromiumWebBrowser.Create);
                 plugIn.SetWebBrowserContainerAsync(browser).ContinueWith(t => _logger.Error(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
             }
-            Watch(page, (s, e) =>
-            {
-                if (e.PropertyName == nameof(page.IsLoading) && !page.IsLoading)
-                    _logger.Info($"Web page '{plugIn.PageTitle}': {plugIn.Url}");
-            });
+            EventHandler<TitleChangedEventArgs> shown = (s, e) => _logger.Info($"Web page '{e.Title}': {browser.Browser?.Url}");
+            browser.DocumentTitleChanged += shown;
+            _detach.Add(() => browser.DocumentTitleChanged -= shown);
         }
 
         private void ReadCamera(CameraLiveCellViewModel camera) =>
@@ -148,13 +150,32 @@ namespace SyreVan.Grids.Grid3.App.Headless
                     _ = camera.CameraImage ?? camera.NoActiveCameraSymbol;
             });
 
-        /// <summary>The list view's moves: to the next (older) conversation and the previous (newer) one.</summary>
-        private static void ShowConversations(ConversationsViewModelBase list)
+        /// <summary>
+        /// The list view's moves (to the next, older, conversation and the previous, newer, one), and what it shows: which of how
+        /// many conversations is the current one, logged when that changes.
+        /// </summary>
+        private void ShowConversations(ConversationsViewModelBase list)
         {
-            if (list == null || list.NextItem != null)
+            if (list == null || !_lists.Add(list))
                 return;
-            list.NextItem = () => Move(list, 1);
-            list.PreviousItem = () => Move(list, -1);
+            if (list.NextItem == null)
+            {
+                list.NextItem = () => Move(list, 1);
+                list.PreviousItem = () => Move(list, -1);
+            }
+            string shown = null;
+            void Show() => _dispatcher.QueueOnUIThread(() =>
+            {
+                var current = list.Conversations.IndexOf(list.CurrentItem);
+                var text = current < 0 ? null : $"Conversation {current + 1} of {list.Conversations.Count}: {list.GetContactAddress()}";
+                if (!_disposed && text != null && text != shown)
+                    _logger.Info(shown = text);
+            }, InvokePriority.Background);
+            NotifyCollectionChangedEventHandler changed = (s, e) => Show();
+            list.Conversations.CollectionChanged += changed;
+            _detach.Add(() => list.Conversations.CollectionChanged -= changed);
+            Watch(list, (s, e) => { if (e.PropertyName == nameof(list.CurrentItem)) Show(); });
+            Show();
         }
 
         private static void Move(ConversationsViewModelBase list, int by)

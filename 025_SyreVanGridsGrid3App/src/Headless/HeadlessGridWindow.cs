@@ -50,7 +50,6 @@ namespace SyreVan.Grids.Grid3.App.Headless
         // A finger touches again once the program takes touches again: after the user's minimum time between selections (at
         // least the next frame), on the input layer's clock.
         private readonly ManualResetEventSlim _canTouch = new ManualResetEventSlim(true);
-        private IDurationTimer _touchTimer;
 
         /// <param name="window">The program's main window, which this window then owns; by default a new one.</param>
         public HeadlessGridWindow(ILogger logger, GridWindowViewModel window = null)
@@ -106,7 +105,7 @@ namespace SyreVan.Grids.Grid3.App.Headless
             return true;
         }
 
-        private static UserAccessMethod TouchAccess =>
+        private static TouchAccessMethod TouchAccess =>
             GridApp.User?.Settings.AccessSettings.AccessMethods.OfType<TouchAccessMethod>().FirstOrDefault() ?? new TouchAccessMethod();
 
         private void ExecuteInViewer(GridViewerViewModelBase viewer, string line)
@@ -210,14 +209,15 @@ namespace SyreVan.Grids.Grid3.App.Headless
 
         private void WaitBeforeNextTouch()
         {
-            if (_touchTimer == null)
-            {
-                _touchTimer = ServiceContainer.GlobalInstance.GetService<ITimerFactory>().CreateTimer(TimeSpan.Zero);
-                _touchTimer.Completed += (s, e) => _canTouch.Set();
-            }
             _canTouch.Reset();
-            _touchTimer.Duration = (TouchAccess as TouchAccessMethod)?.MinimumTimeBetweenSelections ?? TimeSpan.Zero;
-            _touchTimer.Start();
+            // A timer of its own each time: a timer that completes is stopped after its completion has been told.
+            var timer = ServiceContainer.GlobalInstance.GetService<ITimerFactory>().CreateTimer(TouchAccess.MinimumTimeBetweenSelections);
+            timer.Completed += (s, e) =>
+            {
+                timer.Dispose();
+                _canTouch.Set();
+            };
+            timer.Start();
         }
 
         /// <summary>Hands the view commands to run (on the UI thread) and waits until they have run or the window shows another view.</summary>
@@ -437,7 +437,6 @@ namespace SyreVan.Grids.Grid3.App.Headless
                 windows.WindowOpened -= OnWindowOpened;
             Show(null);
             MainWindow.Dispose();
-            _touchTimer?.Dispose();
         }
     }
 }
