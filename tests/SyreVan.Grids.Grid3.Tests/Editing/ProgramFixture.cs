@@ -74,7 +74,8 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             root.Start();
             if (GridApp.User == null)
                 throw new InvalidOperationException("The program did not log its user in: " + Log);
-            // The tests' windows (the program's GridWindowViewModel) show the grid sets, not the headless viewer.
+            // The tests open the program's main window themselves (in the headless window, or a GridWindowViewModel alone): the
+            // start's goes, since one main window at a time takes the grid sets and jumps.
             root.Window?.Dispose();
             return root;
         }
