@@ -22,7 +22,7 @@ namespace SyreVan.Grids.Grid3.App.Tests
         }
 
         [Fact]
-        public void TheExplorerOpensAnotherGridSetByNameInTheViewer()
+        public void TheExplorerOpensAnotherGridSetByNameInTheViewerForUseAndEditing()
         {
             using var program = new HeadlessProgram();
             program.WriteGridSet("Other", ("Start", new[] { Button("Hi", Command("Speech.SpeakNow", ("text", "Hi there"))) }));
@@ -35,6 +35,9 @@ namespace SyreVan.Grids.Grid3.App.Tests
 
             program.WaitFor("Grid 'Start' of 'Other': [0,0] Hi");
             program.WaitFor("Speaking 'Hi there'");
+            // Opened from the explorer, it can be edited.
+            program.Type("Settings.EditMode");
+            program.WaitFor("Grid Editor: Grid 'Start' of 'Other'");
         }
 
         [Fact]

@@ -61,6 +61,28 @@ namespace SyreVan.Grids.Grid3.Tests
         }
 
         [Fact]
+        public async Task ATypedLineIsATouchThatTheUsersAccessSettingsMustTake()
+        {
+            _ = ProgramFixture.Root;
+            var access = GridApp.User.Settings.AccessSettings.AccessMethods;
+            var touch = access.OfType<TouchAccessMethod>().Single();
+            access.Remove(touch);
+            try
+            {
+                using var window = await OpenSampleAsync();
+                var mark = PlugIns.PlugInGrids.LogMark;
+                window.Execute("More");
+
+                Assert.Equal("Start", window.Viewer.Grid.Name);
+                Assert.Contains("The touch on 'More' was not taken", PlugIns.PlugInGrids.LogSince(mark));
+            }
+            finally
+            {
+                access.Add(touch);
+            }
+        }
+
+        [Fact]
         public async Task ASelfClosingGridReturnsAfterACellOnItIsActivated()
         {
             _ = ProgramFixture.Root;
