@@ -64,8 +64,7 @@ namespace SyreVan.Grids.Input
 			DisablingTokenSource = AddDisposable(new DisablingTokenSource());
 
 			_targetProvider = targetProvider;
-			// The desktop's one redirection, which prolonged commands set (Android keeps one per input manager).
-			InputRedirection = Storage.PlatformUtility.PlatformType == Storage.PlatformType.Android ? new InputRedirection() : InputRedirection.Instance;
+			InputRedirection = new InputRedirection();
 			_inputProfile = createInputProfile.Invoke();
 
 			Focus();
