@@ -131,7 +131,7 @@ namespace SyreVan.Grids.Grid3.App.Headless
         /// </summary>
         private void Touch(GridViewerViewModelBase viewer, CellViewModel cell, string line)
         {
-            var redirection = InputRedirection.Instance;
+            var redirection = viewer.InputManager?.InputRedirection ?? InputRedirection.Instance;
             var running = redirection.RedirectInput;
             var target = (ITarget)cell;
             var doesSomething = cell.IsActivatable(AccessDeviceType.Touch) && cell.GetCommands(null, TouchAccess)?.Any() == true;

@@ -34,7 +34,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
 
             grids.Touch("Evening");
             grids.Touch("Record");
-            Assert.NotNull(InputRedirection.Instance.RedirectInput);
+            Assert.NotNull(grids.Window.Viewer.InputManager.InputRedirection.RedirectInput);
             Assert.DoesNotContain(bank.GetAllRecordings(CancellationToken.None), r => r.Transcript == "evening");
             grids.Touch("Evening");
 

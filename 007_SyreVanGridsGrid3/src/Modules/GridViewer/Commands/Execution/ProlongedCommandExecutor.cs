@@ -10,7 +10,8 @@ static class ProlongedCommandExecutor
     public static CommandExecutionResult Execute(CommandQueueEntry command, UserAccessMethod accessMethod, CancellationToken cancellationToken)
     {
         object localLock = new();
-        InputRedirection redirection = InputRedirection.Instance;
+        // The redirection the input layer reads: the current input manager's.
+        InputRedirection redirection = InputManager.Current?.InputRedirection ?? InputRedirection.Instance;
 
         if (redirection.ChangeTarget != null)
         {
