@@ -180,7 +180,7 @@ namespace SpeechLib
             long position = output?.Length ?? 0;
             Espeak.Synthesize(Text, isXml, Voice?.GetAttribute("EspeakLanguage"), gender, 0, 175, 50, Volume, (samples, words) =>
             {
-                foreach (var word in words)
+                foreach (var word in words.Where(w => w.TextIndex >= 0))
                 {
                     var end = Text.IndexOfAny(new[] { ' ', '\t', '\r', '\n', '<' }, Math.Min(word.TextIndex, Text.Length));
                     Word?.Invoke(streamNumber, (decimal)(word.Sample * 2), word.TextIndex, (end < 0 ? Text.Length : end) - word.TextIndex);
