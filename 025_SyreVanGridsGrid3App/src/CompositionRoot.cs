@@ -258,9 +258,9 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<ISoundRecorder>(() => new SoundRecorder(Path.Combine(DataFolder, "Microphone")));
             Services.AddService<ISoundPlayer>(() => Services.GetService<ISoundPlayerFactory>().Create());
             Services.AddService<IGeoLocationService>(new NullLocationService());
-            // The voice provider's downloadable voices (its server checks the program's key, which is not in the sources) and
-            // the sound effects library.
-            var voiceManager = new VoiceManager(new VoiceCache(Path.Combine(DataFolder, "Voices", "MelmeDex")), string.Empty, () => GridApp.Locales.Keys);
+            // The voice provider's downloadable voices (its server checks the program's key, which is not in the sources), downloaded
+            // into the voice cache its speech engine speaks from (the cache's default folder), and the sound effects library.
+            var voiceManager = new VoiceManager(new VoiceCache(), string.Empty, () => GridApp.Locales.Keys);
             Services.AddService<IVoiceManager>(voiceManager);
             Services.AddService<IMaintenanceNotifier>(voiceManager);
             // Command browser previews of live cells and workspaces draw through the renderer's stand-in.

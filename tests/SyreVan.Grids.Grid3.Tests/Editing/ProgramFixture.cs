@@ -69,6 +69,8 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             Licences.Licences["Vocalizer_Serena"] = new Licence(LicenceStates.Valid, 0);
             PlugIns.AnimationLibraries.Install(folder);
 
+            // The user's application data (where the voice provider's voices are kept) is in the tests' folder too.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "config"));
             VoiceServer = new RefusingVoiceServer();
             var root = new CompositionRoot(folder, new DesktopLogger(TextWriter.Synchronized(Log)), new HeadlessDispatcher(), Licences);
             root.Start();
