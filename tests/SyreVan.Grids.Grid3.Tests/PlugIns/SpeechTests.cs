@@ -185,11 +185,18 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                     Cell(2, 0, "a drink", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("a drink ")))),
                     Cell(3, 0, "Say it", Command("Action.Speak")),
                     Cell(4, 0, "hello world", Command("Speech.SpeakNow", ("text", "hello world"))))));
+                // Each phrase is touched once the one before is said. What an earlier test may still be saying is stopped first, and
+                // the end of that speech, raised on the speech engine's own thread, let through: an end that comes once a phrase has
+                // begun ends the wait for that phrase's words.
+                ((HeadlessSpeechService)Speech).WaitUntilSaid(TimeSpan.FromSeconds(20));
+                Speech.StopSpeaking();
+                Thread.Sleep(500);
                 foreach (var (cell, text, lastWord) in new[] { ("I want", "I want ", 6), ("a drink", "a drink ", 7), ("Say it", "I want a drink ", 14), ("hello world", "hello world", 11) })
                 {
                     var mark = LogMark;
                     window.Execute(cell);
                     Assert.True(SpinWait.SpinUntil(() => screen.Words(text).Contains(lastWord), TimeSpan.FromSeconds(20)), $"{text}: {string.Join(",", screen.Words(text))}\n{LogSince(mark)}");
+                    Assert.True(((HeadlessSpeechService)Speech).WaitUntilSaid(TimeSpan.FromSeconds(20)));
                 }
                 Assert.Equal(new[] { 1, 6, 8, 14 }, screen.Words("I want a drink ").Distinct());
                 Assert.Equal(new[] { 5, 11 }, screen.Words("hello world"));
