@@ -48,8 +48,6 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Assert.Equal(PhoneLineState.Ringing, GridApp.GridPhoneService.LineState);
             grids.Touch("Answer");
             Assert.Equal(PhoneState.OffHook, phone.PhoneState);
-            // The call ends with the test: what later tests say would go to the phone too.
-            grids.Touch("Hang up");
         }
     }
 }

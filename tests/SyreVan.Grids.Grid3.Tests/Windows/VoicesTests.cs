@@ -11,7 +11,6 @@ using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Settings.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Voices.ViewModels;
 using SyreVan.Services;
-using SyreVan.Speech.SpeechEngines.MelmeDex;
 using TonicStandard.Tests;
 
 namespace SyreVan.Grids.Grid3.Tests.Windows
@@ -65,32 +64,6 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             }
         }
     
-        /// <summary>
-        /// A provider's voice where the voice manager downloads it (the loopback server refuses every download, so the test puts
-        /// the files a download leaves there) is installed for the voice manager and listed by the speech engine.
-        /// </summary>
-        [Fact]
-        public void AProvidersVoiceDownloadedByTheVoiceManagerIsListedByTheSpeechEngine()
-        {
-            _ = Editing.ProgramFixture.Root;
-            var folder = new VoiceCache().Path;
-            var files = new[] { Path.Combine(folder, "SUVoice_en_GB_harry_v2.model"), Path.Combine(folder, "SUVoice_en_GB_harry_v2.info") };
-            File.WriteAllText(files[0], "version=2\nlanguage=en-gb\ngender=male\n");
-            File.WriteAllText(files[1], "{\"Id\":\"SUVoice_en_GB_harry\",\"Version\":2,\"Name\":\"Harry\",\"Locale\":\"en-GB\",\"Gender\":\"Male\"}");
-            var speech = ServiceContainer.GlobalInstance.GetService<ISpeechService>();
-            try
-            {
-                Assert.Contains(ServiceContainer.GlobalInstance.GetService<IVoiceManager>().DownloadedVoices(), v => v.Id == "SUVoice_en_GB_harry");
-                speech.RefreshVoices();
-                Assert.Contains(speech.Voices, v => v.Id == "MELMEDEX:SUVoice_en_GB_harry");
-            }
-            finally
-            {
-                Array.ForEach(files, File.Delete);
-                speech.RefreshVoices();
-            }
-        }
-
         [Fact]
         public async Task AProvidersVoiceIsNotDownloadedWhereItsServerRefusesAndAShopVoiceNotBoughtIsNotInstalled()
         {
@@ -120,6 +93,32 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             Assert.Contains("not licensed", box.Message);
             Assert.Equal(VoiceInstallState.None, bought.InstallState);
             Assert.False(bought.ShouldSelectAfterInstall);
+        }
+
+        /// <summary>
+        /// A provider's voice where the voice manager downloads it (the loopback server refuses every download, so the test puts
+        /// the files a download leaves there) is installed for the voice manager and listed by the speech engine.
+        /// </summary>
+        [Fact]
+        public void AProvidersVoiceDownloadedByTheVoiceManagerIsListedByTheSpeechEngine()
+        {
+            _ = Editing.ProgramFixture.Root;
+            var folder = new SyreVan.Speech.SpeechEngines.MelmeDex.VoiceCache().Path;
+            var files = new[] { Path.Combine(folder, "SUVoice_en_GB_harry_v2.model"), Path.Combine(folder, "SUVoice_en_GB_harry_v2.info") };
+            File.WriteAllText(files[0], "version=2\nlanguage=en-gb\ngender=male\n");
+            File.WriteAllText(files[1], "{\"Id\":\"SUVoice_en_GB_harry\",\"Version\":2,\"Name\":\"Harry\",\"Locale\":\"en-GB\",\"Gender\":\"Male\"}");
+            var speech = ServiceContainer.GlobalInstance.GetService<ISpeechService>();
+            try
+            {
+                Assert.Contains(ServiceContainer.GlobalInstance.GetService<IVoiceManager>().DownloadedVoices(), v => v.Id == "SUVoice_en_GB_harry");
+                speech.RefreshVoices();
+                Assert.Contains(speech.Voices, v => v.Id == "MELMEDEX:SUVoice_en_GB_harry");
+            }
+            finally
+            {
+                Array.ForEach(files, File.Delete);
+                speech.RefreshVoices();
+            }
         }
     }
 }
