@@ -49,6 +49,23 @@ namespace SyreVan.Speech.Tests
         }
     
         [Fact]
+        public void Speak_Sapi5_AfterAPhraseWithAOneLetterWord_RaisesTheLastWordWhereItStarts()
+        {
+            using var machine = new SpeechMachine();
+            using var engine = new SpeechEngine(new TestLicences());
+            engine.Voice = VoiceOf(engine, "SAPI5", "English (Great Britain)");
+
+            // eSpeak NG puts the first word after such a phrase at no position: that word is left out, the others keep theirs
+            foreach (var text in new[] { "I want ", "a drink ", "I want a drink ", "hello world" })
+            {
+                var utterance = new Utterance(engine);
+                engine.Speak(text);
+                Assert.True(utterance.WaitStopped());
+                Assert.Contains(text.TrimEnd().LastIndexOf(' ') + 1, utterance.Words);
+            }
+        }
+    
+        [Fact]
         public void CreateWav_WritesTheSpokenTextAsAWaveOfTheFormatAsked()
         {
             using var machine = new SpeechMachine();

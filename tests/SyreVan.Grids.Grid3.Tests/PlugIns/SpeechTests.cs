@@ -1,15 +1,9 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.App.Headless;
-using SyreVan.Grids.Grid3.Framework.Platform;
 using SyreVan.Grids.Grid3.Framework.Speech;
 using SyreVan.Services;
-using SyreVan.Text.ObjectModel;
-using SyreVan.Text.ObjectModel.Controller;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGrids;
 
 namespace SyreVan.Grids.Grid3.Tests.PlugIns
@@ -134,76 +128,22 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             }
         }
 
-        /// <summary>The device's second screen, which shows each word of a text as it is said: here it keeps the word positions in each text.</summary>
-        private sealed class SecondScreen : ISecondaryDisplayService
-        {
-            private readonly List<(string Text, int Word)> _words = new List<(string, int)>();
-
-            public int[] Words(string text)
-            {
-                lock (_words)
-                    return _words.Where(w => w.Text == text).Select(w => w.Word).ToArray();
-            }
-
-            public void SendText(TextBase textUpToCaret, TextBase speakText, MoveInsertionPointUnit unit, WordIndexChange wordIndexChanged, SpeechLanguageOptions options, int speechSpeed = 50, bool forceUpdateText = false)
-            {
-                if (wordIndexChanged.SpeakingState == SpeechState.Speaking)
-                    lock (_words)
-                        _words.Add((speakText.Text, wordIndexChanged.WordIndex));
-            }
-
-            public void SendBusyMessage(string language) { }
-            public void Clear(bool defaultToNonSymbolsColour = false) { }
-            public bool CanConnect() => false;
-            public bool IsPowered() => false;
-            public void PowerOn(SecondScreenStatus powerStatus) { }
-            public void CyclePowerWithLogo(bool turnOn = false) { }
-            public void CyclePowerWithText(bool turnOn, TextBase text, SpeechLanguageOptions options) { }
-            public void Stop() { }
-            public IDisplayInfo DisplayInfo => null;
-            public void SetBrightness(double ratio) { }
-            public void SendImages(List<Stream> images, int repeatCount = 0) { }
-            public void Dispose() { }
-        }
-
         /// <summary>
-        /// Two chat phrases with one-letter words, the message, then a speak cell: each is said in turn with its words (the speech
-        /// service gives a word's position as where it ends; eSpeak NG puts the first word after such a phrase at no position,
-        /// and that word is left out), and the program goes on.
+        /// Two chat phrases with one-letter words, the message, then a speak cell: each is said in turn and the program goes on
+        /// (eSpeak NG puts the first word after such a phrase at no position in its text).
         /// </summary>
         [Fact]
-        public async Task ChatPhrasesTheMessageAndASpeakCellAreEachSaidWithTheirWords()
+        public async Task ChatPhrasesWithOneLetterWordsTheMessageAndASpeakCellAreEachSaidInTurn()
         {
-            _ = Editing.ProgramFixture.Root;
-            var screen = new SecondScreen();
-            var previous = ServiceContainer.GlobalInstance.GetService<ISecondaryDisplayService>();
-            ServiceContainer.GlobalInstance.AddService<ISecondaryDisplayService>(screen);
-            try
+            using var window = await OpenAsync(("Chat", Grid(5, 1, SpecialCell(0, 0, "Workspace", "Chat"),
+                Cell(1, 0, "I want", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("I want ")))),
+                Cell(2, 0, "a drink", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("a drink ")))),
+                Cell(3, 0, "Say it", Command("Action.Speak")),
+                Cell(4, 0, "hello world", Command("Speech.SpeakNow", ("text", "hello world"))))));
+            foreach (var (cell, text) in new[] { ("I want", "I want "), ("a drink", "a drink "), ("Say it", "I want a drink "), ("hello world", "hello world") })
             {
-                using var window = await OpenAsync(("Chat", Grid(5, 1, SpecialCell(0, 0, "Workspace", "Chat"),
-                    Cell(1, 0, "I want", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("I want ")))),
-                    Cell(2, 0, "a drink", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("a drink ")))),
-                    Cell(3, 0, "Say it", Command("Action.Speak")),
-                    Cell(4, 0, "hello world", Command("Speech.SpeakNow", ("text", "hello world"))))));
-                // Each phrase is touched once the one before is said. What an earlier test may still be saying is stopped first, and
-                // the end of that speech, raised on the speech engine's own thread, let through: an end that comes once a phrase has
-                // begun ends the wait for that phrase's words.
-                ((HeadlessSpeechService)Speech).WaitUntilSaid(TimeSpan.FromSeconds(20));
-                Speech.StopSpeaking();
-                Thread.Sleep(500);
-                foreach (var (cell, text, lastWord) in new[] { ("I want", "I want ", 6), ("a drink", "a drink ", 7), ("Say it", "I want a drink ", 14), ("hello world", "hello world", 11) })
-                {
-                    var mark = LogMark;
-                    window.Execute(cell);
-                    Assert.True(SpinWait.SpinUntil(() => screen.Words(text).Contains(lastWord), TimeSpan.FromSeconds(20)), $"{text}: {string.Join(",", screen.Words(text))}\n{LogSince(mark)}");
-                    Assert.True(((HeadlessSpeechService)Speech).WaitUntilSaid(TimeSpan.FromSeconds(20)));
-                }
-                Assert.Equal(new[] { 1, 6, 8, 14 }, screen.Words("I want a drink ").Distinct());
-                Assert.Equal(new[] { 5, 11 }, screen.Words("hello world"));
-            }
-            finally
-            {
-                ServiceContainer.GlobalInstance.AddService(previous);
+                Say(window, cell, $"Speaking '{text}'");
+                Assert.True(((HeadlessSpeechService)Speech).WaitUntilSaid(TimeSpan.FromSeconds(20)));
             }
         }
     }
