@@ -52,7 +52,7 @@ namespace SyreVan.Speech.Tests
         public void Speak_Sapi5_AfterAPhraseWithAOneLetterWord_RaisesTheLastWordWhereItStarts()
         {
             using var machine = new SpeechMachine();
-            using var engine = new SpeechEngine(new TestLicences());
+            using var engine = new SpeechEngine();
             engine.Voice = VoiceOf(engine, "SAPI5", "English (Great Britain)");
 
             // eSpeak NG puts the first word after such a phrase at no position: that word is left out, the others keep theirs
