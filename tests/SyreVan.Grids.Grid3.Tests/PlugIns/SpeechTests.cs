@@ -128,5 +128,24 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 GridApp.User.Save(false, true);
             }
         }
+
+        /// <summary>
+        /// Two chat phrases with one-letter words, the message, then a speak cell: each is said in turn and the program goes on
+        /// (eSpeak NG puts the first word after such a phrase at no position in its text).
+        /// </summary>
+        [Fact]
+        public async Task ChatPhrasesWithOneLetterWordsTheMessageAndASpeakCellAreEachSaidInTurn()
+        {
+            using var window = await OpenAsync(("Chat", Grid(5, 1, SpecialCell(0, 0, "Workspace", "Chat"),
+                Cell(1, 0, "I want", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("I want ")))),
+                Cell(2, 0, "a drink", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("a drink ")))),
+                Cell(3, 0, "Say it", Command("Action.Speak")),
+                Cell(4, 0, "hello world", Command("Speech.SpeakNow", ("text", "hello world"))))));
+            foreach (var (cell, text) in new[] { ("I want", "I want "), ("a drink", "a drink "), ("Say it", "I want a drink "), ("hello world", "hello world") })
+            {
+                Say(window, cell, $"Speaking '{text}'");
+                Assert.True(((HeadlessSpeechService)Speech).WaitUntilSaid(TimeSpan.FromSeconds(20)));
+            }
+        }
     }
 }
