@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using SyreVan.Grids.Storage.Common;
@@ -8,6 +9,7 @@ using SyreVan.Grids.Storage.Grid3;
 using SyreVan.Grids.Storage.Grid3.UserLanguageSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Grids.Storage.PlugIns.Navigation;
+using SyreVan.Grids.Storage.PlugIns.Speech;
 using SyreVan.Grids.Storage.Tests.PlugIns;
 using SyreVan.IO;
 using SyreVan.IO.Compression;
@@ -114,6 +116,23 @@ namespace SyreVan.Grids.Storage.Tests.Conversion
             using var reread = new User(grid2Folder, language => "utf-8");
             var cell = reread.Grids[gridSet.Grids[0].Name].GridDocument.Grid.Cells.Single();
             Assert.Equal(Symbol, cell.Image.SymbolReference);
+        }
+
+        [Fact]
+        public void AChangeVoiceCommandBecomesAChangeToTheInstalledVoiceOfThatName()
+        {
+            var services = ServiceContainer.GlobalInstance;
+            services.AddService<IServiceProvider>(services);
+            services.AddService<ISoundImportService>(new SoundImportService(() => new[] { ("SAPI5:en-GB", "English - English (United Kingdom)"), ("SAPI5:fr-FR", "French - French (France)") }));
+
+            var archive = new Grid2Archive().AddGrid("Start", string.Empty,
+                @"<cell x=""1"" y=""1""><caption>French</caption><commands><command><id>primaryspeech.voice</id><parameter index=""1"">French - French (France)</parameter></command></commands></cell>");
+            using var user = OpenGrid2User(archive);
+            using var gridSet = Grid2ToGrid3Converter.Convert(user, encrypted => new MemoryArchiveFolder("Alex.gridset"), p => { }, g => new TextProcessor(), out _);
+
+            var command = gridSet.Grids["Start"].Grid.Cells.Single().Content.Commands.Single();
+            Assert.Same(ChangePublicVoiceCommandDefinition.Instance, command.CommandDefinition);
+            Assert.Equal("SAPI5:fr-FR", ChangeVoiceCommandDefinitionBase.GetVoice(command.Parameters));
         }
     }
 }
