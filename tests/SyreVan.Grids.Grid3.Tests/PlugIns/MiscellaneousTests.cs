@@ -29,7 +29,8 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             // The repeating runs on beside the user's next touch (which would stop it).
             string Text() => window.Viewer.Grid.Cells.Select(c => c.Content).OfType<SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox.Document.Text;
             Phones.WaitUntil(() => Text() == "Xxx", "The repeating");
-            Assert.True(time.Elapsed.TotalSeconds >= 0.6, time.Elapsed.ToString());
+            // Two gaps of 0.3 s (the runtime's timers, on a coarse clock, may end a few milliseconds early).
+            Assert.True(time.Elapsed.TotalSeconds >= 0.55, time.Elapsed.ToString());
             window.Execute("clear");
         }
     }
