@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Chromium;
 using SyreVan.Common;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Animation;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.LiveCells;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Messaging;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.OfflineWebBrowser;
@@ -25,8 +27,8 @@ namespace SyreVan.Grids.Grid3.App.Headless
     /// The view of the grid the viewer shows, on the headless program's screen (1920 by 1080, the window full screen): it lays the
     /// cells out, logs the grid's cells (again when they change) and the cells the input layer highlights, and does for its cells
     /// what their views do: a browser cell gets its browser (<see cref="WebBrowserContainer"/> over ChromiumFX) and each page it shows is
-    /// logged, a whiteboard cell its offline browser over the whiteboard page, a camera cell is read as its picture is bound, and a
-    /// conversation list moves to the older and newer conversation and shows which is current.
+    /// logged, a whiteboard cell its offline browser over the whiteboard page, a camera cell is read as its picture is bound, a
+    /// conversation list moves to the older and newer conversation and shows which is current, and an animation cell gets its player.
     /// </summary>
     public sealed class HeadlessGridView : IDisposable
     {
@@ -124,6 +126,10 @@ namespace SyreVan.Grids.Grid3.App.Headless
                     break;
                 case PhoneLogLiveCellViewModel calls:
                     ShowConversations(calls.CallLog);
+                    break;
+                case AnimationLiveCellViewModel animation when animation.PlugIn != null && animation.PlugIn.AnimationPlayer == null:
+                    // The player lives while the plug-in's grids show an animation (the plug-in disposes it).
+                    animation.PlugIn.AnimationPlayer = new HeadlessAnimationPlayer(animation, _logger);
                     break;
             }
         }
@@ -258,6 +264,65 @@ namespace SyreVan.Grids.Grid3.App.Headless
             }
 
             public void Dispose() => Browser.Dispose();
+        }
+
+        /// <summary>
+        /// An animation cell's player: it takes the keys and scripts the plug-in queues for the animation, as the animation's page
+        /// would be handed them, and logs them (the page itself opens only under its library's licence).
+        /// </summary>
+        public sealed class HeadlessAnimationPlayer : IDisposable
+        {
+            private readonly BrowserAnimationPlugInBase _plugIn;
+            private readonly string _animation;
+            private readonly ILogger _logger;
+            private readonly StringBuilder _keys = new StringBuilder();
+            private readonly List<string> _scripts = new List<string>();
+
+            public HeadlessAnimationPlayer(AnimationLiveCellViewModel cell, ILogger logger)
+            {
+                _plugIn = cell.PlugIn;
+                _animation = cell._animationName;
+                _logger = logger;
+                _plugIn.KeyPress += OnKeyPress;
+                _plugIn.JavaScriptActionEvent += OnScriptAction;
+                OnKeyPress(null, EventArgs.Empty);
+                OnScriptAction(null, EventArgs.Empty);
+            }
+
+            /// <summary>The keys handed to the animation, in turn.</summary>
+            public string Keys { get { lock (_keys) return _keys.ToString(); } }
+
+            /// <summary>The scripts run in the animation, in turn.</summary>
+            public string[] Scripts { get { lock (_scripts) return _scripts.ToArray(); } }
+
+            public bool Disposed { get; private set; }
+
+            private void OnKeyPress(object sender, EventArgs e)
+            {
+                foreach (var key in _plugIn.GetKeyPresses())
+                {
+                    lock (_keys)
+                        _keys.Append(key);
+                    _logger.Info($"Animation '{_animation}' key: {(key is char c && !char.IsControl(c) ? c.ToString() : $"U+{(int?)key ?? 0:X4}")}");
+                }
+            }
+
+            private void OnScriptAction(object sender, EventArgs e)
+            {
+                foreach (var script in _plugIn.GetJavaScriptActions())
+                {
+                    lock (_scripts)
+                        _scripts.Add(script);
+                    _logger.Info($"Animation '{_animation}' script: {script}");
+                }
+            }
+
+            public void Dispose()
+            {
+                _plugIn.KeyPress -= OnKeyPress;
+                _plugIn.JavaScriptActionEvent -= OnScriptAction;
+                Disposed = true;
+            }
         }
     }
 }

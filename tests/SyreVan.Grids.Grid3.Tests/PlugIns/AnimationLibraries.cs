@@ -1,6 +1,5 @@
 using System.IO;
 using System.IO.Compression;
-using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Animation;
 
 namespace SyreVan.Grids.Grid3.Tests.PlugIns
 {
@@ -27,33 +26,5 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             using var page = new StreamWriter(zip.CreateEntry($"media/animations/{animation}/activity.html").Open());
             page.Write("<html><body></body></html>");
         }
-    }
-
-    /// <summary>An animation's player as the program's view sets it up: it takes the keys and scripts the plug-in queues for the animation.</summary>
-    public sealed class AnimationPlayer : System.IDisposable
-    {
-        private readonly System.Collections.Generic.List<string> _scripts = new System.Collections.Generic.List<string>();
-        private readonly System.Text.StringBuilder _keys = new System.Text.StringBuilder();
-
-        public AnimationPlayer(BrowserAnimationPlugInBase plugIn)
-        {
-            plugIn.AnimationPlayer = this;
-            plugIn.KeyPress += (s, e) => TakeKeys(plugIn);
-            plugIn.JavaScriptActionEvent += (s, e) => TakeScripts(plugIn);
-            TakeKeys(plugIn);
-            TakeScripts(plugIn);
-        }
-
-        public string Keys { get { lock (_keys) return _keys.ToString(); } }
-
-        public string[] Scripts { get { lock (_scripts) return _scripts.ToArray(); } }
-
-        public bool Disposed { get; private set; }
-
-        private void TakeKeys(BrowserAnimationPlugInBase plugIn) { lock (_keys) _keys.Append(string.Concat(plugIn.GetKeyPresses())); }
-
-        private void TakeScripts(BrowserAnimationPlugInBase plugIn) { lock (_scripts) _scripts.AddRange(plugIn.GetJavaScriptActions()); }
-
-        public void Dispose() => Disposed = true;
     }
 }

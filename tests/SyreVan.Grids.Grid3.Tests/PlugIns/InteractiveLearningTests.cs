@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Animation;
+using HeadlessAnimationPlayer = SyreVan.Grids.Grid3.App.Headless.HeadlessGridView.HeadlessAnimationPlayer;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.InteractiveLearning;
 using SyreVan.Grids.Storage.Grid3.Grids;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
@@ -20,7 +21,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             using var grids = await OpenAsync("Interactive", Grid("Start", Special("LiveCell", "Animation"),
                 Action("Wave", 1), Action("Jump", 11), Button("Again", Command("Interactive.Restart"))));
-            var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
+            var player = Assert.IsType<HeadlessAnimationPlayer>(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>().AnimationPlayer);
 
             grids.Touch("Wave");
             grids.Touch("Jump");
@@ -35,7 +36,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             using var grids = await OpenAsync("InteractiveOrder", Grid("Start", Special("LiveCell", "Animation"),
                 Action("First", 1, Command("Interactive.Order", ("order", "1"))), Action("Second", 2, Command("Interactive.Order", ("order", "2"))),
                 Action("Third", 3, Command("Interactive.Order", ("order", "3"))), Button("Start over", Command("Interactive.ResetOrder", ("order", "1")))));
-            var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
+            var player = Assert.IsType<HeadlessAnimationPlayer>(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>().AnimationPlayer);
             string Shown() => string.Join(",", new[] { "First", "Second", "Third" }.Where(c => Visibility(grids, c) == CellVisibility.Auto));
 
             Assert.Equal("First", Shown());
@@ -56,7 +57,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             using var grids = await OpenAsync("InteractiveOnce", Grid("Start", Special("LiveCell", "Animation"),
                 Action("Once", 2, Command("Interactive.SingleActivate")), Button("Reset", Command("Interactive.ResetSingle"))));
-            var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
+            var player = Assert.IsType<HeadlessAnimationPlayer>(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>().AnimationPlayer);
 
             grids.Touch("Once");
             grids.Touch("Once");
@@ -84,7 +85,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             var ids = new[] { 9, 10, 36, 37, 52, 53, 69, 70, 83, 84 };
             using var grids = await OpenAsync("InteractiveKeys", Grid("Start", new[] { Special("LiveCell", "Animation") }.Concat(ids.Select(i => Action("Action " + i, i))).ToArray()));
-            var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>());
+            var player = Assert.IsType<HeadlessAnimationPlayer>(grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>().AnimationPlayer);
 
             foreach (var id in ids)
                 grids.Touch("Action " + id);
@@ -98,13 +99,12 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             using var grids = await OpenAsync("InteractiveLeave", Grid("Start", Special("LiveCell", "Animation"), Action("Wave", 1),
                 Button("Away", Command("Jump.To", ("grid", "Other")))), Grid("Other", Button("Back", Command("Jump.To", ("grid", "Start")))));
             var plugIn = grids.Window.Viewer.PlugInManager.GetPlugIn<InteractiveLearningPlugIn>();
-            var player = new System.IO.MemoryStream();
-            plugIn.AnimationPlayer = player;
+            var player = Assert.IsType<HeadlessAnimationPlayer>(plugIn.AnimationPlayer);
 
             grids.Touch("Wave");
             grids.Touch("Away");
 
-            Phones.WaitUntil(() => !player.CanRead, "The player closed");
+            Phones.WaitUntil(() => player.Disposed, "The player closed");
             Assert.Null(plugIn.AnimationPlayer);
             Assert.Empty(plugIn.GetKeyPresses());
         }

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Animation;
+using HeadlessAnimationPlayer = SyreVan.Grids.Grid3.App.Headless.HeadlessGridView.HeadlessAnimationPlayer;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Symoji;
 using SyreVan.Grids.Grid3.Tests.Editing;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
@@ -20,7 +21,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             {
                 using var grids = await OpenAsync("Symoji", Grid("Start", Special("LiveCell", "Symoji.Animation"), Special("LiveCell", "Symoji.Mute"),
                     Button("Smile", Command("Symoji.Action", ("Action", "12"))), Button("Sound", Command("Symoji.Mute", ("action", "Toggle")))));
-                var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<SymojiPlugIn>());
+                var player = Assert.IsType<HeadlessAnimationPlayer>(grids.Window.Viewer.PlugInManager.GetPlugIn<SymojiPlugIn>().AnimationPlayer);
                 var cells = grids.Window.Viewer.Grid.Cells.Select(c => c.Content).ToList();
 
                 grids.Touch("Smile");
@@ -47,7 +48,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             var ids = new[] { 0, 9, 10, 35, 36, 51, 52, 68, 69, 179, 180 };
             using var grids = await OpenAsync("SymojiKeys", Grid("Start", new[] { Special("LiveCell", "Symoji.Animation") }
                 .Concat(ids.Select(i => Button("Symoji " + i, Command("Symoji.Action", ("Action", i.ToString()))))).ToArray()));
-            var player = new AnimationPlayer(grids.Window.Viewer.PlugInManager.GetPlugIn<SymojiPlugIn>());
+            var player = Assert.IsType<HeadlessAnimationPlayer>(grids.Window.Viewer.PlugInManager.GetPlugIn<SymojiPlugIn>().AnimationPlayer);
 
             foreach (var id in ids)
                 grids.Touch("Symoji " + id);
