@@ -16,6 +16,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser.EventHandling;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WordProcessor;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Logging;
 using SyreVan.Services;
@@ -28,7 +29,8 @@ namespace SyreVan.Grids.Grid3.App.Headless
     /// cells out, logs the grid's cells (again when they change) and the cells the input layer highlights, and does for its cells
     /// what their views do: a browser cell gets its browser (<see cref="WebBrowserContainer"/> over ChromiumFX) and each page it shows is
     /// logged, a whiteboard cell its offline browser over the whiteboard page, a camera cell is read as its picture is bound, a
-    /// conversation list moves to the older and newer conversation and shows which is current, and an animation cell gets its player.
+    /// conversation list moves to the older and newer conversation and shows which is current, a documents cell does the same for the
+    /// word processor's documents, and an animation cell gets its player.
     /// </summary>
     public sealed class HeadlessGridView : IDisposable
     {
@@ -127,6 +129,9 @@ namespace SyreVan.Grids.Grid3.App.Headless
                 case PhoneLogLiveCellViewModel calls:
                     ShowConversations(calls.CallLog);
                     break;
+                case WordProcessorLiveCellViewModel documents:
+                    ShowDocuments(documents);
+                    break;
                 case AnimationLiveCellViewModel animation when animation.PlugIn != null && animation.PlugIn.AnimationPlayer == null:
                     // The player lives while the plug-in's grids show an animation (the plug-in disposes it).
                     animation.PlugIn.AnimationPlayer = new HeadlessAnimationPlayer(animation, _logger);
@@ -189,6 +194,36 @@ namespace SyreVan.Grids.Grid3.App.Headless
             var index = list.Conversations.IndexOf(list.CurrentItem) + by;
             if (index >= 0 && index < list.Conversations.Count)
                 list.CurrentItem = list.Conversations[index];
+        }
+
+        /// <summary>
+        /// The documents list's moves (to the next, older, document and the previous, newer, one: the one selected opens in the word
+        /// processor), and which of how many documents is open, logged when that changes.
+        /// </summary>
+        private void ShowDocuments(WordProcessorLiveCellViewModel documents)
+        {
+            documents.NextItem = () => Move(documents, 1);
+            documents.PreviousItem = () => Move(documents, -1);
+            string shown = null;
+            void Show() => _dispatcher.QueueOnUIThread(() =>
+            {
+                var current = documents.Documents.IndexOf(documents.CurrentItem);
+                var text = current < 0 ? null : $"Document {current + 1} of {documents.Documents.Count}: {documents.CurrentItem.PlainText}";
+                if (!_disposed && text != null && text != shown)
+                    _logger.Info(shown = text);
+            }, InvokePriority.Background);
+            NotifyCollectionChangedEventHandler changed = (s, e) => Show();
+            documents.Documents.CollectionChanged += changed;
+            _detach.Add(() => documents.Documents.CollectionChanged -= changed);
+            Watch(documents, (s, e) => { if (e.PropertyName == nameof(documents.CurrentItem)) Show(); });
+            Show();
+        }
+
+        private static void Move(WordProcessorLiveCellViewModel documents, int by)
+        {
+            var index = documents.Documents.IndexOf(documents.CurrentItem) + by;
+            if (index >= 0 && index < documents.Documents.Count)
+                documents.CurrentItem = documents.Documents[index];
         }
 
         private void OnHighlightChanged(object sender, PropertyChangedEventArgs e)

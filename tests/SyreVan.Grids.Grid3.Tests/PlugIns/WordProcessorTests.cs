@@ -38,6 +38,10 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 Cell(3, 2, "cat", Command("Action.InsertText", ("text", SymbolText("cat", "[GRID3X]cat.wmf")))),
                 Cell(0, 4, "remove symbol", Command("Action.RemoveSymbol")),
                 Cell(1, 4, "undo", Command("Action.UndoWorkspaceEdit")),
+                SpecialCell(1, 0, "LiveCell", "TextEditor"),
+                Cell(2, 0, "previous", Command("TextEditor.Previous")),
+                Cell(3, 0, "next", Command("TextEditor.Next")),
+                Cell(2, 4, "delete", Command("TextEditor.Delete")),
             };
             var window = await PlugInGrids.OpenAsync(("Writing", Grid(4, 5, cells)));
             return (window, Assert.IsType<WordProcessorPlugIn>(window.Viewer.CurrentWorkspacePlugIn));
@@ -131,6 +135,25 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             window.Execute("undo");
             Assert.Equal("Cat", Text(window));
             window.Execute("clear");
+        }
+
+        [Fact]
+        public async Task NextAndPreviousMoveBetweenDocumentsAndDeletingTheOpenOneOpensTheNext()
+        {
+            var (window, _) = await OpenAsync();
+            using var _w = window;
+            window.Execute("new");
+            window.Execute("x");
+            window.Execute("new");
+            window.Execute("hello");
+
+            window.Execute("next");
+            Assert.Equal("X", Text(window));
+            window.Execute("previous");
+            Assert.Equal("Hello world", Text(window));
+            // The open document is the first listed (the newest).
+            window.Execute("delete");
+            Assert.Equal("X", Text(window));
         }
     }
 }

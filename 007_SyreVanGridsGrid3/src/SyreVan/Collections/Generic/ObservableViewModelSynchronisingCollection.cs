@@ -6,7 +6,7 @@ namespace SyreVan.Collections.Generic
     /// <summary>
     /// A collection of view models kept in step with a collection of models: each model gets the view model that the
     /// creator for its type makes. While synchronising, models added, removed, moved or replaced change the view models
-    /// likewise, and view models of <see cref="ISynchronisingViewModel{T}"/> added or removed here change the models.
+    /// likewise (models reset keep the view models of those still there), and view models of <see cref="ISynchronisingViewModel{T}"/> added or removed here change the models.
     /// </summary>
     public class ObservableViewModelSynchronisingCollection<TViewModel, TModel> : ObservableCollection<TViewModel>, IDisposable
     {
@@ -158,10 +158,12 @@ namespace SyreVan.Collections.Generic
                         }
                         break;
                     default:
+                        // The view models of the models still there are kept, with what they hold (a document's unsaved text).
+                        var kept = this.ToList();
                         Clear();
                         foreach (var model in _models)
                         {
-                            Add(Create(model));
+                            Add(kept.FirstOrDefault(vm => vm is ISynchronisingViewModel<TModel> synchronising && Equals(synchronising.Model, model)) ?? Create(model));
                         }
                         break;
                 }

@@ -244,7 +244,7 @@ public class WordProcessorPlugIn : SymbolWorkspacePlugIn<SymbolWorkspaceCore>, I
             }
             else
             {
-                SetCurrentItemByIndex(index);
+                CurrentItem = Documents[Math.Min(index, Documents.Count - 1)];
             }
         }
     }
