@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using SyreVan.Common;
 using SyreVan.EyeGaze.Device;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
 using SyreVan.Grids.Input;
 using SyreVan.Grids.Input.Desktop;
 using SyreVan.Grids.Input.Hardware;
@@ -13,13 +14,14 @@ using SyreVan.Grids.Storage.Common;
 using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Grids.Storage.PlugIns.Access;
+using SyreVan.Services;
 
 namespace SyreVan.Grids.Grid3.App
 {
     /// <summary>
     /// The computer's input devices as the program's input layer asks for them (011's devices, over the computer's settings as they
     /// are now), with the touch screen of the program's window, which the window taps where it is touched (the headless window: where
-    /// a typed line points).
+    /// a typed line points), and the mouse, whose pointer is where the desktop's mouse pointer is.
     /// </summary>
     public sealed class InputDevices : IInputDeviceFactory
     {
@@ -48,7 +50,8 @@ namespace SyreVan.Grids.Grid3.App
 
         public IInputDevice CreateKeyboardDevice(DisablingTokenSource disablingTokenSource) => Devices.CreateKeyboardDevice(disablingTokenSource);
 
-        public IInputDevice CreateMouseDevice(InputManager inputManager) => Devices.CreateMouseDevice(inputManager);
+        public IInputDevice CreateMouseDevice(InputManager inputManager) =>
+            new MouseDevice((ComputerControlImplementation)ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>());
 
         public IInputDevice CreateGlobalMouseDevice() => Devices.CreateGlobalMouseDevice();
 
@@ -62,6 +65,28 @@ namespace SyreVan.Grids.Grid3.App
 
         public IGridPadAccessibleHardware CreateGridPadAccessibleHardware(AccessibleButtonConfig accessibleButtonConfig) =>
             Devices.CreateGridPadAccessibleHardware(accessibleButtonConfig);
+
+        /// <summary>The mouse: its pointer, which follows the desktop's mouse pointer, and its three buttons.</summary>
+        private sealed class MouseDevice : IInputDevice
+        {
+            private readonly ComputerControlImplementation _desktop;
+
+            public MouseDevice(ComputerControlImplementation desktop)
+            {
+                _desktop = desktop;
+                _desktop.MousePointerMoved += OnMoved;
+            }
+
+            public Screen Pointer { get; } = new Screen();
+
+            public Switches Buttons { get; } = new Switches(3);
+
+            public IEnumerable<IInputBehaviour> Behaviours => new IInputBehaviour[] { Pointer, Buttons };
+
+            private void OnMoved(object sender, Int32Point point) => Pointer.OnMove(new Point(point.X, point.Y), DateTime.Now, CancellationToken.None);
+
+            public void Dispose() => _desktop.MousePointerMoved -= OnMoved;
+        }
 
         /// <summary>The window's touch screen: where it is touched, and the one finger.</summary>
         private sealed class TouchDevice : IInputDevice

@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Chromium;
 using SyreVan.Common;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.LiveCells;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Messaging;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.OfflineWebBrowser;
@@ -22,16 +23,15 @@ using SyreVan.Threading;
 namespace SyreVan.Grids.Grid3.App.Headless
 {
     /// <summary>
-    /// The view of the grid the viewer shows, on the headless program's screen (1920 by 1080, the window full screen): it lays the
-    /// cells out, logs the grid's cells (again when they change) and the cells the input layer highlights, and does for its cells
+    /// The view of the grid the viewer shows, in the program's window where the desktop has it (the desktop's stand-in: a bar along
+    /// the foot of its 1920 by 1080 screen): it lays the cells out, logs the grid's cells (again when they change) and the cells the
+    /// input layer highlights, and does for its cells
     /// what their views do: a browser cell gets its browser (<see cref="WebBrowserContainer"/> over ChromiumFX) and each page it shows is
     /// logged, a whiteboard cell its offline browser over the whiteboard page, a camera cell is read as its picture is bound, and a
     /// conversation list moves to the older and newer conversation and shows which is current.
     /// </summary>
     public sealed class HeadlessGridView : IDisposable
     {
-        private static readonly Rect Screen = new Rect(0, 0, 1920, 1080);
-
         private readonly GridViewerViewModelBase _viewer;
         private readonly GridViewModel _grid;
         private readonly ILogger _logger;
@@ -68,20 +68,24 @@ namespace SyreVan.Grids.Grid3.App.Headless
         }
 
         /// <summary>
-        /// Lays the viewer's grid out over the screen, each cell over its columns and rows, as the view's layout does; true when a
-        /// cell has moved (a grid laid out for the first time).
+        /// Lays the viewer's grid out over the program's window on the desktop's screen, each cell over its columns and rows, as the
+        /// view's layout does, and tells the viewer the window is its own (gaze and pointer there are on the grid); true when a cell
+        /// has moved (a grid laid out for the first time).
         /// </summary>
         public static bool Layout(GridViewerViewModelBase viewer)
         {
-            viewer.ScreenBounds = Screen;
+            var window = ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>().Windows.GridWindow;
+            var area = new Rect(window.Position.X, window.Position.Y, window.Position.Width, window.Position.Height);
+            viewer.WindowHandles.Add(window.HWnd);
+            viewer.ScreenBounds = area;
             var grid = viewer.Grid;
             var moved = false;
             if (grid == null)
                 return moved;
-            double width = Screen.Width / Math.Max(1, grid.ColumnDefinitions.Count), height = Screen.Height / Math.Max(1, grid.RowDefinitions.Count);
+            double width = area.Width / Math.Max(1, grid.ColumnDefinitions.Count), height = area.Height / Math.Max(1, grid.RowDefinitions.Count);
             foreach (var cell in grid.Cells.OfType<CellViewModel>())
             {
-                var bounds = new Rect(cell.Column * width, cell.Row * height, Math.Max(1, cell.ColumnSpan) * width, Math.Max(1, cell.RowSpan) * height);
+                var bounds = new Rect(area.X + cell.Column * width, area.Y + cell.Row * height, Math.Max(1, cell.ColumnSpan) * width, Math.Max(1, cell.RowSpan) * height);
                 if (!cell.ScreenBounds.Equals(bounds))
                 {
                     cell.ScreenBounds = bounds;

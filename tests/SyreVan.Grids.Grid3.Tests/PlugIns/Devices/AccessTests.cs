@@ -10,6 +10,7 @@ using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Monitor;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
+using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Services;
@@ -89,14 +90,46 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         private static EyeGazeAdvancedMonitorInfoContentViewModel Info(HeadlessGridWindow window, int x, int y) =>
             (EyeGazeAdvancedMonitorInfoContentViewModel)window.Viewer.Grid.Cells.Single(c => c.Column == x && c.Row == y).Content.CaptionAndImageContent;
 
-        /// <summary>The user looks at the screen until the condition holds (the camera sends what it sees as it sees it).</summary>
-        private static void LookUntil(bool eyesOpen, Func<bool> condition, Func<string> describe) =>
+        /// <summary>The user looks at the screen (at a point of it) until the condition holds (the camera sends what it sees as it sees it).</summary>
+        private static void LookUntil(bool eyesOpen, Func<bool> condition, Func<string> describe, double x = 600, double y = 300) =>
             Assert.True(SpinWait.SpinUntil(() =>
             {
-                se_standin_look(1, 600, 300, 0.65, eyesOpen ? 1 : 0);
+                se_standin_look(1, x, y, 0.65, eyesOpen ? 1 : 0);
                 Thread.Sleep(50);
                 return condition();
             }, TimeSpan.FromSeconds(20)), describe());
+
+        /// <summary>The user looks at the middle of the cell (where the program's window shows it) until the condition holds.</summary>
+        private static void LookAtCellUntil(HeadlessGridWindow window, int column, int row, bool eyesOpen, Func<bool> condition, Func<string> describe)
+        {
+            var bounds = window.Viewer.Grid.Cells.OfType<CellViewModel>().Single(c => c.Column == column && c.Row == row).ScreenBounds;
+            LookUntil(eyesOpen, condition, describe, bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2);
+        }
+
+        [Fact]
+        public async Task TheUserSelectsACellByDwellingOnItAndAnotherByBlinkingAtIt()
+        {
+            _eyeGaze.IsEnabled = true;
+            _eyeGaze.Timeout = TimeSpan.FromSeconds(0.5);
+            GridApp.User.Save();
+            var mark = PlugInGrids.LogMark;
+            using (var window = await OpenAsync("EyeGazeDwell", Cell(0, 0, "Left", Command("Speech.SpeakNow", "text=Left")), Cell(1, 0, "Dwelt on", Command("Speech.SpeakNow", "text=Dwelt on"))))
+                LookAtCellUntil(window, 1, 0, true, () => PlugInGrids.LogSince(mark).Contains("Speaking 'Dwelt on'"), () => PlugInGrids.LogSince(mark));
+
+            // The user blinks to select: looking alone selects nothing, a blink of half a second selects the cell looked at.
+            _eyeGaze.SelectionMethod = ScreenSelectionMethod.Blink;
+            GridApp.User.Save();
+            using (var window = await OpenAsync("EyeGazeBlink", Cell(0, 0, "Blinked at", Command("Speech.SpeakNow", "text=Blinked at")), Cell(1, 0, "Right", Command("Speech.SpeakNow", "text=Right"))))
+            {
+                mark = PlugInGrids.LogMark;
+                var looked = DateTime.UtcNow;
+                LookAtCellUntil(window, 0, 0, true, () => DateTime.UtcNow - looked > TimeSpan.FromSeconds(1), () => "");
+                var closed = DateTime.UtcNow;
+                LookAtCellUntil(window, 0, 0, false, () => DateTime.UtcNow - closed > TimeSpan.FromSeconds(0.5), () => "");
+                Assert.DoesNotContain("Speaking 'Blinked at'", PlugInGrids.LogSince(mark));
+                LookAtCellUntil(window, 0, 0, true, () => PlugInGrids.LogSince(mark).Contains("Speaking 'Blinked at'"), () => PlugInGrids.LogSince(mark));
+            }
+        }
 
         [Fact]
         public async Task TheDistanceAndEyeCellsShowWhatTheCameraMeasures()

@@ -2,8 +2,8 @@
  * Stand-in for the operating system's desktop, which computer control drives: its input injection (keys
  * and mouse), its windows, screens and keyboard layouts, and the programs it runs. There is no desktop
  * here, so this one keeps its own: one screen, the program's own window (a bar along the foot of the
- * screen, as in computer control), a window for each program it is asked to run, a mouse pointer and the
- * caps lock state. What it is sent (keys, clicks, wheel turns,
+ * screen, as in computer control), a window for each program it is asked to run, a mouse pointer (whose
+ * moves the computer's pointing devices see) and the caps lock state. What it is sent (keys, clicks, wheel turns,
  * programs run) is recorded in the order it came, and the windows move, resize, minimise and close as
  * they are told.
  */
@@ -37,7 +37,8 @@ public class ComputerControlImplementation : IComputerControlImplementation
     {
         _screens = new StandInScreens(screen);
         _windows = new StandInWindowCollection(screen, gridWindowTitle);
-        _mousePointer = new StandInMousePointer(Input, new Int32Point(screen.X + screen.Width / 2, screen.Y + screen.Height / 2));
+        _mousePointer = new StandInMousePointer(Input, new Int32Point(screen.X + screen.Width / 2, screen.Y + screen.Height / 2),
+                                                p => MousePointerMoved?.Invoke(this, p));
         _keySender = new StandInKeySender(Input);
         Keyboards = new StandInKeyboards();
         WebBrowserKeySender = new StandInWebBrowserKeySender(_keySender);
@@ -45,6 +46,9 @@ public class ComputerControlImplementation : IComputerControlImplementation
 
     /// <summary>What the desktop was sent, in order: keys as they were sent, mouse actions with where they happened.</summary>
     public List<string> Input { get; } = new List<string>();
+
+    /// <summary>The mouse pointer moved (to where it is now), as the computer's pointing devices see it.</summary>
+    public event EventHandler<Int32Point> MousePointerMoved;
 
     /// <summary>The programs run, as "file arguments".</summary>
     public List<string> ProgramsRun { get; } = new List<string>();
@@ -222,18 +226,26 @@ public class ComputerControlImplementation : IComputerControlImplementation
     private class StandInMousePointer : IMousePointer
     {
         private readonly List<string> _input;
+        private readonly Action<Int32Point> _moved;
         private Int32Point _position;
 
-        public StandInMousePointer(List<string> input, Int32Point position)
+        public StandInMousePointer(List<string> input, Int32Point position, Action<Int32Point> moved)
         {
             _input = input;
             _position = position;
+            _moved = moved;
         }
 
         public Int32Point Position
         {
             get => _position;
-            set => _position = value;
+            set
+            {
+                if (_position == value)
+                    return;
+                _position = value;
+                _moved(value);
+            }
         }
 
         public void MoveWheel(int amount, bool interactive) => Record($"wheel {amount}");
