@@ -8,6 +8,7 @@ using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer;
 using SyreVan.Grids.Grid3.Modules.GridViewer.Commands;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
@@ -335,6 +336,7 @@ namespace SyreVan.Grids.Grid3.App.Headless
                 case GridViewerViewModelBase viewer:
                     viewer.GridChanged -= OnGridChanged;
                     viewer.TargetsAvailable -= OnTargetsAvailable;
+                    viewer.RequestDisplayMousePointer -= OnDisplayMousePointer;
                     break;
                 case GridExplorerViewModelBase explorer:
                     explorer.PropertyChanged -= OnExplorerPropertyChanged;
@@ -350,6 +352,7 @@ namespace SyreVan.Grids.Grid3.App.Headless
                 case GridViewerViewModelBase viewer:
                     viewer.GridChanged += OnGridChanged;
                     viewer.TargetsAvailable += OnTargetsAvailable;
+                    viewer.RequestDisplayMousePointer += OnDisplayMousePointer;
                     viewer.RefreshInputSystem();
                     ShowGrid(viewer, viewer.Grid);
                     break;
@@ -385,6 +388,14 @@ namespace SyreVan.Grids.Grid3.App.Headless
         // The cells the viewer shows changed (an auto-content cell's page, a recording kept): what the grid shows now is logged.
         private void OnTargetsAvailable(object sender, AccessTypeEventArgs e) =>
             _dispatcher.QueueOnUIThread(() => { lock (_lock) _view?.ShowCells(); }, InvokePriority.Background);
+
+        // Computer control's click on the desktop: the view shows it where it was made, and says when it has shown it.
+        private void OnDisplayMousePointer(object sender, ValueEventArgs<MousePointerDisplaySettings> e)
+        {
+            if (e.Value.Click is Int32Point click && e.Value.ClickType is MouseClickTypes.Single or MouseClickTypes.Double)
+                _logger.Info($"Mouse {e.Value.ClickType.ToString().ToLowerInvariant()} click at {click.X},{click.Y}");
+            e.Value.ClickAnimationFinishedCallback?.Invoke();
+        }
 
         private void OnExplorerPropertyChanged(object sender, PropertyChangedEventArgs e)
         {

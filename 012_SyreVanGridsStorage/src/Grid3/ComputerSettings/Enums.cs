@@ -29,7 +29,7 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings
         Desktop = EyeGaze,
         Controller = EyeGaze,
         Dwell = 6, Eyes = EyeGaze, Scanning = 7,
-        ComputerControlSwitch = Switches
+        ComputerControlSwitch = EyeGaze
     }
 
     public enum ShowViewerTitleBarType

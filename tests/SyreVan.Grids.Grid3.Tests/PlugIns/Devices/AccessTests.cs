@@ -5,13 +5,16 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
+using SyreVan.Common;
 using SyreVan.EyeGaze;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Monitor;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Services;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.Devices.DeviceGrids;
@@ -129,6 +132,29 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
                 Assert.DoesNotContain("Speaking 'Blinked at'", PlugInGrids.LogSince(mark));
                 LookAtCellUntil(window, 0, 0, true, () => PlugInGrids.LogSince(mark).Contains("Speaking 'Blinked at'"), () => PlugInGrids.LogSince(mark));
             }
+        }
+
+        [Fact]
+        public async Task UnderComputerControlTheGazeOffTheWindowMovesTheMouseAndADwellThereClicks()
+        {
+            _eyeGaze.IsEnabled = true;
+            _eyeGaze.Timeout = TimeSpan.FromSeconds(0.5);
+            _eyeGaze.ComputerControlAccess = ComputerControlAccess.MouseMoveWithClicks;
+            GridApp.User.Save();
+            var desktop = (ComputerControlImplementation)ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>();
+            using var window = await OpenGridAsync("EyeGazeComputerControl", ComputerControlGrid(Cell(0, 0, "Dwell to click", Command("ComputerControl.MouseClickOnDwell"))));
+            var sent = desktop.Input.Count;
+
+            // Above the program's window (a bar along the foot of the screen) the gaze moves the mouse; with no click waiting, a dwell does nothing.
+            var looked = DateTime.UtcNow;
+            LookUntil(true, () => DateTime.UtcNow - looked > TimeSpan.FromSeconds(1.5) && desktop.MousePointer.Position == new Int32Point(900, 200),
+                () => $"The mouse is at {desktop.MousePointer.Position}", 900, 200);
+            Assert.Equal(sent, desktop.Input.Count);
+
+            // The user dwells on the cell: the next dwell on the desktop clicks where the user looks.
+            LookAtCellUntil(window, 0, 0, true, () => window.Viewer.HasPendingComputerControlAction(AccessDeviceType.EyeGaze), () => "No click is waiting");
+            LookUntil(true, () => desktop.Input.Count > sent, () => $"The mouse is at {desktop.MousePointer.Position}", 500, 300);
+            Assert.Matches("^Left click at (499|500),(299|300)$", desktop.Input[sent]);
         }
 
         [Fact]
