@@ -5,12 +5,16 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
+using SyreVan.Common;
 using SyreVan.EyeGaze;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Monitor;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
+using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Services;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.Devices.DeviceGrids;
@@ -89,14 +93,69 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         private static EyeGazeAdvancedMonitorInfoContentViewModel Info(HeadlessGridWindow window, int x, int y) =>
             (EyeGazeAdvancedMonitorInfoContentViewModel)window.Viewer.Grid.Cells.Single(c => c.Column == x && c.Row == y).Content.CaptionAndImageContent;
 
-        /// <summary>The user looks at the screen until the condition holds (the camera sends what it sees as it sees it).</summary>
-        private static void LookUntil(bool eyesOpen, Func<bool> condition, Func<string> describe) =>
+        /// <summary>The user looks at the screen (at a point of it) until the condition holds (the camera sends what it sees as it sees it).</summary>
+        private static void LookUntil(bool eyesOpen, Func<bool> condition, Func<string> describe, double x = 600, double y = 300) =>
             Assert.True(SpinWait.SpinUntil(() =>
             {
-                se_standin_look(1, 600, 300, 0.65, eyesOpen ? 1 : 0);
+                se_standin_look(1, x, y, 0.65, eyesOpen ? 1 : 0);
                 Thread.Sleep(50);
                 return condition();
             }, TimeSpan.FromSeconds(20)), describe());
+
+        /// <summary>The user looks at the middle of the cell (where the program's window shows it) until the condition holds.</summary>
+        private static void LookAtCellUntil(HeadlessGridWindow window, int column, int row, bool eyesOpen, Func<bool> condition, Func<string> describe)
+        {
+            var bounds = window.Viewer.Grid.Cells.OfType<CellViewModel>().Single(c => c.Column == column && c.Row == row).ScreenBounds;
+            LookUntil(eyesOpen, condition, describe, bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2);
+        }
+
+        [Fact]
+        public async Task TheUserSelectsACellByDwellingOnItAndAnotherByBlinkingAtIt()
+        {
+            _eyeGaze.IsEnabled = true;
+            _eyeGaze.Timeout = TimeSpan.FromSeconds(0.5);
+            GridApp.User.Save();
+            var mark = PlugInGrids.LogMark;
+            using (var window = await OpenAsync("EyeGazeDwell", Cell(0, 0, "Left", Command("Speech.SpeakNow", "text=Left")), Cell(1, 0, "Dwelt on", Command("Speech.SpeakNow", "text=Dwelt on"))))
+                LookAtCellUntil(window, 1, 0, true, () => PlugInGrids.LogSince(mark).Contains("Speaking 'Dwelt on'"), () => PlugInGrids.LogSince(mark));
+
+            // The user blinks to select: looking alone selects nothing, a blink of half a second selects the cell looked at.
+            _eyeGaze.SelectionMethod = ScreenSelectionMethod.Blink;
+            GridApp.User.Save();
+            using (var window = await OpenAsync("EyeGazeBlink", Cell(0, 0, "Blinked at", Command("Speech.SpeakNow", "text=Blinked at")), Cell(1, 0, "Right", Command("Speech.SpeakNow", "text=Right"))))
+            {
+                mark = PlugInGrids.LogMark;
+                var looked = DateTime.UtcNow;
+                LookAtCellUntil(window, 0, 0, true, () => DateTime.UtcNow - looked > TimeSpan.FromSeconds(1), () => "");
+                var closed = DateTime.UtcNow;
+                LookAtCellUntil(window, 0, 0, false, () => DateTime.UtcNow - closed > TimeSpan.FromSeconds(0.5), () => "");
+                Assert.DoesNotContain("Speaking 'Blinked at'", PlugInGrids.LogSince(mark));
+                LookAtCellUntil(window, 0, 0, true, () => PlugInGrids.LogSince(mark).Contains("Speaking 'Blinked at'"), () => PlugInGrids.LogSince(mark));
+            }
+        }
+
+        [Fact]
+        public async Task UnderComputerControlTheGazeOffTheWindowMovesTheMouseAndADwellThereClicks()
+        {
+            _eyeGaze.IsEnabled = true;
+            _eyeGaze.Timeout = TimeSpan.FromSeconds(0.5);
+            _eyeGaze.ComputerControlAccess = ComputerControlAccess.MouseMoveWithClicks;
+            GridApp.User.Save();
+            var desktop = (ComputerControlImplementation)ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>();
+            using var window = await OpenGridAsync("EyeGazeComputerControl", ComputerControlGrid(Cell(0, 0, "Dwell to click", Command("ComputerControl.MouseClickOnDwell"))));
+            var sent = desktop.Input.Count;
+
+            // Above the program's window (a bar along the foot of the screen) the gaze moves the mouse; with no click waiting, a dwell does nothing.
+            var looked = DateTime.UtcNow;
+            LookUntil(true, () => DateTime.UtcNow - looked > TimeSpan.FromSeconds(1.5) && desktop.MousePointer.Position == new Int32Point(900, 200),
+                () => $"The mouse is at {desktop.MousePointer.Position}", 900, 200);
+            Assert.Equal(sent, desktop.Input.Count);
+
+            // The user dwells on the cell: the next dwell on the desktop clicks where the user looks.
+            LookAtCellUntil(window, 0, 0, true, () => window.Viewer.HasPendingComputerControlAction(AccessDeviceType.EyeGaze), () => "No click is waiting");
+            LookUntil(true, () => desktop.Input.Count > sent, () => $"The mouse is at {desktop.MousePointer.Position}", 500, 300);
+            Assert.Matches("^Left click at (499|500),(299|300)$", desktop.Input[sent]);
+        }
 
         [Fact]
         public async Task TheDistanceAndEyeCellsShowWhatTheCameraMeasures()
