@@ -41,5 +41,22 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Assert.Equal("Walks", window.Viewer.Grid.Cells.Select(c => c.Content).OfType<Modules.GridViewer.PlugIns.Framework.Workspace.SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox.Document.Text.Trim());
             window.Execute("clear");
         }
+
+        [Fact]
+        public async Task APronounCellConjugatesTheVerbCellsToItsPersonAndNumber()
+        {
+            using var window = await PlugInGrids.OpenAsync(("Pronouns", Grid(3, 2,
+                SpecialCell(0, 0, "Workspace", "Chat"),
+                Cell(0, 1, "play", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("play")), ("pos", "Verb"))),
+                Cell(1, 1, "he", Command("Action.InsertText", ("text", PlugInGridSet.TextParameter("he ")), ("pos", "Pronoun"), ("person", "third"), ("number", "singular"))),
+                Cell(2, 1, "clear", Command("Action.Clear")))));
+
+            window.Execute("clear");
+            window.Execute("he");
+            Assert.Equal("plays", Verb(window));
+            window.Execute("0,1");
+            Assert.Equal("He plays", window.Viewer.Grid.Cells.Select(c => c.Content).OfType<Modules.GridViewer.PlugIns.Framework.Workspace.SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox.Document.Text.Trim());
+            window.Execute("clear");
+        }
     }
 }

@@ -204,7 +204,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
 
         /// <summary>
         /// Writes a cell's text by its part of speech: a prefix at the start of the current word, a suffix joined to the
-        /// word before, a verb in the current verb state, anything else as the command says.
+        /// word before, a verb in the current verb state, a pronoun as written setting the verb state's person, number and
+        /// gender to its own, anything else as the command says.
         /// </summary>
         public static void InsertText(Command command, TextBase text, CommandExecutionContext context, Action insertTextAction,
             Action<TextBase, bool> replaceCurrentWord, bool replaceSymbolRun, Action deleteSpaceBefore, Action<TextBase> insertAtStartOfCurrentWord)
@@ -244,6 +245,16 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
             }
 
             TextTyped(context.GridViewer);
+            if (partOfSpeech == PartOfSpeech.Pronoun)
+            {
+                SetVerbCellState(context.GridViewer, new VerbState
+                {
+                    VerbPart = VerbPart.Update,
+                    Person = GrammarCommandDefinition.GetPerson(command.Parameters),
+                    Number = GrammarCommandDefinition.GetNumber(command.Parameters),
+                    Gender = GrammarCommandDefinition.GetGender(command.Parameters),
+                });
+            }
         }
     }
 }
