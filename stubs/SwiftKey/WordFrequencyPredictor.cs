@@ -25,6 +25,7 @@ namespace SwiftKey
         private readonly Dictionary<string, int> _counts = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, Dictionary<string, int>> _following = new Dictionary<string, Dictionary<string, int>>(StringComparer.OrdinalIgnoreCase);
         private int _total;
+        private List<string> _lastLearnt = new List<string>();
 
         /// <param name="file">Where the learnt words are kept between runs; nothing is kept when null.</param>
         public WordFrequencyPredictor(string file = null)
@@ -77,13 +78,22 @@ namespace SwiftKey
             }
             lock (_lock)
             {
+                // The program hands each word completed with the words of its sentence before it: a text that goes on from
+                // the text handed last adds only its last word, the words before are its context.
+                var words = WordRegex.Matches(text).Select(m => m.Value).ToList();
+                var learnt = _lastLearnt.Count > 0 && words.Count > _lastLearnt.Count && _lastLearnt.SequenceEqual(words.Take(_lastLearnt.Count), StringComparer.OrdinalIgnoreCase) ? words.Count - 1 : 0;
+                _lastLearnt = words;
+                var index = 0;
                 foreach (var sentence in SentenceRegex.Split(text))
                 {
                     string previous = null;
                     foreach (Match match in WordRegex.Matches(sentence))
                     {
                         var word = match.Value;
-                        Count(word, previous, 1);
+                        if (index++ >= learnt)
+                        {
+                            Count(word, previous, 1);
+                        }
                         previous = word;
                     }
                 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.App.Headless;
@@ -75,7 +76,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         {
             string Item(string text) => $"<WordListItem><Text>{PlugInGridSet.TextParameter(text)}</Text></WordListItem>";
             using var window = await OpenAsync(
-                "<PredictionSource>SpellingAndWordList</PredictionSource><WordList><Items>" + Item("apple") + Item("apricot") + Item("banana") + "</Items></WordList>",
+                "<PredictionSource>WordList</PredictionSource><WordList><Items>" + Item("apple") + Item("apricot") + Item("banana") + "</Items></WordList>",
                 SpecialCell(0, 5, "AutoContent", "WordList"), SpecialCell(1, 5, "AutoContent", "WordList"), SpecialCell(2, 5, "AutoContent", "WordList"),
                 Cell(4, 0, "fruit", Command("Prediction.ChangeWordList", ("wordlist", new WordListParameterDefinition("wordlist").SerializeValue(
                     new WordList(new[] { "cherry", "plum" }.Select(w => new WordListItem(TextBase.FromString(w)))), new SerializationContext()).ToString()))),
@@ -94,6 +95,45 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             window.Execute("1,1");
             Assert.Equal("My apricot ", Text(window));
             Press(window, "clear");
+        }
+
+        [Fact]
+        public async Task TheLastSuggestedThenWordListSourceOffersTheGridsWordList()
+        {
+            string Item(string text) => $"<WordListItem><Text>{PlugInGridSet.TextParameter(text)}</Text></WordListItem>";
+            using var window = await OpenAsync(
+                "<PredictionSource>LastSuggestedAndWordList</PredictionSource><WordList><Items>" + Item("apple") + Item("apricot") + Item("banana") + "</Items></WordList>");
+
+            Press(window, "my", "space", "a", "p");
+            Assert.Equal(new[] { "apple", "apricot" }, Shown(window, "Prediction"));
+            Press(window, "clear");
+        }
+
+        [Fact]
+        public async Task AWordWrittenThreeTimesIsLearntThreeTimes()
+        {
+            _ = Editing.ProgramFixture.Root;
+            var learnWords = GridApp.User.Settings.DictionarySettings.LearnWords;
+            GridApp.User.Settings.DictionarySettings.LearnWords = true;
+            try
+            {
+                using var window = await OpenAsync();
+                int Learnt()
+                {
+                    window.Viewer.GridSet.TextProcessor.Predictor.Save();
+                    var words = Directory.GetFiles(Editing.ProgramFixture.Root.DataFolder, "words.txt", SearchOption.AllDirectories).Single();
+                    return File.ReadLines(words).Select(l => l.Split('\t')).Where(w => w[0] == "w" && w[1] == "my").Select(w => int.Parse(w[2])).SingleOrDefault();
+                }
+                var before = Learnt();
+
+                Press(window, "my", "space", "my", "space", "my", "space");
+                Assert.Equal(before + 3, Learnt());
+                Press(window, "clear");
+            }
+            finally
+            {
+                GridApp.User.Settings.DictionarySettings.LearnWords = learnWords;
+            }
         }
 
         [Fact]

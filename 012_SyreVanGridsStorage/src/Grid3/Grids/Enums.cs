@@ -79,7 +79,7 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
         /// </summary>
         [Translate("Do not predict", "Prediction Sources")]
         None,
-        SpellingAndWordList, PersonalDictionarySpellingAndWordList, PersonalDictionaryAndWordList = WordListAndPredictor, WordForm = Predictor,
+        SpellingAndWordList = WordList, PersonalDictionarySpellingAndWordList = LastSuggestedAndWordList, PersonalDictionaryAndWordList = WordListAndPredictor, WordForm = Predictor,
         EveryWord = Predictor, UserWords = WordList, Grid_with_Text_Completions = WordListAndPredictor, Text_Completions_only = Predictor, WordListThenPredictionText = WordListAndPredictor, SelectedText = 7
     }
 
