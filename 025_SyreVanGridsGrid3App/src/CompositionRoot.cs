@@ -103,6 +103,10 @@ namespace SyreVan.Grids.Grid3.App
         private readonly CancellationTokenSource _shutdown = new CancellationTokenSource();
         private HeadlessSpeechService _speechService;
         private PowerMonitor _powerMonitor;
+        /// <summary>The screen's brightness (0 to 100) while the power-saving timers have it dimmed.</summary>
+        private const int DimmedBrightness = 10;
+        /// <summary>The brightness the screen had before it dimmed.</summary>
+        private int? _undimmedBrightness;
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -251,6 +255,8 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IComputerSessionManager>(new ComputerSessionManager());
             Services.AddService<IBrightness>(new ScreenBrightness());
             Services.AddService<IPowerMonitor>(_powerMonitor = new PowerMonitor(TimeSpan.FromSeconds(30)));
+            // The viewer's power-saving timers (the computer's access devices settings) dim the screen and turn it off.
+            PowerSavingTimers.TimerStateChanged += OnPowerSavingTimerStateChanged;
             Services.AddService<ICameraService>(new CameraService(Path.Combine(DataFolder, "Camera")));
             Services.AddService<IExifImporter>(new ExifImporter());
             Services.AddService<IMusicPlayer>(() => new MusicPlayer(Path.Combine(DataFolder, "Music")));
@@ -376,6 +382,34 @@ namespace SyreVan.Grids.Grid3.App
             _speechService?.WaitUntilSaid(TimeSpan.FromSeconds(30));
         }
 
+        /// <summary>
+        /// The power-saving timers, as their names say: when the dim time passes without input the screen dims (its brightness
+        /// kept), when the screen-off time passes the screen turns off where it can be; the next input (the timers' reset) brings the
+        /// screen back at the brightness it had.
+        /// </summary>
+        private void OnPowerSavingTimerStateChanged(object sender, PowerSavingTimerEventArgs e)
+        {
+            var brightness = Services.GetService<IBrightness>();
+            switch (e.State)
+            {
+                case TimerStateChange.DimScreenTimerExpired:
+                    _undimmedBrightness ??= brightness.Brightness;
+                    brightness.Brightness = DimmedBrightness;
+                    PowerSavingTimers.IsScreenDimmed = true;
+                    break;
+                case TimerStateChange.ScreenOffTimerExpired when Services.GetService<ISleepStateService>().IsSleepScreenSupported:
+                    Services.GetService<IPowerMonitor>().TurnScreenOff();
+                    PowerSavingTimers.IsMonitorPossiblyOff = true;
+                    break;
+                case TimerStateChange.TimersReset when PowerSavingTimers.IsScreenDimmed || PowerSavingTimers.IsMonitorPossiblyOff:
+                    brightness.Brightness = _undimmedBrightness ?? brightness.Brightness;
+                    _undimmedBrightness = null;
+                    PowerSavingTimers.IsScreenDimmed = false;
+                    PowerSavingTimers.IsMonitorPossiblyOff = false;
+                    break;
+            }
+        }
+
         private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
             Services.GetService<IUnhandledExceptionHandler>().OnUnhandledException(e.ExceptionObject as Exception).GetAwaiter().GetResult();
@@ -393,6 +427,7 @@ namespace SyreVan.Grids.Grid3.App
                 GridApp.User = null;
             }
             GridApp.UserChanged -= OnUserChanged;
+            PowerSavingTimers.TimerStateChanged -= OnPowerSavingTimerStateChanged;
             _speechService?.Dispose();
             _powerMonitor?.Dispose();
             _eyeGazeDeviceFactory?.Dispose();

@@ -16,7 +16,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
         /// <summary>
         /// Takes the viewer's input from the computer's input devices (the program's <see cref="IInputDeviceFactory"/>), as its view
-        /// asks when it is shown and the access settings ask when they change. Without input devices (a viewer no view shows) it takes none.
+        /// asks when it is shown and the access settings ask when they change, and starts the power-saving timers over the computer's
+        /// settings. Without input devices (a viewer no view shows) it takes none.
         /// </summary>
         public override void RefreshInputSystem(object sender = null, bool pauseBeforeDwells = false)
         {
@@ -26,7 +27,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
             var devicesSettings = GridApp.ComputerSettings.AccessDevicesSettings;
             CreateInputManager(() => new InputProfile(devices, this, GridApp.RestStates, GridApp.IndicatorStatus, devicesSettings,
-                GridApp.User.Settings.AccessSettings, _commandRepeater, ScreenPointRenderer, GridApp.TemporarySettings), false, pauseBeforeDwells);
+                GridApp.User.Settings.AccessSettings, _commandRepeater, ScreenPointRenderer, GridApp.TemporarySettings), true, pauseBeforeDwells);
         }
     }
 }

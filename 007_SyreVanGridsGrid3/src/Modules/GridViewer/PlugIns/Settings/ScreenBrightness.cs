@@ -1,6 +1,6 @@
 /*
  * Stand-in for the operating system's screen brightness control. There is no screen here: it holds the
- * brightness it is set to (0 to 100, full at first) and tells of each change, as the display does.
+ * brightness it is set to (0 to 100, full at first) and tells of each change, as the display does (and logs it).
  */
 using System;
 using SyreVan.ComponentModel;
@@ -22,6 +22,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Settings
         if (brightness != _brightness)
         {
           _brightness = brightness;
+          Logger.Instance.Info($"Screen brightness {brightness}.");
           BrightnessChanged?.Invoke(this, new ValueEventArgs<int>(brightness));
         }
       }
