@@ -95,6 +95,8 @@ namespace SyreVan.Grids.Grid3.App
     /// </summary>
     public sealed class CompositionRoot : IDisposable
     {
+        /// <summary>The program's screen: the one screen of the computer's desktop (its stand-in).</summary>
+        private static readonly Int32Rect Screen = new Int32Rect(0, 0, 1920, 1080);
         private readonly IDispatcher _dispatcher;
         private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
         private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
@@ -176,8 +178,9 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IUnhandledExceptionHandler>(new UnhandledExceptionHandler(typeof(CompositionRoot).Assembly.GetName().Name, Services.GetService<ICrashReportingService>()));
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
 
-            // The eye trackers: every brand's camera service, over the computer's power and device changes.
-            _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents());
+            // The eye trackers: every brand's camera service, over the computer's power and device changes, reporting on the program's
+            // screen (on Windows the primary screen, here the desktop stand-in's).
+            _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents(), OperatingSystem.IsWindows() ? null : Screen);
             Services.AddService<IEyeGazeDeviceFactory>(_eyeGazeDeviceFactory);
             // The accessible buttons' device (its emulation over F1 to F8 with the app setting AccessibleButtons=Debug),
             // and the Lake switches: on Windows over its Bluetooth (firmware offered from the data folder's Firmware/Lake); none here.
@@ -245,7 +248,7 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IDeviceVolumeMonitor>(new DeviceVolumeMonitor());
             // The keyboard layout that typing into web pages goes through (a stand-in: US English).
             Services.AddService<IKeyboardLayoutManager>(new KeyboardLayoutManager());
-            Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(new Int32Rect(0, 0, 1920, 1080), PlatformUtility.AppName));
+            Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(Screen, PlatformUtility.AppName));
             Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
             Services.AddService<IKnownHardware>(new KnownHardware());
             Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
