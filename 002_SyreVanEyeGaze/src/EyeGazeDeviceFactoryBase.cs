@@ -129,7 +129,7 @@ namespace SyreVan.EyeGaze
 		{
 			if (eyeGazeMonitor is IConditionalMonitors conditionalMonitorsCreator)
 			{
-				return conditionalMonitorsCreator.SupportedMonitorTypes;
+				return conditionalMonitorsCreator.SupportedMonitorTypes.Distinct();
 			}
 			return GetAvailableMonitorImplementationsFromInterfaces(eyeGazeMonitor);
 		}
