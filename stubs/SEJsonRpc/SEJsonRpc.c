@@ -4,9 +4,12 @@
  * the server's JSON answer. The server keeps its world model, tracking state, illumination mode, profile and
  * calibration samples, and sends the UDP data streams the driver opens: one packet each time a test says
  * where the user looks (se_standin_look), with the data the stream's specification names, encoded as the
- * stream's big-endian wire format.
+ * stream's big-endian wire format. While it collects a calibration target's samples, each gaze is a sample:
+ * a target is graded by the angles, seen from the user's head, between its gaze samples and the target
+ * (through the world model's screen), on top of the tracker's own error.
  */
 #include <arpa/inet.h>
+#include <math.h>
 #include <stdarg.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -40,7 +43,10 @@ static seNotificationCallback notification_callbacks[16];
 static const char *notification_names[] = { "trackingStarted", "trackingStopped", "endOfMovie", "collectSampleStarted", "collectSamplesStopped",
     "calibrationFailed", "calibrationApplied", "calibratonCleared", "recordingStarted", "recordingStopped", "recordingError", "illuminationModeSet" };
 #define MAX_TARGETS 32
-static int target_samples[MAX_TARGETS]; /* 0 none, 1 on the screen, -1 gaze off the screen */
+/* Each target's samples: how many gazes were on the screen and off it, and the angles (degrees) of those on the screen
+ * from the target, summed and squared; the target being collected, or -1. */
+static struct { int on, off; double target[3], sum, sum2; } target_samples[MAX_TARGETS];
+static int collecting = -1;
 static int looking;
 static double look_x, look_y, look_distance = 0.65;
 static int eyes_open = 1;
@@ -219,13 +225,73 @@ SEJsonRpcRequestResult seCloseDataStreamUDP(void *h, int port, const char *clien
     return fail(40968, "DataStreamUDPDoesNotExist");
 }
 
+/* Numbers of the world model's main screen (its first block): the values after "name =". */
+static void screen_value(const char *name, double *values, int count)
+{
+    char key[32];
+    snprintf(key, sizeof key, "%s =", name);
+    const char *p = strstr(world_model, key);
+    for (int i = 0; p && i < count; i++) {
+        char *end;
+        values[i] = strtod(p + (i == 0 ? strlen(key) : 1), &end);
+        p = end;
+    }
+}
+
+/* Where a pixel of the screen lies in the world (metres). */
+static void screen_to_world(double x, double y, double world[3])
+{
+    double lower_middle[3] = { 0 }, x_axis[3] = { 1, 0, 0 }, y_axis[3] = { 0, 1, 0 }, size[2] = { 1, 1 }, resolution[2] = { 1, 1 };
+    screen_value("lowerMiddle", lower_middle, 3);
+    screen_value("xAxis", x_axis, 3);
+    screen_value("yAxis", y_axis, 3);
+    screen_value("size", size, 2);
+    screen_value("resolution", resolution, 2);
+    double x_length = sqrt(x_axis[0] * x_axis[0] + x_axis[1] * x_axis[1] + x_axis[2] * x_axis[2]);
+    double y_length = sqrt(y_axis[0] * y_axis[0] + y_axis[1] * y_axis[1] + y_axis[2] * y_axis[2]);
+    double u = (x / resolution[0] - 0.5) * size[0], v = (1 - y / resolution[1]) * size[1];
+    for (int i = 0; i < 3; i++)
+        world[i] = lower_middle[i] + u * x_axis[i] / x_length + v * y_axis[i] / y_length;
+}
+
+/* A gaze sample of the target being collected: where the user looks now, as the angle from the target. */
+static void sample(void)
+{
+    if (collecting < 0) return;
+    if (!(looking && eyes_open)) { target_samples[collecting].off++; return; }
+    double head[3] = { 0, 0, look_distance }, gaze[3], dot = 0, gg = 0, tt = 0;
+    screen_to_world(look_x, look_y, gaze);
+    for (int i = 0; i < 3; i++) {
+        double g = gaze[i] - head[i], t = target_samples[collecting].target[i] - head[i];
+        dot += g * t;
+        gg += g * g;
+        tt += t * t;
+    }
+    double angle = acos(fmax(-1, fmin(1, dot / sqrt(gg * tt)))) * 180 / M_PI;
+    target_samples[collecting].on++;
+    target_samples[collecting].sum += angle;
+    target_samples[collecting].sum2 += angle * angle;
+}
+
+/* A target's accuracy (mean angle off) and spread (standard deviation) in degrees, with the tracker's own 0.5 and 0.2
+ * degrees; 0 when no gaze fell on the screen. */
+static int grade(int target, double *accuracy, double *spread)
+{
+    int n = target_samples[target].on;
+    if (n == 0) return 0;
+    double mean = target_samples[target].sum / n, variance = target_samples[target].sum2 / n - mean * mean;
+    *accuracy = sqrt(mean * mean + 0.5 * 0.5);
+    *spread = sqrt(fmax(0, variance) + 0.2 * 0.2);
+    return 1;
+}
+
 SEJsonRpcRequestResult seClearAllTargetSamples(void *h, seFunctionCallback cb, void *ctx) { CHECK(h); memset(target_samples, 0, sizeof target_samples); return respond("{}"); }
 
 SEJsonRpcRequestResult seClearTargetSamples(void *h, int target, seFunctionCallback cb, void *ctx)
 {
     CHECK(h);
     if (target < 0 || target >= MAX_TARGETS) return fail(12292, "GazeCalibrationCollectionDoesNotExist");
-    target_samples[target] = 0;
+    memset(&target_samples[target], 0, sizeof target_samples[target]);
     return respond("{}");
 }
 
@@ -234,19 +300,24 @@ SEJsonRpcRequestResult seStartCollectSamplesWCS(void *h, int target, double x, d
     CHECK(h);
     if (!tracking) return fail(8195, "SystemNotInTrackingState");
     if (target < 0 || target >= MAX_TARGETS) return fail(12291, "GazeCalibrationCalibrationPointNotFoundInWorldModel");
-    target_samples[target] = looking && eyes_open ? 1 : -1;
+    memset(&target_samples[target], 0, sizeof target_samples[target]);
+    target_samples[target].target[0] = x;
+    target_samples[target].target[1] = y;
+    target_samples[target].target[2] = z;
+    collecting = target;
+    sample();
     return respond("{}");
 }
 
-SEJsonRpcRequestResult seStopCollectSamples(void *h, seFunctionCallback cb, void *ctx) { CHECK(h); return respond("{}"); }
+SEJsonRpcRequestResult seStopCollectSamples(void *h, seFunctionCallback cb, void *ctx) { CHECK(h); collecting = -1; return respond("{}"); }
 
 SEJsonRpcRequestResult seCalibrateGaze(void *h, seFunctionCallback cb, void *ctx)
 {
     CHECK(h);
     int any = 0;
     for (int i = 0; i < MAX_TARGETS; i++) {
-        if (target_samples[i] < 0) return fail(NotEnoughCalibrationData, "GazeCalibrationNotEnoughCalibrationData");
-        any |= target_samples[i] > 0;
+        if (target_samples[i].off > 0 && target_samples[i].on == 0) return fail(NotEnoughCalibrationData, "GazeCalibrationNotEnoughCalibrationData");
+        any |= target_samples[i].on > 0;
     }
     if (!any) return fail(NotEnoughCalibrationData, "GazeCalibrationNotEnoughCalibrationData");
     snprintf(profile, sizeof profile, "calibrated");
@@ -258,13 +329,24 @@ SEJsonRpcRequestResult seApplyGazeCalibration(void *h, seFunctionCallback cb, vo
 SEJsonRpcRequestResult seRetrieveTargetStatistics(void *h, int target, seFunctionCallback cb, void *ctx)
 {
     CHECK(h);
-    if (target < 0 || target >= MAX_TARGETS || target_samples[target] == 0) return fail(12292, "GazeCalibrationCollectionDoesNotExist");
-    if (target_samples[target] > 0)
-        return respond("{\"targetId\":%d,\"stdDev\":[0.2,0.2],\"accuracy\":[0.5,0.5]}", target);
+    if (target < 0 || target >= MAX_TARGETS || target_samples[target].on + target_samples[target].off == 0) return fail(12292, "GazeCalibrationCollectionDoesNotExist");
+    double accuracy, spread;
+    if (grade(target, &accuracy, &spread))
+        return respond("{\"targetId\":%d,\"stdDev\":[%.4f,%.4f],\"accuracy\":[%.4f,%.4f]}", target, spread, spread, accuracy, accuracy);
     return respond("{\"targetId\":%d,\"stdDev\":[-1.0,-1.0],\"accuracy\":[180.0,180.0]}", target);
 }
 
-SEJsonRpcRequestResult seRetrieveCalibrationResults(void *h, seFunctionCallback cb, void *ctx) { CHECK(h); return respond("{\"stdDev\":[0.2,0.2],\"accuracy\":[0.5,0.5]}"); }
+/* The calibration's results: the mean of its targets'. */
+SEJsonRpcRequestResult seRetrieveCalibrationResults(void *h, seFunctionCallback cb, void *ctx)
+{
+    CHECK(h);
+    double accuracy, spread, accuracy_sum = 0, spread_sum = 0;
+    int graded = 0;
+    for (int i = 0; i < MAX_TARGETS; i++)
+        if (grade(i, &accuracy, &spread)) { accuracy_sum += accuracy; spread_sum += spread; graded++; }
+    if (graded == 0) return respond("{\"stdDev\":[-1.0,-1.0],\"accuracy\":[180.0,180.0]}");
+    return respond("{\"stdDev\":[%.4f,%.4f],\"accuracy\":[%.4f,%.4f]}", spread_sum / graded, spread_sum / graded, accuracy_sum / graded, accuracy_sum / graded);
+}
 
 SEJsonRpcRequestResult seGetCameraImage(void *h, int index, float scale, seFunctionCallback cb, void *ctx)
 {
@@ -318,6 +400,7 @@ void se_standin_look(int onScreen, double x, double y, double distance, int eyes
     look_distance = distance;
     eyes_open = eyesOpen;
     if (!tracking) return;
+    sample();
     frame++;
     int sock = socket(AF_INET, SOCK_DGRAM, 0);
     if (sock < 0) return;
