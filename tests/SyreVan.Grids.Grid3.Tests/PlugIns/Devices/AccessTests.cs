@@ -3,9 +3,11 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using SyreVan.EyeGaze;
+using SyreVan.EyeGaze.Calibration;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Monitor;
 using SyreVan.Grids.Grid3.App.Headless;
@@ -25,6 +27,8 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
     {
         [DllImport("SEJsonRpc.dll")] private static extern void se_standin_look(int onScreen, double x, double y, double distance, int eyesOpen);
         [DllImport("SEJsonRpc.dll")] private static extern int se_standin_illumination_mode();
+        [DllImport("QuickLink2.dll")] private static extern void eyetech_standin_plug(int pluggedIn);
+        [DllImport("QuickLink2.dll")] private static extern void eyetech_standin_look(int onScreen, float xPercent, float yPercent, float distanceCm);
 
         /// <summary>The tracker's program running while the tests run; the camera unplugged after them.</summary>
         public sealed class SmartEyeTracker : IDisposable
@@ -119,23 +123,95 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         }
 
         [Fact]
-        public async Task TheMonitorCellTurnsToTheCamerasVideoMonitorWhichShowsWhetherTheEyesAreSeen()
+        public async Task TheMonitorCellShowsTheCamerasMonitorsWhichShowWhetherTheEyesAreSeen()
         {
             using var window = await OpenAsync("EyeGazeMonitor",
                 SpecialCell(0, 0, "LiveCell", "Settings.EyeGazeMonitor"),
                 SpecialCell(1, 0, "LiveCell", "Settings.Distance"),
                 Cell(2, 0, "Next monitor", Command("Settings.EyeGazeVideoMonitorToggleCommandId", "action=Cycle")));
             var monitor = (EyeGazeMonitorLiveCellViewModel)window.Viewer.Grid.Cells.Single(c => c.Column == 0 && c.Row == 0).Content;
+            EyeGazeCustomMonitorViewModel Shown() => monitor.EyeGazeCustomMonitor as EyeGazeCustomMonitorViewModel;
             LookUntil(true, () => Info(window, 1, 0).DisplayText != null, () => "The camera did not connect");
 
-            // The camera's monitors in turn (advanced, flipped video, video): the video monitor follows the user's eyes.
+            // The camera's first monitor, its advanced one (the eyes), follows the user's eyes.
+            LookUntil(false, () => Shown()?.MonitorType == EyeGazeMonitorType.EyesMonitor && !Shown().EyesFound, () => $"{Shown()?.MonitorType} still sees the eyes");
+            Assert.Equal("No eyes detected", Shown().WarningMessage);
+            LookUntil(true, () => Shown().EyesFound, () => "The eyes are not seen");
+            Assert.Null(Shown().WarningMessage);
+
+            // So does the next, its video monitor (shown as the face here).
             window.Execute("Next monitor");
-            window.Execute("Next monitor");
-            EyeGazeCustomMonitorViewModel Video() => monitor.EyeGazeCustomMonitor as EyeGazeCustomMonitorViewModel;
-            LookUntil(false, () => Video()?.EyesFound == false, () => $"{monitor.EyeGazeCustomMonitor?.GetType().Name} still sees the eyes");
-            Assert.Equal("No eyes detected", Video().WarningMessage);
-            LookUntil(true, () => Video().EyesFound, () => "The eyes are not seen");
-            Assert.Null(Video().WarningMessage);
+            LookUntil(false, () => Shown()?.MonitorType == EyeGazeMonitorType.FaceMonitor && !Shown().EyesFound, () => $"{Shown()?.MonitorType} still sees the eyes");
+        }
+
+        [Fact]
+        public async Task ACalibrationLookedBesideItsTargetsIsGradedBadSoImprovingItShowsTheTargetsAgain()
+        {
+            _eyeGaze.CalibrationPattern = EyeGazeCalibrationPattern.FourPoint;
+            GridApp.User.Save();
+            using var window = await OpenAsync("EyeGazeCalibration",
+                SpecialCell(0, 0, "LiveCell", "Settings.Distance"),
+                Cell(1, 0, "Calibrate", Command("SettingsCalibrateEyeGaze")),
+                Cell(2, 0, "Improve", Command("SettingsImproveEyeGazeCalibration")));
+            LookUntil(true, () => Info(window, 0, 0).DisplayText != null, () => "The camera did not connect");
+
+            // The user looks 400 px right of each target the calibration shows.
+            var mark = PlugInGrids.LogMark;
+            using var calibrated = new CancellationTokenSource();
+            var user = Task.Run(() =>
+            {
+                while (!calibrated.IsCancellationRequested)
+                {
+                    var target = Regex.Matches(PlugInGrids.LogSince(mark), @"Calibration target \d+ at ([\d.]+),([\d.]+)").LastOrDefault();
+                    if (target != null)
+                        se_standin_look(1, double.Parse(target.Groups[1].Value) + 400, double.Parse(target.Groups[2].Value), 0.65, 1);
+                    Thread.Sleep(20);
+                }
+            });
+            window.Execute("Calibrate");
+            Assert.True(PlugInGrids.WaitForLogSince(mark, "Notification: Calibration process complete"), PlugInGrids.LogSince(mark));
+
+            mark = PlugInGrids.LogMark;
+            window.Execute("Improve");
+            Assert.True(PlugInGrids.WaitForLogSince(mark, "Calibration target"), PlugInGrids.LogSince(mark));
+            calibrated.Cancel();
+            await user;
+        }
+
+        [Fact]
+        public async Task AnEyeTechCameraShowsItsCalibrationTargetsAndGivesTheGazeInScreenPixels()
+        {
+            eyetech_standin_plug(1);
+            _eyeGaze.SelectedCamera = EyeGazeCameraType.EyeTech;
+            GridApp.User.Save();
+            using var window = await OpenAsync("EyeTech", Cell(0, 0, "Calibrate", Command("SettingsCalibrateEyeGaze")));
+            // The camera as the eye gaze input takes it from the program.
+            using var camera = ServiceContainer.GlobalInstance.GetService<IEyeGazeDeviceFactory>().CreateEyeGazeDevice(_eyeGaze);
+            var gaze = new SyreVan.Common.Point(double.NaN, double.NaN);
+            camera.FrameReceived += (s, e) => gaze = e.GazePoint;
+            Eventually(() => camera.Status == EyeGazeDeviceStatus.Connected, () => $"The camera is {camera.Status}");
+
+            // The user looks at each target the calibration shows (the camera sees the gaze in percent of the screen).
+            var mark = PlugInGrids.LogMark;
+            using var calibrated = new CancellationTokenSource();
+            var user = Task.Run(() =>
+            {
+                while (!calibrated.IsCancellationRequested)
+                {
+                    var target = Regex.Matches(PlugInGrids.LogSince(mark), @"Calibration target \d+ at ([\d.]+),([\d.]+)").LastOrDefault();
+                    if (target != null)
+                        eyetech_standin_look(1, float.Parse(target.Groups[1].Value) / 19.2f, float.Parse(target.Groups[2].Value) / 10.8f, 55);
+                    Thread.Sleep(20);
+                }
+            });
+            window.Execute("Calibrate");
+            Assert.True(PlugInGrids.WaitForLogSince(mark, "Notification:"), PlugInGrids.LogSince(mark));
+            calibrated.Cancel();
+            await user;
+            Assert.Contains(" at 192,108", PlugInGrids.LogSince(mark));
+
+            // Then a quarter across, half down the screen.
+            Eventually(() => { eyetech_standin_look(1, 25, 50, 55); Thread.Sleep(50); return Math.Abs(gaze.X - 480) < 1 && Math.Abs(gaze.Y - 540) < 1; }, () => $"Gaze at {gaze}");
         }
 
         [Fact]
