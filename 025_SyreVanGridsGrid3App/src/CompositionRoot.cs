@@ -95,6 +95,8 @@ namespace SyreVan.Grids.Grid3.App
     /// </summary>
     public sealed class CompositionRoot : IDisposable
     {
+        /// <summary>The program's screen: the one screen of the computer's desktop (its stand-in).</summary>
+        private static readonly Int32Rect Screen = new Int32Rect(0, 0, 1920, 1080);
         private readonly IDispatcher _dispatcher;
         private EyeGazeDeviceFactory _eyeGazeDeviceFactory;
         private readonly ConnectivityMonitor _connectivityMonitor = new ConnectivityMonitor();
@@ -103,6 +105,10 @@ namespace SyreVan.Grids.Grid3.App
         private readonly CancellationTokenSource _shutdown = new CancellationTokenSource();
         private HeadlessSpeechService _speechService;
         private PowerMonitor _powerMonitor;
+        /// <summary>The screen's brightness (0 to 100) while the power-saving timers have it dimmed.</summary>
+        private const int DimmedBrightness = 10;
+        /// <summary>The brightness the screen had before it dimmed.</summary>
+        private int? _undimmedBrightness;
 
         public CompositionRoot(string dataFolder, ILogger logger, IDispatcher dispatcher)
         {
@@ -172,8 +178,9 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IUnhandledExceptionHandler>(new UnhandledExceptionHandler(typeof(CompositionRoot).Assembly.GetName().Name, Services.GetService<ICrashReportingService>()));
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
 
-            // The eye trackers: every brand's camera service, over the computer's power and device changes.
-            _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents());
+            // The eye trackers: every brand's camera service, over the computer's power and device changes, reporting on the program's
+            // screen (on Windows the primary screen, here the desktop stand-in's).
+            _eyeGazeDeviceFactory = new EyeGazeDeviceFactory(new HardwareEvents(), OperatingSystem.IsWindows() ? null : Screen);
             Services.AddService<IEyeGazeDeviceFactory>(_eyeGazeDeviceFactory);
             // The accessible buttons' device (its emulation over F1 to F8 with the app setting AccessibleButtons=Debug),
             // and the Lake switches: on Windows over its Bluetooth (firmware offered from the data folder's Firmware/Lake); none here.
@@ -241,7 +248,7 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IDeviceVolumeMonitor>(new DeviceVolumeMonitor());
             // The keyboard layout that typing into web pages goes through (a stand-in: US English).
             Services.AddService<IKeyboardLayoutManager>(new KeyboardLayoutManager());
-            Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(new Int32Rect(0, 0, 1920, 1080), PlatformUtility.AppName));
+            Services.AddService<IComputerControlImplementation>(new ComputerControlImplementation(Screen, PlatformUtility.AppName));
             Services.AddService<ISecondaryDisplayService>(new SecondaryDisplayService());
             Services.AddService<IKnownHardware>(new KnownHardware());
             Services.AddService<IMediaFolderSourceProvider>(new MediaFolderSourceProvider());
@@ -251,6 +258,8 @@ namespace SyreVan.Grids.Grid3.App
             Services.AddService<IComputerSessionManager>(new ComputerSessionManager());
             Services.AddService<IBrightness>(new ScreenBrightness());
             Services.AddService<IPowerMonitor>(_powerMonitor = new PowerMonitor(TimeSpan.FromSeconds(30)));
+            // The viewer's power-saving timers (the computer's access devices settings) dim the screen and turn it off.
+            PowerSavingTimers.TimerStateChanged += OnPowerSavingTimerStateChanged;
             Services.AddService<ICameraService>(new CameraService(Path.Combine(DataFolder, "Camera")));
             Services.AddService<IExifImporter>(new ExifImporter());
             Services.AddService<IMusicPlayer>(() => new MusicPlayer(Path.Combine(DataFolder, "Music")));
@@ -376,6 +385,34 @@ namespace SyreVan.Grids.Grid3.App
             _speechService?.WaitUntilSaid(TimeSpan.FromSeconds(30));
         }
 
+        /// <summary>
+        /// The power-saving timers, as their names say: when the dim time passes without input the screen dims (its brightness
+        /// kept), when the screen-off time passes the screen turns off where it can be; the next input (the timers' reset) brings the
+        /// screen back at the brightness it had.
+        /// </summary>
+        private void OnPowerSavingTimerStateChanged(object sender, PowerSavingTimerEventArgs e)
+        {
+            var brightness = Services.GetService<IBrightness>();
+            switch (e.State)
+            {
+                case TimerStateChange.DimScreenTimerExpired:
+                    _undimmedBrightness ??= brightness.Brightness;
+                    brightness.Brightness = DimmedBrightness;
+                    PowerSavingTimers.IsScreenDimmed = true;
+                    break;
+                case TimerStateChange.ScreenOffTimerExpired when Services.GetService<ISleepStateService>().IsSleepScreenSupported:
+                    Services.GetService<IPowerMonitor>().TurnScreenOff();
+                    PowerSavingTimers.IsMonitorPossiblyOff = true;
+                    break;
+                case TimerStateChange.TimersReset when PowerSavingTimers.IsScreenDimmed || PowerSavingTimers.IsMonitorPossiblyOff:
+                    brightness.Brightness = _undimmedBrightness ?? brightness.Brightness;
+                    _undimmedBrightness = null;
+                    PowerSavingTimers.IsScreenDimmed = false;
+                    PowerSavingTimers.IsMonitorPossiblyOff = false;
+                    break;
+            }
+        }
+
         private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
             Services.GetService<IUnhandledExceptionHandler>().OnUnhandledException(e.ExceptionObject as Exception).GetAwaiter().GetResult();
@@ -393,6 +430,7 @@ namespace SyreVan.Grids.Grid3.App
                 GridApp.User = null;
             }
             GridApp.UserChanged -= OnUserChanged;
+            PowerSavingTimers.TimerStateChanged -= OnPowerSavingTimerStateChanged;
             _speechService?.Dispose();
             _powerMonitor?.Dispose();
             _eyeGazeDeviceFactory?.Dispose();
