@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.App.Headless;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
+using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Grids.Storage.XmlSerialization;
@@ -121,7 +122,8 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 int Learnt()
                 {
                     window.Viewer.GridSet.TextProcessor.Predictor.Save();
-                    var words = Directory.GetFiles(Editing.ProgramFixture.Root.DataFolder, "words.txt", SearchOption.AllDirectories).Single();
+                    using var folder = GridApp.DataStore.GetArchiveCollectionFolder(ArchiveLanguageContentType.Prediction, GridApp.User, window.Viewer.GridSet.Settings.Language);
+                    var words = Path.Combine(folder.FullName, "words.txt");
                     return File.ReadLines(words).Select(l => l.Split('\t')).Where(w => w[0] == "w" && w[1] == "my").Select(w => int.Parse(w[2])).SingleOrDefault();
                 }
                 var before = Learnt();
