@@ -5,8 +5,8 @@ namespace SyreVan.Text.ObjectModel
         Text,
         Separator = Text,
         UnambiguousText = Text,
-        Word = Text,
         TextRun,
+        Word = TextRun,
         SymbolRun,
         Paragraph,
         Document
