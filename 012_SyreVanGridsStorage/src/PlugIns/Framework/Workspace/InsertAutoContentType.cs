@@ -40,7 +40,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework.Workspace
         ReplaceWordRetainSymbol = ReplaceCurrentSymbolRun, WordAndImage = ReplaceCurrentSymbolRun,
         ReplaceWordRetainCapitalisation = ReplacePreviousWord, Text = ReplacePreviousWord, PreviousWord = ReplacePreviousWord,
         ReplaceWordRetainCapitalisationAndSymbol = ReplacePreviousSymbolRun, TextAndImage = ReplacePreviousSymbolRun,
-        ReplaceAll = Replace, AppendWordRetainSymbol = SymbolizeOnly, Image = SymbolizeOnly,
-        MatchCase = Insert, Exact = Insert, AutoContent = Insert, WordListItemText = Insert,
+        ReplaceAll = Replace, AutoContent = Replace, AppendWordRetainSymbol = SymbolizeOnly, Image = SymbolizeOnly,
+        MatchCase = Insert, Exact = Insert, WordListItemText = Insert,
     }
 }
