@@ -53,6 +53,7 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
                 File.WriteAllText(Path.Combine(voices, voice + ".voice"), $"name={voice}\nlanguage=British English\ntlw=ENG\ntype=Female\nage=Adult\nlocale=en-GB\n");
             }
             PlugIns.AnimationLibraries.Install(folder);
+            PlugIns.MessageBarTests.InstallSymbols(folder);
 
             // The user's application data (where the voice provider's voices are kept) is in the tests' folder too.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "config"));

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
 using SyreVan.Grids.Grid3.Tests.Editing;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
 
@@ -9,7 +10,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
     public class ChatTests
     {
         [Fact]
-        public async Task WhatIsSpokenInChatIsLearntAndOfferedAgainWhenItsStartIsTyped()
+        public async Task WhatIsSpokenInChatIsLearntOfferedAgainWhenItsStartIsTypedAndReplacesItsStart()
         {
             _ = ProgramFixture.Root;
             GridApp.User.Settings.DictionarySettings.LearnPhrases = true;
@@ -28,6 +29,12 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
                 grids.Touch("See");
                 return System.Threading.SpinWait.SpinUntil(() => History(grids).Contains("See you at the park", StringComparer.OrdinalIgnoreCase), 500);
             }, "The phrase offered");
+
+            // Chosen, it takes the place of its start.
+            grids.Touch(History(grids).First(h => h.Equals("see you at the park", StringComparison.OrdinalIgnoreCase)));
+            var box = grids.Window.Viewer.Grid.Cells.Select(c => c.Content).OfType<SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox;
+            System.Threading.SpinWait.SpinUntil(() => box.Document.Text != "See", 5000);
+            Assert.Equal("See you at the park ", box.Document.Text);
         }
 
         private static string[] History(PlugInGridSet grids) =>
