@@ -21,6 +21,8 @@ namespace SyreVan.Text.Phrases
 
         private const double DistanceThreshold = 500;
 
+        private readonly object _lockObject = new object();
+
         public bool Updateable;
 
         private class RecentlyUsedPhrase
@@ -90,45 +92,48 @@ namespace SyreVan.Text.Phrases
 
             var location = getLocationCallback();
 
-            var altered = new List<RecentlyUsedPhrase>();
-
-            foreach (var sentence in sentences)
+            lock (_lockObject)
             {
-                var plainText = sentence.Text.ToLowerInvariant().Trim();
+                var altered = new List<RecentlyUsedPhrase>();
 
-                var phrase = FindMostRecentlyUsedPhrase(plainText, timestamp);
-                // If we've finished typing a phrase that was just in our database, 
-                if (phrase != null
-                    // Exclude phrases if they are also in our current text
-                    && !sentences.Any(x => x.Text.ToLowerInvariant().Trim().Equals(phrase.Text))
-                    // Also exclude duplications
-                    && altered.All(x => x.Id != phrase.Id)
-                    )
+                foreach (var sentence in sentences)
                 {
-                    altered.Add(phrase);
-                }
-            }
+                    var plainText = sentence.Text.ToLowerInvariant().Trim();
 
-            foreach (var item in altered)
-            {
-                // If we're adding to a phrase we only recently created, we delete it. We don't
-                // want to end up with a bunch of useless partial phrases.
-                if (item.UsageCount == 1)
+                    var phrase = FindMostRecentlyUsedPhrase(plainText, timestamp);
+                    // If we've finished typing a phrase that was just in our database, 
+                    if (phrase != null
+                        // Exclude phrases if they are also in our current text
+                        && !sentences.Any(x => x.Text.ToLowerInvariant().Trim().Equals(phrase.Text))
+                        // Also exclude duplications
+                        && altered.All(x => x.Id != phrase.Id)
+                        )
+                    {
+                        altered.Add(phrase);
+                    }
+                }
+
+                foreach (var item in altered)
                 {
-                    DeletePhrase(item.Id);
+                    // If we're adding to a phrase we only recently created, we delete it. We don't
+                    // want to end up with a bunch of useless partial phrases.
+                    if (item.UsageCount == 1)
+                    {
+                        DeletePhrase(item.Id);
+                    }
                 }
+
+                var ids = new List<long>();
+
+                foreach (var sentence in sentences)
+                {
+                    var id = FindOrCreatePhrase(sentence);
+                    RecordPhraseUsage(id, timestamp, location);
+                    ids.Add(id);
+                }
+
+                return ids;
             }
-
-            var ids = new List<long>();
-
-            foreach (var sentence in sentences)
-            {
-                var id = FindOrCreatePhrase(sentence);
-                RecordPhraseUsage(id, timestamp, location);
-                ids.Add(id);
-            }
-
-            return ids;
         }
 
         private long FindOrCreatePhrase(TextBase text)
@@ -277,208 +282,214 @@ namespace SyreVan.Text.Phrases
 
         public IEnumerable<Phrase> GetSuggestions(TextContext textContext, SpaceTimeMarker location, IPredictor predictor, int count, CancellationToken cancellationToken)
         {
-            try
+            lock (_lockObject)
             {
-                if (string.IsNullOrWhiteSpace(textContext.CurrentSentence))
+                try
                 {
-                    return GetDefaultSuggestions(location, count, cancellationToken);
-                }
-
-                var searchTerms = SearchTermProbabilityCalculator.GetProbabilities(predictor, textContext).ToList();
-                if (!searchTerms.Any())
-                {
-                    return GetDefaultSuggestions(location, count, cancellationToken);
-                }
-
-                cancellationToken.ThrowIfCancellationRequested();
-
-                using (var cmd = _connection.CreateCommand())
-                {
-                    cmd.CommandText = "DROP TABLE IF EXISTS _SearchTerms";
-                    cmd.ExecuteNonQuery();
-
-                    cmd.CommandText = "CREATE TEMP TABLE _SearchTerms AS";
-
-                    bool first = true;
-                    int parameterCounter = 0;
-
-                    foreach (var term in searchTerms)
+                    if (string.IsNullOrWhiteSpace(textContext.CurrentSentence))
                     {
-                        if (!first)
-                        {
-                            cmd.CommandText += " UNION";
-                        }
-
-                        cmd.CommandText += string.Format(" SELECT @Word{0} Word, @Weight{0} Weight2", parameterCounter);
-                        cmd.Parameters.AddWithValue("Word" + parameterCounter, (term.UsePartialWordMatch) ? term.Text + "%" : term.Text);
-                        cmd.Parameters.AddWithValue("Weight" + parameterCounter, term.Probability);
-
-                        first = false;
-                        parameterCounter++;
+                        return GetDefaultSuggestions(location, count, cancellationToken);
                     }
 
-                    cmd.ExecuteNonQuery();
+                    var searchTerms = SearchTermProbabilityCalculator.GetProbabilities(predictor, textContext).ToList();
+                    if (!searchTerms.Any())
+                    {
+                        return GetDefaultSuggestions(location, count, cancellationToken);
+                    }
+
+                    cancellationToken.ThrowIfCancellationRequested();
+
+                    using (var cmd = _connection.CreateCommand())
+                    {
+                        cmd.CommandText = "DROP TABLE IF EXISTS _SearchTerms";
+                        cmd.ExecuteNonQuery();
+
+                        cmd.CommandText = "CREATE TEMP TABLE _SearchTerms AS";
+
+                        bool first = true;
+                        int parameterCounter = 0;
+
+                        foreach (var term in searchTerms)
+                        {
+                            if (!first)
+                            {
+                                cmd.CommandText += " UNION";
+                            }
+
+                            cmd.CommandText += string.Format(" SELECT @Word{0} Word, @Weight{0} Weight2", parameterCounter);
+                            cmd.Parameters.AddWithValue("Word" + parameterCounter, (term.UsePartialWordMatch) ? term.Text + "%" : term.Text);
+                            cmd.Parameters.AddWithValue("Weight" + parameterCounter, term.Probability);
+
+                            first = false;
+                            parameterCounter++;
+                        }
+
+                        cmd.ExecuteNonQuery();
+                    }
+
+                    cancellationToken.ThrowIfCancellationRequested();
+
+                    using (var cmd = _connection.CreateCommand())
+                    {
+                        cmd.CommandText = "DROP TABLE IF EXISTS _MatchedTerms";
+                        cmd.ExecuteNonQuery();
+
+                        cmd.CommandText = @"
+                            CREATE TEMP TABLE _MatchedTerms AS 
+                            SELECT PW.PhraseId AS PhraseId, SUM(ST.Weight2) AS Weight 
+                            FROM PhraseWords PW 
+                            INNER JOIN _SearchTerms ST ON PW.Word LIKE ST.Word
+                            GROUP BY PW.PhraseId 
+                            HAVING Weight > 0";
+                        cmd.ExecuteNonQuery();
+                    }
+
+                    NormaliseWeights("_MatchedTerms", -0.5, 0.5);
+
+                    cancellationToken.ThrowIfCancellationRequested();
+
+                    using (var cmd = _connection.CreateCommand())
+                    {
+                        cmd.CommandText = "DROP TABLE IF EXISTS _UsageFrequencyWeights";
+                        cmd.ExecuteNonQuery();
+
+                        var now = DateTime.UtcNow;
+
+                        cmd.CommandText = @"
+                            CREATE TEMP TABLE _UsageFrequencyWeights AS 
+                            SELECT PhraseId, SUM(USAGE_FREQUENCY_WEIGHT(@Now - Timestamp)) AS Weight
+                            FROM PhraseHistory PH 
+                            WHERE PH.PhraseId IN (SELECT PhraseId FROM _MatchedTerms)
+                            GROUP BY PhraseId";
+
+                        cmd.Parameters.AddWithValue("Now", now.Ticks);
+                        cmd.ExecuteNonQuery();
+                    }
+
+                    NormaliseWeights("_UsageFrequencyWeights", 0.1, 0.5);
+
+                    cancellationToken.ThrowIfCancellationRequested();
+
+                    if (!location.IsUnknown)
+                    {
+                        using (var cmd = _connection.CreateCommand())
+                        {
+                            cmd.CommandText = "DROP TABLE IF EXISTS _DistanceWeights";
+                            cmd.ExecuteNonQuery();
+
+                            cmd.CommandText = @"
+                                CREATE TEMP TABLE _DistanceWeights AS 
+                                SELECT PhraseId, DISTANCE_WEIGHT(Latitude, Longitude, @CurrentLatitude, @CurrentLongitude, @DistanceThreshold) AS Weight
+                                FROM PhraseHistory PH
+                                WHERE PH.PhraseId IN (SELECT PhraseId FROM _MatchedTerms)
+                                GROUP BY PhraseId";
+
+                            cmd.Parameters.AddWithValue("CurrentLatitude", location.Latitude);
+                            cmd.Parameters.AddWithValue("CurrentLongitude", location.Longitude);
+                            cmd.Parameters.AddWithValue("DistanceThreshold", DistanceThreshold);
+                            cmd.ExecuteNonQuery();
+                        }
+                    }
+
+                    cancellationToken.ThrowIfCancellationRequested();
+
+                    var results = new List<Phrase>();
+
+                    using (var cmd = _connection.CreateCommand())
+                    {
+                        cmd.CommandText = "DROP TABLE IF EXISTS _AllWeights";
+                        cmd.ExecuteNonQuery();
+
+                        var distanceWeightsClause = (!location.IsUnknown) ? "UNION ALL SELECT PhraseId, Weight FROM _DistanceWeights" : string.Empty;
+
+                        // Rank calculation
+                        // -0.5 ... 0.5 (term match weighting)
+                        // +0.1 ... 0.5 (usage frequency weighting)
+                        // +??? ... 1.0 (distance weighting)
+                        cmd.CommandText = string.Format(@"
+                            CREATE TEMP TABLE _AllWeights ('PhraseId' INTEGER PRIMARY KEY NOT NULL, 'Weight' FLOAT);
+                            CREATE INDEX idx_weight  ON _AllWeights (Weight);
+                            INSERT INTO _AllWeights 
+                            SELECT PhraseId,  SUM(Weight) AS Weight FROM (
+                                -- Term weighting.
+                                SELECT PhraseId, Weight FROM _MatchedTerms
+
+                                {0}
+
+                                UNION ALL
+
+                                -- Usage frequency weighting.
+                                SELECT PhraseId, Weight FROM _UsageFrequencyWeights
+                            )                       
+                            GROUP BY PhraseId;
+
+                            SELECT PhraseId, P.Content, Weight FROM _AllWeights
+                            INNER JOIN Phrases P on P.Id = PhraseId
+                            ORDER BY Weight DESC
+                            LIMIT @Limit;", distanceWeightsClause);
+
+                        cmd.Parameters.AddWithValue("Limit", count);
+                        using (var reader = cmd.ExecuteReader())
+                        {
+                            while (reader.Read())
+                            {
+                                cancellationToken.ThrowIfCancellationRequested();
+                                results.Add(new Phrase(reader.GetInt32(0), reader.GetString(1), 0, reader.GetDouble(2), PopulateDataSymbols));
+                            }
+                        }
+                    }
+
+                    cancellationToken.ThrowIfCancellationRequested();
+
+                    return results;
                 }
-
-                cancellationToken.ThrowIfCancellationRequested();
-
-                using (var cmd = _connection.CreateCommand())
-                {
-                    cmd.CommandText = "DROP TABLE IF EXISTS _MatchedTerms";
-                    cmd.ExecuteNonQuery();
-
-                    cmd.CommandText = @"
-                        CREATE TEMP TABLE _MatchedTerms AS 
-                        SELECT PW.PhraseId AS PhraseId, SUM(ST.Weight2) AS Weight 
-                        FROM PhraseWords PW 
-                        INNER JOIN _SearchTerms ST ON PW.Word LIKE ST.Word
-                        GROUP BY PW.PhraseId 
-                        HAVING Weight > 0";
-                    cmd.ExecuteNonQuery();
-                }
-
-                NormaliseWeights("_MatchedTerms", -0.5, 0.5);
-
-                cancellationToken.ThrowIfCancellationRequested();
-
-                using (var cmd = _connection.CreateCommand())
-                {
-                    cmd.CommandText = "DROP TABLE IF EXISTS _UsageFrequencyWeights";
-                    cmd.ExecuteNonQuery();
-
-                    var now = DateTime.UtcNow;
-
-                    cmd.CommandText = @"
-                        CREATE TEMP TABLE _UsageFrequencyWeights AS 
-                        SELECT PhraseId, SUM(USAGE_FREQUENCY_WEIGHT(@Now - Timestamp)) AS Weight
-                        FROM PhraseHistory PH 
-                        WHERE PH.PhraseId IN (SELECT PhraseId FROM _MatchedTerms)
-                        GROUP BY PhraseId";
-
-                    cmd.Parameters.AddWithValue("Now", now.Ticks);
-                    cmd.ExecuteNonQuery();
-                }
-
-                NormaliseWeights("_UsageFrequencyWeights", 0.1, 0.5);
-
-                cancellationToken.ThrowIfCancellationRequested();
-
-                if (!location.IsUnknown)
+                finally
                 {
                     using (var cmd = _connection.CreateCommand())
                     {
                         cmd.CommandText = "DROP TABLE IF EXISTS _DistanceWeights";
                         cmd.ExecuteNonQuery();
 
-                        cmd.CommandText = @"
-                            CREATE TEMP TABLE _DistanceWeights AS 
-                            SELECT PhraseId, DISTANCE_WEIGHT(Latitude, Longitude, @CurrentLatitude, @CurrentLongitude, @DistanceThreshold) AS Weight
-                            FROM PhraseHistory PH
-                            WHERE PH.PhraseId IN (SELECT PhraseId FROM _MatchedTerms)
-                            GROUP BY PhraseId";
+                        cmd.CommandText = "DROP TABLE IF EXISTS _UsageFrequencyWeights";
+                        cmd.ExecuteNonQuery();
 
-                        cmd.Parameters.AddWithValue("CurrentLatitude", location.Latitude);
-                        cmd.Parameters.AddWithValue("CurrentLongitude", location.Longitude);
-                        cmd.Parameters.AddWithValue("DistanceThreshold", DistanceThreshold);
+                        cmd.CommandText = "DROP TABLE IF EXISTS _MatchedTerms";
+                        cmd.ExecuteNonQuery();
+
+                        cmd.CommandText = "DROP TABLE IF EXISTS _SearchTerms";
+                        cmd.ExecuteNonQuery();
+
+                        cmd.CommandText = "DROP TABLE IF EXISTS _AllWeights";
                         cmd.ExecuteNonQuery();
                     }
-                }
-
-                cancellationToken.ThrowIfCancellationRequested();
-
-                var results = new List<Phrase>();
-
-                using (var cmd = _connection.CreateCommand())
-                {
-                    cmd.CommandText = "DROP TABLE IF EXISTS _AllWeights";
-                    cmd.ExecuteNonQuery();
-
-                    var distanceWeightsClause = (!location.IsUnknown) ? "UNION ALL SELECT PhraseId, Weight FROM _DistanceWeights" : string.Empty;
-
-                    // Rank calculation
-                    // -0.5 ... 0.5 (term match weighting)
-                    // +0.1 ... 0.5 (usage frequency weighting)
-                    // +??? ... 1.0 (distance weighting)
-                    cmd.CommandText = string.Format(@"
-                        CREATE TEMP TABLE _AllWeights ('PhraseId' INTEGER PRIMARY KEY NOT NULL, 'Weight' FLOAT);
-                        CREATE INDEX idx_weight  ON _AllWeights (Weight);
-                        INSERT INTO _AllWeights 
-                        SELECT PhraseId,  SUM(Weight) AS Weight FROM (
-                            -- Term weighting.
-                            SELECT PhraseId, Weight FROM _MatchedTerms
-
-                            {0}
-
-                            UNION ALL
-
-                            -- Usage frequency weighting.
-                            SELECT PhraseId, Weight FROM _UsageFrequencyWeights
-                        )                       
-                        GROUP BY PhraseId;
-
-                        SELECT PhraseId, P.Content, Weight FROM _AllWeights
-                        INNER JOIN Phrases P on P.Id = PhraseId
-                        ORDER BY Weight DESC
-                        LIMIT @Limit;", distanceWeightsClause);
-
-                    cmd.Parameters.AddWithValue("Limit", count);
-                    using (var reader = cmd.ExecuteReader())
-                    {
-                        while (reader.Read())
-                        {
-                            cancellationToken.ThrowIfCancellationRequested();
-                            results.Add(new Phrase(reader.GetInt32(0), reader.GetString(1), 0, reader.GetDouble(2), PopulateDataSymbols));
-                        }
-                    }
-                }
-
-                cancellationToken.ThrowIfCancellationRequested();
-
-                return results;
-            }
-            finally
-            {
-                using (var cmd = _connection.CreateCommand())
-                {
-                    cmd.CommandText = "DROP TABLE IF EXISTS _DistanceWeights";
-                    cmd.ExecuteNonQuery();
-
-                    cmd.CommandText = "DROP TABLE IF EXISTS _UsageFrequencyWeights";
-                    cmd.ExecuteNonQuery();
-
-                    cmd.CommandText = "DROP TABLE IF EXISTS _MatchedTerms";
-                    cmd.ExecuteNonQuery();
-
-                    cmd.CommandText = "DROP TABLE IF EXISTS _SearchTerms";
-                    cmd.ExecuteNonQuery();
-
-                    cmd.CommandText = "DROP TABLE IF EXISTS _AllWeights";
-                    cmd.ExecuteNonQuery();
                 }
             }
         }
 
         private void PopulateDataSymbols(TextBase content, int phraseId)
         {
-            var symbolRuns = content.GetChildren<SymbolRun>().ToList();
-            if (!symbolRuns.Any(x => x.Symbol == null && x.Image != null))
+            lock (_lockObject)
             {
-                return;
-            }
-
-            using (var command = _connection.CreateCommand())
-            {
-                command.CommandText = @"SELECT Filename, Data FROM PhraseSymbols WHERE PhraseId = @PhraseId";
-
-                command.Parameters.AddWithValue("PhraseId", phraseId);
-
-                using (var reader = command.ExecuteReader())
+                var symbolRuns = content.GetChildren<SymbolRun>().ToList();
+                if (!symbolRuns.Any(x => x.Symbol == null && x.Image != null))
                 {
-                    while (reader.Read())
+                    return;
+                }
+
+                using (var command = _connection.CreateCommand())
+                {
+                    command.CommandText = @"SELECT Filename, Data FROM PhraseSymbols WHERE PhraseId = @PhraseId";
+
+                    command.Parameters.AddWithValue("PhraseId", phraseId);
+
+                    using (var reader = command.ExecuteReader())
                     {
-                        var filename = reader.GetString(0);
-                        var run = symbolRuns.First(x => x.Image == filename);
-                        run.Symbol = new DataSymbol((byte[])reader.GetValue(1), run.Image);
+                        while (reader.Read())
+                        {
+                            var filename = reader.GetString(0);
+                            var run = symbolRuns.First(x => x.Image == filename);
+                            run.Symbol = new DataSymbol((byte[])reader.GetValue(1), run.Image);
+                        }
                     }
                 }
             }
@@ -604,39 +615,51 @@ namespace SyreVan.Text.Phrases
 
         public IEnumerable<Phrase> FindPhrases(string text, CancellationToken token)
         {
-            using (var command = _connection.CreateCommand())
+            lock (_lockObject)
             {
-                command.CommandText = @"SELECT Id, Content, (SELECT COUNT(*) FROM PhraseHistory PH where PH.PhraseId = P.Id) AS UsageCount FROM Phrases P WHERE Text LIKE @Text ORDER BY Text ASC";
-                command.Parameters.AddWithValue("Text", "%" + text.ToLowerInvariant() + "%");
-                return FindPhrases(command, token);
+                using (var command = _connection.CreateCommand())
+                {
+                    command.CommandText = @"SELECT Id, Content, (SELECT COUNT(*) FROM PhraseHistory PH where PH.PhraseId = P.Id) AS UsageCount FROM Phrases P WHERE Text LIKE @Text ORDER BY Text ASC";
+                    command.Parameters.AddWithValue("Text", "%" + text.ToLowerInvariant() + "%");
+                    return FindPhrases(command, token);
+                }
             }
         }
 
         public IEnumerable<Phrase> GetAllPhrases(CancellationToken token)
         {
-            using (var command = _connection.CreateCommand())
+            lock (_lockObject)
             {
-                command.CommandText = "SELECT Id, Content, (SELECT COUNT(*) FROM PhraseHistory PH where PH.PhraseId = P.Id) AS UsageCount FROM Phrases P ORDER BY Text ASC";
-                return FindPhrases(command, token);
+                using (var command = _connection.CreateCommand())
+                {
+                    command.CommandText = "SELECT Id, Content, (SELECT COUNT(*) FROM PhraseHistory PH where PH.PhraseId = P.Id) AS UsageCount FROM Phrases P ORDER BY Text ASC";
+                    return FindPhrases(command, token);
+                }
             }
         }
 
         public void DeleteAllPhrases()
         {
-            using (var command = _connection.CreateCommand())
+            lock (_lockObject)
             {
-                command.CommandText = "DELETE FROM Phrases";
-                command.ExecuteNonQuery();
+                using (var command = _connection.CreateCommand())
+                {
+                    command.CommandText = "DELETE FROM Phrases";
+                    command.ExecuteNonQuery();
+                }
             }
         }
 
         public bool DeletePhrase(long phraseId)
         {
-            using (var command = _connection.CreateCommand())
+            lock (_lockObject)
             {
-                command.CommandText = "DELETE FROM Phrases WHERE Id = @Id";
-                command.Parameters.AddWithValue("Id", phraseId);
-                return command.ExecuteNonQuery() > 0;
+                using (var command = _connection.CreateCommand())
+                {
+                    command.CommandText = "DELETE FROM Phrases WHERE Id = @Id";
+                    command.Parameters.AddWithValue("Id", phraseId);
+                    return command.ExecuteNonQuery() > 0;
+                }
             }
         }
 

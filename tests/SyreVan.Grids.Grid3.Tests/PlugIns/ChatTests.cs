@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace;
 using SyreVan.Grids.Grid3.Tests.Editing;
@@ -35,6 +36,44 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             var box = grids.Window.Viewer.Grid.Cells.Select(c => c.Content).OfType<SymbolWorkspaceCellViewModel>().Single().Core.SymbolTextBox;
             System.Threading.SpinWait.SpinUntil(() => box.Document.Text != "See", 5000);
             Assert.Equal("See you at the park ", box.Document.Text);
+        }
+
+        [Fact]
+        public async Task PhrasesSpokenAsTheyAreTypedAreStoredOnceAndOfferedOnceForTheirWords()
+        {
+            _ = ProgramFixture.Root;
+            GridApp.User.Settings.DictionarySettings.LearnPhrases = true;
+            GridApp.User.Settings.SpeechSettings.SpeakWords = true;
+            try
+            {
+                var said = new[] { ("Umbrella", "bring the red umbrella tomorrow"), ("Coat", "bring the blue coat today"), ("Hat", "bring the green hat later"),
+                    ("Boots", "bring the old boots now"), ("Scarf", "bring the warm scarf tonight") };
+                using var grids = await OpenAsync("Chat", Grid("Start", new[] { Special("Workspace", "Chat"), Button("Clear", Command("Action.Clear")),
+                        Button("Bring", Command("Action.InsertText", ("text", TextParameter("bring")))) }
+                    .Concat(Enumerable.Repeat(Special("AutoContent", "Chat.History"), 6))
+                    .Concat(said.Select(s => Button(s.Item1, Command("Action.InsertText", ("text", TextParameter(s.Item2))), Command("Action.Speak")))).ToArray()));
+
+                // Each phrase is spoken as it is typed and then spoken again, and both learn it at once in the background.
+                // Each learning may or may not meet the other, so several phrases are spoken.
+                foreach (var (caption, _) in said)
+                {
+                    grids.Touch("Clear");
+                    grids.Touch(caption);
+                }
+                var phrases = GridApp.GetUserPhraseRepository(GridApp.Locales[GridApp.CurrentGridSet.Settings.Language]);
+                Phones.WaitUntil(() => said.All(s => phrases.FindPhrases(s.Item2, CancellationToken.None).Any()), "The phrases learnt");
+                Thread.Sleep(1000); // each phrase's other learning
+                grids.Touch("Clear");
+                grids.Touch("Bring");
+
+                Assert.All(said, s => Assert.Single(phrases.FindPhrases(s.Item2, CancellationToken.None)));
+                SpinWait.SpinUntil(() => History(grids).Length >= said.Length, 5000);
+                Assert.Equal(said.Select(s => s.Item2).OrderBy(s => s), History(grids).Select(h => h.ToLowerInvariant()).OrderBy(h => h));
+            }
+            finally
+            {
+                GridApp.User.Settings.SpeechSettings.SpeakWords = false;
+            }
         }
 
         private static string[] History(PlugInGridSet grids) =>
