@@ -109,6 +109,22 @@ public class LakeLibTests
     }
 
     [Fact]
+    public async Task FirmwareFolder_WithoutAVersionedFileOffersNone()
+    {
+        var folder = Directory.CreateTempSubdirectory("lake-firmware-").FullName;
+        try
+        {
+            File.WriteAllBytes(Path.Combine(folder, "Lake.bin"), SimulatedLakeDevice.CreateUpgradeFile(new Version(1, 4), 800));
+
+            Assert.Null(await new FolderFirmwareProvider(folder).GetLatestFirmware());
+        }
+        finally
+        {
+            Directory.Delete(folder, true);
+        }
+    }
+
+    [Fact]
     public async Task FirmwareUpdate_ResumesFromTheDevicesPointAfterALostRequest()
     {
         var (device, link, file) = CreateUpdate(new Version(2, 0), 1000);

@@ -28,6 +28,7 @@ public class FolderFirmwareProvider : IFirmwareProvider
         var latest = Directory.EnumerateFiles(Folder, "*.bin")
             .Select(file => (file, version: Version.TryParse(VersionAtEnd.Match(Path.GetFileNameWithoutExtension(file)).Value, out var version) ? version : null))
             .Where(f => f.version != null)
+            .DefaultIfEmpty()
             .MaxBy(f => f.version);
 
         return latest.file == null ? null : new FirmwareInfo(await File.ReadAllBytesAsync(latest.file), latest.version!);
