@@ -2,7 +2,8 @@
  * The device's side of SyreVan.LakeLib.Desktop's LakeDevice and LakeServices for these tests: LakeDevice
  * reaches the Bluetooth device through Windows' own API, so here ILakeDevice hands GaiaFirmwareUpdater the
  * simulated device the same way (connect = the device is in range again, GAIA = a new
- * GaiaServiceComunication on it), and on connecting listens to its switches as LakeDevice does.
+ * GaiaServiceComunication on it), and on connecting listens to its switches and tells the services' connection
+ * callback as LakeDevice does.
  */
 using SyreVan.LakeLib.Abstraction;
 using SyreVan.LakeLib.Gaia;
@@ -17,6 +18,7 @@ internal sealed class SimulatedLakeDeviceLink(SimulatedLakeDevice device) : ILak
     private LakeSwitches? _switches;
 
     public FirmwareInfo? Firmware { get; set; }
+    public Action<SimulatedLakeDeviceLink>? ConnectionCallback { get; set; }
     public string Id => "sim";
     public string Name => "Lake";
     public bool IsConnected => device.IsConnected;
@@ -26,6 +28,7 @@ internal sealed class SimulatedLakeDeviceLink(SimulatedLakeDevice device) : ILak
     public async Task<bool> Connect()
     {
         _switches ??= await LakeSwitches.CreateLakeSwitchListener(device, e => SwitchPressed?.Invoke(this, e), Serilog.Core.Logger.None);
+        ConnectionCallback?.Invoke(this);
         return device.IsConnected;
     }
 
@@ -43,18 +46,42 @@ internal sealed class SimulatedLakeDeviceLink(SimulatedLakeDevice device) : ILak
     public Task<FirmwareInfo?> GetLatestFirmware() => Task.FromResult(Firmware);
 }
 
-/// <summary>The Lake services with the one simulated device in range: connecting it makes it the current device.</summary>
-internal sealed class SimulatedLakeServices(SimulatedLakeDeviceLink link) : ILakeServices
+/// <summary>
+/// The Lake services with the one simulated device: once they look for devices (from GetLakeDevices on, as
+/// LakeServices starts its discovery) they find it while it is in range, and its connecting makes it the current device.
+/// </summary>
+internal sealed class SimulatedLakeServices : ILakeServices
 {
+    private readonly SimulatedLakeDeviceLink _link;
+    private bool _discovering, _inRange;
+
+    public SimulatedLakeServices(SimulatedLakeDeviceLink link)
+    {
+        _link = link;
+        link.ConnectionCallback = device =>
+        {
+            CurrentLakeDevice = device.IsConnected ? device : null;
+            ConnectedDeviceChanged?.Invoke(this, EventArgs.Empty);
+        };
+    }
+
     public ILakeDevice? CurrentLakeDevice { get; private set; }
     public event EventHandler? Discovered;
     public event EventHandler? ConnectedDeviceChanged;
 
-    public IEnumerable<ILakeDevice> GetLakeDevices() => [link];
-
-    public async Task Connect()
+    public IEnumerable<ILakeDevice> GetLakeDevices()
     {
-        CurrentLakeDevice = await link.Connect() ? link : null;
-        ConnectedDeviceChanged?.Invoke(this, EventArgs.Empty);
+        _discovering = true;
+        return _inRange ? [_link] : [];
     }
+
+    /// <summary>The device comes in range: discovered if the services are looking.</summary>
+    public void ComeInRange()
+    {
+        _inRange = true;
+        if (_discovering)
+            Discovered?.Invoke(this, EventArgs.Empty);
+    }
+
+    public Task Connect() => _link.Connect();
 }

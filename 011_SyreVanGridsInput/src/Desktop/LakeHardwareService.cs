@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using SyreVan.ComponentModel;
 using SyreVan.Grids.Input.Hardware;
 using SyreVan.Grids.Input.Hardware.Behaviours;
@@ -11,8 +12,9 @@ namespace SyreVan.Grids.Input.Desktop
 {
     /// <summary>
     /// The Lorladex (Lake) Bluetooth switches over the Lake services (on Windows, SyreVan.LakeLib.Desktop's
-    /// LakeServices): they are available while the services' current device is connected, and their input
-    /// device turns that device's switch events into switch presses.
+    /// LakeServices): it starts the services' discovery and, while none is connected, connects the devices found; the
+    /// switches are available while the services' current device is connected, and their input device turns that
+    /// device's switch events into switch presses.
     /// </summary>
     public class LakeHardwareService : ILakeHardwareService
     {
@@ -21,9 +23,23 @@ namespace SyreVan.Grids.Input.Desktop
         public LakeHardwareService(ILakeServices lakeServices)
         {
             _lakeServices = lakeServices;
+            _lakeServices.Discovered += (sender, e) => _ = ConnectDiscovered();
+            _ = ConnectDiscovered();
         }
 
         public bool IsLakeHardwareAvailable => _lakeServices.CurrentLakeDevice?.IsConnected ?? false;
+
+        /// <summary>
+        /// Starts the discovery (GetLakeDevices does) and, while no device is connected, connects those found so far in turn until one connects.
+        /// </summary>
+        private async Task ConnectDiscovered()
+        {
+            foreach (var device in _lakeServices.GetLakeDevices())
+            {
+                if (IsLakeHardwareAvailable || await device.Connect())
+                    return;
+            }
+        }
 
         public IInputDevice CreateLakeSwitches() => new LakeSwitchesDevice(_lakeServices);
 
