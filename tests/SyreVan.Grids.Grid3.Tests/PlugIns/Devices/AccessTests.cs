@@ -16,6 +16,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Input.WindowsHooks;
 using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 using SyreVan.Services;
@@ -159,6 +160,56 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
             LookAtCellUntil(window, 0, 0, true, () => window.Viewer.HasPendingComputerControlAction(AccessDeviceType.EyeGaze), () => "No click is waiting");
             LookUntil(true, () => desktop.Input.Count > sent, () => $"The mouse is at {desktop.MousePointer.Position}", 500, 300);
             Assert.Matches("^Left click at (499|500),(299|300)$", desktop.Input[sent]);
+        }
+
+        [Fact]
+        public async Task UnderComputerControlWithSwitchToClickASwitchPressClicksAtThePointer()
+        {
+            // The user's switch is the keyboard's A key, the eye gaze's accept switch.
+            var switches = GridApp.ComputerSettings.AccessDevicesSettings.Switches;
+            var (adapter, mappings) = (switches.AdapterType, switches.KeyboardMappings);
+            switches.AdapterType = SwitchAdapterType.Keyboard;
+            switches.KeyboardMappings = new KeyboardMappingCollection(new[] { (int)'A' });
+            _eyeGaze.IsEnabled = true;
+            _eyeGaze.AcceptSwitch = new SwitchIdentifier(1);
+            _eyeGaze.ComputerControlAccess = ComputerControlAccess.Switch;
+            GridApp.User.Save();
+            try
+            {
+                var desktop = (ComputerControlImplementation)ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>();
+                using var window = await OpenGridAsync("EyeGazeSwitchToClick", ComputerControlGrid());
+                var sent = desktop.Input.Count;
+
+                // The user looks above the program's window and presses the switch.
+                LookUntil(true, () => desktop.MousePointer.Position == new Int32Point(800, 250), () => $"The mouse is at {desktop.MousePointer.Position}", 800, 250);
+                KeyboardHook.Read(new StringReader("a"));
+                Assert.True(SpinWait.SpinUntil(() => desktop.Input.Count > sent, TimeSpan.FromSeconds(10)), "Nothing was clicked");
+                Assert.Equal("Left click at 800,250", desktop.Input[sent]);
+            }
+            finally
+            {
+                (switches.AdapterType, switches.KeyboardMappings) = (adapter, mappings);
+            }
+        }
+
+        [Fact]
+        public async Task UnderComputerControlWithBlinkToClickABlinkClicksAtThePointer()
+        {
+            _eyeGaze.IsEnabled = true;
+            _eyeGaze.ComputerControlAccess = ComputerControlAccess.Blink;
+            GridApp.User.Save();
+            var desktop = (ComputerControlImplementation)ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>();
+            using var window = await OpenGridAsync("EyeGazeBlinkToClick", ComputerControlGrid());
+            var sent = desktop.Input.Count;
+
+            // The user looks above the program's window, then blinks (half a second) there.
+            var looked = DateTime.UtcNow;
+            LookUntil(true, () => DateTime.UtcNow - looked > TimeSpan.FromSeconds(1) && desktop.MousePointer.Position == new Int32Point(700, 150),
+                () => $"The mouse is at {desktop.MousePointer.Position}", 700, 150);
+            var closed = DateTime.UtcNow;
+            LookUntil(false, () => DateTime.UtcNow - closed > TimeSpan.FromSeconds(0.5), () => "", 700, 150);
+            LookUntil(true, () => desktop.Input.Count > sent, () => "Nothing was clicked", 700, 150);
+            Assert.Equal("Left click at 700,150", desktop.Input[sent]);
         }
 
         [Fact]

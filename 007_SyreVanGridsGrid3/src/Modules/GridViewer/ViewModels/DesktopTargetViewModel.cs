@@ -11,6 +11,7 @@ using SyreVan.Grids.Input.Timers;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
+using SyreVan.Grids.Storage.PlugIns.ComputerControl;
 using SyreVan.Services;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
@@ -43,7 +44,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
         public AudioDescription ScanBlockAudioDescription => null;
         public bool IsRestCell(AccessDeviceType accessType) => false;
         public bool IsActivatable(AccessDeviceType accessType) => true;
-        public IEnumerable<Command> GetCommands(Action activatedCallback, UserAccessMethod accessMethod) => Enumerable.Empty<Command>();
+        // A switch press or blink on the desktop clicks where the mouse pointer is (computer control's immediate click).
+        public IEnumerable<Command> GetCommands(Action activatedCallback, UserAccessMethod accessMethod) => new[] { new Command(MouseClickCommandDefinition.Instance) };
         public bool IsWorkspace => false;
         public bool IsFastTypingTarget => false;
         public bool UnhighlightDuringScan => false;
