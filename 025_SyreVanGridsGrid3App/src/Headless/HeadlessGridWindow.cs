@@ -337,6 +337,8 @@ namespace SyreVan.Grids.Grid3.App.Headless
                     viewer.GridChanged -= OnGridChanged;
                     viewer.TargetsAvailable -= OnTargetsAvailable;
                     viewer.RequestDisplayMousePointer -= OnDisplayMousePointer;
+                    if (viewer.HasCreatedDesktopTarget && viewer.DesktopTarget is INotifyPropertyChanged hiddenDesktop)
+                        hiddenDesktop.PropertyChanged -= OnDesktopPropertyChanged;
                     break;
                 case GridExplorerViewModelBase explorer:
                     explorer.PropertyChanged -= OnExplorerPropertyChanged;
@@ -353,6 +355,8 @@ namespace SyreVan.Grids.Grid3.App.Headless
                     viewer.GridChanged += OnGridChanged;
                     viewer.TargetsAvailable += OnTargetsAvailable;
                     viewer.RequestDisplayMousePointer += OnDisplayMousePointer;
+                    if (viewer.DesktopTarget is INotifyPropertyChanged desktop)
+                        desktop.PropertyChanged += OnDesktopPropertyChanged;
                     viewer.RefreshInputSystem();
                     ShowGrid(viewer, viewer.Grid);
                     break;
@@ -395,6 +399,16 @@ namespace SyreVan.Grids.Grid3.App.Headless
             if (e.Value.Click is Int32Point click && e.Value.ClickType is MouseClickTypes.Single or MouseClickTypes.Double)
                 _logger.Info($"Mouse {e.Value.ClickType.ToString().ToLowerInvariant()} click at {click.X},{click.Y}");
             e.Value.ClickAnimationFinishedCallback?.Invoke();
+        }
+
+        // The zoom over the desktop (zoom to click): the view shows the part of the desktop it magnifies, until it ends.
+        private void OnDesktopPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != nameof(IDesktopTarget.ZoomBounds))
+                return;
+            var desktop = (IDesktopTarget)sender;
+            var zoom = desktop.ZoomBounds;
+            _logger.Info(desktop.ZoomOwner != null ? $"Zoom on the desktop: {zoom.Width}x{zoom.Height} at {zoom.X},{zoom.Y}" : "Zoom on the desktop ended");
         }
 
         private void OnExplorerPropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -162,6 +162,29 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         }
 
         [Fact]
+        public async Task UnderComputerControlWithZoomARestOffTheWindowZoomsTheDesktopAndARestInTheZoomClicksThePointItShows()
+        {
+            _eyeGaze.IsEnabled = true;
+            _eyeGaze.ComputerControlAccess = ComputerControlAccess.DesktopZoom;
+            _eyeGaze.DesktopZoomTime = TimeSpan.FromSeconds(0.5);
+            GridApp.User.Save();
+            var desktop = (ComputerControlImplementation)ServiceContainer.GlobalInstance.GetService<IComputerControlImplementation>();
+            using var window = await OpenGridAsync("EyeGazeZoom", ComputerControlGrid(Cell(0, 0, "Zoom", Command("Speech.SpeakNow", "text=Zoom"))));
+            var (sent, mark) = (desktop.Input.Count, PlugInGrids.LogMark);
+
+            // A rest above the program's window zooms the desktop around it: a quarter of the screen's height about it shows the desktop
+            // there six times larger.
+            LookUntil(true, () => PlugInGrids.LogSince(mark).Contains("Zoom on the desktop:"), () => PlugInGrids.LogSince(mark), 900, 300);
+            Assert.Matches("Zoom on the desktop: 90x90 at (854|855),(254|255)", PlugInGrids.LogSince(mark));
+            Assert.Equal(sent, desktop.Input.Count);
+
+            // A rest in the zoom, right of and below its middle, clicks the desktop point the zoom shows there; the zoom ends.
+            LookUntil(true, () => desktop.Input.Count > sent, () => PlugInGrids.LogSince(mark), 1080, 390);
+            Assert.Matches("^Left click at 9(2[89]|3[01]),31[3-6]$", desktop.Input[sent]);
+            Assert.Contains("Zoom on the desktop ended", PlugInGrids.LogSince(mark));
+        }
+
+        [Fact]
         public async Task TheDistanceAndEyeCellsShowWhatTheCameraMeasures()
         {
             using var window = await OpenAsync("EyeGazePosition",

@@ -46,7 +46,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
         /// <summary>The desktop beyond the window, under computer control: the computer control plug-in's desktop.</summary>
         public override IDesktopTarget DesktopTarget =>
-            LazyInitializer.EnsureInitialized(ref _desktopTarget, () => AddDisposable(new DesktopTargetViewModel(Desktop)));
+            LazyInitializer.EnsureInitialized(ref _desktopTarget, () => AddDisposable(new DesktopTargetViewModel(Desktop, this)));
 
         /// <summary>The dwell ring shown on the desktop when a dwell there does what computer control has waiting.</summary>
         public override IDesktopDwellDisplayer DesktopDwellDisplayer =>
