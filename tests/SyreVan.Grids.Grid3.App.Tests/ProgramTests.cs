@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using static SyreVan.Grids.Grid3.App.Tests.HeadlessProgram;
 
@@ -50,6 +51,29 @@ namespace SyreVan.Grids.Grid3.App.Tests
             // Opened from the explorer, it can be edited.
             program.Type("Settings.EditMode");
             program.WaitFor("Grid Editor: Grid 'Start' of 'Other'");
+        }
+
+        /// <summary>Lines typed at once, through a jump to another grid set, back (a cell and a command) and again, each reach the grid then shown.</summary>
+        [Fact]
+        public void GridSetJumpsTypedOneAfterAnotherShowEachGridInOrder()
+        {
+            using var program = new HeadlessProgram();
+            program.WriteGridSet("Home", ("Start", new[] { Button("Games", Command("Settings.ChangeGridSet", ("gridsetname", "Games"))) }));
+            program.WriteGridSet("Games", ("Start", new[] { Button("Dice", Command("Jump.To", ("grid", "Dice"))), Button("Back", Command("Jump.Back")) }),
+                ("Dice", new[] { Button("Back", Command("Jump.Back")) }));
+            program.StartWith("Home");
+            program.Start();
+
+            program.Type("Games", "Back", "Games", "Jump.Back", "Games", "Dice");
+
+            var exitCode = program.Quit();
+            var shown = Regex.Matches(program.Log, @"Grid '\w+' of '\w+'|The window shows nothing").Select(m => m.Value);
+            Assert.Equal(new[]
+            {
+                "Grid 'Start' of 'Home'", "Grid 'Start' of 'Games'", "Grid 'Start' of 'Home'", "Grid 'Start' of 'Games'",
+                "Grid 'Start' of 'Home'", "Grid 'Start' of 'Games'", "Grid 'Dice' of 'Games'",
+            }, shown);
+            Assert.Equal(0, exitCode);
         }
 
         [Fact]

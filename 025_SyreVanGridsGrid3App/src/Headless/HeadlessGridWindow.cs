@@ -142,7 +142,7 @@ namespace SyreVan.Grids.Grid3.App.Headless
             EventHandler<CommandBatch> executed = (s, batch) => { if (batch.Trigger == cell) done.Set(); };
             EventHandler prolonged = (s, e) => { if (target.IsExecutingProlongedCommand) prolonging.Set(); };
             EventHandler<DisablingTokenCreatedEventArgs> activated = (s, e) => taken |= e.AccessToIgnoreCancellation == UserAccessMethodType.Touch;
-            PropertyChangedEventHandler viewChanged = (s, e) => { if (e.PropertyName == nameof(MainWindow.ActiveView)) done.Set(); };
+            PropertyChangedEventHandler viewChanged = (s, e) => { if (e.PropertyName == nameof(MainWindow.ActiveView) && MainWindow.ActiveView != null) done.Set(); };
             viewer.CommandManager.CommandBatchExecuted += executed;
             target.ExecutingProlongedCommandChanged += prolonged;
             MainWindow.PropertyChanged += viewChanged;
@@ -225,7 +225,7 @@ namespace SyreVan.Grids.Grid3.App.Headless
         private void Run(string line, Action<Action> activate)
         {
             using var done = new ManualResetEventSlim();
-            PropertyChangedEventHandler viewChanged = (s, e) => { if (e.PropertyName == nameof(MainWindow.ActiveView)) done.Set(); };
+            PropertyChangedEventHandler viewChanged = (s, e) => { if (e.PropertyName == nameof(MainWindow.ActiveView) && MainWindow.ActiveView != null) done.Set(); };
             MainWindow.PropertyChanged += viewChanged;
             try
             {
