@@ -82,6 +82,4 @@ internal sealed class SimulatedLakeServices : ILakeServices
         if (_discovering)
             Discovered?.Invoke(this, EventArgs.Empty);
     }
-
-    public Task Connect() => _link.Connect();
 }

@@ -42,6 +42,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         public async Task PhrasesSpokenAsTheyAreTypedAreStoredOnceAndOfferedOnceForTheirWords()
         {
             _ = ProgramFixture.Root;
+            var (learnPhrases, speakWords) = (GridApp.User.Settings.DictionarySettings.LearnPhrases, GridApp.User.Settings.SpeechSettings.SpeakWords);
             GridApp.User.Settings.DictionarySettings.LearnPhrases = true;
             GridApp.User.Settings.SpeechSettings.SpeakWords = true;
             try
@@ -72,7 +73,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             }
             finally
             {
-                GridApp.User.Settings.SpeechSettings.SpeakWords = false;
+                (GridApp.User.Settings.DictionarySettings.LearnPhrases, GridApp.User.Settings.SpeechSettings.SpeakWords) = (learnPhrases, speakWords);
             }
         }
 

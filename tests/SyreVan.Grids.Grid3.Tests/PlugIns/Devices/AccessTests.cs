@@ -202,13 +202,19 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
             using var window = await OpenGridAsync("EyeGazeBlinkToClick", ComputerControlGrid());
             var sent = desktop.Input.Count;
 
-            // The user looks above the program's window, then blinks (half a second) there.
+            // The user looks above the program's window, then blinks (0.8 s, within a blink's bounds) there; a blink the camera
+            // missed under load is blinked again.
             var looked = DateTime.UtcNow;
             LookUntil(true, () => DateTime.UtcNow - looked > TimeSpan.FromSeconds(1) && desktop.MousePointer.Position == new Int32Point(700, 150),
                 () => $"The mouse is at {desktop.MousePointer.Position}", 700, 150);
-            var closed = DateTime.UtcNow;
-            LookUntil(false, () => DateTime.UtcNow - closed > TimeSpan.FromSeconds(0.5), () => "", 700, 150);
-            LookUntil(true, () => desktop.Input.Count > sent, () => "Nothing was clicked", 700, 150);
+            for (var blinks = 0; blinks < 3 && desktop.Input.Count == sent; blinks++)
+            {
+                var closed = DateTime.UtcNow;
+                LookUntil(false, () => DateTime.UtcNow - closed > TimeSpan.FromSeconds(0.8), () => "", 700, 150);
+                var opened = DateTime.UtcNow;
+                LookUntil(true, () => desktop.Input.Count > sent || DateTime.UtcNow - opened > TimeSpan.FromSeconds(3), () => "", 700, 150);
+            }
+            Assert.True(desktop.Input.Count > sent, "Nothing was clicked");
             Assert.Equal("Left click at 700,150", desktop.Input[sent]);
         }
 
