@@ -75,8 +75,11 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             using var window = await OpenAsync();
             window.Execute("one two three");
 
+            // The words' view models once the message bar shows the text capitalised (it may catch up after the touch).
+            TextRunViewModel[] Runs() => Box(window).DocumentViewModel.Children.SelectMany(p => p.Children).SelectMany(s => s.Children).OfType<TextRunViewModel>().ToArray();
+            SpinWait.SpinUntil(() => Runs().Any(r => r.Text == "One"), TimeSpan.FromSeconds(5));
             var lit = new List<string>();
-            foreach (var run in Box(window).DocumentViewModel.Children.SelectMany(p => p.Children).SelectMany(s => s.Children).OfType<TextRunViewModel>())
+            foreach (var run in Runs())
                 run.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(run.IsHighlighted) && run.IsHighlighted) lock (lit) lit.Add(run.Text); };
             var mark = LogMark;
             window.Execute("speak");
