@@ -53,7 +53,11 @@ namespace SyreVan.EyeGaze.Calibration
             Task.Run(() =>
             {
                 // Wait up to 3 seconds for the Cancel to finish
-                WaitWhile(() => Status == CalibrationStatus.Canceling, 3000);
+                var waitStart = DateTime.Now;
+                while (Status == CalibrationStatus.Canceling && (DateTime.Now - waitStart).TotalMilliseconds < 3000)
+                {
+                    Thread.Sleep(100);
+                }
 
                 try
                 {
