@@ -62,10 +62,10 @@ public class LastCalibrationInfo : DisposableBase
             {
                 TimeStamp = DateTime.UtcNow;
 
-                CameraDistance = (int)_frames.Select(f => f.Distance.Value.GetValueOrDefault()).Average();
-                LeftEyeVisibility = (int)_frames.Select(f => f.LeftEyeVisibility.Value.GetValueOrDefault()).Average();
-                RightEyeVisibility = (int)_frames.Select(f => f.RightEyeVisibility.Value.GetValueOrDefault()).Average();
-                HeadAngle = (int)_frames.Select(f => f.HeadAngle.Value.GetValueOrDefault()).Average();
+                CameraDistance = (int)_frames.Select(f => f.Distance.Value.GetValueOrDefault()).DefaultIfEmpty().Average();
+                LeftEyeVisibility = (int)_frames.Select(f => f.LeftEyeVisibility.Value.GetValueOrDefault()).DefaultIfEmpty().Average();
+                RightEyeVisibility = (int)_frames.Select(f => f.RightEyeVisibility.Value.GetValueOrDefault()).DefaultIfEmpty().Average();
+                HeadAngle = (int)_frames.Select(f => f.HeadAngle.Value.GetValueOrDefault()).DefaultIfEmpty().Average();
             }
             using var fs = File.Create(_filePath);
             this.Serialize(fs);
