@@ -13,11 +13,11 @@ public sealed class TransitionTypeConverter : IValueConverter
         switch ((PageTransitionType)value)
         {
             case PageTransitionType.SlideVertical:
-                return TransitionType.Default;
+                return TransitionType.Up;
             case PageTransitionType.SlideHorizontal:
                 return TransitionType.Left;
             case PageTransitionType.Fade:
-                return TransitionType.Right;
+                return TransitionType.Default;
             case PageTransitionType.Left:
                 return TransitionType.Left;
             case PageTransitionType.Right:
@@ -37,7 +37,7 @@ public sealed class TransitionTypeConverter : IValueConverter
         switch ((TransitionType)value)
         {
             case TransitionType.Default:
-                return PageTransitionType.SlideVertical;
+                return PageTransitionType.Fade;
             case TransitionType.Left:
                 return PageTransitionType.SlideHorizontal;
             case TransitionType.Right:
