@@ -96,6 +96,13 @@ public class BindingCollectionView<TSourceCollection, T> : IBindingCollectionVie
 
 	private void ResetGroups()
 	{
+		foreach (BindingGroup<T> group in _groups)
+		{
+			foreach (T item in group.Items)
+			{
+				OnItemRemoved(item);
+			}
+		}
 		_groups.Clear();
 		AddItemsToGroups(_source);
 	}
@@ -286,6 +293,18 @@ public class BindingCollectionView<TSourceCollection, T> : IBindingCollectionVie
 
 	private void MoveItems(int oldIndex, int newIndex)
 	{
+		if (IsSortingOrFiltering)
+		{
+			T item = _source[newIndex];
+			int current = _sortedFilteredItems.IndexOf(item);
+			if (current == -1 || IsSorting)
+			{
+				return;
+			}
+			_sortedFilteredItems.RemoveAt(current);
+			_sortedFilteredItems.Insert(GetIndexToInsertAt(item), item);
+			return;
+		}
 		_sortedFilteredItems.Move(oldIndex, newIndex);
 	}
 
@@ -325,7 +344,7 @@ public class BindingCollectionView<TSourceCollection, T> : IBindingCollectionVie
 		for (int i = 0; i < _sortedFilteredItems.Count; i++)
 		{
 			int num3 = CompareItems(newItem, _sortedFilteredItems[i]);
-			if (num3 == -1 || num3 == 0)
+			if (num3 <= 0)
 			{
 				return i;
 			}
@@ -381,7 +400,13 @@ public class BindingCollectionView<TSourceCollection, T> : IBindingCollectionVie
 	public virtual void AddSortDescription<TOverride, TProperty>(Expression<Func<TOverride, TProperty>> property, bool ascending = true)
 	{
 		Func<TOverride, TProperty> compiledPropertyFunc = property.Compile();
-		AddSortDescriptionInternal((T obj) => compiledPropertyFunc((TOverride)Convert.ChangeType(obj, typeof(TOverride))));
+		AddSortDescriptionInternal((T obj) => compiledPropertyFunc((TOverride)(object)obj));
+		if (!ascending)
+		{
+			Func<T, T, int> compare = _sortProperties[_sortProperties.Count - 1];
+			_sortProperties[_sortProperties.Count - 1] = (T x, T y) => compare(y, x);
+			Refresh();
+		}
 	}
 
 	private void AddSortDescriptionInternal<TProperty>(Func<T, TProperty> compiledPropertyFunc)
