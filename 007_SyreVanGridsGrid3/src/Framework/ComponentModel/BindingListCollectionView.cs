@@ -104,7 +104,7 @@ namespace SyreVan.Grids.Grid3.Framework.ComponentModel
 							break;
 						}
 
-						newIndex = i;
+						++newIndex;
 					}
 				}
 
