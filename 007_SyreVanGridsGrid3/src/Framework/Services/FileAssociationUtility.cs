@@ -21,7 +21,10 @@ namespace SyreVan.Grids.Grid3.Framework.Services
 
                     var fileName = GridApp.UserGridSets.GetNewGridSetName(Path.GetFileNameWithoutExtension(filePath), false) + Path.GetExtension(filePath);
 
-                    GridSetPersister.TryWriteEntryWithRetry(GridApp.UserGridSets.ArchiveFolder, fileName, sourceEntry.Read());
+                    using (var sourceStream = sourceEntry.Read())
+                    {
+                        GridSetPersister.TryWriteEntryWithRetry(GridApp.UserGridSets.ArchiveFolder, fileName, sourceStream);
+                    }
 
                     return new FileImportResult(fileName, FileImportStatus.Success);
                 }
