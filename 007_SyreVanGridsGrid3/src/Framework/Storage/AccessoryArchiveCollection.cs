@@ -95,7 +95,8 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
                         _archiveCollection.DeleteArchive(accessorySettingsInfo.ArchiveFolder.Name);
                         using (var saveTo = GridApp.DataStore.GetArchiveCollectionFolder(ArchiveContentType.EnvControlAccessorySettings))
                         {
-                            using (var source = GridApp.DataStore.GetArchiveCollectionFolder(ArchiveContentType.EnvControlAccessoryRemoteSettings).GetEntry(remoteName)!.Read())
+                            using (var remoteFolder = GridApp.DataStore.GetArchiveCollectionFolder(ArchiveContentType.EnvControlAccessoryRemoteSettings))
+                            using (var source = remoteFolder.GetEntry(remoteName)!.Read())
                             {
                                 GridSetPersister.TryWriteEntryWithRetry(saveTo, remoteName, source);
                             }
