@@ -109,7 +109,7 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
                 }
                 else
                 {
-                    contact.Caption = "me";
+                    contact.Caption = StringTranslator.T("me", "Grid Viewer", null, language);
                 }
             }
 
