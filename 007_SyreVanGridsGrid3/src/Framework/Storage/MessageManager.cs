@@ -242,7 +242,7 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
 
 		void AddToConversation(MessageCaches.Message message, ObservableCollection<MessageCaches.Message> conversation)
 		{
-			if (!conversation.Any(m => m.Id == message.Id))
+			if (!conversation.Any(m => ReferenceEquals(m, message) || (message.Id is not null && m.Id == message.Id)))
 				conversation.Insert(conversation.Count(m => m.TimeStamp <= message.TimeStamp), message);
 
 			OnConversationChanged(conversation);
