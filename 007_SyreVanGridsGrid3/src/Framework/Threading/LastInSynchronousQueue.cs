@@ -30,6 +30,9 @@ namespace SyreVan.Grids.Grid3.Framework.Threading
                     while (TryGetNextAction(out Func<Task> nextAction)) await nextAction();
                 });
                 _task.ContinueWith(t => {
+                    lock (_actionTaskLock) {
+                        if (_task == t) _task = null;
+                    }
                     Logger.Instance.Warn($"{_failureMessage}: {t.Exception}");
                 }, TaskContinuationOptions.OnlyOnFaulted);
             }
