@@ -50,7 +50,7 @@ namespace SyreVan.Grids.Grid3.Framework.UI.Commands
 			_canExecute = canExecute;
 
 		public override bool CanExecute(object parameter) =>
-			_canExecute == null || _canExecute((T)parameter);
+			_canExecute == null || (!(parameter == null && default(T) != null) && _canExecute((T)parameter));
 
 		public override async void Execute(object parameter)
 			=> await _execute((T)parameter);
