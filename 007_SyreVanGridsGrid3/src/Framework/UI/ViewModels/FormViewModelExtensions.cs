@@ -53,7 +53,7 @@ namespace SyreVan.Grids.Grid3.Framework.UI.ViewModels
 				{
 					case Grid3ErrorCategory.Info:
 						statusSeverity = FormSubmissionResponseSeverity.Info;
-						Logger.Instance.Error(ex.ToString());
+						Logger.Instance.Info(ex.ToString());
 						break;
 					case Grid3ErrorCategory.UserMistake:
 						statusSeverity = FormSubmissionResponseSeverity.Warning;
