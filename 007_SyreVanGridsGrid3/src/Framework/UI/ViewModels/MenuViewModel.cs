@@ -103,6 +103,8 @@ namespace SyreVan.Grids.Grid3.Framework.UI.ViewModels
 				{
 					_disposed = true;
 					_hideAutoMonitorTokens?.Dispose();
+					_menuOpenToken?.Dispose();
+					_menuOpenToken = null;
 				}
 			);
 		}
