@@ -20,7 +20,7 @@ namespace SyreVan.Grids.Grid3.Framework.Util
         {
             if( string.IsNullOrEmpty( a ) || string.IsNullOrEmpty( b ) )
             {
-                return 0;
+                return string.IsNullOrEmpty( a ) ? ( b ?? string.Empty ).Length : a.Length;
             }
 
             int lengthA = a.Length;
