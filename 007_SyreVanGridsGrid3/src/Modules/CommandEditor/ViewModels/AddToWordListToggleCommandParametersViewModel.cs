@@ -113,6 +113,10 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
                 {
                     return string.Format(T("Save current sentence to {0}"), GetOrdinalNumberString(ItemIndex));
                 }
+                if(Location == AddToAutoContentLocation.EndOfAutoContent)
+                {
+                    return T("Save current sentence to end of word list");
+                }
                 return T("Save current sentence to a chosen cell");
             }
         }
