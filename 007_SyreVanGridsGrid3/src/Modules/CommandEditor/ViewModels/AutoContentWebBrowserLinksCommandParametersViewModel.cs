@@ -110,7 +110,7 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
             if (LinksSource == WebBrowserLinksSource.JavaScript)
             {
                 if (!Items.Contains(_editJavaScriptQueryParameterViewModel) &&
-                     PlatformUtility.PlatformType == PlatformType.GridPlayer)
+                     PlatformUtility.PlatformType != PlatformType.iPad)
                 {
                     Items.Add(_editJavaScriptQueryParameterLabelViewModel);
                     Items.Add(_editJavaScriptQueryParameterViewModel);
@@ -125,7 +125,7 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
             else
             {
                 if (Items.Contains(_editJavaScriptQueryParameterViewModel) && 
-                    PlatformUtility.PlatformType == PlatformType.GridPlayer)
+                    PlatformUtility.PlatformType != PlatformType.iPad)
                 {
                     Items.Remove(_editJavaScriptQueryParameterLabelViewModel);
                     Items.Remove(_editJavaScriptQueryParameterViewModel);
