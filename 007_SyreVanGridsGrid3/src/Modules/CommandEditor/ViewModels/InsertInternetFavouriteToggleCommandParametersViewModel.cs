@@ -81,6 +81,8 @@ public class InsertInternetFavouriteToggleCommandParametersViewModel : ToggleCom
         {
             if (Location == AddToAutoContentLocation.AutoContentCell)
                 return string.Format(StringTranslator.T("Save favourite to {0}", "Grid Editor"), GetOrdinalNumberString(ItemIndex));
+            if (Location == AddToAutoContentLocation.EndOfAutoContentList)
+                return string.Format(StringTranslator.T("Save favourite to {0}", "Grid Editor"), StringTranslator.T("End of web favourites", "Grid Editor"));
             return StringTranslator.T("Save favourite to a chosen cell", "Grid Editor");
         }
     }
