@@ -33,7 +33,7 @@ public abstract class JavaScriptCommandParametersViewModel : CommandParametersVi
 
             AddRemotelyUndoablePropertyChangedEventHandler(() => CommandId, (sender, e) =>
             {
-                buttonEditor.Caption = CommandId;
+                buttonEditor.Caption = TranslatedCommandId;
             });
         }
         else
