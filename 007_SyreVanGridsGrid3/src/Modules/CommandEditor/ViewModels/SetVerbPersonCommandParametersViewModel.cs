@@ -18,6 +18,8 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 		{
 			get
 			{
+				if (_personValues == null)
+					return string.Empty;
 				return (_personValues.SingleOrDefault(i => i.Value == SetVerbPersonCommandDefinition.GetPerson(Command.Model.Parameters)) ?? _personValues.Last()).Value;
 			}
 			set
@@ -32,6 +34,8 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 		{
 			get
 			{
+				if (_numberValues == null)
+					return string.Empty;
 				return (_numberValues.SingleOrDefault(i => i.Value == SetVerbPersonCommandDefinition.GetNumber(Command.Model.Parameters)) ?? _numberValues.Last()).Value;
 			}
 			set
