@@ -50,7 +50,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
                 action.Undo();
             }
 
-            Target.AutoContentPaginators.InvalidateGridAutoContentCells(null);
+            if (Target is not null)
+            {
+                Target.AutoContentPaginators.InvalidateGridAutoContentCells(null);
+            }
         }
     }
 }
