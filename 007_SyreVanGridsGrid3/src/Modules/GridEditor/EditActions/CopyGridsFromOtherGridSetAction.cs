@@ -36,6 +36,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
 
         protected override void OnExecute()
         {
+            _gridRenameMap.Clear();
+            _addedGridSetStyles.Clear();
             // Precalculate grid name mapping
             foreach (GridContainer gridToCopy in _gridsToCopy)
             {
