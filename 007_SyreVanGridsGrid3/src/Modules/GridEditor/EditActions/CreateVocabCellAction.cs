@@ -30,14 +30,15 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
         {
             base.OnExecute();
 
+            _captionActions.Clear();
             _captionActions.AddRange(_editableCell.RefreshProgrammaticCaption());
         }
 
         protected override void OnUndo()
         {
-            foreach (var captionAction in _captionActions)
+            for (var i = _captionActions.Count - 1; i >= 0; i--)
             {
-                captionAction.Undo();
+                _captionActions[i].Undo();
             }
 
             base.OnUndo();
