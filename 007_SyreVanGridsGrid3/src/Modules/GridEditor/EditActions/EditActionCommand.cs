@@ -42,7 +42,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
         public async void Preview(object parameter)
         {
             _previewAction = await _createEditActionCallback();
-            if (_previewAction.IsEffective)
+            if (_previewAction != null && _previewAction.IsEffective)
             {
                 _editingContext.DoPreview(_previewAction);
             }
