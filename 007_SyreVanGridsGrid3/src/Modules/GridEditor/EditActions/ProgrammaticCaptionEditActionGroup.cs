@@ -19,6 +19,7 @@ public class ProgrammaticCaptionEditActionGroup : GridEditActionGroup
 	protected override void OnExecute()
 	{
 		base.OnExecute();
+		_captionActions.Clear();
 		if (SelectedCells != null)
 		{
 			_captionActions.AddRange(SelectedCells.Keys.SelectMany(c =>
