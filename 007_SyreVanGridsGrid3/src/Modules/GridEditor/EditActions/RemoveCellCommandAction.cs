@@ -17,7 +17,7 @@ public class RemoveCellCommandAction : GridEditAction
 	{
 		_commands = commands;
 		_removeCommand = command;
-		_originalCommands = commands.Select(c => c.Clone()).ToList();
+		_originalCommands = commands.ToList();
 	}
 
 	protected override void OnExecute()
