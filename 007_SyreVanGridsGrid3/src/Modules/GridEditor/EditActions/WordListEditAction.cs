@@ -6,6 +6,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
     {
         private readonly WordList _wordList;
         private readonly WordList _original;
+        private WordList _edited;
 
         public WordList Original => _original;
 
@@ -17,11 +18,18 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
 
         protected override void OnExecute()
         {
-            ReplaceWordList(_wordList, _wordList.Clone());
+            if (_edited == null)
+            {
+                ReplaceWordList(_wordList, _wordList.Clone());
+                return;
+            }
+            _wordList.Sorting = _edited.Sorting;
+            ReplaceWordList(_wordList, _edited);
         }
 
         protected override void OnUndo()
         {
+            _edited = _wordList.Clone();
             _wordList.Sorting = _original.Sorting;
             ReplaceWordList(_wordList, _original);
         }
