@@ -139,7 +139,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.Services
                         _extraFiles.Add(FileData.FromBytes(Path.Combine(grids.Name, folderGrid.Name, "thumbnail.jpg"), thumbnailData));
                     }
 
-                    progressAction(((_maxThumbnails - ++count) / _maxThumbnails) * 100);
+                    progressAction(++count * 100.0 / gridViewModels.Count);
                 }
 
                 processingThumbnailsFinished.Set();
