@@ -69,11 +69,21 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.Services
 
         public static DataSymbol LoadThumbnail(this GridThumbnailInfo info)
         {
+            if (GridApp.User == null)
+            {
+                return null;
+            }
+
             return LoadThumbnail(info.GetGridThumbnailPath(), info.ThumbnailFileName);
         }
 
         public static DataSymbol LoadThumbnail(this GridContainer grid)
         {
+            if (GridApp.User == null)
+            {
+                return null;
+            }
+
             return LoadThumbnail(grid.GetGridThumbnailPath(), grid.GetGridThumbnailFileName());
         }
 
@@ -217,7 +227,9 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.Services
 
                 foreach (var thumbFolder in foldersToDelete)
                 {
-                    collection.DeleteArchive(thumbFolder.FullName, false);
+                    var thumbFolderPath = thumbFolder.FullName;
+                    thumbFolder.Dispose();
+                    collection.DeleteArchive(thumbFolderPath, false);
                 }
 
                 var guidsToDelete = gridFolders.Select(x => new
@@ -238,6 +250,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.Services
                 foreach (var fileToDelete in guidsToDelete)
                 {
                     fileToDelete.Delete(false);
+                }
+
+                foreach (var gridFolder in gridFolders)
+                {
+                    gridFolder.Dispose();
                 }
             }
         }
