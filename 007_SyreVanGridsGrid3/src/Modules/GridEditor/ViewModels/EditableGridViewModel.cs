@@ -94,6 +94,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels
 
         protected override void OnDispose()
         {
+            if (_editor != null)
+            {
+                _editor.PropertyChanged -= HandleEditorPropertyChanged;
+            }
+
             DisposeAudioDescriptions();
             base.OnDispose();
         }
