@@ -63,14 +63,18 @@ public class SettingsRibbonGroupBoxViewModel : ViewModelBase
 	public string GridExplorerLabel => StringTranslator.T("Grid Explorer", "Grid Editor");
 	public ICommand GridExplorerCommand
 	{
-		get => _gridExplorerCommand ??= CreateSettingsButtonCommand(
-			ViewClosingReason.ViewChanging,
-			async () =>
+		get => _gridExplorerCommand ??= new RelayCommand(
+			async () => await _parent.DoWithDisabledInput(async () =>
 			{
-				await GridApp.SetCurrentGridSetAsync();
-			},
-			_parent.ActiveViewType != ActiveViewType.Explorer
-		);
+				if (_parent.RequestCloseView(ViewClosingReason.ViewChanging))
+				{
+					await GridApp.SetCurrentGridSetAsync();
+				}
+			})
+		)
+		{
+			IsEnabled = _parent.ActiveViewType != ActiveViewType.Explorer,
+		};
 	}
 
 	public string OpenUserSettingsLabel => StringTranslator.T("Settings", "Grid Editor");
