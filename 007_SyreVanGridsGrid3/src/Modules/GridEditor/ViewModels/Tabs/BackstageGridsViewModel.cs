@@ -247,7 +247,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
             }
             else
             {
-                confirmationText = string.Format(StringTranslator.T("This will delete the grid \"{0}\". Are you sure you want to continue?", "Grid Editor Prompts"), selectedGrid.Name);
+                confirmationText += string.Format(StringTranslator.T("This will delete the grid \"{0}\". Are you sure you want to continue?", "Grid Editor Prompts"), selectedGrid.Name);
             }
 
             if ((await MessageBoxUtility.ShowAsync(confirmationText,
