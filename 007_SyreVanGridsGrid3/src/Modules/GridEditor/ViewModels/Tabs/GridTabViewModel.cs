@@ -198,7 +198,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
                 }
                 else
                 {
-                    return HorizontalAlignment.Right;
+                    return HorizontalAlignment.Center;
                 }
             }
         }
