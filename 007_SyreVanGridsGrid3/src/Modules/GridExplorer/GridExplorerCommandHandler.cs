@@ -24,7 +24,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer
             AddCommandImplementation(ChangeGridSetCommandDefinition.Instance, InvokeOn.UIThread, async c =>
             {
                 string gridSetName = ChangeGridSetCommandDefinition.GetGridSetName(c.Command.Parameters);
-                var item = _parent.Pages.AllItemsIncludingFolderItems.OfType<GridSetItemViewModel>().First(x => string.Equals(x.Model.DisplayName, gridSetName, System.StringComparison.CurrentCultureIgnoreCase));
+                var item = _parent.Pages.AllItemsIncludingFolderItems.OfType<GridSetItemViewModel>().FirstOrDefault(x => string.Equals(x.Model.DisplayName, gridSetName, System.StringComparison.CurrentCultureIgnoreCase));
+                if (item == null)
+                {
+                    return;
+                }
 
                 await (item.OnActivated().ConfigureAwait(true));
             });
