@@ -202,6 +202,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
                     if (page.Items.Contains(item))
                     {
                         var oldIndex = page.Items.IndexOf(item);
+                        index = Math.Min(index, page.Items.Count - 1);
 
                         if (oldIndex != index)
                         {
