@@ -432,6 +432,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 					RefreshAccessTargets();
 				}
 				else {
+					success = false;
 					GridSetImportUtility.NotifyOfGridSetImports(new[] { result.NewFileName }, false);
 					if (existingGridSetItem == null) DeleteGridSet(progressViewModel);
 				}
