@@ -159,6 +159,14 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
                     Name = _restoreInstance.Settings.Name;
                     Save();
                 }
+                else
+                {
+                    FolderName = Path.GetFileName(FolderPath);
+                    if (task.IsFaulted)
+                    {
+                        Logger.Instance.WarnFormat("Failed to restore user: {0}", task.Exception);
+                    }
+                }
 
                 NotifyOfAllPropertiesChanged();
             });
