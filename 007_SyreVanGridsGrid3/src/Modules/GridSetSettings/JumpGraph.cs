@@ -12,7 +12,7 @@ internal class JumpGraph
     new PlatformFeatureRequirementsEqualityComparer();
   private readonly Dictionary<string, HashSet<Jump>> _jumpsFromGrid = new(StringComparer.OrdinalIgnoreCase);
   private readonly Func<PlatformFeature, bool> _isFeatureAvailableOnIOS;
-  private readonly Dictionary<string, HashSet<PlatformFeature[][]>> _featureRequirementsForGrid = new();
+  private readonly Dictionary<string, HashSet<PlatformFeature[][]>> _featureRequirementsForGrid = new(StringComparer.OrdinalIgnoreCase);
 
   public JumpGraph(Func<PlatformFeature, bool> isFeatureAvailableOnIOS)
   {
