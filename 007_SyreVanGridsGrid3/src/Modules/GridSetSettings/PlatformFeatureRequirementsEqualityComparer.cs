@@ -19,11 +19,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridSetSettings
             Dictionary<PlatformFeature, int> platformFeatureToBitMask = MapPlatformFeaturesToBitMask(featuresA);
             int[][] bitMaskExpressionA = FeatureExpressionToBitMaskExpression(expressionA, platformFeatureToBitMask);
             int[][] bitMaskExpressionB = FeatureExpressionToBitMaskExpression(expressionB, platformFeatureToBitMask);
-            int permutations = 1 << featuresA.Count;
-            for (int i = 0; i < permutations; i++)
+            long permutations = 1L << featuresA.Count;
+            for (long i = 0; i < permutations; i++)
             {
-                bool evaluationA = EvaluateExpression(bitMaskExpressionA, i);
-                bool evaluationB = EvaluateExpression(bitMaskExpressionB, i);
+                bool evaluationA = EvaluateExpression(bitMaskExpressionA, (int)i);
+                bool evaluationB = EvaluateExpression(bitMaskExpressionB, (int)i);
                 if (evaluationA != evaluationB) return false;
             }
             return true;
@@ -31,7 +31,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridSetSettings
 
         public int GetHashCode(IReadOnlyCollection<IReadOnlyCollection<PlatformFeature>> expression)
         {
-            return expression.Select(HashPlatformFeatureCollection).Aggregate(0, (a, b) => a ^ b);
+            return GetPlatformFeatures(expression).Aggregate(0, (h, f) => h ^ f.GetHashCode());
         }
 
         private static int HashPlatformFeatureCollection(IReadOnlyCollection<PlatformFeature> platformFeatures)
