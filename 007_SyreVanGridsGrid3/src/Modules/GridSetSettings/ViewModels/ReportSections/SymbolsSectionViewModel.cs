@@ -67,7 +67,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridSetSettings.ViewModels.ReportSections
 
         internal static string GetSymbolLibraryName(string reference)
         {
-            return StringTranslator.T(reference.ToLower().Substring(1, 6), "Symbol Libraries", null, null);
+            return StringTranslator.T(reference.ToLower().Substring(1, reference.Length - 2), "Symbol Libraries", null, null);
         }
     }
 }
