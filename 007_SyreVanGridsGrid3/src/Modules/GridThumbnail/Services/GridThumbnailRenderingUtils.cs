@@ -75,7 +75,13 @@ public static class GridThumbnailRenderingUtils
     int? width = default,
     int? height = default)
   {
-    if (_failedRenderingGridNames.Contains(grid.Name))
+    bool failedBefore;
+    lock (_failedRenderingGridNames)
+    {
+      failedBefore = _failedRenderingGridNames.Contains(grid.Name);
+    }
+
+    if (failedBefore)
     {
       imageData = null;
       return false;
@@ -93,7 +99,10 @@ public static class GridThumbnailRenderingUtils
       }
 
       Logger.Instance.WarnFormat($"Rendering thread for '{grid.Name}' timed out");
-      _failedRenderingGridNames.Add(grid.Name);
+      lock (_failedRenderingGridNames)
+      {
+        _failedRenderingGridNames.Add(grid.Name);
+      }
 
       // Set this thread to null so that it isn't considered as a restartable
       // thread. A new one will be started next time a thumbnail render is
@@ -154,7 +163,10 @@ public static class GridThumbnailRenderingUtils
         Logger.Instance.Warn("Rendering thread completed despite being abandoned");
       }
 
-      _renderingThread = null;
+      if (_renderingThread == Thread.CurrentThread)
+      {
+        _renderingThread = null;
+      }
     }
   }
 
