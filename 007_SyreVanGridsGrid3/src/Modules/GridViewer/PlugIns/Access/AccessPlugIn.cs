@@ -51,9 +51,12 @@ public class AccessPlugIn : PlugInBase, IEyeGazeLiveCellStateProvider
         {
             _temporaryIlluminationModeAccessSetting.SetValue(value);
 
-            var temporaryEyegazeSetting = GridApp.User.Settings.AccessSettings.AccessMethods.OfType<EyeGazeAccessMethod>().FirstOrDefault().Clone();
-            temporaryEyegazeSetting.IlluminationMode = value ? IlluminationMode.LowIr : IlluminationMode.HighIr;
-            ServiceContainer.GlobalInstance.GetService<IEyeGazeDeviceFactory>().ApplySettings(temporaryEyegazeSetting);
+            var temporaryEyegazeSetting = GridApp.User.Settings.AccessSettings.AccessMethods.OfType<EyeGazeAccessMethod>().FirstOrDefault()?.Clone();
+            if (temporaryEyegazeSetting != null)
+            {
+                temporaryEyegazeSetting.IlluminationMode = value ? IlluminationMode.LowIr : IlluminationMode.HighIr;
+                ServiceContainer.GlobalInstance.GetService<IEyeGazeDeviceFactory>().ApplySettings(temporaryEyegazeSetting);
+            }
 
             UpdateIlluminationModeIndicators();
             IsIrIlluminationChanged?.Invoke(this, EventArgs.Empty);
