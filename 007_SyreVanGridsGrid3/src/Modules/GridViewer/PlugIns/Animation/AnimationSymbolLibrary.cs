@@ -63,7 +63,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Animation
             using (var animationFolder = mediaFolder.GetFolder(AnimationFolderName))
             {
                 return animationFolder.GetFolders()
-                    .Select(f => f.Name);
+                    .Select(f => f.Name)
+                    .ToList();
             }
         }
     }
