@@ -87,7 +87,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Calculator {
 							}
 						break;
 					}
-				equals |= success;
+				equals |= success && (c == '=' || c == '\r');
 				}
 			this._speakEnabled = true;
 			if (equals) {
