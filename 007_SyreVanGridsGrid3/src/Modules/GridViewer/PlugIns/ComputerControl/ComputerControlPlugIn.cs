@@ -186,7 +186,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl
             switch (horizontalAlignment)
             {
                 case HorizontalAlignment.Left:
-                    pos.X = boundsBuffer;
+                    pos.X = currentScreen.Bounds.Left + boundsBuffer;
                     break;
                 case HorizontalAlignment.Center:
                     pos.X = currentScreen.Bounds.GetCenter().X;
@@ -199,7 +199,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl
             switch (verticalAlignment)
             {
                 case VerticalAlignment.Top:
-                    pos.Y = boundsBuffer;
+                    pos.Y = currentScreen.Bounds.Top + boundsBuffer;
                     break;
                 case VerticalAlignment.Centre:
                     pos.Y = currentScreen.Bounds.GetCenter().Y;
