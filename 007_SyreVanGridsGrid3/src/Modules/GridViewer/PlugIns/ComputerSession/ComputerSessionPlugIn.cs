@@ -92,7 +92,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession
                         _secondaryDisplayService.Clear();
                     }
                 }
-                else
+                else if (GridViewer.CurrentWorkspacePlugIn.Context != null)
                 {
                     RefreshSecondScreenWithText(GridViewer.CurrentWorkspacePlugIn.Context.Text, GridViewer);
                 }
@@ -217,12 +217,20 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession
 
         private void RefreshSecondScreenWithText(TextBase text, IGridViewer gridViewer)
         {
+            if (gridViewer.CurrentWorkspacePlugIn?.Context == null)
+            {
+                return;
+            }
             _secondaryDisplayService.SendText(text, text, MoveInsertionPointUnit.Word, new WordIndexChange(gridViewer.CurrentWorkspacePlugIn.Context.Text.Text.Length), new SpeechLanguageOptions(gridViewer), 50, true);
         }
 
         internal static async Task SwitchUser(string folderPath)
         {
             var nextuser = GridApp.Users.FirstOrDefault(u => u.FolderPath.Equals(folderPath));
+            if (nextuser == null)
+            {
+                return;
+            }
             if (GridApp.User.Equals(nextuser))
             {
                 Notification.Enqueue(string.Format(StringTranslator.T("{0} is the current user.", "General", null, null), nextuser.Name), new LibrarySymbol("[GRID3X]information.wmf"), Colors.DarkGray);
