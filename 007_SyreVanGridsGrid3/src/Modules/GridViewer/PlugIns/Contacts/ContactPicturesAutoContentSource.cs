@@ -85,6 +85,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts
 
 					if (searchWords.Length > 0)
 					{
+						int firstContactItem = _items.Count;
 						List<ISymbol> gridContactSymbols = new List<ISymbol>();
 						ContactViewModel currentContactModel = _plugIn.Core.Contact;
 						if (currentContactModel != null)
@@ -100,7 +101,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts
 							ISymbol dbContact = GridImageResolver.ResolveImage(dbContactModel.Image);
 							if (dbContact != null)
 							{
-								if (!_items.Skip(_pictureSearchItems.Count).Select(i => i.Image).Concat(gridContactSymbols).Any(s => dbContact.ContentEquals(s)))
+								if (!_items.Skip(firstContactItem).Select(i => i.Image).Concat(gridContactSymbols).Any(s => dbContact.ContentEquals(s)))
 								{
 									_items.Add(new CellContent(dbContactModel.DisplayName, GridImageResolver.ResolveImage(dbContactModel.Image)));
 								}
