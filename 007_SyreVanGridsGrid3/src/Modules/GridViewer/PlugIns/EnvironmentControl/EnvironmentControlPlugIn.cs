@@ -24,6 +24,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl
 
         #region Fields
         private readonly Lazy<Dictionary<string, AccessorySettings>> _selectedAccessories;
+        private readonly EnvironmentControlPlugInState _plugInState;
         #endregion
 
         #region Constructors
@@ -31,6 +32,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl
             : base(definition, gridViewer)
         {
             Actions = new ObservableCollection<QueueItemViewModel>();
+            _plugInState = plugInState;
 
             if (plugInState?.Actions != null)
                 foreach (var action in plugInState.Actions)
@@ -139,6 +141,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl
                     .Where(a => !string.IsNullOrEmpty(a?.UID))
                     .Select(a => a.UID)
                     .ToList();
+            else
+                settings.SelectedAccessoryUIDs = _plugInState?.SelectedAccessoryUIDs;
 
             return settings;
         }
