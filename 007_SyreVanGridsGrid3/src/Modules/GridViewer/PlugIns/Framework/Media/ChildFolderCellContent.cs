@@ -8,7 +8,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media
         public override bool IsAutoContentNavigator => true;
 
         public ChildFolderCellContent(string folderName, ISymbol image)
-            : base(Path.GetFileNameWithoutExtension(folderName), image)
+            : base(Path.GetFileName(folderName), image)
         {
             SortOrder = 1;
         }
