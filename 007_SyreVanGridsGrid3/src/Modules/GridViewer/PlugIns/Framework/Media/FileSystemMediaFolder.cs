@@ -52,6 +52,14 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media
         {
             if (includeSubfolders)
             {
+                if (_subFolders != null)
+                {
+                    foreach (var folder in _subFolders)
+                    {
+                        folder.Dispose();
+                    }
+                }
+
                 _subFolders = null;
             }
 
