@@ -69,6 +69,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media
                         fileName = Path.ChangeExtension(fileName, Path.GetExtension(photo.FileName));
                     }
 
+                    subFolder?.Dispose();
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(folder));
