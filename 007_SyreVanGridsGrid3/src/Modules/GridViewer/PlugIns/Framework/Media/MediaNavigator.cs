@@ -78,7 +78,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Media
             else
             {
                 int index = Files.FindIndex(f => f.FullPath == filePath);
-                SetCurrentFileIndex(index, false, true, pauseFirstFrame, cancellationToken);
+                SetCurrentFileIndex(index < 0 ? (int?)null : index, false, true, pauseFirstFrame, cancellationToken);
             }
         }
 
