@@ -87,7 +87,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
             if (string.IsNullOrEmpty(text))
                 return text;
 
-            if (capitalisation == Capitalisation.Capital && text.Length > 1)
+            if (capitalisation == Capitalisation.Capital && text.Length > 0)
                 return textInfo.ToUpper(text[0]) + text.Substring(1);
 
             if (capitalisation == Capitalisation.Upper)
