@@ -40,7 +40,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
             }
             if(speechSettings.SpeakLetters && !TextBase.IsNullOrEmpty(text))
             {
-                unit = MoveInsertionPointUnit.Word; 
+                unit = MoveInsertionPointUnit.Character; 
                 return text;
             }
 
