@@ -94,7 +94,7 @@ class MessageBankingCategoriesAutoContentSource : MessageBankingAutoContentSourc
         }
         else
         {
-            if (nextDelimiterIndex == -1)
+            if (nextDelimiterIndex != parentCategory.Length)
             {
                 return null;
             }
