@@ -93,7 +93,7 @@ public class MineSweeperPlugIn : PlugInBase
             {
                 space!.Visibility = Visibility.Hidden;
             }
-            else
+            else if( space!.Visibility == Visibility.Hidden )
             {
                 if( MineCount > 0 )
                 {
