@@ -307,7 +307,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo
                 var pcc = (PlaylistCellContent)cellContent;
                 SetContentToPlaylist(pcc.Playlist, true);
                 MusicPlayer.SetPlaylist(pcc.Playlist, false);
-                MusicPlayer.PlayTrack(pcc.Playlist.Tracks.First());
+                if (pcc.Playlist.Tracks.Any())
+                    MusicPlayer.PlayTrack(pcc.Playlist.Tracks.First());
             }
             else if (cellContent is GenreCellContent)
             {
