@@ -26,6 +26,9 @@ public class PhoneConversationsViewModel : ConversationsViewModelBase
 
 	protected override void OnCurrentItemChanged(ConversationViewModel previousItem)
 	{
-		previousItem?.MarkRead(_plugIn.MessageManager);
+		if (_plugIn != null)
+		{
+			previousItem?.MarkRead(_plugIn.MessageManager);
+		}
 	}
 }
