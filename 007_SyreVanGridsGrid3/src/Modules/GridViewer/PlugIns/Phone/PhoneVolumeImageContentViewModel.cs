@@ -9,7 +9,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Phone
         public PhoneVolumeImageContentViewModel(PhonePlugIn plugIn, CaptionAndImageCellContent captionAndImageContent) 
             : base(captionAndImageContent)
         {
-            if (plugIn != null)
+            if (plugIn?.PhoneConnector != null)
             {
                 var phone = plugIn.PhoneConnector;
                 AddDisposableEventHandler(h => phone.AudioOutVolumeChanged += h, h => phone.AudioOutVolumeChanged -= h, (s, e) => Volume = phone.AudioOutVolume);
