@@ -29,6 +29,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos
         private readonly object _slideshowLockObject = new();
         private readonly IPhotoFolderSource _photoFolderSource;
         private readonly List<Action> _queuedCameraActions = new();
+        private CancellationTokenSource _slideshowCancellation = new();
         private bool _isSelectedCameraFrontFacing;
         private bool _isSlideShowPlaying;
         private bool _disposed;
@@ -126,7 +127,12 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos
                     {
                         _isSlideShowPlaying = value;
                         if (value)
+                        {
+                            _slideshowCancellation = new CancellationTokenSource();
                             new Task(() => SlideshowTimerCallback(false)).Start();
+                        }
+                        else
+                            _slideshowCancellation.Cancel();
                         
                         GridViewer.SetIndicatorStatus(PlayPauseToggleCommandDefinition.Instance, _isSlideShowPlaying ? Input.Indicators.IndicatorStatus.On : Input.Indicators.IndicatorStatus.Off);
                     }
@@ -174,10 +180,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos
         protected override void OnCurrentFolderChanged(object sender, FolderEventArgs args)
         {
 
+            IsSlideShowPlaying = false;
             foreach (var autoContentSource in _autoContentSources.Values)
             {
                 var photosAutoContent = (PhotosAutoContentSource)autoContentSource;
-                IsSlideShowPlaying = false;
                 photosAutoContent.InvalidateContent(args.RefreshedCurrentFolder);
             }
         }
@@ -233,8 +239,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos
         private void SlideshowTimerCallback(bool moveToNextSlide)
         {
             var continueTimer = false;
+            CancellationToken cancellationToken;
             lock (_slideshowLockObject)
             {
+                cancellationToken = _slideshowCancellation.Token;
                 continueTimer = _isSlideShowPlaying && !_disposed;
                 if (continueTimer && moveToNextSlide)
                     MediaNavigator.GoToNextFile();
@@ -243,7 +251,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Photos
             if (continueTimer)
             {
                 const int msTimeout = 3000;
-                Task.Delay(msTimeout).ContinueWith(t => SlideshowTimerCallback(true),
+                Task.Delay(msTimeout, cancellationToken).ContinueWith(t => SlideshowTimerCallback(true),
                     TaskContinuationOptions.NotOnFaulted |
                     TaskContinuationOptions.NotOnCanceled |
                     TaskContinuationOptions.ExecuteSynchronously);
