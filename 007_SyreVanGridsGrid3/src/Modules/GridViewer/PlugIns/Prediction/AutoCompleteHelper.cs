@@ -51,7 +51,7 @@ public static class AutoCompleteHelper
     }
 
     private static int GetPredictionCellCount(GridViewModel grid) => grid.Cells.Select(c => c.Content).
-        Where(c => c.CellType == CellType.Autonumber).
+        Where(c => c.CellType == CellType.AutoContent).
         Where(c => c.CellSubType == "Prediction").Count();
 
     public static bool IsAutoCompleteEnabled(IGridViewer gridViewer)
