@@ -308,6 +308,13 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 				_seperaterItem.Dispose();
 			}
 
+			if (_wordListViewModels != null)
+			{
+				_wordListViewModels.CollectionChanged -= HandleViewModelsCollectionChanged;
+				_wordListViewModels.Dispose();
+				_wordListViewModels = null;
+			}
+
 			WordList = null;
 
 			base.OnDispose();
