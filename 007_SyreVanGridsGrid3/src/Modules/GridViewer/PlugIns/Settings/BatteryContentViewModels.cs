@@ -62,7 +62,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Settings
          IsPluggedIn = pluggedIn;
          NoSystemBattery = batteryFlag == BatteryFlag.NoSystemBattery;
 
-         switch(batteryFlag)
+         switch(batteryFlag & ~BatteryFlag.Charging)
          {
             case BatteryFlag.Critical:
                BatteryColor = Colors.Red;
