@@ -16,7 +16,7 @@ internal class SettingsExplorerCommandHandler : PlugInCommandHandlerBase<Setting
     {
         AddCommandImplementation(ScreenBrightnessCommandDefinition.Instance, InvokeOn.CallingThread, c =>
             ServiceContainer.GlobalInstance.GetServiceOrDefault<IBrightness>()
-                .SetBrightness(
+                ?.SetBrightness(
                     SetValueOptionCommandDefinition.GetOption(c.Command?.Parameters), 
                     SetValueOptionCommandDefinition.GetSpecificValue(c.Command?.Parameters)));
 
