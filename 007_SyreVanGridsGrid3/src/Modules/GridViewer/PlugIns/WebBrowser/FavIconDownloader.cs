@@ -11,7 +11,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
   static class FavIconDownloader
   {
     private const string IconSelector = "link[rel*='icon']";
-    private const string DefaultFavIcon = "favicon.ico";
+    private const string DefaultFavIcon = "/favicon.ico";
 
     public static async Task<byte[]> DownloadFavIconAsync(IWebBrowserControl browser, CancellationToken cancellationToken)
     {
@@ -27,21 +27,23 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
         return null;
       }
 
-			var httpClient = new HttpClient();
-
-			const int tenSeconds = 10_000;
-			httpClient.Timeout = TimeSpan.FromMilliseconds(tenSeconds);
-
-			try
+			using (var httpClient = new HttpClient())
 			{
-				var response = await httpClient.GetAsync(favIconUrl, cancellationToken);
+				const int tenSeconds = 10_000;
+				httpClient.Timeout = TimeSpan.FromMilliseconds(tenSeconds);
 
-				response.EnsureSuccessStatusCode();
-				return await response.Content.ReadAsByteArrayAsync();
-			}
-			catch
-			{
-				return null;
+				try
+				{
+					using (var response = await httpClient.GetAsync(favIconUrl, cancellationToken))
+					{
+						response.EnsureSuccessStatusCode();
+						return await response.Content.ReadAsByteArrayAsync();
+					}
+				}
+				catch
+				{
+					return null;
+				}
 			}
     }
 
@@ -112,12 +114,12 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
                         let iconLink = document.querySelector(""link[rel*='icon']"");
                         // If the querySelector fails we get null
                         if (iconLink == null)
-                            return 'favicon.ico'
+                            return '/favicon.ico'
 
                         let hrefAttribute = iconLink.getAttribute('href');
                         // If the attribute doesn't exist we get null
                         if (hrefAttribute == null)
-                            return 'favicon.ico'
+                            return '/favicon.ico'
 
                         return hrefAttribute;
                     })();";
@@ -148,7 +150,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
 				return href;
 			}
 
-			return documentUri.Scheme + "://" + documentUri.Host + "/" + href.TrimStart('/');
+			return Uri.TryCreate(documentUri, href, out Uri iconUri) ? iconUri.AbsoluteUri : null;
 		}
 	}
 }
