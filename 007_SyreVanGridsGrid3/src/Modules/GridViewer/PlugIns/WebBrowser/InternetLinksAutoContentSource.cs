@@ -45,7 +45,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
 
         public void UpdateLinks(IReadOnlyList<HotSpot> hotSpots, bool moveToFirstPage)
         {
-            if (_previousHotSpots != null && _previousHotSpots.SequenceEqual(hotSpots))
+            if (_previousHotSpots != null && hotSpots != null && _previousHotSpots.SequenceEqual(hotSpots))
             {
                 return;
             }
