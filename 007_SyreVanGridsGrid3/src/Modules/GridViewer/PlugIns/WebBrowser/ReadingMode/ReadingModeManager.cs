@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
@@ -54,7 +55,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser.ReadingMode
             var escapedFontFamily = translatedFontFamily?.Replace("\\", "\\\\").Replace("'", "\\'");
 
             if (!await webBrowser.EvaluateJavaScriptAsync<bool>(
-                $"window._grid_enableReadingMode('{escapedFontFamily}', {style.FontSize}, " +
+                $"window._grid_enableReadingMode('{escapedFontFamily}', {style.FontSize.ToString(CultureInfo.InvariantCulture)}, " +
                 $"'{ToHex(style.BackgroundColor)}', '{ToHex(style.FontColor)}', {webFontUrl})"))
             {
                 Notification.Enqueue(StringTranslator.T("Reading mode cannot be enabled for this page.", "Web Browser"), new LibrarySymbol("[GRID3X]page_simple.wmf"), CommandCategories.WebBrowser.DefaultColour);
