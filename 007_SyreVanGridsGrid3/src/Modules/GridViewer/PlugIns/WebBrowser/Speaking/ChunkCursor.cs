@@ -48,7 +48,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser.Speaking
                 case CursorDirection.ForwardsToHeading2:
                     return await startFrame.EvaluateJavaScriptAsync<FindElementResult>(
                         $"window._grid_cursors_findElement({getNodesFunc}" +
-                        $", x => x.nodeName.length === 2 && x.nodeName.charAt(0) === 'H' && ({predicate})(x))");
+                        $", x => /^H[1-6]$/.test(x.nodeName) && ({predicate})(x))");
                 default:
 	                throw new ArgumentOutOfRangeException(nameof(direction));
             }
