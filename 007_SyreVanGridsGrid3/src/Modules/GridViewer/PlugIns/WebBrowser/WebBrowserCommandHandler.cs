@@ -220,6 +220,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
                     {
                         Logger.Instance.Warn(@$"Error executing JavaScript: {ae}");
                     }
+                    else
+                    {
+                        throw;
+                    }
                 }
             };
         }
