@@ -122,8 +122,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
         public IWebBrowserControl Browser { get => _browser;
             set
             {
-                NotifyOfPropertyChange();
                 _browser = value;
+                NotifyOfPropertyChange();
             }
         }
 
@@ -769,21 +769,21 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
                 case KeyEx.ShiftKey:
                 case KeyEx.LeftShift:
                 case KeyEx.RightShift:
-                    _modifierKeys ^= ModifierKeys.Shift;
+                    _modifierKeys &= ~ModifierKeys.Shift;
                     break;
                 case KeyEx.ControlKey:
                 case KeyEx.LeftControl:
                 case KeyEx.RightControl:
-                    _modifierKeys ^= ModifierKeys.Control;
+                    _modifierKeys &= ~ModifierKeys.Control;
                     break;
                 case KeyEx.Menu:
                 case KeyEx.LeftAlt:
                 case KeyEx.RightAlt:
-                    _modifierKeys ^= ModifierKeys.Alt;
+                    _modifierKeys &= ~ModifierKeys.Alt;
                     break;
                 case KeyEx.LeftWindows:
                 case KeyEx.RightWindows:
-                    _modifierKeys ^= ModifierKeys.Meta;
+                    _modifierKeys &= ~ModifierKeys.Meta;
                     break;
             }
 
