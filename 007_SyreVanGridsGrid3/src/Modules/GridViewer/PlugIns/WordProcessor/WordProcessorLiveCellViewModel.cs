@@ -20,18 +20,22 @@ public class WordProcessorLiveCellViewModel : LiveCellContentViewModel, IAnimate
 {
     private readonly WordProcessorPlugIn _plugIn;
 
+    private WordProcessorDocumentViewModel _demoCurrentItem;
+
     public ObservableCollection<WordProcessorDocumentViewModel> Documents { get; private set; }
 
     public WordProcessorDocumentViewModel CurrentItem
     {
         get
         {
-            return _plugIn?.CurrentItem;
+            return _plugIn != null ? _plugIn.CurrentItem : _demoCurrentItem;
         }
         set
         {
             if (_plugIn != null)
                 _plugIn.CurrentItem = value;
+            else
+                _demoCurrentItem = value;
 
             NotifyOfPropertyChange();
         }
@@ -41,7 +45,7 @@ public class WordProcessorLiveCellViewModel : LiveCellContentViewModel, IAnimate
     {
         get
         {
-            return _plugIn.NextItem;
+            return _plugIn?.NextItem;
         }
         set
         {
@@ -54,7 +58,7 @@ public class WordProcessorLiveCellViewModel : LiveCellContentViewModel, IAnimate
     {
         get
         {
-            return _plugIn.PreviousItem;
+            return _plugIn?.PreviousItem;
         }
         set
         {
