@@ -34,13 +34,15 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.Services
                     _soundPlayers[feedbackType] = ServiceContainer.GlobalInstance.GetService<ISoundPlayerFactory>().Create(feedbackType);
                 }
 
+                var soundPlayer = _soundPlayers[feedbackType];
+
                 Task.Run(() =>
                 {
                     var language = description?.Language ?? ServiceContainer.GlobalInstance.GetService<ITranslationService>().GetUiLocale().Settings;
 
-                    _soundPlayers[feedbackType].UseRightChannelOnly = language.PrivateVoice.UseRightAudioChannelOnly;
-                    _soundPlayers[feedbackType].Volume = language.PrivateVoice.Volume;
-                    _soundPlayers[feedbackType].PlaySoundAsync();
+                    soundPlayer.UseRightChannelOnly = language.PrivateVoice.UseRightAudioChannelOnly;
+                    soundPlayer.Volume = language.PrivateVoice.Volume;
+                    soundPlayer.PlaySoundAsync();
 
                     SpeakDescription(description);
                 });
