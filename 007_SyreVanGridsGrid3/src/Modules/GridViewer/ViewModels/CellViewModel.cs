@@ -183,7 +183,7 @@ public class CellViewModel : CellViewModelBase,ITarget,
                 return base.Content;
             }
             
-            if (CellVisibility == CellVisibility.Empty && !Grid.GridSet.AppearanceSettings.HideEmptyCells)
+            if (CellVisibility == CellVisibility.Empty && Grid?.GridSet.AppearanceSettings.HideEmptyCells == false)
             {
                 if (_emptyContent == null)
                 {
@@ -344,11 +344,11 @@ public class CellViewModel : CellViewModelBase,ITarget,
         if (!_isRestCellDictionary.ContainsKey(accessDeviceType))
         {
             _isRestCellDictionary[accessDeviceType] =
-                Content.CommandsContent.CommandsForExecute
+                Content.CommandsContent?.CommandsForExecute
                     .Select(c => c.CommandDefinition)
                     .OfType<RestCommandDefinition>()
                     .Any(restCommand => restCommand.AccessDeviceTypes
-                        .Any(type => type == accessDeviceType));
+                        .Any(type => type == accessDeviceType)) == true;
         }
 
         return _isRestCellDictionary[accessDeviceType];
