@@ -86,7 +86,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
         private readonly MemoryStream _imageData = new MemoryStream();
         public override Stream GetImageData()
         {
-            return _imageData;
+            return new MemoryStream(_imageData.ToArray(), false);
         }
 
         public InMemoryImageGridBackground(Func<Stream> getImageData) : base(null)
