@@ -144,7 +144,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
 		public void Unload(string name)
 		{
-			EnsureGridNotLoaded(name, supportUndo: false);
+			EnsureGridNotLoaded(name, supportUndo: true);
 		}
 
 		private void HandleGridsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
