@@ -105,7 +105,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels {
                     return base.TextColor;
                 }
 
-                return base.Foreground;
+                return base.TextColor;
             }
         }
 
