@@ -35,13 +35,15 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 				case NotifyCollectionChangedAction.Add:
 					foreach (object cell in e.NewItems)
 					{
+						((CellViewModelBase)cell).PropertyChanged += OnCellPropertyChanged;
 						OnCellPropertyChanged(cell, new PropertyChangedEventArgs("IsVisible"));
 					}
 					break;
 				case NotifyCollectionChangedAction.Remove:
 					foreach (object cell in e.OldItems)
 					{
-						OnCellPropertyChanged(cell, new PropertyChangedEventArgs("IsVisible"));
+						((CellViewModelBase)cell).PropertyChanged -= OnCellPropertyChanged;
+						Remove((CellViewModelBase)cell);
 					}
 					break;
 				default:
