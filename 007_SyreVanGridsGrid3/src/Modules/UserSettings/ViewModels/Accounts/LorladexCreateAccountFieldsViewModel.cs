@@ -127,7 +127,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
                 locale.Name,
                 user?.ImageBytes.ImageData,
                 MarketingUpdates,
-                CancellationToken.None);
+                cancellationToken);
         }
 
         public IEnumerable<MarkdownText> TermsOfUse
