@@ -31,8 +31,23 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts
 				{
 					IsNavigating = true;
 
-					if (await SetAccessTokenFromSuccessUrl(url))
+					bool success;
+					try
+					{
+						success = await SetAccessTokenFromSuccessUrl(url);
+					}
+					catch (Exception)
+					{
+						success = false;
+					}
+
+					if (success)
 						ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() => OnAuthenticated(true));
+					else
+					{
+						IsNavigating = false;
+						ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() => OnAuthenticated(false));
+					}
 				});
 		}
 	}
