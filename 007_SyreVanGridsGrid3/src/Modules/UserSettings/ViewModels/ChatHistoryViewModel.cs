@@ -179,9 +179,9 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 			}
 			ResultPanel.IsLoading = true;
 			var searchText = SearchBar == null ? string.Empty : SearchBar.SearchText;
+			var removedMessages = _removedMessages != null && _removedMessages.ContainsKey(language) ? new HashSet<long>(_removedMessages[language]) : new HashSet<long>();
 			Task.Run(() =>
 			{
-				var removedMessages = _removedMessages != null && _removedMessages.ContainsKey(language) ? _removedMessages[language] : new HashSet<long>();
 				var results = GridApp.GetUserPhraseRepository(GridApp.Locales[language]).FindPhrases(searchText, cancellationToken).Where(p => !removedMessages.Contains(p.Id)).ToList();
 				if(!cancellationToken.IsCancellationRequested && results.Count == 0)
 				{
