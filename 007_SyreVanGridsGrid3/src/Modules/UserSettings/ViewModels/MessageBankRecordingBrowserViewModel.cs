@@ -45,6 +45,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
             _parent = parent;
             var selectedLanguageName = _parent.Parent.Languages.SelectedLanguage;
             _recordingsFolder = GridApp.DataStore.GetArchiveCollectionFolder(ArchiveLanguageContentType.MessageBank, GridApp.User, selectedLanguageName);
+            AddDisposable(_recordingsFolder);
 
             _soundRecorder = ServiceProvider.CreateService<ISoundRecorder>();
         }
