@@ -139,7 +139,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 				this._fullText = value;
 				base.NotifyOfPropertyChange(() => this.FullText);
 				var fullTextTrimmed = this.FullText.Trim();
-				if (this._isNew || fullTextTrimmed != this._recordingItem.Item.Transcript)
+				if (this._isNew || !string.Equals(fullTextTrimmed, this._recordingItem.Item.Transcript, StringComparison.OrdinalIgnoreCase))
 				{
 					if (this._parent.CachedRepository.GetCachedRepository(this.Language).Select(x => x.Value.Item.Transcript).Contains(fullTextTrimmed, StringComparer.OrdinalIgnoreCase))
 					{
@@ -309,10 +309,13 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 				}
 				else
 				{
-					var folderPath = this.GetSourceFolder().FullName;
-					var fullName = IOPath.Combine(folderPath, item.Item.Mp3FileName);
-					var soundImportService = ServiceProvider.CreateService<ISoundImportService>();
-					duration = soundImportService.GetMp3Duration(fullName);
+					using (var sourceFolder = this.GetSourceFolder())
+					{
+						var folderPath = sourceFolder.FullName;
+						var fullName = IOPath.Combine(folderPath, item.Item.Mp3FileName);
+						var soundImportService = ServiceProvider.CreateService<ISoundImportService>();
+						duration = soundImportService.GetMp3Duration(fullName);
+					}
 				}
 
 				if (!duration.HasValue)
@@ -323,10 +326,10 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 				var textDuration = String.Empty;
 				if (duration.Value.TotalMinutes >= 1)
 				{
-					textDuration += StringTranslator.GetPlural(StringTranslator.T("{0} minutes ", "Language Settings"), (int)Math.Round(duration.Value.TotalMinutes));
+					textDuration += StringTranslator.GetPlural(StringTranslator.T("{0} minutes ", "Language Settings"), (int)Math.Floor(duration.Value.TotalMinutes));
 				}
 
-				textDuration += StringTranslator.GetPlural(StringTranslator.T("{0} seconds", "Language Settings"), (int)Math.Round(duration.Value.TotalSeconds % 60));
+				textDuration += StringTranslator.GetPlural(StringTranslator.T("{0} seconds", "Language Settings"), (int)Math.Floor(duration.Value.TotalSeconds % 60));
 
 				return textDuration;
 			}
@@ -385,17 +388,15 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 		internal override Task<BrowserItemChosenResult> BrowserItemChosen(SearchResultViewModelBase result)
 		{
 			var groups = this._selectedCategories.OfType<SelectableTreeCategoryViewModel<string>>().Select(c => c.Model);
-			var item = new RecordingItem(this.FullText, this._existingMp3FileName, groups, this._label);
-			this.ResultPanel.SelectedResults.Add(new SearchResultViewModel<RecordingItem>(item.Transcript, null, item));
 			var tagsDictionary = MessageBankToGrid3Converter.CreateTags(this.FullText, this._label, groups, false);
 
 			FileData mp3File;
+			var mp3FileName = this._existingMp3FileName;
 			using (var targetFolder = GridApp.DataStore.GetArchiveCollectionFolder(
 				ArchiveLanguageContentType.AccessMessages,
 				GridApp.User,
 				this.Language))
 			{
-				var mp3FileName = this._existingMp3FileName;
 				if (this._isNew)
 				{
 					mp3FileName = CollectionHelper.GetUniqueItemName(
@@ -408,15 +409,13 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 				mp3File = this.AddMp3File(tagsDictionary, this.Language, mp3FileName);
 			}
 
-			if (this.OriginalLanguage != this.Language)
-			{
-				var addMp3 = new AddFileAction(this.Language, mp3File);
-				this._parent.AddToActionQueue(addMp3);
-				this._parent.CachedRepository.RemoveRecording(this.OriginalLanguage, item.Mp3FileName);
-				this._parent.CachedRepository.AddRecording(this.Language, item, mp3File);
+			var item = new RecordingItem(this.FullText, mp3FileName, groups, this._label);
+			this.ResultPanel.SelectedResults.Add(new SearchResultViewModel<RecordingItem>(item.Transcript, null, item));
 
-				this._parent.AddToActionQueue(new RemoveFileAction(this.OriginalLanguage, item.Mp3FileName));
-				this._parent.CachedRepository.RemoveRecording(this.OriginalLanguage, item.Mp3FileName);
+			if (mp3File != null && this.OriginalLanguage != this.Language)
+			{
+				this._parent.AddToActionQueue(new RemoveFileAction(this.OriginalLanguage, this._existingMp3FileName));
+				this._parent.CachedRepository.RemoveRecording(this.OriginalLanguage, this._existingMp3FileName);
 			}
 			return base.BrowserItemChosen(result);
 		}
