@@ -116,7 +116,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
                 return true; // Always update as we don't have property changed events for Name
             });
 
-            var newerDropboxToken = await UpdateDropboxTokenFromOnlineGridsMember(member);
+            var newerDropboxToken = await UpdateDropboxTokenFromOnlineGridsMember(member, ignoreTimestamps);
 
             if (!ignoreTimestamps && (newerThumbnail || newerDisplayName || newerDropboxToken))
             {
