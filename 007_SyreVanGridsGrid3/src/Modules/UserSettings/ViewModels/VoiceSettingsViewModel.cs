@@ -213,7 +213,7 @@ public class VoiceSettingsViewModel : SettingsWindowLanguageTabViewModelBase
         {
             AddDisposableEventHandler(h => _speechService.DevicesChanged += h,
                                       h => _speechService.DevicesChanged -= h,
-                                      (s, e) => OnSelectedLanguageChanged(this, languageSettings));
+                                      (s, e) => OnSelectedLanguageChanged(this, LanguageSettings));
         }
 
         OnSelectedLanguageChanged(this, languageSettings);
