@@ -40,7 +40,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Animations.ViewModels
 			if(!string.IsNullOrEmpty(_animationId))
 			{
 				var library = ServiceContainer.GlobalInstance.GetService<ISymbolLibraryService>().GetLibrary($"[{_schemeName}]");
-				var source = _locale.PictureSearch.AvailableSources.Single(s => s.SourceType == PictureSearchSourceType.SymbolLibrary && s.Name.Equals(_schemeName, StringComparison.OrdinalIgnoreCase)) as SymbolLibraryPictureSearchSource;
+				var source = _locale.PictureSearch.AvailableSources.SingleOrDefault(s => s.SourceType == PictureSearchSourceType.SymbolLibrary && s.Name.Equals(_schemeName, StringComparison.OrdinalIgnoreCase)) as SymbolLibraryPictureSearchSource;
 				if(library != null && source != null)
 				{
 					var ids = library.SymbolIds.Where(s => s.StartsWith(_animationId + "_"));
