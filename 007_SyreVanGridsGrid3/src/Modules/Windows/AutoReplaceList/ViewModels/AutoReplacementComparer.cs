@@ -20,7 +20,15 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.AutoReplaceList.ViewModels
 			string y1 = ((AutoReplacementViewModel)y).Original;
 			if (string.IsNullOrEmpty(x1))
 			{
+				if (string.IsNullOrEmpty(y1))
+				{
+					return 0;
+				}
 				return _stringComparer.Compare(_getSelectedItem(), y1) + 1;
+			}
+			if (string.IsNullOrEmpty(y1))
+			{
+				return -(_stringComparer.Compare(_getSelectedItem(), x1) + 1);
 			}
 			return _stringComparer.Compare(x1, y1);
 		}
