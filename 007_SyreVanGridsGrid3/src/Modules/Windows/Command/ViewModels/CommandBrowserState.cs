@@ -69,9 +69,16 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Command.ViewModels
             }
             else
             {
+                foreach (var removed in commands.Where(c => c.Value is WorkspaceCell).ToList())
+                {
+                    ((System.IDisposable)removed).Dispose();
+                }
                 commands.RemoveAll(c => c.Value is WorkspaceCell);
-                var workspaceCells = plugIns.SelectMany(plugIn => plugIn.WorkspaceCellTypes);
-                commands.AddRange(workspaceCells.Select(cellType => new CommandDefinitionThumbnailViewModel(cellType, context.GridEditor!.GridSet, flowDirection)));
+                if (context.GridEditor != null)
+                {
+                    var workspaceCells = plugIns.SelectMany(plugIn => plugIn.WorkspaceCellTypes);
+                    commands.AddRange(workspaceCells.Select(cellType => AddDisposable(new CommandDefinitionThumbnailViewModel(cellType, context.GridEditor.GridSet, flowDirection))));
+                }
             }
 
             _commands = commands.OrderBy(c => c.CategorySortOrder).ThenBy(c => c.SortOrder).ToList();
