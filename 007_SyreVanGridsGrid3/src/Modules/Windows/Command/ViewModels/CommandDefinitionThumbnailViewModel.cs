@@ -187,6 +187,9 @@ public class CommandDefinitionThumbnailViewModel : SearchResultViewModel<IPlatfo
 
 		Value = copy.Value;
 		DisplayDescription = copy.DisplayDescription;
+		EditingOverlay = copy.EditingOverlay;
+		IsLiveCell = copy.IsLiveCell;
+		IsWorkspace = copy.IsWorkspace;
 		RenderViewModel = copy.RenderViewModel;
 		TextColor = copy.TextColor;
 		BackgroundColor = copy.BackgroundColor;
