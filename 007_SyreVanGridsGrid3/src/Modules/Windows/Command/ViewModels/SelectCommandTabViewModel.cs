@@ -97,7 +97,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Command.ViewModels
                 if (!string.IsNullOrWhiteSpace(searchText))
                 {
                     var searchWords = searchText.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (searchWords.Length == 1) searchWords[0] = searchText;
+                    if (searchWords.Length == 1) searchWords[0] = searchText.Trim(' ');
                     var commands = GetCommands(cancellationToken).Where(c => c.Parent != CommandCategories.ReallyUseful && new[] { c.Caption, c.Parent.DisplayName }.Concat(c.DisplayDescription).Any(d => !string.IsNullOrWhiteSpace(d) && searchWords.All(w => CultureInfo.CurrentUICulture.CompareInfo.IndexOf(d, w, CompareOptions.IgnoreCase) != -1))).ToList();
                     NoSearchResults = commands.Count == 0;
                     ResultPanel.Add(cancellationToken, commands, true, false);
