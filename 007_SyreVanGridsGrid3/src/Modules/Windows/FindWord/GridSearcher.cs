@@ -189,14 +189,25 @@ public class GridSearcher
                 if ((autoContentPaginator?.Source is WordListAutoContentSource wordListSource) &&
                     autoContentPaginator.AutoContentCellsOnGridCount > 0)
                 {
-                    if (wordListSource.WordList != grid.Model.Grid.WordList)
+                    var currentWordList = wordListSource.WordList;
+                    try
                     {
-                        wordListSource.SetWordList(grid.Model.Grid.WordList, true);
-                    }
+                        if (wordListSource.WordList != grid.Model.Grid.WordList)
+                        {
+                            wordListSource.SetWordList(grid.Model.Grid.WordList, true);
+                        }
 
-                    var morePredictionsCell = GetMoreWordListExplicitNextPageCell(grid, listCellCommands);
-                    AddAutoContentCellMatches("WordList", route, grid, GridFindResults,
-                        autoContentPaginator, morePredictionsCell);
+                        var morePredictionsCell = GetMoreWordListExplicitNextPageCell(grid, listCellCommands);
+                        AddAutoContentCellMatches("WordList", route, grid, GridFindResults,
+                            autoContentPaginator, morePredictionsCell);
+                    }
+                    finally
+                    {
+                        if (currentWordList != grid.Model.Grid.WordList)
+                        {
+                            wordListSource.SetWordList(currentWordList, true);
+                        }
+                    }
                 }
             }
         }
@@ -327,7 +338,7 @@ public class GridSearcher
                 predictionPaginator.GoToPage(AutoContentPageDirection.Last);
 
                 //We now need to calculate what page WE would include the word in and use that cells more command for the route
-                var indexCharacter = _searchText.ToUpper()[0];
+                var indexCharacter = AutoContentIndexPage.GetItemKey(foundItem, grid.GridSet.CultureInfo)[0];
 
                 //This is based on how the alphabet index paginators work.
                 var indexCell = autoContentCells.FirstOrDefault(x =>
@@ -358,7 +369,7 @@ public class GridSearcher
                     //Go the pages using the more cell.
                     for (var i = page + 1; i <= foundItemOnPage; i++)
                     {
-                        var moreOnPageCell = GetAutomaticMoreCell(autoContentCells);
+                        var moreOnPageCell = GetAutomaticMoreCell(autoContentCells) ?? moreCell;
                         tempRoute.Add(new FindWordCellViewModel(grid, moreOnPageCell,
                             moreOnPageCell.AutoContent.CaptionAndImageContent.Caption,
                             moreOnPageCell.AutoContent.CaptionAndImageContent.Image as ISymbol));
