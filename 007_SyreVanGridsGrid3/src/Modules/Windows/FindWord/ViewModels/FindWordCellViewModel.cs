@@ -61,7 +61,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord.ViewModels
             if (content != null) 
                 Content = CreateNewCellContentViewModel(cell, content, style);
             else 
-                Content = CreateNewCellContentViewModel(cell, cell.AutoContent.CaptionAndImageContent, style);
+                Content = CreateNewCellContentViewModel(cell, cell?.AutoContent.CaptionAndImageContent, style);
             Cell = cell;
 
             CellVisibility = cell == null ? CellVisibility.Visible : cell.CellVisibility;
@@ -76,8 +76,8 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord.ViewModels
         private CellContentViewModel CreateNewCellContentViewModel(CellViewModel cell, ICellCaptionAndImageContentViewModel content, CellStyleContentViewModel style)
         {
             var cellContentViewModel = new CellContentViewModel(CellType.Normal, null, null, 
-                CreateContent(content.Caption, content.Image as ISymbol), 
-                style ?? cell.AutoContent.StyleContent, new CellEditableCommandsContentViewModel(new CommandCollection()));
+                CreateContent(content?.Caption, content?.Image as ISymbol), 
+                style ?? cell?.AutoContent.StyleContent, new CellEditableCommandsContentViewModel(new CommandCollection()));
 
             return cellContentViewModel;
         }
