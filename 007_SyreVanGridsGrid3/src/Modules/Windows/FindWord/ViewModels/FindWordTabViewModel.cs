@@ -220,7 +220,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord.ViewModels
             {
                 var selected = (FindWordResultViewModel)SelectedItem;
 
-                return selected != null && IsCellVisible(selected.Model.Cell);
+                return selected != null && (selected.Model.Cell == null || IsCellVisible(selected.Model.Cell));
             }
             set
             {
@@ -290,7 +290,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord.ViewModels
 
             if (selected != null)
             {
-                _additionalButtons.SelectedIsVisible = IsCellVisible(selected.Model.Cell);
+                _additionalButtons.SelectedIsVisible = selected.Model.Cell == null || IsCellVisible(selected.Model.Cell);
             }
 
             base.OnSelectedItemChanged();
@@ -401,7 +401,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord.ViewModels
                         Jump = jump,
                         Words = jump.Item1.Content.Commands.
                             SkipWhile(x => x.CommandDefinition.IsJumpCommand).
-                            TakeWhile(x => !GridSearcher.IsWordListChangingCommand(x)).LastOrDefault()
+                            Where(x => GridSearcher.IsWordListChangingCommand(x)).LastOrDefault()
                     })
                     .Select(jump =>
                     {
