@@ -204,7 +204,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
         {
             if (CategoryNavigator != null)
             {
-                if (SearchBar is { HasSearchText: true, SearchCurrentCategory: false })
+                if (SearchBar is { HasSearchText: true } && (!SearchBar.SearchCurrentCategory || CategoryNavigator.IsRoot))
                 {
                     SearchBar.ClearCommand.Execute(null);
                 }
@@ -362,8 +362,8 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels
                 if (SearchBar is { SearchOnType: false } && !ResultPanel.HasSearched)
                 {
                     return PlatformUtility.PlatformType == PlatformType.Desktop
-                        ? StringTranslator.T("Tap Search button to search", "Picture Browser Window")
-                        : StringTranslator.T("Click button to search", "Picture Browser Window");
+                        ? StringTranslator.T("Click button to search", "Picture Browser Window")
+                        : StringTranslator.T("Tap Search button to search", "Picture Browser Window");
                 }
 
                 if (!RequiresInternet || ServiceContainer.GlobalInstance.GetService<IConnectivityMonitor>().Connected)
