@@ -222,7 +222,7 @@ public class BrowserTabsViewModel : ViewModelBase
 		}
 		set
 		{
-			BackCommand.IsEnabled = value;
+			BackCommand.IsEnabled = value && IsBackEnabled;
 			_isBackEnabledOverride = value;
 			NotifyOfPropertyChange("IsBackEnabledOverride");
 		}
@@ -279,7 +279,7 @@ public class BrowserTabsViewModel : ViewModelBase
 	{
 		NotifyOfPropertyChange("IsBackEnabled");
 		NotifyOfPropertyChange("InputBindings");
-		BackCommand.IsEnabled = IsBackEnabled;
+		BackCommand.IsEnabled = _isBackEnabledOverride && IsBackEnabled;
 	}
 
 	protected override void OnDispose()
