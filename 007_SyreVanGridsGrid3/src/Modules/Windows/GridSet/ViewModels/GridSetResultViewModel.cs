@@ -40,12 +40,12 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 
         public ProductPurchase GridSetLicence { get; }
 
-        protected GridSetResultViewModel(GridSetItemViewModel gridSetItemViewModel, string alternativeVersionGroup = null) :
+        protected GridSetResultViewModel(GridSetItemViewModel gridSetItemViewModel, string alternativeVersionGroup = null, string groupName = null) :
             this(gridSetItemViewModel.Name,
                 System.IO.Path.GetExtension(((ExplorerItem)gridSetItemViewModel.Model).Name),
                 gridSetItemViewModel.GridSetSettings?.Description,
                 GetLanguage(gridSetItemViewModel.GridSetSettings), 
-                gridSetItemViewModel.Thumbnail, null, gridSetItemViewModel.BackgroundColour, alternativeVersionGroup)
+                gridSetItemViewModel.Thumbnail, groupName, gridSetItemViewModel.BackgroundColour, alternativeVersionGroup)
         {
         }
 

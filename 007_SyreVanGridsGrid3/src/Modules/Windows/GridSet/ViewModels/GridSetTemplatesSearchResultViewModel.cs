@@ -25,7 +25,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
         
         public GridSetTemplatesSearchResultViewModel(IArchiveEntry archiveEntry, string requestedLanguage,
             GridSetItemViewModel gridSetItemViewModel, string groupName = null, string alternativeVersionGroup = null) :
-            base(gridSetItemViewModel, alternativeVersionGroup)
+            base(gridSetItemViewModel, alternativeVersionGroup, groupName)
         {
             _archiveEntry = archiveEntry;
             _requestedLanguage = requestedLanguage;
