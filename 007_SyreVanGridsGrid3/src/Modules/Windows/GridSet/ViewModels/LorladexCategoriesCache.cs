@@ -60,6 +60,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 			if (this._filteredOnlineGridsCategoriesTask is not null && !FilteredOnlineGridsCategories.Any() && connected)
 			{
 				this._filteredOnlineGridsCategoriesTask = null;
+				this._sortOrder = null;
 			}
 
 			if (this._getOnlineGridSetsTask is not null && !this.OnlineGridSets.Any() && connected)
