@@ -184,7 +184,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 
         internal static bool IsSubCategory(string slug, string subCategorySlug) =>
             subCategorySlug.Contains(_onlineGridsCategorySeperator) ?
-                !string.IsNullOrEmpty(slug) && subCategorySlug.Contains(slug) && subCategorySlug.Replace(slug, "").Cast<char>().Count(f => f == _onlineGridsCategorySeperator) == 1 :
+                !string.IsNullOrEmpty(slug) && subCategorySlug.StartsWith(slug, StringComparison.Ordinal) && subCategorySlug.Substring(slug.Length).Cast<char>().Count(f => f == _onlineGridsCategorySeperator) == 1 :
             string.IsNullOrEmpty(slug);
 
         private static DataSymbol ToDataSymbol(byte[] data) => data == null ? null : new DataSymbol(data, ".bmp");
