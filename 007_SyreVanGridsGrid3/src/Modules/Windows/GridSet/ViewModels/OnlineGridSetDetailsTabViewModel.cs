@@ -162,7 +162,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
                             var resultMessage = DownloadedGridSet != null ? 
                                 string.Format(StringTranslator.T("'{0}' was added to Grid Explorer.", "Add Grid Set Window"), Result.Caption) :
                                 string.Format(StringTranslator.T("Failed to add '{0}' to Grid Explorer.", "Add Grid Set Window"), Result.Caption);
-                            Form.SetStatusSubmissionResponse(FormSubmissionResponseSeverity.Success, resultMessage);
+                            Form.SetStatusSubmissionResponse(DownloadedGridSet != null ? FormSubmissionResponseSeverity.Success : FormSubmissionResponseSeverity.Error, resultMessage);
                         }
                     });
                 }
