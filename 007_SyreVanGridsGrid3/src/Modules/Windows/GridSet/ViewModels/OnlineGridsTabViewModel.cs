@@ -164,7 +164,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 
     private void OnCategorySelected(object sender, CategorySelectionOptionViewModel categoryOption)
     {
-      var categoryHasDefaultSearch = _defaultSelectedCategories.Any(c => c.Slug == categoryOption.Category.Category.Slug && c.Type == categoryOption.Category.Category.CategoryType);
+      var categoryHasDefaultSearch = categoryOption.Category != null && _defaultSelectedCategories.Any(c => c.Slug == categoryOption.Category.Category.Slug && c.Type == categoryOption.Category.Category.CategoryType);
       
       // Create a new version of this page
       // Do not directly search because the user could decide to go back or we want to keep the search for featured catgory pages
@@ -388,7 +388,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels
 
       if (_filterSelectionButton != null)
       {
-        _filterSelectionButton.Filters.CollectionChanged -= OnSelectedFiltersChanged;
+        _filterSelectionButton.SelectedFiltersChanged -= OnSelectedFiltersChanged;
         _filterSelectionButton.Dispose();
         _filterSelectionButton = null;
       }
