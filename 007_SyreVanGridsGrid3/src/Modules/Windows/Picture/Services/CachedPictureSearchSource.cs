@@ -37,6 +37,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Picture.Services
         {
             bool hasResults;
             List<PictureSearchResult> results = null;
+            List<PictureSearchResult> cached;
 
             lock (_cacheLock)
             {
@@ -45,20 +46,21 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Picture.Services
                     _cachedResults.Add(searchTerm, new List<PictureSearchResult>());
                 else
                     hasResults = _cachedResults[searchTerm].Count > 0;
+                cached = _cachedResults[searchTerm];
 
             }
 
-            lock (_cachedResults[searchTerm])
+            lock (cached)
             {
 
-                if (!hasResults)
+                if (cached.Count == 0)
                 {
                     results = _searchSource.Search(searchTerm, predictiveSearch, processResult).ToList();
-                    _cachedResults[searchTerm] = results;
+                    cached.AddRange(results);
                     return results;
                 }
                 else
-                    results = _cachedResults[searchTerm];
+                    results = cached;
             }
 
             foreach (var result in results)
