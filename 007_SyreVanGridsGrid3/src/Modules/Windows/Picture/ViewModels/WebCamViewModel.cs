@@ -168,7 +168,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Picture.ViewModels
 
         private async Task CaptureWebCamPicture()
         {
-            var result = _selectedCamera == null ? null : await _selectedCamera.SnapShot(1024);
+            var result = _selectedCamera == null ? null : await _selectedCamera.SnapShot(_maxImageSize);
             if (result?.HasContent == true)
             {
                 var picture = new PictureSearchResultViewModel(new PictureSearchResult(null,
