@@ -61,7 +61,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Settings.ViewModels
         [DependsOn("Selected")]
         public string SelectedLanguage
         {
-            get { return Selected.Language; }
+            get { return Selected != null ? Selected.Language : null; }
             set { Selected = Languages.FirstOrDefault(l => l.Language == value); }
         }
 
