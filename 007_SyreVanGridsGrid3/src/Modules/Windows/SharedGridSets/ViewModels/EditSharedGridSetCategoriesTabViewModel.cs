@@ -78,7 +78,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.SharedGridSets.ViewModels
                     Categories.AddRange(rootCategories, false);
                 });
                 IsLoading = false;
-            });
+            }).ContinueWith(t => { Logger.Instance.Error("Failed to load the grid set's categories - " + t.Exception); IsLoading = false; }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         public bool IsLoading
