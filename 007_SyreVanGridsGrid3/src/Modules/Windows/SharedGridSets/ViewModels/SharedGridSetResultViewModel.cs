@@ -128,18 +128,22 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.SharedGridSets.ViewModels
                     }
 
                     var userEntry = userData.GetEntry(fileName);
-                    var importedGridSet = new Storage.Grid2.User(new Storage.Grid2.IO.SensoryArchiveFolder(fileName, userEntry.Read()),
-                        ServiceContainer.GlobalInstance.GetService<Grid3.Framework.Locales.ILocaleService>().GetCultureEncodingName);
-
-                    if (!importedGridSet.GridNames.Any()) return;
-
-                    var selectedResult = new Grid2UserSearchResultViewModel(importedGridSet, null, null)
+                    using (var entryStream = userEntry.Read())
+                    using (var archiveFolder = new Storage.Grid2.IO.SensoryArchiveFolder(fileName, entryStream))
                     {
-                        NewName = NewName,
-                        ImageSymbol = ImageSymbol,
-                        BackgroundColour = BackgroundColour
-                    };
-                    selectedResult.Import(p => progressCallback(70d + p * 0.3), null);
+                        var importedGridSet = new Storage.Grid2.User(archiveFolder,
+                            ServiceContainer.GlobalInstance.GetService<Grid3.Framework.Locales.ILocaleService>().GetCultureEncodingName);
+
+                        if (!importedGridSet.GridNames.Any()) return;
+
+                        var selectedResult = new Grid2UserSearchResultViewModel(importedGridSet, null, null)
+                        {
+                            NewName = NewName,
+                            ImageSymbol = ImageSymbol,
+                            BackgroundColour = BackgroundColour
+                        };
+                        selectedResult.Import(p => progressCallback(70d + p * 0.3), null);
+                    }
                 }
                 finally
                 {
