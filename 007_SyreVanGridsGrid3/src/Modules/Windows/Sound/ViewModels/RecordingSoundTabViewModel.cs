@@ -208,7 +208,9 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Sound.ViewModels
                     return false;
                 }
 
-                await SetIsRecordingAsync(false);
+                await _soundRecorder.StopRecordingAsync();
+                _soundRecorder.DeleteRecording();
+                _isRecording = false;
                 return true;
             }
 
