@@ -135,6 +135,8 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
             catch (Exception ex)
             {
                 Logger.Instance.InfoFormat("Failed to read UserSettings info from user backup {0} - {1}", filePath, ex);
+                Dispose();
+                throw;
             }
         }
 
