@@ -271,7 +271,17 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Voices.ViewModels
 
         protected Task<VoiceInfo[]> GetShopVoices()
         {
-            return _getShopVoices ?? (_getShopVoices = GetShopVoicesAsyncWorker());
+            if (_getShopVoices == null && !ServiceContainer.GlobalInstance.GetService<SyreVan.Net.IConnectivityMonitor>().Connected)
+            {
+                CanAccessShop = false;
+                return Task.FromResult(new VoiceInfo[0]);
+            }
+            if (_getShopVoices == null)
+            {
+                CanAccessShop = true;
+                _getShopVoices = GetShopVoicesAsyncWorker();
+            }
+            return _getShopVoices;
         }
 
         private async Task<VoiceInfo[]> GetShopVoicesAsyncWorker()
@@ -281,6 +291,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Voices.ViewModels
             {
                 if (!ServiceContainer.GlobalInstance.GetService<SyreVan.Net.IConnectivityMonitor>().Connected)
                 {
+                    CanAccessShop = false;
                     return new VoiceInfo[0];
                 }
 
