@@ -299,7 +299,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.WordList.ViewModels
 
         public NameImageValueViewModel<WordListSorting> SelectedSortOption
         {
-            get => SortOptions.First(i => i.Value == WordList.Sorting);
+            get => SortOptions.FirstOrDefault(i => i.Value == WordList.Sorting);
             set
             {
                 if (WordList.Sorting == value.Value)
