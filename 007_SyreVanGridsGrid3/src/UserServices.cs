@@ -121,6 +121,10 @@ namespace SyreVan.Grids.Grid3
                         using (GlobalReadWriteLock.Acquire())
                         {
                             var entry = folder.GetEntry(Path.GetFileName(e.Name));
+                            if (entry == null)
+                            {
+                                return;
+                            }
 
                             using (var stream = entry?.Read())
                             {
