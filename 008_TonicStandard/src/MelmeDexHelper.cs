@@ -41,6 +41,10 @@ namespace TonicStandard
             {
                 return false;
             }
+            finally
+            {
+                myPing.Dispose();
+            }
             return false;
         }
         private static readonly SysInfo sys_info = new SysInfo();
