@@ -266,9 +266,13 @@ namespace TonicStandard
         /// <returns></returns>
         public String GetProcessorInfo()
         {
-            ManagementObject mo = new ManagementObjectSearcher("select * from Win32_Processor").Get().Cast<ManagementObject>().First();
-            cpuInfo = new CPUInfo(mo);
-            return (cpuInfo.Name);
+            using (var searcher = new ManagementObjectSearcher("select * from Win32_Processor"))
+            using (var results = searcher.Get())
+            using (ManagementObject mo = results.Cast<ManagementObject>().First())
+            {
+                cpuInfo = new CPUInfo(mo);
+                return (cpuInfo.Name);
+            }
         }
 
         /// <summary>
@@ -279,23 +283,35 @@ namespace TonicStandard
         public String GetOSVersion()
         {
  
-            ManagementObject OsInfoObject = new ManagementObjectSearcher("select * from Win32_OperatingSystem").Get().Cast<ManagementObject>().First();
+            using (var searcher = new ManagementObjectSearcher("select * from Win32_OperatingSystem"))
+            using (var results = searcher.Get())
+            using (ManagementObject OsInfoObject = results.Cast<ManagementObject>().First())
+            {
 
             OsInfo = new OSInfo(OsInfoObject);
             return OsInfo.Name + " " + OsInfo.Version;
+            }
 
         }
         public String GetProductInfo()
         {
  
-            ManagementObject managementObj = new ManagementObjectSearcher("select * from Win32_ComputerSystemProduct").Get().Cast<ManagementObject>().First();
+            using (var searcher = new ManagementObjectSearcher("select * from Win32_ComputerSystemProduct"))
+            using (var results = searcher.Get())
+            using (ManagementObject managementObj = results.Cast<ManagementObject>().First())
+            {
  
-            ManagementObject managementObj2 = new ManagementObjectSearcher("select * from Win32_ComputerSystem").Get().Cast<ManagementObject>().First();
+            using (var searcher2 = new ManagementObjectSearcher("select * from Win32_ComputerSystem"))
+            using (var results2 = searcher2.Get())
+            using (ManagementObject managementObj2 = results2.Cast<ManagementObject>().First())
+            {
  
             productInfo = new ProductInfo(managementObj, managementObj2);
 
 
             return productInfo.Name;
+            }
+            }
 
         }
 
