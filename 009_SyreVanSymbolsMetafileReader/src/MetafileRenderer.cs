@@ -76,6 +76,7 @@ namespace SyreVan.Symbols.MetafileReader
                                 imageData.Seek(0, SeekOrigin.Begin);
                                 var bytes = memoryStream?.ToArray() ?? imageData.ToBytes();
                                 pureBitmap = bytes;
+                                drawingContext.AddDisposable(image);
                                 return;
                             }
                         }
