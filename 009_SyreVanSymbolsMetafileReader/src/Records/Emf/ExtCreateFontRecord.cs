@@ -60,7 +60,7 @@ namespace SyreVan.Symbols.MetafileReader.Records.Emf
             metafileTypeface.WidthScaling = 1;
             metafileTypeface.EscapementAngle = escapement;
 
-            if (metafileTypeface.FontSize > 0)
+            if (metafileTypeface.FontSize > 0 && width != 0)
             {
                 if (typeface.TryGetAverageWidth(metafileTypeface.FontSize, out var averageWidth))
                 {
