@@ -11,6 +11,15 @@ internal class RestoreDCRecord : RecordBase
 {
     internal override void ProcessRecord(BinaryReader reader, DrawingStateManager drawingStateManager)
     {
-        drawingStateManager.PopDrawingState();
+        // The index is 32 bits in an EMF, 16 in a WMF (this record reads both) and absent in an optimised EMF; it is
+        // read and left, so that the optimised form keeps none.
+        var start = reader.BaseStream.Position;
+        int savedDC = EndOffset - start >= 4 ? reader.ReadInt32() : EndOffset - start >= 2 ? reader.ReadInt16() : -1;
+        reader.BaseStream.Position = start;
+        int count = savedDC < -1 ? -savedDC : 1;
+        for (int i = 0; i < count; i++)
+        {
+            drawingStateManager.PopDrawingState();
+        }
     }
 }
