@@ -19,7 +19,7 @@ internal class SetViewportOrgEx : RecordBase
         if( newOrigin.X == 0 &&
             newOrigin.Y == 0 )
         {
-            drawingStateManager.ObjectStore.AddUnusedRecord( this );
+            drawingStateManager.Viewport = new Rect( newOrigin, drawingStateManager.Viewport.Size );
         }
         else
             drawingStateManager.Viewport = new Rect( newOrigin, drawingStateManager.Viewport.Size );
