@@ -19,7 +19,7 @@ internal class SetWindowOrgEx : RecordBase
         if( newOrigin.X == 0 &&
             newOrigin.Y == 0 )
         {
-            drawingStateManager.ObjectStore.AddUnusedRecord( this );
+            drawingStateManager.Window = new Rect( newOrigin, drawingStateManager.Window.Size );
         }
         else
             drawingStateManager.Window = new Rect( newOrigin, drawingStateManager.Window.Size );
