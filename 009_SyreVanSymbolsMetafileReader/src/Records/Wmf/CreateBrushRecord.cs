@@ -11,7 +11,7 @@ namespace SyreVan.Symbols.MetafileReader.Records.Wmf
             var brushStyle = (BrushStyle)reader.ReadUInt16();
 
             PlatformSolidColorBrush brush;
-            if ((brushStyle & BrushStyle.BS_NULL) != 0)
+            if (brushStyle == BrushStyle.BS_NULL)
             {
                 brush = PlatformFactory.CreateSolidColorBrush(Colors.Transparent, true);
             }
