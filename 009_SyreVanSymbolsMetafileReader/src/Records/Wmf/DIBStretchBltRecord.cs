@@ -25,7 +25,22 @@ namespace SyreVan.Symbols.MetafileReader.Records.Wmf
             }
 
             uint headerSize = System.BitConverter.ToUInt32(dib_bytes, 16);
-            int bitsLength = GetCheckedLength(reader, headerSize);
+            int width = System.BitConverter.ToInt32(dib_bytes, 0);
+            int height = System.BitConverter.ToInt32(dib_bytes, 4);
+            ushort bitCount = System.BitConverter.ToUInt16(dib_bytes, 10);
+            uint compression = System.BitConverter.ToUInt32(dib_bytes, 12);
+            uint clrUsed = dib_bytes.Length >= 32 ? System.BitConverter.ToUInt32(dib_bytes, 28) : 0;
+            long colorTableLength = 4L * (clrUsed != 0 ? clrUsed : (bitCount >= 1 && bitCount <= 8 ? 1u << bitCount : 0));
+            if (compression == 3 && wLogColorSpace == 40)
+            {
+                colorTableLength += 12;
+            }
+            int colorTableSize = GetCheckedLength(reader, colorTableLength);
+            byte[] colorTable = reader.ReadBytes(colorTableSize);
+            long bitsSize = headerSize != 0
+                ? headerSize
+                : ((Math.Abs((long)width) * bitCount + 31) / 32) * 4 * Math.Abs((long)height);
+            int bitsLength = GetCheckedLength(reader, bitsSize);
 
             PlatformImage image;
 
@@ -37,15 +52,16 @@ namespace SyreVan.Symbols.MetafileReader.Records.Wmf
                     writer.Write('B');
                     writer.Write('M');
                     //Next four bytes give file size.
-                    writer.Write(14 + wLogColorSpace + headerSize);
+                    writer.Write(14 + wLogColorSpace + (uint)colorTableSize + (uint)bitsLength);
                     //Four reserved bytes.
                     writer.Write((UInt32)0);
                     //Write offset to bits (fileHeader length + DIB header length)
-                    writer.Write(14 + wLogColorSpace);
+                    writer.Write(14 + wLogColorSpace + (uint)colorTableSize);
 
                     //Write bitmap headerInfo and write rest of DIB
                     writer.Write(wLogColorSpace);
                     writer.Write(dib_bytes);
+                    writer.Write(colorTable);
                     writer.Write(reader.ReadBytes(bitsLength));
                 }
 
