@@ -178,7 +178,7 @@ namespace SyreVan.Symbols.MetafileReader.Records.Wmf
             var pen = drawingStateManager.ObjectStore.GetSelectedObjectOrDefault<MetafilePen>(this);
             var brush = drawingStateManager.ObjectStore.GetSelectedObjectOrDefault<PlatformBrush>(this);
 
-            drawingStateManager.DrawingContext.DrawRoundedRectangle(brush, pen.Pen, rectangle, (double)(cornerRadiusWidth / 2), (double)(cornerRadiusHeight / 2));
+            drawingStateManager.DrawingContext.DrawRoundedRectangle(brush, pen.Pen, rectangle, cornerRadiusWidth / 2.0, cornerRadiusHeight / 2.0);
         }
     }
 }
