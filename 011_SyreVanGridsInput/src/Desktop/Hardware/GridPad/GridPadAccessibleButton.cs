@@ -150,7 +150,7 @@ namespace SyreVan.Grids.Input.Desktop.Hardware.GridPad
         {
             try
             {
-                Task.Run(FlashCellBackground).Wait();
+                Task.Run(() => FlashCellBackground(color)).Wait();
             }
             catch (Exception ex)
             {
@@ -158,11 +158,11 @@ namespace SyreVan.Grids.Input.Desktop.Hardware.GridPad
             }
         }
 
-        private async Task FlashCellBackground()
+        private async Task FlashCellBackground(Color color)
         {
             try
             {
-                Highlight(CellHighlightStyles.Solid, 1, default, false, false);
+                Highlight(CellHighlightStyles.Solid, 1, color, false, false);
                 await Task.Delay(FlashHighlightTimeMs);
             }
             finally
