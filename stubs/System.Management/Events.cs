@@ -51,5 +51,9 @@ namespace System.Management
         public void Stop()
         {
         }
+
+        public void Dispose()
+        {
+        }
     }
 }

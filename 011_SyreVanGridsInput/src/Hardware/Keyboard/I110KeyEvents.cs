@@ -122,21 +122,28 @@ namespace SyreVan.Grids.Input.Hardware.Keyboard
 
         private static void DetachWmiEventHandler()
         {
-            try
+            foreach (var watcher in _wmiWatchers)
             {
-                foreach (var watcher in _wmiWatchers)
+                try
                 {
                     watcher.Stop();
                 }
-                _wmiWatchers.Clear();
+                catch (System.InvalidCastException)
+                {
+                    // Occasionally receive exception:
+                    // System.InvalidCastException: Unable to cast object of type 'System.__ComObject' to interface type 'IMoniker'.
+                    // at System.Runtime.InteropServices.Marshal.GetIDispatchForObject(Object o)
+                    // at System.Management.ManagementEventWatcher.Stop()
+                }
+                try
+                {
+                    watcher.Dispose();
+                }
+                catch (System.InvalidCastException)
+                {
+                }
             }
-            catch (System.InvalidCastException)
-            {
-                // Occasionally receive exception:
-                // System.InvalidCastException: Unable to cast object of type 'System.__ComObject' to interface type 'IMoniker'.
-                // at System.Runtime.InteropServices.Marshal.GetIDispatchForObject(Object o)
-                // at System.Management.ManagementEventWatcher.Stop()
-            }
+            _wmiWatchers.Clear();
         }
 
         private static void OnFilteredKeyDown(object sender, KeyboardHookEventArgs e)
