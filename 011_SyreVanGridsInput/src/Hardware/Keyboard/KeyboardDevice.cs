@@ -15,6 +15,8 @@ namespace SyreVan.Grids.Input.Hardware.Keyboard
         private readonly Axes _axes;
         private readonly Behaviours.Keyboard _keyboard;
         private readonly Dictionary<int,bool> _keyStates;
+        private readonly object _dispatchLock = new object();
+        private Task _dispatchTail = Task.CompletedTask;
         private readonly DisablingTokenSource _disablingInputSystemTokenSource;
         private readonly int _left;
         private readonly int _right;
@@ -32,6 +34,14 @@ namespace SyreVan.Grids.Input.Hardware.Keyboard
                 || virtualKeyCode == _up
                 || virtualKeyCode == _left 
                 || virtualKeyCode == _right;
+        }
+
+        private void Dispatch(Action action)
+        {
+            lock (_dispatchLock)
+            {
+                _dispatchTail = _dispatchTail.ContinueWith(_ => action(), TaskScheduler.Default);
+            }
         }
 
         private void OnKeyDown(object sender, KeyboardHookEventArgs e)
@@ -97,7 +107,7 @@ namespace SyreVan.Grids.Input.Hardware.Keyboard
             }
 
             _keyStates[e.VirtualKeyCode] = isDown;
-            Task.Run(action);
+            Dispatch(action);
 
             if(IsArrowKey(e.VirtualKeyCode))
             {
@@ -109,7 +119,7 @@ namespace SyreVan.Grids.Input.Hardware.Keyboard
         {
             var x = (_keyStates[_left] ? _keyStates[_right] ? 0 : -1 : _keyStates[_right] ? 1 : 0);
             var y = (_keyStates[_up] ? _keyStates[_down] ? 0 : -1 : _keyStates[_down] ? 1 : 0);
-            Task.Run(() => _axes.OnPositionChanged(x, y, DateTime.Now));
+            Dispatch(() => _axes.OnPositionChanged(x, y, DateTime.Now));
         }
 
         private static bool IsI110
