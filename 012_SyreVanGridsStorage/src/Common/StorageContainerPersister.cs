@@ -69,7 +69,8 @@ namespace SyreVan.Grids.Storage.Common
             }
             if (extraFiles != null)
             {
-                SaveFiles(extraFiles, destination, includeUnchanged, f => f.Save(null), p => { });
+                savedFiles.AddRange(SaveFiles(extraFiles, destination, includeUnchanged, f => f.Save(null), p => { }));
+                fileNames.AddRange(extraFiles.Select(f => f.FileName));
             }
 
             List<string> knownFileNames = fileNames.Concat(staticDynamicFileMap.SelectMany(f => f.Value)).ToList();
@@ -130,12 +131,12 @@ namespace SyreVan.Grids.Storage.Common
                 var fileToSave = contentsToSave[i];
                 using (Stream fileToSaveStream = saveCallback(fileToSave))
                 {
+                    archive.WriteEntry(fileToSaveStream, fileToSave.FileName.Replace('/', Path.DirectorySeparatorChar));
+
                     if (!includeUnchanged)
                     {
                         fileToSave.ResetChanged();
                     }
-
-                    archive.WriteEntry(fileToSaveStream, fileToSave.FileName.Replace('/', Path.DirectorySeparatorChar));
 
                     reportProgress(100.0 * i / contentsToSave.Count);
 
