@@ -24,7 +24,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common
                     var repeatedCommands = new List<G3Command>();
 
                     // Find the nudge end.
-                    for (; commandIndex < g2Commands.Count; commandIndex++)
+                    for (commandIndex++; commandIndex < g2Commands.Count; commandIndex++)
                     {
                         g2Command = g2Commands[commandIndex];
 
