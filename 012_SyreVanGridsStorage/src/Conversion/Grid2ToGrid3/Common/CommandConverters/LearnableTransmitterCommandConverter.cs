@@ -79,7 +79,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
                 LearnableTransmitterCommandDefinitionBase.SetCode(command.Parameters, g2Parameters[codeKey].Value);
             }
 
-            if (FileDataConverter.TryParseEnglishDouble(g2Parameters[durationKey].Value, out double durationSeconds))
+            if (g2Parameters.ContainsKey(durationKey) && FileDataConverter.TryParseEnglishDouble(g2Parameters[durationKey].Value, out double durationSeconds))
             {
                 RepeatCommandDefinition<TransmitterCommandType>.SetHoldDuration(command.Parameters, TimeSpan.FromSeconds(durationSeconds));
             }
