@@ -73,6 +73,8 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
 
                         PlugIns.ComputerControl.AlignmentCommandDefinition.SetHorizontalAlignment(alignCommand.Parameters, Storage.Common.HorizontalAlignment.Centre);
                         PlugIns.ComputerControl.AlignmentCommandDefinition.SetVerticalAlignment(alignCommand.Parameters, Storage.Common.VerticalAlignment.Centre);
+
+                        yield return alignCommand;
                     }
 
                     if (int.TryParse(g2Command.Parameters[2].Value, out g2command))
@@ -82,7 +84,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
 
                     if (int.TryParse(g2Command.Parameters[3].Value, out g2command))
                     {
-                        Grid3.Common.Command setAngleCommand = Grid3.Common.Command.FromCommandID("ComputerControl.StartRotationWithDirection");
+                        Grid3.Common.Command setAngleCommand = Grid3.Common.Command.FromCommandID("ComputerControl.SetMouseAngle");
 
                         PlugIns.ComputerControl.SetMouseAngleCommandDefinition.SetAngle(setAngleCommand.Parameters, g2command);
 
