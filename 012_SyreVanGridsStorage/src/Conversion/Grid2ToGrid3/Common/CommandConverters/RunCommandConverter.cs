@@ -33,7 +33,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
         /// </summary>
         internal static string ConvertFileName(string commandLine, out string args)
         {
-            if (!string.IsNullOrEmpty(commandLine))
+            if (!string.IsNullOrWhiteSpace(commandLine))
             {
                 commandLine = commandLine.Trim();
                 // get what is in quotations
