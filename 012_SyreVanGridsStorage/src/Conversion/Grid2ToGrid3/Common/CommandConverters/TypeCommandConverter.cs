@@ -401,7 +401,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
 
 			if (wip.Length > 0)
 			{
-				if (wip[0] == '(')
+				if (wip[0] == '(' && isOpeningParenthesisAlreadyParsed)
 				{
 					wip.Append(')');
 				}
