@@ -48,9 +48,14 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
 
 		protected override IEnumerable<Grid2.Common.Command> OnConvertBack(Command g3Command)
 		{
-			if (ToggleCommandDefinition.GetToggleActionType(g3Command.Parameters) == ToggleAction.On)
+			var action = ToggleCommandDefinition.GetToggleActionType(g3Command.Parameters);
+			if (action == ToggleAction.Toggle)
 			{
 				yield return new Grid2.Common.Command { Id = "type.shift" };
+			}
+			else if (action == ToggleAction.On)
+			{
+				yield return new Grid2.Common.Command { Id = "type.shiftlock" };
 			}
 		}
 	}
