@@ -95,7 +95,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common
 
 		public static IEnumerable<string> Fix(string g2CommandId)
 		{
-			var commandIdParts = g2CommandId.Split();
+			var commandIdParts = g2CommandId.Split('.');
 			if (commandIdParts.Count() == 2)
 			{
 				var prefix = commandIdParts[0];
