@@ -42,7 +42,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Grids
                     //Can't shrink any more, so just clip column count to 25
                     while (grid.ColumnDefinitions.Count > 25)
                     {
-                        foreach (var cell in grid.Cells.Where(c => c.X > 25).ToList())
+                        foreach (var cell in grid.Cells.Where(c => c.X >= 25).ToList())
                         {
                             grid.Cells.Remove(cell);
                         }
@@ -91,7 +91,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Grids
                     //Can't shrink any more, so just clip row count to 20
                     while (grid.RowDefinitions.Count > 20)
                     {
-                        foreach (var cell in grid.Cells.Where(c => c.Y > 20).ToList())
+                        foreach (var cell in grid.Cells.Where(c => c.Y >= 20).ToList())
                         {
                             grid.Cells.Remove(cell);
                         }
