@@ -94,7 +94,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Styles
 				BorderColour = g3Style.BorderColour == Colors.Transparent ? g3Style.BackColour : g3Style.BorderColour,
 				FontColour = g3Style.FontColour,
                 FontName =  g3Style.FontName == "ThemeFont" ? ThemeInfo.ForTheme(Theme.Flat).FontFamily : g3Style.FontName,
-				FontSize = FontSizeConverter.ConvertBack(g3Style.FontSize / _workspaceFontSizeScale),
+				FontSize = FontSizeConverter.ConvertBack(g3Style.FontSize),
 				PictureSize = 70
 			};
 		}
