@@ -62,7 +62,7 @@ namespace SyreVan.Grids.Storage.Grid2 {
             yield return AutoReplace;
 
             if (Thumbnail != null) {
-                yield return SyreVan.Grids.Storage.Common.FileData.FromBytes(System.IO.Path.Combine("Settings0", "thumbnail.bmp"), Thumbnail.Data, false);
+                yield return SyreVan.Grids.Storage.Common.FileData.FromBytes(System.IO.Path.Combine(SettingsFolderName, "thumbnail.bmp"), Thumbnail.Data, false);
             }
             foreach (var grid in _grids) {
                 foreach (var file in grid.GetFiles()) {
