@@ -41,6 +41,8 @@ namespace SyreVan.Grids.Storage.Grid2.Grids
       {
         X = X,
         Y = Y,
+        OriginalX = OriginalX,
+        AutoContentType = AutoContentType,
         Caption = Caption,
         Tooltip = Tooltip,
         Image = Image?.Clone(),       
