@@ -82,6 +82,36 @@ namespace SyreVan.Symbols.MetafileReader.Tests
         }
 
         [Fact]
+        public void A_restore_to_an_earlier_save_undoes_the_saves_between()
+        {
+            var emf = Emf(
+                Emr(RecordType.EMR_SAVEDC),
+                Emr(RecordType.EMR_SETWORLDTRANSFORM, 2f, 0f, 0f, 2f, 0f, 0f),
+                Emr(RecordType.EMR_SAVEDC),
+                Emr(RecordType.EMR_SETWORLDTRANSFORM, 3f, 0f, 0f, 3f, 0f, 0f),
+                Emr(RecordType.EMR_RESTOREDC, -2),
+                Emr(RecordType.EMR_RECTANGLE, 0, 0, 10, 10));
+
+            Assert.Equal(new Rect(0, 0, 10, 10), Assert.Single(Drawn(Render(emf).Context)).Bounds);
+        }
+
+        [Fact]
+        public void An_origin_set_back_to_zero_holds_in_the_optimised_form_too()
+        {
+            var emf = Emf(
+                Emr(RecordType.EMR_SETWINDOWORGEX, 100, 50),
+                Emr(RecordType.EMR_SETVIEWPORTORGEX, 10, 10),
+                Emr(RecordType.EMR_SETWINDOWEXTEX, 200, 200),
+                Emr(RecordType.EMR_SETVIEWPORTEXTEX, 100, 100),
+                Emr(RecordType.EMR_SETWINDOWORGEX, 0, 0),
+                Emr(RecordType.EMR_SETVIEWPORTORGEX, 0, 0),
+                Emr(RecordType.EMR_RECTANGLE, 0, 0, 200, 200));
+
+            RenderBoth(emf, out _);
+            Assert.Equal(new Rect(0, 0, 200, 200), Render(emf).Bounds);
+        }
+
+        [Fact]
         public void A_clip_path_clips_what_follows()
         {
             var emf = Emf(
