@@ -168,6 +168,30 @@ namespace SyreVan.EyeGaze.Tests
             }
         }
 
+        [Fact]
+        public void ACalibrationStartedWhileTheLastOneIsStillCancellingRunsOnceItHasEnded()
+        {
+            using var input = ConnectedCamera();
+            LookAtTargets(target => 0.0);
+            var calibrator = Tobii.Calibrator;
+            var results = new System.Collections.Concurrent.ConcurrentQueue<CalibrationResult>();
+            calibrator.CalibrationResultReceived += (s, r) => results.Enqueue(r);
+            var restarted = false;
+            calibrator.TargetChanged += (s, e) =>
+            {
+                if (restarted) return;
+                restarted = true;
+                calibrator.CancelCalibration();
+                calibrator.ClientControlledCalibration(Settings, () => false, null);
+                System.Threading.Thread.Sleep(300); // the cancelled calibration has not ended yet
+            };
+
+            calibrator.ClientControlledCalibration(Settings, () => false, null);
+
+            WaitUntil(() => results.Count == 3);
+            Assert.Equal(new[] { CalibrationResult.Canceled, CalibrationResult.Canceled, CalibrationResult.ValidCalibration }, results);
+        }
+
         [Theory]
         [InlineData(CalibrationResult.Success, "Success")]
         [InlineData(CalibrationResult.NotAvailable, "UnCalibrated")]
