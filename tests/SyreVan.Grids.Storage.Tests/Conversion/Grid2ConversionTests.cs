@@ -8,6 +8,7 @@ using SyreVan.Grids.Storage.Grid2.IO;
 using SyreVan.Grids.Storage.Grid3;
 using SyreVan.Grids.Storage.Grid3.UserLanguageSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
+using SyreVan.Grids.Storage.PlugIns.Framework.Workspace;
 using SyreVan.Grids.Storage.PlugIns.Navigation;
 using SyreVan.Grids.Storage.PlugIns.Speech;
 using SyreVan.Grids.Storage.Tests.PlugIns;
@@ -133,6 +134,30 @@ namespace SyreVan.Grids.Storage.Tests.Conversion
             var command = gridSet.Grids["Start"].Grid.Cells.Single().Content.Commands.Single();
             Assert.Same(ChangePublicVoiceCommandDefinition.Instance, command.CommandDefinition);
             Assert.Equal("SAPI5:fr-FR", ChangeVoiceCommandDefinitionBase.GetVoice(command.Parameters));
+        }
+
+        private static Grid3.Common.CommandCollection ConvertCellCommands(string commands)
+        {
+            var archive = new Grid2Archive().AddGrid("Start", string.Empty, $@"<cell x=""1"" y=""1""><caption>Go</caption><commands>{commands}</commands></cell>");
+            using var user = OpenGrid2User(archive);
+            using var gridSet = Grid2ToGrid3Converter.Convert(user, encrypted => new MemoryArchiveFolder("Alex.gridset"), p => { }, g => new TextProcessor(), out _);
+            return gridSet.Grids["Start"].Grid.Cells.Single().Content.Commands;
+        }
+
+        [Theory]
+        [InlineData("<command><id>action.play</id></command>", "MusicVideo.Play")]
+        [InlineData(@"<command><id>mouse.radar</id><parameter index=""1"">1</parameter><parameter index=""2"">1</parameter><parameter index=""3"">90</parameter></command>",
+            "ComputerControl.AlignMouse ComputerControl.SetMouseAngle ComputerControl.StartRotationWithDirection ComputerControl.GlideMouse")]
+        public void AGrid2CommandBecomesItsGrid3Commands(string commands, string ids)
+        {
+            Assert.Equal(ids, string.Join(" ", ConvertCellCommands(commands).Select(c => c.Id)));
+        }
+
+        [Fact]
+        public void TextInBracketsIsTypedAsWritten()
+        {
+            var command = ConvertCellCommands(@"<command><id>type</id><parameter index=""1"">(hello)</parameter></command>").Single();
+            Assert.Equal("(hello)", GrammarCommandDefinition.GetText(command.Parameters).Text);
         }
     }
 }
