@@ -49,6 +49,30 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         }
 
         [Fact]
+        public async Task AWordAddedWhileSearchingShowsRightAfterTheSelectedWord()
+        {
+            var (window, viewer) = await OpenAsync("Word list searched");
+            using var _ = window;
+            var (editor, words) = await EditWordListAsync(viewer);
+            foreach (var word in new[] { "apple", "banana" })
+            {
+                Type(words, word);
+                await words.Add();
+            }
+            Type(words, "cherry");
+
+            // The search shows banana alone; the word added after it shows after it.
+            words.SearchBar.DisplaySearchText = "an";
+            words.TextItemsView.MoveCurrentTo(words.TextItems.Single(i => i.FullText.Text == "banana"));
+            await words.Add();
+            Type(words, "mango");
+
+            Assert.Equal(new[] { "banana", "mango" }, words.FilteredWordListItemsView.Select(i => i.FullText.Text));
+            editor.OkCommand.Execute(null);
+            await ProgramWindows.WaitForClosedAsync(editor);
+        }
+
+        [Fact]
         public async Task ClosingWithChangesAsksFirstAndDiscardsThemOnlyWhenTheUserSaysSo()
         {
             var (window, viewer) = await OpenAsync("Word list discarded");
