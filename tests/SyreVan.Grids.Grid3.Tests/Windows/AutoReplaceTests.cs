@@ -49,6 +49,29 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         }
 
         [Fact]
+        public async Task AnOriginalChangedToComeEarlierMovesToItsPlaceInTheList()
+        {
+            var (window, editor, _) = await PictureTests.EditHelloAsync("Auto replace sorted");
+            using var __ = window;
+            var (shown, settings, autoReplace, list) = await OpenAutoReplaceAsync(editor);
+            Replace(list, "afk", "away from keyboard");
+            foreach (var original in new[] { "brb", "cat", "dog" })
+            {
+                await list.Add();
+                Replace(list, original, original + "!");
+            }
+
+            list.TextItemsView.MoveCurrentTo(list.TextItems.Single(i => i.Original == "dog"));
+            list.Original = "bye";
+
+            Assert.Equal(new[] { "afk", "brb", "bye", "cat" }, list.TextItemsView.Select(i => i.Original));
+            autoReplace.OkCommand.Execute(null);
+            await ProgramWindows.WaitForClosedAsync(autoReplace);
+            settings.OkCommand.Execute(null);
+            await shown;
+        }
+
+        [Fact]
         public async Task AnInvalidReplacementKeepsTheWindowOpenUntilTheUserAgreesToDropIt()
         {
             var (window, editor, _) = await PictureTests.EditHelloAsync("Auto replace invalid");
