@@ -30,6 +30,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.EditActions
         protected override void OnExecute()
         {
             _commands.Add(_newCommand);
+            _captionActions.Clear();
             if (SelectedCells is not null)
             {
                 _captionActions.AddRange(SelectedCells.Keys.SelectMany(c => c.RefreshProgrammaticCaption()));
