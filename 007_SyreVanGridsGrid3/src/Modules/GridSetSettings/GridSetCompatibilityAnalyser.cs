@@ -58,7 +58,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridSetSettings
 				.Select(i => new SymbolReference(i.SymbolReference).LibraryId.ToUpper())
 				.Distinct()
 				.Where(l => !SupportedSymbolLibraries(includeGridForIPadOnlyLibraries).Contains(l))
-				.Select(l => new Incompatibility(incompatibilityType, l.Substring(1, 6).ToLower().T("Symbol Libraries")));
+				.Select(l => new Incompatibility(incompatibilityType, l.Substring(1, l.Length - 2).ToLower().T("Symbol Libraries")));
 		}
 
 		private static IEnumerable<string> SupportedSymbolLibraries(bool includeGridForIPadLibraries)
