@@ -9,8 +9,10 @@ using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Sidebar;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels.Commands;
 using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
+using SyreVan.Grids.Grid3.Tests.Windows;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.Grid3.Explorer;
+using SyreVan.Grids.Storage.PlugIns.Framework.Workspace;
 using SyreVan.Grids.Storage.PlugIns.Navigation;
 using SyreVan.Grids.Storage.PlugIns.Speech;
 
@@ -52,6 +54,31 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             Assert.Same(jump, commands[1]);
             editor.EditingContext.UndoLastAction();
             Assert.Equal(spoken, SpeakNowCommandDefinition.GetText(commands[0].Parameters));
+        }
+
+        [Fact]
+        public async Task ACommandAddedOrRemovedIsUndoneAndRedoneAsOftenAsTheUserLikes()
+        {
+            var (window, editor, hello) = await PictureTests.EditHelloAsync("Command redo");
+            using var open = window;
+            var commands = ((IEditableCellCommandsContentViewModel)hello.Content.CommandsContent).CommandsForEdit;
+            var history = editor.EditingContext;
+            var letter = new Command(InsertLetterCommandDefinition.Instance, p => InsertCharacterCommandDefinition.SetCharacter(p, "b"));
+
+            history.DoAction(new AddCellCommandAction(commands, letter));
+            Assert.Equal("b", hello.Content.CaptionAndImageContent.Caption);
+            history.UndoLastAction();
+            history.RedoNextAction();
+            history.UndoLastAction();
+            Assert.Empty(commands);
+            Assert.Equal("Hello", hello.Content.CaptionAndImageContent.Caption);
+
+            history.RedoNextAction();
+            history.DoAction(new RemoveCellCommandAction(commands, letter));
+            history.UndoLastAction();
+            Assert.Same(letter, Assert.Single(commands));
+            history.RedoNextAction();
+            Assert.Empty(commands);
         }
     }
 }

@@ -101,6 +101,21 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
         }
 
         [Fact]
+        public async Task LibrariesWhoseIdsAreShorterOrLongerThanSixLettersAreNamedWhole()
+        {
+            ProgramFixture.WriteGridSet("Library names", ProgramWindows.GridSetSettings, ("Start", Grid(Picture(0, "[PCS]pear.wmf"), Picture(1, "[SYMBOLSTIX]cat.emf"))));
+            var (window, editor) = await ProgramWindows.OpenEditorAsync("Library names.gridset");
+            using var open = window;
+
+            var player = new GridPlayerGridSetCompatibilityAnalyser(Limits).GetCompatibilityReport(editor.GridSet.StorageGridSet, Array.Empty<string>());
+            Assert.Equal(new[] { "'pcs'", "'symbolstix'" }, player.GridCompatibilityReports.Single().GridIncompatibilities.Select(i => i.ID).OrderBy(n => n));
+            var symbols = new SymbolsSectionViewModel();
+            symbols.Analyse(editor.GridSet);
+            await ProgramWindows.WaitUntilAsync(() => symbols.Items.Count >= 2, "the symbols section names fewer than two libraries");
+            Assert.Equal(new[] { "1 symbol from pcs", "1 symbol from symbolstix" }, symbols.Items.Select(i => i.ToString().Split(Environment.NewLine)[0]));
+        }
+
+        [Fact]
         public void GridPlayersLimitsReportOnlyWhatGoesBeyondThem()
         {
             _ = ProgramFixture.Root;

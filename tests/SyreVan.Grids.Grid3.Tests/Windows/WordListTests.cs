@@ -91,5 +91,24 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             await ProgramWindows.WaitForClosedAsync(editor);
             Assert.Empty(Words(viewer));
         }
+
+        [Fact]
+        public async Task AWordListEditedFromTheGridEditorIsUndoneAndRedone()
+        {
+            ProgramFixture.WriteGridSet("Word list redo", ProgramWindows.GridSetSettings, ("Start", ProgramWindows.Grid((0, 0, "Hello", ""))));
+            var (window, gridEditor) = await ProgramWindows.OpenEditorAsync("Word list redo.gridset");
+            using var _ = window;
+            var wordList = gridEditor.Grid.Model.Grid.WordList;
+            var showing = WordListEditorTabViewModelBase.ShowBrowserWindowViewModel(wordList, window, gridEditor.EditingContext);
+            var editor = await ProgramWindows.WaitForAsync<SingleTabBrowserWindowViewModel>(w => w.Tabs.CurrentPage is WordListEditorTabViewModelBase);
+            Type((WordListEditorTabViewModelBase)editor.Tabs.CurrentPage, "cherry");
+            editor.OkCommand.Execute(null);
+            await showing;
+
+            gridEditor.EditingContext.UndoLastAction();
+            Assert.Empty(wordList.Items);
+            gridEditor.EditingContext.RedoNextAction();
+            Assert.Equal(new[] { "cherry" }, wordList.Items.Select(i => i.Text.Text));
+        }
     }
 }
