@@ -47,7 +47,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerSession
             AddCommandImplementation(SetSymbolSecondScreenCommandDefinition.Instance, InvokeOn.UIThread,
                 (plugIn, context, parameters) =>
                     plugIn.UpdateSecondScreenSymbol(
-                        context.GridViewer?.CurrentWorkspacePlugIn?.Context.Text, context.GridViewer, ToggleCommandDefinition.GetToggleActionType(context.Command.Parameters)));
+                        context.GridViewer?.CurrentWorkspacePlugIn?.Context?.Text, context.GridViewer, ToggleCommandDefinition.GetToggleActionType(context.Command.Parameters)));
             AddCommandImplementation(UpdateCommandDefinition.Instance, InvokeOn.CallingThread,
                 (plugIn, context, parameters) => plugIn.CheckForUpdates());
             AddCommandImplementation(ChangeUserCommandDefinition.Instance, InvokeOn.UIThread,
