@@ -16,9 +16,11 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.ComputerControl;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Input.Indicators;
 using SyreVan.Grids.Input.WindowsHooks;
 using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
+using SyreVan.Grids.Storage.PlugIns.Access;
 using SyreVan.Services;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.Devices.DeviceGrids;
 
@@ -396,6 +398,20 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
             window.Execute("Reduced infrared");
             Eventually(() => se_standin_illumination_mode() == (int)IlluminationMode.HighIr, () => "The camera's illumination stayed low");
             Assert.Equal("High", illumination.CaptionAndImageContent.Caption);
+        }
+
+        [Fact]
+        public async Task TheIlluminationCellTogglesForAUserWithoutEyeGaze()
+        {
+            // The user reaches the grids by touch alone.
+            GridApp.User.Settings.AccessSettings.AccessMethods.Remove(_eyeGaze);
+            GridApp.User.Save();
+            using var window = await OpenAsync("NoEyeGazeIllumination", Cell(0, 0, "Reduced infrared", Command("Settings.IlluminationMode")));
+
+            window.Execute("Reduced infrared");
+            Assert.Equal(IndicatorStatus.ActiveSecondary, window.Viewer.GetIndicatorStatus(SetIlluminationModeToggleCommandDefinition.Instance));
+            window.Execute("Reduced infrared");
+            Assert.Equal(IndicatorStatus.Normal, window.Viewer.GetIndicatorStatus(SetIlluminationModeToggleCommandDefinition.Instance));
         }
     }
 }

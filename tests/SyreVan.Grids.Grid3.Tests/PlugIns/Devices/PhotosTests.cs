@@ -65,6 +65,19 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         }
 
         [Fact]
+        public async Task AFolderWhoseNameHasADotOpensOnItsCellAndShowsItsPictures()
+        {
+            ClearPictures();
+            WritePicture(Path.Combine(Pictures, "Trip.2020", "dog.png"));
+            using var window = await OpenAsync("PhotoFolders",
+                SpecialCell(0, 0, "LiveCell", "Photos"),
+                SpecialCell(1, 0, "AutoContent", "Photos"));
+
+            window.Execute("Trip.2020");
+            AssertShows(window, "dog.png");
+        }
+
+        [Fact]
         public async Task TheCameraCellShowsTheCameraAndASnapshotIsKeptWithTheCameraPhotos()
         {
             ClearPictures();
