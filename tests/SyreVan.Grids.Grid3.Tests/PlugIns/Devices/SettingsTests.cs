@@ -74,6 +74,27 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns.Devices
         }
 
         [Fact]
+        public async Task ABatteryLowWhileChargingShowsItIsLow()
+        {
+            var sys = Directory.CreateTempSubdirectory("grid3-sysfs-").FullName;
+            var battery = Directory.CreateDirectory(Path.Combine(sys, "class", "power_supply", "BAT0")).FullName;
+            File.WriteAllText(Path.Combine(battery, "type"), "Battery\n");
+            File.WriteAllText(Path.Combine(battery, "capacity"), "20\n");
+            File.WriteAllText(Path.Combine(battery, "status"), "Charging\n");
+            Environment.SetEnvironmentVariable("SYSFS_PATH", sys);
+            try
+            {
+                using var window = await OpenAsync("Battery", SpecialCell(0, 0, "LiveCell", "Settings.BatteryPercentage"));
+
+                Assert.Equal(Colors.Yellow, LiveCell<BatteryPercentageContentViewModel>(window, 0, 0).Battery.BatteryColor);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SYSFS_PATH", null);
+            }
+        }
+
+        [Fact]
         public async Task ARestCellRestsThePointerUntilItIsTouchedAgain()
         {
             using var window = await OpenAsync("Rest", Cell(0, 0, "Rest", Command("Settings.RestPointer", "action=Toggle")));
