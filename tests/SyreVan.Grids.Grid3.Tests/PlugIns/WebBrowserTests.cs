@@ -58,6 +58,29 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         }
     
         [Fact]
+        public async Task AFavouriteGetsTheIconItsPageLinksToBesideIt()
+        {
+            using var site = new LocalWebSite(new Dictionary<string, string>
+            {
+                ["news/today.html"] = "<html><head><title>Today</title><link rel=\"icon\" href=\"icon.ico\"></head><body><p>Rain.</p></body></html>",
+                ["news/icon.ico"] = "icon",
+            });
+            _ = ProgramFixture.Root;
+            GridApp.User.Settings.WebBrowserSettings.HomePage = site.Root + "news/today.html";
+            using var grids = await OpenAsync("Browser", Grid("Start", Special("Workspace", "WebBrowser"), Special("AutoContent", "WebBrowser.Favourites"),
+                Button("Keep", Command("WebBrowser.InsertFavourite", ("location", "AddToEnd")))));
+            var browser = await ShowBrowserAsync(grids);
+            Phones.WaitUntil(() => browser.PageTitle == "Today", "The page shown");
+
+            grids.Touch("Keep");
+
+            // The site's port and the page's folder are kept in the icon's address.
+            var favourite = Assert.Single(GridApp.User.Settings.WebBrowserSettings.Favourites, f => f.Url == site.Root + "news/today.html");
+            Phones.WaitUntil(() => favourite.FavIcon.File != null, "The favourite's icon");
+            Assert.Equal("icon", new System.IO.StreamReader(favourite.FavIcon.File.GetStream()).ReadToEnd());
+        }
+
+        [Fact]
         public async Task KeysTypedIntoAPagesTextFieldGoThroughTheKeyboardLayout()
         {
             using var site = new LocalWebSite(Pages);
