@@ -1,8 +1,11 @@
 using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
+using SyreVan.Grids.Grid3.Modules.Windows.Animations.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Command.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels;
+using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Storage.PlugIns.InteractiveLearning.CommandDefinitions;
 using SyreVan.Grids.Storage.PlugIns.Navigation;
 
 namespace SyreVan.Grids.Grid3.Tests.Windows
@@ -37,6 +40,34 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             Assert.Equal(JumpToGridCommandDefinition.Instance.ID, command.Id);
             Assert.Equal("More", JumpToGridCommandDefinition.GetGridName(command.Parameters));
             Assert.DoesNotContain(ProgramWindows.Manager.OpenWindows, w => w.ViewModel == browser);
+        }
+
+        [Fact]
+        public async Task AnAnimationActionOffersTheTenActionsWhereTheLocaleHasNoSearchOfTheAnimationsLibrary()
+        {
+            ProgramFixture.WriteGridSet("Animation actions", ProgramWindows.GridSetSettings, ("Start", ProgramWindows.Grid().Replace("<Cells>",
+                $"<Cells><Cell X=\"0\" Y=\"0\"><Content><ContentType>LiveCell</ContentType><ContentSubType>Animation</ContentSubType><ContentSubSubType>{PlugIns.AnimationLibraries.Animation}</ContentSubSubType></Content></Cell>")));
+            var (window, editor) = await ProgramWindows.OpenEditorAsync("Animation actions.gridset");
+            using var _ = window;
+            editor.Grid.Cells.Cast<EditableCellViewModel>().Single(c => c.Column == 1 && c.Row == 0).IsSelected = CellSelectionType.Focus;
+
+            var creating = editor.CreateCellCommand.ExecuteAsync(null);
+            var browser = await ProgramWindows.WaitForAsync<SelectCommandWindowViewModel>();
+            var commands = (SelectCommandTabViewModel)browser.Tabs.CurrentPage;
+            commands.SearchBar.DisplaySearchText = "Animation action";
+            await ProgramWindows.WaitUntilAsync(() => commands.ResultPanel.Results.OfType<CommandDefinitionThumbnailViewModel>().Any(r => r.Value == AnimationActionCommandDefinition.Instance), "no Animation action listed");
+            commands.SelectedItem = commands.ResultPanel.Results.OfType<CommandDefinitionThumbnailViewModel>().First(r => r.Value == AnimationActionCommandDefinition.Instance);
+            browser.OkCommand.Execute(null);
+
+            // The library's actions can't be named without the locale's search of it: the ten actions stand in.
+            await ProgramWindows.WaitUntilAsync(() => browser.Tabs.CurrentPage is InteractiveLearningAnimationActionsTabViewModel { ResultPanel.Results.Count: 10 }, "the ten actions were not offered");
+            var actions = (InteractiveLearningAnimationActionsTabViewModel)browser.Tabs.CurrentPage;
+            actions.SelectedItem = actions.ResultPanel.Results.Single(r => r.Caption == "3");
+            browser.OkCommand.Execute(null);
+            await creating;
+
+            var command = editor.Grid.Model.Grid.Cells.Single(c => c.X == 1 && c.Y == 0).Content.Commands.Single();
+            Assert.Equal(3, AnimationActionCommandDefinition.GetActionId(command.Parameters));
         }
     }
 }
