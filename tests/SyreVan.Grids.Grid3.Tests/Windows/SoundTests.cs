@@ -13,6 +13,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.CellContentViewModels.Co
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Sound.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.PlugIns.Speech;
 
@@ -111,6 +112,33 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             Assert.True(await closing);
             await shown;
             Assert.False(recordings.IsRecording);
+        }
+
+        [Fact]
+        public async Task ARecordingTheUserAgreesToLoseOnClosingIsNotKept()
+        {
+            var heard = Enumerable.Range(0, 600).Select(i => (byte)(i * 7)).ToArray();
+            using var microphone = new Microphone(heard);
+            using var browser = ProgramWindows.Manager.CreateSoundBrowserWindowViewModel();
+            var shown = ProgramWindows.Manager.ShowInlineTabsBrowserWindow(browser, null);
+            var recordings = browser.Tabs.Items.OfType<RecordingSoundTabViewModel>().Single();
+            browser.Tabs.SelectedTab = recordings;
+            recordings.RecordSoundCommand.Execute(null);
+            await ProgramWindows.WaitUntilAsync(() => recordings.IsRecording, "no recording started");
+
+            var closing = WindowManager.CloseAsync(browser);
+            await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.Yes);
+            Assert.True(await closing);
+            await shown;
+
+            using var kept = GridApp.DataStore.GetArchiveCollectionFolder(ArchiveContentType.RecordingSound);
+            Assert.DoesNotContain(kept.GetEntries(), entry =>
+            {
+                using var stream = entry.Read();
+                using var bytes = new MemoryStream();
+                stream.CopyTo(bytes);
+                return bytes.ToArray().SequenceEqual(heard);
+            });
         }
     }
 }
