@@ -8,6 +8,6 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
     BackwardToHeading,
     Start,
     End,
-    ForwardsToHeading1, ForwardsToHeading2
+    ForwardsToHeading1 = ForwardsToHeading, ForwardsToHeading2 = BackwardToHeading
   }
 }
