@@ -115,5 +115,29 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Assert.Equal("Story|The fox|The quick brown fox jumps over the lazy dog.",
                 (await page.ExecuteJavaScriptAsync("Array.from(document.body.querySelectorAll('h1, p, nav, footer')).map(e => e.textContent).join('|')")).Result);
         }
+
+        [Fact]
+        public async Task NextAndPreviousHeadingMoveTheReadingCursorBetweenHeadingsPastARule()
+        {
+            using var site = new LocalWebSite(new Dictionary<string, string>
+            {
+                ["headings.html"] = "<html><head><title>Headings</title></head><body><h1>One</h1><p>text</p><hr><h2>Two</h2><p>more</p></body></html>",
+            });
+            _ = ProgramFixture.Root;
+            GridApp.User.Settings.WebBrowserSettings.HomePage = site.Root + "headings.html";
+            using var grids = await OpenAsync("Browser", Grid("Start", Special("Workspace", "WebBrowser"),
+                Button("Next heading", Command("WebBrowser.NextHeading")), Button("Previous heading", Command("WebBrowser.PreviousHeading"))));
+            var browser = await ShowBrowserAsync(grids);
+            Phones.WaitUntil(() => browser.PageTitle == "Headings", "The page shown");
+            var page = browser.WebBrowserContainer.Browser;
+            async Task<object> Current() => (await page.ExecuteJavaScriptAsync("(document.querySelector('.grid-highlight-chunk') || {}).textContent")).Result;
+
+            grids.Touch("Next heading");
+            Assert.Equal("One", await Current());
+            grids.Touch("Next heading");
+            Assert.Equal("Two", await Current());
+            grids.Touch("Previous heading");
+            Assert.Equal("One", await Current());
+        }
     }
 }
