@@ -75,12 +75,15 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
         /// <summary>Writes a grid set file where the path says (e.g. outside the user's grid sets, to import).</summary>
         public static string WriteGridSetFile(string path, string settingsXml, params (string Name, string Xml)[] grids)
         {
-            using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            // Written elsewhere and moved in whole: the program's folder watcher may open a file the moment it appears.
+            var written = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            using (var zip = ZipFile.Open(written, ZipArchiveMode.Create))
             {
                 Write(zip, "Settings0/settings.xml", settingsXml);
                 foreach (var grid in grids)
                     Write(zip, $"Grids/{grid.Name}/grid.xml", grid.Xml);
             }
+            File.Move(written, path);
             return path;
         }
 
