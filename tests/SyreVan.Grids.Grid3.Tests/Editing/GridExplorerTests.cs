@@ -29,7 +29,7 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             var explorer = Assert.IsAssignableFrom<GridExplorerViewModelBase>(window.ActiveView);
 
             GridSetItemViewModel[] items = null;
-            for (int i = 0; i < 100 && (items == null || items.Length < 2); i++)
+            for (int i = 0; i < 100 && (items == null || !items.Any(g => g.Name == "Sample") || !items.Any(g => g.Name == "Spare")); i++)
             {
                 await Task.Delay(50);
                 items = explorer.Pages.AllItemsIncludingFolderItems.OfType<GridSetItemViewModel>().ToArray();

@@ -94,7 +94,8 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
         [Fact]
         public async Task ClosingTheSoundBrowserWhileRecordingAsksFirst()
         {
-            using var microphone = new Microphone(new byte[] { 1, 2, 3 });
+            var heard = Enumerable.Range(0, 600).Select(i => (byte)(i * 7)).ToArray();
+            using var microphone = new Microphone(heard);
             using var browser = ProgramWindows.Manager.CreateSoundBrowserWindowViewModel();
             var shown = ProgramWindows.Manager.ShowInlineTabsBrowserWindow(browser, null);
             var recordings = browser.Tabs.Items.OfType<RecordingSoundTabViewModel>().Single();
@@ -112,25 +113,8 @@ namespace SyreVan.Grids.Grid3.Tests.Windows
             Assert.True(await closing);
             await shown;
             Assert.False(recordings.IsRecording);
-        }
 
-        [Fact]
-        public async Task ARecordingTheUserAgreesToLoseOnClosingIsNotKept()
-        {
-            var heard = Enumerable.Range(0, 600).Select(i => (byte)(i * 7)).ToArray();
-            using var microphone = new Microphone(heard);
-            using var browser = ProgramWindows.Manager.CreateSoundBrowserWindowViewModel();
-            var shown = ProgramWindows.Manager.ShowInlineTabsBrowserWindow(browser, null);
-            var recordings = browser.Tabs.Items.OfType<RecordingSoundTabViewModel>().Single();
-            browser.Tabs.SelectedTab = recordings;
-            recordings.RecordSoundCommand.Execute(null);
-            await ProgramWindows.WaitUntilAsync(() => recordings.IsRecording, "no recording started");
-
-            var closing = WindowManager.CloseAsync(browser);
-            await ProgramWindows.AnswerAsync(PlatformMessageBoxResult.Yes);
-            Assert.True(await closing);
-            await shown;
-
+            // The recording the user agreed to lose is not kept.
             using var kept = GridApp.DataStore.GetArchiveCollectionFolder(ArchiveContentType.RecordingSound);
             Assert.DoesNotContain(kept.GetEntries(), entry =>
             {
