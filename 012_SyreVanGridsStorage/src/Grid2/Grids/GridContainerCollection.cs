@@ -58,6 +58,7 @@ namespace SyreVan.Grids.Storage.Grid2.Grids
                 catch (Exception e)
                 {
                     Logger.Instance.ErrorFormat("Error loading grid: {0}", e);
+                    throw;
                 }
         }
 
