@@ -14,7 +14,7 @@ namespace SyreVan.Grids.Storage.Grid2.PhraseLinking
     public static PhraseLinkDocument CreateOrLoad(LocalStorageSaveableDataSerializer localStorageSaveableDataSerializer, string fileName)
     {
       var file = localStorageSaveableDataSerializer.LoadFile(fileName);
-      if (file == null)
+      if (file == null || file.Data.Length == 0)
       {
         return new PhraseLinkDocument { FileName = fileName };
       }
