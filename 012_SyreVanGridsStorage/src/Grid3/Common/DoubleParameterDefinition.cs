@@ -1,3 +1,6 @@
+using System;
+using System.Globalization;
+
 namespace SyreVan.Grids.Storage.Grid3.Common
 {
 	public class DoubleParameterDefinition : StringParameterDefinition<double>
@@ -9,11 +12,14 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 
 		protected override string SerializeStringValue(object value)
 		{
-			return value.ToString();
+			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
 		protected override object DeserializeStringValue(string value)
 		{
+			double result;
+			if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+				return result;
 			return double.Parse(value);
 		}
 	}
