@@ -95,8 +95,14 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 		public static void WithParametersPathComponent(this SerializationContextBase context, string key, Action callback)
 		{
 			context.PathComponents.Push("-" + key);
-			callback();
-			context.PathComponents.Pop();
+			try
+			{
+				callback();
+			}
+			finally
+			{
+				context.PathComponents.Pop();
+			}
 		}
 
 		public static IDisposable WithParamtersIndexPathComponent(this SerializationContextBase context, int? index)
