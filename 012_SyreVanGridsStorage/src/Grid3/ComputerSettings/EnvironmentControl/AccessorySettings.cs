@@ -76,7 +76,7 @@ namespace SyreVan.Grids.Storage.Grid3.ComputerSettings.EnvironmentControl
             var settings = GetAction(action);
             if (settings == null)
             {
-                var actionDefinition = AccessoryDefinition.Actions.SingleOrDefault(a => a.Id == action);
+                var actionDefinition = AccessoryDefinition?.Actions.SingleOrDefault(a => a.Id == action);
 
                 settings = new AccessoryActionSettings
                 {
