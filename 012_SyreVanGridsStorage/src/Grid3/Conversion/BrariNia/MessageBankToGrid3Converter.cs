@@ -51,6 +51,7 @@ namespace SyreVan.Grids.Storage.Grid3.Conversion.BrariNia
                                 catch(IOException exception)
                                 {
                                     Logger.Instance.WarnFormat("Failed to import recording '{0}': {1}", fileData.FileName, exception);
+                                    countFailed++;
                                 }
                             }
                         }
@@ -209,9 +210,9 @@ namespace SyreVan.Grids.Storage.Grid3.Conversion.BrariNia
                     else
                     {
                         bhTags = CreateTags(
-                            existingMessage.Transcription.Text,
+                            existingMessage.Transcription?.Text,
                             existingMessage.Label,
-                            existingMessage.Tags.Select(x => x.Name),
+                            existingMessage.Tags?.Select(x => x.Name),
                             defaultCategory: false,
                             existing
                             );
