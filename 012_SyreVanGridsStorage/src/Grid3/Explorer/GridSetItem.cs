@@ -11,7 +11,7 @@ namespace SyreVan.Grids.Storage.Grid3.Explorer
         public String DisplayName
         {
             get { return Path.GetFileNameWithoutExtension(Name); }
-            set { Name = Path.ChangeExtension(value, Path.GetExtension(Name)); }
+            set { Name = value + Path.GetExtension(Name); }
         }
 
         public GridSetItem()
