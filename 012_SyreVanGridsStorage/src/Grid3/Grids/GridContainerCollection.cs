@@ -54,6 +54,11 @@ namespace SyreVan.Grids.Storage.Grid3.Grids
 
         protected override void SetItem(int index, GridContainer item)
         {
+            foreach (var key in this[index].GetFileKeys())
+            {
+                _parent.RemoveFileKey(key);
+            }
+
             foreach (var key in item.GetFileKeys())
             {
                 _parent.AddFileKey(key);
