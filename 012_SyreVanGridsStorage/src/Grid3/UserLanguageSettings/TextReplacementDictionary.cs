@@ -19,14 +19,14 @@ namespace SyreVan.Grids.Storage.Grid3.UserLanguageSettings
         protected override void SetItem(int index, TextReplacement item)
         {
             item.Text = NormaliseKey(item.Text);
-            item.Replacement = item.Replacement.Trim();
+            item.Replacement = item.Replacement?.Trim();
             base.SetItem(index, item);
         }
 
         protected override void InsertItem(int index, TextReplacement item)
         {
             item.Text = NormaliseKey(item.Text);
-            item.Replacement = item.Replacement.Trim();
+            item.Replacement = item.Replacement?.Trim();
             base.InsertItem(index, item);
         }
 
@@ -34,7 +34,7 @@ namespace SyreVan.Grids.Storage.Grid3.UserLanguageSettings
         {
             get
             {
-                var existing = this.SingleOrDefault(x => x.Text == NormaliseKey(text));
+                var existing = this.FirstOrDefault(x => x.Text == NormaliseKey(text));
                 if (existing == null)
                 {
                     return null;
@@ -44,21 +44,21 @@ namespace SyreVan.Grids.Storage.Grid3.UserLanguageSettings
             }
             set
             {
-                var existing = this.SingleOrDefault(x => x.Text == NormaliseKey(text));
+                var existing = this.FirstOrDefault(x => x.Text == NormaliseKey(text));
                 if (existing == null)
                 {
                     Add(new TextReplacement() {Text = text, Replacement = value});
                 }
                 else
                 {
-                    existing.Replacement = value.Trim();
+                    existing.Replacement = value?.Trim();
                 }
             }
         }
 
         public void Remove(string text)
         {
-            var existing = this.SingleOrDefault(x => x.Text == NormaliseKey(text));
+            var existing = this.FirstOrDefault(x => x.Text == NormaliseKey(text));
             if (existing != null)
             {
                 base.Remove(existing);
