@@ -22,7 +22,8 @@ namespace SyreVan.Grids.Storage.Grid3.UserLanguageSettings
 
         protected override void SetItem(int index, UserLanguage item)
         {
-            ValidateItem(item);
+            if (this[index].Language != item.Language)
+                ValidateItem(item);
             base.SetItem(index, item);
         }
 
