@@ -22,7 +22,7 @@ namespace SyreVan.Grids.Storage.Grid3.UserSettings
             switch (filterType)
             {
                 case WebBrowserUrlFilterType.Blacklist:
-                    if (this.Any(url => urlToTest.ToLower().Contains(url)))
+                    if (this.Any(url => urlToTest.ToLower().Contains(url.ToLower())))
                     {
                         return false;
                     }
@@ -32,7 +32,7 @@ namespace SyreVan.Grids.Storage.Grid3.UserSettings
                     }
                     
                 case WebBrowserUrlFilterType.Whitelist:
-                    if (this.Any(url => urlToTest.ToLower().Contains(url)))
+                    if (this.Any(url => urlToTest.ToLower().Contains(url.ToLower())))
                     {
                         return true;
                     }
