@@ -33,8 +33,8 @@ namespace SyreVan.Grids.Storage.PlugIns.ComputerControl.CommandDefinitions.Mouse
 
         public override string DisplayDescription
         {
-            get { return "First activation starts rotating a radar line around the screen in a clockwise or anticlockwise direction. Second activation stops the rotation and sets the angle for gliding the mouse pointer across the screen. \n" +
-                "Use this command together with \"Set radar rotation speed\"".T("Computer Control Descriptions"); }
+            get { return ("First activation starts rotating a radar line around the screen in a clockwise or anticlockwise direction. Second activation stops the rotation and sets the angle for gliding the mouse pointer across the screen. \n" +
+                "Use this command together with \"Set radar rotation speed\"").T("Computer Control Descriptions"); }
         }
 
         public override CommandRequirement Requirement
