@@ -48,7 +48,7 @@ namespace SyreVan.Grids.Storage.PlugIns.ComputerControl
 
         public override string DisplayDescription
         {
-            get { return StringTranslator.T("Move the window that currently has the focus to the next screen.  This is for computers with more than one screen.", "Computer Control Short Descriptions"); }
+            get { return StringTranslator.T("Move the window that currently has the focus to the next screen.  This is for computers with more than one screen.", "Computer Control Descriptions"); }
         }
 
         public override CommandRequirement Requirement
