@@ -21,7 +21,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Sms.AutoContentCells
 
         public override string LongDescription => StringTranslator.T("Displays contacts for sending SMS messages." +
                                                                      "\n\n" +
-                                                                     "nSelecting a contact will display messages to or from this contact in the SMS cell, and the SMS writing area can be used to send a message to this contact.", "Auto Content Cell Types");
+                                                                     "Selecting a contact will display messages to or from this contact in the SMS cell, and the SMS writing area can be used to send a message to this contact.", "Auto Content Cell Types");
 
         public override string CommandDescription => StringTranslator.T("Display messages to or from this contact in SMS messages.", "Auto Content Cell Types");
 
