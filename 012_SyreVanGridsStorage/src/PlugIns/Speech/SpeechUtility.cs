@@ -42,7 +42,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Speech
             {
                 using (var tagLibFile = TagLib.File.Create(new StreamFileAbstraction(".mp3", stream, stream)))
                 {
-                    var tag = tagLibFile.GetTag(TagTypes.Id3v2) as TagLib.Id3v2.Tag;
+                    var tag = tagLibFile.GetTag(TagTypes.Id3v2, true) as TagLib.Id3v2.Tag;
                     foreach (var frame in tag.OfType<UserTextInformationFrame>().ToList()) tag.RemoveFrame(frame);
                     foreach (var newTag in tags.Select(t => t.Split(new[] { '=' }, 2)).Where(t => t.Length == 2))
                     {
