@@ -21,7 +21,7 @@ namespace SyreVan.Grids.Storage.PlugIns.WebBrowser.AccessibleApps.Helpers
                 Logger.Instance.Error($"Accessible apps: Could not map S3 resource {s3Key} to a new {nameof(AccessibleAppsGridSet)}. Ex: {e}");
                 return null;
             }
-            catch (JsonSerializationException e)
+            catch (JsonException e)
             {
                 Logger.Instance.Error($"Accessible apps: JavaScript command json file \"{s3Key}\" could not be deserialized. Please check it is a valid json format. Ex: {e}");
                 return null;
