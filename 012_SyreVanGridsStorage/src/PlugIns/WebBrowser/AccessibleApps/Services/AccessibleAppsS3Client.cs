@@ -20,7 +20,7 @@ namespace SyreVan.Grids.Storage.PlugIns.WebBrowser.AccessibleApps.Services
         public bool IsTestingMode => string.IsNullOrWhiteSpace(_testFolderName) == false;
 
         public AccessibleAppsS3Client(string testFolderName) :
-            base(testFolderName == null ? AccessibleAppsLiveBucketName : AccessibleAppsTestBucketName)
+            base(string.IsNullOrWhiteSpace(testFolderName) ? AccessibleAppsLiveBucketName : AccessibleAppsTestBucketName)
         {
             _testFolderName = testFolderName;
         }
@@ -41,6 +41,16 @@ namespace SyreVan.Grids.Storage.PlugIns.WebBrowser.AccessibleApps.Services
                     var listObjectsResponse = await client.ListObjectsV2Async(listObjectsRequest);
 
                     var responses = listObjectsResponse.S3Objects;
+
+                    while (responses != null && listObjectsResponse.IsTruncated == true)
+                    {
+                        listObjectsRequest.ContinuationToken = listObjectsResponse.NextContinuationToken;
+                        listObjectsResponse = await client.ListObjectsV2Async(listObjectsRequest);
+                        if (listObjectsResponse.S3Objects != null)
+                        {
+                            responses.AddRange(listObjectsResponse.S3Objects);
+                        }
+                    }
 
                     if (responses == null)
                     {
