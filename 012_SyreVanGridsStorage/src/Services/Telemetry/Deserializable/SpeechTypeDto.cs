@@ -33,13 +33,13 @@ namespace SyreVan.Grids.Storage.Services.Telemetry.Deserializable
         private int TotalCharacterCount => _speechEvents.Select(sa => sa.CharacterCount).Sum();
         
         public double MeanCharsPerSpeechEvent 
-            => Math.Round((double) TotalCharacterCount / SpeechEventCount, DecimalPlaceRounding);
+            => SpeechEventCount == 0 ? 0 : Math.Round((double) TotalCharacterCount / SpeechEventCount, DecimalPlaceRounding);
         
         public double MeanWordsPerSpeechEvent
-            => Math.Round((double)TotalWordCount / SpeechEventCount, DecimalPlaceRounding);
+            => SpeechEventCount == 0 ? 0 : Math.Round((double)TotalWordCount / SpeechEventCount, DecimalPlaceRounding);
         
         public double MeanCharsPerWord 
-            => Math.Round((double) TotalCharacterCount / TotalWordCount, DecimalPlaceRounding);
+            => TotalWordCount == 0 ? 0 : Math.Round((double) TotalCharacterCount / TotalWordCount, DecimalPlaceRounding);
         public bool ContainsRecording
             => _speechEvents.Any(c => c.ContainsRecording);
     }
