@@ -23,6 +23,7 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
                     PhoneDisconnected(address, settings);
                     break;
                 case GridPhoneTelemetryEvent.CallStart:
+                    EnsureDtoExists(address, settings);
                     PhoneCallStarted(address);
                     break;
                 case GridPhoneTelemetryEvent.CallEnd:
