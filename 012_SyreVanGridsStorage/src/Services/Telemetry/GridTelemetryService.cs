@@ -23,6 +23,8 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
         private readonly GridPhoneTelemetryService _gridPhoneTelemetryService;
         private UtteranceManager _utteranceManager;
         private SpeechSettings _speechSettings;
+        private readonly object _utteranceUpdateLock = new object();
+        private Task _utteranceUpdateTask = Task.CompletedTask;
 
         public GridTelemetryService(ITelemetryClient client, Action<bool> telemetryEnabledCallback, Action telemetryOptInChoiceConfirmedCallback, string initialInstallVersion, GridPhoneTelemetryService gridPhoneTelemetryService)
             : base(client, false)
@@ -45,7 +47,8 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
 
         public void OnChatwritingAreaTextChanged(string newText)
         {
-            Task.Run(() =>
+            lock (_utteranceUpdateLock)
+            _utteranceUpdateTask = _utteranceUpdateTask.ContinueWith(_ =>
             {
                 try
                 {
@@ -55,12 +58,12 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
                 {
                     Logger.Instance.Error($"Telemetry UtteranceManager OnTextChanged update failed: {ex}");
                 }
-            });
+            }, TaskScheduler.Default);
         }
 
         public void OnEditModeEntered()
         {
-            _utteranceManager.OnEditModeEntered();
+            _utteranceManager?.OnEditModeEntered();
         }
 
         public void UpdateSpeakAsYouTypeSettings(SpeechSettings speechSettings)
@@ -108,7 +111,7 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
 
         public void TrackUtteranceEvent(string text, string language, string gridSetName)
         {
-            _utteranceManager.SendUtteranceEvent(text, language, gridSetName);
+            _utteranceManager?.SendUtteranceEvent(text, language, gridSetName);
         }
 
         public void OpenUserSession(string userId, string originalUserId, string userEmail)
@@ -159,8 +162,15 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
 
         private void InitiateActivitySession()
         {
-            _activityManager = new ActivitySessionManager(TimeSpan.FromMinutes(5));
-            _activityManager.TrackEventHandler += (sender, telemetryEvent) => TrackEvent(telemetryEvent.EventName, telemetryEvent.EventProperties);
+            var activityManager = new ActivitySessionManager(TimeSpan.FromMinutes(5));
+            _activityManager = activityManager;
+            _activityManager.TrackEventHandler += (sender, telemetryEvent) =>
+            {
+                if (_activityManager == activityManager)
+                {
+                    TrackEvent(telemetryEvent.EventName, telemetryEvent.EventProperties);
+                }
+            };
         }
 
         private void InitiateUtteranceSession()
@@ -211,6 +221,7 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
 
             _activityManager.TrackEventHandler -= (sender, telemetryEvent) => TrackEvent(telemetryEvent.EventName, telemetryEvent.EventProperties);
             _activityManager.TrackActivityEvent();
+            _activityManager = null;
         }
 
         public void OpenGridSetSession(GridSet gridSet)
