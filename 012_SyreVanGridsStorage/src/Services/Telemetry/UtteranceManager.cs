@@ -29,7 +29,11 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
         private void LazyInitializeInactivityTimer(TimeSpan inactivityTimeout)
         {
             if (_inactivityTimer != null)
+            {
+                _inactivityTimer.Stop();
+                _inactivityTimer.Start();
                 return;
+            }
             _inactivityTimer = new Timer(inactivityTimeout.TotalMilliseconds);
             _inactivityTimer.Elapsed += EndSession;
             _inactivityTimer.AutoReset = false;
@@ -97,7 +101,12 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
                 if (_lastAccessibleType != null)
                 {
                     AggregateActivationsInternal(_lastCommandType, _lastAccessibleType);
+                    _lastAccessibleType = null;
                 }
+            }
+            else
+            {
+                LazyInitializeInactivityTimer(_inactivityTimeout);
             }
 
             _currentText = newText;
@@ -113,6 +122,7 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
                 if (_utteranceConstructionSession != null)
                 {
                     AggregateActivationsInternal(commandType, accessDeviceType);
+                    _lastAccessibleType = null;
 
                     if (isSpeakCommand)
                     {
