@@ -145,8 +145,8 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox.ChangeTracking
                         // Any other .info file that passes the filter is deleted remotely with no
                         // revision. For example, "Grid Sets/Old.info" is deleted, while "Grid
                         // Sets/GridSetsInfo.info" is downloaded. The name match here is
-                        // case-sensitive.
-                        if (itemFileExtension == infoFile && Path.GetFileName(entry.PathDisplay) != "GridSetsInfo.info")
+                        // case-insensitive.
+                        if (itemFileExtension == infoFile && !string.Equals(Path.GetFileName(entry.PathDisplay), "GridSetsInfo.info", StringComparison.OrdinalIgnoreCase))
                         {
                             result.Add(new DeleteRemoteFileJob(entry.PathDisplay, null, null));// Only the official info-file may be kept.
                             continue;
