@@ -232,7 +232,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
                 {
                     return FileSyncState.PendingUpload;
                 }
-                else if (_localQueue.OfType<UpdateLocalFileJob>().Any(x => IO.Path.GetFileName(x.Path).Contains(fileName)))
+                else if (_localQueue.OfType<UpdateLocalFileJob>().Any(x => IO.Path.GetFileName(x.Path).Equals(fileName)))
                 {
                     return FileSyncState.PostponeUpdate;
                 }
