@@ -205,6 +205,18 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox
                         //  Start background operations in anticipation of any changes.  If one of these tasks
                         //  faults (due to an exception,) we will detect that and fail out.
 
+                        if (localMonitoringTask?.IsFaulted == true || remoteMonitoringTask?.IsFaulted == true)
+                        {
+                            if (localMonitoringTask?.IsFaulted == true)
+                                Logger.Instance.ErrorFormat("Error while checking for local changes: {0}", localMonitoringTask.Exception);
+
+                            if (remoteMonitoringTask?.IsFaulted == true)
+                                Logger.Instance.ErrorFormat("Error while checking for remote changes: {0}", remoteMonitoringTask.Exception);
+
+                            _dropboxManager.MarkFaulted(NotificationType.SyncFailed);
+                            break;
+                        }
+
                         if (localMonitoringTask == null || localMonitoringTask.IsCompleted)
                             localMonitoringTask = _localChangesTracker.WaitForChangesAsync(cts.Token);
 
