@@ -61,7 +61,10 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox.Jobs
 		public override void Execute(RemoteJobExecutionContext context)
 		{
 			if (!IsEffective(context.FileState))
+			{
+				context.DropboxManager.RaiseRemoteFileEvent(Path, FileSyncState.None);
 				return;
+			}
 
 			context.DropboxManager.RaiseRemoteFileEvent(Path, FileSyncState.Uploading);
 			try
