@@ -34,7 +34,13 @@ namespace SyreVan.Grids.Storage.Synchronisation.OnlineGrids
 				throw new Exception(responseBody);
 			}
 
-			throw new ApiException(doc.Root.Element("Error"));
+			XElement? error = doc.Root.Element("Error");
+			if (error == null)
+			{
+				throw new Exception(responseBody);
+			}
+
+			throw new ApiException(error);
 		}
 	}
 }
