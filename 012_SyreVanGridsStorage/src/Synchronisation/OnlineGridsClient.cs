@@ -506,7 +506,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
             {
                 var connectivityMonitor = SyreVan.Services.ServiceContainer.GlobalInstance.GetService<Net.IConnectivityMonitor>();
 
-                var connectivityLostCTS = new CancellationTokenSource();
+                using var connectivityLostCTS = new CancellationTokenSource();
                 if (!connectivityMonitor.Connected)
                 {
                     Logger.Instance.Info("Disconnected from network prior to downloading file");
@@ -522,13 +522,13 @@ namespace SyreVan.Grids.Storage.Synchronisation
                     }
                 };
 
-                var linkedCTS = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, connectivityLostCTS.Token);
+                using var linkedCTS = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, connectivityLostCTS.Token);
 
                 var linkedCancellationToken = linkedCTS.Token;
                 connectivityMonitor.ConnectivityChanged += onConnectivityChanged;
                 try
                 {
-                    var response = await SendAsync(HttpMethod.Get, linkedCancellationToken, url, HttpCompletionOption.ResponseHeadersRead, DefaultRequestTimeout);
+                    using var response = await SendAsync(HttpMethod.Get, linkedCancellationToken, url, HttpCompletionOption.ResponseHeadersRead, DefaultRequestTimeout);
                     response.EnsureSuccessStatusCode();
 
                     using (Stream httpStream = await response.Content.ReadAsStreamAsync())
