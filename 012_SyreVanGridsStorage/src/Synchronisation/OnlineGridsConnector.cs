@@ -84,7 +84,7 @@ public class OnlineGridsConnector
 			using (HttpRequestMessage request = new(HttpMethod.Delete, uri))
 			{
 				header.AddRequestHeaders(request);
-				return await OnlineGridsHttpClient.SendAsync(request, cancellationToken).ContinueWith(t => t.Result.EnsureSuccessStatusCode(), TaskContinuationOptions.OnlyOnRanToCompletion);
+				return (await OnlineGridsHttpClient.SendAsync(request, cancellationToken)).EnsureSuccessStatusCode();
 			}
 		});
 
