@@ -36,7 +36,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
 		{
 			await Task.Run(() =>
 			{
-				OnlineGridsModule m = client.PushModuleAsync(manifest.ToOnlineGridsModule(), cancellationToken).Result;
+				OnlineGridsModule m = client.PushModuleAsync(manifest.ToOnlineGridsModule(), cancellationToken).GetAwaiter().GetResult();
 
 				File[] files = m.Files.Where(f => !f.Uploaded).ToArray();
 				double uploaded = 0;
@@ -55,7 +55,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
 						{
 							throw new Exception("MD5 mismatch.");
 						}
-						client.PushFileAsync(m, file.MD5, bytes, cancellationToken).Wait(cancellationToken);
+						client.PushFileAsync(m, file.MD5, bytes, cancellationToken).GetAwaiter().GetResult();
 
 						uploaded += file.Size / total * 100;
 						progress(uploaded);
