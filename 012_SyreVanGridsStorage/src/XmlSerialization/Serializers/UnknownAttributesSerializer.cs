@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using XAttribute = System.Xml.Linq.XAttribute;
+using XName = System.Xml.Linq.XName;
 
 namespace SyreVan.Grids.Storage.XmlSerialization.Serializers
 {
@@ -15,7 +16,7 @@ namespace SyreVan.Grids.Storage.XmlSerialization.Serializers
 
 			foreach (XAttribute attr in keepsUnknown.UnknownAttributes)
 			{
-				writer.WriteStartAttribute(attr.Name.ToString());
+				writer.WriteStartAttribute(attr.Name.LocalName, attr.Name.NamespaceName);
 				writer.WriteValue(attr.Value);
 				writer.WriteEndAttribute();
 			}
@@ -32,7 +33,9 @@ namespace SyreVan.Grids.Storage.XmlSerialization.Serializers
 			if (keepsUnknown.UnknownAttributes == null)
 				keepsUnknown.UnknownAttributes = new List<XAttribute>();
 
-			string name = reader.Name;
+			XName name = reader.LocalName == "xmlns" && reader.Prefix.Length == 0
+				? XName.Get("xmlns")
+				: XName.Get(reader.LocalName, reader.NamespaceURI);
 			reader.ReadAttributeValue();
 			XAttribute attr = new XAttribute(name, reader.Value);
 			keepsUnknown.UnknownAttributes.Add(attr);
