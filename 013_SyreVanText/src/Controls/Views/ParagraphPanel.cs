@@ -127,16 +127,17 @@ namespace SyreVan.Text.Controls.Views
 
 					double childLeft = 0;
 					double childWidth = child.DesiredSize.Width;
+					PlatformTextAlignment lineAlignment = alignment;
 					if (double.IsPositiveInfinity(finalSize.Width) || noWrap)
-						alignment = PlatformTextAlignment.Left;
+						lineAlignment = PlatformTextAlignment.Left;
 
-					if (alignment == PlatformTextAlignment.Justify && line.Count < 2)
-						alignment = PlatformTextAlignment.Left;
+					if (lineAlignment == PlatformTextAlignment.Justify && line.Count < 2)
+						lineAlignment = PlatformTextAlignment.Left;
 
-					if (alignment == PlatformTextAlignment.Justify && lines.Last() == line)
-						alignment = PlatformTextAlignment.Left;
+					if (lineAlignment == PlatformTextAlignment.Justify && lines.Last() == line)
+						lineAlignment = PlatformTextAlignment.Left;
 
-					switch (alignment)
+					switch (lineAlignment)
 					{
 						case PlatformTextAlignment.Left:
 							childLeft = baselineMargin + line.Take(i).Sum(c => c.DesiredSize.Width);
