@@ -15,6 +15,7 @@ namespace SyreVan.Text.Controls.Views
 		public ParagraphView() : base()
 		{
 			Unloaded += (_, __) => _unloaded = true;
+			Loaded += (_, __) => _unloaded = false;
 		}
 
 		protected override DependencyObject GetContainerForItemOverride()
