@@ -54,6 +54,7 @@ namespace SyreVan.Text.Controls.Views
         private SpellingRenderer _spellingRenderer;
         private SyreVan.Common.Size _measuredImageSize;
         private SyreVan.Common.Size _measuredTextSize;
+        private ISpeller _speller;
 
         public SymbolRunView()
         {
@@ -87,7 +88,7 @@ namespace SyreVan.Text.Controls.Views
         private static void OnTextBlockPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // calling Invalidate if Background changed destroys the performance of many things
-            if (e.Property == TextBlock.ForegroundProperty || e.Property == TextBlock.FontSizeProperty)
+            if (e.Property == TextBlock.ForegroundProperty || e.Property == TextBlock.FontSizeProperty || e.Property == FrameworkElement.FlowDirectionProperty)
                 OnSymbolSettingChanged(d, e);
 
             (d as SymbolRunView)!.InvalidateText();
@@ -248,6 +249,7 @@ namespace SyreVan.Text.Controls.Views
                 var spelling = this.GetSpeller();
                 if (spelling != null)
                     WeakEventManager<ISpeller, EventArgs>.AddHandler(spelling, "SpellingChanged", OnSpellingSettingsChanged);
+                _speller = spelling;
 
                 WeakEventManager<SymbolRunViewModel, PropertyChangedEventArgs>.AddHandler(_dataContext!, "PropertyChanged", OnSymbolRunPropertyChanged);
                 WeakEventManager<ObservableCollection<SymbolTextViewModelBase>, NotifyCollectionChangedEventArgs>.AddHandler(_dataContext!.Children, "CollectionChanged", OnChildrenCollectionChanged);
@@ -261,6 +263,15 @@ namespace SyreVan.Text.Controls.Views
 
         private void OnSpellingSettingsChanged(object sender, EventArgs e)
         {
+            if (_dataContext != null && _speller != GetSpeller())
+            {
+                if (_speller != null)
+                    WeakEventManager<ISpeller, EventArgs>.RemoveHandler(_speller, "SpellingChanged", OnSpellingSettingsChanged);
+                _speller = GetSpeller();
+                if (_speller != null)
+                    WeakEventManager<ISpeller, EventArgs>.AddHandler(_speller, "SpellingChanged", OnSpellingSettingsChanged);
+            }
+
             foreach (var textRunViewModel in _textRunViews)
                 textRunViewModel.MisspelledText = null;
 
