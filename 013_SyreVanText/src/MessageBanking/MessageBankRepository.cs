@@ -93,9 +93,9 @@ namespace SyreVan.Text.MessageBanking
             {
                 using (var command = _connection.CreateCommand())
                 {
-                    command.CommandText = "DELETE FROM Recordings WHERE Mp3FileName = @mp3Filename OR Mp3FileName LIKE @mp3FilenameLike";
+                    command.CommandText = "DELETE FROM Recordings WHERE Mp3FileName = @mp3Filename OR Mp3FileName LIKE @mp3FilenameLike ESCAPE '!'";
                     command.Parameters.AddWithValue("mp3Filename", mp3Filename);
-                    command.Parameters.AddWithValue("mp3FilenameLike", mp3Filename + Path.DirectorySeparatorChar + "%");
+                    command.Parameters.AddWithValue("mp3FilenameLike", mp3Filename.Replace("!", "!!").Replace("%", "!%").Replace("_", "!_") + Path.DirectorySeparatorChar + "%");
                     return command.ExecuteNonQuery() > 0;
                 }
             }
@@ -194,7 +194,7 @@ namespace SyreVan.Text.MessageBanking
                     command.Parameters.Add(parameter);
 
                     bulkTags.AppendFormat("INSERT OR IGNORE INTO CategoryTags(Tag) VALUES(@Tag{0});", i);
-                    bulkRecordTags.AppendFormat("INSERT OR IGNORE INTO RecordingTags (RecordingId, TagId) VALUES (@RecordId, (SELECT Id FROM CategoryTags WHERE Tag LIKE @Tag{0}));", i);
+                    bulkRecordTags.AppendFormat("INSERT OR IGNORE INTO RecordingTags (RecordingId, TagId) VALUES (@RecordId, (SELECT Id FROM CategoryTags WHERE Tag = @Tag{0}));", i);
                 }
 
                 command.Parameters.AddWithValue("RecordId", recordingId);
