@@ -46,7 +46,7 @@ namespace SyreVan.Text.Phrases
         public override object Final(object contextData)
         {
             var temp = (DistanceThresholdTempData)contextData;
-            return temp.WithinThreshold ? 1 : 0; // indicates that this should be included in the context
+            return temp != null && temp.WithinThreshold ? 1 : 0; // indicates that this should be included in the context
         }
     }
 }
