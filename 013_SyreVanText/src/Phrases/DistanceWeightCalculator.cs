@@ -46,7 +46,8 @@ namespace SyreVan.Text.Phrases
 
         public override object Final(object contextData)
         {
-            var temp = (DistanceWeightTempData)contextData;
+            var temp = contextData as DistanceWeightTempData;
+            if (temp == null) return System.DBNull.Value;
             return((temp.WithinThreshold - temp.OutsideThreshold)/ (double)temp.Total) * 0.5;
         }
     }
