@@ -142,8 +142,8 @@ namespace SyreVan.Text.Phrases
 
             using (var finder = _connection.CreateCommand())
             {
-                finder.CommandText = "SELECT MIN(Id) FROM Phrases WHERE Text LIKE @Text LIMIT 1";
-                finder.Parameters.AddWithValue("Text", plainText);
+                finder.CommandText = "SELECT MIN(Id) FROM Phrases WHERE Text LIKE @Text ESCAPE '\\' LIMIT 1";
+                finder.Parameters.AddWithValue("Text", plainText.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_"));
                 var result = finder.ExecuteScalar();
                 if (result != DBNull.Value)
                 {
