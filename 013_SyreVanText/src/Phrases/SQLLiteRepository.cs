@@ -59,6 +59,8 @@ namespace SyreVan.Text.Phrases
                 else
                 {
                     Logger.Instance.Info($"Making backup {backupName} and create a new db file.");
+                    if (File.Exists(backupName))
+                        File.Delete(backupName);
                     File.Move(_fileName, backupName);
                 }
             }
