@@ -30,6 +30,7 @@ namespace SyreVan.Speech.Hacks
 
         private void CaffeinateNarcolepticDevices()
         {
+            lock (_deviceLookup)
             foreach (var device in DeviceMapper.DirectSoundOutDevices.Where(d => IsNarcolepticDevice(d.Description)))
             {
                 if (!_deviceLookup.ContainsKey(device.Guid))
@@ -125,10 +126,13 @@ namespace SyreVan.Speech.Hacks
         public void Dispose()
         {
             _deviceEnumerator.UnregisterEndpointNotificationCallback(this);
+            lock (_deviceLookup)
             foreach (var deviceInfo in _deviceLookup.Values)
             {
                 deviceInfo.Stop();
+                deviceInfo.Dispose();
             }
+            _deviceEnumerator.Dispose();
         }
     }
 }
