@@ -175,10 +175,13 @@ namespace SyreVan.Speech.SpeechEngines.Audio
                 Logger.Instance.Error(e.Exception.ToString());
                 if (_mmDeviceEnumerator.EnumerateAudioEndPoints(DataFlow.Render, DeviceState.Active).Any(d => d.ID == MmDevice.ID))
                 {
-                    var tempAudio = _audio;
-                    _audio = CreateWasapiOut();
-                    _audio.Play();
-                    DisposeAudio(tempAudio);
+                    lock (_buffers)
+                    {
+                        var tempAudio = _audio;
+                        _audio = CreateWasapiOut();
+                        _audio.Play();
+                        DisposeAudio(tempAudio);
+                    }
                 }
                 else
                 {
