@@ -25,7 +25,12 @@ namespace SyreVan.Speech.SpeechEngines.Audio
 
         public void Clear(bool resetNowPlaying = false)
         {
-            foreach (var renderer in _renderers.Values)
+            WaveRenderer[] renderers;
+            lock (_renderers)
+            {
+                renderers = _renderers.Values.ToArray();
+            }
+            foreach (var renderer in renderers)
             {
                 renderer.Clear(resetNowPlaying);
             }
@@ -55,8 +60,8 @@ namespace SyreVan.Speech.SpeechEngines.Audio
                     _renderers.Add(device.ID, waveRenderer);
                     waveRenderer.Error += OnError;
                 }
+                _currentRenderer = _renderers[device.ID];
             }
-            _currentRenderer = _renderers[device.ID];
             return _currentRenderer.Enqueue(speechChunk);
         }
 
@@ -94,6 +99,7 @@ namespace SyreVan.Speech.SpeechEngines.Audio
                 }
                 _renderers.Clear();
             }
+            _mmDeviceEnumerator.Dispose();
         }
 
         private void Dispose(WaveRenderer renderer)
