@@ -86,7 +86,17 @@ namespace SyreVan.Speech.SpeechEngines
             {
                 var tts = new VETts();
                 ThrowIfError(tts.ve_ttsInitialize(new[] {NuancePath}, out _class));
-                ThrowIfError(tts.ve_ttsOpen(_class, out _instance));
+                try
+                {
+                    ThrowIfError(tts.ve_ttsOpen(_class, out _instance));
+                }
+                catch
+                {
+                    tts.ve_ttsUnInitialize(_class);
+                    _class = IntPtr.Zero;
+                    _instance = IntPtr.Zero;
+                    throw;
+                }
                 _tts = tts;
             }
 
