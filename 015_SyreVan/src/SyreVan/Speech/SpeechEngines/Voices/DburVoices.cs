@@ -23,9 +23,12 @@ internal static class DburVoices
                 }
             }
         }
-        _voices.TryGetValue(key, out var voice);
+        lock (_voices)
+        {
+            _voices.TryGetValue(key, out var voice);
 
-        return voice;
+            return voice;
+        }
     }
 }
 
