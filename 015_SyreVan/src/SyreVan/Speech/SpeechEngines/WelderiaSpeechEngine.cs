@@ -163,10 +163,17 @@ namespace SyreVan.Speech.SpeechEngines
                     string outputFileName = Path.GetTempFileName();
                     File.Delete(outputFileName);      // Software writes a blank file, so we need to delete it as Welderia doesn't overwrite blank files.
  
-                    ThrowIfError(engine.Write(speechChunk.Text, outputFileName, BabTtsWriteFlags.BabTtsSS_FILE | BabTtsWriteFlags.BabTtsAUDIO_8BIT_PLUS_WAVEFORMATEX));
+                    try
+                    {
+                        ThrowIfError(engine.Write(speechChunk.Text, outputFileName, BabTtsWriteFlags.BabTtsSS_FILE | BabTtsWriteFlags.BabTtsAUDIO_8BIT_PLUS_WAVEFORMATEX));
  
-                    var outputData = File.ReadAllBytes(outputFileName);
-                    speechChunk.WavStream.Write(outputData, 0, outputData.Length);
+                        var outputData = File.ReadAllBytes(outputFileName);
+                        speechChunk.WavStream.Write(outputData, 0, outputData.Length);
+                    }
+                    finally
+                    {
+                        File.Delete(outputFileName);
+                    }
                 }
                 else
                 {
