@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using NAudio.Wave;
+using NAudio.Utils;
 
 namespace SyreVan.Speech.SpeechManager
 {
@@ -13,9 +14,10 @@ namespace SyreVan.Speech.SpeechManager
 
 			using (var reader = new WaveFileReader(sourceStream))
 			using (var conversionStream = new WaveFormatConversionStream(targetFormat, reader))
-			using (var writer = new WaveFileWriter(memoryStream, targetFormat))
+			using (var writer = new WaveFileWriter(new IgnoreDisposeStream(memoryStream), targetFormat))
 				conversionStream.CopyTo(writer);
 
+			memoryStream.Position = 0;
 			 return memoryStream;
 		}
 	}
