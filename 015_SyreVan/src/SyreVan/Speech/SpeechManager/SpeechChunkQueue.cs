@@ -41,8 +41,10 @@ namespace SyreVan.Speech.SpeechManager
 
 		public SpeechChunk Peek()
 		{
-			var item = _queue.FirstOrDefault();
-			return item != null ? item.speechChunk : null;
+			lock (_queue) {
+				var item = _queue.FirstOrDefault();
+				return item != null ? item.speechChunk : null;
+			}
 		}
 
 		public void OnEnded()
@@ -65,7 +67,10 @@ namespace SyreVan.Speech.SpeechManager
 		public void OnCharacterPosition(int pos)
 		{
 			SpeechChunkQueueItem item;
-			if (!_queue.TryPeek(out item))
+			bool found;
+			lock (_queue)
+				found = _queue.TryPeek(out item);
+			if (!found)
 				Logger.Instance.WarnFormat("{0} character {1} reached without stream", _name, pos);
 			else {
 				if (SpeechEngines.SpeechEngines.DebugMode)
