@@ -33,7 +33,7 @@ public class SpeechEngine : DisposableBase
         // if we are running on a 32 bit system
         if (!Environment.Is64BitProcess)
             // if there is an entry in the registry
-            sensoryDir = (string)Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\SyreVan", "SensoryDir", sensoryDir)!;
+            sensoryDir = (string?)Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\SyreVan", "SensoryDir", sensoryDir) ?? sensoryDir;
 
         Logger.Instance.Info("SpeechEngine SensoryDir =  " + sensoryDir);
 
