@@ -49,7 +49,8 @@ namespace SyreVan.GridPhone.Framework
         /// </summary>
         internal bool WaitForNextConnectionAttempt(bool resetWhenCancelled = true, System.Threading.CancellationToken cancellationToken = default(System.Threading.CancellationToken))
         {
-            while (!cancellationToken.IsCancellationRequested && !CanAttemptConnection())
+            bool cancelled;
+            while (!(cancelled = cancellationToken.IsCancellationRequested) && !CanAttemptConnection())
             {
                 var waitTime = GetTimeBeforeNextConnectionAttempt();
                 if (waitTime <= TimeSpan.Zero)
@@ -69,6 +70,13 @@ namespace SyreVan.GridPhone.Framework
                 {
                     IsWaitingForNextAttempt = false;
                 }
+            }
+
+            if (cancelled)
+            {
+                if (resetWhenCancelled)
+                    Reset();
+                return false;
             }
 
             return true;
