@@ -30,7 +30,7 @@ namespace SyreVan.GridPhone.Framework
         ///
         /// TimerService.OverrideTimerServiceForUnitTesting(null);
         /// </remarks>
-        public static void OverrideTimerServiceForUnitTesting(ITimerService service) { _service = service; }
+        public static void OverrideTimerServiceForUnitTesting(ITimerService service) { _service = service ?? new TimerService(); }
         DateTime ITimerService.Now => DateTime.UtcNow;
         Task ITimerService.Delay(TimeSpan delay, CancellationToken? token) => Task.Delay(delay, token ?? CancellationToken.None);
         void ITimerService.Sleep(int millisecondsTimeout) => Thread.Sleep(millisecondsTimeout);
