@@ -81,7 +81,7 @@ namespace SyreVan.GridPhone.HandsFree
         const string BRSF_RegularExpression = "\\+BRSF: *(?<value>\\d+)";
         const string BCS_RegularExpression = "\\+BCS: *(?<value>\\d)";
         const string CLIP_RegularExpression = "\\+CLIP: *\\\"(?<number>.+?)\\\"";
-        const string CMEERROR_RegularExpression = "\\+CME ERROR=(?<value>\\d)";
+        const string CMEERROR_RegularExpression = "\\+CME ERROR: *(?<value>\\d+)";
         const string CPBS_RegularExpression = "\\+CPBS: *\\((?<value>.*)\\)";
         const string CPBR_RegularExpression = "\\+CPBR: *\\((?<entries>.*)\\)";
         const string CLCC_RegularExpression = "\\+CLCC: *\\w*,\\w*,\\w*,\\w*,\\w*,\\\"(?<number>.+?)\\\"";
