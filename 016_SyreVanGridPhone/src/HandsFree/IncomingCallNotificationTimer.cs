@@ -19,7 +19,7 @@ namespace SyreVan.GridPhone.HandsFree
         {
             _enqueueProcedure = enqueueProcedure;
 
-            _incomingCallNotificationTimer = AddDisposable( new Timer( _notificationDelay ) );
+            _incomingCallNotificationTimer = AddDisposable( new Timer( _notificationDelay ) { AutoReset = false } );
             AddDisposableEventHandler<ElapsedEventHandler>(
                 h => { _incomingCallNotificationTimer.Elapsed += h; },
                 h => { _incomingCallNotificationTimer.Elapsed -= h; },
