@@ -237,7 +237,7 @@ namespace SyreVan.GridPhone.MessageAccessProfile
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public string sent { get; set; }
 
-        [System.Xml.Serialization.XmlAttributeAttribute()]
+        [System.Xml.Serialization.XmlAttributeAttribute("protected")]
         public string Protected { get; set; }
     }
 }
