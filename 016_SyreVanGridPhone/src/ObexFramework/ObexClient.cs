@@ -26,7 +26,7 @@ namespace SyreVan.GridPhone.ObexFramework
         {
             get
             {
-                if (!_connectionRequest.IsCompleted)
+                if (_connectionRequest.Status != TaskStatus.RanToCompletion)
                 {
                     return -1;
                 }
@@ -74,7 +74,7 @@ namespace SyreVan.GridPhone.ObexFramework
 
                 if (_connectionRequest != null)
                 {
-                    if (_connectionRequest.IsCanceled)
+                    if (_connectionRequest.IsCanceled || _connectionRequest.IsFaulted)
                     {
                         return GridPhoneStatus.Disconnected;
                     }
@@ -196,7 +196,7 @@ namespace SyreVan.GridPhone.ObexFramework
         public async Task<ObexResponse> SendRequest(ObexRequest request, CancellationToken token, string path = null, TimeSpan? timeout = null, bool traceLogging = true)
         {
             var procedure = new ObexProcedure(request, path, timeout, traceLogging);
-            lock (_procedures)
+            lock (_procedureLock)
             {
                 if (ConnectionStatus != GridPhoneStatus.Connected && request.Operation != ObexOperationCode.Connect)
                 {
@@ -218,7 +218,7 @@ namespace SyreVan.GridPhone.ObexFramework
         {
             try
             {
-                lock (_procedures)
+                lock (_procedureLock)
                 {
                     foreach (var procedure in _procedures)
                     {
