@@ -32,11 +32,23 @@ namespace SyreVan.GridPhone.Utils
 
         public async Task<BluetoothClient?> AcceptClient(TimeSpan timeout, CancellationToken token, BluetoothAddress? targetAddress = null)
         {
+            while (_acceptLock.Wait(0)) { }
             _acceptedClient = null;
             StartBluetoothListener(targetAddress);
-            // On timeout the wait returns false, which is ignored, so the method returns null;
+            // On timeout or cancellation the listener is stopped; a timeout returns null and
             // cancellation throws instead.
-            await _acceptLock.WaitAsync(timeout, token);
+            bool acquired = false;
+            try
+            {
+                acquired = await _acceptLock.WaitAsync(timeout, token);
+            }
+            finally
+            {
+                if (!acquired)
+                {
+                    _listener.Stop();
+                }
+            }
             return _acceptedClient;
         }
 
@@ -45,14 +57,26 @@ namespace SyreVan.GridPhone.Utils
             _listener.Start(_maxPendingConnections);
             _listener.BeginAcceptBluetoothClient((IAsyncResult result) =>
             {
-                var client = _listener.EndAcceptBluetoothClient(result);
-                // A connection from another device is closed and listening restarts with no
-                // address filter, so the next connection from any device is accepted.
+                BluetoothClient client;
+                try
+                {
+                    client = _listener.EndAcceptBluetoothClient(result);
+                }
+                catch (ObjectDisposedException)
+                {
+                    return;
+                }
+                catch (SocketException)
+                {
+                    return;
+                }
+                // A connection from another device is closed and listening restarts with the
+                // same address filter.
                 if (targetAddress != null && targetAddress != client.RemoteEndPoint.Address)
                 {
                     Logger.Instance.Error($"Recieved message notification server connection request from unexpected client {client.RemoteEndPoint.Address}");
                     client.Dispose();
-                    StartBluetoothListener(null);
+                    StartBluetoothListener(targetAddress);
                     return;
                 }
                 _acceptedClient = client;
