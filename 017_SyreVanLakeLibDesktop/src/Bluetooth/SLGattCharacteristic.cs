@@ -25,6 +25,12 @@ namespace SyreVan.LakeLib.Desktop.Bluetooth
         public async Task<string> ReadStringAsync()
         {
             var result = await _characteristic.ReadValueAsync();
+            if (result.Status != GattCommunicationStatus.Success || result.Value == null)
+            {
+                _logger.Error("Failed read from gatt characteristic, status:{Status}", result.Status);
+                return null;
+            }
+
             using var reader = DataReader.FromBuffer(result.Value);
             return reader.ReadString(result.Value.Length);
         }
@@ -32,6 +38,12 @@ namespace SyreVan.LakeLib.Desktop.Bluetooth
         public async Task<byte[]> ReadBytesAsync()
         {
             var result = await _characteristic.ReadValueAsync();
+            if (result.Status != GattCommunicationStatus.Success || result.Value == null)
+            {
+                _logger.Error("Failed read from gatt characteristic, status:{Status}", result.Status);
+                return null;
+            }
+
             return result.Value.ToBytes();
         }
 
