@@ -71,6 +71,7 @@ public class LakeDevice : ILakeDevice, ILakeSwitches
                 _logger.Error("Failed to find lake device from device info ID \"{Id}\"", _deviceInfo.Id);
                 return false;
             }
+            _device = device;
             var services = (await device.GetServices(nameof(ConnectInternal))).Select(s => s.Uuid).ToList();
             if (!LakeServiceGuids.RequiredServices.All(services.Contains))
             {
@@ -80,12 +81,12 @@ public class LakeDevice : ILakeDevice, ILakeSwitches
             }
             _logger.Information("Found required services for {Name}, connected.", _deviceInfo.Name);
             _switches = await LakeSwitches.CreateLakeSwitchListener(device, e => SwitchPressed?.Invoke(this, e), _logger);
-            _device = device;
             OnConnectionChanged();
         }
         catch (Exception ex)
         {
             _logger.Error(ex, "Connection to {Name} exception", _deviceInfo.Name);
+            _ = await Disconnect();
         }
         finally
         {
