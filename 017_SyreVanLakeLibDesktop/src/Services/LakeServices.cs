@@ -70,7 +70,7 @@ namespace SyreVan.LakeLib.Desktop.Services
                     return;
                 }
 
-                _ = Task.Run(GetPairedDevices);
+                _ = Task.Run(GetPairedDevices).ContinueWith(t => _logger.Error(t.Exception, "LakeServices paired device query error - {Ex}", t.Exception), TaskContinuationOptions.OnlyOnFaulted);
                 _bluetoothWatcher.Start();
             }
             catch (Exception ex)
@@ -96,6 +96,11 @@ namespace SyreVan.LakeLib.Desktop.Services
 
                 lock (_lock)
                 {
+                    if (_devices.Any(d => d.Id == device.DeviceInformation.Id))
+                    {
+                        continue;
+                    }
+
                     _devices.Add(new LakeDevice(device.DeviceInformation.ToImmutableDeviceInfo(), OnLakeDeviceConnectionCallback, _logger, _firmwareProvider));
                 }
 
