@@ -113,9 +113,10 @@ namespace BriteNia.BabTTS4Net
 
 		protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
 		{
-			if (A_0)
+			if (A_0 && m_dicohandle != null)
 			{
 				Marshal.FreeHGlobal(new IntPtr(m_dicohandle));
+				m_dicohandle = null;
 				GC.KeepAlive(this);
 			}
 		}
