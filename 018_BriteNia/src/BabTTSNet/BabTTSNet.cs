@@ -210,9 +210,10 @@ namespace BriteNia.BabTTSNet
         }
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (disposing)
+            if (disposing && m_dicohandle != null)
             {
                 Marshal.FreeHGlobal(new IntPtr((void*)m_dicohandle));
+                m_dicohandle = null;
                 GC.KeepAlive((Object)this);
             }
         }
