@@ -171,7 +171,7 @@ namespace SyreVan.Text
 
             var contentsMatch = true;
 
-            for (var i = 0; i < length; i++)
+            for (var i = 0; i < s.Length; i++)
             {
                 var c = s[i];
 
