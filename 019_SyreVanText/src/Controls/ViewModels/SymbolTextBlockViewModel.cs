@@ -25,6 +25,7 @@ namespace SyreVan.Text.Controls.ViewModels
             _document = document;
             _highlightBrush = Colors.Red;
             ShowSymbols = true;
+            AddDisposeAction(() => _documentViewModel?.Dispose());
         }
 
         private ParagraphViewModel _leadingParagraph;
@@ -47,7 +48,7 @@ namespace SyreVan.Text.Controls.ViewModels
         {
             get
             {
-                return _documentViewModel ?? (_documentViewModel = AddDisposable(new DocumentViewModel(Document, this)));
+                return _documentViewModel ?? (_documentViewModel = new DocumentViewModel(Document, this));
             }
         }
 
@@ -68,6 +69,10 @@ namespace SyreVan.Text.Controls.ViewModels
             set
             {
                 _document = value;
+                if (_documentViewModel != null)
+                {
+                    _documentViewModel.Dispose();
+                }
                 _documentViewModel = null;
                 NotifyOfPropertyChange("Document");
                 OnDocumentChanged();
