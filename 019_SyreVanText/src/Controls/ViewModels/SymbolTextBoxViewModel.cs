@@ -317,8 +317,8 @@ namespace SyreVan.Text.Controls.ViewModels
             var nearestItem = textRunViews.Concat(controlViewModels).Cast<TextRunViewModel>()
                 .Select(x => new { ViewModel = x, View = x.View })
                 .Where(x => x.View != null)
-                .ToDictionary(t => t.ViewModel.ModelObject.GetAncestor<Paragraph>(),
-                    t => arrangedHorizontally ? Math.Abs(pointOnScreen.X - t.View.PointToScreen(new Common.Point()).X) : Math.Abs(pointOnScreen.Y - t.View.PointToScreen(new Common.Point()).Y))
+                .Select(t => new { Key = t.ViewModel.ModelObject.GetAncestor<Paragraph>(),
+                    Value = arrangedHorizontally ? Math.Abs(pointOnScreen.X - t.View.PointToScreen(new Common.Point()).X) : Math.Abs(pointOnScreen.Y - t.View.PointToScreen(new Common.Point()).Y) })
                 .OrderBy(p => p.Value).Select(p => p.Key).FirstOrDefault();
 
             return nearestItem;
