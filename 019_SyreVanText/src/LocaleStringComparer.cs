@@ -35,7 +35,7 @@ namespace SyreVan.Text
                 s = _cultureInfo.TextInfo.ToUpper(s);
             }
 
-            return s.GetHashCode();
+            return _cultureInfo.CompareInfo.GetHashCode(s, _options);
         }
 
         public static bool StartsWith(string longer, string shorter, IEqualityComparer<string> comparer)
