@@ -33,7 +33,7 @@ namespace SyreVan.Text.MessageBanking
             // If the recording's transcript has more Niqqud, then repeat in the other direction.
             if (originalText.Length > recordingTranscript.Length)
                 Characters.InsertSpaceForIgnoredDiacritics(originalText, ref recordingTranscript);
-            else if (Text.Length < Recording.Transcript.Length)
+            else if (originalText.Length < recordingTranscript.Length)
                 Characters.InsertSpaceForIgnoredDiacritics(recordingTranscript, ref originalText);
 
             // Score the Niqqud match between this.Text and the recording's transcript.
