@@ -45,7 +45,7 @@ namespace SyreVan.Text.ObjectModel.Controller
         public static int Insert(Document document, int position, TextBase itemToInsert, TextStyle textStyle = null, TextAlignment alignment = TextAlignment.Left)
         {
             if (itemToInsert is Fragment || itemToInsert is Document)
-                return InsertRange(document, position, itemToInsert.Children.ToList(), null, TextAlignment.Left);
+                return InsertRange(document, position, itemToInsert.Children.ToList(), textStyle, alignment);
 
             var length = itemToInsert.Text.Length;
             if (document.Text.Length + length > MaxDocumentLength)
