@@ -71,7 +71,7 @@ public class VerbConjugateSymbol : IEquatable<VerbConjugateSymbol>
 
     public override bool Equals(object obj)
     {
-        return Equals((VerbConjugateSymbol)obj);
+        return obj is VerbConjugateSymbol other && Equals(other);
     }
 
     public override string ToString()
