@@ -233,7 +233,7 @@ namespace SyreVan.Text.TextProcessing.Grammar
                         foreach (var number in dimensions[1].values)
                         foreach (var person in dimensions[0].values)
                         {
-                            var values = new[] { person, number, gender, aspect, time, mood, voice, polarity };
+                            var values = new[] { person, number, gender, aspect, time, mood, polarity, voice };
                             forms.Add(new VerbConjugateSymbol(v, new VerbState
                             {
                                 VerbPart = VerbPart.Conjugation,
