@@ -150,6 +150,7 @@ namespace SyreVan.Grids.Input.Connectors
             _processor.TargetActivated -= OnTargetActivated;
             _switches.Down -= OnDown;
             _switches.Up -= OnUp;
+            _selectionStrategy.Cancelled -= OnSelectionStrategyCancelled;
         }
     }
 }
