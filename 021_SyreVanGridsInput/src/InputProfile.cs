@@ -617,8 +617,11 @@ namespace SyreVan.Grids.Input
             PopulateHighlighter(switchHighlighter, eyeGazeAccessMethod.HighlightAuditoryFeedbackType);
 
             var pointrRenderer = eyeGazeAccessMethod.ShowEyeGazeDot ? _screenPointRenderer : null;
-            _screenPointRenderer.DotColor = eyeGazeAccessMethod.EyeGazeDotHighlightColour;
-            _screenPointRenderer.DotSize = eyeGazeAccessMethod.EyeGazeDotSize;
+            if (_screenPointRenderer != null)
+            {
+                _screenPointRenderer.DotColor = eyeGazeAccessMethod.EyeGazeDotHighlightColour;
+                _screenPointRenderer.DotSize = eyeGazeAccessMethod.EyeGazeDotSize;
+            }
 
             processor = CreateScreenProcessor(dwellActivationStrategy, pointrRenderer, switchHighlighter,
                 eyeGazeAccessMethod);
@@ -863,13 +866,13 @@ namespace SyreVan.Grids.Input
 
             #region Filter chain here
 
-            _rawSwitches = new Filtering.SwitchFilters.DisableInputFilter(switches, _inputManager);
+            _rawSwitches = AddDisposable(new Filtering.SwitchFilters.DisableInputFilter(switches, _inputManager));
             switches = AddDisposable(new UserInputFilterHelper()).AddUserFilters(switches,
                 _accessSettings.SwitchSettings,
                 holdToAdvance, _timerFactory, _auditoryFeedback, _swapScanHelper);
-            switches = new RedirectInputFilter(switches, _inputManager,false);
-            switches = new SwitchPowerSavingFilter(switches, true); // this must be just after redirectinputfilter.
-            _filteredSwitches = new Filtering.SwitchFilters.DisableInputFilter(switches, _inputManager);
+            switches = AddDisposable(new RedirectInputFilter(switches, _inputManager,false));
+            switches = AddDisposable(new SwitchPowerSavingFilter(switches, true)); // this must be just after redirectinputfilter.
+            _filteredSwitches = AddDisposable(new Filtering.SwitchFilters.DisableInputFilter(switches, _inputManager));
 
             #endregion
 
