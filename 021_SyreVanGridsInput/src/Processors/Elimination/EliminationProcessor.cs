@@ -69,10 +69,9 @@ namespace SyreVan.Grids.Input.Processors.Elimination
             }
             else if (_eliminationGroups.Any())
             {
-                TargetCollection targetCollection = new TargetCollection(_eliminationGroups.Peek().Where(t => t.IsActivatable(AccessDeviceType.Switch)));
-                TargetCollection selectedGroup = EliminationGrouper.GetChildGroup(targetCollection, _eliminationMethod, groupIndex);
+                TargetCollection selectedGroup = EliminationGrouper.GetChildGroup(_eliminationGroups.Peek(), _eliminationMethod, groupIndex);
 
-                var groupCount = selectedGroup.Count();
+                var groupCount = selectedGroup.Count(t => t.IsActivatable(AccessDeviceType.Switch));
                 if (groupCount > 1)
                 {
                     _eliminationGroups.Push(selectedGroup);
