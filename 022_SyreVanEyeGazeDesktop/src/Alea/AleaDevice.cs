@@ -173,11 +173,12 @@ namespace SyreVan.EyeGaze.Desktop.Alea
 
             Point pointOnScreen = new Point(data.positionX, data.positionY);
 
-            if (_smoother != null)
+            var smoother = _smoother;
+            if (smoother != null)
             {
-                _smoother.ScreenSize = Math.Max(PrimaryMonitorBounds.Width, PrimaryMonitorBounds.Height);
-                _smoother.AddPoint(pointOnScreen, timeStamp);
-                pointOnScreen = _smoother.GazePoint;
+                smoother.ScreenSize = Math.Max(PrimaryMonitorBounds.Width, PrimaryMonitorBounds.Height);
+                smoother.AddPoint(pointOnScreen, timeStamp);
+                pointOnScreen = smoother.GazePoint;
             }
 
             var isValid = data.dispersionX > 0 && data.dispersionY > 0;
