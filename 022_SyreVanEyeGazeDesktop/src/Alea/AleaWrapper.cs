@@ -417,7 +417,7 @@ namespace SyreVan.EyeGaze.Desktop.Alea
                         Arguments = "background",
                         UseShellExecute = true
                     };
-                    var process = new Process()
+                    using var process = new Process()
                     {
                         StartInfo = processInfo
                     };
@@ -513,7 +513,7 @@ namespace SyreVan.EyeGaze.Desktop.Alea
                     FileName = cameraDetectionExePath,
                     CreateNoWindow = true,
                 };
-                var process = Process.Start(processInfo);
+                using var process = Process.Start(processInfo);
                 if (process?.WaitForExit(TimeSpan.FromSeconds(5)) == true)
                 {
                     return process.ExitCode != -1;
@@ -521,6 +521,7 @@ namespace SyreVan.EyeGaze.Desktop.Alea
                 else
                 {
                     Logger.Instance.Error("Alea camera detection exe timed out");
+                    process?.Kill();
                 }
             }
             return USBDeviceInfo.GetUSBDevices().Any(d => d.Manufacturer == ManufacturerId);
