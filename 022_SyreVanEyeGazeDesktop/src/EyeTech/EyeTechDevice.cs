@@ -122,7 +122,7 @@ namespace SyreVan.EyeGaze.Desktop.EyeTech
 
             var modelName = EyeTechWrapper.GetDeviceInfo(_deviceId).modelName;
 
-            var match = Regex.Match(modelName, @"\d+.\d+.\d+.\d+",RegexOptions.CultureInvariant);
+            var match = Regex.Match(modelName, @"\d+\.\d+\.\d+\.\d+",RegexOptions.CultureInvariant);
             Logger.Instance.Info($"EyeTech attempting to parse current firmware version from {modelName} - Success:{match.Success}");
 
             if (match.Success)
@@ -183,7 +183,7 @@ namespace SyreVan.EyeGaze.Desktop.EyeTech
             if (_refreshConnectionTask == null && !EyeTechFirmwareUpdate.RunningFirmwareUpdate)
             {
                 Logger.Instance.Info($"EyeTech device RefreshConnection() {EyeTechWrapper.GetDeviceStatus(_deviceId)} && {Status}");
-                _refreshConnectionTask = Task.Run(() =>
+                var refreshTask = Task.Run(() =>
                 {
                     var startTime = DateTime.Now;
 
@@ -210,7 +210,9 @@ namespace SyreVan.EyeGaze.Desktop.EyeTech
 
                         Thread.Sleep(500);
                     }
-                }).ContinueWith(t => _refreshConnectionTask = null);
+                });
+                _refreshConnectionTask = refreshTask;
+                refreshTask.ContinueWith(t => _refreshConnectionTask = null);
             }
         }
 
