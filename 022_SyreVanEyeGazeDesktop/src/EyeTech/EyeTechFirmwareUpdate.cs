@@ -104,10 +104,12 @@ namespace SyreVan.EyeGaze.Desktop.EyeTech
             try
             {
                 updateProcess.OutputDataReceived += handleMsg;
+                updateProcess.ErrorDataReceived += handleMsg;
 
                 Logger.Instance.Info($"RunProcess:{exe} {args}");
                 updateProcess.Start();
                 updateProcess.BeginOutputReadLine();
+                updateProcess.BeginErrorReadLine();
                 updateProcess.WaitForExit(3 * 60 * 1000);
 
                 if (!updateProcess.HasExited)
@@ -123,6 +125,8 @@ namespace SyreVan.EyeGaze.Desktop.EyeTech
             finally
             {
                 updateProcess.OutputDataReceived -= handleMsg;
+                updateProcess.ErrorDataReceived -= handleMsg;
+                updateProcess.Dispose();
             }
         }
     }
