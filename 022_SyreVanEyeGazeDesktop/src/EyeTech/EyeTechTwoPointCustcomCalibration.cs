@@ -36,6 +36,17 @@ namespace SyreVan.EyeGaze.Desktop.EyeTech
                              yValue2 += (1 - Math.Abs(yValue2 - calibrationPoint.RightAverage.Y)) * (calibrationPoint.Target.Y - calibrationPoint.RightAverage.Y);
             }
 
+            if (data.LeftEye.Found && !data.RightEye.Found)
+            {
+                xValue2 = xValue;
+                yValue2 = yValue;
+            }
+            else if (data.RightEye.Found && !data.LeftEye.Found)
+            {
+                xValue = xValue2;
+                yValue = yValue2;
+            }
+
             data.WeightedGazePoint.x = (float)(xValue + xValue2) * 50;
               data.WeightedGazePoint.y = (float)(yValue + yValue2) * 50;
 
