@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -237,7 +238,7 @@ namespace SyreVan.EyeGaze.Desktop.EyeTech
                     case QLSettingType.QL_SETTING_TYPE_STRING:
                         return GetAsString(pointer);
                     case QLSettingType.QL_SETTING_TYPE_DOUBLE:
-                        return double.TryParse(GetAsString(pointer), out var ds) ? ds : 0.0D;
+                        return double.TryParse(GetAsString(pointer), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var ds) ? ds : 0.0D;
                     case QLSettingType.QL_SETTING_TYPE_INT:
                         return int.TryParse(GetAsString(pointer), out var i) ? i : 0;
                     case QLSettingType.QL_SETTING_TYPE_BOOL:
@@ -270,7 +271,7 @@ namespace SyreVan.EyeGaze.Desktop.EyeTech
                             ptr = Marshal.StringToHGlobalAnsi(valInt);
                         break;
                     case QLSettingType.QL_SETTING_TYPE_DOUBLE:
-                        if ((value.ToString()) is string valDouble)
+                        if ((Convert.ToString(value, CultureInfo.InvariantCulture)) is string valDouble)
                             ptr = Marshal.StringToHGlobalAnsi(valDouble);
                         break;
                     case QLSettingType.QL_SETTING_TYPE_BOOL:
