@@ -90,6 +90,7 @@ namespace SyreVan.EyeGaze.Desktop.LC
             if (result == LCError.TRACKING_TERMINATED)
             {
                 Stop();
+                return null;
             }
             var point = new Point(data.iIGaze, data.iJGaze);
             if (Smoother != null)
