@@ -293,7 +293,8 @@ internal struct StEgData2
     public float fFocusRangeImageTime; // Focus range based on pupil size, this image (Diopters)
     public float fFocusRangeOffsetMm; // Lateral distance from mean diameter parabola intersect
     public float fLensExtOffsetMm; // External voice coil lens (volts in 8 mm test tube system)
-    public ulong ulCameraFieldCount; // The odd or even field counter from the video camera, since the beginning of the clock
+    [MarshalAs(UnmanagedType.U4)]
+    public uint ulCameraFieldCount; // The odd or even field counter from the video camera, since the beginning of the clock
     public double dGazeTimeSec; // Time in seconds since the epoch to send out image coordinates at time of video frame
     public double dAppMarkTimeSec; // Time in seconds since the epoch to tag an event with a slash, used for evaluating fingerspelling
     public int iAppMarkCount; // Number of times the application tagged events with '\' character
