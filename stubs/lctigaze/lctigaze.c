@@ -125,6 +125,7 @@ int EgExit(StEgControl *control)
 }
 
 void EgEyeImageDisplay(int vis, int x, int y, int width, int height, void *hdc) { }
+void EgEyeImageExit(int displayState) { }
 
 int EgErrorNumberToText(int error, char *message, int length)
 {

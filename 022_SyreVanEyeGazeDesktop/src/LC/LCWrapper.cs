@@ -194,7 +194,7 @@ namespace SyreVan.EyeGaze.Desktop.LC
         internal static void SetCalibrationParms(ref StEgCalParms calibrationParameters)
         {
             using (var calibrationParams = new SafeUnmanagedStructHandle(calibrationParameters))
-                Unmanaged_EgSetCalibrationParms(_safeEyeGazeControl, calibrationParams);
+                EvaluateErrorCode(Unmanaged_EgSetCalibrationParms(_safeEyeGazeControl, calibrationParams));
         }
 
         static void EvaluateErrorCode(int error, [CallerMemberName] string memberName = "")
@@ -247,6 +247,7 @@ namespace SyreVan.EyeGaze.Desktop.LC
         {
             if (_safeImageInfo != null)
             {
+                Unmanaged_EgEyeImageExit(0);
                 _safeImageInfo.Dispose();
                 _safeImageInfo = null;
             }
