@@ -161,7 +161,7 @@ public class MyGazeCalibrator
                 }
             }
 
-            if (toggle)
+            if (!toggle)
             {
                 // destroy any remaining target
                 FireTargetStateChanged(new TargetStateChangedEventArgs(false, false));
