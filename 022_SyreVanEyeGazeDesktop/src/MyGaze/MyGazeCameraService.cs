@@ -121,7 +121,7 @@ public class MyGazeCameraService : EyeGazeCameraServiceBase, IAutoDetectable
         {
             get
             {
-                return AllSmoothingValues.Except(new[] { EyeGazeSmoothing.Medium, EyeGazeSmoothing.Off });
+                return AllSmoothingValues.Except(new[] { EyeGazeSmoothing.Medium });
             }
         }
 
