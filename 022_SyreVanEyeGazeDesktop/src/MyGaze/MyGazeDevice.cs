@@ -128,12 +128,12 @@ namespace SyreVan.EyeGaze.Desktop.MyGaze
             if (_defaultProcessIdleDisableAC == false)
             {
                 Logger.Instance.Info("MyGaze setting disabling idle processor for AC");
-                PowerManagement.IsProcessIdleDisabledAC = true;
+                PowerManagement.IsProcessIdleDisabledAC = false;
             }
             if (_defaultProcessIdleDisableDC == false)
             {
                 Logger.Instance.Info("MyGaze setting disabling idle processor for DC");
-                PowerManagement.IsProcessIdleDisabledDC = true;
+                PowerManagement.IsProcessIdleDisabledDC = false;
             }
             
             ResetTimer();
