@@ -187,6 +187,11 @@ internal static class SeeTechWrapper
 
     internal static bool StartSeeTechExe()
     {
+        if (IsSeeTechProcessOpen())
+        {
+            return true;
+        }
+
         var exePath = GetSeeTechExeLocation();
         if (string.IsNullOrEmpty(exePath))
         {
@@ -197,7 +202,7 @@ internal static class SeeTechWrapper
         ProcessStartInfo startInfo = new ProcessStartInfo();
         startInfo.FileName = exePath;
         startInfo.UseShellExecute = true;
-        Process.Start(startInfo);
+        Process.Start(startInfo)?.Dispose();
 
         DateTime started = DateTime.Now;
         while (!IsSeeTechProcessOpen() && DateTime.Now - started < TimeSpan.FromSeconds(10))
