@@ -33,8 +33,8 @@ namespace SyreVan.EyeGaze.Desktop.SmartEye
 
         public override string ToString()
         {
-            return $"CalibrationResults: StdDev:[{string.Join(", ", stdDev.Select(x=>x.ToString(SEWrapper.DataCulture)))}] - " +
-                   $"Accuracy:[{string.Join(", ", accuracy.Select(x => x.ToString(SEWrapper.DataCulture)))}]";
+            return $"CalibrationResults: StdDev:[{string.Join(", ", stdDev?.Select(x=>x.ToString(SEWrapper.DataCulture)) ?? Enumerable.Empty<string>())}] - " +
+                   $"Accuracy:[{string.Join(", ", accuracy?.Select(x => x.ToString(SEWrapper.DataCulture)) ?? Enumerable.Empty<string>())}]";
         }
     }
 
