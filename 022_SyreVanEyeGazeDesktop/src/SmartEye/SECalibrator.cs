@@ -79,7 +79,7 @@ namespace SyreVan.EyeGaze.Desktop.SmartEye
                     }
 
                     FireTargetStateChanged(new TargetStateChangedEventArgs(true, false));
-                    Task.Delay(fixationTime, cancellation).Wait();
+                    Task.Delay(fixationTime, cancellation).GetAwaiter().GetResult();
                     FireTargetStateChanged(new TargetStateChangedEventArgs(false, false));
                     SEWrapper.StopCollectingCalibrationData();
                 }
