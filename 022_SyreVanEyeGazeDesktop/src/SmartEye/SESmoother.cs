@@ -105,7 +105,7 @@ namespace SyreVan.EyeGaze.Desktop.SmartEye
 						var deltaI = timeStamp - _previousPairs[ i ].Value;
 						var weightI = 1 - (deltaI.TotalMilliseconds / MaxPointAge.TotalMilliseconds);
 
-						totalWeightedQuality += _previousPairs[ i ].Key.Quality;
+						totalWeightedQuality += _previousPairs[ i ].Key.Quality * weightI;
 						totalWeight += weightI;
 					}
 
