@@ -102,21 +102,21 @@ namespace SyreVan.EyeGaze.Desktop.SmartEye
 			ScreenMargins.Size = WithMargins( Screen.Size, marginDefinition );
 			ScreenMargins.Resolution = WithMargins( Screen.Resolution, marginDefinition );
 
+			Screen.XAxis = ScreenMargins.XAxis = new SEPoint3D { x = 1 };
+			Screen.YAxis = ScreenMargins.YAxis = SEMathEx.ToPoint( SEMathEx.RotateAboutXAxis( new SEVect3D { y = 1 }, _cameraRotation ) );
+
 			ScreenMargins.LowerMiddle = CalculateMarginsLowerMiddle( Screen, marginDefinition );
 			_marginToScreenOrigin = CalculateMarginToScreenOriginVector( Screen, ScreenMargins, marginDefinition );
 
 			_isSnappingDisabled = marginDefinition?.IsSnappingDisabled ?? false;
-
-			Screen.XAxis = ScreenMargins.XAxis = new SEPoint3D { x = 1 };
-			Screen.YAxis = ScreenMargins.YAxis = SEMathEx.ToPoint( SEMathEx.RotateAboutXAxis( new SEVect3D { y = 1 }, _cameraRotation ) );
 
 			return this;
 		}
 
 		static SEPoint3D CalculateMarginsLowerMiddle(SEScreen screen, CustomMarginDefinition marginDefinition = null) {
 			var screenLowerMiddle = SEMathEx.Minus( SEMathEx.ToVector( screen.LowerMiddle ), new SEVect3D { z = 0.01 } );
-			var margin = marginDefinition?.Bottom ?? MarginsSizeRatioDefault;
-			var marginHeightVector = SEMathEx.Scale( SEMathEx.Normalize( SEMathEx.ToVector( screen.YAxis ) ), screen.Size.y * margin );
+			var marginHeight = marginDefinition != null ? screen.Size.y * marginDefinition.Bottom : Math.Max( screen.Size.x, screen.Size.y ) * MarginsSizeRatioDefault;
+			var marginHeightVector = SEMathEx.Scale( SEMathEx.Normalize( SEMathEx.ToVector( screen.YAxis ) ), marginHeight );
 			var marginLowerMiddle = SEMathEx.Minus( screenLowerMiddle, marginHeightVector );
 
 			return SEMathEx.ToPoint( marginLowerMiddle );
@@ -125,7 +125,7 @@ namespace SyreVan.EyeGaze.Desktop.SmartEye
 		static Vector CalculateMarginToScreenOriginVector(SEScreen screen, SEScreen screenMargins, CustomMarginDefinition marginDefinition = null) {
 			// Calculate where the origin of the original screen lies on the new margin
 			// defaults to the middle unless left-right or top-bottom padding is different
-			var marginRatio = marginDefinition != null ? marginDefinition.Top / (marginDefinition.Top + marginDefinition.Bottom) : 0.5;
+			var marginRatio = marginDefinition != null && (marginDefinition.Top + marginDefinition.Bottom) != 0 ? marginDefinition.Top / (marginDefinition.Top + marginDefinition.Bottom) : 0.5;
 
 			var width = screen.Resolution.x;
 			var height = screen.Resolution.y;
