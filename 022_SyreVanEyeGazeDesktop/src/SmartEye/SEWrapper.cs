@@ -458,7 +458,7 @@ public static class SEWrapper
             return seGetIlluminationMode(_smartEyeApi, _seRpcFunctionCallback, IntPtr.Zero);
         }, caller: caller, errorCodesToIgnore: (long)JsonRpcErrorCode.Bad_unsupported_operation
             // If something goes wrong it will create a error that we won't fix that will show up in the logs post-session and confuse people
-        ).Success;
+        ) is { Success: true, Result: not null };
 
         return result;
     }
@@ -572,7 +572,7 @@ public static class SEWrapper
             try
             {
                 jsonResult = string.IsNullOrEmpty(result.JsonResponse) ? 
-                    null : TryDeserializeJson<RpcResponseJson<T>>(result.JsonResponse);
+                    null : JsonConvert.DeserializeObject<RpcResponseJson<T>>(result.JsonResponse, _jsonSerializerSettings);
 
                 if (!caller.Contains(nameof(GetCameraImage)))
                 {
