@@ -38,7 +38,7 @@ namespace SyreVan.EyeGaze.Desktop.Tobii
                     calKey.SetValue(DataRegName, data);
                     calKey.SetValue(DataSizeRegName, data.Length);
                     calKey.SetValue(PointCountRegName, pointCount);
-                    calKey.SetValue(TimestampRegName, DateTime.UtcNow.ToString(DateTimeFormat));
+                    calKey.SetValue(TimestampRegName, DateTime.UtcNow.ToString(DateTimeFormat, CultureInfo.InvariantCulture));
                 }
             }, "saving tobii calibration data to " + _name);
         }
