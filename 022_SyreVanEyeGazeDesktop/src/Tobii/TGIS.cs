@@ -42,8 +42,9 @@ namespace SyreVan.EyeGaze.Desktop.Tobii
                 Logger.Instance.Warn("User settings not loaded.Tobii settings file does not exist. Exception message: " + ex.Message);
                 return null;
             }
-            catch
+            catch (Exception ex)
             {
+                Logger.Instance.Warn("User settings not loaded. Tobii settings file could not be read. Exception message: " + ex.Message);
                 return null;
             }
         }
