@@ -28,8 +28,7 @@ namespace SyreVan.EyeGaze.Desktop.Tobii
 
         bool ITobiiAppCalibrationData.Load(TobiiEyeTracker tracker)
         {
-            var calibrationData = FilterGarbageTGISData(File.ReadAllBytes(Path));
-            return TobiiApplicationCalibrationDataThief.TryWithLogging(() => tracker.ApplyCalibration(calibrationData), "loading tobii calibration data from " + Path);
+            return TobiiApplicationCalibrationDataThief.TryWithLogging(() => tracker.ApplyCalibration(FilterGarbageTGISData(File.ReadAllBytes(Path))), "loading tobii calibration data from " + Path);
         }
 
         internal static TGISCalibrationData CreateEmpty(string path) => new TGISCalibrationData(path, new byte[] { });
