@@ -27,7 +27,7 @@ namespace SyreVan.EyeGaze.Desktop.Tobii
             
             var allValidData = new[] { leftData?.Select(d => new Point(d.x, d.y)), rightData?.Select(d => new Point(d.x, d.y)) }.Where(dataSet => dataSet != null && dataSet.Any());
 
-            var distribution = allValidData.Sum(dataSet => GetDistribution(dataSet, NormalisedPosition)) / allValidData.Count();
+            var distribution = allValidData.Any() ? allValidData.Sum(dataSet => GetDistribution(dataSet, NormalisedPosition)) / allValidData.Count() : 1;
             Score = CalculateScore(distribution);
         }
 
