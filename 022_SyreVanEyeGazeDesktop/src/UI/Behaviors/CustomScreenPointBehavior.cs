@@ -55,7 +55,7 @@ public class CustomScreenPointBehavior : ReattachableBehaviorBase<Panel>
 
     private void SetColor(SyreVan.Common.Color color)
     {
-        if (this._color != color)
+        if (this._color != color || this.Dot.Fill == null)
         {
             this._color = color;
             this.Dot.Fill = ColorToBrushConverter.Convert(this._color);
