@@ -25,12 +25,14 @@ public class HideIdleMouseBehavior : ReattachableBehaviorBase<FrameworkElement>
         this._timer.Interval = this.IdleTime;
         this._timer.Tick += this.HandleTick;
         this.MouseShown = false;
+        this.UpdateMouse();
     }
 
     protected override void OnCleanup()
     {
         this.AssociatedObject.MouseMove -= HandleMouseMove;
         this._timer.Tick -= this.HandleTick;
+        this._timer.Stop();
         this.MouseShown = true;
     }
 
