@@ -167,7 +167,7 @@ namespace SyreVan.EyeGaze.Desktop.UI.Behaviors
 
             var origin = GetElementPoint(element);
             var padding = GetPadding(element);
-            var rect = new Rect(origin.X + padding.Left * DpiHelper.XRatio, origin.Y + padding.Top * DpiHelper.XRatio, Math.Max(0, element.ActualWidth - padding.Left - padding.Right), Math.Max(0, element.ActualHeight - padding.Top - padding.Bottom));
+            var rect = new Rect(origin.X + padding.Left * DpiHelper.XRatio, origin.Y + padding.Top * DpiHelper.YRatio, Math.Max(0, element.ActualWidth - padding.Left - padding.Right), Math.Max(0, element.ActualHeight - padding.Top - padding.Bottom));
             if (transform != null)
             {
                 transform.CenterX += rect.X;
