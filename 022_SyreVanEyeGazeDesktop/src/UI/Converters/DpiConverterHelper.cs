@@ -17,7 +17,7 @@ public static class DpiConverterHelper
         }
         else if (value.IsNumber())
         {
-            return DpiHelper.DpiX * System.Convert.ToDouble(value);
+            return System.Convert.ToDouble(value) / DpiHelper.InverseXRatio;
         }
         throw new InvalidOperationException("Unsupported value for DpiConverter");
     }
