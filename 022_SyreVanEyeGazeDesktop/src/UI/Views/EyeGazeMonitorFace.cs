@@ -141,7 +141,7 @@ namespace SyreVan.EyeGaze.Desktop.UI.Views
 
             foreach (var bound in _boundsMap)
             {
-                var previouslyEnabled = lastFrame.ProximityWarnings?.Contains(bound.Key) == true;
+                var previouslyEnabled = lastFrame.EyesFound && lastFrame.ProximityWarnings?.Contains(bound.Key) == true;
                 var enabled = frame.EyesFound && frame.ProximityWarnings?.Contains(bound.Key) == true;
 
                 AnimateNormalizedDoubleDependencyProperty(enabled, previouslyEnabled, bound.Value);
