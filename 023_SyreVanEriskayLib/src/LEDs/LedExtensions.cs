@@ -10,7 +10,7 @@ public struct LedColor
 
     public override string ToString()
     {
-        return $"[{R},{B},{G}]";
+        return $"[{R},{G},{B}]";
     }
 }
 
