@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -52,7 +53,8 @@ public class ImageUploadStatus
         if (!match.Groups.ContainsKey(key))
             return null;
 
-        if (!double.TryParse(match.Groups[key].Value, out double val))
+        if (!double.TryParse(match.Groups[key].Value, NumberStyles.Float | NumberStyles.AllowThousands,
+                CultureInfo.InvariantCulture, out double val))
             return null;
 
         return val;
