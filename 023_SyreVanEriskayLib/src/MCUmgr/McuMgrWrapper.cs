@@ -86,6 +86,8 @@ internal static class McuMgrWrapper
             if (await ConfirmImage(activeImage.Hash))
             {
                 Logger.Instance.Info($"{nameof(McuMgrWrapper)}.{nameof(UpdateFirmwareInternal)} - Confirmed image \"{activeImage.Hash}\"");
+                var confirmedHash = activeImage.Hash;
+                activeImage = (await GetImages()).FirstOrDefault(i => i.Hash == confirmedHash) ?? activeImage;
             }
             else
             {
@@ -305,19 +307,22 @@ internal static class McuMgrWrapper
             startInfo.ArgumentList.Add(arg);
         }
 
-        var process = Process.Start(startInfo);
+        using var process = Process.Start(startInfo);
         if (process == null)
         {
             return false;
         }
 
         string errorMessage = null;
-        while (!process.HasExited || !process.StandardOutput.EndOfStream)
+        var errorTask = process.StandardError.ReadToEndAsync();
+        Queue<string> errorLines = null;
+        while (!process.HasExited || !process.StandardOutput.EndOfStream || errorLines == null || errorLines.Count > 0)
         {
             var line = await process.StandardOutput.ReadLineAsync();
             if (line == null)
             {
-                line = await process.StandardError.ReadLineAsync();
+                errorLines ??= new Queue<string>((await errorTask).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+                line = errorLines.Count > 0 ? errorLines.Dequeue() : null;
             }
 
             Logger.Instance.Trace($"{ExeName}: {line}");
