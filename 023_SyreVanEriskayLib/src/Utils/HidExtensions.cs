@@ -47,7 +47,7 @@ public static class HidExtensions
             Logger.Instance.Warn(
                 $"Report {report.ReportID} detected more than one known EriskayUsageId: {string.Join(", ", matches)}");
         }
-        usageId = matches?.FirstOrDefault();
+        usageId = matches?.Cast<EriskayUsageId?>().FirstOrDefault();
         if (usageId == null)
         {
             Logger.Instance.Warn($"Expected parent collection usage definition for report {report.ReportID}");
