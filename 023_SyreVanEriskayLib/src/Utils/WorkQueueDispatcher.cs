@@ -59,6 +59,11 @@ public class WorkQueueDispatcher : DisposableBase
             if (_cancellationTokenSource.IsCancellationRequested)
             {
                 work.Cancel();
+
+                foreach (var queued in _workQueue)
+                    queued.Cancel();
+
+                _workQueue.Clear();
                 return work.Result.Task;
             }
 
@@ -192,9 +197,11 @@ public class WorkQueueDispatcher : DisposableBase
                 t =>
                 {
                     if (t.IsFaulted && t.Exception != null)
-                        Result.SetException(t.Exception);
+                        Result.TrySetException(t.Exception.InnerExceptions);
+                    else if (t.IsCanceled)
+                        Result.TrySetCanceled();
                     else
-                        Result.SetResult(null);
+                        Result.TrySetResult(null);
                 },
                 TaskContinuationOptions.ExecuteSynchronously
             );
