@@ -201,6 +201,7 @@ namespace SyreVan.Speech.SpeechEngines.Audio
         public void Dispose()
         {
             DisposeAudio(_audio);
+            _mmDeviceEnumerator.Dispose();
         }
 
         private void DisposeAudio(IWavePlayer audio)
