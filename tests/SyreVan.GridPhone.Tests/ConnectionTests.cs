@@ -85,5 +85,15 @@ namespace SyreVan.GridPhone.Tests
 
             Assert.True(services.CanAttemptConnection(GridPhoneServices.Phonebook, OtherPhone));
         }
+
+        [Fact]
+        public void ACancelledWaitForTheNextAttemptDoesNotLetTheConnectionGoAhead()
+        {
+            using var scope = new ClockScope(new VirtualClock());
+            var info = new ConnectionInfo();
+
+            Assert.True(info.WaitForNextConnectionAttempt());
+            Assert.False(info.WaitForNextConnectionAttempt(true, new CancellationToken(true)));
+        }
     }
 }
