@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -82,6 +83,23 @@ namespace SyreVan.EyeGaze.Desktop.Tests
             Assert.Equal(4, results.Count);
             Assert.All(results, r => Assert.False(r.IsBad));
             Assert.True(File.Exists(Path.Combine(Settings.CalibrationsFolder, "SmartEye Calibration")));
+        }
+
+        [Fact]
+        public void Cancelling_while_a_target_is_fixated_ends_the_calibration_as_cancelled()
+        {
+            var calibrator = (IClientControlledCalibrator)Connect(EyeGazeCameraType.SmartEye).Calibrator;
+            var results = new BlockingCollection<CalibrationResult>();
+            calibrator.CalibrationResultReceived += (s, r) => results.Add(r);
+            FollowTargets(p => calibrator.CancelCalibration());
+
+            using var process = Service.GetCalibrationProcess(false, Settings);
+            process.Calibrate();
+
+            Assert.Equal(CalibrationResult.Canceled, process.Result);
+            Assert.True(results.TryTake(out _, 10000));
+            Assert.True(results.TryTake(out var calibratorResult, 10000));
+            Assert.Equal(CalibrationResult.Canceled, calibratorResult);
         }
 
         [Fact]
