@@ -105,6 +105,16 @@ namespace SyreVan.Grids.Storage.Tests.PlugIns
         }
 
         [Fact]
+        public void AMalformedCommandFileIsSkippedAndTheOtherSitesStillLoad()
+        {
+            Put(Bucket, "zoom.json", ZoomJson);
+            Put(Bucket, "zoom.js", "GridCommands = {};");
+            Put(Bucket, "bad.json", "{ \"Id\": oops }");
+
+            Assert.Equal("Zoom", Assert.Single(Service().GetCommandResources()).Id);
+        }
+
+        [Fact]
         public void InTestingModeOnlyTheTestFolderIsReadAndNothingIsKept()
         {
             Put(Bucket, "alex/zoom.json", ZoomJson);
