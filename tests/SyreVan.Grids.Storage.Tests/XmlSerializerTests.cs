@@ -52,6 +52,20 @@ namespace SyreVan.Grids.Storage.Tests
         }
 
         [Fact]
+        public void SettingsWithAnotherNamespaceDeclarationLoadAndSaveBack()
+        {
+            using var folder = new MemoryArchiveFolder("User");
+            folder.WriteEntry(new MemoryStream(Encoding.UTF8.GetBytes(
+                "<UserSettings xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"><Name>Alex</Name></UserSettings>")), "UserSettings.xml");
+
+            var settings = SerializableUnknownNodesBase<UserSettings>.CreateOrLoad(() => folder, "UserSettings.xml");
+            Assert.Equal("Alex", settings.Name);
+            settings.Name = "Alex B";
+            StorageContainerPersister.Save(settings);
+            Assert.Equal("Alex B", SerializableUnknownNodesBase<UserSettings>.CreateOrLoad(() => folder, "UserSettings.xml").Name);
+        }
+
+        [Fact]
         public void ValuesRoundTripAndDefaultsAreLeftOut()
         {
             var cell = new Cell
