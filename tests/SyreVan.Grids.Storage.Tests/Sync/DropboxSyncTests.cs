@@ -87,6 +87,20 @@ namespace SyreVan.Grids.Storage.Tests.Sync
             Assert.True(File.Exists(machine.Local("Grid Sets/Food.gridset")));
         }
 
+        [Fact]
+        public void TheGridSetsInfoFileInDropboxIsKeptWhateverItsCase()
+        {
+            using var machine = new SyncMachine();
+            Directory.CreateDirectory(machine.Remote("Grid Sets"));
+            File.WriteAllText(machine.Remote("Grid Sets/gridsetsinfo.info"), "<FolderItem />");
+            File.WriteAllBytes(machine.Remote("Grid Sets/Drinks.gridset"), SyncMachine.CreateGridSet("Drinks.gridset"));
+
+            using var manager = machine.StartSync();
+            SyncMachine.WaitUntil(() => File.Exists(machine.Local("Grid Sets/Drinks.gridset")) && !manager.IsSynchronising, "the sync is idle");
+
+            Assert.True(File.Exists(machine.Remote("Grid Sets/gridsetsinfo.info")));
+        }
+
         [Theory]
         [InlineData("Grid Sets/Food.gridset", UserType.LocalUser, true)]
         [InlineData("Grid Sets/Food.GRIDSETX", UserType.RemoteEditingUser, true)]
