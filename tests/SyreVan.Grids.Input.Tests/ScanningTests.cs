@@ -90,6 +90,19 @@ namespace SyreVan.Grids.Input.Tests
         }
 
         [Fact]
+        public void EliminationOverAllCellsSelectsTheGroupItShowed()
+        {
+            Enable(new EliminationAccessMethod { CellFilterType = CellFilterType.ScanAllCells });
+            Grid.Cells.RemoveAll(c => c.Name[0] == 'c');
+            Grid.Cells.AddRange(new[] { new Cell("c1", 0, 2), new Cell("c2", 1, 2), new Cell("c3", 2, 2) });
+            Start();
+
+            Press(1);
+            Press(1);
+            Assert.Equal(new[] { "a1", "a2", "a3", "b1", "b2", "b3" }, Lit().Where(n => !Grid[n].IsUnHighlighted));
+        }
+
+        [Fact]
         public void JoystickSwitchesMoveFromTheCentreCellAndTheAcceptSwitchActivates()
         {
             var joystick = Enable(new JoystickScanningAccessMethod
