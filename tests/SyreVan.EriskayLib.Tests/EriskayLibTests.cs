@@ -186,6 +186,15 @@ public class EriskayLibTests
     }
 
     [Fact]
+    public async Task Leds_ANewColourForALedEndsTheAnimationItReplaces()
+    {
+        var leds = await Feature<IEriskayLeds>(new SimulatedEriskay());
+        var first = leds.SetLed(2, new LedColor { R = 255 }, TimeSpan.FromSeconds(1));
+        await leds.SetLed(2, new LedColor { G = 255 }, TimeSpan.Zero);
+        await Eventually(() => first.IsCompleted);
+    }
+
+    [Fact]
     public void Leds_MinToMaxDurationScalesByTheLargestChange()
     {
         var full = TimeSpan.FromMilliseconds(400);
