@@ -93,6 +93,18 @@ public sealed class FirmwareTests : IDisposable
     }
 
     [Fact]
+    public async Task UpdateFirmware_ConfirmsAnUnconfirmedRunningImageAndGoesOn()
+    {
+        PlugSerialPort("ttyACM3", "3706", "1001");
+        var service = new EriskayService();
+        await service.GetCurrentFirmwareImageInfo();
+        var state = Directory.GetFiles(Path.Combine(_folder, "mcumgr"), "device-*.json").Single();
+        File.WriteAllText(state, File.ReadAllText(state).Replace(",\"confirmed\"", ""));
+
+        Assert.True(await service.UpdateFirmware(WriteImage(McuBootImage(new Version(1, 2, 3, 4), 3000))));
+    }
+
+    [Fact]
     public async Task UpdateFirmware_WithoutTheDevicesSerialPortFindsNoImage()
     {
         PlugSerialPort("ttyACM0", "2341", "0043");
