@@ -166,6 +166,10 @@ public class LakeDevice : ILakeDevice, ILakeSwitches
             return null;
         }
         var buffer = await characteristic.ReadBytesAsync() ;
+        if (buffer is null)
+        {
+            return null;
+        }
         _configCharacteristicLength = buffer.Length;
         return LakeConfigUtils.DeserializeLakeConfig(buffer, _logger);
     }
