@@ -91,7 +91,7 @@ public class AleaCameraService : EyeGazeCameraServiceBase, IAutoDetectable
 
     public override IEnumerable<EyeGazeSmoothing> SupportedSmoothing
     {
-        get { return AllSmoothingValues.Except(new[] { EyeGazeSmoothing.None, EyeGazeSmoothing.Custom }); }
+        get { return AllSmoothingValues.Except(new[] { EyeGazeSmoothing.Custom }); }
     }
 
     public override bool SupportsManufacturerComputerControl => true;

@@ -51,7 +51,7 @@ namespace SyreVan.EyeGaze.Desktop.LC
         {
             get
             {
-                return AllSmoothingValues.Except(new[] {EyeGazeSmoothing.Minimum, EyeGazeSmoothing.None});
+                return AllSmoothingValues.Except(new[] {EyeGazeSmoothing.Minimum});
             }
         }
 
