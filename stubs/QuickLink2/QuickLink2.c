@@ -1,7 +1,8 @@
 /*
  * Stand-in for EyeTech's QuickLink2 library (QuickLink2.dll) and its camera (a device): the calls of the eye
  * gaze driver. One camera (id 1) is plugged in while eyetech_standin_plug(1); it sees where the user looks
- * (eyetech_standin_look, in percent of the screen, and the user's distance) and reports it in each frame.
+ * (eyetech_standin_look, in percent of the screen, and the user's distance) and reports it in each frame
+ * (an eye it doesn't find or use has no gaze point).
  * Settings are key/value containers that a device imports and exports. A calibration collects the user's
  * gaze at each target: the target's error score is the distance (in percent of the screen) between the
  * gaze and the target; a target with no gaze on the screen has no data.
@@ -174,8 +175,8 @@ int QLDevice_GetFrame(int id, int waitTime, QLFrameData64 *frame)
     d->RightEye.Pupil.y = h * 0.5f;
     d->RightEye.PupilDiameter = w * 0.02f;
     d->LeftEye.Calibrated = d->RightEye.Calibrated = calibrated;
-    d->LeftEye.GazePoint.x = d->RightEye.GazePoint.x = gaze_x;
-    d->LeftEye.GazePoint.y = d->RightEye.GazePoint.y = gaze_y;
+    if (left) { d->LeftEye.GazePoint.x = gaze_x; d->LeftEye.GazePoint.y = gaze_y; }
+    if (right) { d->RightEye.GazePoint.x = gaze_x; d->RightEye.GazePoint.y = gaze_y; }
     d->WeightedGazePoint.Valid = (left || right) && calibrated;
     d->WeightedGazePoint.x = gaze_x;
     d->WeightedGazePoint.y = gaze_y;

@@ -52,6 +52,26 @@ namespace SyreVan.EyeGaze.Desktop.Tests
         }
 
         [Fact]
+        public void After_the_two_point_calibration_the_gaze_of_one_eye_alone_is_where_it_looks()
+        {
+            var camera = Connect(EyeGazeCameraType.EyeTech);
+            FollowTargets(LookAt);
+            using (var first = Service.GetCalibrationProcess(false, Settings))
+                first.Calibrate();
+            Settings.CalibrationPattern = EyeGazeCalibrationPattern.TwoPointImprovePrecision;
+            using (var process = Service.GetCalibrationProcess(false, Settings))
+            {
+                process.Calibrate();
+                Assert.Equal(CalibrationResult.CustomCalibrationSaved, process.Result);
+            }
+
+            camera.SetTrackingType(EyeGazeEyeType.Left);
+            var frame = NextFrame(camera, f => f.GazeFound && !f.RightEyeFound, () => eyetech_standin_look(1, 25, 50, 55));
+            Assert.Equal(480, frame.GazePoint.X, 1);
+            Assert.Equal(540, frame.GazePoint.Y, 1);
+        }
+
+        [Fact]
         public void A_calibration_looking_beside_the_targets_is_graded_fair_or_poor_by_its_error()
         {
             Connect(EyeGazeCameraType.EyeTech);
