@@ -176,13 +176,14 @@ namespace SyreVan.EyeGaze.Desktop.MyGaze
             var point = rawPoint;
             var timestamp = DateTime.Now;
 
-            if (Smoother != null)
+            var smoother = Smoother;
+            if (smoother != null)
             {
-                Smoother.ScreenSize = Math.Max(PrimaryMonitorBounds.Width, PrimaryMonitorBounds.Height);
-                Smoother.AddPoint(point, timestamp);
+                smoother.ScreenSize = Math.Max(PrimaryMonitorBounds.Width, PrimaryMonitorBounds.Height);
+                smoother.AddPoint(point, timestamp);
             }
 
-            var args = CreateFrameEventArgs(timestamp, leftEyeFound || rightEyeFound, Smoother != null ? Smoother.GazePoint : point);
+            var args = CreateFrameEventArgs(timestamp, leftEyeFound || rightEyeFound, smoother != null ? smoother.GazePoint : point);
             args.LeftEyeFound = leftEyeFound;
             args.RightEyeFound = rightEyeFound;
             args.NormalizedDistance = (e.leftEye.eyePositionZ + e.rightEye.eyePositionZ) * 0.5;
