@@ -163,7 +163,7 @@ namespace SyreVan.Text.ObjectModel.Controller
             TextBase insertionPoint = document.GetChildAtIndex(position, GetInsertionPointRequest.ItemBefore, out itemOffset);
 
             insertionPoint = SkipUntil(document, insertionPoint, itemOffset, chars, direction, out itemOffset);
-            return document.GetPosition(insertionPoint) + itemOffset;
+            return (insertionPoint == document ? 0 : document.GetPosition(insertionPoint)) + itemOffset;
         }
 
         private static TextBase SkipUntil(Document document, TextBase insertionPoint, int position, IEnumerable<char> chars, Direction direction, out int offset)
