@@ -86,6 +86,36 @@ namespace SyreVan.Text.Desktop.Tests
         }
 
         [Fact]
+        public void DeletingAZipLeavesTheRecordingsOfAZipNamedAlike()
+        {
+            using (var repository = new MessageBankRepository(_file, null))
+            {
+                repository.CreateOrUpdateRecordings(new[] { new RecordingItem("hi", Path.Combine("my_bank.zip", "hi.mp3")), new RecordingItem("hi", Path.Combine("my bank.zip", "hi.mp3")) });
+
+                Assert.True(repository.DeleteRecording("my_bank.zip"));
+                Assert.Equal(new[] { Path.Combine("my bank.zip", "hi.mp3") }, Files(repository.GetAllRecordings(CancellationToken.None)));
+            }
+        }
+
+        [Fact]
+        public void ARecordingIsTakenUnlessItsNiqqudContradictsTheText()
+        {
+            // "todah lo" (thanks to him), recorded with a dagesh in its tav.
+            const string recorded = "\u05ea\u05bc\u05d5\u05b9\u05d3\u05b8\u05d4 \u05dc\u05d5\u05b9";
+            const string todah = "\u05ea\u05d5\u05b9\u05d3\u05b8\u05d4 ";
+            using (var repository = new MessageBankRepository(_file, null))
+            {
+                repository.CreateOrUpdateRecording(new RecordingItem(recorded, "todah.mp3"));
+                string Split(string text) => string.Join("|", TextRecordingSplitter.Split(text, repository).Select(i => i.Recording?.Mp3FileName + ":" + i.Text));
+
+                // Written without the dagesh, the text says the same.
+                Assert.Equal("todah.mp3:" + todah + "\u05dc\u05d5\u05b9 |:\u05d7\u05d1\u05e8", Split(todah + "\u05dc\u05d5\u05b9 \u05d7\u05d1\u05e8"));
+                // "lu" (if only) in place of "lo": its last vowel differs.
+                Assert.Equal(":" + todah + "\u05dc\u05d5\u05bc", Split(todah + "\u05dc\u05d5\u05bc"));
+            }
+        }
+
+        [Fact]
         public void RecordingsInZipsAreNotFoundWithoutTheirLicence()
         {
             var asked = 0;

@@ -88,6 +88,19 @@ namespace SyreVan.Text.Desktop.Tests
         }
 
         [Fact]
+        public void ASentenceWithAPercentSignIsAPhraseOfItsOwn()
+        {
+            using (var repository = Open())
+            {
+                var first = repository.FindOrCreatePhrases(TextBase.FromString("I am 100 percent sure."), _now.AddMinutes(-2), () => Home).Single();
+                var second = repository.FindOrCreatePhrases(TextBase.FromString("I am 100% sure."), _now.AddMinutes(-1), () => Home).Single();
+
+                Assert.NotEqual(first, second);
+                Assert.Equal(new[] { "I am 100 percent sure.", "I am 100% sure." }, repository.GetAllPhrases(CancellationToken.None).Select(p => p.Text));
+            }
+        }
+
+        [Fact]
         public void SuggestionsRankRarerWordsFirst()
         {
             var predictor = new WordFrequencyPredictor();
@@ -192,6 +205,16 @@ namespace SyreVan.Text.Desktop.Tests
                 repository.FindOrCreatePhrases(TextBase.FromString("a fresh start here."), _now, () => Home);
                 Assert.Single(repository.GetAllPhrases(CancellationToken.None));
             }
+            Assert.Equal("this is not a database", File.ReadAllText(_file + ".bak"));
+        }
+
+        [Fact]
+        public void ADatabaseCorruptAgainReplacesTheOlderBackup()
+        {
+            File.WriteAllText(_file + ".bak", "an older corrupt database");
+            File.WriteAllText(_file, "this is not a database");
+
+            Open().Dispose();
             Assert.Equal("this is not a database", File.ReadAllText(_file + ".bak"));
         }
 
