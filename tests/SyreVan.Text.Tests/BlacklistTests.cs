@@ -21,5 +21,14 @@ namespace SyreVan.Text.Tests
             reread.Remove("heck");
             Assert.Null(folder.GetEntry("blacklist.txt"));
         }
+
+        [Fact]
+        public void ABlacklistedWordMatchesWithPunctuation()
+        {
+            var blacklist = new Blacklist("en-GB", new MemoryArchiveFolder("user"), "blacklist.txt");
+            blacklist.Add("Darn");
+
+            Assert.True(blacklist.Contains("darn!"));
+        }
     }
 }
