@@ -10,6 +10,8 @@ using SyreVan.Grids.Grid3.Modules.Windows.Grid.ViewModels;
 using SyreVan.Grids.Grid3.Modules.Windows.GridSet.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Windows;
 using SyreVan.Grids.Storage.Grid3.Explorer;
+using SyreVan.Services;
+using SyreVan.Threading;
 
 namespace SyreVan.Grids.Grid3.Tests.Editing
 {
@@ -32,7 +34,7 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             for (int i = 0; i < 100 && (items == null || !items.Any(g => g.Name == "Sample") || !items.Any(g => g.Name == "Spare")); i++)
             {
                 await Task.Delay(50);
-                items = explorer.Pages.AllItemsIncludingFolderItems.OfType<GridSetItemViewModel>().ToArray();
+                items = ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(() => explorer.Pages.AllItemsIncludingFolderItems.OfType<GridSetItemViewModel>().ToArray());
             }
             Assert.Contains(items, g => g.Name == "Sample");
             var spare = Assert.Single(items, g => g.Name == "Spare");
