@@ -198,7 +198,7 @@ namespace SyreVan.Grids.Storage.PlugIns.ComputerControl
 
         public override string DisplayName => StringTranslator.T("Set radar rotation speed", "Computer Control");
 
-        public override string DisplayDescription => "Set the speed for the rotation of the radar line. \n" + StringTranslator.T("Use this command together with \"Start radar rotation\"", "Computer Control Short Descriptions");
+        public override string DisplayDescription => StringTranslator.T("Set the speed for the rotation of the radar line. \n" + "Use this command together with \"Start radar rotation\"", "Computer Control Descriptions");
 
         public override string DisplayShortDescription =>
             StringTranslator.T("Set the speed for rotating the radar line around the screen.", "Computer Control Descriptions");
