@@ -62,8 +62,14 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 		private static void WithPathComponent(SerializationContextBase context, Action callback)
 		{
 			context.PathComponents.Push("-");
-			callback();
-			context.PathComponents.Pop();
+			try
+			{
+				callback();
+			}
+			finally
+			{
+				context.PathComponents.Pop();
+			}
 		}
 
 		public override IEnumerable<GridImage> GetImages(CommandCollection value)
