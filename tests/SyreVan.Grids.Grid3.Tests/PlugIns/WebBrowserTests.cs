@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser;
 using SyreVan.Grids.Grid3.Tests.Editing;
+using SyreVan.Grids.Storage.Grid3.UserSettings;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
 
 namespace SyreVan.Grids.Grid3.Tests.PlugIns
@@ -57,6 +58,31 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             Phones.WaitUntil(() => browser.Url == site.Root + "garden.html", "Back");
         }
     
+        [Fact]
+        public async Task AnAllowedSiteWrittenInCapitalsOpens()
+        {
+            using var site = new LocalWebSite(Pages);
+            _ = ProgramFixture.Root;
+            var settings = GridApp.User.Settings.WebBrowserSettings;
+            settings.HomePage = "about:blank";
+            settings.UrlFilterType = WebBrowserUrlFilterType.Allow;
+            settings.UrlFilters.Add("Garden.HTML");
+            try
+            {
+                using var grids = await OpenAsync("Browser", Grid("Start", Special("Workspace", "WebBrowser"),
+                    Button("Garden", Command("WebBrowser.NavigateUrl", ("url", site.Root + "garden.html")))));
+                var browser = await ShowBrowserAsync(grids);
+
+                grids.Touch("Garden");
+                Phones.WaitUntil(() => browser.PageTitle == "Garden news", "The allowed page shown");
+            }
+            finally
+            {
+                settings.UrlFilters.Clear();
+                settings.UrlFilterType = WebBrowserUrlFilterType.Block;
+            }
+        }
+
         [Fact]
         public async Task AFavouriteGetsTheIconItsPageLinksToBesideIt()
         {

@@ -101,6 +101,17 @@ namespace SyreVan.Grids.Storage.Tests.Conversion
         }
 
         [Fact]
+        public void AUserWithAnEmptyPhraseLinkFileConverts()
+        {
+            var archive = new Grid2Archive().AddGrid("Start", string.Empty, @"<cell x=""1"" y=""1""><caption>Hello</caption></cell>")
+                .Add(@"User\Dictionary\Phrase Linking.xml", string.Empty);
+            using var user = OpenGrid2User(archive);
+            using var gridSet = Grid2ToGrid3Converter.Convert(user, encrypted => new MemoryArchiveFolder("Alex.gridset"), p => { }, g => new TextProcessor(), out _);
+
+            Assert.Equal("Hello", gridSet.Grids["Start"].Grid.Cells.Single().Content.CaptionAndImage.Caption);
+        }
+
+        [Fact]
         public void PictureNamesOfALicenceKeyedGridComeBackInAnyScript()
         {
             const string Symbol = "[widgit]напитки/чай.emf";

@@ -75,5 +75,19 @@ namespace SyreVan.Grids.Storage.Tests.Conversion
             Assert.Equal(new[] { "Transcription=Hi", "Label=Wave", "Tags=Greetings;Family;" }, again[MessageBankTagging.IDv3UserDefinedTag]);
             Assert.Equal(new[] { "Transcription=Hi", "Tags=;" }, added[MessageBankTagging.IDv3UserDefinedTag]);
         }
+
+        [Fact]
+        public void AMessageListedWithoutTagsOrTranscriptionIsImportedWithTheRest()
+        {
+            var json = Encoding.UTF8.GetBytes("{\"RecordedMessages\":[{\"FileName\":\"hello.mp3\",\"Label\":\"Wave\"}]}");
+            var zip = FileData.FromBytes("bank.zip", Zip(("MessageBank.json", json), ("hello.mp3", Mp3()), ("bye.mp3", Mp3())));
+            using var recordings = new MemoryArchiveFolder("recordings");
+            int failed = 0;
+
+            var added = MessageBankToGrid3Converter.Import(new[] { zip }, recordings, null, Encoding.UTF8, ref failed);
+
+            Assert.Equal(new[] { "bye.mp3", "hello.mp3" }, added.OrderBy(n => n, StringComparer.Ordinal));
+            Assert.Equal("Wave", MessageBankTagging.TryParse(recordings.GetEntry("hello.mp3")).Label);
+        }
     }
 }

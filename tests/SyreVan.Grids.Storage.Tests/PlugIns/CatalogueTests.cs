@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -82,6 +83,30 @@ namespace SyreVan.Grids.Storage.Tests.PlugIns
             var question = Command.FromCommandID(QuestionCommandDefinition.Instance.ID);
             Assert.Equal("Default", QuestionCommandDefinition.GetStyleKey(question.Parameters));
             Assert.Null(QuestionCommandDefinition.GetYesCommands(question.Parameters));
+        }
+
+        [Fact]
+        public void ASpeedSavedWhereTheDecimalSeparatorIsACommaReadsTheSameElsewhere()
+        {
+            var speed = Command.FromCommandID(MouseSpeedCommandDefinition.Instance.ID);
+            SetValueOptionCommandDefinition.SetSpecificDoubleValue(speed.Parameters, 2.5);
+            var cell = new Cell();
+            cell.Content.Commands.Add(speed);
+            var serializer = CustomXmlSerializerCache.GetSerializer(typeof(Cell));
+            var text = new StringBuilder();
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                serializer.Serialize(text, cell);
+                CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+                var read = serializer.Deserialize<Cell>(new MemoryStream(Encoding.UTF8.GetBytes(text.ToString())), (ExternalFileLoader)null);
+                Assert.Equal(2.5, SetValueOptionCommandDefinition.GetSpecificDoubleValue(read.Content.Commands.Single().Parameters));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
