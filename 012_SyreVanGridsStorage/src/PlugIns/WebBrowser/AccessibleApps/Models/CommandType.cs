@@ -9,10 +9,10 @@ namespace SyreVan.Grids.Storage.PlugIns.WebBrowser.AccessibleApps.Models
         Activate,
         Speak,
         AutoContent,
-        GridAnimation,
-        GridMetadata,
-        LinkCommand = Activate,
-        SpeakCommand = Speak, Execute = 5
+        GridAnimation = Activate,
+        GridMetadata = Speak,
+        LinkCommand = AutoContent,
+        SpeakCommand = Speak, Execute = Activate
     }
 
     #endregion Enumerations
