@@ -61,15 +61,7 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 
 		private static void WithPathComponent(SerializationContextBase context, Action callback)
 		{
-			context.PathComponents.Push("-");
-			try
-			{
-				callback();
-			}
-			finally
-			{
-				context.PathComponents.Pop();
-			}
+			context.WithParametersPathComponent(string.Empty, callback);
 		}
 
 		public override IEnumerable<GridImage> GetImages(CommandCollection value)

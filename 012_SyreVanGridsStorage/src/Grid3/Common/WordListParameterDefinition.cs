@@ -42,9 +42,7 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 
 		private static void WithPathComponent(SerializationContextBase context, Action callback)
 		{
-			context.PathComponents.Push("-");
-			callback();
-			context.PathComponents.Pop();
+			context.WithParametersPathComponent(string.Empty, callback);
 		}
 
 		public override IEnumerable<GridImage> GetImages(WordList value)
