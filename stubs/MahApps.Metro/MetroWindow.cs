@@ -1,6 +1,6 @@
 /*
- * Stand-in for MahApps.Metro (not served): the window base class 006's MetroWindow derives from.
- * It is a plain WPF window; 006's theme gives its own window a template.
+ * Stand-in for MahApps.Metro (not served): the window base class SyreVan.FluentUI's MetroWindow derives from.
+ * It is a plain WPF window; SyreVan.FluentUI's theme gives its own window a template.
  */
 using System.Windows;
 

@@ -1,5 +1,5 @@
 /*
- * Stand-in for MahApps.Metro (not served): the transition directions that 006's
+ * Stand-in for MahApps.Metro (not served): the transition directions that SyreVan.FluentUI's
  * TransitioningContentControl animates.
  */
 namespace MahApps.Metro.Controls

@@ -1,4 +1,4 @@
-// Stands in for the concrete eye gaze factory of part 022 (which registers the real camera drivers and shows
+// Stands in for the concrete eye gaze factory of SyreVan.EyeGaze.Desktop (which registers the real camera drivers and shows
 // the WPF calibration window): it registers stand-in camera services through the same base, reports a
 // 1920x1080 screen, and runs the app-drawn calibration the way the calibration window does, without drawing.
 using System;

@@ -1,4 +1,4 @@
-// Stands in for an eye tracker and its driver (a device, whose real drivers are part 022): a polling eye gaze
+// Stands in for an eye tracker and its driver (a device, whose real drivers are SyreVan.EyeGaze.Desktop): a polling eye gaze
 // device whose frames are the gaze samples the test puts in front of it, its calibrator, its monitor, the
 // camera service that makes cameras over them, and the computer's power and hardware events.
 using System;

@@ -24,9 +24,9 @@ namespace SyreVan.Grids.Grid3.App.Tests
         public HeadlessProgram()
         {
             var sample = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(sample, "025_SyreVanGridsGrid3App", "SampleData")))
+            while (!Directory.Exists(Path.Combine(sample, "SyreVan.Grids.Grid3.App", "SampleData")))
                 sample = Path.GetDirectoryName(sample);
-            sample = Path.Combine(sample, "025_SyreVanGridsGrid3App", "SampleData");
+            sample = Path.Combine(sample, "SyreVan.Grids.Grid3.App", "SampleData");
             Folder = Directory.CreateTempSubdirectory("grids-").FullName;
             foreach (var file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
                 Write(Path.GetRelativePath(sample, file), File.ReadAllBytes(file));

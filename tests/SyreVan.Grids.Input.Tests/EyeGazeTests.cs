@@ -12,7 +12,7 @@ using SyreVan.Services;
 
 namespace SyreVan.Grids.Input.Tests
 {
-    /// <summary>The eye gaze input device over a stand-in eye tracker (the 002 tests' own), as the hardware layer would make it.</summary>
+    /// <summary>The eye gaze input device over a stand-in eye tracker (the SyreVan.EyeGaze tests' own), as the hardware layer would make it.</summary>
     public class EyeGazeTests : InputTestBase
     {
         private readonly StandInCameraService _tobii;

@@ -1,6 +1,6 @@
 // The surroundings of the input library in these tests. The grid (cells, target provider, rest state,
-// indicators, command repeater, auditory feedback) stands where the grid viewer of part 007 goes, the devices
-// stand where the hardware of part 011 goes (they are built from the library's own Switches, Screen, Axes and
+// indicators, command repeater, auditory feedback) stands where the grid viewer of SyreVan.Grids.Grid3 goes, the devices
+// stand where the hardware of SyreVan.Grids.Input.Desktop goes (they are built from the library's own Switches, Screen, Axes and
 // Keyboard behaviours, which the tests press and move), and ManualTick is a frame tick the tests move by hand.
 using System;
 using System.Collections.Concurrent;

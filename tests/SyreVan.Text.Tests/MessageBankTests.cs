@@ -9,7 +9,7 @@ namespace SyreVan.Text.Tests
     /// <summary>Job 6: text to be spoken is split into parts with a recording of their own and parts to synthesise.</summary>
     public class MessageBankTests
     {
-        /// <summary>The recordings the splitter is given; the SQLite repository (013) finds them the same way.</summary>
+        /// <summary>The recordings the splitter is given; the SQLite repository (SyreVan.Text.Desktop) finds them the same way.</summary>
         private class Recordings : IMessageBankRepository
         {
             private readonly List<RecordingItem> _items;

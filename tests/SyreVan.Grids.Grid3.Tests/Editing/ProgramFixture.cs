@@ -34,9 +34,9 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
         {
             var folder = Directory.CreateTempSubdirectory("grid3-editing-").FullName;
             var sample = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(sample, "025_SyreVanGridsGrid3App", "SampleData")))
+            while (!Directory.Exists(Path.Combine(sample, "SyreVan.Grids.Grid3.App", "SampleData")))
                 sample = Path.GetDirectoryName(sample);
-            sample = Path.Combine(sample, "025_SyreVanGridsGrid3App", "SampleData");
+            sample = Path.Combine(sample, "SyreVan.Grids.Grid3.App", "SampleData");
             foreach (var file in Directory.GetFiles(sample, "*", SearchOption.AllDirectories))
             {
                 var target = Path.Combine(folder, Path.GetRelativePath(sample, file));

@@ -127,7 +127,7 @@ namespace SyreVan.Grids.Storage.Tests.PlugIns
         }
 
         /// <summary>
-        /// The application's data store (in 007, not yet in the build), over a temporary folder; only
+        /// The application's data store (in SyreVan.Grids.Grid3, which this part does not reference), over a temporary folder; only
         /// what the accessible-apps services ask of it.
         /// </summary>
         private sealed class DataStore : IDataStore

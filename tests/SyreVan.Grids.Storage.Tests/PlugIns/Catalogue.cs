@@ -11,7 +11,7 @@ namespace SyreVan.Grids.Storage.Tests.PlugIns
 {
     /// <summary>
     /// Every plug-in's definitions, gathered the way the application's command definition provider
-    /// gathers them from its plug-ins (the application, 007, is not yet in the build): here, every
+    /// gathers them from its plug-ins (the application, SyreVan.Grids.Grid3, which this part does not reference): here, every
     /// definition singleton of this part.
     /// </summary>
     internal sealed class Catalogue : ICommandDefinitionProvider

@@ -6,7 +6,7 @@ using System.Text;
 namespace SyreVan.Grids.Storage.Tests.PlugIns
 {
     /// <summary>
-    /// The desktop program's platform settings, which the application (not yet in the build) hands to
+    /// The desktop program's platform settings, which the application (SyreVan.Grids.Grid3, which this part does not reference) hands to
     /// PlatformUtility at its start; the catalogue reads only the platform type.
     /// </summary>
     internal sealed class TestPlatform : IPlatformSettings

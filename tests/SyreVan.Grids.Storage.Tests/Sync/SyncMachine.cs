@@ -18,7 +18,7 @@ using SyreVan.ComponentModel;
 namespace SyreVan.Grids.Storage.Tests.Sync
 {
     /// <summary>
-    /// What the application (007) hands the sync: a signed-in user over a folder on disk, its data store, its
+    /// What the application (SyreVan.Grids.Grid3) hands the sync: a signed-in user over a folder on disk, its data store, its
     /// open-file tracking and folder watcher, and a machine that is online. The Dropbox remote is a folder too.
     /// </summary>
     internal sealed class SyncMachine : IDisposable
