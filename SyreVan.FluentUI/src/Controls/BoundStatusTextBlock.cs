@@ -69,13 +69,11 @@ namespace SyreVan.FluentUI.Controls
 
         private static IEnumerable<Inline> CreateInlines(FormStatusViewModel.Validation validation)
         {
-            var run = new Run
+            yield return new Run
                       {
                           Foreground = ColorToBrushConverter.Convert(Colors.Red),
                           Text = validation.Message
                       };
-
-            yield return run;
         }
 
         private static IEnumerable CreateInlines(FormStatusViewModel.Submitting submitting)
@@ -88,14 +86,12 @@ namespace SyreVan.FluentUI.Controls
 
         private static IEnumerable CreateInlines(FormStatusViewModel.SubmissionResponse submissionResponse)
         {
-            var run = new Run
+            yield return new Run
                       {
                           Foreground = ColorToBrushConverter.Convert(GetColor(submissionResponse.Severity)),
                           Text = submissionResponse.Message,
                           FontWeight = submissionResponse.Severity == FormSubmissionResponseSeverity.Information ? FontWeights.Bold : FontWeights.Normal
                       };
-
-            yield return run;
 
             if (submissionResponse.ResponseCommand != null)
             {
