@@ -57,11 +57,11 @@ namespace SyreVan.FluentUI.Utils
                 }
             }
 
-            string tableTipPath = Path.Combine(Environment.GetEnvironmentVariable("ProgramW6432") ?? Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "Common Files", "Microsoft Shared", "ink", "TabTip.exe");
+            string tabTipPath = Path.Combine(Environment.GetEnvironmentVariable("ProgramW6432") ?? Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "Common Files", "Microsoft Shared", "ink", "TabTip.exe");
 
-            if (CultureHelper.IsWindows8OrAbove && File.Exists(tableTipPath))
+            if (CultureHelper.IsWindows8OrAbove && File.Exists(tabTipPath))
             {
-                ProcessStarter.StartWithLogging(tableTipPath, null, true, false);
+                ProcessStarter.StartWithLogging(tabTipPath, null, true, false);
             }
             else
             {
