@@ -8,7 +8,7 @@ namespace SyreVan.GridPhone.HandsFree
     internal class IncomingCallNotificationTimer : DisposableBase
     {
         //In the event of an incoming call this timer checks active calls on the headset after the phone has rung for n seconds
-        //Necessary for Jabra headset that don't send +CLIP notifications like Samsung headset (Issue 4643)
+        //Necessary for Jabra headset that don't send +CLIP notifications like Samsung headset
         private const double _notificationDelay = 3000;
         private readonly Timer _incomingCallNotificationTimer;
         private readonly Action<QueryCurrentCallsProcedure> _enqueueProcedure;
