@@ -70,7 +70,7 @@ public static class ExtensionMethods
 
     public static bool PairRequest(this BluetoothDeviceInfo device)
     {
-        using var a = new BluetoothWin32Authentication((s, theArgs) => theArgs.Confirm = true);
+        using var authentication = new BluetoothWin32Authentication((s, theArgs) => theArgs.Confirm = true);
         return BluetoothSecurity.PairRequest(device.DeviceAddress, null);
     }
 
@@ -116,10 +116,10 @@ public static class ExtensionMethods
     public static void ProcessConnection(this IGridPhoneConnection connection, Func<bool> condition, TimeSpan timeout, CancellationToken? token = default)
     {
         var timeoutTime = TimerService.Now.Add(timeout);
-        var c = token ?? CancellationToken.None;
-        while (!c.IsCancellationRequested && condition() && !TimerService.IsTimedOut(timeoutTime))
+        var cancellationToken = token ?? CancellationToken.None;
+        while (!cancellationToken.IsCancellationRequested && condition() && !TimerService.IsTimedOut(timeoutTime))
         {
-            if (!connection.DoProcessing(c))
+            if (!connection.DoProcessing(cancellationToken))
                 TimerService.Delay(TimeSpan.FromMilliseconds(100), token).Wait();
         }
     }
