@@ -36,7 +36,7 @@ namespace SyreVan.GridPhone.MessageAccessProfile
             request.Add(new ObexHeader(ObexHeaderIdentifiers.Name, ToFolderName(MessageFolderType.Outbox).GetNullTermBigEndUniBytes()));
 
             var appParams = new ObexAppParams();
-            appParams.Add(new ObexAppParamsHeader(MessageAccessAppParamHeader.Charset, new byte[] { 0x01 }));
+            appParams.Add(new ObexAppParamsHeader(MessageAccessAppParamHeader.Charset, new[] { (byte)AppParamCharsetType.UTF8 }));
             request.Add(appParams);
 
 		    request.Add(new ObexHeader(ObexHeaderIdentifiers.EndBody, Encoding.UTF8.GetBytes(bMessage)));
@@ -167,9 +167,9 @@ namespace SyreVan.GridPhone.MessageAccessProfile
             request.Add(new ObexHeader(ObexHeaderIdentifiers.Name, msgHandle.GetNullTermBigEndUniBytes()));
 
             var appParams = new ObexAppParams();
-            appParams.Add(new ObexAppParamsHeader(MessageAccessAppParamHeader.Attachment, new byte[] { 0x00 }));
+            appParams.Add(new ObexAppParamsHeader(MessageAccessAppParamHeader.Attachment, new[] { (byte)AppParamAttachment.Off }));
 
-            appParams.Add(new ObexAppParamsHeader(MessageAccessAppParamHeader.Charset, new byte[] { 0x01 }));
+            appParams.Add(new ObexAppParamsHeader(MessageAccessAppParamHeader.Charset, new[] { (byte)AppParamCharsetType.UTF8 }));
 
             request.Add(appParams);
 		    return request;
