@@ -6,7 +6,7 @@ namespace SyreVan.GridPhone.ObexFramework
 {
     public class ObexBuffer
     {
-        private readonly byte[] _header = new byte[3];
+        private readonly byte[] _header = new byte[ObexProtocol.HeaderInfoSize];
 
         private int _read;
         private int _size;
@@ -35,7 +35,7 @@ namespace SyreVan.GridPhone.ObexFramework
         {
             if (stream.DataAvailable)
             {
-                if (_buffer == null && _read != 3)
+                if (_buffer == null && _read != ObexProtocol.HeaderInfoSize)
                 {
                     if (ReadHeader(stream))
                     {
@@ -48,7 +48,7 @@ namespace SyreVan.GridPhone.ObexFramework
                             return false;
                         }
 
-                        _size = packetSize - 3;
+                        _size = packetSize - ObexProtocol.HeaderInfoSize;
                         _buffer = new byte[_size];
                         _read = 0;
                     }
@@ -70,6 +70,6 @@ namespace SyreVan.GridPhone.ObexFramework
             return false;
         }
 
-        private bool ReadHeader(IBluetoothStream stream) => (_read += stream.Read(_header, _read, 3 - _read)) == 3;
+        private bool ReadHeader(IBluetoothStream stream) => (_read += stream.Read(_header, _read, ObexProtocol.HeaderInfoSize - _read)) == ObexProtocol.HeaderInfoSize;
     }
 }

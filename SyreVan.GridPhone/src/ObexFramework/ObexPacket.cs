@@ -31,7 +31,7 @@ namespace SyreVan.GridPhone.ObexFramework
                 _headers.Add(item);
         }
 
-        public override int Size => 3 + _headers.Sum(h => h.Size);
+        public override int Size => ObexProtocol.HeaderInfoSize + _headers.Sum(h => h.Size);
 
         IEnumerator IEnumerable.GetEnumerator() => _headers.GetEnumerator();
 
