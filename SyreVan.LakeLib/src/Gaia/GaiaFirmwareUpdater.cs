@@ -23,7 +23,7 @@ public static class GaiaFirmwareUpdater {
 
         logger.Information("Starting firmware update to: ({FirmwareBinary}, {Md5})", firmwareBinary, md5);
         var md5Section = md5.Skip(12)
-                            .Take(4)
+                            .Take(GaiaConstants.Md5ConfirmationSize)
                             .ToArray();
         
         if (!await device.ContinueFirmwareUpdateAsync(onProgress, firmwareBinary, md5Section, logger))
@@ -91,7 +91,7 @@ public static class GaiaFirmwareUpdater {
 
     static async Task<bool> EstablishGaiaConnection(this GaiaServiceComunication gaia, ILogger logger) {
         var version = await gaia.GetApiVersion();
-        if (version?.Major != 2) {
+        if (version?.Major != GaiaConstants.ExpectedApiVersion) {
             logger.Error("Unexpected Gaia API version - {Version}", version);
             return false;
         }

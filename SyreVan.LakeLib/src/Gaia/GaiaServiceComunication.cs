@@ -22,8 +22,8 @@ public class GaiaServiceComunication : DisposableBase
         _logger = logger;
         _command = command;
 
-        var dataTransferBufferSize = (ushort)(maxPduSize - 12);
-        _dataRWCP = AddDisposable(new RWCPCharacteristic(data, CreateRWCPFirmwareDataPacket, dataTransferBufferSize, logger, 15));
+        var dataTransferBufferSize = (ushort)(maxPduSize - GaiaConstants.RWCPDataHeaderSize);
+        _dataRWCP = AddDisposable(new RWCPCharacteristic(data, CreateRWCPFirmwareDataPacket, dataTransferBufferSize, logger, RWCPConstants.RWCP_WINDOW_MAX));
         _responseListener = AddDisposable(new GaiaResponseCharacteristicListener(response, logger));
     }
 
@@ -70,7 +70,7 @@ public class GaiaServiceComunication : DisposableBase
             return null;
         }
 
-        if (response.ProtocolVersion >= 4)
+        if (response.ProtocolVersion >= GaiaConstants.ProtocolVersionForSilentCommit)
         {
             //Protocol 4 extends the resume point to including post_validation which means we don't have to commit during the reboot process
             _logger.Warning("Unexpected protocol version {ProtocolVersion}, \"silent commit\" supported.", response.ProtocolVersion);
