@@ -38,7 +38,7 @@ public static class GaiaNotificationDataExtensions
         }
 
         // UPGRADE_DATA_BYTES_REQ response data has two 4 byte (uint32) fields that we need to process here
-        if (packet.Data.Length < 8)
+        if (packet.Data.Length < GaiaDataRequest.Size)
         {
             logger.Error("Received invalid UPGRADE_DATA_BYTES_REQ notification - [{Data}]", string.Join(", ", packet.Data));
             return false;
@@ -68,7 +68,7 @@ public static class GaiaNotificationDataExtensions
             return false;
         }
 
-        if (packet.Data.Length < 6)
+        if (packet.Data.Length < GaiaUpgradeSyncResponse.Size)
         {
             logger.Error("Received invalid UPGRADE_SYNC_CFM notification - [{Data}]", string.Join(", ", packet.Data));
             return false;
@@ -76,7 +76,7 @@ public static class GaiaNotificationDataExtensions
 
         using var reader = new BigEndianBinaryReader(packet.Data);
         var resumePoint = (GaiaUpdateResumePoint)reader.ReadByte();
-        var md5Confirmation = reader.ReadBytes(4);
+        var md5Confirmation = reader.ReadBytes(GaiaConstants.Md5ConfirmationSize);
         var protocolVersion = reader.ReadByte();
 
         if (!md5Confirmation.SequenceEqual(expectedMd5Confirmation))

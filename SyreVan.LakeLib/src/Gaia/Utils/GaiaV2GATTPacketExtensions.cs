@@ -21,7 +21,7 @@ public static class GaiaV2GATTPacketExtensions
     public static bool TryParseGaiaPacket(this byte[] data, [NotNullWhen(true)] out GaiaV2GATTPacket? packet,
         ILogger logger)
     {
-        if (data.Length < 4)
+        if (data.Length < GaiaV2GATTPacket.HeaderSize)
         {
             logger.Error("Received unparsable gaia packet, length must be at least 4 bytes - {Data}",
                 string.Join(", ", data));
