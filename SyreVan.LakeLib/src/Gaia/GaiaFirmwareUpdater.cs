@@ -121,7 +121,7 @@ public static class GaiaFirmwareUpdater {
         
         bool complete;
         do {
-            if (await gaia.NextDataRequestAsync((int)firmwareInfo.Data.Length) is not { } dataRequest) {
+            if (await gaia.NextDataRequestAsync(firmwareInfo.Data.Length) is not { } dataRequest) {
                 return false;
             }
             
