@@ -38,7 +38,7 @@ namespace SyreVan.LakeLib.Desktop.Bluetooth
 
         private static string GetProtocolErrorDescription(byte? protocolErrorCode)
         {
-            var description = protocolErrorCode switch
+            return protocolErrorCode switch
             {
                 0x00 => "Success: The operation was successful.",
                 0x01 => "Invalid Handle: The attribute handle given was not valid on this server.",
@@ -60,7 +60,6 @@ namespace SyreVan.LakeLib.Desktop.Bluetooth
                 0x11 => "Insufficient Resources: Insufficient resources to complete the request.",
                 _ => $"Unknown protocol error code: {protocolErrorCode:X2}",
             };
-            return description;
         }
     }
 }
