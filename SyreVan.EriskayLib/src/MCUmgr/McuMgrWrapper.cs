@@ -192,7 +192,7 @@ internal static class McuMgrWrapper
 
     private static async Task<bool> SetupConnection()
     {
-        if (!ComPortUtil.FindComPort(out var comPort, 0x3706, 0x1001))
+        if (!ComPortUtil.FindComPort(out var comPort, EriskayConsts.VendorID, EriskayConsts.ProductId))
         {
             Logger.Instance.Trace("Unable to find Eriskay hardware COM port for McuMgr");
             return false;

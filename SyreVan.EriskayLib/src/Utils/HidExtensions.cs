@@ -25,7 +25,7 @@ public static class HidExtensions
         {
             try
             {
-                return device is HidDevice { ProductID: 4097, VendorID: 14086 };
+                return device is HidDevice { ProductID: EriskayConsts.ProductId, VendorID: EriskayConsts.VendorID };
             }
             catch
             {
