@@ -92,7 +92,7 @@ internal class EriskayLeds : IEriskayLeds, IEriskayDeviceFeature
     {
         _device = device;
         _report = report;
-        LedCount = (_report.Length - 1) / 3;
+        LedCount = (_report.Length - 1) / EriskayConsts.BytesPerLed;
         _ledStates = new LedColor[LedCount];
         _updatingTask = new("EriskayLeds", _animationsLock, Update, _preventLEDResetDelay, onTaskCompleted: OnUpdateTaskCompleted, refreshDelay: _refreshDelay);
     }
