@@ -39,8 +39,8 @@ public static class LedExtensions
             case AnimationDurationType.MinToMax:
             {
                 var dr = Math.Abs(target.R - current.R);
-                var dg = Math.Abs(target.B - current.B);
-                var db = Math.Abs(target.G - current.G);
+                var dg = Math.Abs(target.G - current.G);
+                var db = Math.Abs(target.B - current.B);
                 var max = Math.Max(dr, Math.Max(dg, db));
                 return TimeSpan.FromMilliseconds(time.TotalMilliseconds * (max / 255.0));
             }
