@@ -28,7 +28,7 @@ internal static class BinaryReadingExtensions
       throw new NotImplementedException("IMAGE_TLV_PROT_INFO_MAGIC");
 
     var tlvs = new List<ImageTlv>();
-    var totalSize = reader.ReadUInt16() - 4;   // Includes this size field, so subtract by 2 already read, plus the 2 not yet read
+    var totalSize = reader.ReadUInt16() - ImageInfo.TlvHeaderSize;   // Includes this size field, so subtract by 2 already read, plus the 2 not yet read
 
     var remainingSize = reader.BaseStream.Length - reader.BaseStream.Position;
     if (totalSize != remainingSize)
