@@ -44,7 +44,7 @@ internal class EriskayHidCmd : IEriskayHidCmd
 
   public async Task<HidCmdMessage?> SendHidCommand(HidCommand command, object? data = null, TimeSpan? retryTime = default, [CallerMemberName] string? caller = default)
   {
-    var response = await _workQueue.QueueWork(() =>
+    return await _workQueue.QueueWork(() =>
     {
       return _device.TryUsingDeviceStream((stream, error) =>
       {
@@ -63,8 +63,6 @@ internal class EriskayHidCmd : IEriskayHidCmd
         return null;
       }, retryTime, caller);
     });
-
-    return response;
   }
 
   internal async Task RequestReboot()
