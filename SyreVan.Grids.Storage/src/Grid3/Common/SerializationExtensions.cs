@@ -46,7 +46,7 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 					WithParametersPathComponent(context, parameterKey, () =>
 					{
 						var nodeData = reader.ReadElementContentAsXNode();
-						parameter.Value = parameter.ParameterDefinition.DeserializeValue((XNode)nodeData, context);
+						parameter.Value = parameter.ParameterDefinition.DeserializeValue(nodeData, context);
 					});
 				}
 				catch (Exception ex)

@@ -79,7 +79,7 @@ namespace SyreVan.Grids.Storage.Grid3.Common
 
 		public override object ReadElement(XmlReader reader, object parent, int? index, DeserializationContext context, object attributeData)
 		{
-			XNode node = (XNode)reader.ReadElementContentAsXNode();
+			XNode node = reader.ReadElementContentAsXNode();
 
 			return Deserialize(node, context);
 		}

@@ -76,7 +76,7 @@ namespace SyreVan.Grids.Storage.Grid3.UserSettings
 
         public static SwitchCommands AddNewItem(this SwitchCommandsCollection collection, SwitchIdentifier switchId)
         {
-            var item = (collection is AccessibleButtonSettingsCollection ? new AccessibleButtonSettings() : new SwitchCommands()) as SwitchCommands;
+            var item = collection is AccessibleButtonSettingsCollection ? new AccessibleButtonSettings() : new SwitchCommands();
             item.SwitchId = switchId;
             collection.Add(item);
             return item;
