@@ -124,16 +124,15 @@ namespace SyreVan.Grids.Storage.Grid3.UserSettings
         {
             get
             {
-                if ((this._groupColours = _groupColours) == null)
+                if (_groupColours == null)
                 {
-                    Storage.Common.ColorCollection colours = this._groupColours = new Storage.Common.ColorCollection
+                    return this._groupColours = new Storage.Common.ColorCollection
                     {
                         SyreVan.Common.Colors.LightGray,
                         SyreVan.Common.Colors.LightGray,
                         SyreVan.Common.Colors.LightGray,
                         SyreVan.Common.Colors.LightGray
                     };
-                    return colours;
                 }
                 return _groupColours;
             }
