@@ -96,9 +96,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
                 string uri = ApiHost + "/pull/devices/" + deviceId;
 
                 var response = await SendAsync(HttpMethod.Delete, cancellationToken, uri, HttpCompletionOption.ResponseContentRead, DefaultRequestTimeout);
-                var doc = await ApiUtility.GetResponseContent(response, parseXml: false);
-
-                return doc;
+                return await ApiUtility.GetResponseContent(response, parseXml: false);
             });
         }
 
@@ -296,9 +294,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
                 string uri = ApiHost + "/member/remoteeditors/";
 
                 var response = await SendXmlContentAsync(HttpMethod.Delete, cancellationToken, uri, content);
-                var doc = await ApiUtility.GetResponseContent(response, parseXml: false);
-
-                return doc;
+                return await ApiUtility.GetResponseContent(response, parseXml: false);
             });
         }
 
@@ -331,9 +327,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
                     _header.AddRequestHeaders(request);
 
                     var response = await OnlineGridsHttpClient.SendAsync(request, cancellationToken);
-                    var doc = await ApiUtility.GetResponseContent(response, parseXml: false);
-
-                    return doc;
+                    return await ApiUtility.GetResponseContent(response, parseXml: false);
                 }
             });
         }
@@ -574,9 +568,7 @@ namespace SyreVan.Grids.Storage.Synchronisation
                 string uri = ApiHost + "/push/modules/" + Uri.EscapeDataString(moduleKey) + "/";
                                 
                 var response = await SendXmlContentAsync(HttpMethod.Delete, cancellationToken, uri, content);
-                var doc = await ApiUtility.GetResponseContent(response, parseXml: false);
-
-                return doc;
+                return await ApiUtility.GetResponseContent(response, parseXml: false);
             });
         }
 

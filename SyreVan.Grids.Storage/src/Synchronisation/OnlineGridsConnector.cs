@@ -101,8 +101,7 @@ public class OnlineGridsConnector
 			StringContent content = new(passwordReset.ToXml());
 
 			string uri = $"{ApiHost}/member/passwordresets";
-			XElement response = await ApiUtility.GetResponseContent(await SendXmlContentAsync(HttpMethod.Post, cancellationToken, uri, content, header), false);
-			return response;
+			return await ApiUtility.GetResponseContent(await SendXmlContentAsync(HttpMethod.Post, cancellationToken, uri, content, header), false);
 		});
 
 	public static Task<string> GetTermsAsync(string locale)

@@ -116,7 +116,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.OnlineGrids
             var folderName = node.Element( "FolderName" )?.Value;
             var nameNode = node.Element( "Name" );
             var descriptionNode = node.Element( "Description" );
-            var directory = new OnlineGridsGridBundleCategory
+            return new OnlineGridsGridBundleCategory
                             (
                               folderName: folderName,
                               slug: node.Element( "Slug" ).Value,
@@ -131,8 +131,6 @@ namespace SyreVan.Grids.Storage.Synchronisation.OnlineGrids
                               children: node.Elements( "Bundle" ).Select( p => OnlineGridsGridBundleCategory.FromLocalXml( p, language ) ).ToArray( ),
                               createExplorerFolder: createExplorerFolder
                             );
-
-            return directory;
         }
 
         static private Color                                FromHtmlColor( string value )
