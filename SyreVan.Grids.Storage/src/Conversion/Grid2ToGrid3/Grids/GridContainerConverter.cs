@@ -7,11 +7,10 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Grids
     {
         public static Grid3Container Convert(GridConverterContext context, Grid2Container g2GridContainer, Grid2WorkspaceDictionary workspaceDictionary, bool flipRightToLeft)
         {
-            var g3GridContainer = new Grid3Container(context.G3GridSet, g2GridContainer.Name)
+            return new Grid3Container(context.G3GridSet, g2GridContainer.Name)
             {
                 Grid = GridDocumentConverter.Convert(context, g2GridContainer.Name, g2GridContainer.GridDocument, g2GridContainer.WordList, g2GridContainer.Phrases, workspaceDictionary[g2GridContainer.Name], flipRightToLeft)
             };
-            return g3GridContainer;
         }
 
         public static Grid2Container ConvertBack(Grid2.User g2User, Grid3.GridSet g3GridSet, Grid3Container g3GridContainer)

@@ -74,8 +74,7 @@ namespace SyreVan.Grids.Storage.Grid3.Conversion.BrariNia
 
             RecordingItem item = MessageBankTagging.TryParse(mp3);
 
-            FileData converted = soundImportService.GetMp3(mp3, CreateTags(item.Transcript, item.Label, item.CategoryTags, defaultCategory: true, existing));
-            return converted;
+            return soundImportService.GetMp3(mp3, CreateTags(item.Transcript, item.Label, item.CategoryTags, defaultCategory: true, existing));
         }
 
         /// <summary>
