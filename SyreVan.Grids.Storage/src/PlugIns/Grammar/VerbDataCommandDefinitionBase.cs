@@ -133,7 +133,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Grammar
 
 		public static VerbState GetVerbState(ParameterDictionary parameters)
 		{
-			VerbState data = new VerbState()
+			return new VerbState()
 			{
 				VerbPart = GetVerbPart(parameters),
 				Person = GetPerson(parameters),
@@ -146,7 +146,6 @@ namespace SyreVan.Grids.Storage.PlugIns.Grammar
 				Polarity = GetPolarity(parameters),
 				ParticipleType = GetParticiple(parameters)
 			};
-			return data;
 		}
 
 		protected abstract VerbPart DefaultVerbPart { get; }

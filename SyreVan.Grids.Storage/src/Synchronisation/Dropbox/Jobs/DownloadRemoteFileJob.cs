@@ -179,9 +179,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox.Jobs
 				using (var gridSet = new CompressedArchiveFolder(null, archiveEntry.Read(), ArchiveMode.Read, false, contentEncrypter, null))
 				{
 					var gridSetSettings = ExternalFileDeserializer.Deserialize<GridSetSettings>(() => gridSet, GridSet.SettingsKey.GetFilePath(), string.Empty, false);
-					var isValid = gridSetSettings != null;
-
-					return isValid;
+					return gridSetSettings != null;
 				}
 			}
 			catch (Exception ex)
