@@ -77,28 +77,28 @@ namespace SyreVan.Grids.Storage.Grid2 {
         public User(SyreVan.IO.IArchiveFolder archiveFolder, System.Func<string, string> getCultureEncodingName) : base(archiveFolder) {
             {
                 var settingsDataSerializer = DataSerializer.CreateChildSerializerFolder(SettingsFolderName);
-                string soalMyLanguage;
-                string soalMyEncoding;
+                string cultureName;
+                string encodingWebName;
                 {
                     var stylesDataSerializer = settingsDataSerializer.CreateChildSerializerFolder("Styles");
-                    soalMyLanguage = SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.GridSetSettings.LanguageConverter.Convert(this.UserSettings.Startup.Language);
-                    soalMyEncoding = getCultureEncodingName(soalMyLanguage);
+                    cultureName = SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.GridSetSettings.LanguageConverter.Convert(this.UserSettings.Startup.Language);
+                    encodingWebName = getCultureEncodingName(cultureName);
                     CellStyles = SyreVan.Grids.Storage.Grid2.Styles.StyleData.CreateOrLoad(stylesDataSerializer, "styles.xml");
                 }
                 {
                     var dictionaryDataSerializer = settingsDataSerializer.CreateChildSerializerFolder("Dictionary");
                     PhraseLinking = SyreVan.Grids.Storage.Grid2.PhraseLinking.PhraseLinkDocument.CreateOrLoad(dictionaryDataSerializer, "Phrase Linking.xml");
-                    AutoReplace = SyreVan.Grids.Storage.Grid2.AutoReplacements.AutoReplacementDocument.CreateOrLoad(dictionaryDataSerializer, "Auto Replace.txt", soalMyEncoding);
+                    AutoReplace = SyreVan.Grids.Storage.Grid2.AutoReplacements.AutoReplacementDocument.CreateOrLoad(dictionaryDataSerializer, "Auto Replace.txt", encodingWebName);
                 }
                 {
                     var mypicturessearchSerializer = settingsDataSerializer.CreateChildSerializerFolder(@"My Picture Search");
-                    this.MyPictureSearch = SyreVan.Grids.Storage.Grid2.MyPictureSearch.MyPictureSearchDocument.CreateOrLoad(mypicturessearchSerializer, "My Picture Search.pix", soalMyLanguage);
+                    this.MyPictureSearch = SyreVan.Grids.Storage.Grid2.MyPictureSearch.MyPictureSearchDocument.CreateOrLoad(mypicturessearchSerializer, "My Picture Search.pix", cultureName);
                 }
                 {
                     var chatMessagesDataSerializer = DataSerializer.CreateChildSerializerFolder("Documents");
                     var messagesSerializer = chatMessagesDataSerializer.CreateChildSerializerFolder("Chat messages");
-                    var  or = System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 10), (x) => new { Index = x, Messages = SyreVan.Grids.Storage.Grid2.ChatMessages.ChatMessagesDocument.CreateOrLoad(messagesSerializer, $"messagelist-{x}.txt", soalMyEncoding) });
-                    this.ChatMessages = or.ToDictionary((x) => x.Index, (x) => x.Messages);
+                    var  messageLists = System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, 10), (x) => new { Index = x, Messages = SyreVan.Grids.Storage.Grid2.ChatMessages.ChatMessagesDocument.CreateOrLoad(messagesSerializer, $"messagelist-{x}.txt", encodingWebName) });
+                    this.ChatMessages = messageLists.ToDictionary((x) => x.Index, (x) => x.Messages);
                 }
             }
 
