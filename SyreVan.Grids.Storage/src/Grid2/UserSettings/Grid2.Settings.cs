@@ -894,18 +894,14 @@ namespace SyreVan.Grids.Storage.Grid2.UserSettings.Serialization {
 
         public override string ElementName { get { return "favourite"; } }
         protected override FavouriteSettings DeserializeInternal(System.Xml.Linq.XElement element) {
-            var element2 = element;
-            var command = new FavouriteSettings {
-                Caption = element2.GetElementStringValue("caption", string.Empty),
+            return new FavouriteSettings {
+                Caption = element.GetElementStringValue("caption", string.Empty),
                 Url = element.GetElementStringValue("url", string.Empty)
             };
-
-            return command;
         }
 
         protected override void SerializeInternal(FavouriteSettings value, System.Xml.Linq.XElement element)        {
-            var element2 = element;
-            element2.ReplaceElementValue("caption", value.Caption);
+            element.ReplaceElementValue("caption", value.Caption);
             element.ReplaceElementValue("url", value.Url);
         }
     }
