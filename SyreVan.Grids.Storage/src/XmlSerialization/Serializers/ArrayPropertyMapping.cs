@@ -63,8 +63,8 @@ namespace SyreVan.Grids.Storage.XmlSerialization.Serializers
 				if (item == null && _itemWritersLookup.Count != 1)
 					throw new InvalidOperationException("Null array item values can only be serialized when there is exactly one [XmlArrayItem] attribute");
 
-				var writer2 = item == null ? _itemWritersLookup.Values.First() : _itemWritersLookup[item.GetType()];
-				writer2.Write(writer, item, index, context);
+				var itemWriter = item == null ? _itemWritersLookup.Values.First() : _itemWritersLookup[item.GetType()];
+				itemWriter.Write(writer, item, index, context);
 				index++;
 			}
 			writer.WriteEndElement();

@@ -334,10 +334,10 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
 						{
 							if (pos + 2 <= length)
 							{
-								int round2 = input.IndexOf('}', pos + 2);
-								if (round2 != -1)
+								int closingBracePos = input.IndexOf('}', pos + 2);
+								if (closingBracePos != -1)
 								{
-									part = input.Substring(pos, round2 - pos + 1).ToUpper();
+									part = input.Substring(pos, closingBracePos - pos + 1).ToUpper();
 									if (ModifierKeywords.Contains(part))
 									{
 										if (modifierKeywords.Length == 0 && wip.Length > 0)
@@ -349,7 +349,7 @@ namespace SyreVan.Grids.Storage.Conversion.Grid2ToGrid3.Common.CommandConverters
 										part = null;
 									}
 
-									pos = round2 + 1;
+									pos = closingBracePos + 1;
 								}
 								else
 								{
