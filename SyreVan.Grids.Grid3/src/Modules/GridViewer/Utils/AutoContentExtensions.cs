@@ -27,7 +27,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.Utils
                 Where(c => c.AutoContent.CellType == CellType.AutoContent).
                 OrderBy(c => c.Row).
                 ThenBy(c => c.Column).
-                GroupBy(c => (string)c.AutoContent.CellSubType).
+                GroupBy(c => c.AutoContent.CellSubType).
                 ToDictionary(t => t.Key, t => t.ToArray());
         }
 

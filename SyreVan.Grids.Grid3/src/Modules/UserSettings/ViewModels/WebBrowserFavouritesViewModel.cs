@@ -50,7 +50,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
                 {
                     {
                         typeof (WebBrowserFavourite), 
-                        m => new WebBrowserFavouriteViewModel((WebBrowserFavourite)m)}
+                        m => new WebBrowserFavouriteViewModel(m)}
                 }, settings.Favourites, true));
 
             SelectedItem = Favourites.FirstOrDefault();

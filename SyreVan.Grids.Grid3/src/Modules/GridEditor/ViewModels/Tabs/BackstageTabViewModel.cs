@@ -234,7 +234,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
                             List<GridContainer> copiedGrids;
                             using (var gridSet = new Storage.Grid3.GridSet(new MemoryArchiveFolder("CopyFromOtherGridSet", null)))
                             {
-                                copiedGrids = gridResults.Select(x => (GridContainer)x.Model.Copy(gridSet, x.Model.Name)).ToList();
+                                copiedGrids = gridResults.Select(x => x.Model.Copy(gridSet, x.Model.Name)).ToList();
                             }
 
                             var otherGridSet = gridResults.First().GridSet.StorageGridSet;

@@ -212,7 +212,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 			{
 				var command = cell.Content.Commands.FirstOrDefault(c => c.CommandDefinition == InsertTextCommandDefinition.Instance);
 				if (command != null)
-					yield return GrammarCommandDefinition.GetPartOfSpeech(command.Parameters) == PartOfSpeech.Verb ? GrammarCommandDefinition.GetTempForm((Dictionary<string, object>)command.TempData) : GrammarCommandDefinition.GetText(command.Parameters).Text;
+					yield return GrammarCommandDefinition.GetPartOfSpeech(command.Parameters) == PartOfSpeech.Verb ? GrammarCommandDefinition.GetTempForm(command.TempData) : GrammarCommandDefinition.GetText(command.Parameters).Text;
 			}
 		}
 

@@ -69,15 +69,15 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
 
             int x = targetCenter.X - activeCenter.X;
             int i = (new[] {
-                (int) Math.Abs(x),
-                (int) Math.Abs(activeRect.Left - targetRect.Left),
-                (int) Math.Abs(activeRect.Right - targetRect.Right),
+                Math.Abs(x),
+                Math.Abs(activeRect.Left - targetRect.Left),
+                Math.Abs(activeRect.Right - targetRect.Right),
             }).Min();
             int y = Math.Abs(targetCenter.Y - activeCenter.Y);
             int j = new[] {
-                (int) Math.Abs(y),
-                (int) Math.Abs(activeRect.Top - targetRect.Top),
-                (int) Math.Abs(activeRect.Bottom - targetRect.Bottom),
+                Math.Abs(y),
+                Math.Abs(activeRect.Top - targetRect.Top),
+                Math.Abs(activeRect.Bottom - targetRect.Bottom),
             }.Min();
             float angle = Convert.ToSingle(Math.Atan2(j, i));
             // We treat headings to the left differently, because it is actually quicker

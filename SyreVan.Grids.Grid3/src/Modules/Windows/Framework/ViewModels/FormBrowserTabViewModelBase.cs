@@ -110,7 +110,7 @@ public abstract class FormBrowserTabViewModelBase : BrowserTabViewModelBase
         {
             Form.SetStatusSubmissionResponse(FormSubmissionResponseSeverity.Warning,
                 StringTranslator.T("Your Lorladex account email and/or password were not recognised.", "Grid Player Window"),
-                (ICommand)OpenSyreVanAccountCommand,
+                OpenSyreVanAccountCommand,
                 StringTranslator.T("Click here to review your account credentials.", "Grid Player Window"));
             GridApp.User.HasInvalidSyreVanPassword = true;
             GridApp.User.SyreVanAccountError = apiException.Message;

@@ -57,7 +57,7 @@ public class MarkdownText
         var par = doc;
 
         par.InlineContent = embolden
-            ? ((Inline)new Inline(InlineTag.Strong) { FirstChild = inline })
+            ? new Inline(InlineTag.Strong) { FirstChild = inline }
             : inline;
 
         paragraph.FirstChild = doc;

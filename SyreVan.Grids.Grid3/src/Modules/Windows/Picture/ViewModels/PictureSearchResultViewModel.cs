@@ -32,7 +32,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Picture.ViewModels
 
         public virtual Task<ISymbol> GetImageAsync(int maxSizeInBytes, int resizePixels)
         {
-            return Task.FromResult((ISymbol)Model.Image);
+            return Task.FromResult(Model.Image);
         }
     }
 }

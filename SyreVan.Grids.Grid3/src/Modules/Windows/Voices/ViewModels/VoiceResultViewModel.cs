@@ -41,7 +41,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Voices.ViewModels
 				this.Description = description;
 
 
-			this._downloadNotifier = (IMaintenanceNotifier)CreateDownloadNotifier(voice);
+			this._downloadNotifier = CreateDownloadNotifier(voice);
 			this._updateVoiceVersion = updateVoiceVersion;
 
 			this.SubscribeDownloadIsUpdatingEvents();

@@ -239,7 +239,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Workspace
 		{
 			if (text.Text.Length == 0)
 				return string.Empty;
-			text = text.Clone() as TextBase;
+			text = text.Clone();
 			if (stripFormatting)
 			{
 				text.SetTextStyle(Core.SymbolTextBox.Controller.TextStyle, stripFormatting);
