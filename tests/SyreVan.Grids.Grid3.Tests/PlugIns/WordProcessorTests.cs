@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -110,7 +109,7 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
             {
                 Assert.Equal("X", Text(window));
                 var documents = (IEnumerable<WordProcessorDocumentViewModel>)typeof(WordProcessorPlugIn).GetProperty("Documents", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plugIn);
-                Assert.Equal(new[] { "X", "Hello world" }, documents.Take(2).Select(d => ((ObservableCollection<SyreVan.Grids.Storage.Grid3.MessageCaches.Message>)d.Model).First().PlainText));
+                Assert.Equal(new[] { "X", "Hello world" }, documents.Take(2).Select(d => d.Model.First().PlainText));
             }
         }
 
