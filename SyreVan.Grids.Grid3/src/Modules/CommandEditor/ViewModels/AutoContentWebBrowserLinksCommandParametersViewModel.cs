@@ -148,10 +148,9 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
             
             var createAccessibleWindowPickerTab = new Func<BrowserWindowViewModelBase, BrowserTabViewModelBase>(w =>
             {
-                var result = new SelectJavaScriptCommandTabViewModel(w, 
+                return new SelectJavaScriptCommandTabViewModel(w, 
                                                                      StringTranslator.T("Select preset link", "Web Browser Accessible Websites"),
                                                                      CommandType.LinkCommand);
-                return result;
             });
 
             using (var browserWindowViewModel = new SingleTabBrowserWindowViewModel(createAccessibleWindowPickerTab))

@@ -33,8 +33,7 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 
 		private string GetProfileName(string folderPath)
         {
-			var profileName = GridApp.Users.FirstOrDefault(u => u.FolderPath.Equals(folderPath))?.Name;
-			return profileName;
+			return GridApp.Users.FirstOrDefault(u => u.FolderPath.Equals(folderPath))?.Name;
 		}
 
 		#endregion

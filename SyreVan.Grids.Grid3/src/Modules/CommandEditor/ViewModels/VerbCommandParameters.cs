@@ -161,8 +161,7 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
             {
                 if (Command.EditingContext.GridEditor == null)
                 {
-                    var result = ServiceContainer.GlobalInstance.GetService<ITranslationService>().GetUiLocale(true);
-                    return result;
+                    return ServiceContainer.GlobalInstance.GetService<ITranslationService>().GetUiLocale(true);
                 }
 
                 return Command.EditingContext.GridEditor.GridSet.Locale;
@@ -271,12 +270,10 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 
         internal static ObservableCollection<ComboBoxStringItemViewModel> CreateOptions(IEnumerable<string> items, string unknownText)
         {
-            var result = items
+            return items
                 .Select(x => new ComboBoxStringItemViewModel(x, StringTranslator.T(x, "Verbs")))
                 .AddUnknownOption(unknownText)
                 .ToObservableCollection();
-
-            return result;
         }
 
         private void OnVerbPartChanged(object sender, VerbPartAndParticipleTypeData e)

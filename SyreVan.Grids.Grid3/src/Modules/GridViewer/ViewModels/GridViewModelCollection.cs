@@ -55,8 +55,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 		/// </summary>
 		public GridViewModel Copy(string name, string newGridName)
 		{
-			var re = Add(GridSet.Grids[name].Copy(GridSet, newGridName));
-			return re;
+			return Add(GridSet.Grids[name].Copy(GridSet, newGridName));
 		}
 
 		/// <summary>

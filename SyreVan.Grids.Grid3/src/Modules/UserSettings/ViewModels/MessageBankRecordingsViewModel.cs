@@ -321,8 +321,7 @@ namespace SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels
 
         public override async Task<bool> CheckAndConfirmUnsavedChanges()
         {
-            bool shouldClose = !_actionQueue.OfType<AddFileAction>().Any() || await CanCloseDespiteUnsavedChanges(StringTranslator.T("You will lose unsaved recordings. Are you sure you want to discard your changes?", "General"));
-            return shouldClose;
+            return !_actionQueue.OfType<AddFileAction>().Any() || await CanCloseDespiteUnsavedChanges(StringTranslator.T("You will lose unsaved recordings. Are you sure you want to discard your changes?", "General"));
         }
     }
 }

@@ -283,10 +283,8 @@ public class SymbolsViewModel : SettingsWindowLanguageTabViewModelBase
     {
         var searchSettings = PictureSearchSettings.CombineWithDefault(Locale.PictureSearch.AvailableSources);
 
-        var symbol = await ServiceContainer.GlobalInstance.GetService<IWindowManager>().ShowPictureBrowser(
+        return await ServiceContainer.GlobalInstance.GetService<IWindowManager>().ShowPictureBrowser(
             null, searchSettings, Locale, text, false, false, false, Window, true);
-
-        return symbol;
     }
 
     public ICommand EditPictureCommand

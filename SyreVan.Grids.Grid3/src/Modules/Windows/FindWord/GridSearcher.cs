@@ -219,9 +219,8 @@ public class GridSearcher
             .Select(t =>
             {
                 var gridCell = route.Last();
-                var result = new FindWordResultViewModel(
+                return new FindWordResultViewModel(
                     new List<FindWordCellViewModel>(route.Take(route.Count - 1)), gridCell);
-                return result;
             });
 
         GridFindResults.AddRange(grammarCellResults);

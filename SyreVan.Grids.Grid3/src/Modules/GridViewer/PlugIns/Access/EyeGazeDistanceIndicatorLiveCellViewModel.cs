@@ -38,8 +38,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Access
             {
                 var cellParameters = CellParametersViewModel.Create(parameters.Model?.Parameters);
                 var content = new DistanceIndicatorContentViewModel(parameters.Model?.CaptionAndImage);
-                var live = new EyeGazeDistanceIndicatorLiveCellViewModel(plugIn, cellParameters, parameters.Style, content, parameters.Commands);
-                return live;
+                return new EyeGazeDistanceIndicatorLiveCellViewModel(plugIn, cellParameters, parameters.Style, content, parameters.Commands);
             };
     }
 }

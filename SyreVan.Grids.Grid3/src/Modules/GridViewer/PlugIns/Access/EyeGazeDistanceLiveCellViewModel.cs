@@ -35,7 +35,6 @@ public class EyeGazeDistanceLiveCellViewModel : EyeGazeLiveCellViewModelBase
             var cellParameters = CellParametersViewModel.Create(parameters.Model?.Parameters);
             var content = new EyeGazeAdvancedMonitorInfoContentViewModel(parameters.Model?.CaptionAndImage);
             var styleContent = new EyeGazeQualityStyleViewModel(parameters.Style.BasedOnCellStyle, parameters.Style.Model);
-            var live = new EyeGazeDistanceLiveCellViewModel(plugIn, cellParameters, styleContent, parameters.Commands, content);
-            return live;
+            return new EyeGazeDistanceLiveCellViewModel(plugIn, cellParameters, styleContent, parameters.Commands, content);
         };
 }

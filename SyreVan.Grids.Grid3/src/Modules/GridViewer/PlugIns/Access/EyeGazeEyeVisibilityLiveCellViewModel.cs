@@ -37,7 +37,6 @@ public class EyeGazeEyeVisibilityLiveCellViewModel : EyeGazeLiveCellViewModelBas
             var cellParameters = CellParametersViewModel.Create(parameters.Model?.Parameters);
             var content = new EyeGazeAdvancedMonitorInfoContentViewModel(parameters.Model?.CaptionAndImage);
             var styleContent = new EyeGazeQualityStyleViewModel(parameters.Style.BasedOnCellStyle, parameters.Style.Model);
-            var live = new EyeGazeEyeVisibilityLiveCellViewModel(plugIn, cellParameters, styleContent, parameters.Commands, content);
-            return live;
+            return new EyeGazeEyeVisibilityLiveCellViewModel(plugIn, cellParameters, styleContent, parameters.Commands, content);
         };
 }

@@ -27,7 +27,6 @@ public class EyeGazeHeadAngleLiveCellViewModel : EyeGazeLiveCellViewModelBase
         {
             var cellParameters = CellParametersViewModel.Create(parameters.Model?.Parameters);
             var content = new EyeGazeAdvancedMonitorInfoContentViewModel(parameters.Model?.CaptionAndImage);
-            var live = new EyeGazeHeadAngleLiveCellViewModel(plugIn, cellParameters, parameters.Style, parameters.Commands, content);
-            return live;
+            return new EyeGazeHeadAngleLiveCellViewModel(plugIn, cellParameters, parameters.Style, parameters.Commands, content);
         };
 }

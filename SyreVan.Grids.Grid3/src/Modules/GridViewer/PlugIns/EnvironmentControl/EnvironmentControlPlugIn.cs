@@ -70,9 +70,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl
 
         internal static CommandDefinitionIndicatorStateKey<string> CreateIndicatorStateKey(AccessorySettings accessory)
         {
-            var accessoryKey = new CommandDefinitionIndicatorStateKey<string>(SelectAccessoryAutoContentCommandDefinition.Instance, c => SelectAccessoryAutoContentCommandDefinition.GetAccessory(c.Parameters).FriendlyName, accessory.FriendlyName, accessory.AccessoryDefinition);
-
-            return accessoryKey;
+            return new CommandDefinitionIndicatorStateKey<string>(SelectAccessoryAutoContentCommandDefinition.Instance, c => SelectAccessoryAutoContentCommandDefinition.GetAccessory(c.Parameters).FriendlyName, accessory.FriendlyName, accessory.AccessoryDefinition);
         }
 
         public AccessorySettings GetSelectedAccessory(string accessoryType)

@@ -94,8 +94,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework
                     if (isThumbnail == false && editorFabricator != null)
                         return editorFabricator();
 
-                    var source = new EditingAutoContentSource(autoContentCellInfo, thumbnailFabricator, isAutomaticMoreEnabled);
-                    return source;
+                    return new EditingAutoContentSource(autoContentCellInfo, thumbnailFabricator, isAutomaticMoreEnabled);
                 });
         }
 
@@ -106,8 +105,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework
         {
             RegisterAutoContentCell(autoContentCellInfo, fabricator: (isThumbnail) =>
             {
-                var source = new EditingAutoContentSource(autoContentCellInfo, thumbnailFabricator, true);
-                return source;
+                return new EditingAutoContentSource(autoContentCellInfo, thumbnailFabricator, true);
             });
         }
 

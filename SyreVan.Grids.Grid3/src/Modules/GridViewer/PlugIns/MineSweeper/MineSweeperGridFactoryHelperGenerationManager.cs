@@ -101,7 +101,7 @@ internal static class MineSweeperGridFactoryHelperGenerationManager
     {
         var contentStyling = new CellAutoContentCaptionAndImageContentViewModel( true );
 
-        var autoContent = new CellContentViewModel(
+        return new CellContentViewModel(
             CellType.AutoContent,
             "MineSweeperSea",
             null,
@@ -113,8 +113,6 @@ internal static class MineSweeperGridFactoryHelperGenerationManager
             ),
             null
         );
-
-        return autoContent;
     }
 
     private static CellContentViewModel CreateCellContent( CommandDefinition definition, CellStyleContentViewModel style )

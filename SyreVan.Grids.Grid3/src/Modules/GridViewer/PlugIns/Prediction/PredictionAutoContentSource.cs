@@ -27,9 +27,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
 
         public static CellContentBase CreateSampleContent(int index)
         {
-            var sample = new CellContent(string.Format(StringTranslator.T("Prediction {0}", "Auto Content", null, null), index),
+            return new CellContent(string.Format(StringTranslator.T("Prediction {0}", "Auto Content", null, null), index),
                 new LibrarySymbol(@"[GRID3X]predict.wmf"));
-            return sample;
         }
 
         public PredictionAutoContentSource()

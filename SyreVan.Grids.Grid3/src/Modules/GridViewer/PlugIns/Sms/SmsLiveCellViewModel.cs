@@ -81,9 +81,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Sms
                                                        ContactAddressType.Phone,
                                                        language: language );
 
-         var messagesViewModel = new MessagesViewModel( null, conversation, null, null, m => new SmsMessageViewModel( m, language, textProcessor ) );
-
-         return messagesViewModel;
+         return new MessagesViewModel( null, conversation, null, null, m => new SmsMessageViewModel( m, language, textProcessor ) );
       }
    }
 

@@ -75,11 +75,9 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord.ViewModels
         }
         private CellContentViewModel CreateNewCellContentViewModel(CellViewModel cell, ICellCaptionAndImageContentViewModel content, CellStyleContentViewModel style)
         {
-            var cellContentViewModel = new CellContentViewModel(CellType.Normal, null, null, 
+            return new CellContentViewModel(CellType.Normal, null, null, 
                 CreateContent(content?.Caption, content?.Image as ISymbol), 
                 style ?? cell?.AutoContent.StyleContent, new CellEditableCommandsContentViewModel(new CommandCollection()));
-
-            return cellContentViewModel;
         }
         public FindWordCellViewModel(GridViewModel grid, CellViewModel cell, string caption, ISymbol symbol, CommandCategory commandCategory = null) : this(grid, cell,
             CreateContent(caption, symbol), commandCategory == null ? cell.AutoContent.StyleContent : CreateStyle(commandCategory))
@@ -96,8 +94,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.FindWord.ViewModels
         private static CellStyleContentViewModel CreateStyle(CommandCategory commandCategory)
         {
             var style = new GridSetStyleViewModel(GridSetStyleFactory.CreateStyle(GridSetStyleCollection.GetCategoryStyleKey(commandCategory)));
-            var cellStyle = new CellStyleContentViewModel(style, new StyleCellContent { BasedOnStyle = style.Key });
-            return cellStyle;
+            return new CellStyleContentViewModel(style, new StyleCellContent { BasedOnStyle = style.Key });
         }
         private CellViewModel CreateCellViewModel(GridViewModel parentGrid)
         {

@@ -55,10 +55,9 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.WordList.ViewModels
 
         protected override string GetSelectedText()
         {
-            var selectedText = !this.ShowSymbols
+            return !this.ShowSymbols
                 ? SymbolTextBoxViewModel.Document.Text
                 : base.GetSelectedText();
-            return selectedText;
         }
 
         protected override void CurrentItemTextChanged(bool isChangingSelectedItem)
