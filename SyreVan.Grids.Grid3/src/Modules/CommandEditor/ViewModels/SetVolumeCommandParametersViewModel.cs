@@ -2,7 +2,6 @@ using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors;
 using SyreVan.Grids.Storage.PlugIns.Speech;
 
-using SValue = System.String;
 
 
 namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
@@ -25,7 +24,7 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 		}
 
 		[DependsOn("Volume")]
-		public override SValue Summary
+		public override string Summary
 		{
 			get
 			{

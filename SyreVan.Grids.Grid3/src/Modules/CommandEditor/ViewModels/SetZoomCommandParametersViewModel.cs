@@ -2,7 +2,6 @@ using SyreVan.ComponentModel;
 using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEditors;
 using SyreVan.Grids.Storage.Grid3.Common;
 using SyreVan.Grids.Storage.PlugIns.WebBrowser;
-using SValue = System.String;
 
 
 namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
@@ -10,7 +9,7 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 
 	public class SetZoomCommandParametersViewModel : SetValueOptionsCommandParametersViewModel
 	{
-		const SValue _text = "{0}%";
+		const string _text = "{0}%";
 
 		public SetZoomCommandParametersViewModel(CommandViewModel command)
 			: base(command)
@@ -18,7 +17,7 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 		}
 
 		[DependsOn("SpecificValue", "Option")]
-		public override SValue Summary
+		public override string Summary
 		{
 			get
 			{
