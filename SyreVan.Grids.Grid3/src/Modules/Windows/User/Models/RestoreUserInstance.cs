@@ -13,8 +13,8 @@ using SyreVan.Grids.Grid3.Modules.UserSettings.ViewModels.Accounts;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.Services;
 using SyreVan.Grids.Grid3.Modules.Windows.Framework.ViewModels;
 using SyreVan.Grids.Storage;
-using F = SyreVan.Grids.Storage.Grid3.Accounts;
-using G = SyreVan.Grids.Storage.Grid3.UserSettings;
+using StorageAccounts = SyreVan.Grids.Storage.Grid3.Accounts;
+using StorageUserSettings = SyreVan.Grids.Storage.Grid3.UserSettings;
 using Grid3 = SyreVan.Grids.Storage.Grid3;
 using SyreVan.Grids.Storage.Common;
 using SyreVan.Grids.Storage.Common.Serialization;
@@ -40,7 +40,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
         }
 
         public List<string> FailedToRestoreFiles { get; } = new ();
-        public G.UserSettings Settings { get; }
+        public StorageUserSettings.UserSettings Settings { get; }
         public Task RestoreTask { get; private set; }
         public string FilePath { get; }
         public string LorladexEmail { get; }
@@ -90,7 +90,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
                 // Read the new user's settings
                 using (var userFolder = GridApp.DataStore.GetFolder(tempDirUserSettingsFolderPath, false, ArchiveMode.Read))
                 {
-                    Settings = SerializableUnknownNodesBase<G.UserSettings>.CreateOrLoad(() => userFolder, "UserSettings.xml", true);
+                    Settings = SerializableUnknownNodesBase<StorageUserSettings.UserSettings>.CreateOrLoad(() => userFolder, "UserSettings.xml", true);
                 }
                 
                 // If we've supplied a new name for the user then we need to update the settings
@@ -127,7 +127,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
                 // Read Accounts info
                 using (var accountsFolder = GridApp.DataStore.GetFolder(tempDirAccountsFolderPath, false, ArchiveMode.Read))
                 {
-                    var accounts = SerializableUnknownNodesBase<F.Accounts>.CreateOrLoad(() => accountsFolder, "Accounts.xml", false);
+                    var accounts = SerializableUnknownNodesBase<StorageAccounts.Accounts>.CreateOrLoad(() => accountsFolder, "Accounts.xml", false);
                     IsConnectedToLorladexAccount = !string.IsNullOrEmpty(accounts.OnlineGridsSettings.Email);
                     LorladexEmail = accounts.OnlineGridsSettings.Email;
                 }
