@@ -23,7 +23,7 @@ using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Services;
 using SyreVan.Symbols;
 using SyreVan.Translation;
-using GridBackgroundImageHelper = SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.ImageGridBackground;
+using ImageGridBackground = SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.ImageGridBackground;
 using IWindowManager = SyreVan.Grids.Grid3.Modules.Windows.Framework.Services.IWindowManager;
 
 namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
@@ -297,7 +297,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
                     .ShowPictureBrowser(windowOwner:Window) as DataSymbol;
                 if (symbol != null)
                 {
-                    EditingContext.DoAction(new ChangeGridBackgroundAction(ParentViewModel.Grid, new GridBackgroundImageHelper(symbol.GetStream)));
+                    EditingContext.DoAction(new ChangeGridBackgroundAction(ParentViewModel.Grid, new ImageGridBackground(symbol.GetStream)));
                 }
             }));           
         }

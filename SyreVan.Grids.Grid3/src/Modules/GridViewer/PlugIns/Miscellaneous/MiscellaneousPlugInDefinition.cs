@@ -1,11 +1,11 @@
-using PlugIn = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.PlugInDefinitionBase<
+using PlugInDefinition = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.PlugInDefinitionBase<
 	SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Miscellaneous.MiscellaneousPlugIn>;
 using IPlugIn = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.IPlugIn;
 using GridViewer=SyreVan.Grids.Grid3.Modules.GridViewer.GridViewer;
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Miscellaneous;
 
-public class MiscellaneousPlugInDefinition : PlugIn
+public class MiscellaneousPlugInDefinition : PlugInDefinition
 {
 	public MiscellaneousPlugInDefinition()
 	{

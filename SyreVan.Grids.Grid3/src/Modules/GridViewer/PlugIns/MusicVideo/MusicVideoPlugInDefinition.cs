@@ -1,4 +1,4 @@
-using PlugIn = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.PlugInDefinitionBase<
+using PlugInDefinition = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.PlugInDefinitionBase<
 	SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo.MusicVideoPlugIn>;
 using IPlugIn = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.IPlugIn;
 using ViewModels = SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo.ViewModels;
@@ -9,7 +9,7 @@ using MusicAndVideoAutoContentInfo = SyreVan.Grids.Storage.PlugIns.MediaPlayer.A
 
 namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.MusicVideo;
 
-public class MusicVideoPlugInDefinition : PlugIn
+public class MusicVideoPlugInDefinition : PlugInDefinition
 {
 	internal const EnabledPlugInSet _availablePlugInSet = EnabledPlugInSet.Desktop | EnabledPlugInSet.LorreRa;
 
