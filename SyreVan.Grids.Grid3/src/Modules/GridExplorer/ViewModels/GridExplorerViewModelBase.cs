@@ -333,22 +333,22 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 					}
 					if (t.IsCanceled) return;
 					var gridSets = new FolderItem();
-					foreach (var item in Pages) {
-						if (item.Items.Count < 1) continue;
+					foreach (var page in Pages) {
+						if (page.Items.Count < 1) continue;
 
-						var page1 = new ExplorerPage();
-						gridSets.Pages.Add(page1);
+						var explorerPage = new ExplorerPage();
+						gridSets.Pages.Add(explorerPage);
 
-						foreach (var item1 in item.Items) {
-							if (item1 is FolderItemViewModel f) {
-								var folder = new FolderItem(item1.Name);
+						foreach (var item in page.Items) {
+							if (item is FolderItemViewModel f) {
+								var folder = new FolderItem(item.Name);
 								folder.Pages.Add(new ExplorerPage());
 								foreach (GridSetItemViewModel g in f.Page.Items) {
 									folder.Pages[0].Add(g.Model);
 								}
-								page1.Add(folder);
+								explorerPage.Add(folder);
 							}
-							else page1.Add(((GridSetItemViewModel) item1).Model);
+							else explorerPage.Add(((GridSetItemViewModel) item).Model);
 						}
 					}
 					GridApp.UserGridSets.GridSetsInfo.Write(gridSets);

@@ -123,12 +123,12 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Sidebar
                 var commandItem = new Command(commandDefinition);
                 if (commandDefinition == ActivationOrderCommandDefinition.Instance && cell != null)
                 {
-                    var o = cell.Grid.Cells.Select(x => x.Content.CommandsContent.Model).Where(m => m != null)
+                    var highestOrder = cell.Grid.Cells.Select(x => x.Content.CommandsContent.Model).Where(m => m != null)
                         .SelectMany(m => m.Where(c => c.CommandDefinition == ActivationOrderCommandDefinition.Instance))
                         .Select(c => ActivationOrderCommandDefinition.GetOrder(c.Parameters)).OrderByDescending(o => o)
                         .FirstOrDefault();
 
-                    ActivationOrderCommandDefinition.SetOrder(commandItem.Parameters, o + 1);
+                    ActivationOrderCommandDefinition.SetOrder(commandItem.Parameters, highestOrder + 1);
                 }
 
                 return new CreateActionCellAction(cell, commandItem, null, null, null, GetLanguage(editor));

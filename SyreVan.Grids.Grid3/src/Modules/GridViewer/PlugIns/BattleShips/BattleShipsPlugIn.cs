@@ -72,10 +72,10 @@ public class BattleShipsPlugIn : PlugInBase
 
     var newShip= (ShipDefinition definition) =>
     {
-      var l = rand.Next(2) == 0;
+      var vertical = rand.Next(2) == 0;
 
-      var start = new Int32Point(rand.Next(_board.Columns - (l ? 0 : definition.Length - 1)), rand.Next(_board.Rows - (l ? definition.Length - 1 : 0)));
-      var end = new Int32Point(start.X + (l ? 0 : definition.Length - 1), start.Y + (l ? definition.Length - 1 : 0));
+      var start = new Int32Point(rand.Next(_board.Columns - (vertical ? 0 : definition.Length - 1)), rand.Next(_board.Rows - (vertical ? definition.Length - 1 : 0)));
+      var end = new Int32Point(start.X + (vertical ? 0 : definition.Length - 1), start.Y + (vertical ? definition.Length - 1 : 0));
 
       return new BattleShip(definition, start, end);
     };

@@ -448,11 +448,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Prediction
                 case AddToAutoContentLocation.Index:
                     if (wordListAutoContentSource == null || !wordListAutoContentSource.CanAddWordListItem(action))
                         return;
-                    var wordListItem1 = CreateWordListItem(context, unit);
-                    if (wordListItem1 != null)
+                    var wordListItemAtIndex = CreateWordListItem(context, unit);
+                    if (wordListItemAtIndex != null)
                     {
                         EnableModification(wordListAutoContentSource);
-                        wordListAutoContentSource.AddWordListItem(index, wordListItem1, action);
+                        wordListAutoContentSource.AddWordListItem(index, wordListItemAtIndex, action);
                     }
                     break;
                 case AddToAutoContentLocation.End:

@@ -105,8 +105,8 @@ public class MarkdownText
 
             index = match.Index + match.Value.Length;
 
-            if (match == matches.Last() && ParseText(input, index, input.Length, out var text1))
-                yield return text1;
+            if (match == matches.Last() && ParseText(input, index, input.Length, out var trailingText))
+                yield return trailingText;
         }
     }
 

@@ -35,12 +35,12 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.Notifications.ViewModels
             var caption = new Grids.Storage.Grid3.Grids.CaptionAndImageCellContent(name, name, new GridImage());
             caption.Image.SetFromSymbol(symbolFinder?.FindSymbol(name));
 
-            var style2 = new CellStyleContentViewModel(new GridSetStyleViewModel(style), new StyleCellContent());
+            var styleContent = new CellStyleContentViewModel(new GridSetStyleViewModel(style), new StyleCellContent());
 
             var commands = new[] { new Grids.Storage.Grid3.Common.Command(new CommandDefinitionPlaceholder(name))};
-            var commands2 = new CellFixedCommandsContentViewModel(commands);
+            var commandsContent = new CellFixedCommandsContentViewModel(commands);
 
-            return new CellContentViewModel(CellType.Communicate, null, null, new CellEditableCaptionAndImageContentViewModel(caption),style2, commands2, null);
+            return new CellContentViewModel(CellType.Communicate, null, null, new CellEditableCaptionAndImageContentViewModel(caption),styleContent, commandsContent, null);
         }
     }
 

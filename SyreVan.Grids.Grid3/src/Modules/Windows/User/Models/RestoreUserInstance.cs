@@ -221,7 +221,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
 
                     await windowManager.ShowSingleTabBrowserWindowAsync(vm);
 
-                    if (!(vm.DialogResult is SearchResultViewModel<string> result1))
+                    if (!(vm.DialogResult is SearchResultViewModel<string> passwordResult))
                     {
                         return new RestoreUserInstanceMetadata
                         {
@@ -229,7 +229,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
                         };
                     }
 
-                    result.LorladexPassword = result1.Model;
+                    result.LorladexPassword = passwordResult.Model;
 
                     if (!CollectionHelper.IsItemNameInUse(restoreInstance.Settings.Name, GridApp.Users.Select(u => u.Name)))
                     {
