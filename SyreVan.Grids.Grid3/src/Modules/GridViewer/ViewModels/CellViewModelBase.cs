@@ -151,8 +151,8 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels
 
                 if (shouldDestroyAutoContent)
                 {
-                    var UpdateSubType = value.CellType == CellType.AutoContent ? value.CellSubType : null;
-                    Grid?.AutoContentPaginators.InvalidateGridAutoContentCells(UpdateSubType);
+                    var autoContentType = value.CellType == CellType.AutoContent ? value.CellSubType : null;
+                    Grid?.AutoContentPaginators.InvalidateGridAutoContentCells(autoContentType);
                 }
 
                 _content.PropertyChanged += HandleContentPropertyChanged;
