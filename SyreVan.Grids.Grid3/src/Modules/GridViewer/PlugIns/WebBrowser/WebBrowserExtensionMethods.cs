@@ -66,17 +66,17 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
         {
             WebBrowserFrameNode webBrowserFrameNode = GetFrameHierarchyRootNode(webBrowser);
             List<IWebBrowserFrame> visibleFramesResult = new List<IWebBrowserFrame>();
-            await Hax(webBrowserFrameNode);
+            await AddVisibleFrames(webBrowserFrameNode);
             return new VisibleFramesResult(visibleFramesResult);
 
-            async Task Hax(WebBrowserFrameNode node)
+            async Task AddVisibleFrames(WebBrowserFrameNode node)
             {
                 visibleFramesResult.Add(node.Frame);
                 foreach (WebBrowserFrameNode childNode in node.ChildNodes)
                 {
                     ulong frameId = childNode.Frame.Identifier;
                     if (await childNode.Frame.ParentFrame.EvaluateJavaScriptAsync<bool>(($"(function () {{\r\n" + $"                            var frameElement = document.querySelector('[data-grid-frame-identifier=\"{frameId}\"]');\r\n" + $"                            return frameElement !== null && frameElement._grid_isVisibleOnPage();\r\n" + $"                        }})()")))
-                        await Hax(childNode);
+                        await AddVisibleFrames(childNode);
                 }
             }
         }

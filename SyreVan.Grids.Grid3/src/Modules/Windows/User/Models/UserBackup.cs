@@ -167,7 +167,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
             if (failedToBackup || cancellationToken.IsCancellationRequested)
             {
                 if (failedToBackup)
-                    await dsp(StringTranslator.T("There was an error saving your backup. Your backup has not been saved.", "User Settings Backup"));
+                    await ShowMessageAsync(StringTranslator.T("There was an error saving your backup. Your backup has not been saved.", "User Settings Backup"));
             }
             else
             {
@@ -192,7 +192,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
                 }
 
                 if (PlatformUtility.PlatformType == PlatformType.Windows || failedFiles.Any())
-                    await dsp(message);
+                    await ShowMessageAsync(message);
             }
 
             try
@@ -207,7 +207,7 @@ namespace SyreVan.Grids.Grid3.Modules.Windows.User.Models
 
             return !failedToBackup;
 
-            async Task dsp(string message) => await ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(async () => await MessageBoxUtility.ShowAsync(message, title));
+            async Task ShowMessageAsync(string message) => await ServiceContainer.GlobalInstance.GetService<IDispatcher>().InvokeOnUIThread(async () => await MessageBoxUtility.ShowAsync(message, title));
         }
 
         public static IEnumerable<IArchiveEntry> GetEntriesRecursive(IArchiveFolder folder)
