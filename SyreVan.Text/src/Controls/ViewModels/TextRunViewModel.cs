@@ -99,7 +99,7 @@ namespace SyreVan.Text.Controls.ViewModels
             {
                 double distanceToInsertionPoint = View?.GetWidthIncludingTrailingWhitespace(i) ?? 0;
                 double distance = Math.Abs(distanceToInsertionPoint - position.X);
-                if (distance <= closestDistance) // if they're equal, favour later distances (*!*ISSUE-549)
+                if (distance <= closestDistance) // if they're equal, favour later distances
                 {
                     selectionStart = i;
                     closestDistance = distance;
