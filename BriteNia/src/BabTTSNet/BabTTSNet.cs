@@ -19,13 +19,13 @@ namespace BriteNia.BabTTSNet
             *((long*)m_dicohandle) = 0L;
             *((long*)m_dicohandle) = (long)dicohandle;
             m_lasterror = BabTtsError.E_BABTTS_NOERROR;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
         }
         public BabTtsError Unload()
         {
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictUnload(handle);
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
         public BabTtsError Save(String filename)
@@ -33,7 +33,7 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictSave(handle, filename);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
 
@@ -42,7 +42,7 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictSave(handle);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
 
@@ -51,7 +51,7 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictSetPassword(handle, Str1, Str2);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
         public BabTtsError AddWord(String word, String transcription, BabTtsWordType wordtype)
@@ -59,7 +59,7 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictAddWord(handle, word, transcription, wordtype);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
         public BabTtsError RemoveWord(String word)
@@ -67,7 +67,7 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictRemoveWord(handle, word);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
 
@@ -76,7 +76,7 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictGetWordTrans(handle, word, out transcription, out wordtype);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
         public BabTtsError AddWordEx(String word, String transcription, BabTtsWordType wordtype)
@@ -84,7 +84,7 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictAddWordEx(handle, word, transcription, wordtype);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
         public BabTtsError RemoveWordEx(String word)
@@ -92,7 +92,7 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictRemoveWordEx(handle, word);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
         public BabTtsError GetWordTransEx(String word, out String transcription, out BabTtsWordType wordtype)
@@ -100,21 +100,21 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictGetWordTransEx(handle, word, out transcription, out wordtype);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
         public BabTtsError Import(String buffer, BabTtsImportFlags flags)
         {
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
-            BabTtsError result = m_babtts.DictImport(handle, buffer, flags, (BabDictionary)this);
-            GC.KeepAlive((Object)this);
+            BabTtsError result = m_babtts.DictImport(handle, buffer, flags, this);
+            GC.KeepAlive(this);
             return result;
         }
         public BabTtsError Export(String filename, BabTtsExportFlags flags)
         {
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictExport(handle, filename, flags);
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
 
@@ -124,7 +124,7 @@ namespace BriteNia.BabTTSNet
             {
                 IntPtr handle = new IntPtr(*((long*)m_dicohandle));
                 int result = m_babtts.DictGetNumEntries(handle);
-                GC.KeepAlive((Object)this);
+                GC.KeepAlive(this);
                 return result;
             }
         }
@@ -143,7 +143,7 @@ namespace BriteNia.BabTTSNet
             {
                 IntPtr handle = new IntPtr(*((long*)m_dicohandle));
                 int result = m_babtts.DictIsModified(handle);
-                GC.KeepAlive((Object)this);
+                GC.KeepAlive(this);
                 return result;
             }
         }
@@ -156,16 +156,14 @@ namespace BriteNia.BabTTSNet
                 if (!value)
                 {
                     IntPtr handle = new IntPtr(*((long*)m_dicohandle));
-                    BabTTS oDict = m_babtts;
-                    m_lasterror = oDict.DictDisable(handle);
+                    m_lasterror = m_babtts.DictDisable(handle);
                 }
                 else
                 {
                     IntPtr handle = new IntPtr(*((long*)m_dicohandle));
-                    BabTTS Dict = m_babtts;
-                    m_lasterror = Dict.DictEnable(handle);
+                    m_lasterror = m_babtts.DictEnable(handle);
                 }
-                GC.KeepAlive((Object)this);
+                GC.KeepAlive(this);
             }
         }
 
@@ -197,7 +195,7 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictGetEntry(handle, dwIndex, out word);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
         public BabTtsError GetEntryEx(uint dwIndex, ref String word)
@@ -205,16 +203,16 @@ namespace BriteNia.BabTTSNet
             IntPtr handle = new IntPtr(*((long*)m_dicohandle));
             BabTtsError result = m_babtts.DictGetEntryEx(handle, dwIndex, out word);
             m_lasterror = result;
-            GC.KeepAlive((Object)this);
+            GC.KeepAlive(this);
             return result;
         }
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             if (disposing && m_dicohandle != null)
             {
-                Marshal.FreeHGlobal(new IntPtr((void*)m_dicohandle));
+                Marshal.FreeHGlobal(new IntPtr(m_dicohandle));
                 m_dicohandle = null;
-                GC.KeepAlive((Object)this);
+                GC.KeepAlive(this);
             }
         }
 
@@ -259,7 +257,7 @@ namespace BriteNia.BabTTSNet
 
         public virtual System.Collections.IEnumerator GetEnumerator()
         {
-            return (System.Collections.IEnumerator)new BabDictionaryEntries.MyEnumerator(this);
+            return new BabDictionaryEntries.MyEnumerator(this);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -296,7 +294,7 @@ namespace BriteNia.BabTTSNet
                 get
                 {
                     if (nIndex >= 0 && nIndex < collection.Count)
-                        return (Object)collection[nIndex];
+                        return collection[nIndex];
                     throw new InvalidOperationException();
                 }
             }
@@ -321,7 +319,7 @@ namespace BriteNia.BabTTSNet
         {
             int idx;
             IntPtr handle = IntPtr.Zero;
-            if (0 == (int)m_tts.DictLoad(out handle, filename))
+            if (BabTtsError.E_BABTTS_NOERROR == m_tts.DictLoad(out handle, filename))
             {
                 idx = m_tts.DictGetNumLoaded;
                 nItems = idx;
@@ -377,7 +375,7 @@ namespace BriteNia.BabTTSNet
 
         public virtual System.Collections.IEnumerator GetEnumerator()
         {
-            return (System.Collections.IEnumerator)new BabDictionaries.MyEnumerator(this);
+            return new BabDictionaries.MyEnumerator(this);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -414,7 +412,7 @@ namespace BriteNia.BabTTSNet
                 get
                 {
                     if (nIndex >= 1 && nIndex <= collection.NumLoaded)
-                        return (Object)collection[nIndex];
+                        return collection[nIndex];
                     throw new InvalidOperationException();
                 }
             }

@@ -304,7 +304,7 @@ namespace BriteNia.BabTTSNet
 
         public virtual System.Collections.IEnumerator GetEnumerator()
         {
-            return (System.Collections.IEnumerator)new BabPhonemes.MyEnumerator(this);
+            return new BabPhonemes.MyEnumerator(this);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -341,7 +341,7 @@ namespace BriteNia.BabTTSNet
                 get
                 {
                     if (nIndex >= 0 && nIndex < collection.NumLoaded)
-                        return (Object)collection[nIndex];
+                        return collection[nIndex];
                     throw new InvalidOperationException();
                 }
             }
