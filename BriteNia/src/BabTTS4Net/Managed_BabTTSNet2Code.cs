@@ -111,9 +111,9 @@ namespace BriteNia.BabTTS4Net
 			GC.KeepAlive(this);
 		}
 
-		protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0 && m_dicohandle != null)
+			if (disposing && m_dicohandle != null)
 			{
 				Marshal.FreeHGlobal(new IntPtr(m_dicohandle));
 				m_dicohandle = null;
@@ -160,13 +160,11 @@ namespace BriteNia.BabTTS4Net
 			{
 				get
 				{
-					int num;
 					if (nIndex >= 0)
 					{
-						num = nIndex;
-						if (num < collection.Count)
+						if (nIndex < collection.Count)
 						{
-							return collection[num];
+							return collection[nIndex];
 						}
 					}
 					throw new InvalidOperationException();
@@ -189,10 +187,8 @@ namespace BriteNia.BabTTS4Net
 		{
 			get
 			{
-				BabTtsError babTtsError = default(BabTtsError);
-				string resultString = null;
-				babTtsError = m_dico.GetEntryEx((uint)idx, out resultString);
-				if (-10 == (int)babTtsError || -21 == (int)babTtsError)
+				BabTtsError babTtsError = m_dico.GetEntryEx((uint)idx, out string resultString);
+				if (BabTtsError.E_BABTTS_NOTVALIDPARAMETER == babTtsError || BabTtsError.E_BABTTS_NOTIMPLEMENTED == babTtsError)
 				{
 					m_dico.GetEntry((uint)idx, out resultString);
 				}
@@ -231,23 +227,19 @@ namespace BriteNia.BabTTS4Net
 			[return: MarshalAs(UnmanagedType.U1)]
 			public virtual bool MoveNext()
 			{
-				int num = ++nIndex;
-				int totalCount = collection.Count;
-				return num <= totalCount;
+				nIndex++;
+				return nIndex <= collection.Count;
 			}
 
 			public virtual object Current
 			{
 				get
 				{
-					int num;
 					if (nIndex >= 1)
 					{
-						num = nIndex;
-						int totalCount = collection.Count;
-						if (num <= totalCount)
+						if (nIndex <= collection.Count)
 						{
-							return collection[num];
+							return collection[nIndex];
 						}
 					}
 					throw new InvalidOperationException();
@@ -563,9 +555,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual int raise_OnPhone(BABTTSPHONEINFO value0)
+		protected virtual int raise_OnPhone(BABTTSPHONEINFO value)
 		{
-			return m_onPhone?.Invoke(value0) ?? 0;
+			return m_onPhone?.Invoke(value) ?? 0;
 		}
 
 		public virtual event UserMrkHandler OnUserMrk
@@ -583,9 +575,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual int raise_OnUserMrk(ulong value0)
+		protected virtual int raise_OnUserMrk(ulong value)
 		{
-			return m_onUserMrk?.Invoke(value0) ?? 0;
+			return m_onUserMrk?.Invoke(value) ?? 0;
 		}
 
 		public virtual event WordHandler OnWord
@@ -603,9 +595,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual int raise_OnWord(BABTTSUNITINFO value0)
+		protected virtual int raise_OnWord(BABTTSUNITINFO value)
 		{
-			return m_onWord?.Invoke(value0) ?? 0;
+			return m_onWord?.Invoke(value) ?? 0;
 		}
 
 		public virtual event SentenceHandler OnSentence
@@ -623,9 +615,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual int raise_OnSentence(BABTTSUNITINFO value0)
+		protected virtual int raise_OnSentence(BABTTSUNITINFO value)
 		{
-			return m_onSentence?.Invoke(value0) ?? 0;
+			return m_onSentence?.Invoke(value) ?? 0;
 		}
 
 		public virtual event TextBeginHandler OnTextBegin
@@ -643,9 +635,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual int raise_OnTextBegin(BABTTSUNITINFO value0)
+		protected virtual int raise_OnTextBegin(BABTTSUNITINFO value)
 		{
-			return m_onTextBegin?.Invoke(value0) ?? 0;
+			return m_onTextBegin?.Invoke(value) ?? 0;
 		}
 
 		public virtual event DictImportEmptyWordHandler OnDictImportEmptyWord
@@ -663,9 +655,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportEmptyWord(IBabDictionary value0, uint value1, string value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportEmptyWord(IBabDictionary dictionary, uint line, string text)
 		{
-			return m_onDictImportEmptyWord?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportEmptyWord?.Invoke(dictionary, line, text) ?? default(BabTtsDictProcActions);
 		}
 
 		public virtual event DictImportEmptyNatureHandler OnDictImportEmptyNature
@@ -683,9 +675,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportEmptyNature(IBabDictionary value0, uint value1, string value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportEmptyNature(IBabDictionary dictionary, uint line, string text)
 		{
-			return m_onDictImportEmptyNature?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportEmptyNature?.Invoke(dictionary, line, text) ?? default(BabTtsDictProcActions);
 		}
 
 		public virtual event DictImportEmptyTranscriptionHandler OnDictImportEmptyTranscription
@@ -703,9 +695,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportEmptyTranscription(IBabDictionary value0, uint value1, string value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportEmptyTranscription(IBabDictionary dictionary, uint line, string text)
 		{
-			return m_onDictImportEmptyTranscription?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportEmptyTranscription?.Invoke(dictionary, line, text) ?? default(BabTtsDictProcActions);
 		}
 
 		public virtual event DictImportBadLineFormatHandler OnDictImportBadLineFormat
@@ -723,9 +715,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportBadLineFormat(IBabDictionary value0, uint value1, string value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportBadLineFormat(IBabDictionary dictionary, uint line, string text)
 		{
-			return m_onDictImportBadLineFormat?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportBadLineFormat?.Invoke(dictionary, line, text) ?? default(BabTtsDictProcActions);
 		}
 
 		public virtual event DictImportInvalidNatureHandler OnDictImportInvalidNature
@@ -743,9 +735,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportInvalidNature(IBabDictionary value0, uint value1, uint value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportInvalidNature(IBabDictionary dictionary, uint line, uint nature)
 		{
-			return m_onDictImportInvalidNature?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportInvalidNature?.Invoke(dictionary, line, nature) ?? default(BabTtsDictProcActions);
 		}
 
 		public virtual event DictImportDuplicateWordHandler OnDictImportDuplicateWord
@@ -763,9 +755,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportDuplicateWord(IBabDictionary value0, uint value1, uint value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportDuplicateWord(IBabDictionary dictionary, uint line, uint firstLine)
 		{
-			return m_onDictImportDuplicateWord?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportDuplicateWord?.Invoke(dictionary, line, firstLine) ?? default(BabTtsDictProcActions);
 		}
 
 		public virtual event DictImportOverWriteWordHandler OnDictImportOverWriteWord
@@ -783,9 +775,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportOverWriteWord(IBabDictionary value0, uint value1, uint value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportOverWriteWord(IBabDictionary dictionary, uint line, uint firstLine)
 		{
-			return m_onDictImportOverWriteWord?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportOverWriteWord?.Invoke(dictionary, line, firstLine) ?? default(BabTtsDictProcActions);
 		}
 
 		public virtual event DictImportInvalidPhonemeHandler OnDictImportInvalidPhoneme
@@ -803,9 +795,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportInvalidPhoneme(IBabDictionary value0, uint value1, string value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportInvalidPhoneme(IBabDictionary dictionary, uint line, string phoneme)
 		{
-			return m_onDictImportInvalidPhoneme?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportInvalidPhoneme?.Invoke(dictionary, line, phoneme) ?? default(BabTtsDictProcActions);
 		}
 
 		public virtual event DictImportInvalidNatureNameHandler OnDictImportInvalidNatureName
@@ -823,9 +815,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportInvalidNatureName(IBabDictionary value0, uint value1, string value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportInvalidNatureName(IBabDictionary dictionary, uint line, string nature)
 		{
-			return m_onDictImportInvalidNatureName?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportInvalidNatureName?.Invoke(dictionary, line, nature) ?? default(BabTtsDictProcActions);
 		}
 
 		public virtual event DictImportProgressHandler OnDictImportProgress
@@ -843,9 +835,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportProgress(IBabDictionary value0, uint value1, uint value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportProgress(IBabDictionary dictionary, uint line, uint lines)
 		{
-			return m_onDictImportProgress?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportProgress?.Invoke(dictionary, line, lines) ?? default(BabTtsDictProcActions);
 		}
 
 		public virtual event DictImportOverWriteWordInfoHandler OnDictImportOverWriteWordInfo
@@ -863,9 +855,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[SpecialName]
-		protected virtual BabTtsDictProcActions raise_OnDictImportOverWriteWordInfo(IBabDictionary value0, string value1, OverwriteInfo value2)
+		protected virtual BabTtsDictProcActions raise_OnDictImportOverWriteWordInfo(IBabDictionary dictionary, string word, OverwriteInfo info)
 		{
-			return m_onDictImportOverWriteWordInfo?.Invoke(value0, value1, value2) ?? default(BabTtsDictProcActions);
+			return m_onDictImportOverWriteWordInfo?.Invoke(dictionary, word, info) ?? default(BabTtsDictProcActions);
 		}
 
 		private static unsafe string UTF8ToString(sbyte* utf8)
@@ -874,9 +866,9 @@ namespace BriteNia.BabTTS4Net
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				OldReleaseResources();
 			}
