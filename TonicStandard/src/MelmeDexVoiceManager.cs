@@ -147,9 +147,9 @@ namespace TonicStandard
 
                    inst["isDownloaded"] = isDownloaded;
 
-                var voiceAndVersion = inst["id"].ToString().LastIndexOf("_v");
-                    inst["version"] = int.Parse(inst["id"].ToString().Substring(voiceAndVersion + 2));
-                    inst["id"] = inst["id"].ToString().Substring(0, voiceAndVersion);
+                var versionSeparator = inst["id"].ToString().LastIndexOf("_v");
+                    inst["version"] = int.Parse(inst["id"].ToString().Substring(versionSeparator + 2));
+                    inst["id"] = inst["id"].ToString().Substring(0, versionSeparator);
 
             }
 
