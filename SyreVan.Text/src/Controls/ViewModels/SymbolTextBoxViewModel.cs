@@ -77,7 +77,7 @@ namespace SyreVan.Text.Controls.ViewModels
 
         private TextBase GetChildContainingInsertionPoint(int insertionPoint, GetInsertionPointRequest insertionPointAttachment, out int offset)
         {
-            return ((LeadingParagraph != null && insertionPoint == 0) ? (TextBase)LeadingParagraph.ModelObject : (TextBase)Document).GetChildAtIndex(insertionPoint, insertionPointAttachment, out offset);
+            return ((LeadingParagraph != null && insertionPoint == 0) ? LeadingParagraph.ModelObject : Document).GetChildAtIndex(insertionPoint, insertionPointAttachment, out offset);
         }
 
         internal void UpdateCursor()

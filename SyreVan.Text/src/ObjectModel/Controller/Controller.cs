@@ -913,7 +913,7 @@ namespace SyreVan.Text.ObjectModel.Controller
 
 			if (replacement is TextBase textBase)
 			{
-				var text = (TextBase)textBase.Clone();
+				var text = textBase.Clone();
 				text.SetTextStyle(this.TextStyle, true);
 				Insert(text, verbatim);
 			}

@@ -91,9 +91,9 @@ namespace SyreVan.Text.ObjectModel.Controller
             var other = new T();
 
             if (other is TextRun)
-                other.SetTextStyle(((TextRun)(item as TextRun)).TextStyle, false);
+                other.SetTextStyle((item as TextRun).TextStyle, false);
             if (item is Paragraph)
-                ((Paragraph)(other as Paragraph)).TextAlignment = ((Paragraph)(item as Paragraph)).TextAlignment;
+                (other as Paragraph).TextAlignment = (item as Paragraph).TextAlignment;
 
             if (position < item.Text.Length)
                 for (var i = 0; i < item.Children.Count(); i++)
