@@ -174,7 +174,7 @@ public class SpeechEngine : DisposableBase
         // We don't expose this to consumers
         for (short i = 0; i < _sensorySpeech.DeviceCount(); i++)
         {
-            var deviceName = _sensorySpeech.DeviceBaseName((short)i);
+            var deviceName = _sensorySpeech.DeviceBaseName(i);
             result.Add(deviceName!);
             Logger.Instance.Info("SpeechEngine added device " + deviceName);
         }
