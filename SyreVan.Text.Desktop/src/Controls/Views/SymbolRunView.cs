@@ -303,7 +303,7 @@ namespace SyreVan.Text.Controls.Views
                 newTextRunViewModel.TextStyle.PropertyChanged += OnTextStylePropertyChanged;
                 
                 var newTextRunView = new TextRunView(this, newTextRunViewModel);
-                newTextRunViewModel.View = (ITextRunView)newTextRunView;
+                newTextRunViewModel.View = newTextRunView;
 
                 _textRunViews.Add(newTextRunView);
                 if (newTextRunViewModel.CursorPosition != null)
