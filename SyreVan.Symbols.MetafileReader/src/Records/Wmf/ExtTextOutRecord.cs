@@ -56,7 +56,7 @@ namespace SyreVan.Symbols.MetafileReader.Records.Wmf
                 PlatformFlowDirection.LeftToRight,
                 typeface.Typeface,
                 typeface.FontSize,
-                (PlatformBrush)textBrush);
+                textBrush);
 
             text = TextUtil.GetTextAlignment(text, drawingStateManager.DrawingState.GetTextAlignment());
             origin = TextUtil.GetTextVAlignment(origin, text, drawingStateManager.DrawingState.GetTextAlignment());
