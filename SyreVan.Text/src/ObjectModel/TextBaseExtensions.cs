@@ -114,8 +114,7 @@ namespace SyreVan.Text.ObjectModel
             }
             var probabilities = predictor.GetWordProbabilities(words.Select(w => w.Key), null).ToList();
             var minimumProbability = probabilities.OrderBy(p => p.Probability).First();
-            var result = words[minimumProbability.Text].First();
-            return result;
+            return words[minimumProbability.Text].First();
         }
         public static TextBase ReplaceText(this TextBase text, string newText)
         {
