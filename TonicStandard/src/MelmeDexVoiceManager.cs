@@ -318,8 +318,7 @@ namespace TonicStandard
             int voice_version = get_voice_version(modelfilename);
             bool sendToServer = true;
 
-            var result = await helper.SendDiagnostics(melmedexid, voice_version, test_speed_value, sdkstring.Substring(0,4), path, sendToServer);
-            return result;
+            return await helper.SendDiagnostics(melmedexid, voice_version, test_speed_value, sdkstring.Substring(0,4), path, sendToServer);
         }
 
     }
