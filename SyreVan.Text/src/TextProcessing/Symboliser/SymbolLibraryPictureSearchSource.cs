@@ -69,21 +69,21 @@ public class SymbolLibraryPictureSearchSource : IPictureSearchSource
         }
 
         IEnumerable<string> result = SearchIndex.Values(searchTerm);
-        string text = searchTerm;
-        while (text != string.Empty && !char.IsLetterOrDigit(text[text.Length - 1]))
+        string trimmedTerm = searchTerm;
+        while (trimmedTerm != string.Empty && !char.IsLetterOrDigit(trimmedTerm[trimmedTerm.Length - 1]))
         {
-            text = text.Substring(0, text.Length - 1);
+            trimmedTerm = trimmedTerm.Substring(0, trimmedTerm.Length - 1);
         }
 
-        if (text != searchTerm)
+        if (trimmedTerm != searchTerm)
         {
-            result = result.Concat(SearchIndex.Values(text));
+            result = result.Concat(SearchIndex.Values(trimmedTerm));
         }
 
-        string text2 = new string(text.ToCharArray().Select((char c) => char.IsLetterOrDigit(c) ? c : ' ').ToArray()).Trim();
-        if (text2 != text)
+        string spacedTerm = new string(trimmedTerm.ToCharArray().Select((char c) => char.IsLetterOrDigit(c) ? c : ' ').ToArray()).Trim();
+        if (spacedTerm != trimmedTerm)
         {
-            result = result.Concat(SearchIndex.Values(text2));
+            result = result.Concat(SearchIndex.Values(spacedTerm));
         }
 
         return result;
