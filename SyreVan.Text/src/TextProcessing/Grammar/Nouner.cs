@@ -45,23 +45,23 @@ public class Nouner
         NounState nounState = initialState with
         {
         };
-        string[] eNumerationOrder = _verber.Config.SuggestConjugations.EnumerationOrder;
-        foreach (string text in eNumerationOrder)
+        string[] enumerationOrder = _verber.Config.SuggestConjugations.EnumerationOrder;
+        foreach (string dimensionName in enumerationOrder)
         {
-            string dimension = filter.GetDimension(text);
-            if (string.IsNullOrEmpty(dimension) && HaveValuesForDimension(text))
+            string dimension = filter.GetDimension(dimensionName);
+            if (string.IsNullOrEmpty(dimension) && HaveValuesForDimension(dimensionName))
             {
-                string[] namedProperty = _verber.Config.SuggestConjugations.GetNamedProperty(text);
-                int num = System.Array.IndexOf(namedProperty, initialState.GetDimension(text));
-                nounState.SetDimension(text, namedProperty[(num + 1) % namedProperty.Length]);
-                if (num < namedProperty.Length - 1)
+                string[] namedProperty = _verber.Config.SuggestConjugations.GetNamedProperty(dimensionName);
+                int index = System.Array.IndexOf(namedProperty, initialState.GetDimension(dimensionName));
+                nounState.SetDimension(dimensionName, namedProperty[(index + 1) % namedProperty.Length]);
+                if (index < namedProperty.Length - 1)
                 {
                     break;
                 }
             }
             else
             {
-                nounState.SetDimension(text, dimension);
+                nounState.SetDimension(dimensionName, dimension);
             }
         }
 
