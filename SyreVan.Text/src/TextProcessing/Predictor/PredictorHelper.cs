@@ -13,16 +13,16 @@ public static class PredictorHelper
             phrase = string.Empty;
         }
 
-        List<KeyValuePair<string, string>> list = new List<KeyValuePair<string, string>>();
+        List<KeyValuePair<string, string>> words = new List<KeyValuePair<string, string>>();
         for (int i = 0; i <= phrase.Length; i++)
         {
             if (i == phrase.Length || char.IsWhiteSpace(phrase[i]))
             {
-                string text = phrase.Substring(0, i).Trim();
-                string value = new string(text.ToCharArray().Where((char c) => !Characters.Punctuation.Contains(c)).ToArray());
-                if (value != string.Empty)
+                string word = phrase.Substring(0, i).Trim();
+                string bareWord = new string(word.ToCharArray().Where((char c) => !Characters.Punctuation.Contains(c)).ToArray());
+                if (bareWord != string.Empty)
                 {
-                    list.Add(new KeyValuePair<string, string>(text, value));
+                    words.Add(new KeyValuePair<string, string>(word, bareWord));
                 }
 
                 if (i != phrase.Length)
@@ -33,23 +33,23 @@ public static class PredictorHelper
             }
         }
 
-        IEnumerable<string> source = list.Select((KeyValuePair<string, string> w) => w.Value).Distinct();
-        IPredictor predictor = list.Count > 1 ? getPredictor?.Invoke() : null;
-        IEnumerable<Suggestion> source2 = predictor != null
-            ? predictor.GetWordProbabilities(source)
-            : source.Select((string word) => new Suggestion(word, 0.0));
+        IEnumerable<string> distinctWords = words.Select((KeyValuePair<string, string> w) => w.Value).Distinct();
+        IPredictor predictor = words.Count > 1 ? getPredictor?.Invoke() : null;
+        IEnumerable<Suggestion> wordProbabilities = predictor != null
+            ? predictor.GetWordProbabilities(distinctWords)
+            : distinctWords.Select((string word) => new Suggestion(word, 0.0));
 
-        Dictionary<string, double> wordProbabilityDictionary = source2.ToDictionary((Suggestion w) => w.Text, (Suggestion w) => w.Probability);
-        List<Suggestion> list2 = new List<Suggestion>();
-        for (int num = maxWordsPerSuggestion; num > 0; num--)
+        Dictionary<string, double> wordProbabilityDictionary = wordProbabilities.ToDictionary((Suggestion w) => w.Text, (Suggestion w) => w.Probability);
+        List<Suggestion> suggestions = new List<Suggestion>();
+        for (int length = maxWordsPerSuggestion; length > 0; length--)
         {
-            for (int j = 0; j <= list.Count - num; j++)
+            for (int j = 0; j <= words.Count - length; j++)
             {
-                IEnumerable<KeyValuePair<string, string>> source3 = list.Skip(j).Take(num);
-                list2.Add(new Suggestion(string.Join(" ", source3.Select((KeyValuePair<string, string> w) => w.Key)), source3.Aggregate(1.0, (double a, KeyValuePair<string, string> w) => a * wordProbabilityDictionary[w.Value])));
+                IEnumerable<KeyValuePair<string, string>> wordRun = words.Skip(j).Take(length);
+                suggestions.Add(new Suggestion(string.Join(" ", wordRun.Select((KeyValuePair<string, string> w) => w.Key)), wordRun.Aggregate(1.0, (double a, KeyValuePair<string, string> w) => a * wordProbabilityDictionary[w.Value])));
             }
         }
 
-        return list2.OrderBy((Suggestion p) => p.Probability);
+        return suggestions.OrderBy((Suggestion p) => p.Probability);
     }
 }
