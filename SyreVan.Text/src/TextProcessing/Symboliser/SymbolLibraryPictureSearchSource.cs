@@ -45,11 +45,10 @@ public class SymbolLibraryPictureSearchSource : IPictureSearchSource
             symbolIds = SearchExact(searchTerm);
         }
 
-        PictureSearchResult[] array = symbolIds.Distinct().Where((string x) => x != null).Select(CreatePictureSearchResult).ToArray();
+        PictureSearchResult[] results = symbolIds.Distinct().Where((string x) => x != null).Select(CreatePictureSearchResult).ToArray();
         if (processResult != null)
         {
-            PictureSearchResult[] array2 = array;
-            foreach (PictureSearchResult result in array2)
+            foreach (PictureSearchResult result in results)
             {
                 if (!processResult(result))
                 {
@@ -58,7 +57,7 @@ public class SymbolLibraryPictureSearchSource : IPictureSearchSource
             }
         }
 
-        return array;
+        return results;
     }
 
     private IEnumerable<string> SearchExact(string searchTerm)
