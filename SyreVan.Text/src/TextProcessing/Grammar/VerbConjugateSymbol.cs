@@ -25,8 +25,7 @@ public class VerbConjugateSymbol : IEquatable<VerbConjugateSymbol>
     public VerbConjugateSymbol(Verb verb, VerbState form, VerbConfig config, string suggestionSymbolReference = null)
     {
         Form = form;
-        string text = verb.GetForm(form, config, out string symbolReference);
-        Conjugate = text;
+        Conjugate = verb.GetForm(form, config, out string symbolReference);
         if (symbolReference == null)
         {
             if (suggestionSymbolReference == null)
