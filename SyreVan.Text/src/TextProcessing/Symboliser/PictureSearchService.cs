@@ -42,10 +42,10 @@ public class PictureSearchService : IPictureSearchService
 
     public string GetCaptionForSymbolReference(SymbolReference symbolReference)
     {
-        SymbolLibraryPictureSearchSource kvp = _availableSources.Where(s => s is SymbolLibraryPictureSearchSource && s.Name == symbolReference.LibraryKey.ToLower()).Select(s => (SymbolLibraryPictureSearchSource)s).FirstOrDefault();
-        if (kvp != null)
+        SymbolLibraryPictureSearchSource librarySource = _availableSources.Where(s => s is SymbolLibraryPictureSearchSource && s.Name == symbolReference.LibraryKey.ToLower()).Select(s => (SymbolLibraryPictureSearchSource)s).FirstOrDefault();
+        if (librarySource != null)
         {
-            return kvp.GetCaptionForSymbolReference(symbolReference);
+            return librarySource.GetCaptionForSymbolReference(symbolReference);
         }
         return "";
     }
