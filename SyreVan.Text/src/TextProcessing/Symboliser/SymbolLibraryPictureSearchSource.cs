@@ -38,7 +38,7 @@ public class SymbolLibraryPictureSearchSource : IPictureSearchSource
         IEnumerable<string> symbolIds;
         if (predictiveSearch == PredictiveSearch.StartOfWord)
         {
-            symbolIds = PredictorHelper.ParsePhrase(_getPredictor, searchTerm, 4).ToArray().SelectMany((Suggestion s) => SearchExact(s.Text)).Concat(SearchFuzzy(searchTerm));
+            symbolIds = PredictorHelper.ParsePhrase(_getPredictor, searchTerm, MaxWordsPerSymbol).ToArray().SelectMany((Suggestion s) => SearchExact(s.Text)).Concat(SearchFuzzy(searchTerm));
         }
         else
         {
