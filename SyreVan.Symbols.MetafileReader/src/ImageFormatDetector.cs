@@ -8,8 +8,8 @@ namespace SyreVan.Symbols.MetafileReader
     {
         private const uint EmfHeaderType = 1;
         private const uint EmfSignature = 0x464D4520; // " EMF"
-        private const uint OptimisedEmfSignature = 0x464D4547; // "GEMF", which the optimiser writes
-        private const int EmfSignatureOffset = 40;
+        internal const uint OptimisedEmfSignature = 0x464D4547; // "GEMF", which the optimiser writes
+        internal const int EmfSignatureOffset = 40;
 
         /// <summary>The size of the header record of an optimised EMF, the smallest.</summary>
         private const uint OptimisedEmfHeaderSize = 44;

@@ -12,7 +12,7 @@ internal sealed class EmfReader( byte[] header, bool optimised ) : MetafileReade
 
     internal override bool ProcessHeader( BinaryReader reader, Stream stream, DrawingStateManager drawingStateManager )
     {
-        ByteOptimisations?.Write( 40, 1179469127 );
+        ByteOptimisations?.Write( ImageFormatDetector.EmfSignatureOffset, ImageFormatDetector.OptimisedEmfSignature );
 
         using var memoryStream       = new MemoryStream( _header );
         using var memoryBinaryReader = new BinaryReader( memoryStream );
