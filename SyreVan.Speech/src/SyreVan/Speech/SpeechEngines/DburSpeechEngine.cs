@@ -75,7 +75,6 @@ namespace SyreVan.Speech.SpeechEngines
                 _voice.WordStart += _chunkQueue.OnCharacterPosition;
             }, false, InvokePriority.Send);
  
-            int voiceId = 1;
             for (int i = 1; i <= _voice.ListNumberOfVoices(); ++i)
             {
                 string voiceName = _voice.ListVoiceName(i);
