@@ -18,11 +18,11 @@ namespace SyreVan.EyeGaze.Util
 			switch (quality)
 			{
 			case MonitorInfoQuality.Good:
-				return 0.45;
+				return GoodBounds;
 			case MonitorInfoQuality.Acceptable:
-				return 0.15;
+				return AcceptableBounds;
 			case MonitorInfoQuality.Poor:
-				return 0.4;
+				return PoorBounds;
 			default:
 				throw new NotImplementedException($"GetNormalizedBounds - unexpected type - {quality}");
 			}
@@ -30,11 +30,11 @@ namespace SyreVan.EyeGaze.Util
 
 		public static MonitorInfoQuality ToDistanceQuality(this double normalizedDistance)
 		{
-			if (-0.45 < normalizedDistance && normalizedDistance < 0.45)
+			if (-GoodBounds < normalizedDistance && normalizedDistance < GoodBounds)
 			{
 				return MonitorInfoQuality.Good;
 			}
-			if (-0.6 < normalizedDistance && normalizedDistance < 0.6)
+			if (-GoodAndAcceptableBounds < normalizedDistance && normalizedDistance < GoodAndAcceptableBounds)
 			{
 				return MonitorInfoQuality.Acceptable;
 			}

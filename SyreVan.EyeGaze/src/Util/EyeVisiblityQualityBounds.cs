@@ -18,11 +18,11 @@ namespace SyreVan.EyeGaze.Util
 
 		public static MonitorInfoQuality ToVisibilityQuality(this double value)
 		{
-			if (value > 0.7)
+			if (value > GoodQuality)
 			{
 				return MonitorInfoQuality.Good;
 			}
-			if (value > 0.4)
+			if (value > AcceptableQuality)
 			{
 				return MonitorInfoQuality.Acceptable;
 			}
