@@ -10,10 +10,10 @@ namespace SyreVan.EyeGaze.Util
 
 		public static AdvanceMonitorInfoValue ToEyeVisibilityInfo(this double value)
 		{
-			int num = (int)(value * 20.0 + 1.0) * 5;
-			int? durationInSeconds = ((5 < num) ? new int?(num) : null);
+			int visibility = (int)(value * 20.0 + 1.0) * 5;
+			int? shownVisibility = ((5 < visibility) ? new int?(visibility) : null);
 			MonitorInfoQuality? quality = value.ToVisibilityQuality();
-			return new AdvanceMonitorInfoValue(durationInSeconds, quality, null);
+			return new AdvanceMonitorInfoValue(shownVisibility, quality, null);
 		}
 
 		public static MonitorInfoQuality ToVisibilityQuality(this double value)
