@@ -53,12 +53,11 @@ public class AleaCameraService : EyeGazeCameraServiceBase, IAutoDetectable
             return EyeGazeCameraServiceBase.AllCalibrationSpeeds;
         }
 
-        IEnumerable<EyeGazeCalibrationSpeed> supportedSpeeds = new List<EyeGazeCalibrationSpeed>
+        return new List<EyeGazeCalibrationSpeed>
         {
             EyeGazeCalibrationSpeed.Fast,
             EyeGazeCalibrationSpeed.Slow
         };
-        return supportedSpeeds;
     }
 
     public override IEnumerable<EyeGazeCalibrationPattern> SupportedCalibrationPatterns

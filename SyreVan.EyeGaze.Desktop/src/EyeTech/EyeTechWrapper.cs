@@ -214,8 +214,7 @@ namespace SyreVan.EyeGaze.Desktop.EyeTech
 
             static string GetAsString(IntPtr valuePtr)
             {
-                var stringVal = Marshal.PtrToStringAnsi(valuePtr);
-                return stringVal;
+                return Marshal.PtrToStringAnsi(valuePtr);
             }
 
             try

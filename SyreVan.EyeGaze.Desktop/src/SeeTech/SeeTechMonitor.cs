@@ -9,8 +9,7 @@ namespace SyreVan.EyeGaze.Desktop.SeeTech
         {
             get
             {
-                bool isShown = SeeTechWrapper.IsMonitorShown;
-                return isShown;
+                return SeeTechWrapper.IsMonitorShown;
             }
             set
             {

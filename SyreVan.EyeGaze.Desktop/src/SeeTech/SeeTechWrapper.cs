@@ -89,8 +89,7 @@ internal static class SeeTechWrapper
     {
         var settings = GetSettings();
         settings.EyeBlinkTime = ms;
-        var ret = ApplySettings(settings);
-        return ret;
+        return ApplySettings(settings);
     }
 
     internal static SeeTechReturnCode SetEyeType(bool useLeftEye, bool useRightEye)

@@ -26,8 +26,7 @@ namespace SyreVan.EyeGaze.Desktop.SmartEye
 				var l = left ?? Point.Zero;
 				var r = right ?? Point.Zero;
 				var w = rightQuality / (leftQuality + rightQuality);
-				var point = l + (r - l) * w;
-				return point;
+				return l + (r - l) * w;
 			}
 
 			// NOTE: We might potentially loose quality when re-creating the smoothers, due to maxPointAge
@@ -41,9 +40,7 @@ namespace SyreVan.EyeGaze.Desktop.SmartEye
 
 			var weight = smootherR.Quality / (smootherL.Quality + smootherR.Quality );
 
-			var smoothedPoint = smootherL.GazePoint + (smootherR.GazePoint - smootherL.GazePoint) * weight;
-
-			return smoothedPoint;
+			return smootherL.GazePoint + (smootherR.GazePoint - smootherL.GazePoint) * weight;
 		}
 
 		SESingleEyeSmoother CreateSmoother(EyeGazeSmoothing smoothing) {

@@ -444,23 +444,19 @@ public static class SEWrapper
         if (PreventCameraImageRequests)
             return null;
         
-        var cameraImage = SeRpcFunction<CameraImage>(seFunc: 
+        return SeRpcFunction<CameraImage>(seFunc: 
             (handle, callback, context) => seGetCameraImage(handle, 0, scale, callback, context),
             caller: $"GetCameraImage(0, {scale})");
-
-        return cameraImage;
     }
 
     public static bool SupportsSettingIlluminationMode([CallerMemberName] string caller = null)
     {
-        bool result = SeRpcWrapper<SmartEyeIlluminationMode>(seNativeFunction: () =>
+        return SeRpcWrapper<SmartEyeIlluminationMode>(seNativeFunction: () =>
         {
             return seGetIlluminationMode(_smartEyeApi, _seRpcFunctionCallback, IntPtr.Zero);
         }, caller: caller, errorCodesToIgnore: (long)JsonRpcErrorCode.Bad_unsupported_operation
             // If something goes wrong it will create a error that we won't fix that will show up in the logs post-session and confuse people
         ) is { Success: true, Result: not null };
-
-        return result;
     }
 
     public static IlluminationMode GetIlluminationMode()
@@ -519,8 +515,7 @@ public static class SEWrapper
     /// </summary> 
     private static T SeRpcFunction<T>(seFunction seFunc, [CallerMemberName] string caller = null) where T : class
     {
-        var result = SeRpcWrapper<T>(seNativeFunction: () => seFunc.Invoke(_smartEyeApi, _seRpcFunctionCallback, IntPtr.Zero), caller: caller).Result;
-        return result;
+        return SeRpcWrapper<T>(seNativeFunction: () => seFunc.Invoke(_smartEyeApi, _seRpcFunctionCallback, IntPtr.Zero), caller: caller).Result;
     }
     
     /// <summary>
