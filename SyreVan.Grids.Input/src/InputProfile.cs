@@ -673,13 +673,12 @@ namespace SyreVan.Grids.Input
             EyeGaze.UI.ScreenPointRenderer pointRenderer, Highlighter highlighter,
             ScreenAccessMethodBase access)
         {
-            var processor = AddDisposable(new ScreenProcessor(
+            return AddDisposable(new ScreenProcessor(
                 activationStrategy,
                 new ScreenHighlightingStrategy(),
                 pointRenderer,
                 highlighter,
                 access.DeviceType));
-            return processor;
         }
 
         private IScreenProcessor CreateOffScreenProcessor(Activator activator,

@@ -40,7 +40,7 @@ namespace SyreVan.Grids.Input.Indicators
 
         public static void TurnOff(this IIndicator indicator)
         {
-            ((IHighlightable)indicator).RemoveHighlight(AccessDeviceHighlightPriority.IndicatorPriority, false);
+            indicator.RemoveHighlight(AccessDeviceHighlightPriority.IndicatorPriority, false);
         }
     }
 }
