@@ -91,7 +91,7 @@ namespace SyreVan.Grids.Input.Hardware.Keyboard
                 return;
 
             // sometimes we get repeated key down events
-            var repeatedKeyDown = (isDown && (((e.Flags & 0x20) >> 5) == 1)); // bit 5 - repeated key down
+            var repeatedKeyDown = (isDown && (((e.Flags & KeyboardHookEventArgs.RepeatFlag) >> 5) == 1)); // bit 5 - repeated key down
             if (repeatedKeyDown)
                 return;
 
