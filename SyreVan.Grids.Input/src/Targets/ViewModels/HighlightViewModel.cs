@@ -191,14 +191,14 @@ namespace SyreVan.Grids.Input.Targets.ViewModels
             var dispatcher = ServiceContainer.GlobalInstance.GetService<IDispatcher>();
             if (highlightStyle.HasFlag(CellHighlightStyles.Background))
             {
-                dispatcher.InvokeOnUIThread(() => ColourHighlight(true, false, null, 1), true);
+                dispatcher.InvokeOnUIThread(() => ColourHighlight(true, false, null, AccessDeviceHighlightPriority.HighlightFlashPriority), true);
             }
             else
             {
-                dispatcher.InvokeOnUIThread(() => ColourHighlight(true, false, color, 1), true);
+                dispatcher.InvokeOnUIThread(() => ColourHighlight(true, false, color, AccessDeviceHighlightPriority.HighlightFlashPriority), true);
             }
             System.Threading.Tasks.Task.Delay(150).Wait();
-            dispatcher.InvokeOnUIThread(() => RemoveHighlight(1, true), true);
+            dispatcher.InvokeOnUIThread(() => RemoveHighlight(AccessDeviceHighlightPriority.HighlightFlashPriority, true), true);
         }
 
         private void InvokeHighlightDotColorChangedEventOnUIThread()

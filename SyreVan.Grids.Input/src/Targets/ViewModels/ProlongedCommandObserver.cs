@@ -1,4 +1,5 @@
 using System;
+using SyreVan.Grids.Input.Util;
 using SyreVan.Grids.Storage.Grid3.UserSettings;
 
 namespace SyreVan.Grids.Input.Targets.ViewModels
@@ -23,11 +24,11 @@ namespace SyreVan.Grids.Input.Targets.ViewModels
                 _isExecutingProlongedCommand = value;
                 if (value)
                 {
-                    _highlightable.Highlight(CellHighlightStyles.Background, 0, _highlightable.ProlongedActivationColor, false, false);
+                    _highlightable.Highlight(CellHighlightStyles.Background, AccessDeviceHighlightPriority.ProlongedActivationPriority, _highlightable.ProlongedActivationColor, false, false);
                 }
                 else
                 {
-                    _highlightable.RemoveHighlight(0, true);
+                    _highlightable.RemoveHighlight(AccessDeviceHighlightPriority.ProlongedActivationPriority, true);
                 }
                 ExecutingProlongedCommandChanged?.Invoke(_highlightable, EventArgs.Empty);
             }
