@@ -162,12 +162,12 @@ namespace SyreVan.Grids.Input.Desktop.Hardware.GridPad
         {
             try
             {
-                Highlight(CellHighlightStyles.Solid, 1, color, false, false);
+                Highlight(CellHighlightStyles.Solid, AccessDeviceHighlightPriority.HighlightFlashPriority, color, false, false);
                 await Task.Delay(FlashHighlightTimeMs);
             }
             finally
             {
-                RemoveHighlight(1);
+                RemoveHighlight(AccessDeviceHighlightPriority.HighlightFlashPriority);
             }
         }
         #endregion
