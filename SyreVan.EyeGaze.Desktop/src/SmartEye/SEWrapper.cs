@@ -468,7 +468,7 @@ public static class SEWrapper
     {
         SemaphoreSlim semaphore = new SemaphoreSlim(0);
 
-        EventHandler calibrationAppliedCallback = (_, _) =>
+        EventHandler illuminationModeSetCallback = (_, _) =>
         {
             Logger.Instance.Trace($"Received illuminationModeSet event");
             semaphore.Release();
@@ -476,7 +476,7 @@ public static class SEWrapper
 
         try
         {
-            SENotifications.IlluminationModeSet += calibrationAppliedCallback;
+            SENotifications.IlluminationModeSet += illuminationModeSetCallback;
 
             if (!SeRpcFunction(seFunc: (handle, callback, context) => seSetIlluminationMode(handle, (int)mode, callback, context)))
                 return false;
@@ -493,7 +493,7 @@ public static class SEWrapper
         }
         finally
         {
-            SENotifications.IlluminationModeSet -= calibrationAppliedCallback;
+            SENotifications.IlluminationModeSet -= illuminationModeSetCallback;
             semaphore.Dispose();
         }
     }
