@@ -499,7 +499,7 @@ namespace SyreVan.Grids.Input
                 _inputManager,
                 _targetProvider);
 
-            var activationStrategy =
+            var touchAcceptStrategy =
                 AddDisposable(ScreenAcceptStrategyFactory.GetScreenAcceptStrategy(touchSwitches,
                     touchAccessMethod.SelectionMethod, _filteredSwitches, SwitchActions));
 
@@ -534,7 +534,7 @@ namespace SyreVan.Grids.Input
 
             _processorTargetPopulator.AddTargetObserver(processor, touchAccessMethod.DeviceType);
 
-            return new ScreenDeviceToScreenProcessorConnector(touchScreen, activationStrategy, processor);
+            return new ScreenDeviceToScreenProcessorConnector(touchScreen, touchAcceptStrategy, processor);
         }
 
         private IEnumerable<IConnector> CreateEyeGazeConnector(
