@@ -114,7 +114,7 @@ namespace SyreVan.EyeGaze.Desktop.Irisbond
         }
 
         /// <summary>
-        /// Update the PATH environmental variable to include the irisbond libraries. IRISBOND-3159
+        /// Update the PATH environmental variable to include the irisbond libraries.
         /// </summary>
         private static void SetApplicationPathEnvironmentalVariables()
         {
