@@ -247,19 +247,19 @@ namespace SyreVan.EyeGaze
 				}
 				Logger.Instance.Error("Attempted to create eye gaze camera on disposed eye gaze factory");
 			}
-			catch (Exception arg)
+			catch (Exception ex)
 			{
-				Logger.Instance.ErrorFormat("Failed to create eye gaze device: {0}", arg);
+				Logger.Instance.ErrorFormat("Failed to create eye gaze device: {0}", ex);
 			}
 			return null;
 		}
 
 		public void CleanUpCameras(IEyeGazeSettings eyeGazeAccessMethod)
 		{
-			IEnumerable<KeyValuePair<EyeGazeCameraType, EyeGazeCameraServiceBase>> source = ((eyeGazeAccessMethod == null) ? _cameraServices : _cameraServices.Where((KeyValuePair<EyeGazeCameraType, EyeGazeCameraServiceBase> s) => s.Key != eyeGazeAccessMethod.SelectedCamera));
-			foreach (EyeGazeCameraServiceBase item in source.Select((KeyValuePair<EyeGazeCameraType, EyeGazeCameraServiceBase> pair) => pair.Value))
+			IEnumerable<KeyValuePair<EyeGazeCameraType, EyeGazeCameraServiceBase>> servicesToStop = ((eyeGazeAccessMethod == null) ? _cameraServices : _cameraServices.Where((KeyValuePair<EyeGazeCameraType, EyeGazeCameraServiceBase> s) => s.Key != eyeGazeAccessMethod.SelectedCamera));
+			foreach (EyeGazeCameraServiceBase service in servicesToStop.Select((KeyValuePair<EyeGazeCameraType, EyeGazeCameraServiceBase> pair) => pair.Value))
 			{
-				EyeGazeCamera.TryWithLogging(item.StopService, "Failed to stop eye gaze service " + item.GetType().Name);
+				EyeGazeCamera.TryWithLogging(service.StopService, "Failed to stop eye gaze service " + service.GetType().Name);
 			}
 		}
 
