@@ -28,16 +28,16 @@ namespace SyreVan.EyeGaze.Util
 
 		public void Start()
 		{
-			DateTime now = DateTime.Now;
+			DateTime frameStart = DateTime.Now;
 			while (_condition())
 			{
-				TimeSpan timeSpan = DateTime.Now - now;
-				TimeSpan timeSpan2 = _timePerFrame - timeSpan;
-				if (timeSpan2 > TimeSpan.Zero)
+				TimeSpan elapsed = DateTime.Now - frameStart;
+				TimeSpan remaining = _timePerFrame - elapsed;
+				if (remaining > TimeSpan.Zero)
 				{
-					Task.Delay(timeSpan2).Wait();
+					Task.Delay(remaining).Wait();
 				}
-				now = DateTime.Now;
+				frameStart = DateTime.Now;
 				_action();
 			}
 		}
