@@ -44,9 +44,9 @@ namespace SyreVan.Grids.Input.Filtering
         /// <returns>True if the point is within the fixation zone and <see cref="FixationTime"/> has elapsed</returns>
         public bool HasFixation(Point point)
         {
-            var overallZoom = GetAverage();
+            var averagePoint = GetAverage();
             var testDuration = DateTime.Now - _fixationTimeStamp;
-            var isInZone = MathEx.DistanceSqrd(overallZoom, point) < _minStartZoomDistanceSqrd;
+            var isInZone = MathEx.DistanceSqrd(averagePoint, point) < _minStartZoomDistanceSqrd;
 
             if (!isInZone)
             {
