@@ -112,8 +112,8 @@ namespace SyreVan.Grids.Input.Targets
 
         private static bool IsAudioFeedbackEnabled(ITarget target, UserAccessMethod settings)
         {
-            var overrideVo = target as IAudioFeedbackOverride;
-            return overrideVo?.PlaySoundWhenCellSelected ?? settings.PlaySoundWhenCellSelected;
+            var audioFeedbackOverride = target as IAudioFeedbackOverride;
+            return audioFeedbackOverride?.PlaySoundWhenCellSelected ?? settings.PlaySoundWhenCellSelected;
         }
     }
 }
