@@ -72,7 +72,7 @@ namespace SyreVan.EyeGaze.Desktop.UI.Views
             drawingContext.DrawRectangle(brushes[MonitorInfoQuality.Good], null, good);
 
             var middleY = ActualHeight * 0.5;
-            var middleMarkerLine = ActualWidth * MarkerWidthRatio;
+            var middleMarkerLine = ActualWidth * MiddleMarkerLineRatio;
             var middleMarkerLineStart = barMargin + (barWidth - middleMarkerLine) * 0.5;
             drawingContext.DrawLine(new Pen(lineBrush, 1), new Point(middleMarkerLineStart, middleY),
                 new Point(middleMarkerLineStart + middleMarkerLine, middleY));
