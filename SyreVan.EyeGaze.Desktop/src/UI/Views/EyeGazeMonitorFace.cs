@@ -237,13 +237,13 @@ namespace SyreVan.EyeGaze.Desktop.UI.Views
                         case EyeGazeMonitorType.Digilent:
                             var eyes = CreateEyesGeometry(left, right, line, angle, LeftEyeActualDiameter,
                                 RightEyeActualDiameter);
-                            var border2 = Geometry.Combine(
+                            var face = Geometry.Combine(
                                 CreateFaceGeometry(centre, line.Length * WidthRatio, line.Length * HeightRatio, angle,
                                     Distance),
                                 eyes, GeometryCombineMode.Exclude, null);
 
                                 drawingContext.DrawGeometry(GetAvatarBrush(),
-                                null, border2);
+                                null, face);
                             break;
                         case EyeGazeMonitorType.Tobii:
                             var leftEye = CreateEyeGeometry(left, line, angle, LeftEyeActualDiameter);
