@@ -538,7 +538,7 @@ public static class SEWrapper
         lock (_slimLock)
         {
             
-            var sw = DateTime.UtcNow;
+            var requestTime = DateTime.UtcNow;
             // Make sure we are dealing with request data that has each string marshaled into a managed string
             JsonRpcRequestResult result = seNativeFunction.Invoke().WithMarshaledStrings();
             
@@ -547,7 +547,7 @@ public static class SEWrapper
                 if (!_slimLock.Wait(timeoutOverride ?? _defaultRpcFunctionTimeout))
                 {
                     // The callback is called through the native code and thus would have been unlocked even if the result wasn't set yet
-                    Logger.Instance.Error($"SEWrapper.{caller}[{result.RequestId}] was PENDING and timed out after {(DateTime.UtcNow - sw).TotalMilliseconds}ms while waiting for callback");
+                    Logger.Instance.Error($"SEWrapper.{caller}[{result.RequestId}] was PENDING and timed out after {(DateTime.UtcNow - requestTime).TotalMilliseconds}ms while waiting for callback");
                     return new SeRpcFunctionResult<T>(default(T), SEJsonRpcRequestStatus.FAILED);
                 }
 
@@ -571,7 +571,7 @@ public static class SEWrapper
 
                 if (!caller.Contains(nameof(GetCameraImage)))
                 {
-                    Logger.Instance.Trace($"SEWrapper.{caller}[{result.RequestId}] returned {result.RequestStatus} after {(DateTime.UtcNow - sw).TotalMilliseconds}ms - \"{result.JsonResponse}\"");
+                    Logger.Instance.Trace($"SEWrapper.{caller}[{result.RequestId}] returned {result.RequestStatus} after {(DateTime.UtcNow - requestTime).TotalMilliseconds}ms - \"{result.JsonResponse}\"");
                 }
 
                 if (jsonResult?.Error != null && !errorCodesToIgnore.Any(code => code == jsonResult.Error.Code))
