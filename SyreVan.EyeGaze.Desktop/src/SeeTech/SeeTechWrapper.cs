@@ -166,8 +166,8 @@ internal static class SeeTechWrapper
         {
             () =>
             {
-                var handIn = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).Replace(" (x86)", "");
-                return Path.Combine(handIn, "SeeTech\\SeeTech.exe");
+                var programFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).Replace(" (x86)", "");
+                return Path.Combine(programFiles, "SeeTech\\SeeTech.exe");
             },
             () => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "SeeTech\\SeeTech.exe")
         };
