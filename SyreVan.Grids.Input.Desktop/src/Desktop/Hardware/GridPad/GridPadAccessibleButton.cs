@@ -66,11 +66,10 @@ namespace SyreVan.Grids.Input.Desktop.Hardware.GridPad
             IEnumerable<Command> commands;
             if (!_buttonDefinition.Features.HasFlag(AccessibleButtonFeatures.ButtonPresses))
             {
-                var placeholderCommands = new[]
+                commands = new[]
                 {
                     new Command(FirmwareControlledPlaceholderCommand.Instance),
                 };
-                commands = placeholderCommands;
             }
             else
             {
