@@ -56,11 +56,9 @@ namespace SyreVan.EyeGaze.Desktop.MyGaze
                     .5 - trackingStatus.rightEye.relativePositionY * .5), // top/down, originally down/top
             };
 
-            var eyesDistance = _customMonitorDistances.ToClampedNormalizedDistance(
+            fArgs.NormalizedDistance = _customMonitorDistances.ToClampedNormalizedDistance(
                 fArgs.LeftEyeFound ? trackingStatus.leftEye.relativePositionZ : (double?)null,
                 fArgs.RightEyeFound ? trackingStatus.rightEye.relativePositionZ : (double?)null);
-
-            fArgs.NormalizedDistance = eyesDistance;
 
             FireFrameRefresh(fArgs);
         }
