@@ -152,18 +152,17 @@ namespace SyreVan.EyeGaze.Desktop.SmartEye
 
 		static IEnumerable<SEScreen> ParseSEScreens(string input) {
 			var result = Regex.Match( input, SeScreenPattern );
-			IEnumerable<SEScreen> notEmpty;
+			IEnumerable<SEScreen> parsedSeScreens;
 			if( result.Success ) {
-				var parsedSeScreens = result.Groups.OfType<Group>().Select( g => SEScreen.TryParse( g.Value ) ).Where( s => s != null ).ToList();
-				notEmpty = parsedSeScreens;
+				parsedSeScreens = result.Groups.OfType<Group>().Select( g => SEScreen.TryParse( g.Value ) ).Where( s => s != null ).ToList();
 			} else {
-				notEmpty = Enumerable.Empty<SEScreen>();
+				parsedSeScreens = Enumerable.Empty<SEScreen>();
 			}
 
-			if( !notEmpty.Any() ) {
+			if( !parsedSeScreens.Any() ) {
 				Logger.Instance.Error( "SEWorldModel Failed to parse any SEScreens from " + input );
 			}
-			return notEmpty;
+			return parsedSeScreens;
 		}
 
 		static SEScreen CreateDefaultScreen(Int32Rect resolution) => new SEScreen {
