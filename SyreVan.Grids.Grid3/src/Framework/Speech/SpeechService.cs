@@ -336,7 +336,7 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
         {
             IGridPhoneVoiceData gridPhoneVoiceData = GridApp.GridPhoneService.CreateVoiceDataContainer();
 
-            if (gridPhoneVoiceData == null || !gridPhoneVoiceData.GetFormat(out var wordsPerMinute, out var volume, out var zero))
+            if (gridPhoneVoiceData == null || !gridPhoneVoiceData.GetFormat(out var sampleRate, out var bitsPerSample, out var channels))
             {
                 return;
             }
@@ -346,7 +346,7 @@ namespace SyreVan.Grids.Grid3.Framework.Speech
                 if (item.Recording == null)
                 {
                     // Speak using software synth
-                    var wavData = _speechEngine.CreateWav(item.Text, wordsPerMinute, volume, zero, pitch, speed, _speakingVoice);
+                    var wavData = _speechEngine.CreateWav(item.Text, sampleRate, bitsPerSample, channels, pitch, speed, _speakingVoice);
                     gridPhoneVoiceData.AddVoiceData(wavData, false);
                 }
                 else
