@@ -509,9 +509,9 @@ namespace SyreVan.Grids.Grid3
 
 		public static RotationAnimationInfo FromSecondsPerRotation(RotationalDirection direction, double radarSecondsPerRotation)
 		{
-			const double howManyRadsInHalfMyPi = 2 * Math.PI;
+			const double radsPerRotation = 2 * Math.PI;
 
-			double radsPerSec = howManyRadsInHalfMyPi / radarSecondsPerRotation;
+			double radsPerSec = radsPerRotation / radarSecondsPerRotation;
 			return new RotationAnimationInfo(direction, radsPerSec);
 		}
 
