@@ -316,7 +316,7 @@ namespace SyreVan.Grids.Grid3
 					try
 					{
 						newGridSet = GridSetPersister.OpenTemporaryCopy(gridSetItem.Name);
-						if (newGridSet.Settings.GridSetFileFormatVersion > 1)
+						if (newGridSet.Settings.GridSetFileFormatVersion > GridSet.CurrentGridSetFileFormatVersion)
 						{
 							newGridSet.ArchiveFolder.Dispose();
 							throw new GridSetLicenceException(String.Format(

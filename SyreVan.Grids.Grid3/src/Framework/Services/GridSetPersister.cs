@@ -78,7 +78,7 @@ namespace SyreVan.Grids.Grid3.Framework.Services
                         var savingFileName = gridSet.DisplayName + ".saving" + Path.GetExtension(encryptionChange ?? gridSet.Name);
                         using (var archiveFolder = tempGridSetsCollection.CreateArchive(savingFileName))
                         {
-                            gridSet.Settings.GridSetFileFormatVersion = 1;
+                            gridSet.Settings.GridSetFileFormatVersion = GridSet.CurrentGridSetFileFormatVersion;
                             StorageContainerPersister.Save(gridSet, null, false, archiveFolder, null);
                         }
 
