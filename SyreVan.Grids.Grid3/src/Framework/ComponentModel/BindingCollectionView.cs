@@ -117,10 +117,10 @@ public class BindingCollectionView<TSourceCollection, T> : IBindingCollectionVie
 	{
 		foreach (Func<T, T, int> sortProperty in _sortProperties)
 		{
-			int num = sortProperty(left, right);
-			if (num != 0)
+			int comparison = sortProperty(left, right);
+			if (comparison != 0)
 			{
-				return num;
+				return comparison;
 			}
 		}
 		return 0;
@@ -237,12 +237,12 @@ public class BindingCollectionView<TSourceCollection, T> : IBindingCollectionVie
 
 	private void AddItemsToGroups(IEnumerable<T> items)
 	{
-		foreach (IGrouping<BindingGroup<T>, T> item in items.GroupBy((T x) => FindGroupForItem(x, createIfMissing: true)).ToList())
+		foreach (IGrouping<BindingGroup<T>, T> group in items.GroupBy((T x) => FindGroupForItem(x, createIfMissing: true)).ToList())
 		{
-			item.Key.Items.AddRange(item, bulkChange: false);
-			foreach (T item2 in item)
+			group.Key.Items.AddRange(group, bulkChange: false);
+			foreach (T item in group)
 			{
-				OnItemAdded(item2);
+				OnItemAdded(item);
 			}
 		}
 	}
@@ -278,15 +278,15 @@ public class BindingCollectionView<TSourceCollection, T> : IBindingCollectionVie
 		{
 			startIndex = ((ICollection)(object)_source).Count;
 		}
-		int num = startIndex;
+		int nextIndex = startIndex;
 		foreach (T item in items)
 		{
 			if (_filter == null || _filter(item))
 			{
-				int index = (IsSortingOrFiltering ? GetIndexToInsertAt(item) : num);
+				int index = (IsSortingOrFiltering ? GetIndexToInsertAt(item) : nextIndex);
 				_sortedFilteredItems.Insert(index, item);
 				OnItemAdded(item);
-				num++;
+				nextIndex++;
 			}
 		}
 	}
@@ -330,21 +330,21 @@ public class BindingCollectionView<TSourceCollection, T> : IBindingCollectionVie
 			{
 				throw new NotSupportedException();
 			}
-			for (int num = _source.IndexOf(newItem) - 1; num >= 0; num--)
+			for (int sourceIndex = _source.IndexOf(newItem) - 1; sourceIndex >= 0; sourceIndex--)
 			{
-				T oldItem = _source[num];
-				int num2 = _sortedFilteredItems.IndexOf(oldItem);
-				if (num2 > -1)
+				T oldItem = _source[sourceIndex];
+				int sortedIndex = _sortedFilteredItems.IndexOf(oldItem);
+				if (sortedIndex > -1)
 				{
-					return num2 + 1;
+					return sortedIndex + 1;
 				}
 			}
 			return 0;
 		}
 		for (int i = 0; i < _sortedFilteredItems.Count; i++)
 		{
-			int num3 = CompareItems(newItem, _sortedFilteredItems[i]);
-			if (num3 <= 0)
+			int comparison = CompareItems(newItem, _sortedFilteredItems[i]);
+			if (comparison <= 0)
 			{
 				return i;
 			}
@@ -411,8 +411,8 @@ public class BindingCollectionView<TSourceCollection, T> : IBindingCollectionVie
 
 	private void AddSortDescriptionInternal<TProperty>(Func<T, TProperty> compiledPropertyFunc)
 	{
-		Func<T, T, int> item = (T x, T y) => Comparer<TProperty>.Default.Compare((x != null) ? compiledPropertyFunc(x) : default(TProperty), (y != null) ? compiledPropertyFunc(y) : default(TProperty));
-		_sortProperties.Add(item);
+		Func<T, T, int> sortProperty = (T x, T y) => Comparer<TProperty>.Default.Compare((x != null) ? compiledPropertyFunc(x) : default(TProperty), (y != null) ? compiledPropertyFunc(y) : default(TProperty));
+		_sortProperties.Add(sortProperty);
 		Refresh();
 	}
 
