@@ -442,6 +442,6 @@ public class BindingCollectionView<TSourceCollection, T> : IBindingCollectionVie
 
 	public void Dispose()
 	{
-		((INotifyCollectionChanged)_source).CollectionChanged -= OnSourceCollectionChanged;
+		_source.CollectionChanged -= OnSourceCollectionChanged;
 	}
 }
