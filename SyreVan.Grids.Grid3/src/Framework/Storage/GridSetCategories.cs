@@ -45,17 +45,17 @@ public static class GridSetCategories
 	{
 		foreach (OnlineGridsGridBundleCategory gridsetCategory in gridsetCategories)
 		{
-			List<OnlineGridsGridBundleCategory> list = partnerLocalCategories.Where((OnlineGridsGridBundleCategory cat) => gridsetCategory.Slug == cat.Slug).ToList();
-			foreach (OnlineGridsGridBundleCategory item in list)
+			List<OnlineGridsGridBundleCategory> sameSlugCategories = partnerLocalCategories.Where((OnlineGridsGridBundleCategory cat) => gridsetCategory.Slug == cat.Slug).ToList();
+			foreach (OnlineGridsGridBundleCategory partnerCategory in sameSlugCategories)
 			{
-				foreach (LocalGridSet newUserGridSet in item.NewUserGridSets)
+				foreach (LocalGridSet newUserGridSet in partnerCategory.NewUserGridSets)
 				{
-					List<LocalGridSet> list2 = new List<LocalGridSet>(gridsetCategory.NewUserGridSets);
-					list2.Add(newUserGridSet);
-					gridsetCategory.NewUserGridSets = list2.ToArray();
+					List<LocalGridSet> newUserGridSets = new List<LocalGridSet>(gridsetCategory.NewUserGridSets);
+					newUserGridSets.Add(newUserGridSet);
+					gridsetCategory.NewUserGridSets = newUserGridSets.ToArray();
 				}
 			}
-			partnerLocalCategories = partnerLocalCategories.Except(list).ToList();
+			partnerLocalCategories = partnerLocalCategories.Except(sameSlugCategories).ToList();
 			if (partnerLocalCategories.Any())
 			{
 				MergePartnerLocalCategories(gridsetCategory.Children, ref partnerLocalCategories);
