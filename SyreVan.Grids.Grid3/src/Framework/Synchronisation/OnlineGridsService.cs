@@ -155,7 +155,7 @@ namespace SyreVan.Grids.Grid3.Framework.Synchronisation
 
             try
             {
-                var client = new DropboxClient(user as UserViewModelBase, null);
+                var client = new DropboxClient(user, null);
 
                 try
                 {
@@ -182,8 +182,7 @@ namespace SyreVan.Grids.Grid3.Framework.Synchronisation
             var translationService = ServiceContainer.GlobalInstance.GetService<ITranslationService>();
             var locale = translationService.GetUiLocale(false);
             var onlineGridsClient = CreateClient(user);
-            var result = await onlineGridsClient.UpdateMemberAsync(user as UserViewModelBase, locale.Name, locale.Name, cancellationToken);
-            return result;
+            return await onlineGridsClient.UpdateMemberAsync(user, locale.Name, locale.Name, cancellationToken);
         }
     }
 }
