@@ -29,19 +29,19 @@ namespace SyreVan.Grids.Grid3.Framework.Synchronisation
         {
             AddDisposeAction(() => DeleteLock(path));
 
-            var cancelationToken = AddDisposable(new CancellationTokenSource());
-            var cancelationTokenToken = cancelationToken.Token;
-            AddDisposeAction(cancelationToken.Cancel);
+            var cancellationTokenSource = AddDisposable(new CancellationTokenSource());
+            var cancellationToken = cancellationTokenSource.Token;
+            AddDisposeAction(cancellationTokenSource.Cancel);
 
             Task.Run(() =>
             {
                 try
                 {
-                    while (!cancelationTokenToken.IsCancellationRequested)
+                    while (!cancellationToken.IsCancellationRequested)
                     {
-                        Task.Delay(_refreshTime, cancelationTokenToken).Wait();
+                        Task.Delay(_refreshTime, cancellationToken).Wait();
 
-                        if (!cancelationTokenToken.IsCancellationRequested)
+                        if (!cancellationToken.IsCancellationRequested)
                         {
                             CreateLock(path);
 
@@ -57,7 +57,7 @@ namespace SyreVan.Grids.Grid3.Framework.Synchronisation
                         Logger.Instance.ErrorFormat("Locking token task ended - {0}", t);
                     }
                 }
-            }, cancelationTokenToken);
+            }, cancellationToken);
         }
 
         public static bool IsLocked(string path)
