@@ -17,14 +17,13 @@ namespace SyreVan.Collections.Generic
 
         public ObservableViewModelSynchronisingCollection(Dictionary<Type, Func<TModel, TViewModel>> createViewModelFunctions, ObservableCollection<TModel> modelCollection, bool keepInSync)
         {
-            var models = modelCollection;
             _creators = createViewModelFunctions;
-            _models = models;
+            _models = modelCollection;
             _synchronise = keepInSync;
             _updatingFromModels = true;
             try
             {
-                foreach (var model in models)
+                foreach (var model in modelCollection)
                 {
                     Add(Create(model));
                 }
@@ -35,7 +34,7 @@ namespace SyreVan.Collections.Generic
             }
             if (keepInSync)
             {
-                models.CollectionChanged += OnModelsChanged;
+                modelCollection.CollectionChanged += OnModelsChanged;
             }
         }
 
