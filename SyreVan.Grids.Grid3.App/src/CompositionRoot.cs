@@ -50,7 +50,6 @@ using SyreVan.FluentUI.CrashReporting;
 using SyreVan.Grids.Storage;
 using SyreVan.Grids.Storage.PlugIns.ComputerControl;
 using SyreVan.Grids.Storage.PlugIns.Speech;
-using SyreVan.Grids.Storage.Grid3.ComputerSettings;
 using SyreVan.Grids.Storage.Services;
 using SyreVan.Grids.Storage.Services.Telemetry;
 using SyreVan.IO;
