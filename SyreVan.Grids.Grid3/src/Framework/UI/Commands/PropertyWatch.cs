@@ -727,9 +727,9 @@ namespace SyreVan.Grids.Grid3.Framework.UI.Commands
 							}
 						}
 					if (e.NewItems != null)
-						foreach (INotifyPropertyChanged old in e.NewItems) {
+						foreach (INotifyPropertyChanged added in e.NewItems) {
 							var succ = _pattern.Clone();
-							succ.Head.Source = old;
+							succ.Head.Source = added;
 							_next.Add(succ);
 							succ.WatchedPropertyChanged += next_WatchedPropertyChanged;
 						}
