@@ -122,7 +122,7 @@ namespace SyreVan.Grids.Storage.PlugIns.ComputerControl
 
         #endregion
 
-        #region Device Volume Live Cell (PC-3565)
+        #region Device Volume Live Cell
 
         /// <summary>
         /// The plugin ID for the live cell to control the current output device volume and mute state.

@@ -25,7 +25,7 @@ namespace SyreVan.Grids.Storage.PlugIns.ComputerSession
 
         #endregion
 
-        #region SecondScreenLiveCell (PC-2608)
+        #region SecondScreenLiveCell
 
         /// <summary>
         /// The plugin ID for the live cell to control the second screen visibility.

@@ -8,7 +8,7 @@ using SyreVan.Symbols;
 
 namespace SyreVan.Grids.Storage.PlugIns.Framework
 {
-    [Obsolete("To be removed as part of GRID-7805")]
+    [Obsolete("To be removed")]
     public class SpecialCellInfo : ISpecialCellInfoDefinition
     {
         public CellType CellType { get; }
@@ -55,7 +55,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework
         }
     }
 
-    [Obsolete("To be removed as part of GRID-7805")]
+    [Obsolete("To be removed")]
     public class WorkspaceCellInfo : SpecialCellInfo, IWorkspaceInfoDefinition
     {
         public string EditModeText { get; private set; }
@@ -67,7 +67,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework
         }
     }
 
-    [Obsolete("To be removed as part of GRID-7805")]
+    [Obsolete("To be removed")]
     public class AutoContentCellInfo : SpecialCellInfo, IAutoContentInfoDefinition
     {
         public string CommandDescription { get; private set; }
@@ -89,7 +89,7 @@ namespace SyreVan.Grids.Storage.PlugIns.Framework
         }
     }
 
-    [Obsolete("To be removed as part of GRID-7805")]
+    [Obsolete("To be removed")]
     public class LiveCellInfo : SpecialCellInfo, ILiveCellInfoDefinition
     {
         public LiveCellType LiveCellType { get; set; }
