@@ -3,7 +3,6 @@ using SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels.CommandParameterEdito
 using SyreVan.Grids.Storage.PlugIns.Speech;
 
 
-
 namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
 {
 
