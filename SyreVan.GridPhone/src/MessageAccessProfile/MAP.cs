@@ -217,7 +217,7 @@ namespace SyreVan.GridPhone.MessageAccessProfile
         public string type { get; set; }
 
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public UInt16 size { get; set; }
+        public UInt32 size { get; set; }
 
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public string text { get; set; }
