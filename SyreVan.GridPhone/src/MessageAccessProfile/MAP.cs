@@ -226,7 +226,7 @@ namespace SyreVan.GridPhone.MessageAccessProfile
         public string reception_status { get; set; }
 
         [System.Xml.Serialization.XmlAttributeAttribute()]
-        public byte attachment_size { get; set; }
+        public UInt32 attachment_size { get; set; }
 
         [System.Xml.Serialization.XmlAttributeAttribute()]
         public string priority { get; set; }
