@@ -333,7 +333,7 @@ namespace SyreVan.GridPhone
 
 				if (connection is { ConnectionStatus: not GridPhoneStatus.Disconnected })
 				{
-					waitingOnData = waitingOnData || connection.DoProcessing(token);
+					waitingOnData |= connection.DoProcessing(token);
 					if (connection.ConnectionStatus == GridPhoneStatus.Connected)
 					{
 						if (connection is IPreservedConnection c && _phoneServices.ShouldSendKeepAliveMessage(service, waitingOnData))
