@@ -5,6 +5,7 @@ using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Email;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.EnvironmentControl;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Framework.Messaging;
 using SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Sms;
+using SyreVan.Grids.Grid3.Modules.GridWindow.ViewModels;
 using SyreVan.Grids.Storage.PlugIns.EnvironmentControl;
 using SyreVan.Grids.Storage.Grid3.ContactCaches;
 using static SyreVan.Grids.Grid3.Tests.PlugIns.PlugInGridSet;
@@ -143,6 +144,26 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
 
             Assert.Equal("Fay Bell", plugIn.GetText().Text);
             Assert.DoesNotContain(GridApp.UserContacts.GetManager("Contacts").GetContacts(), c => c.DisplayName == "Ed Ash");
+            grids.Touch("Delete");
+        }
+
+        [Fact]
+        public async Task TheContactBeingEditedIsStillShownAfterEditingTheGridSet()
+        {
+            using var grids = await OpenAsync("ContactsKept", Editor(Type("Hal Ives"), Type("Ida Jones")));
+            grids.Touch("New");
+            grids.Touch("Type Hal Ives");
+            grids.Touch("New");
+            grids.Touch("Type Ida Jones");
+            grids.Touch("Name");
+
+            await grids.Window.MainWindow.SetActiveViewTypeAsync(ActiveViewType.Editor);
+            await grids.Window.MainWindow.SetActiveViewTypeAsync(ActiveViewType.Viewer);
+
+            Assert.Equal("Ida Jones", grids.Window.Viewer.PlugInManager.GetPlugIn<ContactsPlugIn>().GetText().Text);
+            Phones.WaitUntil(() => Listed(grids).Contains("Hal Ives"), "Hal listed");
+            grids.Touch("Hal Ives");
+            grids.Touch("Delete");
             grids.Touch("Delete");
         }
 

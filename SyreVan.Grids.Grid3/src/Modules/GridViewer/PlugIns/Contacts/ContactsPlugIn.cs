@@ -45,8 +45,10 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts
       // Core.PlugIn must be set before Core.Contact
       Core.PlugIn = this;
 
-      plugInState?.ApplyTo(this);
-      EditContact(ContactManager.Contacts.OrderBy(c => c.Caption).Select(c => c.Model.Id).FirstOrDefault());
+      if (plugInState != null)
+        plugInState.ApplyTo(this);
+      else
+        EditContact(ContactManager.Contacts.OrderBy(c => c.Caption).Select(c => c.Model.Id).FirstOrDefault());
     }
 
     protected override IWorkspacePlugInState CreatePlugInState()
