@@ -107,6 +107,23 @@ namespace SyreVan.Grids.Grid3.Tests.PlugIns
         }
 
         [Fact]
+        public async Task AMemoizedElementWhoseIdCameBackInQuotesIsFoundWhileItIsOnThePage()
+        {
+            using var site = new LocalWebSite(Pages);
+            _ = ProgramFixture.Root;
+            GridApp.User.Settings.WebBrowserSettings.HomePage = site.Root + "garden.html";
+            using var grids = await OpenAsync("Browser", Grid("Start", Special("Workspace", "WebBrowser")));
+            var browser = await ShowBrowserAsync(grids);
+            Phones.WaitUntil(() => browser.PageTitle == "Garden news", "The page shown");
+            var page = browser.WebBrowserContainer.Browser;
+            var id = (await page.ExecuteJavaScriptAsync("document.querySelector('h1')._grid_ensureId()")).Result;
+
+            await page.SetMemoizedElementAsync("data-test-current", new HtmlElementReference(page.Identifier, "\"" + id + "\""));
+
+            Assert.Equal(id, (await page.GetMemoizedElementAsync("data-test-current"))?.ElementID);
+        }
+
+        [Fact]
         public async Task KeysTypedIntoAPagesTextFieldGoThroughTheKeyboardLayout()
         {
             using var site = new LocalWebSite(Pages);

@@ -298,11 +298,11 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.WebBrowser
             HtmlElementReference element = await ((IWebBrowserFrame)webBrowser).EvaluateJavaScriptAsync<HtmlElementReference>("window._grid_getMemoizedElement('" + currentElementDataAttributeName + "')");
             if (element == null)
                 return null;
+            element.ElementID = element.ElementID.Trim('"');
             string format = "document._grid_getElementById('" + element.ElementID + "') !== null";
             IWebBrowserFrame frame = webBrowser.GetFrameById(element.FrameIdentifier);
             if (frame == null)
                 return null;
-            element.ElementID = element.ElementID.Trim('"');
             return !await frame.EvaluateJavaScriptAsync<bool>(format) ? null : element;
         }
 
