@@ -47,6 +47,23 @@ namespace SyreVan.Speech.Tests
             Assert.Contains(text.IndexOf("chips"), utterance.Words);
             Assert.Contains(text.IndexOf("please"), utterance.Words);
         }
+
+        [Fact]
+        public void Speak_Sapi5_VoiceOfALongerCultureName_RaisesTheWordPositionsOfTheText()
+        {
+            using var machine = new SpeechMachine();
+            using var engine = new SpeechEngine();
+            var utterance = new Utterance(engine);
+            engine.Voice = VoiceOf(engine, "SAPI5", "Spanish (Latin America)");
+            Assert.Equal("es-419", engine.Voice.LanguageCode);
+
+            const string text = "hola amigos mios";
+            engine.Speak(text);
+
+            Assert.True(utterance.WaitStopped());
+            Assert.Contains(0, utterance.Words);
+            Assert.Contains(text.IndexOf("mios"), utterance.Words);
+        }
     
         [Fact]
         public void Speak_Sapi5_AfterAPhraseWithAOneLetterWord_RaisesTheLastWordWhereItStarts()

@@ -27,10 +27,13 @@ namespace SyreVan.Speech.SpeechEngines
                 // Share the values of 0-100 between -100% and +100%
                 (speed < 50 ? "-" : "+") + Math.Abs((speed * 2) - 100).ToString("000") + "%"
                 );
+            // Spaces after the XML declaration pad the header to its fixed length, whatever the length of the culture name
+            ssml = ssml.Insert("<?xml version=\"1.0\"?>".Length, new string(' ', Math.Max(0, HeaderLength - ssml.Length)));
             if (ssml.Length != HeaderLength)
                 throw new InvalidOperationException();
             return ssml + (isEscaped ? text : SecurityElement.Escape(text)) + "</prosody></speak>";
         }
-        public static int HeaderLength = 94;
+        // Holds a culture name of up to 84 characters, the longest a Windows locale name can be
+        public static int HeaderLength = 173;
     }
 }
