@@ -89,7 +89,7 @@ namespace TonicStandard
                 JObject responseObject = JObject.Parse(responseString);
 
 
-                String personal_filename = "personal.model"; // there can be only one personal file per install
+                String personal_filename = responseObject["id"] + "_v1.model"; // the personal voice's model, named as its download names it (version 1, as reported below)
                 var filepath = Path.Combine(path, personal_filename);
 
                 var isDownloaded = helper.isVoiceDownloaded(filepath);
