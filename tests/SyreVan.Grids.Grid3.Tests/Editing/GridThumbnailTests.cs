@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using SyreVan.Grids.Grid3.Modules.GridEditor.Services;
 using SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels;
 using SyreVan.Grids.Grid3.Modules.GridThumbnail.Services;
 using SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels;
@@ -21,6 +23,18 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4).ToArray());
             var image = SyreVan.Drawing.PlatformFactory.CreateImage(new System.IO.MemoryStream(png));
             Assert.Equal((64, 48), (image.PixelWidth, image.PixelHeight));
+        }
+
+        [Fact]
+        public async Task AGridSetExportedToTheOlderFormatKeepsItsGridsThumbnails()
+        {
+            _ = ProgramFixture.Root;
+            await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem("Sample.gridset"));
+            using var exported = GridSetWithThumbnails.Create(new GridSetItem("Sample.gridset"), _ => { }, CancellationToken.None);
+
+            using var folder = exported.CreateGrid2GridSetWithThumbnails(_ => { });
+
+            Assert.NotNull(folder.GetEntry("Grids/Start/thumbnail.jpg"));
         }
     }
 }

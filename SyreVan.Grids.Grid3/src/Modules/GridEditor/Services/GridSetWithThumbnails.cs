@@ -137,6 +137,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridEditor.Services
                     if (GridThumbnailRenderingUtils.TryRenderThumbnail(gridViewModel, false, out var thumbnailData, ExportedGridThumbnailWidth, ExportedGridThumbnailHeight))
                     {
                         _extraFiles.Add(FileData.FromBytes(Path.Combine(grids.Name, folderGrid.Name, "thumbnail.jpg"), thumbnailData));
+                        _thumbnails.Add(new GridThumbnailViewModel(gridViewModel.Model, _gridSet) { ImageSymbol = new DataSymbol(thumbnailData, GridThumbnailStorage.ThumbnailFileExtension) });
                     }
 
                     progressAction(++count * 100.0 / gridViewModels.Count);
