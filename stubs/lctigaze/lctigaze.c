@@ -2,8 +2,11 @@
  * Stand-in for LC Technologies' Eyegaze Edge tracking library (lctigaze.dll) and its camera (a device): the
  * calls of the eye gaze driver. The camera sees where the user looks (lc_standin_look, from a test); each
  * EgGetData reports that gaze in screen pixels. EgCalibrate2 stands for the library's own calibration screen,
- * which it draws itself: it marks the user calibrated.
+ * which it draws itself, with the targets EgSetCalibrationParms set: it marks the user calibrated and writes the
+ * calibration to Calibration.Dat beside the library, unless the user escapes the screen (lc_standin_escape_calibration).
  */
+#define _GNU_SOURCE
+#include <dlfcn.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <string.h>
@@ -52,10 +55,21 @@ typedef struct {
     int iHeight;
 } StEyeImageInfo;
 
+/* The leading fields of the calibration parameters. */
+typedef struct {
+    int iNumCalPoints;
+    int iCalFixationTimeCounts;
+    float fMaxEyeMotion;
+    float fMaxCalPointErrorIn;
+    float fMaxCalRmsErrorIn;
+    int iCalCurDia;
+} StEgCalParms;
+
 enum { NO_ERROR = 0, EYEGAZE_ALREADY_RUNNING = 9101, TRACKING_TERMINATED = 9102 };
 
 static int running;
 static int calibrated;
+static int calibration_points = 9, target_diameter = 3, escape_calibration;
 static StEgData data;
 static int gaze_found, gaze_x, gaze_y;
 static unsigned int field;
@@ -69,6 +83,11 @@ void lc_standin_look(int found, int x, int y)
 }
 
 int lc_standin_is_calibrated(void) { return calibrated; }
+int lc_standin_calibration_points(void) { return calibration_points; }
+int lc_standin_target_diameter(void) { return target_diameter; }
+
+/* The user leaves the calibration screen with Escape (escape = 1): no calibration is made. */
+void lc_standin_escape_calibration(int escape) { escape_calibration = escape; }
 
 int EgGetVersion(void) { return 20180101; }
 
@@ -108,10 +127,29 @@ int EgGetData(StEgControl *control)
     return NO_ERROR;
 }
 
+int EgSetCalibrationParms(StEgControl *control, StEgCalParms *parms)
+{
+    calibration_points = parms->iNumCalPoints;
+    target_diameter = parms->iCalCurDia;
+    return NO_ERROR;
+}
+
 void EgCalibrate2(StEgControl *control, int calAppType)
 {
-    if (running && control->hEyegaze != NULL)
-        calibrated = 1;
+    Dl_info library;
+    char path[4096];
+    if (!running || control->hEyegaze == NULL || escape_calibration)
+        return;
+    calibrated = 1;
+    if (dladdr((void *)EgCalibrate2, &library) && library.dli_fname != NULL) {
+        const char *slash = strrchr(library.dli_fname, '/');
+        snprintf(path, sizeof path, "%.*sCalibration.Dat", slash ? (int)(slash + 1 - library.dli_fname) : 0, library.dli_fname);
+        FILE *f = fopen(path, "a");
+        if (f) {
+            fprintf(f, "calibration of %d points\n", calibration_points);
+            fclose(f);
+        }
+    }
 }
 
 int EgExit(StEgControl *control)

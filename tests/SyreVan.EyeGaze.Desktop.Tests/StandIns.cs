@@ -7,6 +7,9 @@ namespace SyreVan.EyeGaze.Desktop.Tests
     {
         [DllImport("lctigaze.dll")] public static extern void lc_standin_look(int found, int x, int y);
         [DllImport("lctigaze.dll")] public static extern int lc_standin_is_calibrated();
+        [DllImport("lctigaze.dll")] public static extern int lc_standin_calibration_points();
+        [DllImport("lctigaze.dll")] public static extern int lc_standin_target_diameter();
+        [DllImport("lctigaze.dll")] public static extern void lc_standin_escape_calibration(int escape);
 
         [DllImport("SeeTechCom.dll")] public static extern void seetech_standin_look(int onScreen, double x, double y);
         [DllImport("SeeTechCom.dll")] public static extern void seetech_standin_blink();

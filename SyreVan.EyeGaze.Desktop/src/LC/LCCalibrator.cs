@@ -18,8 +18,11 @@ namespace SyreVan.EyeGaze.Desktop.LC
 
         public void Calibrate(IEyeGazeSettings settings, IEnumerable<CalibrationPointResult> recalibrationPoints)
         {
+            var calibrationParameters = ConvertCalibrationSettings(settings);
+            LCWrapper.SetCalibrationParms(ref calibrationParameters);
+            var calibrationBefore = GetCalibrationFileMD5();
             LCWrapper.Calibrate2(LCCalibrationDisability.EG_CALIBRATE_DISABILITY_APP);
-            FireCalibrationResultReceived(CalibrationResult.Success);
+            FireCalibrationResultReceived(GetCalibrationFileMD5().SequenceEqual(calibrationBefore) ? CalibrationResult.Failed : CalibrationResult.Success);
         }
 
         private byte[] GetCalibrationFileMD5()
