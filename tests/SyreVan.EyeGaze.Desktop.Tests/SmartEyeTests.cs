@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using SyreVan.EyeGaze.Calibration;
+using SyreVan.EyeGaze.Desktop.SmartEye;
 using SyreVan.EyeGaze.Device;
 using SyreVan.EyeGaze.Monitor;
 using static SyreVan.EyeGaze.Desktop.Tests.StandIns;
@@ -64,6 +65,14 @@ namespace SyreVan.EyeGaze.Desktop.Tests
             Assert.Equal(65, advanced.Distance.Value);
             Assert.Equal((int)IlluminationMode.HighIr, se_standin_illumination_mode());
             Assert.True(Factory.SupportsSettingIlluminationMode(EyeGazeCameraType.SmartEye));
+        }
+
+        [Fact]
+        public void Without_a_connection_to_the_tracker_the_illumination_mode_is_unknown()
+        {
+            SEWrapper.DisconnectRpcService();
+
+            Assert.Null(SEWrapper.GetIlluminationMode());
         }
 
         [Fact]

@@ -459,9 +459,9 @@ public static class SEWrapper
         ) is { Success: true, Result: not null };
     }
 
-    public static IlluminationMode GetIlluminationMode()
+    public static IlluminationMode? GetIlluminationMode()
     {
-        return SeRpcFunction<SmartEyeIlluminationMode>(seFunc: seGetIlluminationMode).IlluminationMode;
+        return SeRpcFunction<SmartEyeIlluminationMode>(seFunc: seGetIlluminationMode)?.IlluminationMode;
     }
     
     public static bool SetIlluminationMode(IlluminationMode mode)
