@@ -70,6 +70,11 @@ public class CustomScreenPointBehavior : ReattachableBehaviorBase<Panel>
         }
     }
 
+    protected override void OnLoaded(object sender, RoutedEventArgs e)
+    {
+        this.AttachEvents(this.PointRenderer);
+    }
+
     protected override void OnCleanup()
     {
         RemovePoint();
