@@ -46,8 +46,8 @@ namespace SyreVan.Grids.Grid3.Framework.Storage
                 {
                     _cacheManagers.Add(cacheId, CreateOrLoadManager(cacheId));
                 }
+                return _cacheManagers[cacheId];
             }
-            return _cacheManagers[cacheId];
         }
 
         public void Dispose()
