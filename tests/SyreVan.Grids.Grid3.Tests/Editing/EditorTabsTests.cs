@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using SyreVan.Common;
+using SyreVan.Grids.Grid3.Framework.UI.Commands;
 using SyreVan.Grids.Grid3.Modules.GridEditor.EditActions;
 using SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels;
 using SyreVan.Grids.Grid3.Tests.Windows;
@@ -82,6 +83,20 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             editor.FileTab.IsOpen = true;
             var folder = Path.Combine(ProgramFixture.Root.DataFolder, "Thumbnails", GridApp.User.FolderName, "Thumbnail kept.gridset", "Start");
             await ProgramWindows.WaitUntilAsync(() => Directory.Exists(folder) && Directory.GetFiles(folder, "*.jpg").Length > 0, "no thumbnail in " + folder);
+        }
+
+        [Fact]
+        public async Task AWatchOnTheEditorsUndoLetsGoOfTheEditorWhenItsSourceIsCleared()
+        {
+            var (window, editor, hello) = await PictureTests.EditHelloAsync("Undo watch cleared");
+            using var _ = window;
+            var changes = 0;
+            var watch = new PropertyWatchTrigger(PropertyWatchChain.FromLambda<GridEditorViewModelBase>(e => e.EditingContext.HasActionsToUndo), () => changes++, editor);
+
+            watch.Source = null;
+            editor.EditingContext.DoAction(new ChangeCellBackgroundColorAction(hello.Content.StyleContent, Colors.Red));
+
+            Assert.Equal(2, changes);
         }
 
         private sealed class FailingAction : GridEditAction

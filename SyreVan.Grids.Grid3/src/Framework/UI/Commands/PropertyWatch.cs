@@ -134,7 +134,7 @@ namespace SyreVan.Grids.Grid3.Framework.UI.Commands
 		private void OnWatchedPropertyChanged(string propertyName)
 		{
 			if (Next != null && propertyName == _propName)
-				Next.Source = _getter(Source);
+				Next.Source = Source == null ? null : _getter(Source);
 		}
 		#endregion
 	}
