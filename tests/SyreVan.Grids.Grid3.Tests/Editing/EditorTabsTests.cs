@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -97,6 +98,22 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             editor.EditingContext.DoAction(new ChangeCellBackgroundColorAction(hello.Content.StyleContent, Colors.Red));
 
             Assert.Equal(2, changes);
+        }
+
+        [Fact]
+        public async Task AWatchOnACellListedTwiceFollowsTheCopyLeftWhenOneIsRemoved()
+        {
+            var (window, _, hello) = await PictureTests.EditHelloAsync("Cell watched twice");
+            using var __ = window;
+            var cells = new ObservableCollection<EditableCellViewModel> { hello, hello };
+            var changes = 0;
+            _ = new PropertyWatchTrigger(PropertyWatchChain.FromLambda<ObservableCollection<EditableCellViewModel>>(c => c.CollectionWatch(cell => cell.IsSelected)), () => changes++, cells);
+
+            cells.RemoveAt(1);
+            changes = 0;
+            hello.IsSelected = CellSelectionType.None;
+
+            Assert.Equal(1, changes);
         }
 
         private sealed class FailingAction : GridEditAction

@@ -718,9 +718,9 @@ namespace SyreVan.Grids.Grid3.Framework.UI.Commands
 					if (e.OldItems != null)
 						foreach (INotifyPropertyChanged old in e.OldItems) {
 							// Clones are matched to removed items by reference to their head
-							// Source; if the same item is in the list twice, SingleOrDefault finds
-							// two matches and throws.
-							var queued = _next.SingleOrDefault((x) => x.Head.Source == old);
+							// Source; if the same item is in the list twice, one of its clones
+							// goes for each copy removed.
+							var queued = _next.FirstOrDefault((x) => x.Head.Source == old);
 							if (queued != null) {
 								_next.Remove(queued);
 								queued.WatchedPropertyChanged -= next_WatchedPropertyChanged;
