@@ -68,6 +68,19 @@ namespace SyreVan.Grids.Grid3.Tests.Editing
             Assert.Contains("is not activated on this computer", ProgramFixture.Log.ToString());
         }
 
+        [Fact]
+        public async Task OpeningAGridSetOfANewerFileFormatFromTheExplorerLeavesTheOpenGridSetOpen()
+        {
+            _ = ProgramFixture.Root;
+            ProgramFixture.WriteGridSet("Newer format", string.Format(Settings, "<GridSetFileFormatVersion>2</GridSetFileFormatVersion>"), ("Start", Grid));
+            await GridSetItemViewModel.SetCurrentGridSetAsync(new GridSetItem("Sample.gridset"));
+            using var item = new GridSetItemViewModel(new GridSetItem("Newer format.gridset"));
+
+            await item.OnActivated();
+
+            Assert.Equal("Sample.gridset", GridApp.CurrentGridSet?.Name);
+        }
+
         private static async Task<(GridWindowViewModel Window, GridExplorerViewModelBase Explorer, AddGridSetWindowViewModel Browser)> OpenGridSetBrowserAsync()
         {
             _ = ProgramFixture.Root;

@@ -288,7 +288,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
 
             try
             {
-                if (GridSetSettings == null && SyncState == FileSyncState.OutdatedGridSet)
+                if (GridSetSettings != null && SyncState == FileSyncState.OutdatedGridSet)
                 {
                     Notification.Enqueue(
                         string.Format(StringTranslator.T("You need to update {0} to open this grid set.", "User Settings", null, null), PlatformUtility.AppName),
