@@ -43,25 +43,14 @@ namespace SyreVan.GridPhone.Tests
         }
 
         [Fact]
-        public void AListingWithAMessageOf64KBOrMoreIsRead()
+        public void AListingWithAMessageOf64KBOrMoreAndAttachmentsOver255BytesIsRead()
         {
-            var listing = Encoding.UTF8.GetBytes("<MAP-msg-listing version=\"1.0\"><msg handle=\"0400000000000005\" datetime=\"20240301T100000\" sender_addressing=\"+447700900123\" type=\"MMS\" size=\"70000\" /></MAP-msg-listing>");
+            var listing = Encoding.UTF8.GetBytes("<MAP-msg-listing version=\"1.0\"><msg handle=\"0400000000000005\" datetime=\"20240301T100000\" sender_addressing=\"+447700900123\" type=\"MMS\" size=\"70000\" attachment_size=\"300\" /></MAP-msg-listing>");
             var response = new ObexResponse(StatusCode.OK | StatusCode.Final, FakeObexPhone.ByteHeader(0x49, listing));
 
             var messages = SmsMessageParser.Parse(response.DeserialiseBody<MessageListingList>(), MessageFolderType.Inbox);
 
             Assert.Equal(new[] { "0400000000000005" }, messages.Select(m => m.Handle));
-        }
-
-        [Fact]
-        public void AListingWithAttachmentsOver255BytesIsRead()
-        {
-            var listing = Encoding.UTF8.GetBytes("<MAP-msg-listing version=\"1.0\"><msg handle=\"0400000000000006\" datetime=\"20240301T100000\" sender_addressing=\"+447700900123\" type=\"MMS\" attachment_size=\"300\" /></MAP-msg-listing>");
-            var response = new ObexResponse(StatusCode.OK | StatusCode.Final, FakeObexPhone.ByteHeader(0x49, listing));
-
-            var messages = SmsMessageParser.Parse(response.DeserialiseBody<MessageListingList>(), MessageFolderType.Inbox);
-
-            Assert.Equal(new[] { "0400000000000006" }, messages.Select(m => m.Handle));
         }
 
         [Fact]

@@ -46,9 +46,13 @@ namespace SyreVan.Grids.Grid3.Modules.GridViewer.PlugIns.Contacts
       Core.PlugIn = this;
 
       if (plugInState != null)
+      {
         plugInState.ApplyTo(this);
+      }
       else
+      {
         EditContact(ContactManager.Contacts.OrderBy(c => c.Caption).Select(c => c.Model.Id).FirstOrDefault());
+      }
     }
 
     protected override IWorkspacePlugInState CreatePlugInState()
