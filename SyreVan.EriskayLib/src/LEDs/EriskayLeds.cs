@@ -117,7 +117,10 @@ internal class EriskayLeds : IEriskayLeds, IEriskayDeviceFeature
 
         lock (_animationsLock)
         {
-            if (_animations.TryGetValue(index, out var previous)) previous.Complete();
+            if (_animations.TryGetValue(index, out var previous))
+            {
+                previous.Complete();
+            }
             _animations[index] = new(index, _ledStates[index], color, TimerService.Now, time);
             _updatingTask.Signal();
             return _animations[index];

@@ -127,12 +127,12 @@ namespace SyreVan.EyeGaze.Desktop.MyGaze
             //EyeGazeServer disables the idle processor - then doesn't allow our screen saver to kick in or turn off monitors
             if (_defaultProcessIdleDisableAC == false)
             {
-                Logger.Instance.Info("MyGaze setting disabling idle processor for AC");
+                Logger.Instance.Info("MyGaze re-enabling idle processor for AC");
                 PowerManagement.IsProcessIdleDisabledAC = false;
             }
             if (_defaultProcessIdleDisableDC == false)
             {
-                Logger.Instance.Info("MyGaze setting disabling idle processor for DC");
+                Logger.Instance.Info("MyGaze re-enabling idle processor for DC");
                 PowerManagement.IsProcessIdleDisabledDC = false;
             }
             

@@ -90,7 +90,7 @@ namespace SyreVan.EyeGaze.Desktop.SmartEye
             }
             catch (Exception ex)
             {
-                // unwrap any AggregateExceptions passed back from the Task.Delay
+                // unwrap any AggregateExceptions
                 while (ex is AggregateException a)
                     ex = a.InnerException;
 

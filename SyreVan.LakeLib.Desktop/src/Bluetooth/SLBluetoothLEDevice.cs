@@ -51,13 +51,11 @@ namespace SyreVan.LakeLib.Desktop.Bluetooth
 
         public async Task<ushort> GetMaxPduSize()
         {
-            using (var session = await GattSession.FromDeviceIdAsync(_device.BluetoothDeviceId))
-            {
-                if (session == null)
-                    return 64;
+            using var session = await GattSession.FromDeviceIdAsync(_device.BluetoothDeviceId);
+            if (session == null)
+                return 64;
 
-                return session.MaxPduSize;
-            }
+            return session.MaxPduSize;
         }
 
         public async Task<List<ISLBluetoothService>> GetServices([CallerMemberName] string caller = null)

@@ -47,7 +47,11 @@ namespace SyreVan.Text.Phrases
         public override object Final(object contextData)
         {
             var temp = contextData as DistanceWeightTempData;
-            if (temp == null) return System.DBNull.Value;
+            if (temp == null)
+            {
+                return System.DBNull.Value;
+            }
+
             return((temp.WithinThreshold - temp.OutsideThreshold)/ (double)temp.Total) * 0.5;
         }
     }

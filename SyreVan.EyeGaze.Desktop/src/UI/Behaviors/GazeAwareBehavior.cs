@@ -69,9 +69,8 @@ public class GazeAwareBehavior : ReattachableBehaviorBase<Window>
                     }
 
                     var focused = GazeAwareApplication.IsFocused();
-                    IntPtr windowStyle;
                     bool wasTopMost = _wasTopMost ?? (_wasTopMost = AssociatedObject.Topmost).Value;
-                    windowStyle = _windowStyle ?? (_windowStyle = NativeMethods.GetExtendedStyle(_gazeAwareWindowHandle)).Value;
+                    IntPtr windowStyle = _windowStyle ?? (_windowStyle = NativeMethods.GetExtendedStyle(_gazeAwareWindowHandle)).Value;
 
                     if ((windowStyle & (nint)FlagsToRemove) != 0)
                         NativeMethods.SetExtendedStyle(_gazeAwareWindowHandle, focused ? windowStyle : windowStyle & ~(nint)FlagsToRemove);

@@ -17,7 +17,7 @@ public static class DpiConverterHelper
         }
         else if (value.IsNumber())
         {
-            return System.Convert.ToDouble(value) / DpiHelper.InverseXRatio;
+            return DpiHelper.XRatio * System.Convert.ToDouble(value);
         }
         throw new InvalidOperationException("Unsupported value for DpiConverter");
     }

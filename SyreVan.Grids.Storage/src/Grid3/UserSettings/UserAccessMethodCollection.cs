@@ -25,8 +25,8 @@ namespace SyreVan.Grids.Storage.Grid3.UserSettings
 
         protected override void SetItem(int index, UserAccessMethod item)
         {
-            if (item.Type == UserAccessMethodType.GridPadButtons || this.Where((x, i) => i != index).Any(x => x.Type == item.Type))
-                throw new Exception("Can only have one instance of each access method type");
+            if (this[index].Type != item.Type)
+                ValidateItem(item);
             base.SetItem(index, item);
         }
 

@@ -48,17 +48,19 @@ namespace SyreVan.Grids.Storage.Services.Telemetry
         public void OnChatwritingAreaTextChanged(string newText)
         {
             lock (_utteranceUpdateLock)
-            _utteranceUpdateTask = _utteranceUpdateTask.ContinueWith(_ =>
             {
-                try
+                _utteranceUpdateTask = _utteranceUpdateTask.ContinueWith(_ =>
                 {
-                    _utteranceManager.OnTextChanged(newText);
-                }
-                catch (Exception ex)
-                {
-                    Logger.Instance.Error($"Telemetry UtteranceManager OnTextChanged update failed: {ex}");
-                }
-            }, TaskScheduler.Default);
+                    try
+                    {
+                        _utteranceManager.OnTextChanged(newText);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Instance.Error($"Telemetry UtteranceManager OnTextChanged update failed: {ex}");
+                    }
+                }, TaskScheduler.Default);
+            }
         }
 
         public void OnEditModeEntered()

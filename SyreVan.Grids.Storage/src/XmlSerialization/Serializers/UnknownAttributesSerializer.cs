@@ -33,8 +33,8 @@ namespace SyreVan.Grids.Storage.XmlSerialization.Serializers
 			if (keepsUnknown.UnknownAttributes == null)
 				keepsUnknown.UnknownAttributes = new List<XAttribute>();
 
-			XName name = reader.LocalName == "xmlns" && reader.Prefix.Length == 0
-				? XName.Get("xmlns")
+			XName name = reader.LocalName == XmlSerializationConstants.XmlnsPrefix && reader.Prefix.Length == 0
+				? XName.Get(XmlSerializationConstants.XmlnsPrefix)
 				: XName.Get(reader.LocalName, reader.NamespaceURI);
 			reader.ReadAttributeValue();
 			XAttribute attr = new XAttribute(name, reader.Value);

@@ -224,7 +224,7 @@ namespace SyreVan.Text.Controls.Views
                 if (textProcessor != null)
                     WeakEventManager<TextProcessor, EventArgs>.RemoveHandler(textProcessor, "SpellerChanged", OnSpellingSettingsChanged);
 
-                var spelling = this.GetSpeller();
+                var spelling = _speller;
                 if (spelling != null)
                     WeakEventManager<ISpeller, EventArgs>.RemoveHandler(spelling, "SpellingChanged", OnSpellingSettingsChanged);
 

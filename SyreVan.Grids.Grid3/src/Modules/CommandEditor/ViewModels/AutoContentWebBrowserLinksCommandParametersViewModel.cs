@@ -149,8 +149,8 @@ namespace SyreVan.Grids.Grid3.Modules.CommandEditor.ViewModels
             var createAccessibleWindowPickerTab = new Func<BrowserWindowViewModelBase, BrowserTabViewModelBase>(w =>
             {
                 return new SelectJavaScriptCommandTabViewModel(w, 
-                                                                     StringTranslator.T("Select preset link", "Web Browser Accessible Websites"),
-                                                                     CommandType.LinkCommand);
+                                                               StringTranslator.T("Select preset link", "Web Browser Accessible Websites"),
+                                                               CommandType.LinkCommand);
             });
 
             using (var browserWindowViewModel = new SingleTabBrowserWindowViewModel(createAccessibleWindowPickerTab))

@@ -141,7 +141,7 @@ namespace SyreVan.Grids.Grid3.Modules.GridExplorer.ViewModels
         {
             get
             {
-                if (GridSetSettings != null && GridSetSettings.GridSetFileFormatVersion > 1)
+                if (GridSetSettings != null && GridSetSettings.GridSetFileFormatVersion > GridSet.CurrentGridSetFileFormatVersion)
                 {
                     return FileSyncState.OutdatedGridSet;
                 }

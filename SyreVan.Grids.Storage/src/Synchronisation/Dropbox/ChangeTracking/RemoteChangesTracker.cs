@@ -146,7 +146,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox.ChangeTracking
                         // revision. For example, "Grid Sets/Old.info" is deleted, while "Grid
                         // Sets/GridSetsInfo.info" is downloaded. The name match here is
                         // case-insensitive.
-                        if (itemFileExtension == infoFile && !string.Equals(Path.GetFileName(entry.PathDisplay), "GridSetsInfo.info", StringComparison.OrdinalIgnoreCase))
+                        if (itemFileExtension == infoFile && !entry.AsFile.IsGridSetInfo())
                         {
                             result.Add(new DeleteRemoteFileJob(entry.PathDisplay, null, null));// Only the official info-file may be kept.
                             continue;

@@ -105,8 +105,7 @@ namespace SyreVan.Grids.Storage.Synchronisation.Dropbox.ChangeTracking
         }
 
         /// <summary>
-        /// Compares only the file name, ignoring case, as does the check in
-        /// RemoteChangesTracker.
+        /// Compares only the file name, ignoring case.
         /// </summary>
         public static bool IsGridSetInfo(this global::Dropbox.Api.Files.FileMetadata fileData) => string.Compare(Path.GetFileName(fileData.PathDisplay), "GridSetsInfo.info", System.StringComparison.OrdinalIgnoreCase) == 0;
     }

@@ -23,7 +23,6 @@ using SyreVan.Grids.Storage.Grid3.Grids;
 using SyreVan.Services;
 using SyreVan.Symbols;
 using SyreVan.Translation;
-using ImageGridBackground = SyreVan.Grids.Grid3.Modules.GridViewer.ViewModels.ImageGridBackground;
 using IWindowManager = SyreVan.Grids.Grid3.Modules.Windows.Framework.Services.IWindowManager;
 
 namespace SyreVan.Grids.Grid3.Modules.GridEditor.ViewModels.Tabs
